@@ -1,0 +1,7 @@
+namespace GalriVo.RW.Catia3dXml
+{
+	public enum Catia3dXmlShemaVersion
+	{
+		v43
+	}
+}

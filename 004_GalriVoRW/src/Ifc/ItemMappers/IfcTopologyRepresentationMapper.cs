@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Ifc.ItemMappers
+{
+	/// <summary>
+	/// An item mapper to map IfcTopologyRepresentation instances.
+	/// </summary>
+	internal class IfcTopologyRepresentationMapper : IfcTopologyRepresentationMapper<Items.IfcRepresentationItem>
+	{
+	}
+}

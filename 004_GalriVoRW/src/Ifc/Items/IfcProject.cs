@@ -1,0 +1,10 @@
+namespace GalriVo.RW.Ifc.Items
+{
+    public class IfcProject :
+        IfcContext
+    {
+        public IfcProject()
+        {
+        }
+    }
+}

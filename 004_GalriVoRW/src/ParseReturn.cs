@@ -1,0 +1,9 @@
+namespace GalriVo.RW
+{
+	enum ParseReturn
+	{
+		EndOfStream,
+		EmptyLine,
+		Ok
+	}
+}

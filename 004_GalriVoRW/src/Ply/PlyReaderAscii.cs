@@ -1,0 +1,104 @@
+using System;
+using System.IO;
+using System.Threading;
+using GalriVo.Base.Logging;
+using GalriVo.Core.Types;
+
+using GalriVo.Base.Parameters;
+using GalriVo.RW.Common;
+
+namespace GalriVo.RW.Ply
+{
+	internal partial class PlyReader
+	{
+        private static void ReadDataBodyFormatAscii(PlyFile file, IPointsCloudPlyMapper inMapper, DataHeader header, StreamReader inReader, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
+		{
+			string line;
+			do
+			{
+				line = inReader.ReadLine();
+			}
+			while (line != "end_header");
+
+			var numberOfVertex = 0;
+			var currentPosition = 0;
+			var percent = header.vertexCount / 100d;
+
+			ParseReturn parseReturn;
+			while (true)
+			{
+				parseReturn = Parse.TryReadCoordinates(inReader, header.vertexProperties,
+					out var x, out var y, out var z,
+					out var r, out var g, out var b, out var a);
+
+				if (parseReturn == ParseReturn.EndOfStream)
+				{
+					break;
+				}
+
+				if (inProgress != null)
+				{
+					var newPos = (int)(numberOfVertex / percent);
+					if (newPos > currentPosition)
+					{
+						currentPosition = newPos;
+						inProgress.Report(new ProgressValue(newPos));
+					}
+				}
+
+				if (parseReturn == ParseReturn.Ok)
+				{
+					inMapper.SetPoint(file, numberOfVertex, x, y, z, r, g, b, a);
+					numberOfVertex++;
+				}
+
+				inCancellationToken.ThrowIfCancellationRequested();
+			}
+		}
+
+        private static void ReadDataBodyFormatAscii(PlyFile file, IMeshPlyMapper inMapper, DataHeader header, StreamReader inReader, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
+		{
+			string line;
+			do
+			{
+				line = inReader.ReadLine();
+			}
+			while (line != "end_header");
+
+			var numberOfVertex = 0;
+			var currentPosition = 0;
+			var percent = header.vertexCount / 100d;
+
+			ParseReturn parseReturn;
+			while (true)
+			{
+				parseReturn = Parse.TryReadCoordinates(inReader, header.vertexProperties,
+					out var x, out var y, out var z,
+					out var r, out var g, out var b, out var a);
+
+				if (parseReturn == ParseReturn.EndOfStream)
+				{
+					break;
+				}
+
+				if (inProgress != null)
+				{
+					var newPos = (int)(numberOfVertex / percent);
+					if (newPos > currentPosition)
+					{
+						currentPosition = newPos;
+						inProgress.Report(new ProgressValue(newPos));
+					}
+				}
+
+				if (parseReturn == ParseReturn.Ok)
+				{
+					inMapper.SetPoint(file, numberOfVertex, x, y, z);
+					numberOfVertex++;
+				}
+
+				inCancellationToken.ThrowIfCancellationRequested();
+			}
+		}
+    }
+}

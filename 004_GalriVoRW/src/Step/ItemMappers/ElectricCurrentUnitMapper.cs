@@ -1,0 +1,12 @@
+using GalriVo.RW.Express.Syntaxes;
+using GalriVo.RW.Step.Items;
+
+namespace GalriVo.RW.Step.ItemMappers
+{
+    /// <summary>
+    /// Binds the electric current unit record to its model type and the named unit it extends.
+    /// </summary>
+    internal class ElectricCurrentUnitMapper : ElectricCurrentUnitBaseMapper<ElectricCurrentUnit, NamedUnit>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// Abstract base for Circle and Ellipse; it holds no state of its own.
+    /// </summary>
+    public abstract class Conic : Curve
+    {
+        protected Conic() : base()
+        { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// не отрицательное значение длины.
+    /// </summary>
+    public class NonNegativeLengthMeasure : LengthMeasure
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// Carries no data; the type alone marks a plane angle unit.
+    /// </summary>
+    public class PlaneAngleUnit :
+        IDimensionUnit,
+        INamedUnit
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// позитивное значение длины.
+    /// </summary>
+    public class PositiveLengthMeasure : NonNegativeLengthMeasure, SizeSelect
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// Carries no data; the type alone marks a time unit.
+    /// </summary>
+    public class TimeUnit :
+        IDimensionUnit,
+        INamedUnit
+    {
+    }
+}

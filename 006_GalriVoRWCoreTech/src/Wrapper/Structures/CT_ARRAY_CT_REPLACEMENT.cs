@@ -1,0 +1,103 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using Unity.IL2CPP.CompilerServices;
+
+// ReSharper disable InconsistentNaming
+
+namespace GalriVo.RW.CoreTech.Wrapper.Structures
+{
+	/// <summary>
+	/// This is a std::vector<CT_REPLACEMENT>, which starts with begin payload
+	/// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack=8, Size=24)]
+    internal struct CT_ARRAY_CT_REPLACEMENT
+	{
+        /// <summary>
+        /// First/Beginning address of the payload in this vector
+        /// </summary>
+		public IntPtr _begin;
+
+        /// <summary>
+        /// Last/End address of the payload in this vector
+        /// </summary>
+		public IntPtr _end;
+
+		/// <summary>
+		/// Unused
+		/// </summary>
+		public IntPtr _capacity;
+
+        /// <summary>
+        /// Returns the number of bytes between _begin and _end pointers
+        /// </summary>
+        /// <returns>number of bytes</returns>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public Int64 size()
+        {
+            // This counts bytes, not elements. Use lenght() for the element count.
+            return this._end.ToInt64() - this._begin.ToInt64();
+        }
+
+        /// <summary>
+        /// Returns the number of items in the _begin array
+        /// </summary>
+        /// <returns>The number of items</returns>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        [Il2CppSetOption (Option.NullChecks | Option.ArrayBoundsChecks, false)]
+        public Int64 lenght()
+        {
+            // The element count is the byte distance divided by the marshalled size of one
+            // replacement.
+            return (this._end.ToInt64() - this._begin.ToInt64())/CT_ARRAY_CT_REPLACEMENT.sizeOf_CT_REPLACEMENT;
+        }
+
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public CT_REPLACEMENT Get(int inIndex)
+        {
+            // The marshaller copies the element at _begin plus index times the element size, and
+            // the index is not checked.
+            IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_REPLACEMENT);
+            CT_REPLACEMENT structure = Marshal.PtrToStructure<CT_REPLACEMENT>(ptr);
+            return structure;
+        }
+
+        /// <summary>
+        /// This references native memory directly, so writes go to the native buffer.
+        /// </summary>
+        public unsafe ref CT_REPLACEMENT this[int index]
+        {
+            [MethodImpl(MethodImplOptions.AggressiveInlining)]
+            get { return ref Unsafe.Add(ref Unsafe.AsRef<CT_REPLACEMENT>(this._begin.ToPointer()), index); }
+        }
+
+        public CT_REPLACEMENT[] ToArray()
+        {
+            Int64 length = this.lenght();
+            if (length == 0)
+            {
+                // An empty vector yields null instead of an empty array.
+                return null;
+            }
+
+            CT_REPLACEMENT[] array = new CT_REPLACEMENT[length];
+
+            for (int i = 0; i < length; ++i)
+            {
+                IntPtr ptr = IntPtr.Add(_begin, i*sizeOf_CT_REPLACEMENT); // size of an individual element
+                array[i] = Marshal.PtrToStructure<CT_REPLACEMENT>(ptr);
+            }
+
+            return array;
+        }
+
+        public unsafe Span<CT_REPLACEMENT> ToSpan()
+        {
+            // The span is a zero-copy view tied to the native buffer's lifetime.
+            return new Span<CT_REPLACEMENT>(_begin.ToPointer(), (Int32)this.lenght());
+        }
+
+        // Sizes of memory blocks across FFI boundary
+        private static int sizeOf_CT_REPLACEMENT = Marshal.SizeOf(typeof(CT_REPLACEMENT));
+	}
+}

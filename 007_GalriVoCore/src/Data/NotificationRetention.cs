@@ -1,0 +1,29 @@
+using System.Runtime.Serialization;
+
+namespace GalriVo.Core.Data
+{
+    /// <summary>
+    /// The notification retention
+    /// </summary>
+    [DataContract]
+    public enum NotificationRetention
+    {
+        /// <summary>
+        /// Visble until the end of the session.
+        /// </summary>
+        [EnumMember]
+        Session = 0,
+
+        /// <summary>
+        /// Visible during a time.
+        /// </summary>
+        [EnumMember]
+        Timer = 1,
+
+        /// <summary>
+        /// Visble until the user see it and approve it.
+        /// </summary>
+        [EnumMember]
+        SeeByUser = 2,
+    }
+}

@@ -1,0 +1,14 @@
+using GalriVo.Core.Attributes;
+
+namespace GalriVo.Base.Actions
+{
+    public enum SequenceState
+    {
+        /// <summary>
+        /// Recording is zero, so a default SequenceState reads as Recording.
+        /// </summary>
+        Recording,
+        Pause,
+        Closed
+    }
+}

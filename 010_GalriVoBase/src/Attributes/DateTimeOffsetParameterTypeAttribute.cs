@@ -1,0 +1,42 @@
+using System;
+using GalriVo.Base.Parameters.ParameterTypes;
+
+namespace GalriVo.Base.Attributes
+{
+    /// <summary>
+    /// Marks a date and time with offset setting; Format is passed on to the parameter type.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class DateTimeOffsetParameterTypeAttribute : ParameterTypeAttribute
+    {
+        private readonly DateTimeOffsetParameterType parameterType;
+
+        public DateTimeOffsetParameterType DateTimeOffsetParameterType => this.parameterType;
+
+        /// <summary>
+        /// A format string for the value, stored on the parameter type object.
+        /// </summary>
+        public string Format
+        {
+            get => this.parameterType.Format;
+            set => this.parameterType.Format = value;
+        }
+
+        #region Constructors
+
+        public DateTimeOffsetParameterTypeAttribute()
+        {
+            this.parameterType = new DateTimeOffsetParameterType();
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Returns the instance built in the constructor, so inherited properties act on it.
+        /// </summary>
+        protected override IParameterType GetParameter()
+        {
+            return this.parameterType;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+namespace GalriVo.Base.Attributes
+{
+	using System;
+
+	using GalriVo.Base.Parameters.ParameterTypes;
+	using GalriVo.Base.Parameters.Units;
+
+	/// <inheritdoc />
+	/// <summary>
+	/// The <see cref="T:System.Attribute" /> to associate to a class member in order to specify the <see cref="T:GalriVo.Base.Parameters.ParameterTypes.TemperatureParameterType" /> to use to input a temperature.
+	/// </summary>
+	/// <seealso cref="T:GalriVo.Base.Attributes.NumericParameterTypeAttribute" />
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+	public class TemperatureParameterTypeAttribute : NumericParameterTypeAttribute
+	{
+		/// <summary>
+		/// The temperature parameter type.
+		/// </summary>
+		private readonly TemperatureParameterType parameterType;
+
+		/// <summary>
+		/// Gets the <see cref="T:GalriVo.Base.Parameters.ParameterTypes.TemperatureParameterType" />.
+		/// </summary>
+		/// <value>The <see cref="T:GalriVo.Base.Parameters.ParameterTypes.TemperatureParameterType" />.</value>
+		public TemperatureParameterType TemperatureParameterType => parameterType;
+
+		/// <inheritdoc
+		///  cref="P:GalriVo.Base.Parameters.ParameterTypes.TemperatureParameterType.Unit" />
+		public Temperature Unit
+		{
+			// Unit goes to the temperature type. Min and Max from the base class reach the same
+			// object through GetParameter.
+			get { return parameterType.Unit; }
+			set { parameterType.Unit = value; }
+		}
+
+		/// <summary>
+		/// Initializes a new instance.
+		/// </summary>
+		public TemperatureParameterTypeAttribute()
+		{
+			// Attribute named arguments are applied after construction, so the base-class limit
+			// properties always find this field set.
+			parameterType = new();
+		}
+
+		/// <inheritdoc />
+		protected override IParameterType GetParameter()
+		{
+			// The base class reads this result as a NumericParameterType, so the returned type
+			// must be usable as one.
+			return parameterType;
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using GalriVo.Core.Attributes;
+using System;
+
+namespace GalriVo.Base.Commands
+{
+    /// <summary>
+    /// Flags: returns combine, for example Ok | NavigateBackward is 0x41; None has no bit set.
+    /// </summary>
+    [Flags]
+    public enum CommandReturns
+    {
+        None = 0x0000,
+        Ok = 0x0001,
+        Cancel = 0x0002,
+        Error = 0x0004,
+        Exception = 0x0008,
+        StillActive = 0x0010,
+        NavigateHome = 0x0020,
+        NavigateBackward = 0x0040,
+        NavigateForward = 0x0080,
+        QuitSoftware = 0x0100,
+        RestartSoftware = 0x0200,
+        Stay = 0x0400
+    }
+}

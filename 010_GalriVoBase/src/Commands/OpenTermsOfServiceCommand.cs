@@ -1,0 +1,54 @@
+using System;
+using System.Reflection;
+using GalriVo.Base.Context;
+using GalriVo.Base.Helpers;
+
+namespace GalriVo.Base.Commands
+{
+	/// <summary>
+	/// Opens the terms of service link in the default browser. It can run during another command
+	/// and takes no part in undo or navigation.
+	/// </summary>
+	public sealed class OpenTermsOfServiceCommand : Command
+	{
+		public override String Title => Properties.Resources.Command_OpenTermsOfService_Title;
+
+		public override String ToolTip => Properties.Resources.Command_OpenTermsOfService_ToolTip;
+
+		public override String ImageResourceName => "GalriVo.Base.Images.info";
+
+		public override Assembly ResourceAssembly => typeof(Properties.Resources).GetTypeInfo().Assembly;
+
+		public OpenTermsOfServiceCommand() : base(typeof(OpenTermsOfServiceCommand).FullName, "Command_Category_Sytem") { }
+
+		public OpenTermsOfServiceCommand(OpenTermsOfServiceCommand inOpenTermsOfServiceCommand) : base(inOpenTermsOfServiceCommand) { }
+
+		public override Boolean CanExecute(Object inParameter)
+		{
+			// Both the browser helper and a non-empty link are required, so the menu entry is
+			// disabled when either is missing.
+			var defaultBrowserHelper = ApplicationContext.Current.FindHelper<IDefaultBrowserHelper>();
+			if (defaultBrowserHelper == null) return false;
+			if (String.IsNullOrEmpty(ApplicationContext.Current.TermsOfServiceLink))
+				return false;
+			return base.CanExecute(inParameter);
+		}
+
+		protected override CommandReturns Invoke(ICommandContext inContext)
+		{
+			// Invoke repeats the CanExecute checks because it can be reached without CanExecute
+			// being called first.
+			var defaultBrowserHelper = ApplicationContext.Current.FindHelper<IDefaultBrowserHelper>();
+			if (defaultBrowserHelper == null) return CommandReturns.Error;
+			if (String.IsNullOrEmpty(ApplicationContext.Current.TermsOfServiceLink))
+				return CommandReturns.Error;
+			// new Uri throws UriFormatException if the configured link is not an absolute URI; the
+			// empty check above does not catch that.
+			defaultBrowserHelper.OpenUrl(Properties.Resources.Command_OpenTermsOfService_Title, new Uri(ApplicationContext.Current.TermsOfServiceLink), null);
+			return CommandReturns.Ok;
+		}
+
+		public override CommandOptions Options { get { return CommandOptions.DoNotSupportUndoRedo | CommandOptions.DoNotSupportNavigation | CommandOptions.DoNotSupportAcceptReject | CommandOptions.CanBeExecutedDuringAnotherCommandExecution; } }
+		protected override string GetSoftwareFeature() => "System";
+	}
+}

@@ -1,0 +1,112 @@
+using GalriVo.Base.Extensions;
+using System;
+using System.Collections.Generic;
+
+namespace GalriVo.Base.Comparers
+{
+    /// <summary>
+    /// Class defining a double equality comparer with values
+    /// to be compared specified using a tolerance.
+    /// </summary>
+    public class DoubleEqualityComparer : System.Collections.Generic.EqualityComparer<double>
+    {
+        #region Fields
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for doubles.
+        /// </summary>
+        public static readonly DoubleEqualityComparer Double = new DoubleEqualityComparer(1E-09);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angles, having radians as unit of measure.
+        /// </summary>
+        public static readonly DoubleEqualityComparer AngleRadian = new DoubleEqualityComparer(1.7453292519943296E-05);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angles, having degrees as unit of measure.
+        /// </summary>
+        public static readonly DoubleEqualityComparer AngleDegree = new DoubleEqualityComparer(0.001);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angular speed, having radians per second as unit of measure.
+        /// </summary>
+        public static readonly DoubleEqualityComparer AngularSpeedRadiansPerSecond = new DoubleEqualityComparer(1.7453292519943296E-05);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angular speed, having degrees per second as unit of measure.
+        /// </summary>
+        public static readonly DoubleEqualityComparer AngularSpeedDegressPerSecond = new DoubleEqualityComparer(0.001);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for length.
+        /// </summary>
+        public static readonly DoubleEqualityComparer Length = new DoubleEqualityComparer(1E-09);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for linear speed.
+        /// </summary>
+        public static readonly DoubleEqualityComparer LinearSpeed = new DoubleEqualityComparer(1E-09);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for volumes.
+        /// </summary>
+        public static readonly DoubleEqualityComparer Volume = new DoubleEqualityComparer(1E-09);
+
+        /// <summary>
+        /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for temperature.
+        /// </summary>
+        public static readonly DoubleEqualityComparer Temperature = new DoubleEqualityComparer(0.0001);
+
+        /// <summary>
+        /// Gets the allowed tolerance.
+        /// </summary>
+        private readonly double tolerance;
+        #endregion
+
+        #region Constructor
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DoubleEqualityComparer"/> using
+        /// a default tolerance of 1E-9
+        /// </summary>
+        public DoubleEqualityComparer()
+        {
+            // The default tolerance is 1E-09, the same as the Double and Length instances.
+            this.tolerance = 1E-09;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DoubleEqualityComparer"/>
+        /// specifying custom tolerance value.
+        /// </summary>
+        /// <param name="inTolerance">
+        /// The tolerance for values to be compared. If the absolute difference
+        /// is equals or smaller than this threshold the two values are the same.
+        /// </param>
+        public DoubleEqualityComparer(double inTolerance)
+        {
+            // The tolerance is stored as given, with no check on its range or sign.
+            this.tolerance = inTolerance;
+        }
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// <inheritdoc/>
+        /// </summary>
+        public override bool Equals(double x, double y)
+        {
+            // Equality is within the tolerance, so it is not transitive for values spread across
+            // several tolerance widths.
+            return x.EqualsWithTol(y, this.tolerance);
+        }
+
+        /// <summary>
+        /// <inheritdoc/>
+        /// </summary>
+        public override int GetHashCode(double obj)
+        {
+            // The hash truncates toward zero; for example, 2.7 gives 2 and -2.7 gives -2.
+            return (int)obj;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalriVo.Base.Options
+{
+    /// <summary>
+    /// Handler raised by the options manager when options change.
+    /// </summary>
+    public delegate void OptionsModifiedEventHandler(IOptionsManager sender, OptionsModifiedEventArgs e);
+}

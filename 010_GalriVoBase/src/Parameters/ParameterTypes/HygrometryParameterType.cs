@@ -1,0 +1,48 @@
+using System;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+using GalriVo.Base.Extensions;
+using GalriVo.Base.Parameters.Queries;
+using GalriVo.Base.Parameters.Units;
+
+namespace GalriVo.Base.Parameters.ParameterTypes
+{
+    /// <summary>
+    /// Numeric humidity value with a unit; comparisons use a tolerance of 0.001.
+    /// </summary>
+    public sealed class HygrometryParameterType : NumericParameterType
+    {
+        public Hygrometry Unit { get; set; }
+
+        public HygrometryParameterType()
+        {
+            Unit = Hygrometry.Relative;
+        }
+
+        public override bool Equals(object obj)
+        {
+            HygrometryParameterType other = obj as HygrometryParameterType;
+            if (other == null) return false;
+            if (Unit != other.Unit) return false;
+            return base.Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return RuntimeHelpers.GetHashCode(this);
+        }
+
+        public override Expression<Func<double, double, bool>> GetWhereExpressionTypedValue(ConditionOperator inConditionOperator)
+        {
+            // Same tolerance as AreEqualTyped, so queries and equality agree, for example 50.0004
+            // matches 50.0.
+            return GetQueryExpressionNumericValue(inConditionOperator, 0.001);
+        }
+
+        public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
+        {
+            const double epsilon = 0.001;
+            return inFirstValue.EqualsWithTol(inSecondValue, epsilon);
+        }
+    }
+}

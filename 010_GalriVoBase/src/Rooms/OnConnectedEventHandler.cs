@@ -1,0 +1,7 @@
+namespace GalriVo.Base.Rooms
+{
+    /// <summary>
+    /// Raised when the manager has connected to its back end.
+    /// </summary>
+    public delegate void OnConnectedEventHandler(IMeetingManager inSender);
+}

@@ -1,0 +1,7 @@
+namespace GalriVo.Base.Rooms
+{
+    /// <summary>
+    /// Closes a send sequence that was opened by OnStartSendDataMacro.
+    /// </summary>
+    public delegate void OnEndSendDataMacro();
+}

@@ -1,0 +1,162 @@
+using GalriVo.Base.Commands;
+using GalriVo.Base.Context;
+using GalriVo.Base.Licenses;
+using GalriVo.Base.Properties;
+
+namespace GalriVo.Base.Services
+{
+    /// <summary>
+    /// Member Sign In Command
+    /// </summary>
+    public sealed class MemberSignInCommand : Command
+    {
+        /// <summary>
+        /// Title
+        /// </summary>
+        public override string Title
+        {
+            get
+            {
+                // Localized title taken from the resource table.
+                return Resources.Command_Member_SignIn;
+            }
+        }
+
+        /// <summary>
+        /// Command tooltip 
+        /// </summary>
+        public override string ToolTip
+        {
+            get
+            {
+                return Resources.Command_Member_SignIn_Tooltip;
+            }
+        }
+
+        /// <summary>
+        /// Speech
+        /// </summary>
+        public override string Speech
+        {
+            get
+            {
+                return Resources.Command_Member_SignIn_Speech;
+            }
+        }
+
+        /// <summary>
+        /// Image resource name
+        /// </summary>
+        public override string ImageResourceName
+        {
+            get
+            {
+                // The embedded image key is an exact string and must match a resource in the
+                // assembly.
+                return "GalriVo.Base.Images.member.signin";
+            }
+        }
+
+        /// <summary>
+        /// Gets the license types not allowed to run this command
+        /// </summary>
+        public override LicenseType[] NotAllowedLicenseTypes
+        {
+            get
+            {
+                // No license type blocks sign-in.
+                return EmptyLicenseTypes;
+            }
+        }
+
+        /// <summary>
+		/// Constructor
+		/// </summary>
+        public MemberSignInCommand()
+            : base(typeof(MemberSignInCommand).FullName, "Command_Category_OnlineAccount")
+        {
+            // The subscription is made only if the member service exists at construction; a
+            // command built before the service exists never refreshes CanExecute.
+            if (ApplicationContext.Current.MemberService != null)
+            {
+                ApplicationContext.Current.MemberService.PropertyChanged += MemberServicePropertyChanged;
+            }
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public MemberSignInCommand(MemberSignInCommand inMemberSignInCommand)
+            : base(inMemberSignInCommand)
+        {
+            // A copy subscribes on its own, so each instance receives its own CanExecuteChanged
+            // notifications.
+            if (ApplicationContext.Current.MemberService != null)
+            {
+                ApplicationContext.Current.MemberService.PropertyChanged += MemberServicePropertyChanged;
+            }
+        }
+
+        /// <summary>
+        /// Invoke
+        /// </summary>
+        protected override CommandReturns Invoke(ICommandContext inContext)
+        {
+            // Unlike sign-out, sign-in blocks the caller until it completes, and its exceptions
+            // propagate out of Invoke.
+            ApplicationContext.Current.MemberService.SignInAsync().ConfigureAwait(false).GetAwaiter().GetResult();
+
+            return CommandReturns.Ok;
+        }
+
+        /// <summary>
+        /// Can execute
+        /// </summary>
+        public override bool CanExecute(object inParameter)
+        {
+            // Cannot execute if member service is not running or if already signed in.
+            return
+                ApplicationContext.Current.MemberService != null
+                && !ApplicationContext.Current.MemberService.IsSignedIn
+                && base.CanExecute(inParameter);
+        }
+
+        /// <summary>
+        /// Options
+        /// </summary>
+        public override CommandOptions Options
+        {
+            get
+            {
+                // Signing in is not an editing action, so it is excluded from undo/redo,
+                // navigation and accept/reject.
+                return
+                    CommandOptions.DoNotSupportUndoRedo |
+                    CommandOptions.DoNotSupportNavigation |
+                    CommandOptions.DoNotSupportAcceptReject;
+            }
+        }
+
+        /// <summary>
+        /// Gets the software feature
+        /// </summary>
+        protected override string GetSoftwareFeature()
+        {
+            // The feature key passed to the base command.
+            return "OnlineAccount";
+        }
+
+        /// <summary>
+        /// Handles the member service property changed
+        /// </summary>
+        private void MemberServicePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            // Raise can execute changed.
+            if (string.Equals(e.PropertyName, nameof(ApplicationContext.Current.MemberService.IsSignedIn), System.StringComparison.Ordinal))
+            {
+                // Raise can execute.
+                OnCanExecuteChanged();
+            }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using GalriVo.Base.UI.ViewModels;
+using GalriVo.Base.UI.Views;
+using GalriVo.Geometry.Albums;
+using GalriVo.Geometry.Animations;
+using GalriVo.Geometry.Materials;
+using GalriVo.Geometry.Meshes;
+using GalriVo.Geometry.Products;
+
+namespace GalriVo.Geometry.Anchors
+{
+    /// <summary>
+    ///     <para>
+    ///         Represents the view model for editing a <see cref="WorldAnchor" />.
+    ///     </para>
+    /// </summary>
+    public sealed class EditWorldAnchorViewModel : EditableViewModel<WorldAnchor>
+    {
+        #region Constructors
+
+        /// <summary>
+        /// <para>
+        /// Initializes a new instance of the <see cref="EditWorldAnchorViewModel"/> class.
+        /// </para>
+        /// </summary>
+        public EditWorldAnchorViewModel(string inTitle, WorldAnchor inWorldAnchor)
+            : base(inTitle, inWorldAnchor)
+        { }
+
+        #endregion
+    }
+}

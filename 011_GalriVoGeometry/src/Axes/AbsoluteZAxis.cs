@@ -1,0 +1,404 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.Serialization;
+
+using GalriVo.Base;
+using GalriVo.Base.Actions;
+using GalriVo.Base.Attributes;
+using GalriVo.Base.Components.Cloning;
+using GalriVo.Base.Components.Copying;
+using GalriVo.Base.Components.Persisting;
+using GalriVo.Base.Components.Replacing;
+using GalriVo.Base.Components.Safeguarding;
+using GalriVo.Base.Components.Undoing;
+using GalriVo.Base.Components.Comparing;
+using GalriVo.Base.Context;
+using GalriVo.Base.Documents;
+using GalriVo.Base.Editables;
+using GalriVo.Base.Geometry;
+using GalriVo.Base.Macros;
+using GalriVo.Base.Queries;
+using GalriVo.Base.RW.Serializers;
+using GalriVo.Base.RW.SerializersHelpers;
+using GalriVo.Base.Store;
+using GalriVo.Base.Tools;
+using GalriVo.Base.Types;
+using GalriVo.Base.UI.TreeNodes;
+using GalriVo.Base.Units;
+using GalriVo.Base.Visuals.Collections;
+using GalriVo.Base.Visuals.Compositions.Replacing;
+using GalriVo.Base.Visuals.Helpers;
+using GalriVo.Base.Visuals.Manipulators;
+using GalriVo.Geometry.Attributes;
+using GalriVo.Geometry.Axes;
+using GalriVo.Geometry.Compositions;
+using GalriVo.Geometry.Macros;
+using GalriVo.Geometry.Overrides;
+using GalriVo.Geometry.Properties;
+using GalriVo.Geometry.Shapes;
+using GalriVo.Geometry.TreeNodes;
+using GalriVo.Geometry.Visuals;
+using GalriVo.Geometry.Wrappers;
+
+namespace GalriVo.Geometry.Axes
+{
+	#region Class AbsoluteZAxis
+
+	/// <summary>
+	/// AbsoluteZAxis represents a Z axis with origin at absolute zero.
+	/// </summary>
+	[DebuggerDisplay(nameof(AbsoluteZAxis))]
+	[DataContract]
+	[KnownType(nameof(GetKnownType))]
+	public sealed class AbsoluteZAxis : ConstructionAxis, IEquatable<AbsoluteZAxis>
+	{
+		#region Fields
+
+		/// <summary>
+		/// Fixed instance identifier passed to the base constructor, so every AbsoluteZAxis shares
+		/// it; a saved Z reference axis is matched by this value, so changing it would orphan axes
+		/// already stored in documents.
+		/// </summary>
+		public static readonly Guid AbsoluteZAxisIdentifier = new Guid("B0AB5717-3DAD-49C5-9FA3-1516F9D06BDF");
+
+		/// <summary>
+		/// Shared geometry for every instance: the Z axis bounded to the range 0.0 to 0.5, the same
+		/// bounds BasicAxis uses, so a clone shows at the same extent.
+		/// </summary>
+		private static readonly BoundedAxis OZ = new BoundedAxis(GalriVo.Base.Geometry.Axis.OZ, new Range1D(0.0, 0.5));
+
+		#endregion
+
+		#region Constructors
+
+		/// <summary>
+		/// Internal so that only this assembly and the known object factory delegate can create the
+		/// reference axis.
+		/// </summary>
+		internal AbsoluteZAxis()
+			: base(AbsoluteZAxisIdentifier)
+		{
+			// Starts hidden; the raw setter is used so that building the axis records no undo step
+			// and raises no property change.
+			SetIsVisibleRaw(false);
+		}
+
+		#endregion
+
+		#region Protected Constructors
+
+		/// <summary>
+		/// Reader constructor used only through the delegate from
+		/// GetInstanciateWithReaderKnownObjectDelegate; no field of its own is read because the
+		/// geometry is fixed.
+		/// </summary>
+		private AbsoluteZAxis([NotNull] IReader inReader)
+			: base(inReader)
+		{
+		}
+
+		#endregion
+
+		#region Protected Methods
+
+		/// <summary>
+		/// Updates the geometry depending of the properties of this instance.
+		/// </summary>
+		protected override BoundedAxis? MakeGeometry()
+		{
+			// Always returns the same static bounded axis whatever the state of the instance,
+			// since the reference axis has no editable properties.
+			return OZ;
+		}
+
+		#endregion
+
+		#region Public Methods
+
+		public override bool Equals(object obj)
+		{
+			// The "as" cast turns any object that is not an AbsoluteZAxis into null, which the
+			// typed overload treats as not equal.
+			return Equals(obj as AbsoluteZAxis);
+		}
+
+		/// <summary>
+		/// The reference axis is read-only in the scene, so it can never be edited through the
+		/// generic editing paths.
+		/// </summary>
+		public override bool CanEdit()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Never deletable, so the Z reference axis stays in every scene that holds it.
+		/// </summary>
+		public override bool CanDelete()
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// Throws because the fixed axis cannot be rebuilt from a macro; callers must check CanEdit
+		/// or the type before asking for a macro action.
+		/// </summary>
+		public override IMacroAction GetMacroAction()
+		{
+			throw new InvalidOperationException();
+		}
+
+		public override bool IsSimilar(object inOther)
+		{
+			// Only another AbsoluteZAxis can be similar; the base comparison then runs on the
+			// shared construction axis state.
+			AbsoluteZAxis other = inOther as AbsoluteZAxis;
+			if (other == null)
+				return false;
+
+			return base.IsSimilar(other) ;
+		}
+
+		#endregion
+
+		#region IEquatable<AbsoluteZAxis> Members
+
+		public bool Equals(AbsoluteZAxis other)
+		{
+			// Null is never equal; otherwise equality rests entirely on the base comparison
+			// because this type adds no fields.
+			return!(other == null) && base.Equals(other);
+		}
+
+		#endregion
+
+		#region IEqualisable Members
+
+		public override bool Equalise(object inOther)
+		{
+			// Equalising against any other type does nothing and reports false, so no state is
+			// copied from an X, Y or basic axis.
+			AbsoluteZAxis other = inOther as AbsoluteZAxis;
+			if (other == null)
+				return false;
+
+			return base.Equalise(inOther) ;
+		}
+
+		#endregion
+
+		#region Information Methods
+
+		/// <summary>
+		/// Gets the current instance's localized name.
+		/// </summary>
+		///
+		/// <returns>
+		/// The current instance's localized name.
+		/// </returns>
+		public static string LocalizedClassName
+		{
+			// Name, description, title and tree text all return this one localized string, so they
+			// change together.
+			get { return Resources.AbsoluteZAxis; }
+		}
+
+		/// <summary>
+		/// Gets the current instance's localized name.
+		/// </summary>
+		///
+		/// <returns>
+		/// The current instance's localized name.
+		/// </returns>
+		protected override string GetLocalizedName()
+		{
+			return LocalizedClassName;
+		}
+
+		/// <summary>
+		/// Gets the detailed description identifying the current instance.
+		/// </summary>
+		///
+		/// <returns>
+		/// The detailed description identifying the current instance.
+		/// </returns>
+		public override string GetDescription()
+		{
+			return LocalizedClassName;
+		}
+
+		/// <summary>
+		/// The title of the current instance, suitable to be displayed in any title bar representing the
+		/// current instance.
+		/// </summary>
+		///
+		/// <returns>
+		/// The title of the current instance.
+		/// </returns>
+		public override string GetTitle()
+		{
+			return LocalizedClassName;
+		}
+
+		/// <summary>
+		/// Gets the text suitable to represent the current instance in a tree node.
+		/// </summary>
+		///
+		/// <returns>
+		/// The node text.
+		/// </returns>
+		public override string GetTreeText()
+		{
+			return LocalizedClassName;
+		}
+
+		#endregion
+
+		#region IKnownObject
+
+		/// <summary>
+		/// Returns every type known by the application's known object factory, used as known types for the
+		/// data contract serialization.
+		/// </summary>
+		///
+		/// <returns>
+		/// The known types.
+		/// </returns>
+		[Preserve]
+		private static IEnumerable<Type> GetKnownType()
+		{
+			// Resolves the full set of known types at serialization time, so the factory must be
+			// populated before any data contract serializer touches this type.
+			return ApplicationContext.Current.KnownObjectFactory.GetAll();
+		}
+
+		/// <summary>
+		/// Returns the identifier corresponding to this instance's type. This identifier uniquely represents
+		/// the type.
+		/// This identifier must not be changed after the project for this class is started.
+		/// </summary>
+		///
+		/// <returns>
+		/// The unique identifier associated to this type.
+		/// </returns>
+		public override Guid GetTypeIdentifier()
+		{
+			// this identifier must not be changed after the project for this class is started
+			return TypeIdentifier;
+		}
+
+		/// <summary>
+		/// Type identifier stored with persisted objects; it must stay unique among known types and
+		/// must not change, or saved files cannot be read back.
+		/// </summary>
+		private static readonly Guid TypeIdentifier = new Guid("DC2CEC07-60C0-4072-934A-19AC6F3E4215");
+
+		/// <summary>
+		/// Returns a function that will instantiate this instance's type.
+		/// </summary>
+		///
+		/// <returns>A function that will instantiate this instance's type.</returns>
+		public override InstanciateKnownObjectDelegate GetInstanciateKnownObjectDelegate()
+		{
+			// Parameterless factory used by the known object factory; it goes through the internal
+			// constructor, so the new instance starts hidden.
+			return () => { return new AbsoluteZAxis(); };
+		}
+
+		/// <summary>
+		/// Returns a function that will instantiate this instance's type using a reader to serialize.
+		/// </summary>
+		///
+		/// <returns>A function that will instantiate this instance's type using a reader to serialize.</returns>
+		public override InstanciateWithReaderKnownObjectDelegate
+		GetInstanciateWithReaderKnownObjectDelegate()
+		{
+			return reader => { return new AbsoluteZAxis(reader); };
+		}
+
+		/// <summary>
+		/// Returns the types of any object, which has to be known or defined during XML serialization or
+		/// XML deserialization of this instance.
+		/// </summary>
+		///
+		/// <returns>
+		/// A list of Types which has to be defined for XML serialization or XML deserialization.
+		/// </returns>
+		public override Type[] GetKnownTypes()
+		{
+			return new[] { typeof(AbsoluteZAxis) };
+		}
+
+		#endregion
+
+		#region IFactory<IClone> Members
+
+		/// <summary>
+		/// Clones this instance as an editable BasicAxis along the Z axis.
+		/// </summary>
+		///
+		/// <returns>
+		/// Returns a BasicAxis along the Z axis.
+		/// </returns>
+		public override object Clone()
+		{
+			// A clone is an editable BasicAxis along Z rather than another reference axis, so
+			// copying never adds a second fixed, undeletable axis.
+			return new BasicAxis(GalriVo.Base.Geometry.Axis.OZ);
+		}
+
+		/// <summary>
+		/// Copies this instance as an editable BasicAxis along the Z axis.
+		/// </summary>
+		///
+		/// <param name="inInfos">
+		/// The infos which can be used to control the copying.
+		/// </param>
+		///
+		/// <returns>
+		/// Returns a BasicAxis along the Z axis.
+		/// </returns>
+		public override object Copy(CopyingInfos inInfos)
+		{
+			// Copying ignores inInfos and, like Clone, returns a fresh editable BasicAxis along Z.
+			return new BasicAxis(GalriVo.Base.Geometry.Axis.OZ);
+		}
+
+		#endregion
+
+		#region IReplaceable Members
+
+		/// <summary>
+		/// Replaces values of the instance if the unique identifier of the instance is identical between the
+		/// current instance and the new instance.
+		/// </summary>
+		///
+		/// <param name="inOther">
+		/// The AbsoluteZAxis from which the current AbsoluteZAxis should take values.
+		/// </param>
+		/// <param name="inInfos">
+		/// [in,out] The infos which can be used to control the replacement such as propagating dependency or
+		/// not.
+		/// </param>
+		///
+		/// <returns>
+		/// True if replacement was performed, false if not.
+		/// </returns>
+		public override bool Replace(object inOther, ReplacingInfos inInfos)
+		{
+			AbsoluteZAxis other = inOther as AbsoluteZAxis;
+			if (other == null)
+				return false;
+
+			// Replacement goes to the base only when the other object is also an AbsoluteZAxis;
+			// any other type returns false and changes nothing.
+			return base.Replace(other, inInfos);
+		}
+
+		#endregion
+	}
+
+	#endregion
+}

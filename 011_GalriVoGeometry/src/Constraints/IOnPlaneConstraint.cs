@@ -1,0 +1,23 @@
+using GalriVo.Base.Editables;
+using GalriVo.Geometry.Providers;
+using GalriVo.Geometry.Representations;
+using GalriVo.Geometry.Localization;
+using GalriVo.Geometry.Types;
+using GalriVo.Core.Attributes;
+
+
+namespace GalriVo.Geometry.Constraints
+{
+    /// <summary>
+    /// Distance constraint that places its source on a destination plane.
+    /// </summary>
+    public interface IOnPlaneConstraint : IDistanceConstraint
+    {
+        IPlaneProviderReference DestinationPlane { get; set; }
+
+        /// <summary>
+        /// Which plane the destination provides.
+        /// </summary>
+        ProvidedPlaneType DestinationPlaneType { get; set; }
+    }
+}

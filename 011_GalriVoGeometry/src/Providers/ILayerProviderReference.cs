@@ -1,0 +1,10 @@
+namespace GalriVo.Geometry.Providers
+{
+    public interface ILayerProviderReference : ILayerProvider, IProviderReference
+    {
+        /// <summary>
+        /// Object supplying the referenced layer.
+        /// </summary>
+        ILayerRefProvider LayerRefProvider { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GalriVo.Geometry.Providers
+{
+    /// <summary>
+    /// Unknown is the only member, so every request currently passes the default value.
+    /// </summary>
+    public enum ProvidedFrameType : byte
+    {
+        Unknown = 0,
+    }
+}

@@ -1,0 +1,16 @@
+namespace GalriVo.Geometry.Providers
+{
+    public enum ProvidedPlaneType : byte
+    {
+        /// <summary>
+        /// Box face planes in positive and negative order along each axis.
+        /// </summary>
+        Unknown = 0,
+        BoxPositiveX = 1,
+        BoxNegativeX = 2,
+        BoxPositiveY = 3,
+        BoxNegativeY = 4,
+        BoxPositiveZ = 5,
+        BoxNegativeZ = 6,
+    }
+}

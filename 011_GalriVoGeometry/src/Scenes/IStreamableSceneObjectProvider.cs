@@ -1,0 +1,16 @@
+using GalriVo.Geometry.Positioning;
+using GalriVo.Geometry.Types;
+
+namespace GalriVo.Geometry.Scenes
+{
+    /// <summary>
+    /// Provides methods for a <see cref="IStreamableSceneObject"/>.
+    /// </summary>
+    public interface IStreamableSceneObjectProvider
+    {
+		/// <summary>
+		/// Gets the streamable scene object.
+		/// </summary>
+        IStreamableSceneObject Streamable { get; }
+    }
+}

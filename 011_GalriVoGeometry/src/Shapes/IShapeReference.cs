@@ -1,0 +1,18 @@
+using GalriVo.Base.Editables;
+using GalriVo.Base.RW.Serializers;
+using GalriVo.Base.Tables.Metadata;
+using GalriVo.Base.Types;
+using GalriVo.Base.Undo;
+using GalriVo.Geometry.Scenes;
+using GalriVo.Geometry.SelectionDescriptors;
+
+namespace GalriVo.Geometry.Shapes
+{
+    public interface IShapeReference : IPositionableSceneObjectReference
+    {
+        /// <summary>
+        /// Get-only: a reference exposes its shape but cannot swap it.
+        /// </summary>
+        IShape Shape { get; }
+    }
+}
