@@ -3,7 +3,6 @@ using Grpc.Core;
 using Google.Protobuf;
 
 using GalriVo.Base.Helpers;
-using GalriVo.Base.Streams;
 
 using TelmeTroKernel.Context;
 

@@ -32,8 +32,6 @@ using GalriVo.Network.Ftp;
 using GalriVo.Base.Services;
 using GalriVo.Network;
 using GalriVo.Security.Licenses;
-using GalriVo.Base.Storages.Extensions;
-using GalriVo.Core.Types.StrOrIds;
 using GalriVo.Geometry.Properties;
 using GalriVo.Geometry.Documents;
 using GalriVo.Geometry.Handles;

@@ -44,14 +44,11 @@ using GalriVo.Core.Context;
 using GalriVo.Base.UI;
 using GalriVo.Base.Plugins;
 using GalriVo.Base.Presets;
-using GalriVo.Base.Localization;
-using GalriVo.Base.EntitiesConfigurations;
 using GalriVo.RW.Ply;
 using GalriVo.RW.Geometry.Ply;
 using GalriVo.RW.Xyz;
 using GalriVo.RW.Geometry.Xyz;
 using System.Runtime.Versioning;
-using GalriVo.Base.Compression;
 using TelmeTro.Helpers;
 using TelmeTroKernel.Options.Storages;
 

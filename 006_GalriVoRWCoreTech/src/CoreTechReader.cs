@@ -12,7 +12,6 @@ using GalriVo.Geometry.Representations;
 using GalriVo.Base.UI;
 using GalriVo.Geometry.Shapes;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Geometry.Plane;
 using GalriVo.Geometry;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Base.Editables;

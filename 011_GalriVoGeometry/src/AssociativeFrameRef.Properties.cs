@@ -3,11 +3,9 @@ using System.Runtime.CompilerServices ;
 
 using GalriVo.Base ;
 using GalriVo.Base.Attributes ;
-using GalriVo.Base.Exceptions ;
 using GalriVo.Base.Geometry ;
 using GalriVo.Base.RW.Serializers ;
 using GalriVo.Base.Actions ;
-using GalriVo.Geometry.CopyInfos ;
 
 namespace GalriVo.Geometry
 {

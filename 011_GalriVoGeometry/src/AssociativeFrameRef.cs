@@ -7,14 +7,12 @@ using GalriVo.Base;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Actions ;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 
 using GalriVo.Base.Context ;
 
-using GalriVo.Geometry.CopyInfos ;
 using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Scenes ;
 

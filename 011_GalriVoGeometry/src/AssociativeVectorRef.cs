@@ -7,7 +7,6 @@ using GalriVo.Base ;
 using GalriVo.Base.Attributes ;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Actions ;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
@@ -15,7 +14,6 @@ using GalriVo.Base.Types;
 using GalriVo.Base.Context ;
 
 using GalriVo.Base.Parameters.Units ;
-using GalriVo.Geometry.CopyInfos ;
 
 using GalriVo.Base.Extensions ;
 

@@ -11,8 +11,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters.Units;
-using GalriVo.Base.Providers;
-using GalriVo.Base.Providers.Inputs;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry;

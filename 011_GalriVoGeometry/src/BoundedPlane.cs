@@ -7,7 +7,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.IO;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;

@@ -7,11 +7,8 @@ namespace GalriVo.Geometry {
 	using GalriVo.Base.Editables;
 	using GalriVo.Base.Geometry;
 	using GalriVo.Base.Macros;
-	using GalriVo.Base.Mathematics;
-	using GalriVo.Base.Preferences;
 	using GalriVo.Base.RW.Serializers;
 	using GalriVo.Base.Types;
-	using GalriVo.Base.UI.Properties;
 	using GalriVo.Geometry.Animations;
 	using GalriVo.Geometry.Macros;
 	using GalriVo.Geometry.Mechanisms;

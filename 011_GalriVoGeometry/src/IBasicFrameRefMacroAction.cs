@@ -1,5 +1,4 @@
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Tools;
 using GalriVo.Base.Types;
 
 namespace GalriVo.Geometry

@@ -1,6 +1,5 @@
 using GalriVo.Base.Documents;
 using GalriVo.Base.Macros;
-using GalriVo.Base.Tools;
 using GalriVo.Base.Types;
 
 namespace GalriVo.Geometry

@@ -1,9 +1,6 @@
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters;
 using GalriVo.Geometry.Representations;
-using GalriVo.Geometry.Representations.Relationships;
-using GalriVo.Geometry.Representations.Assemblies.ConfigurationNexus;
-using GalriVo.Base.Logging;
 using GalriVo.Base.Editables;
 
 namespace GalriVo.Geometry

@@ -5,11 +5,8 @@ namespace GalriVo.Geometry {
 	using GalriVo.Base.Context;
 	using GalriVo.Base.Editables;
 	using GalriVo.Base.Geometry;
-	using GalriVo.Base.Mathematics;
-	using GalriVo.Base.Preferences;
 	using GalriVo.Base.RW.Serializers;
 	using GalriVo.Base.Types;
-	using GalriVo.Base.UI.Properties;
 	using GalriVo.Geometry.Animations;
 	using GalriVo.Geometry.Macros;
 	using GalriVo.Geometry.Mechanisms;

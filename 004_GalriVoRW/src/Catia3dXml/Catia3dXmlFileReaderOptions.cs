@@ -12,7 +12,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Options;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Properties;
 using GalriVo.Base.UI.ViewModels;
 
 namespace GalriVo.RW.Catia3dXml

@@ -1,6 +1,5 @@
 using GalriVo.Base.Comparers;
 using GalriVo.Core.Geometry;
-using GalriVo.RW.Express.Extensions;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Express.Tokens;
 using System;

@@ -1,5 +1,3 @@
-using GalriVo.RW.Iges.Entities.DrawingStructures;
-using GalriVo.Core.SL.Converters;
 using GalriVo.Core.Types;
 
 namespace GalriVo.RW.Iges

@@ -3,8 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using GalriVo.Base.Context;
 using GalriVo.Base.Parameters.Units;
-using GalriVo.Base.Trees;
-using GalriVo.Base.Trees.Groups;
 using GalriVo.Base.Types;
 using GalriVo.Core.Types;
 using GalriVo.RW.Iges.Entities;

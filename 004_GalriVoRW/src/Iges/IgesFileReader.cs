@@ -1,6 +1,5 @@
 using GalriVo.Base;
 using GalriVo.Base.Context;
-using GalriVo.Base.Options.Types;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Core.RW;
 using GalriVo.Core.Types;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GalriVo.RW.Iges.Entities;
-using GalriVo.RW.Iges.Entities.DrawingStructures;
 using GalriVo.Core.Types;
 
 namespace GalriVo.RW.Iges

@@ -8,7 +8,6 @@ using GalriVo.Core.Geometry;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Core.Types;
 using GalriVo.Base.Context;
-using GalriVo.Core.Types.Readers;
 using GalriVo.Base.Comparers;
 
 namespace GalriVo.RW.Ply

@@ -6,7 +6,6 @@ using GalriVo.Base.Options;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Core.RW;
 using GalriVo.Core.Types;
-using GalriVo.Core.Types.Readers;
 
 namespace GalriVo.RW.Ply
 {

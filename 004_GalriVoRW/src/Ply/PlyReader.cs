@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 
 using GalriVo.Base.Context;
-using GalriVo.Base.Logging;
 using GalriVo.Core.Plugins;
 using GalriVo.Core.Types;
 using GalriVo.Base.Parameters;

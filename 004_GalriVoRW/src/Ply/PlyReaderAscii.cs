@@ -1,11 +1,9 @@
 using System;
 using System.IO;
 using System.Threading;
-using GalriVo.Base.Logging;
 using GalriVo.Core.Types;
 
 using GalriVo.Base.Parameters;
-using GalriVo.RW.Common;
 
 namespace GalriVo.RW.Ply
 {

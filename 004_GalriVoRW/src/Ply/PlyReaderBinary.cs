@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading;
-using GalriVo.Base.Logging;
 using GalriVo.Core.Types;
 
 using GalriVo.Base.Parameters;

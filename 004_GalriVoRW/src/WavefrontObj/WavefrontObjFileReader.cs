@@ -1,6 +1,5 @@
 using GalriVo.Base.Helpers;
 using GalriVo.Base.RW.Readers;
-using GalriVo.Core.Resources;
 using GalriVo.Core.RW;
 using GalriVo.Core.Types;
 using System;

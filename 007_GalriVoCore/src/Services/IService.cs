@@ -18,16 +18,6 @@ namespace GalriVo.Core.Services
         [EnumMember] VeryLow = 4
     }
 
-    [DataContract]
-    public enum ServiceStatus
-    {
-        [EnumMember] Stopped,
-        [EnumMember] Starting,
-        [EnumMember] Started,
-        [EnumMember] Closing,
-        [EnumMember] Closed
-    }
-
     /// <summary>
     /// Flags, so a single result can join a plain outcome with an async task state, for example
     /// Error | AsyncTaskFaulted gives 68.

@@ -42,6 +42,15 @@ namespace GalriVo.Core.Services
         /// If the service is working.
         /// </summary>
         [EnumMember]
-        InProgress = 20
+        InProgress = 20,
+
+        [EnumMember] Stopped,
+        [EnumMember] Starting,
+        [EnumMember] Started,
+        [EnumMember] Closing,
+        [EnumMember] Closed,
+        [EnumMember] Running,
+        [EnumMember] Connected,
+        [EnumMember] Error
     }
 }

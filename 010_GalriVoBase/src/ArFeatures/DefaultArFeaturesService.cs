@@ -10,7 +10,6 @@ using GalriVo.Base.Options;
 using GalriVo.Base.Services;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI;
-using GalriVo.Core.Globalization;
 using GalriVo.Core.Services;
 
 namespace GalriVo.Base.ArFeatures

@@ -1,5 +1,4 @@
 using GalriVo.Base.Helpers;
-using GalriVo.Base.RW.Persisters;
 using GalriVo.Base.Types;
 using GalriVo.Core.Services;
 using GalriVo.Core.Types;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GalriVo.Base.Components;
 using GalriVo.Base.Context;
 using GalriVo.Base.UI.Views;
 using GalriVo.Base.Properties;

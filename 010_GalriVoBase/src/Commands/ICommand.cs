@@ -1,7 +1,6 @@
 using GalriVo.Base.Actions;
 using GalriVo.Base.Assets;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Help;
 using GalriVo.Base.Licenses;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI;

@@ -2,7 +2,6 @@ using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Obsolete;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Properties;
 using GalriVo.Base.RW.Serializers;

@@ -4,7 +4,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Properties;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Writers;
 using GalriVo.Base.Types;
 using System;
 using System.Collections.Generic;

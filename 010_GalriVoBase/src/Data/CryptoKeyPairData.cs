@@ -2,7 +2,6 @@ using GalriVo.Base.Actions;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Properties;
-using GalriVo.Base.Terms;
 using GalriVo.Base.Types;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GalriVo.Base.Terms;
 using System.Globalization;
 
 namespace GalriVo.Base.Data

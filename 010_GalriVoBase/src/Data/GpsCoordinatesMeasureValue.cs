@@ -1,6 +1,5 @@
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Terms;
 using System;
 using System.Globalization;
 using System.Runtime.Serialization;

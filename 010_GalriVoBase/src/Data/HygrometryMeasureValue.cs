@@ -2,7 +2,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.Properties;
-using GalriVo.Base.Terms;
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;

@@ -5,7 +5,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Licenses;
 using GalriVo.Base.Properties;
-using GalriVo.Base.Terms;
 using GalriVo.Base.Types;
 using System;
 using System.Collections.Generic;

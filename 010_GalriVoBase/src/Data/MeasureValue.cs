@@ -1,4 +1,3 @@
-using GalriVo.Base.Terms;
 using System;
 using System.Text;
 

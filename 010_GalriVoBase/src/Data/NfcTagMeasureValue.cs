@@ -1,6 +1,5 @@
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Nfc;
-using GalriVo.Base.Terms;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
 

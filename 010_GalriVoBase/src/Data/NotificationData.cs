@@ -14,10 +14,6 @@ using System.Runtime.CompilerServices;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Properties;
-using GalriVo.Base.UI.Controllers;
-using GalriVo.Base.UI.ViewModels.Data;
-using GalriVo.Base.UI.Views.Data;
-using GalriVo.Base.Units;
 using System.ComponentModel.DataAnnotations;
 using GalriVo.Base.Parameters;
 

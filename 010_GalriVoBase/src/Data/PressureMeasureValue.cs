@@ -1,6 +1,5 @@
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Terms;
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;

@@ -1,4 +1,3 @@
-using GalriVo.Base.Terms;
 
 namespace GalriVo.Base.Data
 {

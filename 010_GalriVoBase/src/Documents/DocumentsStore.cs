@@ -8,7 +8,6 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
-using GalriVo.Base.UI.Views.Events;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

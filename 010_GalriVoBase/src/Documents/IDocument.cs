@@ -1,7 +1,5 @@
-using GalriVo.Base.Documents.Operations;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Language;
 using GalriVo.Base.Types;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;

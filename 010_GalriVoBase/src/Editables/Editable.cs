@@ -5,7 +5,6 @@ using GalriVo.Base.Parameters;
 using GalriVo.Base.Parameters.ParameterTypes;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.Parameters.Validation;
-using GalriVo.Base.Sequences;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI;
 using GalriVo.Base.UI.ViewModels;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using GalriVo.Base.Documents;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Base.Types;
 using GalriVo.Base.RW.Serializers;

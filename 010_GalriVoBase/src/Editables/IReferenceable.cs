@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using GalriVo.Base.Documents;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.UI.Views;
 using GalriVo.Base.UI.ViewModels;

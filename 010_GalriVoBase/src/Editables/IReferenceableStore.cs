@@ -1,5 +1,4 @@
 using System;
-using GalriVo.Base.Exceptions;
 
 namespace GalriVo.Base.Editables
 {

@@ -6,7 +6,6 @@ using GalriVo.Base.Extensions;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
-using GalriVo.Base.UI.ViewModels.Web;
 using GalriVo.Core.Data;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using GalriVo.Base.Documents;
-using GalriVo.Base.Exceptions;
 
 namespace GalriVo.Base.Editables
 {

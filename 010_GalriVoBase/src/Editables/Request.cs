@@ -5,7 +5,6 @@ using GalriVo.Base.Data;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
-using GalriVo.Base.UI.ViewModels.Web;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,4 @@
 using GalriVo.Base.Actions;
-using GalriVo.Base.Collections;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using System;

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 
-using GalriVo.Base.Exceptions;
 
 namespace GalriVo.Base.Geometry
 {

@@ -1,4 +1,3 @@
-using GalriVo.Base.Exceptions;
 
 namespace GalriVo.Base.Geometry
 {

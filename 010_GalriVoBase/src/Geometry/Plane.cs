@@ -6,11 +6,9 @@ using System.Xml.Serialization;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Factory;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.Vitrual.DataContract;
 
 namespace GalriVo.Base.Geometry {
   /// <summary>

@@ -12,7 +12,6 @@ using GalriVo.Base.Extensions;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.Vitrual.DataContract;
 
 namespace GalriVo.Base.Geometry {
   /// <summary>

@@ -1,6 +1,4 @@
-using GalriVo.Core.Loggers;
 using System;
-using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Context;
 using GalriVo.Base.Types;

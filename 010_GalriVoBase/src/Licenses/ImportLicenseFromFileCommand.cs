@@ -1,4 +1,3 @@
-using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Context;
 using GalriVo.Base.Types;

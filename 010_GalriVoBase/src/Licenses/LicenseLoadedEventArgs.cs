@@ -1,8 +1,6 @@
-using GalriVo.Core.Loggers;
 using System;
 using System.Security.Principal;
 using System.Xml.XPath;
-using GalriVo.Core.ComponentModel;
 using GalriVo.Core.RW;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;

@@ -14,7 +14,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Properties;
-using GalriVo.Base.StandardObjects;
 
 namespace GalriVo.Base.Logs
 {

@@ -2,7 +2,6 @@ using System;
 using GalriVo.Core.Logs;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Data;
-using GalriVo.Base.Exceptions;
 
 namespace GalriVo.Base.Macros
 {

@@ -1,4 +1,3 @@
-using GalriVo.Core.Loggers;
 using GalriVo.Core.Types;
 using GalriVo.Base.Extensions;
 using System;

@@ -1,5 +1,4 @@
 using GalriVo.Base.RW.Readers;
-using GalriVo.Base.WeakEvents;
 using GalriVo.Core.RW;
 using GalriVo.Core.Types;
 using System;

@@ -1,4 +1,3 @@
-using GalriVo.Core.Loggers;
 using GalriVo.Base.Extensions;
 using System;
 using System.Collections.Concurrent;

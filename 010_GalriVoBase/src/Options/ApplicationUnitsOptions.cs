@@ -8,16 +8,11 @@ using GalriVo.Base.Commands;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Globals;
-using GalriVo.Base.Identifiers;
-using GalriVo.Base.Languages;
-using GalriVo.Base.Math;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.Properties;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
-using GalriVo.Base.Units;
 
 namespace GalriVo.Base.Options {
     /// <summary>

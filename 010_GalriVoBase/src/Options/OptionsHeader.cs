@@ -4,8 +4,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
-using GalriVo.Base.Globals;
-using GalriVo.Base.Identifiers;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;

@@ -17,8 +17,6 @@ using GalriVo.Base.Data;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Helper;
-using GalriVo.Base.IO;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Parameters.ParameterTypes;
 using GalriVo.Base.Parameters.Units;

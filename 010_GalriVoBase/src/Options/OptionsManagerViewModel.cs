@@ -4,7 +4,6 @@ using GalriVo.Base.Commands;
 using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Helper;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UndoRedo;
 

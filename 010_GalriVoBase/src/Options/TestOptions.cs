@@ -7,17 +7,11 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Globals;
-using GalriVo.Base.Identifiers;
-using GalriVo.Base.Languages;
-using GalriVo.Base.Logging;
-using GalriVo.Base.Math;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.Properties;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
-using GalriVo.Base.Units;
 
 namespace GalriVo.Base.Options{
     /// <summary>

@@ -6,7 +6,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Files;
 using GalriVo.Base.Properties;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 
 using GalriVo.Base.Context;
-using GalriVo.Base.Exceptions;
 using GalriVo.Core.RW;
 using DriveType = GalriVo.Core.RW.DriveType;
 

@@ -5,10 +5,8 @@ using System.IO;
 using System.Threading;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Types;
-using GalriVo.Core.Parameters;
 using GalriVo.Core.RW;
 using GalriVo.Core.Services;
-using GalriVo.Core.Services.Macros;
 using GalriVo.Core.Types;
 
 namespace GalriVo.Base.Rooms

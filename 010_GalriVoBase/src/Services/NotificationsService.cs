@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using GalriVo.Base.Core;
 using GalriVo.Base.Data;
 using GalriVo.Base.Editables;
-using GalriVo.Base.EventArgs;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Properties;
 using GalriVo.Core.Data;

@@ -7,8 +7,6 @@ using GalriVo.Base.Types;
 using GalriVo.Core.Attributes;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
-using GalriVo.Base.RW.Serializers.Parameters;
-using GalriVo.Core.RW.Serializers;
 using GalriVo.Core.Types;
 
 namespace GalriVo.Base.Sessions

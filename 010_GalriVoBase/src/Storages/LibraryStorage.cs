@@ -1,7 +1,6 @@
 using System;
 
 using GalriVo.Base.Assets;
-using GalriVo.Base.Exceptions;
 using Resources = GalriVo.Base.Properties.Resources;
 
 namespace GalriVo.Base.Storages

@@ -5,7 +5,6 @@ using System.Reflection;
 using GalriVo.Base.Comparers;
 using GalriVo.Base.Extensions;
 using GalriVo.Core.Types;
-using GalriVo.Core.Validations;
 
 namespace GalriVo.Base.Types
 {

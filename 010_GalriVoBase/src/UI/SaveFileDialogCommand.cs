@@ -1,8 +1,6 @@
 using GalriVo.Base.Commands;
-using GalriVo.Base.Commons;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Properties;
-using GalriVo.Base.StandardObjects;
 using GalriVo.Base.Storages;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;

@@ -15,7 +15,6 @@ using GalriVo.Base.Licenses;
 using GalriVo.Base.Options;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Properties;
-using GalriVo.Base.Reports;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Services;

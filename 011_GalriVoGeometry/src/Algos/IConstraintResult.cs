@@ -1,20 +1,11 @@
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Logging;
 using GalriVo.Geometry.Constraints;
 using GalriVo.Geometry.Assemblies;
-using GalriVo.Geometry.Positioning.Trimmed;
 using GalriVo.Geometry.Positioning.Constraints;
 using GalriVo.Geometry.Mechanisms;
-using GalriVo.Geometry.Mechanisms.Workpieces;
 using GalriVo.Geometry.Shapes;
-using GalriVo.Geometry.Shapes.Workpieces;
 using GalriVo.Geometry.Algos.Solvers;
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.Providers.Positions;
-using GalriVo.Geometry.Providers.Planes;
-using GalriVo.Geometry.Providers.Axes;
-using GalriVo.Base.Tools;
-using GalriVo.Geometry.Shapes.Systems;
 
 namespace GalriVo.Geometry.Algos
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Base.Geometry;
-using GalriVo.Geometry.Polydata;
 using GalriVo.Base.Extensions;
 
 namespace GalriVo.Geometry.Algos

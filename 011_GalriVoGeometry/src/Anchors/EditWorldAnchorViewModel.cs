@@ -1,10 +1,8 @@
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
-using GalriVo.Geometry.Albums;
 using GalriVo.Geometry.Animations;
 using GalriVo.Geometry.Materials;
 using GalriVo.Geometry.Meshes;
-using GalriVo.Geometry.Products;
 
 namespace GalriVo.Geometry.Anchors
 {

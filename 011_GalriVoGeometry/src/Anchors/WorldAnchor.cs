@@ -3,21 +3,16 @@ using System.Collections.Generic;
 using GalriVo.Base;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
-using GalriVo.Base.Effects;
-using GalriVo.Base.Enums;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Diagnostics;
-using GalriVo.Base.Graphics;
 using GalriVo.Geometry.Animations.Clips;
 using GalriVo.Geometry.Animations.KeyFrames;
-using GalriVo.Geometry.Interpolations;
 using GalriVo.Base.Editables;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Properties;
-using GalriVo.Geometry.Animations.Timings;
 using GalriVo.Base.Actions;
 
 namespace GalriVo.Geometry.Anchors

@@ -1,8 +1,6 @@
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Commands;
-using GalriVo.Geometry.Albums;
 using GalriVo.Geometry.Animations;
-using GalriVo.Geometry.Catalogues;
 
 namespace GalriVo.Geometry.Anchors
 {

@@ -9,7 +9,6 @@ using GalriVo.Geometry.Actions;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Extensions;
 using GalriVo.Geometry.Handles;
-using GalriVo.Geometry.Renderers;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Shapes;
 using System;

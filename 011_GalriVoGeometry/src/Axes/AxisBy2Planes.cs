@@ -10,7 +10,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Macros;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Serialization;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Macros;
 using GalriVo.Geometry.Providers;

@@ -9,7 +9,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Macros;
 using GalriVo.Base.RW.Serializers;

@@ -4,7 +4,6 @@ using GalriVo.Base.Documents;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.Extensions;
 using GalriVo.Geometry.Documents;
-using GalriVo.Geometry.Selections;
 using GalriVo.Geometry.Properties;
 
 namespace GalriVo.Geometry.Commands

@@ -9,9 +9,7 @@ using GalriVo.Base.UI;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Geometry.Commands;
 using GalriVo.Geometry.Documents;
-using GalriVo.Geometry.Geometries;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Views.Configurations;
 using System.Reflection;
 using System.Threading.Tasks;
 

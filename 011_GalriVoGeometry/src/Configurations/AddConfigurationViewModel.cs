@@ -5,8 +5,6 @@ namespace GalriVo.Geometry.Configurations
 	using GalriVo.Geometry.Documents;
 	using GalriVo.Geometry.Properties;
 	using GalriVo.Geometry.Scenes;
-	using GalriVo.Geometry.SceneObjectV1s;
-	using GalriVo.Geometry.Selection;
     using GalriVo.Geometry.Shapes;
 
 

@@ -28,7 +28,6 @@ namespace GalriVo.Geometry.Configurations
     using GalriVo.Geometry.Configurations.States;
     using GalriVo.Geometry.Documents;
     using GalriVo.Geometry.Kinematics;
-    using GalriVo.Geometry.Cameras;
     using GalriVo.Geometry.Comparers;
     using GalriVo.Geometry.Handles;
     using System;
@@ -43,11 +42,7 @@ namespace GalriVo.Geometry.Configurations
     using GalriVo.Base.Extensions;
     using System.Linq;
 
-    using GalriVo.Base.Enums;
-    using GalriVo.Base.Services.DataMining;
     using System.Runtime.CompilerServices;
-    using GalriVo.Geometry.Utilities.Traversers;
-    using GalriVo.Geometry.Finders;
 
     /// <summary>
     /// Configuration Class.

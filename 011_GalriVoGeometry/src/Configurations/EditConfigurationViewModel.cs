@@ -1,9 +1,7 @@
 using GalriVo.Base;
 using GalriVo.Base.Context;
-using GalriVo.Base.Software;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Views.Configurations;
 
 namespace GalriVo.Geometry.Configurations
 {

@@ -1,6 +1,5 @@
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Commands;
-using GalriVo.Base.Controls.ViewModels;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Documents;
 using GalriVo.Base.UI.ViewModels;

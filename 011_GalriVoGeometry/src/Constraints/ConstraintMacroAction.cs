@@ -7,8 +7,6 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.Attributes;
 using GalriVo.Geometry.Macros;
-using GalriVo.Geometry.Snaps;
-using GalriVo.Geometry.Styles;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Log;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;

@@ -16,7 +16,6 @@ using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Mechanisms.Joints;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Base.Editables.Descriptors;
 
 namespace GalriVo.Geometry.Constraints
 {

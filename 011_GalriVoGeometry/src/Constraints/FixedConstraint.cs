@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using GalriVo.Base;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
-using GalriVo.Base.Collections;
 using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;

@@ -5,7 +5,6 @@ using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Parameters.Types;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;

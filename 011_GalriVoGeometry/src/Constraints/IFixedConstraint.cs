@@ -1,7 +1,6 @@
 using GalriVo.Core.Attributes;
 using GalriVo.Base.Editables;
 using GalriVo.Geometry.Mechanisms;
-using GalriVo.Geometry.Types;
 using GalriVo.Geometry.Scenes;
 
 

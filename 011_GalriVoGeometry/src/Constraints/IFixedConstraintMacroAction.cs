@@ -1,6 +1,5 @@
 using System;
 using GalriVo.Base.Macros;
-using GalriVo.Geometry.Managers;
 using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Scenes;
 

@@ -1,9 +1,7 @@
 using GalriVo.Core.Attributes;
 using GalriVo.Base.Macros;
-using GalriVo.Geometry.Managers;
 using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Types;
 using GalriVo.Geometry.Providers;
 
 

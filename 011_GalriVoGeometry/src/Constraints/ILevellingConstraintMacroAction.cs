@@ -1,7 +1,5 @@
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Commands;
-using GalriVo.Geometry.Managers;
-using GalriVo.Geometry.Exceptions;
 using GalriVo.Geometry.Representations;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Editables;

@@ -1,8 +1,6 @@
 using GalriVo.Base.Editables;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Representations;
-using GalriVo.Geometry.Localization;
-using GalriVo.Geometry.Types;
 using GalriVo.Core.Attributes;
 
 

@@ -6,7 +6,6 @@ using GalriVo.Geometry.Providers;
 using GalriVo.Core.Attributes;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Mechanisms;
-using GalriVo.Geometry.Managers;
 
 
 namespace GalriVo.Geometry.Constraints

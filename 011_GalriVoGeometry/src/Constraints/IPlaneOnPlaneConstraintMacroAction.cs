@@ -1,6 +1,5 @@
 using GalriVo.Geometry.Providers;
 using GalriVo.Core.Attributes;
-using GalriVo.Geometry.Exceptions;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Editables;
 

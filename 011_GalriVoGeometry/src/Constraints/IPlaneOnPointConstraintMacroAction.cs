@@ -1,10 +1,8 @@
 using GalriVo.Geometry.Macros;
-using GalriVo.Geometry.Managers;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Curves;
 using GalriVo.Core.Attributes;
 using GalriVo.Base.Macros;
-using GalriVo.Geometry.Exceptions;
 using GalriVo.Base.Editables;
 
 

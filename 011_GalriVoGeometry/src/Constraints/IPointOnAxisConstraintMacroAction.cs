@@ -1,12 +1,9 @@
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.Exceptions;
 using GalriVo.Geometry.Macros;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Commands;
-using GalriVo.Geometry.Managers;
 using GalriVo.Base.Macros;
 using GalriVo.Core.Attributes;
-using GalriVo.Geometry.Localization;
 using GalriVo.Base.Editables;
 
 

@@ -1,10 +1,8 @@
-using GalriVo.Geometry.Localization;
 using GalriVo.Geometry.Macros;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Curves;
 using GalriVo.Core.Attributes;
 using GalriVo.Base.Macros;
-using GalriVo.Geometry.Exceptions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
 

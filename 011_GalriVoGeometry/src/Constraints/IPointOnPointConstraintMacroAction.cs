@@ -1,6 +1,5 @@
 using GalriVo.Geometry.Macros;
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.Exceptions;
 using GalriVo.Core.Attributes;
 using GalriVo.Base.Macros;
 using GalriVo.Geometry.Curves;

@@ -8,10 +8,8 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Editables.Repositories;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Nomenclatures;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
@@ -21,7 +19,6 @@ using GalriVo.Geometry.Mechanisms.Joints;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Properties;
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.Repositories;
 using GalriVo.Geometry.Scenes;
 
 namespace GalriVo.Geometry.Constraints

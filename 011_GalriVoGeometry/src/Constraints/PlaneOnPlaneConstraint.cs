@@ -13,7 +13,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.Validation;
 using GalriVo.Geometry.Documents;
 using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Mechanisms.Joints;

@@ -11,7 +11,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Presentations;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Services;
 using GalriVo.Base.Types;
@@ -22,7 +21,6 @@ using GalriVo.Geometry.Mechanisms.Joints;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Base.Editables.Descriptors;
 
 namespace GalriVo.Geometry.Constraints
 {

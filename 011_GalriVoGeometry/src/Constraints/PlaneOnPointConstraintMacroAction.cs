@@ -17,13 +17,10 @@ using GalriVo.Base.UI.Views;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Geometry.Actions;
 using GalriVo.Geometry.Extensions;
-using GalriVo.Geometry.Graphics;
 using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Mechanisms.Joints;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Wires;
-using GalriVo.Base.Editables.Descriptors;
 
 namespace GalriVo.Geometry.Constraints
 {

@@ -12,7 +12,6 @@ using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.RW.Deserializers;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Mechanisms;

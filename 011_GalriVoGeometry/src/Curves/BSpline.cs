@@ -7,7 +7,6 @@ using GalriVo.Base.Maths;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Properties;
-using GalriVo.Geometry.Rendering;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

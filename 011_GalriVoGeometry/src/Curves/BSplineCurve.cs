@@ -9,7 +9,6 @@ using GalriVo.Base;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Errors;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;

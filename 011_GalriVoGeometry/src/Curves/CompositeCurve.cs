@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using GalriVo.Geometry.Properties;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Events;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;

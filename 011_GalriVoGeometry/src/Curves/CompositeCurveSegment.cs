@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Events;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;

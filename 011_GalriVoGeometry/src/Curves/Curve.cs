@@ -19,11 +19,8 @@ using GalriVo.Base.UI.Views;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
-using GalriVo.Base.Validation;
 using GalriVo.Geometry.Attributes;
 using GalriVo.Geometry.Representations;
-using GalriVo.Geometry.Topology;
-using GalriVo.Geometry.Visitors;
 using GalriVo.Base.Parameters;
 using GalriVo.Geometry.Providers;
 

@@ -7,8 +7,6 @@ using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Geometry.ExactPolylines;
-using GalriVo.Geometry.Approximations.Curves;
 using GalriVo.Geometry.Properties;
 using System;
 using System.Collections.Generic;

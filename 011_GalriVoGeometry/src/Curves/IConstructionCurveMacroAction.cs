@@ -2,8 +2,6 @@ using System.Linq.Expressions;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Macros;
 using GalriVo.Base.UndoRedo;
-using GalriVo.Geometry.UndoRedo;
-using GalriVo.Base.Persistence;
 using GalriVo.Geometry.Macros;
 
 namespace GalriVo.Geometry.Curves

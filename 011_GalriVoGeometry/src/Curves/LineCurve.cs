@@ -15,14 +15,10 @@ using GalriVo.Base.Extensions;
 using GalriVo.Base.Formats;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Sets;
-using GalriVo.Base.Snap.Attractions;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Geometry.Attributes;
 using GalriVo.Geometry.Properties;
 using GalriVo.Geometry.Representations;
-using GalriVo.Geometry.Topology;
-using GalriVo.Geometry.Visitors;
 
 #endregion
 

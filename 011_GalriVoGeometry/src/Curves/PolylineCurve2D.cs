@@ -14,7 +14,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Selectors;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Properties;
 

@@ -6,18 +6,14 @@ using System.Resources;
 
 using GalriVo.Base;
 using GalriVo.Base.Attributes;
-using GalriVo.Base.Components;
 using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Macros;
-using GalriVo.Base.Rendering;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 
-using GalriVo.Core.Messaging;
-using GalriVo.Core.Messaging.Managers;
 
 
 namespace GalriVo.Geometry.Documents

@@ -6,7 +6,6 @@ using GalriVo.Base;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
-using GalriVo.Base.DataExchanges;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;

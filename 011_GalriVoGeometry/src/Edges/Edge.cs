@@ -2,7 +2,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Types.Asserts;
 using GalriVo.Base.UI.Views;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Providers;

@@ -1,7 +1,6 @@
 using GalriVo.Base;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
-using GalriVo.Base.DataExchanges;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;

@@ -9,8 +9,6 @@ using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UndoRedo;
-using GalriVo.Database;
-using GalriVo.Database.Extensions;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Extensions;
 using GalriVo.Geometry.Positioning;

@@ -4,8 +4,6 @@ using GalriVo.Base.Geometry;
 using GalriVo.Base.Macros;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Geometry.Serializables.Readers;
-using GalriVo.Geometry.Serializables.Writers;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;

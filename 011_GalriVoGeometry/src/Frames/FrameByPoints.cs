@@ -10,10 +10,7 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Macros;
-using GalriVo.Base.Messages;
-using GalriVo.Base.Selection;
 using GalriVo.Base.Types;
-using GalriVo.Base.Service;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 

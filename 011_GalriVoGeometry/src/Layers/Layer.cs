@@ -1,7 +1,6 @@
 namespace GalriVo.Geometry.Layers
 {
     using GalriVo.Base.Editables;
-    using GalriVo.Base.Exceptions;
     using GalriVo.Base.RW.Readers;
     using GalriVo.Base.Types;
     using GalriVo.Geometry.Comparers;
@@ -17,7 +16,6 @@ namespace GalriVo.Geometry.Layers
     using GalriVo.Base.Extensions;
     using GalriVo.Base.Attributes;
     using GalriVo.Base.RW.Serializers;
-    using GalriVo.Base.RW.Writers;
     using GalriVo.Base.Actions;
 
     [DebuggerDisplay("Layer {UserName} IsVisible={IsVisible} Scene object number={sceneObjectList.Count}")]

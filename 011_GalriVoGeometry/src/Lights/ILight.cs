@@ -1,7 +1,5 @@
 using System;
-using GalriVo.Base.Undoable;
 using GalriVo.Geometry.Assemblies;
-using GalriVo.Base.UI.Controls;
 using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Providers;
 using GalriVo.Base;
@@ -9,15 +7,11 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Macros;
 using GalriVo.Geometry.Mechanisms;
-using GalriVo.Base.Editables.Validators;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Base.Editables.Formatters;
-using GalriVo.Base.Undoable.Editables.Validators;
-using GalriVo.Base.Undoable.Editables.Formatters;
 using GalriVo.Geometry.Positioning;
 
 namespace GalriVo.Geometry.Lights

@@ -7,7 +7,6 @@ using GalriVo.Geometry.Layers;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Geometry;
-using GalriVo.Geometry.UI.ProviderViewModels;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Context;

@@ -1,8 +1,6 @@
 using GalriVo.Base;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Storages;
-using GalriVo.Base.Undoing;
-using GalriVo.Geometry.Interactions;
 using GalriVo.Geometry.Properties;
 using GalriVo.Geometry.Providers;
 using System.Collections.Generic;

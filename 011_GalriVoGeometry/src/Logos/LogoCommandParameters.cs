@@ -1,6 +1,4 @@
 using GalriVo.Base.Commands;
-using GalriVo.Base.Interactions;
-using GalriVo.Base.Selection;
 
 namespace GalriVo.Geometry.Logos
 {

@@ -5,9 +5,7 @@ using GalriVo.Geometry.Providers;
 using System;
 using GalriVo.Geometry.Edges;
 using GalriVo.Geometry.Curves;
-using GalriVo.Geometry.RW.Serializers;
 using GalriVo.Geometry.Macros;
-using GalriVo.Base.Undoable;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Documents;
 

@@ -4,7 +4,6 @@ using GalriVo.Base;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Events;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;

@@ -8,7 +8,6 @@ using GalriVo.Base.Macros;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Events;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
 using GalriVo.Base.UndoRedo;

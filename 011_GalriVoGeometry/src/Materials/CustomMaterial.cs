@@ -8,7 +8,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Grips;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Base.UndoRedo;

@@ -10,12 +10,8 @@ using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Base.Parameters;
-using GalriVo.Geometry.Geometries;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
-using GalriVo.Geometry.Materials.UI.ViewModels;
-using GalriVo.Geometry.Materials.UI.Views;
-using GalriVo.Geometry.Resources;
 
 namespace GalriVo.Geometry.Materials
 {

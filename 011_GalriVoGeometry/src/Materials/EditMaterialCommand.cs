@@ -1,7 +1,6 @@
 using GalriVo.Base.Commands;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Macros;
 using GalriVo.Base.UI.ViewModels;
@@ -11,7 +10,6 @@ using GalriVo.Geometry.Documents;
 using System;
 using System.Threading.Tasks;
 using System.Reflection;
-using GalriVo.Base.Log;
 using GalriVo.Geometry.Properties;
 
 namespace GalriVo.Geometry.Materials

@@ -13,9 +13,6 @@ using GalriVo.Base.Helpers;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Converters.DataModels;
-using GalriVo.Base.UI.Controls.Dependent;
-using GalriVo.Base.UI.DataModels;
 using GalriVo.Geometry.Properties;
 
 namespace GalriVo.Geometry.Materials

@@ -11,7 +11,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Scenes;
 using GalriVo.Base.Types;
 
 namespace GalriVo.Geometry.Materials

@@ -10,10 +10,8 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Extensions.Assertion;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Scenes;
 using GalriVo.Base.Types;
 using GalriVo.Core.Types;
 

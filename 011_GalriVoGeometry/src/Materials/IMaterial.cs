@@ -1,7 +1,5 @@
 using System;
-using GalriVo.Base.Undoable;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Base.UI.Controls;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Providers;
@@ -10,23 +8,15 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Macros;
 using GalriVo.Base.UI.Views;
-using GalriVo.Geometry.Materials.UI.ViewModels;
 using GalriVo.Geometry.Parameters;
-using GalriVo.Base.Parameters.Formats;
 using GalriVo.Base.Attributes;
 using GalriVo.Geometry.Macros;
-using GalriVo.Base.RW.Serializers.XML;
 using GalriVo.Geometry.Textures;
 using GalriVo.Geometry.Shapes;
-using GalriVo.Base.Editables.Validators;
 using GalriVo.Base.Documents;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Geometry.Mechanisms;
-using GalriVo.Base.Editables.Formatters;
-using GalriVo.Base.Undoable.Editables.Validators;
-using GalriVo.Base.Undoable.Editables.Formatters;
 using GalriVo.Geometry.Positioning;
-using GalriVo.Geometry.Positioning.Frames;
 using GalriVo.Base.Materials;
 
 namespace GalriVo.Geometry.Materials

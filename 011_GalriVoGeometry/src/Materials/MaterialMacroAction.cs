@@ -15,12 +15,8 @@ using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Base.Parameters;
-using GalriVo.Geometry.Geometries;
 using GalriVo.Base.Context;
 using GalriVo.Geometry.Macros;
-using GalriVo.Geometry.Materials.UI.ViewModels;
-using GalriVo.Geometry.Materials.UI.Views;
-using GalriVo.Geometry.Resources;
 
 namespace GalriVo.Geometry.Materials
 {

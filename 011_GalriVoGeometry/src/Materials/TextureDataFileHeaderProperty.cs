@@ -3,15 +3,11 @@ using GalriVo.Base.Actions;
 using GalriVo.Base;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Helpers;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Converters.DataModels;
-using GalriVo.Base.UI.Converters.Values;
-using GalriVo.Base.UI.DataModels;
 using GalriVo.Base.UI.Views;
 using GalriVo.Base.UndoRedo;
 

@@ -11,7 +11,6 @@ using GalriVo.Base.Helpers;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Controls.Dependent;
 
 namespace GalriVo.Geometry.Materials
 {

@@ -4,10 +4,8 @@ using System;
 using System.Collections.Generic;
 
 using GalriVo.Geometry.Mechanisms.Joints;
-using GalriVo.Geometry.Mechanisms.Specialized;
 
 using GalriVo.Base;
-using GalriVo.Base.TypeExtensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;

@@ -1,7 +1,5 @@
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Interfaces;
 using GalriVo.Geometry.Constraints;
-using GalriVo.Geometry.Constraints.Impl;
 using GalriVo.Geometry.Mechanisms.Joints;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Positioning.Constraints;

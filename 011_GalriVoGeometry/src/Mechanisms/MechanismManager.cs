@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Constraints;
-using GalriVo.Geometry.Elements;
 using GalriVo.Geometry.Scenes;
 
 namespace GalriVo.Geometry.Mechanisms

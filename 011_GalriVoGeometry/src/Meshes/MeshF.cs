@@ -16,7 +16,6 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Meshes.Browsers;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Streams;
 
 namespace GalriVo.Geometry.Meshes
 {

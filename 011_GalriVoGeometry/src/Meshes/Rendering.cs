@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using GalriVo.Base.Context;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Streamers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Meshes.Browsers;

@@ -1,8 +1,6 @@
 using GalriVo.Base.Commands;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Localization;
 using GalriVo.Base.Storages;
-using GalriVo.Core.Entities;
 using GalriVo.Geometry.Animations;
 using GalriVo.Geometry.Properties;
 using GalriVo.Geometry.Scenes;

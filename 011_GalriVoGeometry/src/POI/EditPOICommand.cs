@@ -1,7 +1,6 @@
 using GalriVo.Base.Commands;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Macros;
-using GalriVo.Base.Reflection;
 using GalriVo.Base.Storages;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;

@@ -5,16 +5,13 @@ using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Storages;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Visuals;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Actions;
 using GalriVo.Geometry.Animations;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.GatheringPlaces;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.SceneProperties;
 using GalriVo.Geometry.Configurations;
-using GalriVo.Geometry.PerformanceMetrics;
 
 using GalriVo.Geometry.Properties;
 

@@ -9,7 +9,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Streamers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Properties;
 using GalriVo.Geometry.Providers;

@@ -8,7 +8,6 @@ using GalriVo.Base.Types;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Views.Points;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

@@ -34,8 +34,6 @@ using System.Collections.Generic;
 using GalriVo.Geometry.Algos.Trees;
 using GalriVo.Geometry.Animations;
 using System.Threading.Tasks;
-using GalriVo.Geometry.Layers.Convertors;
-using GalriVo.Geometry.Layers.Serializers;
 
 namespace GalriVo.Geometry.Scenes
 {

@@ -1,13 +1,8 @@
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Tags;
 using GalriVo.Geometry.Assemblies;
-using GalriVo.Geometry.Attachers;
 using GalriVo.Geometry.Documents;
 using GalriVo.Geometry.Handles;
-using GalriVo.Geometry.Layers.Convertors;
-using GalriVo.Geometry.Layers.Serializers;
-using GalriVo.Geometry.Paths;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.UI;

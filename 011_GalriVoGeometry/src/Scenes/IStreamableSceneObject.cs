@@ -1,8 +1,6 @@
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Modifications;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Handles;
-using GalriVo.Geometry.Modifications;
 using System.IO;
 
 namespace GalriVo.Geometry.Scenes

@@ -1,5 +1,4 @@
 using GalriVo.Geometry.Positioning;
-using GalriVo.Geometry.Types;
 
 namespace GalriVo.Geometry.Scenes
 {

@@ -9,7 +9,6 @@ using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Comparers;
 using GalriVo.Geometry.Parameters;
 using GalriVo.Geometry.Positioning;
-using GalriVo.Geometry.Reflection.Serializers;
 using GalriVo.Geometry.Shapes;
 using GalriVo.Geometry.Configurations;
 using GalriVo.Geometry.Kinematics;
@@ -24,10 +23,8 @@ using GalriVo.Geometry.SpatialMappingResult;
 
 using GalriVo.Base.Actions;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Editables.Labels;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Providers;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Attributes;
 

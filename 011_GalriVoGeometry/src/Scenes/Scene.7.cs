@@ -3,17 +3,14 @@ using GalriVo.Base;
 using GalriVo.Base.Comparers;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.RW.Exceptions;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Writers;
 using GalriVo.Geometry.Anchors;
 using GalriVo.Geometry.Annotations;
 using GalriVo.Geometry.ArFeatures;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Comparers;
 using GalriVo.Geometry.Configurations;
-using GalriVo.Geometry.Feature;
 using GalriVo.Geometry.GatheringPlaces;
 using GalriVo.Geometry.Layers;
 using GalriVo.Geometry.Lights;
@@ -25,7 +22,6 @@ using GalriVo.Geometry.ReflectionProbes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.Geometry.SpatialMappingResult;
 using GalriVo.Geometry.Textures;
-using GalriVo.Geometry.UI.Editors;
 
 namespace GalriVo.Geometry.Scenes
 {

@@ -3,20 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using GalriVo.Base.Actions;
-using GalriVo.Base.Arguments;
 using GalriVo.Base.Comparers;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Images;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Maths;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.DataTemplates;
-using GalriVo.Base.UI.Files;
-using GalriVo.Base.UI.Framebuffers;
-using GalriVo.Base.UI.Inputs.Mouse;
-using GalriVo.Base.UI.IO;
-using GalriVo.Base.UI.Service;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Geometry.Actions;
@@ -30,7 +22,6 @@ using GalriVo.Geometry.Comparers;
 using GalriVo.Geometry.Configurations;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Documents;
-using GalriVo.Geometry.ExternalReferences;
 using GalriVo.Geometry.Frames;
 using GalriVo.Geometry.GatheringPlaces;
 using GalriVo.Geometry.Handles;
@@ -49,7 +40,6 @@ using GalriVo.Geometry.ReflectionProbes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.Geometry.SpatialMappingResult;
 using GalriVo.Geometry.Textures;
-using GalriVo.Geometry.Visitors;
 
 namespace GalriVo.Geometry.Scenes
 {

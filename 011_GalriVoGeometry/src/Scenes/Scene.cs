@@ -1,6 +1,5 @@
 using GalriVo.Base.Actions;
 using GalriVo.Base.Comparers;
-using GalriVo.Base.Document;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.UI.Views;
@@ -20,13 +19,11 @@ using GalriVo.Geometry.Configurations;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Frames;
 using GalriVo.Geometry.Axes;
-using GalriVo.Geometry.Geometries;
 using GalriVo.Geometry.GatheringPlaces;
 using GalriVo.Geometry.Handles;
 using GalriVo.Geometry.Layers;
 using GalriVo.Geometry.Lights;
 using GalriVo.Geometry.Logos;
-using GalriVo.Geometry.Notifications;
 using GalriVo.Geometry.Parameters;
 using GalriVo.Geometry.Points;
 using GalriVo.Geometry.Planes;
@@ -37,14 +34,11 @@ using GalriVo.Geometry.Materials;
 using GalriVo.Geometry.Shapes;
 using GalriVo.Geometry.SpatialMappingResult;
 using GalriVo.Geometry.Textures;
-using GalriVo.Geometry.Wizard;
 using GalriVo.Geometry.ReflectionProbes;
 using GalriVo.Geometry.Anchors;
-using GalriVo.Geometry.Disposables;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Attributes;
-using GalriVo.Base.UI.ActionProvisions;
 
 namespace GalriVo.Geometry.Scenes
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GalriVo.Base.Tags;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.UI;
 

@@ -1,10 +1,7 @@
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Tables.Metadata;
 using GalriVo.Base.Types;
-using GalriVo.Base.Undo;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.SelectionDescriptors;
 
 namespace GalriVo.Geometry.Shapes
 {

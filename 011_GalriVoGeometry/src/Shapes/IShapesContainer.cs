@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using GalriVo.Base.Tables.Enumerators;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.SelectionDescriptors;
 
 namespace GalriVo.Geometry.Shapes
 {

@@ -1,16 +1,11 @@
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Math;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Tables;
-using GalriVo.Base.Tables.Metadata;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UI.Views;
-using GalriVo.Base.Undo;
 using GalriVo.Geometry.Assemblies;
-using GalriVo.Geometry.Labels;
 using GalriVo.Geometry.Meshes;
 using GalriVo.Geometry.Meshes.Browsers;
 using GalriVo.Geometry.Meshes.Makers;
@@ -20,20 +15,6 @@ using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Representations;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.SelectionDescriptors;
-using GalriVo.Geometry.VertexTableProcessors.CleanUpVTP;
-using GalriVo.Geometry.VertexTableProcessors.GeneratorVTP;
-using GalriVo.Geometry.VertexTableProcessors.InvertorVTP;
-using GalriVo.Geometry.VertexTableProcessors.NormalizerVTP;
-using GalriVo.Geometry.VertexTableProcessors.PackerVTP;
-using GalriVo.Geometry.VertexTableProcessors.RemoverVTP;
-using GalriVo.Geometry.VertexTableProcessors.RepackerVTP;
-using GalriVo.Geometry.VertexTableProcessors.RepairerVTP;
-using GalriVo.Geometry.VertexTableProcessors.SmootherVTP;
-using GalriVo.Geometry.VertexTableProcessors.TessellatorVTP;
-using GalriVo.Geometry.VertexTableProcessors.TopoExtractorVTP;
-using GalriVo.Geometry.VertexTableProcessors.TopologicalScannerVTP;
-using GalriVo.Geometry.VertexTableProcessors.TopologicalScannerVTP.TraversableGraphOutput;
 
 namespace GalriVo.Geometry.Shapes
 {

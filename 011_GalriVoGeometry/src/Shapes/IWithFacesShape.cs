@@ -5,7 +5,6 @@ using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Helpers;
 using GalriVo.Geometry.Meshes;
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.RW.Meshes;
 using GalriVo.Geometry.UI;
 using System.Collections.Generic;
 

@@ -6,18 +6,14 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
-using GalriVo.Base.Computations;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Base.Types;
-using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Graph;
 
 using GalriVo.Geometry.Extensions;
 using GalriVo.Geometry.Meshes;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.Graph;
 
 namespace GalriVo.Geometry.Shapes
 {

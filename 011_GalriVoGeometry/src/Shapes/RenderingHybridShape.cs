@@ -8,9 +8,6 @@ using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Geometry;
-using GalriVo.Base.Exceptions;
-using GalriVo.Base.Computations;
-using GalriVo.Base.ComponentModel;
 
 using GalriVo.Geometry.Algos.PlaneFinder;
 using GalriVo.Geometry.Surfaces;
@@ -20,11 +17,7 @@ using GalriVo.Geometry.Meshes;
 using GalriVo.Geometry.Meshes.Browsers;
 using GalriVo.Geometry.Meshes.Readers;
 using GalriVo.Geometry.Meshes.Makers;
-using GalriVo.Geometry.Transformations;
-using GalriVo.Geometry.Modifs.MeshMod;
-using GalriVo.Geometry.Modifs.MeshMod.RenderingMesh;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Coloring;
 using GalriVo.Geometry.Providers;
 
 namespace GalriVo.Geometry.Shapes

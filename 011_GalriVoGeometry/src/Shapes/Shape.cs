@@ -14,7 +14,6 @@ namespace GalriVo.Geometry.Shapes
     using GalriVo.Base.Attributes;
     using GalriVo.Base.Context;
     using GalriVo.Base.Editables;
-    using GalriVo.Base.Environments;
     using GalriVo.Base.Extensions;
     using GalriVo.Base.Formats;
     using GalriVo.Base.Geometry;

@@ -15,12 +15,10 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Constraints;
-using GalriVo.Geometry.Displays;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Representations;
-using GalriVo.Geometry.Resources;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.UI;
 

@@ -1,4 +1,3 @@
-using GalriVo.Base.Exceptions;
 using GalriVo.Base.Geometry;
 using GalriVo.Core.Types;
 using GalriVo.Geometry.Meshes;

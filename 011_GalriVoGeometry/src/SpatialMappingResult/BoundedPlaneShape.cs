@@ -10,7 +10,6 @@ using GalriVo.Base.UndoRedo;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Meshes.Makers;
-using GalriVo.Geometry.MetaData;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;

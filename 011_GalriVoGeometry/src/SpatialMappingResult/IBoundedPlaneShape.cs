@@ -4,20 +4,16 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.RW;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Texts;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Geometry.Attributes;
 using GalriVo.Geometry.Faces;
-using GalriVo.Geometry.Graphs;
 using GalriVo.Geometry.Helpers;
 using GalriVo.Geometry.Meshes;
 using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Providers;
-using GalriVo.Geometry.RW.Meshes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.Geometry.UI;
-using GalriVo.Geometry.UndoRedo;
 using System;
 
 namespace GalriVo.Geometry.SpatialMappingResult

@@ -5,7 +5,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Types;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Serializers;
 using GalriVo.Base.UndoRedo;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using GalriVo.Base.Formats;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Serializers.Fast;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Algos;
 using GalriVo.Geometry.Curves;

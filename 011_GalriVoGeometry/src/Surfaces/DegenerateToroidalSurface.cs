@@ -9,7 +9,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Serializers.Fast;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Meshes;
 using GalriVo.Geometry.Properties;

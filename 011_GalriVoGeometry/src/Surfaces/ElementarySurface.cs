@@ -4,7 +4,6 @@ namespace GalriVo.Geometry.Surfaces
     using System.Collections.Generic;
     using GalriVo.Base.Context;
     using GalriVo.Base.Editables;
-    using GalriVo.Base.Engine;
 
     /// <summary>
     /// Base of surfaces placed by a referenced frame; the frame is shared by reference, not owned.

@@ -1,5 +1,4 @@
 using GalriVo.Base.Editables;
-using GalriVo.Geometry.Charts;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Surfaces;
 

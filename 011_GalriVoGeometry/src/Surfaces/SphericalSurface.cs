@@ -12,7 +12,6 @@ using GalriVo.Base.Types;
 using GalriVo.Geometry.Algos;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Properties;
-using GalriVo.Geometry.Surfaces.Makers;
 
 using System;
 using System.Collections.Generic;

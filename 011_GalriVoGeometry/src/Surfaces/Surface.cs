@@ -11,7 +11,6 @@ using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Maths;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.Signatures;
 using GalriVo.Base.Types;
 using GalriVo.Base.UndoRedo;
 using GalriVo.Geometry.Curves;

@@ -8,7 +8,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.RW.Serializers.Fast;
 using GalriVo.Geometry.Curves;
 
 namespace GalriVo.Geometry.Surfaces

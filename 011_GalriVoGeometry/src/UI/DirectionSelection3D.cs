@@ -1,5 +1,4 @@
 using GalriVo.Base.Editables;
-using GalriVo.Base.Events;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;

@@ -1,7 +1,4 @@
 using GalriVo.Geometry.Actions;
-using GalriVo.Geometry.Actions.Generic;
-using GalriVo.Geometry.Actions.Specifics;
-using GalriVo.Geometry.Helpers.Selections_Views;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Shapes;
 

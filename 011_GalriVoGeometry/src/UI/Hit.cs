@@ -1,4 +1,3 @@
-using GalriVo.Geometry.Hands.MouseKeyboards;
 using GalriVo.Geometry.Meshes.Browsers;
 using GalriVo.Geometry.Scenes;
 using System;

@@ -1,7 +1,6 @@
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 
-using GalriVo.Base.Materialz;
 using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;
 

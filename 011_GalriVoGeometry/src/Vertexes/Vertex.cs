@@ -2,7 +2,6 @@ using GalriVo.Base;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Geometry.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using GalriVo.Base;
 using GalriVo.Base.Attributes;
-using GalriVo.Base.Collections;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;

@@ -1,4 +1,3 @@
-using GalriVo.Base.Geometry.Colors;
 
 namespace GalriVo.RW.Step.Items
 {

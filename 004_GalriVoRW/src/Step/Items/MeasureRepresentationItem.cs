@@ -1,4 +1,3 @@
-using GalriVo.RW.Step.Geometry;
 
 namespace GalriVo.RW.Step.Items
 {

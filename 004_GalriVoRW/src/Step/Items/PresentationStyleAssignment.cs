@@ -1,4 +1,3 @@
-using GalriVo.RW.Step.Geometry;
 using System.Collections.Generic;
 
 namespace GalriVo.RW.Step.Items

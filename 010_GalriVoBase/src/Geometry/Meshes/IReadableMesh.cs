@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System;
 
-using GalriVo.Base.Exceptions;
 
 namespace GalriVo.Base.Geometry.Meshes
 {

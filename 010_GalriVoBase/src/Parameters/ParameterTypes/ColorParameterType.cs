@@ -5,7 +5,6 @@ using GalriVo.Base.Comparers;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters.Queries;
-using GalriVo.Base.Parameters.ValueProviders;
 
 namespace GalriVo.Base.Parameters.ParameterTypes
 {

@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using GalriVo.Base.Extensions;
-using GalriVo.Base.Parameters.Exceptions;
 using GalriVo.Base.Parameters.ParameterInfos;
 using GalriVo.Base.Parameters.Queries;
 using GalriVo.Base.Parameters.Validation;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Threading;
 
 using GalriVo.Base.Context;
-using GalriVo.Base.CoreSurrogates;
 using GalriVo.Core.Context;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;

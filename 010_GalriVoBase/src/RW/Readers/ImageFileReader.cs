@@ -6,7 +6,6 @@ using System.IO;
 using System.Threading;
 
 using GalriVo.Base.Context;
-using GalriVo.Base.CoreSurrogates;
 using GalriVo.Base.Extensions;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;

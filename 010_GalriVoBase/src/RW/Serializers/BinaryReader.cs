@@ -4,7 +4,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Properties;
 using GalriVo.Base.Types;
-using GalriVo.Base.Utils;
 using GalriVo.Core.Logs;
 using GalriVo.Core.Types;
 using Unity.IL2CPP.CompilerServices;

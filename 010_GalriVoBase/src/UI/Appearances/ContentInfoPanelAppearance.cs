@@ -6,7 +6,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Views.PanelViews;
 
 namespace GalriVo.Base.UI.Appearances
 {

@@ -4,7 +4,6 @@ using System.Runtime.Serialization;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Types;
-using GalriVo.Base.UI.Views.PanelViews;
 
 namespace GalriVo.Base.UI.Appearances
 {

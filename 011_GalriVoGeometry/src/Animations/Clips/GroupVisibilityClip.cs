@@ -2,7 +2,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Animations.KeyFrames;
-using GalriVo.Geometry.Animations.Properties;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,7 +11,6 @@ using System.Xml.Serialization;
 using GalriVo.Geometry.Kinematics;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Context;
-using GalriVo.Geometry.Animations.Tracks;
 using GalriVo.Geometry.Scenes;
 
 namespace GalriVo.Geometry.Animations.Clips

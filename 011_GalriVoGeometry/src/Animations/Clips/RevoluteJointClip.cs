@@ -2,7 +2,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Animations.KeyFrames;
-using GalriVo.Geometry.Animations.Properties;
 using GalriVo.Geometry.Kinematics;
 using GalriVo.Geometry.Kinematics.Joints;
 using System;
@@ -11,7 +10,6 @@ using System.Diagnostics;
 using System.Runtime.Serialization;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Context;
-using GalriVo.Geometry.Animations.Tracks;
 
 namespace GalriVo.Geometry.Animations.Clips
 {

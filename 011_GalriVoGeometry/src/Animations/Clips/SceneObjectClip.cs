@@ -7,7 +7,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Base.UI.Actions;
 using GalriVo.Geometry.Animations.KeyFrames;
 using GalriVo.Geometry.Scenes;
 using System.Runtime.Serialization;

@@ -3,8 +3,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Geometry.Animations.Properties;
-using GalriVo.Geometry.Files;
 using GalriVo.Geometry.Kinematics;
 using GalriVo.Geometry.Kinematics.Joints;
 using GalriVo.Geometry.Scenes;

@@ -1,14 +1,10 @@
 using GalriVo.Base;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
-using GalriVo.Base.Editables.Formatters;
-using GalriVo.Base.Editables.Validators;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Macros;
 using GalriVo.Base.Parameters;
 using GalriVo.Geometry.Macros;
-using GalriVo.Geometry.UI.ViewModels.Kinematics.Joints;
-using GalriVo.Geometry.UI.Views.Kinematics.Joints;
 using System;
 
 namespace GalriVo.Geometry.Kinematics.Joints

@@ -1,6 +1,4 @@
-using GalriVo.Base.Undoable;
 using GalriVo.Geometry.Assemblies;
-using GalriVo.Base.UI.Controls;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Editables;
 using GalriVo.Geometry.Providers;
@@ -9,11 +7,7 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Parameters;
 using GalriVo.Base.Macros;
 using GalriVo.Geometry.Mechanisms;
-using GalriVo.Base.Editables.Validators;
 using GalriVo.Base.Documents;
-using GalriVo.Base.Editables.Formatters;
-using GalriVo.Base.Undoable.Editables.Validators;
-using GalriVo.Base.Undoable.Editables.Formatters;
 
 namespace GalriVo.Geometry.Kinematics.Joints
 {

@@ -11,7 +11,6 @@ using GalriVo.Base.Macros;
 using GalriVo.Base.RW;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Base.Visualization;
 
 namespace GalriVo.Geometry.Kinematics.Joints
 {

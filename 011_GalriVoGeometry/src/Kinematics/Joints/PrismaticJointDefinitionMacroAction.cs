@@ -5,7 +5,6 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Macros;
 using GalriVo.Base.RW.Serializers;
-using GalriVo.Geometry.Core;
 using GalriVo.Base.Extensions;
 using System.Runtime.Serialization;
 using GalriVo.Base.Types;

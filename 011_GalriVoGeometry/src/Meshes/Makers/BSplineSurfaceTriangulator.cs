@@ -1,16 +1,9 @@
-using GalriVo.Base.Collections.Node;
-using GalriVo.Base.Collections.Nodes;
 using GalriVo.Base.Geometry;
-using GalriVo.Configurations;
-using GalriVo.Core.Variables;
-using GalriVo.Geometry.Data;
 using GalriVo.Geometry.Meshes.Writers;
 using GalriVo.Geometry.Surfaces;
 using GalriVo.Base.Maths;
 using GalriVo.Base.Extensions;
-using GalriVo.Geometry.Extensions.Constructors;
 using GalriVo.Geometry.Curves;
-using GalriVo.Geometry.Extensions.Curves;
 using static GalriVo.Geometry.Meshes.Makers.MeshMaker;
 
 namespace GalriVo.Geometry.Meshes.Makers

@@ -1,7 +1,5 @@
 using GalriVo.Base.Geometry;
-using GalriVo.Core.Collections;
 using GalriVo.Core.Logs;
-using GalriVo.Core.Operations;
 using GalriVo.Geometry.Algos;
 using GalriVo.Geometry.Algos.Triangulation;
 using GalriVo.Geometry.Curves;
@@ -26,7 +24,6 @@ using GalriVo.Core.Types;
 using GalriVo.Geometry.Algos.TriangleNet.Geometry;
 using GalriVo.Geometry.Algos.TriangleNet.Meshing;
 using GalriVo.Geometry.Meshes.Browsers;
-using GalriVo.Geometry.Meshes.Facets;
 using Polygon = GalriVo.Geometry.Algos.TriangleNet.Geometry.Polygon;
 using Point = GalriVo.Base.Geometry.Point;
 using Contour = GalriVo.Geometry.Algos.Triangulation.Contour;

@@ -3,7 +3,6 @@ using GalriVo.Base.Geometry;
 using GalriVo.Base.Numerics;
 using GalriVo.Geometry.Algos;
 using GalriVo.Geometry.Meshes.Browsers;
-using GalriVo.Geometry.Meshes.Structures;
 using GalriVo.Geometry.Meshes.Writers;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Surfaces;

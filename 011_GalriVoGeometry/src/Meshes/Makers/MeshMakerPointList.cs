@@ -1,16 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using GalriVo.Base.Collections;
-using GalriVo.Base.Collections.Leafs;
-using GalriVo.Base.Collections.Nodes;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Maths;
-using GalriVo.Core.Variables;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Extensions;
-using GalriVo.Geometry.Extensions.Curves;
 using GalriVo.Geometry.Meshes;
 
 namespace GalriVo.Geometry.Meshes.Makers

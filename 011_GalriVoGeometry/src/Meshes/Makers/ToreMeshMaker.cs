@@ -2,7 +2,6 @@ using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Meshes.Browsers;
 using GalriVo.Geometry.Meshes.Writers;
 using GalriVo.Geometry.Scenes;
-using GalriVo.Geometry.Scenes.Browsers;
 using GalriVo.Geometry.Shapes;
 
 namespace GalriVo.Geometry.Meshes.Makers

@@ -1,4 +1,3 @@
-using GalriVo.Geometry.Meshes.Exceptions;
 using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Meshes.Browsers;
 

@@ -1,7 +1,6 @@
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Geometry.Meshes;
 using GalriVo.Core.Types;
-using GalriVo.Geometry.Meshes.Exceptions;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;

@@ -1,7 +1,6 @@
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Geometry.Meshes;
 using GalriVo.Geometry.Meshes.Browsers;
-using GalriVo.Geometry.Meshes.Exceptions;
 
 namespace GalriVo.Geometry.Meshes.Writers {
     /// <summary>

@@ -1,7 +1,5 @@
 using GalriVo.Geometry;
-using GalriVo.RW.Express.Exceptions;
 using GalriVo.RW.Express.Syntaxes;
-using GalriVo.RW.Ifc.Exceptions;
 using GalriVo.RW.Ifc.ItemMappers;
 
 namespace GalriVo.RW.Geometry.Ifc.Mappers

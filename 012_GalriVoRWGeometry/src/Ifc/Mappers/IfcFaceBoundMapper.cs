@@ -1,7 +1,5 @@
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Loops;
-using GalriVo.RW.Express.Exceptions;
-using GalriVo.RW.Express.Expressions;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Ifc.ItemMappers;
 

@@ -1,15 +1,9 @@
-using GalriVo.Base.Constant;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Loops;
 using GalriVo.Geometry.Surfaces;
-using GalriVo.RW.Express.Exceptions;
-using GalriVo.RW.Express.Expressions;
-using GalriVo.RW.Express.Expressions.Generic;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Geometry.Step.Extensions;
-using GalriVo.RW.Ifc.Exceptions;
 using GalriVo.RW.Ifc.ItemMappers;
-using GalriVo.RW.Ifc.Parameters;
 using Geometry = GalriVo.Geometry;
 
 namespace GalriVo.RW.Geometry.Ifc.Mappers

@@ -2,12 +2,8 @@ using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Loops;
 using GalriVo.Geometry.Shapes;
-using GalriVo.Geometry.Wires;
-using GalriVo.RW.Express.Exceptions;
-using GalriVo.RW.Express.Expressions;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Geometry.Ifc.Extensions;
-using GalriVo.RW.Ifc.Exceptions;
 using GalriVo.RW.Ifc.ItemMappers;
 
 namespace GalriVo.RW.Geometry.Ifc.Mappers

@@ -1,10 +1,7 @@
 using GalriVo.Geometry;
 using GalriVo.Geometry.Loops;
 using GalriVo.Geometry.Points;
-using GalriVo.RW.Express.Exceptions;
-using GalriVo.RW.Express.Expressions;
 using GalriVo.RW.Express.Syntaxes;
-using GalriVo.RW.Ifc.Exceptions;
 using GalriVo.RW.Ifc.ItemMappers;
 using System.Collections.Generic;
 

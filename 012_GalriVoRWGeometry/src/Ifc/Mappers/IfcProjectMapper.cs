@@ -1,9 +1,4 @@
-using GalriVo.Base.Constant;
-using GalriVo.RW.Express.Exceptions;
-using GalriVo.RW.Express.Expressions;
-using GalriVo.RW.Express.Expressions.Generic;
 using GalriVo.RW.Express.Syntaxes;
-using GalriVo.RW.Ifc.Exceptions;
 using GalriVo.RW.Ifc.Items;
 using GalriVo.RW.Ifc.ItemMappers;
 using System;

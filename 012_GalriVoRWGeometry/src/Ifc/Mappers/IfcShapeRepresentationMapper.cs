@@ -1,7 +1,6 @@
 using GalriVo.RW.Geometry.Ifc.Items;
 using GalriVo.RW.Ifc.Items;
 using GalriVo.RW.Ifc.ItemMappers;
-using GalriVo.RW.Ifc.Parameters;
 using System.Collections.Generic;
 using Reference = GalriVo.Base.Editables.Referenceable;
 

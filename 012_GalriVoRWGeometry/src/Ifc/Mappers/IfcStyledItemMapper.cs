@@ -1,6 +1,5 @@
 using GalriVo.RW.Ifc.Items;
 using GalriVo.RW.Ifc.ItemMappers;
-using GalriVo.RW.Ifc.Parameters;
 using Geometry = GalriVo.Geometry;
 
 namespace GalriVo.RW.Geometry.Ifc.Mappers

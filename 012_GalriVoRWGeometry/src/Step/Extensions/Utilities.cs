@@ -4,9 +4,7 @@ using GalriVo.RW.Express;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Geometry.Step.Items;
 using GalriVo.Geometry.Assemblies;
-using GalriVo.RW.Step.Syntaxes;
 using GalriVo.Base.Geometry;
-using GalriVo.RW.Step.Assemblies;
 
 namespace GalriVo.RW.Geometry.Step.Extensions;
 

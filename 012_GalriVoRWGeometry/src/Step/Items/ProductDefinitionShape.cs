@@ -1,7 +1,5 @@
 using GalriVo.Base.Editables;
-using GalriVo.Base.Indexes;
 using GalriVo.Base.Types;
-using GalriVo.RW.Step.Contexts;
 using GalriVo.RW.Express;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Step.Items;

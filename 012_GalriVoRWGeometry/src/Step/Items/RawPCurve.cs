@@ -1,4 +1,3 @@
-using GalriVo.Base.Indexes;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Surfaces;
 

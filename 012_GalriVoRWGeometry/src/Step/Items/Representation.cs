@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GalriVo.Base.Indexes;
 using GalriVo.RW.Express;
 using GalriVo.RW.Step.Items;
 using GalriVo.RW.Express.Syntaxes;

@@ -1,4 +1,3 @@
-using GalriVo.Base.Collections;
 using GalriVo.Base.Editables;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Surfaces;

@@ -2,7 +2,6 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 {
     using System;
     using System.Diagnostics.CodeAnalysis;
-    using GalriVo.Base.ExtensionMethods;
     using GalriVo.Geometry.Curves;
     using GalriVo.Geometry.Edges;
     using GalriVo.Geometry.Vertexes;

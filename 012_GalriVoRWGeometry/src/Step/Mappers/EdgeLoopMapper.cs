@@ -2,7 +2,6 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 {
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
-    using GalriVo.Base.ExtensionMethods;
     using GalriVo.Geometry.Edges;
     using GalriVo.Geometry.Loops;
     using GalriVo.RW.Express;

@@ -2,7 +2,6 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 {
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
-    using GalriVo.Base.ExtensionMethods;
     using GalriVo.Geometry.Faces;
     using GalriVo.Geometry.Surfaces;
     using GalriVo.RW.Express;

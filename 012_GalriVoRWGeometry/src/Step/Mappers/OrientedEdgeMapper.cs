@@ -1,7 +1,6 @@
 namespace GalriVo.RW.Geometry.Step.Mappers
 {
     using System.Diagnostics.CodeAnalysis;
-    using GalriVo.Base.ExtensionMethods;
     using GalriVo.Geometry.Edges;
     using GalriVo.Geometry.Vertexes;
     using GalriVo.RW.Step.ItemMappers;

@@ -6,7 +6,6 @@ using GalriVo.Base.Parameters.Units;
 using GalriVo.Base.Types;
 using GalriVo.Core.Geometry;
 using GalriVo.Geometry;
-using GalriVo.Geometry.Raw;
 
 namespace GalriVo.RW.Fbx
 {

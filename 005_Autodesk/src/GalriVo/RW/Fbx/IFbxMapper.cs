@@ -4,7 +4,6 @@ using GalriVo.Base.Assets;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Geometry;
 using GalriVo.Geometry;
-using GalriVo.Geometry.Raw;
 
 namespace GalriVo.RW.Fbx
 {

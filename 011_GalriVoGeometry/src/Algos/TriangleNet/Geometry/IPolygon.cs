@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GalriVo.Geometry.Exceptions;
 
 namespace GalriVo.Geometry.Algos.TriangleNet.Geometry
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using GalriVo.Geometry.Algos.TriangleNet.Geometry;
-using GalriVo.Geometry.Algos.TriangleNet.Topology;
 
 namespace GalriVo.Geometry.Algos.TriangleNet.Meshing {
     /// <summary>

@@ -1,4 +1,3 @@
-using GalriVo.Geometry.Algos.TriangleNet.Topology.DCEL;
 
 namespace GalriVo.Geometry.Algos.TriangleNet.Voronoi
 {
