@@ -29,5 +29,10 @@ namespace GalriVo.Core.Context
         /// The mac platform.
         /// </summary>
         Mac = 4,
+
+        /// <summary>
+        /// Any desktop platform.
+        /// </summary>
+        Desktop = 5,
     }
 }

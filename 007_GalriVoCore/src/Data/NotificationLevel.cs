@@ -29,5 +29,10 @@ namespace GalriVo.Core.Data
         [LocalisableDescription("NotificationType_Error", typeof(Properties.Resources))]
         [EnumMember()]
         Error = 2,
+
+        /// <summary>
+        /// Same as <see cref="Info"/>.
+        /// </summary>
+        Information = Info,
     }
 }

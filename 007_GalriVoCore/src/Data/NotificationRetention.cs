@@ -25,5 +25,17 @@ namespace GalriVo.Core.Data
         /// </summary>
         [EnumMember]
         SeeByUser = 2,
+
+        /// <summary>
+        /// No retention.
+        /// </summary>
+        [EnumMember]
+        None = 3,
+
+        /// <summary>
+        /// Kept for a number of days.
+        /// </summary>
+        [EnumMember]
+        NumberOfDays = 4,
     }
 }

@@ -37,5 +37,29 @@ namespace GalriVo.Core.Geometry
         [LocalisableDescription(nameof(Properties.Resources.CoordinateSystemFrontVector_ParityOddNegative), typeof(Properties.Resources))]
         [EnumMember]
         ParityOddNegative,
+
+        /// <summary>
+        /// Front along Y.
+        /// </summary>
+        [EnumMember]
+        Y,
+
+        /// <summary>
+        /// Front along -Y.
+        /// </summary>
+        [EnumMember]
+        minusY,
+
+        /// <summary>
+        /// Front along Z.
+        /// </summary>
+        [EnumMember]
+        Z,
+
+        /// <summary>
+        /// Front along -Z.
+        /// </summary>
+        [EnumMember]
+        minusZ,
     }
 }

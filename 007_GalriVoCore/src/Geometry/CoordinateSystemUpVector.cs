@@ -51,5 +51,23 @@ namespace GalriVo.Core.Geometry
         [LocalisableDescription(nameof(Properties.Resources.CoordinateSystemUpVector_XDown), typeof(Properties.Resources))]
         [EnumMember]
         XDown,
+
+        /// <summary>Same as <see cref="X"/>.</summary>
+        Xup = X,
+
+        /// <summary>Same as <see cref="XDown"/>.</summary>
+        minusXup = XDown,
+
+        /// <summary>Same as <see cref="Y"/>.</summary>
+        Yup = Y,
+
+        /// <summary>Same as <see cref="YDown"/>.</summary>
+        minusYup = YDown,
+
+        /// <summary>Same as <see cref="Z"/>.</summary>
+        Zup = Z,
+
+        /// <summary>Same as <see cref="ZDown"/>.</summary>
+        minusZup = ZDown,
     }
 }

@@ -28,6 +28,14 @@ namespace GalriVo.Core.Logs
         /// </summary>
         [LocalisableDescription(nameof(Properties.Resources.LogVerbosity_Normal), typeof(Properties.Resources))]
         [EnumMember]
-        Normal
+        Normal,
+
+        /// <summary>All logs, debug logs included.</summary>
+        [EnumMember]
+        All,
+
+        /// <summary>Minimal: no logs but those whose area bypasses the filter.</summary>
+        [EnumMember]
+        Minimal
     }
 }

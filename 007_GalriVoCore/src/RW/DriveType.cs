@@ -43,5 +43,20 @@ namespace GalriVo.Core.RW
         MoviesSystemFolder = 8,
         MusicSystemFolder = 9,
         DigitalCameraImagesFolder = 10,
+        //
+        // Summary:
+        // The drive is a floppy disk drive.
+        Floppy = 11,
+        // Same values under the names some callers use.
+        LocalDisk = Localdisk,
+        Fixed = Localdisk,
+        CDRom = CD,
+        NoRootDirectory = NoRoot,
+        Ram = RAMDrive,
+        Pictures = PicturesSystemFolder,
+        Movie = MoviesSystemFolder,
+        Music = MusicSystemFolder,
+        Camera = DigitalCameraImagesFolder,
+        DigitalCamera = DigitalCameraImagesFolder,
     }
 }

@@ -33,7 +33,11 @@ namespace GalriVo.Core.Services
 
         AsyncTaskCancellationRequested = 16,
         AsyncTaskCanceled = 32,
-        AsyncTaskFaulted = 64
+        AsyncTaskFaulted = 64,
+
+        TaskDenied = AsyncTaskCancellationRequested,
+        TaskCancelled = AsyncTaskCanceled,
+        TaskFaulted = AsyncTaskFaulted
     }
 
     /// <summary>

@@ -18,6 +18,17 @@ namespace GalriVo.Core.Types
 		Material,
 		Scene,
 		Package,
-		Audio
+		Audio,
+		Animation,
+		Document,
+		GalriVoTouchPackage,
+		Model,
+		Music,
+		Slide,
+		Sound,
+		Texture,
+		VideoManual,
+		VideoMaterial,
+		VideoTutorial
 	}
 }

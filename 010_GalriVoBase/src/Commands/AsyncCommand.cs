@@ -136,7 +136,7 @@ namespace GalriVo.Base.Commands
       {
         return;
       }
-      Log(ToString(), "Starts Execute()", Core.Logs.LogType.Trace);
+      Log(ToString(), "Starts Execute()", GalriVo.Core.Logs.LogType.Trace);
       NextCommand nextCmd;
       NextCommandArgs nextCmdArgs;
       object parameter = GetParameterFromNextCommand(inParameter, out nextCmd, out nextCmdArgs);
@@ -202,12 +202,12 @@ namespace GalriVo.Base.Commands
       }
       catch (OperationCanceledException e)
       {
-        Log(ToString(), "Execution has been canceled : " + e, Core.Logs.LogType.Trace);
+        Log(ToString(), "Execution has been canceled : " + e, GalriVo.Core.Logs.LogType.Trace);
         return CommandReturns.Cancel;
       }
       catch (Licenses.LicenseException e)
       {
-        Log(ToString(), "Exception during Execute() : " + e, Core.Logs.LogType.Error);
+        Log(ToString(), "Exception during Execute() : " + e, GalriVo.Core.Logs.LogType.Error);
         return CommandReturns.Exception;
       }
       catch (Exception e)
@@ -218,7 +218,7 @@ namespace GalriVo.Base.Commands
           Date = DateTime.Now,
           Title = ToString(),
           Message = string.Format("Exception during {0}.{1} : {2}", GetCommandType().FullName, "Execute", e),
-          Type = Core.Logs.LogType.Error
+          Type = GalriVo.Core.Logs.LogType.Error
         });
         return CommandReturns.Exception;
       }
@@ -235,7 +235,7 @@ namespace GalriVo.Base.Commands
           OnCanExecuteChanged();
           OnPropertyChanged(nameof(AsyncTasks));
         }
-        Log(ToString(), "Ends Execute()", Core.Logs.LogType.Trace);
+        Log(ToString(), "Ends Execute()", GalriVo.Core.Logs.LogType.Trace);
       }
     }
     #endregion Internal Methods
@@ -247,7 +247,7 @@ namespace GalriVo.Base.Commands
     /// </summary>
     /// <param name="inFunc">Asynchronous method.</param>
     /// <returns>Command task.</returns>
-    protected virtual AsyncCommandTask<TResultAsync> GenerateCommandTask(Func<ICommandContext, CancellationToken, IProgress<Core.Types.ProgressValue>, TResultAsync> inFunc)
+    protected virtual AsyncCommandTask<TResultAsync> GenerateCommandTask(Func<ICommandContext, CancellationToken, IProgress<GalriVo.Core.Types.ProgressValue>, TResultAsync> inFunc)
     {
       // Interlocked gives each task a unique increasing id, even when tasks are created from
       // several threads.
@@ -270,7 +270,7 @@ namespace GalriVo.Base.Commands
     /// <param name="inCancellationToken">Cancellation.</param>
     /// <param name="inProgress">Progress.</param>
     /// <returns>Asynchronous result.</returns>
-    protected abstract TResultAsync InvokeAsync(ICommandContext inContext, CancellationToken inCancellationToken, IProgress<Core.Types.ProgressValue> inProgress);
+    protected abstract TResultAsync InvokeAsync(ICommandContext inContext, CancellationToken inCancellationToken, IProgress<GalriVo.Core.Types.ProgressValue> inProgress);
 
     /// <summary>
     /// Method called when the asynchronous task is completed.

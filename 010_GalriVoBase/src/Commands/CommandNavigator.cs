@@ -430,10 +430,10 @@ namespace GalriVo.Base.Commands
             // when available.
             if (viewPresenter == null)
             {
-                LogHelper.Log("CommandNavigator", "ViewPresenter must be set in CommandContext !", Core.Logs.LogType.Error);
+                LogHelper.Log("CommandNavigator", "ViewPresenter must be set in CommandContext !", GalriVo.Core.Logs.LogType.Error);
                 if (!ApplicationContext.Current.TryGetPresenter(out viewPresenter))
                 {
-                    LogHelper.Log("CommandNavigator", "ViewPresenter can not be founded !!!", Core.Logs.LogType.Error);
+                    LogHelper.Log("CommandNavigator", "ViewPresenter can not be founded !!!", GalriVo.Core.Logs.LogType.Error);
                 }
             }
             viewPresenter?.Show(curView);
@@ -454,11 +454,11 @@ namespace GalriVo.Base.Commands
             {
                 if (curCtx != null)
                 {
-                    LogHelper.Log("CommandNavigator", "ViewPresenter must be set in CommandContext ! " + inCommand.GetCommandType().FullName, Core.Logs.LogType.Error);
+                    LogHelper.Log("CommandNavigator", "ViewPresenter must be set in CommandContext ! " + inCommand.GetCommandType().FullName, GalriVo.Core.Logs.LogType.Error);
                 }
                 if (!ApplicationContext.Current.TryGetPresenter(out viewPresenter))
                 {
-                    LogHelper.Log("CommandNavigator", "ViewPresenter can not be founded !!!", Core.Logs.LogType.Error);
+                    LogHelper.Log("CommandNavigator", "ViewPresenter can not be founded !!!", GalriVo.Core.Logs.LogType.Error);
                 }
             }
             if (!inCommand.Options.Contains(CommandOptions.DoNotNavigateAfterExecute) && viewPresenter != null && curCtx != null)
@@ -750,7 +750,7 @@ namespace GalriVo.Base.Commands
             // models are rejected and logged.
             if (!ReferenceEquals(ctx.ViewModel.AcceptCancelInterceptor, e.NewInterceptor))
             {
-                LogHelper.Log("CommandNavigator", "You nust change IViewModel.AcceptCancelInterceptor only when current", Core.Logs.LogType.Error);
+                LogHelper.Log("CommandNavigator", "You nust change IViewModel.AcceptCancelInterceptor only when current", GalriVo.Core.Logs.LogType.Error);
                 return;
             }
             if (e.OldInterceptor != null)

@@ -1,4 +1,5 @@
 using GalriVo.Base.Actions;
+using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Properties;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using GalriVo.Base.Actions;
+using GalriVo.Base.Attributes;
 using GalriVo.Base.Comparers;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Context;

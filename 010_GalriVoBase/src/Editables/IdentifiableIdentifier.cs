@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
+using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Documents;
 using GalriVo.Base.Properties;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base.Actions;
+using GalriVo.Base.Attributes;
 using GalriVo.Base.Comparers;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Context;

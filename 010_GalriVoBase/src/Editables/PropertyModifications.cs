@@ -2,37 +2,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 namespace GalriVo.Base.Editables
 {
-    #region Enum
-
-    /// <summary>
-    /// Modifications of properties.
-    /// </summary>
-    public enum PropertyModifications
-    {
-        Created = 1,
-        Read = 2,
-        BoundsSize = 8,
-        BoundsPosition = 16,
-        BoundsSizeComputable = 32,
-        Circle = 64,
-        NameLabelAttributes = 128,
-        BrowsableAttribute = 256,
-        CategoryAttribute = 512,
-        DisplayNameAttribute = 1024,
-        DescriptionAttribute = 2048,
-        ImageAttributeAttribute = 4096,
-        Position = 8192,
-        Points = 16384,
-        Colors = 32768,
-        Labels = 65536,
-        Meshes = 131072,
-        Operations = 262144,
-        Shape = 1048576,
-        Text = 2097152,
-        Element = 4194304
-    }
-    #endregion
-
     #region Methods
 
     /// <summary>

@@ -19,17 +19,17 @@ namespace GalriVo.Base.Logs
             {
                 switch (LogService.Description)
                 {
-                    case Core.Logs.LogDescription.Light:
+                    case GalriVo.Core.Logs.LogDescription.Light:
                         // Output is queued and not awaited. The task reports true before the line
                         // is written, and the order of lines is not guaranteed.
                         Task.Run(() => System.Diagnostics.Debug.WriteLine(inLogItemData.Message));
                         break;
-                    case Core.Logs.LogDescription.Normal:
+                    case GalriVo.Core.Logs.LogDescription.Normal:
                     // Unknown descriptions use the Normal format.
                     default:
                         Task.Run(() => System.Diagnostics.Debug.WriteLine(String.Concat(inLogItemData.Type.Localize(), " - ", inLogItemData.Title, ": ", inLogItemData.Message)));
                         break;
-                    case Core.Logs.LogDescription.Full:
+                    case GalriVo.Core.Logs.LogDescription.Full:
                         Task.Run(() => System.Diagnostics.Debug.WriteLine(String.Concat(LogService.GetFriendlyName(inLogItemData.Area), " - ", inLogItemData.Type.Localize(), " - ", inLogItemData.Title, ": ", inLogItemData.Message)));
                         break;
                 }

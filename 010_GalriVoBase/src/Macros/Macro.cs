@@ -25,7 +25,7 @@ namespace GalriVo.Base.Macros
 	/// </summary>
 	[DataContract]
 	[KnownType( "GetKnownType" )]
-	public sealed class Macro : Editable, Core.RW.IFile, IMacro, IEquatable<Macro>
+	public sealed class Macro : Editable, GalriVo.Core.RW.IFile, IMacro, IEquatable<Macro>
 	{
 		private string commandFullName;
 		private List<IMacroAction> actions;
@@ -255,7 +255,7 @@ namespace GalriVo.Base.Macros
 			return Editable.Load<Macro>( inStream, SerializerType.File, inCancellationToken, inProgress );
 		}
 
-		public static Core.RW.IFileHeader LoadHeader( Stream inStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress )
+		public static GalriVo.Core.RW.IFileHeader LoadHeader( Stream inStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress )
 		{
 			return Editable.LoadHeader<Macro>( inStream, SerializerType.File, inCancellationToken, inProgress );
 		}

@@ -4,13 +4,13 @@ namespace GalriVo.Base.Storages
     using Components;
     using Context;
     using Extensions;
-    using Core.Types;
-    using Core.RW;
+    using GalriVo.Core.Types;
+    using GalriVo.Core.RW;
     using System;
     using System.ComponentModel;
     using System.IO;
     using System.Linq;
-    using DriveType = Core.RW.DriveType;
+    using DriveType = GalriVo.Core.RW.DriveType;
 
     /// <summary>
     /// Local disk.

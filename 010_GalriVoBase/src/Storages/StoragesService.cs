@@ -16,6 +16,7 @@ using GalriVo.Base.Comparers;
 using GalriVo.Base.Services;
 using GalriVo.Base.Editables;
 using System.IO;
+using DriveType = GalriVo.Core.RW.DriveType;
 
 namespace GalriVo.Base.Storages
 {

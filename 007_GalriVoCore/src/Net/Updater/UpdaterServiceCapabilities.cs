@@ -21,6 +21,16 @@ namespace GalriVo.Core.Net.Updater
         /// <summary>
         /// if the updater need to or can restart.
         /// </summary>
-        CanRestartAfterUpdate = 2
+        CanRestartAfterUpdate = 2,
+
+        /// <summary>
+        /// Same as <see cref="CanRestartAfterUpdate"/>.
+        /// </summary>
+        Restart = CanRestartAfterUpdate,
+
+        /// <summary>
+        /// if the updater can uninstall the executable while updating.
+        /// </summary>
+        UninstallExe = 4
     }
 }

@@ -57,7 +57,7 @@ namespace GalriVo.Base.Net.Updater
             {
                 return CommandReturns.None;
             }
-            var canRestart = updaterService.Capabilities.Contains(Core.Net.Updater.UpdaterServiceCapabilities.Restart);
+            var canRestart = updaterService.Capabilities.Contains(GalriVo.Core.Net.Updater.UpdaterServiceCapabilities.Restart);
             var message = Properties.Resources.Command_Update_ConfirmInstall;
             if(!canRestart)
             {

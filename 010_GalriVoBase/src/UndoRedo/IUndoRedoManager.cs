@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+
+using GalriVo.Base.Actions;
+using GalriVo.Base.Commands;
+
+namespace GalriVo.Base.UndoRedo
+{
+    /// <summary>
+    /// Manages the undo and redo stacks of command sequences (see <see cref="UndoRedoManager"/>).
+    /// </summary>
+    public interface IUndoRedoManager : INotifyPropertyChanged
+    {
+        /// <summary>Gets the sequence started last and not yet accepted or rejected.</summary>
+        ISequence CurrentSequence { get; }
+
+        /// <summary>Gets whether a sequence can be undone.</summary>
+        bool CanUndo { get; }
+
+        /// <summary>Gets whether a sequence can be redone.</summary>
+        bool CanRedo { get; }
+
+        /// <summary>Gets whether an action of the current sequence can be undone.</summary>
+        bool CanUndoCurrentSequence { get; }
+
+        /// <summary>Gets whether an action of the current sequence can be redone.</summary>
+        bool CanRedoCurrentSequence { get; }
+
+        /// <summary>Gets the descriptions of the steps that can be undone.</summary>
+        IEnumerable<IUndoRedoStepDescription> UndoStepStack { get; }
+
+        /// <summary>Gets the descriptions of the steps that can be redone.</summary>
+        IEnumerable<IUndoRedoStepDescription> RedoStepStack { get; }
+
+        /// <summary>Gets the sequences that can be undone.</summary>
+        IEnumerable<ISequence> UndoSequenceStack { get; }
+
+        /// <summary>Gets the sequences that can be redone.</summary>
+        IEnumerable<ISequence> RedoSequenceStack { get; }
+
+        /// <summary>Gets the actions that can be undone.</summary>
+        IEnumerable<IAction> UndoStack { get; }
+
+        /// <summary>Gets the actions that can be redone.</summary>
+        IEnumerable<IAction> RedoStack { get; }
+
+        /// <summary>Whether an action can be pushed now.</summary>
+        bool CanPushAction();
+
+        /// <summary>Pushes an action on the current sequence (or list action).</summary>
+        void PushAction(IAction inAction);
+
+        /// <summary>Pushes a whole sequence on the undo stack.</summary>
+        void PushSequence(ISequence inSequence);
+
+        /// <summary>Starts a sequence for a command.</summary>
+        void StartSequence(ICommand inCommand, ICommandContext inContext);
+
+        /// <summary>Accepts the sequence started for a command.</summary>
+        ISequence AcceptSequence(ICommand inCommand, ICommandContext inContext);
+
+        /// <summary>Rejects (undoes) the sequence started for a command.</summary>
+        ISequence RejectSequence(ICommand inCommand, ICommandContext inContext);
+
+        /// <summary>Whether a sequence was started for a command, with its count of modifications.</summary>
+        bool HaveStartedSequence(ICommand inCommand, out int outModifications);
+
+        /// <summary>Opens a list action that groups the next pushed actions.</summary>
+        bool OpenListAction();
+
+        /// <summary>Closes the list action opened last.</summary>
+        bool CloseListAction();
+
+        /// <summary>Undoes the given number of levels.</summary>
+        void Undo(int inLevels);
+
+        /// <summary>Undoes up to the given step.</summary>
+        void UndoTo(int inIndix);
+
+        /// <summary>Redoes the given number of levels.</summary>
+        void Redo(int inLevels);
+
+        /// <summary>Redoes up to the given step.</summary>
+        void RedoTo(int inIndix);
+
+        /// <summary>Empties the stacks.</summary>
+        void Release();
+    }
+}

@@ -1,0 +1,28 @@
+namespace Unity.IL2CPP.CompilerServices
+{
+    /// <summary>
+    /// The IL2CPP code generation options that <see cref="Il2CppSetOptionAttribute"/> can set.
+    /// </summary>
+    public enum Option
+    {
+        /// <summary>
+        /// Null checks on member accesses.
+        /// </summary>
+        NullChecks = 1,
+
+        /// <summary>
+        /// Bounds checks on array accesses.
+        /// </summary>
+        ArrayBoundsChecks = 2,
+
+        /// <summary>
+        /// Checks for division by zero.
+        /// </summary>
+        DivideByZeroChecks = 3,
+
+        /// <summary>
+        /// Same option as <see cref="DivideByZeroChecks"/>, under the name some callers use.
+        /// </summary>
+        DivisionByZeroChecks = DivideByZeroChecks,
+    }
+}
