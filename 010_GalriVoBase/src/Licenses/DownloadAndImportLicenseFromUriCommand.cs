@@ -1,5 +1,6 @@
 using System;
 using GalriVo.Base.Commands;
+using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Types;

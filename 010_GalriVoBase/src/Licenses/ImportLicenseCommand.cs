@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using GalriVo.Base.Commands;
+using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Context;
 using GalriVo.Base.Types;
 using GalriVo.Base.UI;

@@ -1,4 +1,5 @@
 using GalriVo.Base.Commands;
+using GalriVo.Base.ComponentModel;
 using GalriVo.Base.Context;
 using GalriVo.Base.Editables;
 

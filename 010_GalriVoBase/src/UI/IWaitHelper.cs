@@ -96,7 +96,13 @@ namespace GalriVo.Base.UI
         /// </summary>
         [GalriVo.Base.Attributes.Resource("GalriVo.Base.Images.msgboxicon.warning", typeof(GalriVo.Base.Properties.Resources))]
         [System.Runtime.Serialization.EnumMember]
-        Warning
+        Warning,
+        [GalriVo.Base.Attributes.Resource("GalriVo.Base.Images.msgboxicon.check", typeof(GalriVo.Base.Properties.Resources))]
+        [System.Runtime.Serialization.EnumMember]
+        Check,
+        [GalriVo.Base.Attributes.Resource("GalriVo.Base.Images.msgboxicon.questionmark", typeof(GalriVo.Base.Properties.Resources))]
+        [System.Runtime.Serialization.EnumMember]
+        QuestionMark
     }
 
     /// <summary>   A message box parameters. </summary>

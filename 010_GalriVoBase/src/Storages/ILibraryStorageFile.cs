@@ -1,0 +1,9 @@
+namespace GalriVo.Base.Storages
+{
+    /// <summary>
+    /// Storage file that is backed by a library asset.
+    /// </summary>
+    public interface ILibraryStorageFile : ILibraryStorageItem, IStorageFile
+    {
+    }
+}
