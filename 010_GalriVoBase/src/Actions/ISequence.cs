@@ -86,20 +86,6 @@ namespace GalriVo.Base.Actions
         IAction CreateSetPropertyValueAction<T>(IEditable inEditable, string inPropertyName, T inValueBefore, T inValueAfter, SetPropertyValueDelegate<T> inDelegate);
 
         /// <summary>
-        /// Create a new action about adding editable object.
-        /// </summary>
-        /// <param name="inEditable">The editable object of this action.</param>
-        /// <returns>The wraper action about adding editable.</returns>
-        IAction CreateAddAction(IEditable inEditable);
-
-        /// <summary>
-        /// Create a new action about removing editable object.
-        /// </summary>
-        /// <param name="inEditable">The editable object of this action.</param>
-        /// <returns>The wraper action about removing editable.</returns>
-        IAction CreateDeleteAction(IEditable inEditable);
-
-        /// <summary>
         /// Create a new action about insert object in list.
         /// </summary>
         /// <typeparam name="TValue">The type of object to insert</typeparam>

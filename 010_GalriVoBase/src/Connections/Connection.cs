@@ -179,6 +179,20 @@ namespace GalriVo.Base.Connections
 
         #endregion
 
+        #region IConnection
+
+        /// <summary>
+        /// Tests the connection; each kind of connection does it its own way.
+        /// </summary>
+        public abstract bool Test();
+
+        /// <summary>
+        /// Opens the connection; each kind of connection does it its own way.
+        /// </summary>
+        public abstract bool Open();
+
+        #endregion
+
         #endregion
 
         #region Cloneable

@@ -32,7 +32,7 @@ namespace GalriVo.Base.Editables
     /// Decorator link and the re-raised events are kept by the wrapper itself. Members called while
     /// DecoratedEditable is null throw.
     /// </summary>
-    public class EditableDecorator<TDecoratedEditable> : IEditableDecorator
+    public class EditableDecorator<TDecoratedEditable> : IEditableDecorator, IEnumerable<KeyValuePair<string, object>>
         where TDecoratedEditable : class, IEditable
     {
         private IEditableDecorator decorator;

@@ -92,6 +92,44 @@ namespace GalriVo.Base.Macros
 			}
 		}
 
+		/// <summary>
+		/// The macro is its only item: each set holds the macro when it is of that set's type.
+		/// </summary>
+		public void GetItems<TItem1>( out HashSet<TItem1> outItems1 ) where TItem1 : class
+		{
+			outItems1 = new HashSet<TItem1>( GetItems<TItem1>() );
+		}
+
+		public void GetItems<TItem1, TItem2>( out HashSet<TItem1> outItems1, out HashSet<TItem2> outItems2 )
+			where TItem1 : class
+			where TItem2 : class
+		{
+			GetItems( out outItems1 );
+			GetItems( out outItems2 );
+		}
+
+		public void GetItems<TItem1, TItem2, TItem3>( out HashSet<TItem1> outItems1, out HashSet<TItem2> outItems2, out HashSet<TItem3> outItems3 )
+			where TItem1 : class
+			where TItem2 : class
+			where TItem3 : class
+		{
+			GetItems( out outItems1 );
+			GetItems( out outItems2 );
+			GetItems( out outItems3 );
+		}
+
+		public void GetItems<TItem1, TItem2, TItem3, TItem4>( out HashSet<TItem1> outItems1, out HashSet<TItem2> outItems2, out HashSet<TItem3> outItems3, out HashSet<TItem4> outItems4 )
+			where TItem1 : class
+			where TItem2 : class
+			where TItem3 : class
+			where TItem4 : class
+		{
+			GetItems( out outItems1 );
+			GetItems( out outItems2 );
+			GetItems( out outItems3 );
+			GetItems( out outItems4 );
+		}
+
 		#region RW Members
 
 		[DataMember]

@@ -1,7 +1,6 @@
 namespace GalriVo.Base.Storages
 {
     using Assets;
-    using Components;
     using Context;
     using Extensions;
     using GalriVo.Core.Types;

@@ -1011,6 +1011,20 @@ namespace GalriVo.Base.RW.Serializers
         }
 
         /// <summary>
+        /// Reads a nullable int: a presence flag, then the value only when there is one.
+        /// </summary>
+        /// <param name="inPropertyName">Name of the property.</param>
+        /// <returns>The deserialized value.</returns>
+        public int? ReadNullableInt(string inPropertyName)
+        {
+            if (!this.ReadBool(inPropertyName))
+            {
+                return null;
+            }
+            return this.ReadInt(inPropertyName);
+        }
+
+        /// <summary>
         /// Reads a list of int.
         /// </summary>
         /// <param name="inPropertyName">Name of the property.</param>

@@ -488,6 +488,12 @@ namespace GalriVo.Base.RW.Serializers {
             }
 
             [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
+            public override long WriteNullableInt(string inPropertyName, int? inValue) {
+                // Counts the presence flag that Writer.WriteNullableInt writes, then the value if any.
+                return BinaryUtil.BooleanSize + (inValue.HasValue ? BinaryUtil.Int32Size : 0);
+            }
+
+            [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
             public override long WriteInts(string inPropertyName, IList<int> inValue) {
                 return BinaryUtil.Int32Size + (inValue != null ? BinaryUtil.Int32Size * inValue.Count : 0);
             }
@@ -919,6 +925,16 @@ namespace GalriVo.Base.RW.Serializers {
                 WriteBufferToStream(BinaryUtil.Int32Size);
                 this.offset += BinaryUtil.WriteInt32Unsafe(ref this.buffer, this.offset, inValue);
                 return BinaryUtil.Int32Size;
+            }
+
+            [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
+            public override long WriteNullableInt(string inPropertyName, int? inValue) {
+                // A presence flag, then the value only when there is one.
+                long size = WriteBool(inPropertyName, inValue.HasValue);
+                if (inValue.HasValue) {
+                    size += WriteInt(inPropertyName, inValue.Value);
+                }
+                return size;
             }
 
             [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]

@@ -500,6 +500,110 @@ namespace GalriVo.Base.RW.Serializers
 			return AppendProperty(string.Format("\"{0}\": {1}", inPropertyName, inValue));
 		}
 
+		public long WriteBytes(string inPropertyName, byte[] inValue)
+		{
+			if (skipDefaultValue && inValue == null)
+			{
+				return 0;
+			}
+
+			// Bytes are written as a base64 string.
+			string v = inValue == null ? null : Convert.ToBase64String(inValue);
+			return WriteString(inPropertyName, ref v);
+		}
+
+		public long WriteDateTime(string inPropertyName, ref DateTime inValue)
+		{
+			if (skipDefaultValue && inValue == default(DateTime))
+			{
+				return 0;
+			}
+
+			// The round-trip form keeps the kind and every tick.
+			return AppendProperty(string.Format("\"{0}\": \"{1}\"", inPropertyName, inValue.ToString("o", CultureInfo.InvariantCulture)));
+		}
+
+		public long WriteStrings(string inPropertyName, List<string> inValue)
+		{
+			long written = AppendProperty("\"" + inPropertyName + "\": ");
+
+			if (inValue == null)
+			{
+				written += Append("null");
+			}
+			else if (inValue.Count == 0)
+			{
+				written += Append("[]");
+			}
+			else
+			{
+				written += Append("[ ");
+
+				for (int i = 0; i < inValue.Count; i++)
+				{
+					written += Append(inValue[i] == null ? "null" : "\"" + inValue[i].Replace("\\", "\\\\") + "\"");
+
+					if (i < inValue.Count - 1)
+					{
+						written += Append(", ");
+					}
+				}
+
+				written += Append(" ]");
+			}
+
+			return written;
+		}
+
+		public long WriteWritableNullableStruct<TWritable>(string inPropertyName, TWritable? inValue)
+			where TWritable : struct, IWritable
+		{
+			if (!inValue.HasValue)
+			{
+				return skipDefaultValue ? 0 : AppendProperty("\"" + inPropertyName + "\": null");
+			}
+
+			TWritable value = inValue.Value;
+			return WriteWritableStruct(inPropertyName, ref value);
+		}
+
+		public long WriteWritableStructList<TWritable>(string inPropertyName, IList<TWritable> inValue)
+			where TWritable : struct, IWritable
+		{
+			long written = AppendProperty("\"" + inPropertyName + "\": ");
+
+			if (inValue == null)
+			{
+				written += Append("null");
+			}
+			else if (inValue.Count == 0)
+			{
+				written += Append("[]");
+			}
+			else
+			{
+				written += Append("[ ");
+
+				for (int i = 0; i < inValue.Count; i++)
+				{
+					property = false;
+					written += Append("{");
+					written += inValue[i].Write(this);
+					written += Append("}");
+
+					if (i < inValue.Count - 1)
+					{
+						written += Append(", ");
+					}
+				}
+
+				written += Append(" ]");
+				property = true;
+			}
+
+			return written;
+		}
+
 		/// <summary>
 		/// Writes the specified property name.
 		/// </summary>
