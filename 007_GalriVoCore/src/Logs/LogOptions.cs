@@ -30,6 +30,18 @@ namespace GalriVo.Core.Logs
         /// </summary>
         [LocalisableDescription(nameof(Properties.Resources.LogOptions_DisableSaving), typeof(Properties.Resources))]
         [EnumMember]
-        DisableSaving = 2
+        DisableSaving = 2,
+
+        /// <summary>
+        /// The log is output whatever the verbosity.
+        /// </summary>
+        [EnumMember]
+        FloodControlBypass = 4,
+
+        /// <summary>
+        /// The log is saved.
+        /// </summary>
+        [EnumMember]
+        SaveBypass = 8
     }
 }

@@ -15,7 +15,9 @@ namespace GalriVo.Core.Services
         [EnumMember] High = 1,
         [EnumMember] Normal = 2,
         [EnumMember] Low = 3,
-        [EnumMember] VeryLow = 4
+        [EnumMember] VeryLow = 4,
+        /// <summary>Same as <see cref="VeryHigh"/>.</summary>
+        Highest = VeryHigh
     }
 
     /// <summary>
@@ -48,7 +50,11 @@ namespace GalriVo.Core.Services
     {
         None = 0,
         Progress = 1,
-        Notification = 2
+        Notification = 2,
+        /// <summary>Same as <see cref="Progress"/>.</summary>
+        NotifyProgress = Progress,
+        /// <summary>Same as <see cref="Notification"/>: a notification when the task completes.</summary>
+        NotifyCompleted = Notification
     }
 
     public delegate void ServiceStatusChangedEventHandler(object inSender, ServiceStatusChangedEventArgs inEventArgs);

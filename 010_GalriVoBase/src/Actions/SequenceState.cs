@@ -9,6 +9,10 @@ namespace GalriVo.Base.Actions
         /// </summary>
         Recording,
         Pause,
-        Closed
+        Closed,
+        /// <summary>
+        /// Same as <see cref="Recording"/>: the sequence takes actions.
+        /// </summary>
+        Open = Recording
     }
 }

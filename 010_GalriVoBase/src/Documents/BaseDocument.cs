@@ -985,7 +985,7 @@ namespace GalriVo.Base.Documents
             try
             {
                 // The writer leaves the stream open; disposing it belongs to the caller.
-                using (BinaryWriter ioBinaryWriter = new BinaryWriter(inStream, new UTF8Encoding(false, true), true))
+                using (System.IO.BinaryWriter ioBinaryWriter = new System.IO.BinaryWriter(inStream, new UTF8Encoding(false, true), true))
                 {
                     ioBinaryWriter.Write(this.thumbnailImageData, 0, this.thumbnailImageData.Length);
                 }

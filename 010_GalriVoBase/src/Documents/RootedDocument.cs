@@ -233,7 +233,7 @@ namespace GalriVo.Base.Documents
             : base(inReader)
         {
             // Root
-            inReader.ReadByReference(nameof(Root), this, r => root = r, RootPM);
+            inReader.ReadByReference<TRoot>(nameof(Root), this, r => root = r, RootPM);
         }
         
         #endregion
@@ -423,7 +423,7 @@ namespace GalriVo.Base.Documents
             base.ReadRaw(inReader);
 
             // Root
-            inReader.ReadByReference(nameof(Root), this, r => root = r, RootPM);
+            inReader.ReadByReference<TRoot>(nameof(Root), this, r => root = r, RootPM);
         }
         #endregion
 

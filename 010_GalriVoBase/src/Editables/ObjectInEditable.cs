@@ -489,6 +489,16 @@ namespace GalriVo.Base.Editables
             this.editable = inEditable;
         }
         /// <summary>
+        /// Constructor with reader. The base writes nothing (see WriteRaw), so nothing is read
+        /// here; subclasses read their own fields.
+        /// </summary>
+        /// <param name="inReader">The reader.</param>
+        protected ObjectInEditable(IReader inReader)
+            : this()
+        {
+        }
+
+        /// <summary>
         /// Copy constructor.
         /// </summary>
         protected ObjectInEditable(ObjectInEditable inObjectInEditable)

@@ -373,6 +373,15 @@ namespace GalriVo.Base.Editables
 			mReferenceModifications = inReference.mReferenceModifications;
 		}
 
+		/// <summary>
+		/// Copy with copying infos: the reference's own fields are copied as by the plain copy
+		/// constructor; subclasses map their target through the infos.
+		/// </summary>
+		protected Reference(Reference inReference, CopyingInfos inInfos)
+			: this(inReference)
+		{
+		}
+
 		#endregion // Constructors
 
 		#region Overridden Methods

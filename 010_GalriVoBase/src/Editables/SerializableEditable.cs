@@ -27,7 +27,7 @@ namespace GalriVo.Base.Editables
     /// </summary>
     [DataContract]
     [KnownType("GetKnownType")]
-    public sealed class SerializableEditable : IWritable
+    public sealed class SerializableEditable : IWritable, IReadable
     {
         /// <summary>
         /// Type identifier written by the GalriVo readers and writers to pick this class; changing

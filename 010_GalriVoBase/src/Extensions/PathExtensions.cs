@@ -400,7 +400,7 @@ namespace GalriVo.Base.Extensions
         /// in normalized form (e.g. you end up with alternate directory separator characters or extraneous
         /// parent directory references).
         /// </remarks>
-        public static string GetRelativePath(string relativeTo, string path)
+        public static string GetRelativePath(this string relativeTo, string path)
             => GetRelativePath(relativeTo, path, StringComparison);
 
         /// <summary>

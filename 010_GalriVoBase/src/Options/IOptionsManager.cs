@@ -15,7 +15,7 @@ namespace GalriVo.Base.Options
     /// <summary>
     /// Creates, filters and sorts option groups and handles their persistence.
     /// </summary>
-    public interface IOptionsManager : IInstancesFactory<IOptions>, IFilterable<IOptions>, ISortable<IOptions>
+    public interface IOptionsManager : IInstancesFactory<IOptions>, IFilterable<IOptions>, ISortable<IOptions>, IEditable
     {
         #region Methods
 

@@ -40,6 +40,32 @@ namespace GalriVo.Base.Options
         }
         #endregion
 
+        #region Setters
+        /// <summary>
+        /// Sets a value with undo/redo management, as the options' property setters do.
+        /// </summary>
+        protected void SetValue<TValue>(TValue inValueBefore, TValue inValueAfter, SetPropertyValueDelegate<TValue> inDelegate, string inPropertyName)
+        {
+            SetValue(inValueBefore, inValueAfter, inDelegate, inPropertyName, true);
+        }
+
+        /// <summary>
+        /// Sets a linear speed with undo/redo management.
+        /// </summary>
+        protected void SetLinearSpeed(double inValueBefore, double inValueAfter, SetPropertyValueDelegate<double> inDelegate, string inPropertyName)
+        {
+            SetLinearSpeed(inValueBefore, inValueAfter, inDelegate, inPropertyName, true);
+        }
+
+        /// <summary>
+        /// Sets an angular speed with undo/redo management.
+        /// </summary>
+        protected void SetAngularSpeed(double inValueBefore, double inValueAfter, SetPropertyValueDelegate<double> inDelegate, string inPropertyName)
+        {
+            SetAngularSpeed(inValueBefore, inValueAfter, inDelegate, inPropertyName, true);
+        }
+        #endregion
+
         #region Properties
         /// <summary>
         /// Modification is excluded from data contract and XML serialization but is written by

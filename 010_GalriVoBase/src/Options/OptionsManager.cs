@@ -38,7 +38,7 @@ namespace GalriVo.Base.Options
     /// Holds one instance per options type, kept in step with a header list that is persisted as
     /// JSON in the settings folder or in an import/export file.
     /// </summary>
-    public sealed class OptionsManager : InstancesFactory<IOptions>, IOptionsManager, IEditable
+    public sealed class OptionsManager : InstancesFactory<IOptions>, IOptionsManager, ISerializableToFile<OptionsHeaderList>
     {
         #region Private Fields
         /// <summary>

@@ -59,6 +59,18 @@ namespace GalriVo.Base.RW
         }
         #endregion
 
+        /// <summary>
+        /// Reads the three data members (type name, serializer type, serialized text); the item is
+        /// rebuilt from the text when it is first asked for.
+        /// </summary>
+        protected SerializationHeader(GalriVo.Base.RW.Serializers.IReader inReader)
+            : this()
+        {
+            string typeName = inReader.ReadString(nameof(SerializedType));
+            SerializedType = string.IsNullOrEmpty(typeName) ? null : ApplicationContext.Current.GetType(typeName);
+            SerializerType = (SerializerType)inReader.ReadEnumAsByte(nameof(SerializerType));
+            serialization = inReader.ReadString(nameof(Serialization));
+        }
         #region Continue
 
         /// <summary>

@@ -38,6 +38,29 @@ namespace GalriVo.Base.RW
         /// GalriVoBinary is 5; new formats appended after it keep existing values stable.
         /// </summary>
         [EnumMember]
-        GalriVoBinary
+        GalriVoBinary,
+
+        // The names below are the ones callers use for the formats above.
+
+        /// <summary>Same as <see cref="XmlSerializer"/>.</summary>
+        Xml = XmlSerializer,
+        /// <summary>Same as <see cref="XmlSerializer"/>.</summary>
+        XDocument = XmlSerializer,
+        /// <summary>Same as <see cref="DataContractXml"/>.</summary>
+        DataContractSerializer = DataContractXml,
+        /// <summary>Same as <see cref="DataContractXml"/>.</summary>
+        BinaryFormatter = DataContractXml,
+        /// <summary>Same as <see cref="DataContractJson"/>.</summary>
+        JSON_Portable = DataContractJson,
+        /// <summary>Same as <see cref="NewtonsoftJson"/>.</summary>
+        JsonSerializer = NewtonsoftJson,
+        /// <summary>Same as <see cref="GalriVoJson"/>.</summary>
+        JSON = GalriVoJson,
+        /// <summary>Same as <see cref="GalriVoBinary"/>.</summary>
+        Binary = GalriVoBinary,
+        /// <summary>Same as <see cref="GalriVoBinary"/>.</summary>
+        BSerialize = GalriVoBinary,
+        /// <summary>Same as <see cref="GalriVoBinary"/>.</summary>
+        File = GalriVoBinary
     }
 }

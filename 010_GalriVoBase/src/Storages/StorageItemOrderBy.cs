@@ -26,6 +26,11 @@ namespace GalriVo.Base.Storages
 		[EnumMember]
 		[Resource(@"GalriVo.Base.Images.orderby.modificationdate", typeof(Resources))]
 		[LocalisableDescription("OrderBy_ModificationDate", typeof(Resources))]
-		ModificationDate=2
+		ModificationDate=2,
+		/// <summary>
+		/// By path (no file property is read).
+		/// </summary>
+		[EnumMember]
+		Path=3
 	}
 }

@@ -81,7 +81,7 @@ namespace GalriVo.Base.Types
                     return result;
                 }
             }
-            return this.typeToFind.FindAllType(true, TypeExtensions.MyAssemblyPrefixesNames, TypeExtensions.MyExcludeAssemblySuffixesNames, this.ValidateType);
+            return this.typeToFind.FindAllType(true, GalriVo.Base.Extensions.TypeExtensions.MyAssemblyPrefixesNames, GalriVo.Base.Extensions.TypeExtensions.MyExcludeAssemblySuffixesNames, this.ValidateType);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Editables;
+using GalriVo.Base.Extensions;
 using GalriVo.Base.Parameters.Queries;
 using GalriVo.Base.Parameters.Validation;
 using GalriVo.Base.RW.Serializers;

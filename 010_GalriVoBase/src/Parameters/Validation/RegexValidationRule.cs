@@ -37,7 +37,7 @@ namespace GalriVo.Base.Parameters.Validation
 
       # endregion
 
-      var isValid = Regex.IsMatch(inValue, Pattern);
+      var isValid = System.Text.RegularExpressions.Regex.IsMatch(inValue, Pattern);
 
       if (!isValid)
         return new ValidationResult(ValidationReturn.Error, message());

@@ -18,6 +18,11 @@ namespace GalriVo.Base.Parameters.Validation
 		/// <summary>
 		/// Error return : Error and disallow modifications for the user.
 		/// </summary>
-		Error
+		Error,
+
+		/// <summary>
+		/// Same as <see cref="None"/>: no error, no warning.
+		/// </summary>
+		Success = None
 	}
 }

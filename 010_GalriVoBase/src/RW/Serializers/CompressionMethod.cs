@@ -20,6 +20,10 @@ namespace GalriVo.Base.RW.Serializers
         /// <summary>
         /// GZipStream_Optimal is 3.
         /// </summary>
-        GZipStream_Optimal
+        GZipStream_Optimal,
+        /// <summary>
+        /// Same as <see cref="GZipStream_Optimal"/>.
+        /// </summary>
+        Gzip = GZipStream_Optimal
     }
 }

@@ -52,7 +52,7 @@ namespace GalriVo.Geometry.Macros
             // The document is resolved by reference through a callback, so documentToLoad may
             // still be null when the constructor returns and is only set once the reader supplies
             // the target.
-            inReader.ReadByReference(nameof(DocumentToLoad), this, r => documentToLoad = r, PropertyModifications.Document);
+            inReader.ReadByReference<TDocument>(nameof(DocumentToLoad), this, r => documentToLoad = r, PropertyModifications.Document);
         }
 
         protected LoadDocumentMacroAction(LoadDocumentMacroAction<TDocument> inSceneObjectMacroAction ) : this(inSceneObjectMacroAction, null)
@@ -145,7 +145,7 @@ namespace GalriVo.Geometry.Macros
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReference(nameof(DocumentToLoad), this, r => documentToLoad = r, PropertyModifications.Document);
+            inReader.ReadByReference<TDocument>(nameof(DocumentToLoad), this, r => documentToLoad = r, PropertyModifications.Document);
         }
 
         #endregion
