@@ -38,6 +38,16 @@ namespace GalriVo.Base
         }
 
         /// <summary>
+        /// Log an information message to the application log service.
+        /// </summary>
+        /// <param name="inTitle">The title of the logging message.</param>
+        /// <param name="inMessage">The content of the logging message (can be null if not necessary).</param>
+        public static void Log(string inTitle, string inMessage)
+        {
+            Log(inTitle, inMessage, LogType.Info);
+        }
+
+        /// <summary>
         /// Assert condition and log a message if false to the application log service.
         /// </summary>
         /// <param name="inOk">Any boolean, if true, nothing is log.</param>

@@ -108,7 +108,7 @@ namespace GalriVo.Base.Commands
                 Log(this.ToString(), GetCommandType().FullName + ".ExecuteMacroAsync has been canceled : " + e, LogType.Debug);
                 ret = CommandReturns.Cancel;
             }
-            catch (LicenseException e)
+            catch (Licenses.LicenseException e)
             {
                 Log(this.ToString(), $"Exception during {GetCommandType().FullName}.ExecuteMacroAsync : {e}", LogType.Undefined);
             }
@@ -180,7 +180,7 @@ namespace GalriVo.Base.Commands
                 Log(this.ToString(), GetCommandType().FullName + ".TerminateMacro has been canceled : " + e, LogType.Debug);
                 returns = CommandReturns.Cancel;
             }
-            catch (LicenseException e)
+            catch (Licenses.LicenseException e)
             {
                 Log(this.ToString(), $"Exception during {GetCommandType().FullName}.TerminateMacro : {e}", LogType.Undefined);
             }
@@ -817,7 +817,7 @@ namespace GalriVo.Base.Commands
                 Log(this.ToString(), GetCommandType().FullName + ".Execute has been canceled : " + e, LogType.Debug);
                 returns = CommandReturns.Cancel;
             }
-            catch (LicenseException e)
+            catch (Licenses.LicenseException e)
             {
                 Log(this.ToString(), $"Exception during {GetCommandType().FullName}.Execute : {e}", LogType.Undefined);
             }
@@ -897,7 +897,7 @@ namespace GalriVo.Base.Commands
                 Log(this.ToString(), GetCommandType().FullName + ".Terminate has been canceled : " + e, LogType.Debug);
                 returns = CommandReturns.Cancel;
             }
-            catch (LicenseException e)
+            catch (Licenses.LicenseException e)
             {
                 Log(this.ToString(), $"Exception during {GetCommandType().FullName}.Terminate : {e}", LogType.Undefined);
             }

@@ -20,6 +20,14 @@ namespace GalriVo.Base.Commands
         NavigateForward = 0x0080,
         QuitSoftware = 0x0100,
         RestartSoftware = 0x0200,
-        Stay = 0x0400
+        Stay = 0x0400,
+        /// <summary>
+        /// The command ends with its changes undone; it carries Cancel, so the command is rejected.
+        /// </summary>
+        Undo = 0x0800 | Cancel,
+        /// <summary>
+        /// The command ends with its changes kept.
+        /// </summary>
+        Redo = 0x1000
     }
 }

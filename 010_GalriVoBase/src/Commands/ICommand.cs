@@ -74,7 +74,7 @@ namespace GalriVo.Base.Commands
 
         bool IsExecuting { get; }
         bool CanExecute(object inParameter);
-        bool IsCommandAvailable(object inParameter);
+        bool IsCommandAvailable(object inParameter = null);
         void FillNextCommandParameter(ICommandContext inCommandContext);
         /// <summary>
         /// Settable; an ICommandDecorator is itself an ICommand exposing its DecoratedCommand.

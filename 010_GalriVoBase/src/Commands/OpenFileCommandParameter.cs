@@ -164,6 +164,13 @@ namespace GalriVo.Base.Commands
 		private Storages.IStorageFile storageFile;
 		public Storages.IStorageFile StorageFile { get { return storageFile; } set { storageFile = value; } }
 
+		/// <summary>
+		/// Opens the file on layer 0.
+		/// </summary>
+		public OpenFileFromStorageCommandParameter(Storages.IStorageFile inStorageFile) : this(inStorageFile, 0)
+		{
+		}
+
 		public OpenFileFromStorageCommandParameter(Storages.IStorageFile inStorageFile, Int32 inLayer) : base(inLayer)
 		{
 			storageFile = inStorageFile;

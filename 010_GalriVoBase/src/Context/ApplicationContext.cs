@@ -3269,6 +3269,20 @@ namespace GalriVo.Base.Context
         }
 
         /// <summary>
+        /// Displays a message box with no default button.
+        /// </summary>
+        /// <param name="inOwner">The owner of the message box.</param>
+        /// <param name="inTitle">Title to display.</param>
+        /// <param name="inText">Text content to display.</param>
+        /// <param name="inMsgBoxButton">Available button of the message box.</param>
+        /// <param name="inMsgBoxIcon">Available icon of the message box.</param>
+        /// <returns>The message box result.</returns>
+        public static MsgBoxReturn MessageBox(object inOwner, string inTitle, string inText, MsgBoxButton inMsgBoxButton, MsgBoxIcon inMsgBoxIcon)
+        {
+            return MessageBox(inOwner, inTitle, inText, inMsgBoxButton, inMsgBoxIcon, MsgBoxReturn.None);
+        }
+
+        /// <summary>
         /// Displays a message box.
         /// </summary>
         /// <param name="inOwner">The owner of the message box.</param>
@@ -4461,7 +4475,7 @@ namespace GalriVo.Base.Context
                 // Removes duplicates without regard to case and keeps the first occurrence. For
                 // example, ".mp4" listed under three types, or ".STL" next to ".stl", yields one
                 // entry.
-                if (result.Contains(fileExtType.Ext, StringComparer.OrdinalIgnoreCase))
+                if (result.Contains(fileExtType.Ext, System.StringComparer.OrdinalIgnoreCase))
                 {
                     continue;
                 }

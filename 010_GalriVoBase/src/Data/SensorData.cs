@@ -74,6 +74,14 @@ namespace GalriVo.Base.Data
         }
 
         /// <summary>
+        /// Creates a new instance with the name of any ISensorData.
+        /// </summary>
+        public SensorData(ISensorData inSensorData)
+        {
+            name = inSensorData.Name;
+        }
+
+        /// <summary>
         /// Copy constructor used by Clone. It writes the field directly, so it raises no change
         /// notification.
         /// </summary>

@@ -192,7 +192,7 @@ public static class QueryExtensions
         };
         var call = Expression.Call(
             typeof(Queryable),
-            (inQueryData.OrderMethod == QueryOrderMethod.Ascending ? "OrderBy" : "OrderByDescending"),
+            (inQueryData.OrderMethod == OrderMethod.Increasing ? "OrderBy" : "OrderByDescending"),
             methodTypes,
             inSource.Expression,
             Expression.Quote(sortExpression));
@@ -223,7 +223,7 @@ public static class QueryExtensions
         };
         var call = Expression.Call(
             typeof(Queryable),
-            (inQueryData.ThenOrderMethod == QueryOrderMethod.Ascending ? "ThenBy" : "ThenByDescending"),
+            (inQueryData.ThenOrderMethod == OrderMethod.Increasing ? "ThenBy" : "ThenByDescending"),
             methodTypes,
             inSource.Expression,
             Expression.Quote(sortExpression));

@@ -65,7 +65,7 @@ namespace GalriVo.Base.Licenses
             // The device identifier and product names go together with the e-mail and code, so the
             // result depends on the device running the command.
             var returns = ApplicationContext.Current.LicenseService.DownloadAndImport(infos.Email, infos.Code, localConnectId, productName, productShortName);
-            LogHelper.Log("DownloadAndImportLicenseFromUriCommand", $"DownloadAndImport > {returns}", Core.Logs.LogType.Trace);
+            LogHelper.Log("DownloadAndImportLicenseFromUriCommand", $"DownloadAndImport > {returns}", GalriVo.Core.Logs.LogType.Trace);
             // A failure adds a detail line only for the four results listed below; any other
             // failure shows just the general fail text.
             var text = returns == ImportReturn.Ok ? Properties.Resources.Command_ImportLicense_Success : Properties.Resources.Command_ImportLicense_Fail;

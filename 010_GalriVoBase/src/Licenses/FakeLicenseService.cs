@@ -54,6 +54,8 @@ namespace GalriVo.Base.Licenses
 
         public bool Check(string inDeviceId, string inSoftwareFeature) => false;
 
+        public bool Check(string inProduct, string inDeviceId, string inSoftwareFeature) => false;
+
         public bool Check(LicenseType[] inAllowedLicenseTypes, LicenseType[] inNotAllowedLicenseTypes) => false;
 
         public bool Check(string inProduct, string inDeviceId, string inSoftwareFeature, LicenseType[] inAllowedLicenseTypes, LicenseType[] inNotAllowedLicenseTypes) => false;

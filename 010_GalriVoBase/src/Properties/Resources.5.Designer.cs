@@ -288,5 +288,14 @@ namespace GalriVo.Base.Properties {
                 return ResourceManager.GetString("WineType_YellowWine", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to New menu.
+        /// </summary>
+        public static string MenubarMenuNewMenuMenuItem {
+            get {
+                return ResourceManager.GetString("MenubarMenuNewMenuMenuItem", resourceCulture);
+            }
+        }
     }
 }

@@ -81,7 +81,7 @@ namespace GalriVo.Base.Types
                     return result;
                 }
             }
-            return this.typeToFind.FindAllType(true, TypeExtensions.MyAssemblyPrefixesNames, TypeExtensions.MyExcludeAssemblySuffixesNames, this.ValidateType);
+            return this.typeToFind.FindAllType(true, Extensions.TypeExtensions.MyAssemblyPrefixesNames, Extensions.TypeExtensions.MyExcludeAssemblySuffixesNames, this.ValidateType);
         }
 
         /// <summary>

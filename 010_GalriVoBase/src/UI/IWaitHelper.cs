@@ -185,7 +185,11 @@ namespace GalriVo.Base.UI
         /// <summary>
         /// HeadMountedDisplay is 2; the byte base type limits the enum to 0 through 255.
         /// </summary>
-        HeadMountedDisplay
+        HeadMountedDisplay,
+        /// <summary>
+        /// Modal is 3: a presenter that shows its content in a modal window.
+        /// </summary>
+        Modal
     }
 
     /// <summary>   A parameters for the save file dialog. </summary>
@@ -307,7 +311,9 @@ namespace GalriVo.Base.UI
         /// <summary>   An enum constant representing the win forms option. </summary>
         WinForms,
         /// <summary>   An enum constant representing the unity UWP option. </summary>
-        UnityUwp
+        UnityUwp,
+        /// <summary>   An enum constant representing the wwf option. </summary>
+        Wwf
     }
 
     /// <summary>   Values that represent VisibilityFilter. </summary>

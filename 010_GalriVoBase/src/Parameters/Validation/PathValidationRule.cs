@@ -74,7 +74,7 @@ namespace GalriVo.Base.Parameters.Validation
         {
             var validFilename = new string(Path.GetInvalidFileNameChars());
             // A new Regex is compiled on every call.
-            var containsABadCharacter = new Regex("[" + Regex.Escape(validFilename) + "]");
+            var containsABadCharacter = new System.Text.RegularExpressions.Regex("[" + System.Text.RegularExpressions.Regex.Escape(validFilename) + "]");
             return !containsABadCharacter.IsMatch(inFileName);
         }
 
@@ -84,7 +84,7 @@ namespace GalriVo.Base.Parameters.Validation
         private static bool IsValidDirectory(string inDirectory)
         {
             var invalidChars = new string(Path.GetInvalidPathChars());
-            var containsABadCharacter = new Regex("[" + Regex.Escape(invalidChars) + "]");
+            var containsABadCharacter = new System.Text.RegularExpressions.Regex("[" + System.Text.RegularExpressions.Regex.Escape(invalidChars) + "]");
             return !containsABadCharacter.IsMatch(inDirectory);
         }
 

@@ -1,5 +1,6 @@
 using System;
-using System.Text.RegularExpressions;
+using GalriVo.Base.Extensions;
+using GalriVo.Base.Regex;
 
 namespace GalriVo.Base.Parameters.Validation
 {
@@ -37,7 +38,7 @@ namespace GalriVo.Base.Parameters.Validation
 
       # endregion
 
-      var isValid = Regex.IsMatch(inValue, Pattern);
+      var isValid = System.Text.RegularExpressions.Regex.IsMatch(inValue, Pattern);
 
       if (!isValid)
         return new ValidationResult(ValidationReturn.Error, message());
@@ -50,15 +51,15 @@ namespace GalriVo.Base.Parameters.Validation
     /// changed.
     /// </summary>
     public static readonly RegexValidationRule IsEmailAddress = new RegexValidationRule(
-      @"^[^@\s]+@[^@\s]+\.[^@\s]+$",
+      PatternType.EmailAddress.GetPattern(),
       () => Properties.Resources.ValidationRule_Regex_IsEmailAddress);
 
     public static readonly RegexValidationRule IsIpAddress = new RegexValidationRule(
-      @"^((25[0-5]|2[0-4][0-9]|1[0-9][0-9]|[1-9]?[0-9])\.){3}(25[0-5]|2[0-4][0-9]|1[0-9][0-9]|[1-9]?[0-9])$",
+      PatternType.IpAddressAccurate.GetPattern(),
       () => Properties.Resources.ValidationRule_Regex_IsIpAddress);
 
     public static readonly RegexValidationRule IsUrl = new RegexValidationRule(
-      @"^(https?|ftp)://[^\s/$.?#][^\s]*$",
+      PatternType.Url.GetPattern(),
       () => Properties.Resources.ValidationRule_Regex_IsUrl);
   }
 }

@@ -6,6 +6,7 @@ using System.Threading;
 
 using GalriVo.Base.Context;
 using GalriVo.Core.Context;
+using ApplicationContext = GalriVo.Base.Context.ApplicationContext;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
 using GalriVo.Core.Types;

@@ -12,6 +12,7 @@ using GalriVo.Core.RW.Readers;
 using GalriVo.Core.Types;
 using GalriVo.Base.Comparers;
 using GalriVo.Core.Context;
+using ApplicationContext = GalriVo.Base.Context.ApplicationContext;
 
 namespace GalriVo.Base.RW.Readers
 {

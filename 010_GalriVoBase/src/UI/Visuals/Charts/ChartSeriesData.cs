@@ -112,7 +112,7 @@ namespace GalriVo.Base.UI.Visuals.Charts
         /// </summary>
         [XmlIgnore]
         [IgnoreDataMember]
-        [ParameterTypePathParameterType(Name = "ChartSeriesData_YFieldPath", ResourceType = typeof(Properties.Resources), ParameterTypeFilter = Parameters.ParameterTypes.ParameterTypeFilters.OnlyNumerics)]
+        [ParameterTypePathParameterType(Name = "ChartSeriesData_YFieldPath", ResourceType = typeof(Properties.Resources), ParameterTypeFilter = GalriVo.Base.Parameters.ParameterTypes.ParameterTypeFilters.OnlyNumerics)]
         [IgnoreEntityFramework]
         public IParameterTypePath YFieldPath
         {
