@@ -22,8 +22,8 @@ namespace GalriVo.Geometry.Algos.TriangleNet
         private readonly List<int> corners = new List<int>();
         private readonly List<bool> alive = new List<bool>();
         private readonly Stack<int> free = new Stack<int>();
-        private readonly Dictionary<long, int> owners = new Dictionary<long, int>();
-        private readonly Dictionary<long, int> segments = new Dictionary<long, int>();
+        private readonly Dictionary<long, int> owners = new Dictionary<long, int>(EdgeComparer.Instance);
+        private readonly Dictionary<long, int> segments = new Dictionary<long, int>(EdgeComparer.Instance);
         private readonly int superStart;
         private int lastTriangle;
 
@@ -437,5 +437,18 @@ namespace GalriVo.Geometry.Algos.TriangleNet
         }
 
         #endregion
+
+        /// <summary>
+        /// Spreads edge keys over the hash range: neighbouring points often have close indices, and the
+        /// default long hash (high ^ low) would pile their edges into few buckets.
+        /// </summary>
+        private sealed class EdgeComparer : IEqualityComparer<long>
+        {
+            public static readonly EdgeComparer Instance = new EdgeComparer();
+
+            public bool Equals(long inA, long inB) => inA == inB;
+
+            public int GetHashCode(long inKey) => (int)(((ulong)inKey * 0x9E3779B97F4A7C15UL) >> 32);
+        }
     }
 }
