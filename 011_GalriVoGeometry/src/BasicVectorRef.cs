@@ -3,21 +3,21 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using Acme.Base.Actions;
-using Acme.Base.Attributes;
-using Acme.Base.Context;
-using Acme.Base.Documents;
-using Acme.Base.Editables;
-using Acme.Base.Geometry;
-using Acme.Base.Parameters.Units;
-using Acme.Base.RW.Serializers;
-using Acme.Base.Types;
-using Acme.Geometry.Attributes;
-using Acme.Geometry.Mechanisms;
-using Acme.Geometry.Providers;
-using Acme.Geometry.Scenes;
+using GalriVo.Base.Actions;
+using GalriVo.Base.Attributes;
+using GalriVo.Base.Context;
+using GalriVo.Base.Documents;
+using GalriVo.Base.Editables;
+using GalriVo.Base.Geometry;
+using GalriVo.Base.Parameters.Units;
+using GalriVo.Base.RW.Serializers;
+using GalriVo.Base.Types;
+using GalriVo.Geometry.Attributes;
+using GalriVo.Geometry.Mechanisms;
+using GalriVo.Geometry.Providers;
+using GalriVo.Geometry.Scenes;
 
-namespace Acme.Geometry
+namespace GalriVo.Geometry
 {
 	/// <summary>
 	/// Represents a basic vector reference.

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
-using Acme.Base.Attributes;
-using Acme.Base.Context;
-using Acme.Base.Editables;
-using Acme.Base.Geometry;
-using Acme.Base.RW.Serializers;
-using Acme.Geometry.Providers;
+using GalriVo.Base.Attributes;
+using GalriVo.Base.Context;
+using GalriVo.Base.Editables;
+using GalriVo.Base.Geometry;
+using GalriVo.Base.RW.Serializers;
+using GalriVo.Geometry.Providers;
 
-namespace Acme.Geometry
+namespace GalriVo.Geometry
 {
 	/// <summary>
 	/// Axis reference.

@@ -1,9 +1,9 @@
 using System;
-using Acme.Base.Context;
-using Acme.Geometry.Properties;
-using Acme.Core.Logs;
+using GalriVo.Base.Context;
+using GalriVo.Geometry.Properties;
+using GalriVo.Core.Logs;
 
-namespace Acme.Geometry
+namespace GalriVo.Geometry
 {
 	/// <summary>
 	/// This class helps to log in the Log service.

@@ -1,0 +1,9 @@
+namespace GalriVo.Geometry
+{
+    /// <summary>
+    /// Marks the items of a boundary representation: shapes, faces, loops and edges.
+    /// </summary>
+    public interface IBRepGeometry
+    {
+    }
+}
