@@ -4,8 +4,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using GalriVo.Network.LiteNetLib;
-using GalriVo.Network.LiteNetLib.Utils;
+using LiteNetLib;
+using LiteNetLib.Utils;
 using GalriVo.Network.Mettings;
 
 namespace TelmeTro

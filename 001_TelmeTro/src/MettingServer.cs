@@ -1,6 +1,6 @@
 using GalriVo.Base.Rooms;
-using GalriVo.Network.LiteNetLib;
-using GalriVo.Network.LiteNetLib.Utils;
+using LiteNetLib;
+using LiteNetLib.Utils;
 using GalriVo.Network.Mettings;
 using System;
 using System.Collections.Generic;
@@ -141,7 +141,7 @@ namespace TelmeTro
 
         public void OnPeerConnected(NetPeer peer)
         {
-            System.Console.WriteLine(String.Format("We got connection : {0}", peer.EndPoint));
+            System.Console.WriteLine(String.Format("We got connection : {0}", peer));
             peer.Send(ConnectionOkMessage, DefaultDeliveryMethod);
         }
 

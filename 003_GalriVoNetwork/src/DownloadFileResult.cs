@@ -320,7 +320,6 @@ namespace GalriVo.Network
 
         private object responseType_;
 
-        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.CodeDom.Compiler.GeneratedCode("protoc", null)]
         public enum ResponseTypeOneofCase
         {

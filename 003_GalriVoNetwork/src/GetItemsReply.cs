@@ -7,8 +7,6 @@ using pbr = global::Google.Protobuf.Reflection;
 using scg = global::System.Collections.Generic;
 namespace GalriVo.Network {
 #region Messages
-[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-[global::System.CodeDom.Compiler.GeneratedCodeAttribute("protoc", null)]
 public sealed partial class GetItemsReply : pb::IMessage<GetItemsReply>
     , pb::IBufferMessage
 {

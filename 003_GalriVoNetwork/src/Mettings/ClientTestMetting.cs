@@ -1,7 +1,7 @@
 using System;
 
-using GalriVo.Network.LiteNetLib.Utils;
-using GalriVo.Network.LiteNetLib;
+using LiteNetLib.Utils;
+using LiteNetLib;
 using System.Threading.Tasks;
 
 namespace GalriVo.Network.Mettings

@@ -1,4 +1,4 @@
-using GalriVo.Network.LiteNetLib.Utils;
+using LiteNetLib.Utils;
 
 namespace GalriVo.Network.Mettings
 {

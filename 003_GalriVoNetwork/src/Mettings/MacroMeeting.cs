@@ -1,6 +1,6 @@
 using System;
 using GalriVo.Base.Rooms;
-using GalriVo.Network.LiteNetLib.Utils;
+using LiteNetLib.Utils;
 
 namespace GalriVo.Network.Mettings
 {

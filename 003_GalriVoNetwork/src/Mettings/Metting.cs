@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using GalriVo.Base.Rooms;
-using GalriVo.Network.LiteNetLib;
-using GalriVo.Network.LiteNetLib.Utils;
+using LiteNetLib;
+using LiteNetLib.Utils;
 
 namespace GalriVo.Network.Mettings
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using GalriVo.Network.LiteNetLib;
+using LiteNetLib;
 
 namespace GalriVo.Network.Mettings
 {
@@ -16,7 +16,7 @@ namespace GalriVo.Network.Mettings
                 return true;
             if (x is null || y is null)
                 return false;
-            return Equals(x.EndPoint, y.EndPoint);
+            return x.Equals(y);
         }
 
         /// <summary>

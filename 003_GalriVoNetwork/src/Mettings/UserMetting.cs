@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using GalriVo.Base.Rooms;
-using GalriVo.Network.LiteNetLib;
-using GalriVo.Network.LiteNetLib.Utils;
+using LiteNetLib;
+using LiteNetLib.Utils;
 
 namespace GalriVo.Network.Mettings
 {
@@ -110,7 +110,7 @@ namespace GalriVo.Network.Mettings
 			if (a is null || b is null)
 				return ReferenceEquals(a, b);
 
-			return a.peer == null || b.peer == null ? b.peer == a.peer : a.peer.EndPoint == b.peer.EndPoint;
+			return a.peer == null || b.peer == null ? b.peer == a.peer : a.peer == b.peer;
 		}
 
 		public static bool operator !=(UserMetting a, UserMetting b)
@@ -118,7 +118,7 @@ namespace GalriVo.Network.Mettings
 			if (a is null || b is null)
 				return !ReferenceEquals(a, b);
 
-			return a.peer == null || b.peer == null ? b.peer != a.peer : a.peer.EndPoint != b.peer.EndPoint;
+			return a.peer == null || b.peer == null ? b.peer != a.peer : a.peer != b.peer;
 		}
         #endregion //Overriders
 

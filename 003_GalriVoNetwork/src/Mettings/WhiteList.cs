@@ -1,4 +1,4 @@
-using GalriVo.Network.LiteNetLib;
+using LiteNetLib;
 
 namespace GalriVo.Network.Mettings
 {

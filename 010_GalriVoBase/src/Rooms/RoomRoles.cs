@@ -25,5 +25,25 @@ namespace GalriVo.Base.Rooms
         /// Spectator of the meeting (same as View).
         /// </summary>
         Spectator = 4,
+
+        /// <summary>
+        /// Owner of the meeting (the meeting server's name of <see cref="Creator"/>).
+        /// </summary>
+        Owner = Creator,
+
+        /// <summary>
+        /// User of the meeting who does not animate it (the meeting server's name of <see cref="Spectator"/>).
+        /// </summary>
+        User = Spectator,
+
+        /// <summary>
+        /// Role that an allow-listed user gives up when it becomes the animator (same as <see cref="User"/>).
+        /// </summary>
+        IsModerator = User,
+
+        /// <summary>
+        /// Same as <see cref="Animator"/>.
+        /// </summary>
+        IsAnimator = Animator,
     }
 }

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
-namespace TelmeTro
+namespace GalriVo.Network
 {
     public sealed class GrpcLicenseData : IDisplayableLicense, IMessage<GrpcLicenseData>, IMessage, IEquatable<GrpcLicenseData>, IDeepCloneable<GrpcLicenseData>, IBufferMessage
     {
