@@ -18,6 +18,11 @@ namespace GalriVo.Core.Types
 		Material,
 		Scene,
 		Package,
-		Audio
+		Audio,
+		File,
+		Read,
+		Reader,
+		Binary,
+		Data3D
 	}
 }
