@@ -1,6 +1,7 @@
 using GalriVo.Base;
 using GalriVo.Core.Types;
 using GalriVo.RW.Catia3dXml.v30;
+using GalriVo.RW.Catia3dXml.v42;
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -20,8 +21,8 @@ namespace GalriVo.RW.Catia3dXml
         private readonly Catia3dXmlFileReaderOptions options;
 
         /// <summary>
-        /// Fixed at v43 by the constructor and never changed here, so mapper lookup always uses the
-        /// v43 mapping even though the root is deserialized with the v42 model types.
+        /// Fixed at V3 by the constructor and never changed here: the mappers are registered under
+        /// V3 (AddMappers in RW.Geometry), while the root is deserialized with the v42 model types.
         /// </summary>
         private Catia3dXmlShemaVersion version;
         private ICatia3dXmlBinder binder;
@@ -36,7 +37,7 @@ namespace GalriVo.RW.Catia3dXml
             options = inOptions;
             // Selects which per-version Mapping supplies the root mapper; a version with no mapper
             // for the root syntax makes Read return a file with no items.
-            version = Catia3dXmlShemaVersion.v43;
+            version = Catia3dXmlShemaVersion.V3;
             binder = null;
         }
 

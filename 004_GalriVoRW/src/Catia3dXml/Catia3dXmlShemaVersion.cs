@@ -2,6 +2,7 @@ namespace GalriVo.RW.Catia3dXml
 {
 	public enum Catia3dXmlShemaVersion
 	{
-		v43
+		v43,
+		V3
 	}
 }
