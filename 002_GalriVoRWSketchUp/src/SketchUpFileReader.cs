@@ -18,7 +18,7 @@ namespace GalriVo.RW.SketchUp
 		/// Files are matched by the ".skp" extension under the format key "sketchup".
 		/// </summary>
 		private static readonly FileExt[]
-			Extensions = { new FileExt( "sketchup", new[] { ".skp" } ) };
+			Extensions = { new FileExt( ".skp", FileExtType.FileRead, "sketchup" ) };
 
 		private static readonly PlatformType[]
 			SketchUpExcludePlatforms = { PlatformType.Android, PlatformType.Mobile, PlatformType.Web, PlatformType.Windows, PlatformType.Linux, PlatformType.Mac };

@@ -29,5 +29,35 @@ namespace GalriVo.Core.Context
         /// The mac platform.
         /// </summary>
         Mac = 4,
+
+        /// <summary>
+        /// The iOS platform.
+        /// </summary>
+        IOS = 5,
+
+        /// <summary>
+        /// The Nintendo Switch platform.
+        /// </summary>
+        Switch = 6,
+
+        /// <summary>
+        /// The PlayStation 4 platform.
+        /// </summary>
+        PS4 = 7,
+
+        /// <summary>
+        /// The Xbox One platform.
+        /// </summary>
+        XboxOne = 8,
+
+        /// <summary>
+        /// Mobile platforms.
+        /// </summary>
+        Mobile = 9,
+
+        /// <summary>
+        /// The web platform.
+        /// </summary>
+        Web = 10,
     }
 }

@@ -18,6 +18,7 @@ namespace GalriVo.Core.Types
 		Material,
 		Scene,
 		Package,
-		Audio
+		Audio,
+		FileRead
 	}
 }

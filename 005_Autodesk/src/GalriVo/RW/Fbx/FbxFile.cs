@@ -29,8 +29,8 @@ namespace GalriVo.RW.Fbx
             isCorrupt = false;
             // Until the setters are called, the file describes a Y-up, Z-front, right-handed
             // scene.
-            coordinateSystemUpVector = CoordinateSystemUpVector.YUp;
-            coordinateSystemFrontVector = CoordinateSystemFrontVector.ZFront;
+            coordinateSystemUpVector = CoordinateSystemUpVector.Y;
+            coordinateSystemFrontVector = CoordinateSystemFrontVector.ParityOdd;
             coordinateSystemType = CoordinateSystemType.RightHanded;
             Items = new ConcurrentBag<object>();
         }

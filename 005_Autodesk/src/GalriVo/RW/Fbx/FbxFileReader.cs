@@ -391,26 +391,26 @@ namespace GalriVo.RW.Fbx
 
         /// <summary>
         /// Maps the SDK up axis to the application's up direction. Any value not listed falls back
-        /// to Front, the same as +Z.
+        /// to Z, the same as +Z.
         /// </summary>
         private static CoordinateSystemUpVector GetUpVector(FbxAxisSystem inFbxAxisSystem)
         {
             switch (inFbxAxisSystem.GetUpVector())
             {
                 case FbxAxisSystem.EUpVector.eXAxis:
-                    return CoordinateSystemUpVector.Left;
+                    return CoordinateSystemUpVector.X;
                 case FbxAxisSystem.EUpVector.eXAxisDown:
-                    return CoordinateSystemUpVector.Right;
+                    return CoordinateSystemUpVector.XDown;
                 case FbxAxisSystem.EUpVector.eYAxis:
-                    return CoordinateSystemUpVector.Top;
+                    return CoordinateSystemUpVector.Y;
                 case FbxAxisSystem.EUpVector.eYAxisDown:
-                    return CoordinateSystemUpVector.Bottom;
+                    return CoordinateSystemUpVector.YDown;
                 case FbxAxisSystem.EUpVector.eZAxis:
-                    return CoordinateSystemUpVector.Front;
+                    return CoordinateSystemUpVector.Z;
                 case FbxAxisSystem.EUpVector.eZAxisDown:
-                    return CoordinateSystemUpVector.Rear;
+                    return CoordinateSystemUpVector.ZDown;
                 default:
-                    return CoordinateSystemUpVector.Front;
+                    return CoordinateSystemUpVector.Z;
             }
         }
 
@@ -953,7 +953,7 @@ namespace GalriVo.RW.Fbx
                     }
                     // The vertex size flag must match the array that is filled; here it is the
                     // 24-byte layout, with position and normal.
-                    renderingMeshF.VertexSize = RenderingVertexSize.Width24Byte;
+                    renderingMeshF.VertexSize = RenderingVertexSize.Bytes24;
                     renderingMeshF.Vertexes24 = list.ToArray();
                     renderingMeshF.TriangleIndices = indices1.ToArray();
                     renderingMeshF.MeshBox = meshBox;
@@ -1019,7 +1019,7 @@ namespace GalriVo.RW.Fbx
                         }
                         polygonVertexOffset += polygonSize;
                     }
-                    renderingMeshF.VertexSize = RenderingVertexSize.Width12Byte;
+                    renderingMeshF.VertexSize = RenderingVertexSize.Bytes12;
                     renderingMeshF.Vertexes12 = list.ToArray();
                     renderingMeshF.TriangleIndices = indices2.ToArray();
                     renderingMeshF.MeshBox = meshBox;
