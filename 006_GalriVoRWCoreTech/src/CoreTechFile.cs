@@ -36,7 +36,7 @@ public sealed class CoreTechFile : IFile
 	/// Always returns false; the out value is set to XY_Z only to satisfy the out contract and
 	/// should not be used as the file's system.
 	/// </summary>
-	public bool TryGetCoordinateSystem( out CoordinateSystem? outCoordinateSystem )
+	public bool TryGetCoordinateSystem( out CoordinateSystem outCoordinateSystem )
 	{
 		outCoordinateSystem = CoordinateSystem.XY_Z;
 		return false;

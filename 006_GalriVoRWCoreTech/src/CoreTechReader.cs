@@ -303,6 +303,53 @@ namespace GalriVo.RW.CoreTech
             }
         }
 
+        /// <summary>
+        /// The kernel reads files by path: a file stream is read from its file, any other stream from a
+        /// temporary copy, deleted afterwards.
+        /// </summary>
+        public CoreTechFile Read(System.IO.Stream inStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
+        {
+            if (inStream is System.IO.FileStream fileStream)
+                return Read(fileStream.Name, inCancellationToken, inProgress);
+
+            string path = CopyToTemporaryFile(inStream);
+            try
+            {
+                return Read(path, inCancellationToken, inProgress);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// As Read(Stream): the header of a file stream's file, or of a temporary copy of any other stream.
+        /// </summary>
+        public IFileHeader ReadHeader(System.IO.Stream inStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
+        {
+            if (inStream is System.IO.FileStream fileStream)
+                return ReadHeader(fileStream.Name, inCancellationToken, inProgress);
+
+            string path = CopyToTemporaryFile(inStream);
+            try
+            {
+                return ReadHeader(path, inCancellationToken, inProgress);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
+
+        private static string CopyToTemporaryFile(System.IO.Stream inStream)
+        {
+            string path = System.IO.Path.GetTempFileName();
+            using (System.IO.FileStream copy = System.IO.File.Create(path))
+                inStream.CopyTo(copy);
+            return path;
+        }
+
         #endregion
 
         #region Private methods
@@ -1723,7 +1770,7 @@ namespace GalriVo.RW.CoreTech
                         }
 
                         var mesh = new RenderingMesh();
-                        mesh.VertexSize = RenderingVertexSize.Size40;
+                        mesh.VertexSize = RenderingVertexSize.Bytes40;
                         mesh.Vertexes40 = vertexes;
                         mesh.TriangleIndices = triangleIndices;
 
@@ -2111,7 +2158,7 @@ namespace GalriVo.RW.CoreTech
             }
 
             var mesh = new RenderingMesh();
-            mesh.VertexSize = RenderingVertexSize.Size40;
+            mesh.VertexSize = RenderingVertexSize.Bytes40;
             mesh.Vertexes40 = vertexes;
             mesh.TriangleIndices = triangleIndices;
             mesh.EdgeVertexes = edgeVertexes;

@@ -9,6 +9,11 @@ namespace GalriVo.Core.Types
     public sealed class FileExt
     {
         /// <summary>
+        /// Name of the file group read through the CoreTech CAD kernel.
+        /// </summary>
+        public const string CoreTech = "CoreTech";
+
+        /// <summary>
         /// Gets the extension (with dot) without modification.
         /// For exemple:
         /// For "*.txt" result is "*.txt" not ".txt".

@@ -1,0 +1,16 @@
+using System;
+using System.Runtime.InteropServices;
+
+// ReSharper disable InconsistentNaming
+
+namespace GalriVo.RW.CoreTech.Wrapper.Structures
+{
+	/// <summary>
+	/// A parabola in a surface's parameter space.
+	/// Only named in declarations: no field is read.
+	/// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct CT_SP_PARABOLA
+	{
+	}
+}
