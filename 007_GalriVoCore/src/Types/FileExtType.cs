@@ -23,6 +23,7 @@ namespace GalriVo.Core.Types
 		Read,
 		Reader,
 		Binary,
-		Data3D
+		Data3D,
+		FileRead
 	}
 }
