@@ -3,6 +3,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using GalriVo.Base.Commands;
+using GalriVo.Base.Extensions;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Parameters.Queries;
 using GalriVo.Base.Parameters.Validation;

@@ -18,6 +18,11 @@ namespace GalriVo.Base.Parameters.Validation
 		/// <summary>
 		/// Error return : Error and disallow modifications for the user.
 		/// </summary>
-		Error
+		Error,
+
+		/// <summary>
+		/// Success return : the same value as None, no error and no warning.
+		/// </summary>
+		Success = None
 	}
 }
