@@ -89,50 +89,6 @@ namespace GalriVo.Base.Types
         }
 
         /// <summary>
-        /// Return the provider Type associated to the Type <paramref name="inType"/>, or null if
-        /// none is. Strict: the associated Type must be <paramref name="inType"/> itself. Not
-        /// strict: the most derived associated Type that <paramref name="inType"/> is, derives
-        /// from or implements.
-        /// </summary>
-        /// <param name="inType">The associated Type.</param>
-        /// <param name="inStrict">If true the <paramref name="inType"/> must be equals to the associated Type.</param>
-        /// <returns></returns>
-        public virtual Type GetTypeByAssociatedType(Type inType, bool inStrict)
-        {
-            if (inType == null)
-            {
-                return null;
-            }
-
-            if (inStrict)
-            {
-                var exact = this.ExactAssociations;
-                if (exact != null && exact.TryGetValue(inType, out var exactType))
-                {
-                    return exactType;
-                }
-                return null;
-            }
-
-            var associations = this.Associations;
-            if (associations == null)
-            {
-                return null;
-            }
-
-            // Associations is sorted with derived types before their bases, so the first match is
-            // the most derived one.
-            foreach (var association in associations)
-            {
-                if (association.Key == inType || inType.ImplementsOrIsSubclassOf(association.Key))
-                {
-                    return association.Value;
-                }
-            }
-            return null;
-        }
-
-        /// <summary>
         /// Create the instance of the Type <paramref name="inType"/> to instanciate.
         ///  Return the Type associated to the Type <paramref name="inType"/> in the TypeProvider list (IAssociatedTypeProvider).
         ///  Note that:
