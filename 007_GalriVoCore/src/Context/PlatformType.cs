@@ -31,8 +31,38 @@ namespace GalriVo.Core.Context
         Mac = 4,
 
         /// <summary>
+        /// The iOS platform.
+        /// </summary>
+        IOS = 5,
+
+        /// <summary>
+        /// The Nintendo Switch platform.
+        /// </summary>
+        Switch = 6,
+
+        /// <summary>
+        /// The PlayStation 4 platform.
+        /// </summary>
+        PS4 = 7,
+
+        /// <summary>
+        /// The Xbox One platform.
+        /// </summary>
+        XboxOne = 8,
+
+        /// <summary>
+        /// Mobile platforms.
+        /// </summary>
+        Mobile = 9,
+
+        /// <summary>
+        /// The web platform.
+        /// </summary>
+        Web = 10,
+
+        /// <summary>
         /// Any desktop platform.
         /// </summary>
-        Desktop = 5,
+        Desktop = 11,
     }
 }

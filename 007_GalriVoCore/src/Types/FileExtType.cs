@@ -29,6 +29,12 @@ namespace GalriVo.Core.Types
 		Texture,
 		VideoManual,
 		VideoMaterial,
-		VideoTutorial
+		VideoTutorial,
+		File,
+		Read,
+		Reader,
+		Binary,
+		Data3D,
+		FileRead
 	}
 }

@@ -21,7 +21,7 @@ namespace GalriVo.Base.Parameters.Validation
 		Error,
 
 		/// <summary>
-		/// Same as <see cref="None"/>: no error, no warning.
+		/// Success return : the same value as None, no error and no warning.
 		/// </summary>
 		Success = None
 	}
