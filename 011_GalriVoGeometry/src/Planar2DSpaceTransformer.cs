@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using GalriVo.Base.Geometry;
 using GalriVo.Geometry.Curves;
@@ -159,6 +160,20 @@ namespace GalriVo.Geometry {
             // Keeps the closed or open status of the polyline.
             outVertices.IsPeriodic = inPolyline.IsPeriodic;
             return outVertices;
+        }
+
+        /// <summary>
+        /// Points to 2D of each polyline.
+        /// </summary>
+        /// <param name="inPolylines">The polylines.</param>
+        /// <param name="ioUniqueId">The vertex UID.</param>
+        /// <returns>The 2D point lists, one for each polyline.</returns>
+        public List<MeshMakerPointList> To2DSpace(List<PolylineCurve> inPolylines, ref int ioUniqueId) {
+            var outLists = new List<MeshMakerPointList>(inPolylines.Count);
+            for (int i = 0; i < inPolylines.Count; i++) {
+                outLists.Add(this.To2DSpace(inPolylines[i], ref ioUniqueId));
+            }
+            return outLists;
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 namespace GalriVo.Geometry
 {
     using global::GalriVo.Base.Attributes;
-    using global::GalriVo.Base.Exceptions;
     using global::GalriVo.Base.Extensions;
     using global::GalriVo.Base.Geometry;
     using global::GalriVo.Base.Parameters.Units;

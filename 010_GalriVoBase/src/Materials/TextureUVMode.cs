@@ -22,6 +22,18 @@ namespace GalriVo.Base.Materials
         [GalriVo.Base.Attributes.Resource("GalriVo.Base.Images.texture.uvmode.frommodel", typeof(Properties.Resources))]
         [GalriVo.Core.Attributes.LocalisableDescriptionAttribute("TextureUVMode_FromModel", typeof(Properties.Resources))]
         [EnumMember]
-        FromModel = 1
+        FromModel = 1,
+
+        /// <summary>
+        /// From the UV coordinates of the mesh
+        /// </summary>
+        [EnumMember]
+        UV = 2,
+
+        /// <summary>
+        /// Planar projection
+        /// </summary>
+        [EnumMember]
+        Planar = 3
     }
 }

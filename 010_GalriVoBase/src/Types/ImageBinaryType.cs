@@ -35,6 +35,8 @@ namespace GalriVo.Base.Types
 		[EnumMember]
 		[Resource(@"GalriVo.Base.Images.file.explorer.file.gif", typeof(Resources))]
 		[LocalisableDescription("File_Gif", typeof(Resources))]
-		Gif=5
+		Gif=5,
+		[EnumMember]
+		Jpeg=6
 	}
 }

@@ -19,6 +19,8 @@ namespace GalriVo.Base.Types
 		[EnumMember]
 		[Resource(@"GalriVo.Base.Images.file.explorer.file.mp4", typeof(Resources))]
 		[LocalisableDescription("File_Mp4", typeof(Resources))]
-		Mp4 = 1
+		Mp4 = 1,
+		[EnumMember]
+		None = 2
 	}
 }

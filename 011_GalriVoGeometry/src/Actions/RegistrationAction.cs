@@ -1,5 +1,6 @@
 using System;
 using GalriVo.Base.Actions;
+using Action = GalriVo.Base.Actions.Action;
 using GalriVo.Base.Editables;
 using GalriVo.Geometry.Handles;
 using GalriVo.Geometry.Properties;

@@ -15,7 +15,6 @@ using EXT = GalriVo.Base.Extensions;
 using FMTD = GalriVo.Base.Formats;
 using FRMW = GalriVo.Base.RW;
 using GEO = GalriVo.Base.Geometry;
-using MacroActions = GalriVo.Geometry.Macros.MacroActions;
 using REPS = GalriVo.Geometry.Representations;
 using RES = GalriVo.Geometry.Properties.Resources;
 using ACBS = GalriVo.Base.Actions;
@@ -25,7 +24,6 @@ using SceneObject = GalriVo.Geometry.Scenes.SceneObject;
 using ISceneObject = GalriVo.Geometry.Scenes.ISceneObject;
 using PositionableSceneObject = GalriVo.Geometry.Scenes.PositionableSceneObject;
 using SHP = GalriVo.Geometry.Shapes;
-using TypeIDs = GalriVo.Base.Types.TypeIDs;
 using MAC = GalriVo.Geometry.Macros;
 using UI = GalriVo.Geometry.UI;
 

@@ -7,10 +7,8 @@ using ACB = GalriVo.Base.Actions;
 using CTX = GalriVo.Base.Context;
 using EDI = GalriVo.Base.Editables;
 using FRMW = GalriVo.Base.RW;
-using SCH = GalriVo.Base.Schedulers;
 using GEO = GalriVo.Base.Geometry;
 using ATTRS = GalriVo.Base.Attributes;
-using TypeIDs = GalriVo.Base.Types.TypeIDs;
 using MAC = GalriVo.Geometry.Macros;
 
 namespace GalriVo.Geometry.Assemblies

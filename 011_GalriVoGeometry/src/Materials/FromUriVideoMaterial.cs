@@ -14,6 +14,7 @@ using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Core.Types;
+using GalriVo.Geometry.Extensions;
 
 namespace GalriVo.Geometry.Materials
 {
@@ -166,6 +167,22 @@ namespace GalriVo.Geometry.Materials
 		public override bool Equals(object obj)
 		{
 			return this.Equals(obj as FromUriVideoMaterial);
+		}
+
+		/// <summary>
+		/// Turns the path into an absolute Uri, resolving a relative path against the document's
+		/// folder, and reports the type of the file it points to.
+		/// </summary>
+		public bool TryGetUri(out Uri outUri, out FileExtType outFileExtType)
+		{
+			outFileExtType = FileExtType.Unknown;
+			var root = (Document == null || string.IsNullOrEmpty(Document.Filename)) ? null : System.IO.Path.GetDirectoryName(Document.Filename);
+			if (!this.path.TryGetUri(root, out outUri))
+			{
+				return false;
+			}
+			outFileExtType = outUri.GetFileExtType();
+			return true;
 		}
 
 		/// <summary>

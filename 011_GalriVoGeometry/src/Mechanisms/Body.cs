@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Numerics;
+using IVector = GalriVo.Base.Numerics.IVector;
 using GalriVo.Geometry.Scenes;
 
 namespace GalriVo.Geometry.Mechanisms

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GalriVo.Base.Numerics;
+using IVector = GalriVo.Base.Numerics.IVector;
 using GalriVo.Geometry.Mechanisms.Joints;
 using GalriVo.Geometry.Mechanisms.Solvers;
 using GalriVo.Base.Geometry;

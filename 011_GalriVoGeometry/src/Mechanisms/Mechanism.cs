@@ -11,6 +11,7 @@ using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
 
 using GalriVo.Base.Numerics;
+using IVector = GalriVo.Base.Numerics.IVector;
 
 #endregion
 

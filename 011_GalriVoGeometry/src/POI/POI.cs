@@ -17,6 +17,7 @@ using GalriVo.Core.Types;
 using GalriVo.Geometry.Animations;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Configurations;
+using GalriVo.Geometry.Extensions;
 using GalriVo.Geometry.GatheringPlaces;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Representations;
@@ -839,6 +840,22 @@ namespace GalriVo.Geometry.POI
 					ioExternalFiles.Add(new ExternalFileInformations(abolutePath));
 					break;
 			}
+		}
+
+		/// <summary>
+		/// Turns the link into a Uri, resolving a relative link against the document's folder,
+		/// and reports the type of the file it points to.
+		/// </summary>
+		public bool TryGetUri(out Uri outUri, out FileExtType outFileExtType)
+		{
+			outFileExtType = FileExtType.Unknown;
+			var root = (Document == null || string.IsNullOrEmpty(Document.Filename)) ? null : Path.GetDirectoryName(Document.Filename);
+			if (!link.TryGetUri(root, out outUri))
+			{
+				return false;
+			}
+			outFileExtType = outUri.GetFileExtType();
+			return true;
 		}
 
 		/// <summary>

@@ -77,6 +77,27 @@ namespace GalriVo.Geometry.Parameters
             return inValue.ToString("G", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Reads back the text of SerializeTypedValue: the origin and the three directions, twelve
+        /// ';'-separated invariant numbers in parentheses.
+        /// </summary>
+        public override Frame DeserializeTypedValue(string inString)
+        {
+            string[] values = inString.Replace("(", "").Replace(")", "").Replace(" ", "").Split(Frame.Separator);
+            if (values.Length != 12)
+            {
+                throw new FormatException("A frame needs 12 values: " + inString);
+            }
+
+            var v = new double[12];
+            for (int i = 0; i < 12; i++)
+            {
+                v[i] = double.Parse(values[i], CultureInfo.InvariantCulture);
+            }
+
+            return new Frame(new Point(v[0], v[1], v[2]), new UnitVector(v[3], v[4], v[5]), new UnitVector(v[6], v[7], v[8]), new UnitVector(v[9], v[10], v[11]));
+        }
+
         public override Frame DefaultTypedValue => Frame.OXYZ;
 
         public override bool AreEqualTyped(Frame inFirstValue, Frame inSecondValue)

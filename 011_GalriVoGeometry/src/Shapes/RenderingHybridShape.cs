@@ -8,6 +8,7 @@ using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Geometry;
+using GalriVo.Base.Types;
 
 using GalriVo.Geometry.Algos.PlaneFinder;
 using GalriVo.Geometry.Surfaces;

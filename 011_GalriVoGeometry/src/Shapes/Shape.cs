@@ -665,6 +665,25 @@ namespace GalriVo.Geometry.Shapes
         }
 
         /// <summary>
+        /// Creates an occurrence of this shape, placed by the given frame. Shapes without faces have
+        /// no occurrence type of their own: the occurrence is a copy that shares this shape's data.
+        /// </summary>
+        /// <param name="inFrame">The frame of the occurrence, or <c>null</c> to keep this shape's frame.</param>
+        /// <param name="inUserName">The user name, or <c>null</c> to derive it from this shape's name.</param>
+        /// <param name="inId">The index of the occurrence, or -1.</param>
+        /// <param name="inNb">The number of occurrences.</param>
+        /// <returns>The occurrence.</returns>
+        public virtual IShape CreateOccurrenceItem(FrameRef inFrame, string inUserName, int inId, int inNb)
+        {
+            Shape occurrence = (Shape)this.Clone();
+            // Same naming rule as the occurrences of shapes with faces: "Name (2/5)" for index 2 of 5.
+            occurrence.SetUserNameRaw(string.IsNullOrEmpty(inUserName) ? ((inId != -1) ? UserName + string.Format(" ({0}/{1})", inId, inNb) : UserName) : inUserName);
+            if (inFrame != null)
+                occurrence.SetFrameRaw(inFrame);
+            return occurrence;
+        }
+
+        /// <summary>
         /// Gets the item defined transformation frame.
         /// </summary>
         /// <returns>The frame if this item as one or <c>null</c>.</returns>

@@ -125,7 +125,7 @@ namespace GalriVo.Geometry.Shapes
         /// <summary>
         /// Angle of the start in radians.
         /// </summary>
-        [AngleParameterType(Name = "ToreShape_StartAngle", ResourceType = typeof(Resources), Unit = Angle.degree), DataMember]
+        [AngleParameterType(Name = "ToreShape_StartAngle", ResourceType = typeof(Resources), Unit = Angle.Degree), DataMember]
         public double StartAngle
         {
             get { return startAngle; }
@@ -134,7 +134,7 @@ namespace GalriVo.Geometry.Shapes
         /// <summary>
         /// Angle of the end in radians.
         /// </summary>
-        [AngleParameterType(Name = "ToreShape_EndAngle", ResourceType = typeof(Resources), Unit = Angle.degree), DataMember]
+        [AngleParameterType(Name = "ToreShape_EndAngle", ResourceType = typeof(Resources), Unit = Angle.Degree), DataMember]
         public double EndAngle
         {
             get { return endAngle; }

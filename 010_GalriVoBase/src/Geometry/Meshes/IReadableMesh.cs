@@ -66,6 +66,20 @@ namespace GalriVo.Base.Geometry.Meshes
     }
 
     /// <summary>
+    /// Represents a readable mesh with double values.
+    /// </summary>
+    public interface IReadableMesh : IReadableMeshBase<double>
+    {
+    }
+
+    /// <summary>
+    /// Represents a readable mesh with float values.
+    /// </summary>
+    public interface IReadableMeshF : IReadableMeshBase<float>
+    {
+    }
+
+    /// <summary>
     /// Represents an object providing readable meshes with float values.
     /// </summary>
     public interface IReadableMeshFProvider

@@ -8,6 +8,7 @@ namespace GalriVo.Geometry.Configurations.States
     using GalriVo.Base.Attributes;
     using GalriVo.Base.Context;
     using GalriVo.Base.Editables;
+    using GalriVo.Base.Types;
     using GalriVo.Geometry.Animations.KeyFrames;
     using GalriVo.Geometry.Configurations.States;
     using GalriVo.Geometry.Documents;

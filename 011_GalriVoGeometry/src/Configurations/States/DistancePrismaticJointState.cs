@@ -10,6 +10,7 @@ namespace GalriVo.Geometry.Configurations.States
     using GalriVo.Base.Attributes;
     using GalriVo.Base.Context;
     using GalriVo.Base.Editables;
+    using GalriVo.Base.Types;
     using GalriVo.Base.Extensions;
     using GalriVo.Base.RW.Serializers;
     using GalriVo.Geometry.Animations.KeyFrames;

@@ -1,0 +1,9 @@
+namespace GalriVo.Geometry.Constraints
+{
+    /// <summary>
+    /// A distance constraint that keeps an axis on a destination plane.
+    /// </summary>
+    public interface IAxisOnPlaneConstraint : IDistanceConstraint
+    {
+    }
+}

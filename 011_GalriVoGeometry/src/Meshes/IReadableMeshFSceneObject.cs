@@ -1,0 +1,12 @@
+using GalriVo.Base.Geometry.Meshes;
+using GalriVo.Geometry.Scenes;
+
+namespace GalriVo.Geometry.Meshes
+{
+    /// <summary>
+    /// A scene object holding a readable mesh with float values, which can be streamed.
+    /// </summary>
+    public interface IReadableMeshFSceneObject : IReadableMeshF, IStreamableSceneObject
+    {
+    }
+}
