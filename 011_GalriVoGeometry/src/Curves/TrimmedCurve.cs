@@ -795,6 +795,28 @@ namespace GalriVo.Geometry.Curves
         }
 
         /// <summary>
+        /// The base curve is used the other way: SenseAgreement is flipped. The computed curve is
+        /// rebuilt on next use.
+        /// </summary>
+        public override void ReverseOrientation(bool inManageUndoRedo)
+        {
+            SetSenseAgreement(!senseAgreement, inManageUndoRedo);
+            cachedTrimmedCurve = null;
+        }
+
+        /// <summary>
+        /// The same span is run the other way: the trims are swapped and SenseAgreement is
+        /// flipped. The computed curve is rebuilt on next use.
+        /// </summary>
+        public override void ReverseDirection(bool inManageUndoRedo)
+        {
+            List<ITrimmingPoint> oldTrim1 = trim1;
+            SetTrim1(trim2, inManageUndoRedo);
+            SetTrim2(oldTrim1, inManageUndoRedo);
+            ReverseOrientation(inManageUndoRedo);
+        }
+
+        /// <summary>
         /// Make a copy.
         /// </summary>
         /// <returns>The copy.</returns>

@@ -129,6 +129,21 @@ namespace GalriVo.Geometry.Scenes {
             return null;
         }
 
+        /// <summary>Gets a reference to each layer that holds this object.</summary>
+        /// <returns>The layer references, empty when no layer holds this object.</returns>
+        public List<LayerReference> GetLayerReferenceList()
+        {
+            // Same source as GetLayer: the Layer objects among the back references.
+            var result = new List<LayerReference>();
+            for (var i = 0; i < BackReferencesCount; ++i)
+            {
+                var layer = GetBackReference(i).Editable as Layer;
+                if (layer != null)
+                    result.Add(new LayerReference(layer));
+            }
+            return result;
+        }
+
         #endregion
         #region Parent
 
