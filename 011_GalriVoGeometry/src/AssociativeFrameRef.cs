@@ -28,10 +28,10 @@ namespace GalriVo.Geometry
   {
 
     #region propertyModifications
-    private const PropertyModifications PoRefPM = ReadWrite ;
-    private const PropertyModifications VxRefPM = ReadWrite ;
-    private const PropertyModifications VyRefPM = ReadWrite ;
-    private const PropertyModifications VzRefPM = ReadWrite ;
+    private const PropertyModifications PoRefPM = PropertyModifications.Value ;
+    private const PropertyModifications VxRefPM = PropertyModifications.Value ;
+    private const PropertyModifications VyRefPM = PropertyModifications.Value ;
+    private const PropertyModifications VzRefPM = PropertyModifications.Value ;
     #endregion propertyModifications
     #region fields
 

@@ -29,7 +29,7 @@ namespace GalriVo.Geometry
   {
 
     #region propertyModifications
-    private const PropertyModifications DirectionPM = ReadWrite ;
+    private const PropertyModifications DirectionPM = PropertyModifications.Value ;
     #endregion propertyModifications
     #region fields
 
