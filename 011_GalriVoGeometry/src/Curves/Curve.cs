@@ -82,7 +82,37 @@ namespace GalriVo.Geometry.Curves
             /// <summary>
             ///     Third derivative.
             /// </summary>
-            III
+            III,
+
+            /// <summary>Same as I.</summary>
+            Zero = I,
+
+            /// <summary>Same as I.</summary>
+            First = I,
+
+            /// <summary>Same as II.</summary>
+            Second = II,
+
+            /// <summary>Same as III.</summary>
+            Third = III,
+
+            /// <summary>Same as I.</summary>
+            Degree0 = I,
+
+            /// <summary>Same as II.</summary>
+            Degree1 = II,
+
+            /// <summary>Same as III.</summary>
+            Degree2 = III,
+
+            /// <summary>Same as I.</summary>
+            D0 = I,
+
+            /// <summary>Same as II.</summary>
+            D1 = II,
+
+            /// <summary>Same as III.</summary>
+            D2 = III
         }
 
         /// <summary>
@@ -178,7 +208,17 @@ namespace GalriVo.Geometry.Curves
             ///     <see cref="T:GalriVo.Geometry.Curves.PolylineCurve" />
             ///     type.
             /// </summary>
-            Polyline
+            Polyline,
+
+            /// <summary>
+            ///     Same as Unknown.
+            /// </summary>
+            Undefined = Unknown,
+
+            /// <summary>
+            ///     A circle arc.
+            /// </summary>
+            Arc
         }
 
         #endregion

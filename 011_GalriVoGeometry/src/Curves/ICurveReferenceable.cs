@@ -8,7 +8,7 @@ namespace GalriVo.Geometry.Curves
 	/// <summary>
 	/// Scene object that provides a curve and can give back the macro action that recorded it.
 	/// </summary>
-	public interface ICurveReferenceable : ISceneObject, ICurveProvider
+	public interface ICurveReferenceable : ISceneObject, ICurveRefProvider
 	{
 		IMacroAction GetMacroAction();
 	}

@@ -164,7 +164,7 @@ namespace GalriVo.Geometry.Edges
 
 			// The cached result is returned without checking it against later changes to the curve
 			// or the vertices. Keeping it current is left to other code.
-			Curve baseEdgeCurve = this.cachedEdgeCurve;
+			Curve baseEdgeCurve = this.mCachedEdgeCurve;
 			if (baseEdgeCurve != null)
 			{
 				return baseEdgeCurve;
@@ -189,7 +189,7 @@ namespace GalriVo.Geometry.Edges
 				}
 			}
 
-			this.cachedEdgeCurve = baseEdgeCurve;
+			this.mCachedEdgeCurve = baseEdgeCurve;
 
 			return baseEdgeCurve;
 		}

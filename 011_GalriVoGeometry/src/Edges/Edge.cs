@@ -18,7 +18,7 @@ namespace GalriVo.Geometry.Edges
 	/// provider query returns false or null when that curve is null.
 	/// </summary>
 	[DataContract, KnownType("GetKnownType")]
-	public abstract class Edge : Referenceable, IEdgeCurveProvider, IBRepGeometry, IEquatable<Edge>
+	public abstract class Edge : Referenceable, IEdgeCurveProvider, IBRepGeometry, IPointRefProvider, IAxisRefProvider, IDirectionRefProvider, IFrameRefProvider, ICurveRefProvider, IEquatable<Edge>
 	{
 		protected Curve mCachedEdgeCurve;
 

@@ -151,7 +151,7 @@ namespace GalriVo.Geometry.Edges
 		{
 			// The cached curve is returned as it is. Changes to the wrapped edge do not clear it
 			// here.
-			Curve baseEdgeCurve = this.cachedEdgeCurve;
+			Curve baseEdgeCurve = this.mCachedEdgeCurve;
 			if (baseEdgeCurve != null)
 			{
 				return baseEdgeCurve;
@@ -172,7 +172,7 @@ namespace GalriVo.Geometry.Edges
 				// two calls are not interchangeable.
 				baseEdgeCurve.ReverseDirectionRaw();
 			}
-			this.cachedEdgeCurve = baseEdgeCurve;
+			this.mCachedEdgeCurve = baseEdgeCurve;
 
 			return baseEdgeCurve;
 		}

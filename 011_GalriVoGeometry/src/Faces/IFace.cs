@@ -15,7 +15,7 @@ namespace GalriVo.Geometry.Faces
     /// <summary>
     /// Represents a face on an item.
     /// </summary>
-    public interface IFace : IColorable, IBRepGeometry, IPlaneRefProvider, IPlaneProvider, IGeometryProvider, IFacesContainer, IMeshGenerator, IRepresentationItem, IGeometricalInformationsProvider, IFaceOrSurface
+    public interface IFace : IColorable, IBRepGeometry, IPlaneRefProvider, IPlaneProvider, IAxisRefProvider, IPointRefProvider, IDirectionRefProvider, IFrameRefProvider, IColorRefProvider, IGeometryProvider, IFacesContainer, IMeshGenerator, IRepresentationItem, IGeometricalInformationsProvider, IFaceOrSurface
     {
         /// <summary>
         /// Gets the face bound count.

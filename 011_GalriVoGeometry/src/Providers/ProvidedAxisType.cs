@@ -18,5 +18,17 @@ namespace GalriVo.Geometry.Providers
         MiddleTopRight = 10,
         MiddleBottomLeft = 11,
         MiddleBottomRight = 12,
+        /// <summary>
+        /// The provider's own axis: the same value as Unknown.
+        /// </summary>
+        Default = Unknown,
+        /// <summary>
+        /// The provider's own axis, inferred from its geometry: the same value as Unknown.
+        /// </summary>
+        InferedAxis = Unknown,
+        /// <summary>
+        /// No axis.
+        /// </summary>
+        None = 13,
     }
 }

@@ -12,5 +12,13 @@ namespace GalriVo.Geometry.Providers
         NegativeY = 4,
         PositiveZ = 5,
         NegativeZ = 6,
+        /// <summary>
+        /// The provider's own direction: the same value as Unknown.
+        /// </summary>
+        Default = Unknown,
+        /// <summary>
+        /// The provider's own direction, inferred from its geometry: the same value as Unknown.
+        /// </summary>
+        InferedDirection = Unknown,
     }
 }

@@ -6,5 +6,9 @@ namespace GalriVo.Geometry.Providers
     public enum ProvidedFrameType : byte
     {
         Unknown = 0,
+        /// <summary>
+        /// The provider's own frame: the same value as Unknown.
+        /// </summary>
+        Default = Unknown,
     }
 }

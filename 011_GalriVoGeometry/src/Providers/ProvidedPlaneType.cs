@@ -12,5 +12,13 @@ namespace GalriVo.Geometry.Providers
         BoxNegativeY = 4,
         BoxPositiveZ = 5,
         BoxNegativeZ = 6,
+        /// <summary>
+        /// The provider's own plane: the same value as Unknown.
+        /// </summary>
+        Default = Unknown,
+        /// <summary>
+        /// The provider's own plane, inferred from its geometry: the same value as Unknown.
+        /// </summary>
+        InferedPlane = Unknown,
     }
 }

@@ -13,6 +13,14 @@ namespace GalriVo.Geometry.Providers
         XYO = 5,
         XOZ = 6,
         OYZ = 7,
-        XYZ = 8
+        XYZ = 8,
+        /// <summary>
+        /// The provider's own point: the same value as Unknown.
+        /// </summary>
+        Standard = Unknown,
+        /// <summary>
+        /// The provider's own point, relative to it: the same value as Unknown.
+        /// </summary>
+        Relative = Unknown
     }
 }

@@ -116,7 +116,17 @@ namespace GalriVo.Geometry.Surfaces
             /// III degree.
             /// </summary>
             [EnumMember]
-            III = 3
+            III = 3,
+
+            /// <summary>
+            /// Same as O: no derivative.
+            /// </summary>
+            None = O,
+
+            /// <summary>
+            /// Same as O: no derivative.
+            /// </summary>
+            Null = O
         }
 
         #endregion

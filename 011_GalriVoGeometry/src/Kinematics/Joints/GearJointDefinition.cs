@@ -33,6 +33,11 @@ namespace GalriVo.Geometry.Kinematics.Joints
         private static readonly Guid TypeIdentifier = new Guid("10FE5A56-C2A6-4A2D-936C-58B7B6257AFB");
 
         /// <summary>
+        /// Modification raised by a change of one of the two angle / linear factors.
+        /// </summary>
+        private const PropertyModifications LengthPM = PropertyModifications.Value;
+
+        /// <summary>
         /// These are the angle/linear factors of the two linked joints. Both default to 2π, about
         /// 6.2832.
         /// </summary>

@@ -485,7 +485,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 						{
 							for (int i = 2; i < tPositions.Count; i++)
 							{
-								if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, ref tNormal))
+								if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, out tNormal))
 								{
 									break;
 								}
@@ -587,7 +587,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 						{
 							for (int i = 2; i < tPositions.Count; i++)
 							{
-								if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, ref tNormal))
+								if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, out tNormal))
 								{
 									break;
 								}
@@ -783,7 +783,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 						{
 							for (int i = 2; i < tPositions.Count; i++)
 							{
-								if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, ref tNormal))
+								if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, out tNormal))
 								{
 									break;
 								}
@@ -1012,7 +1012,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 					{
 						for (int i = 2; i < tPositions.Count; i++)
 						{
-							if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, ref tNormal))
+							if (Vector.TryGetNormal(tPositions[0].Po3D, tPositions[1].Po3D, tPositions[i].Po3D, out tNormal))
 							{
 								break;
 							}

@@ -7,6 +7,7 @@ using GalriVo.Geometry.Algos.Splitting;
 using GalriVo.Geometry.Algos.TriangleNet.Geometry;
 using GalriVo.Geometry.Algos.TriangleNet.Meshing;
 using GalriVo.Geometry.Algos.Triangulation;
+using Contour = GalriVo.Geometry.Algos.TriangleNet.Geometry.Contour;
 using GalriVo.Geometry.Curves;
 using GalriVo.Geometry.Extensions;
 using GalriVo.Geometry.Faces;
