@@ -54,10 +54,10 @@ namespace GalriVo.Geometry
     {
       // The four addresses are read in the same order WriteRaw writes them; changing one order
       // without the other breaks loading.
-      inReader.ReadAddress( nameof( PoRef ), this, r => poRef = r ) ;
-      inReader.ReadAddress( nameof( VxRef ), this, r => vxRef = r ) ;
-      inReader.ReadAddress( nameof( VyRef ), this, r => vyRef = r ) ;
-      inReader.ReadAddress( nameof( VzRef ), this, r => vzRef = r ) ;
+      inReader.ReadAddress<PointRef>( nameof( PoRef ), this, r => poRef = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( VxRef ), this, r => vxRef = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( VyRef ), this, r => vyRef = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( VzRef ), this, r => vzRef = r ) ;
     }
     // Constructeur de copy
     public AssociativeFrameRef( AssociativeFrameRef inAssociativeFrameRef, CopyingInfos inInfos )
@@ -233,10 +233,10 @@ namespace GalriVo.Geometry
     protected override void ReadRaw( IReader inReader )
     {
       base.ReadRaw( inReader ) ;
-      inReader.ReadAddress( nameof( PoRef ), this, r => poRef = r ) ;
-      inReader.ReadAddress( nameof( VxRef ), this, r => vxRef = r ) ;
-      inReader.ReadAddress( nameof( VyRef ), this, r => vyRef = r ) ;
-      inReader.ReadAddress( nameof( VzRef ), this, r => vzRef = r ) ;
+      inReader.ReadAddress<PointRef>( nameof( PoRef ), this, r => poRef = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( VxRef ), this, r => vxRef = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( VyRef ), this, r => vyRef = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( VzRef ), this, r => vzRef = r ) ;
     }
 
     /// <summary>

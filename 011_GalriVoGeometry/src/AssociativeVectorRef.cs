@@ -53,7 +53,7 @@ namespace GalriVo.Geometry
     }
     protected AssociativeVectorRef( IReader inReader ) : base( inReader )
     {
-      inReader.ReadAddress( nameof( Direction ), this, r => direction = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( Direction ), this, r => direction = r ) ;
       // Must follow the direction read, matching the order in WriteRaw.
       length    = inReader.ReadDouble(  nameof( Length )    ) ;
     }
@@ -204,7 +204,7 @@ namespace GalriVo.Geometry
     protected override void ReadRaw( IReader inReader )
     {
       base.ReadRaw( inReader ) ;
-      inReader.ReadAddress( nameof( Direction ), this, r => direction = r ) ;
+      inReader.ReadAddress<UnitVectorRef>( nameof( Direction ), this, r => direction = r ) ;
       length    = inReader.ReadDouble(  nameof( Length    ) ) ;
     }
     [Preserve]

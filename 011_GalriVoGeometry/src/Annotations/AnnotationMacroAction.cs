@@ -267,7 +267,7 @@ namespace GalriVo.Geometry.Annotations
             long size = base.WriteRaw(inWriter);
             size += inWriter.WriteWritables(nameof(NoteList), noteList);
             size += inWriter.WriteWritable(nameof(AnchorPointIdentifier), anchorPointIdentifier);
-            size += inWriter.WriteEnumAsByte(nameof(AnchorPointType), (byte)anchorPointType);
+            size += inWriter.WriteEnumAsByte<ProvidedPointType>(nameof(AnchorPointType), (byte)anchorPointType);
             // The local named size shadows the field, so the field must be reached through
             // this.size.
             size += inWriter.WriteWritableStruct(nameof(Size), ref this.size); // NOSONAR

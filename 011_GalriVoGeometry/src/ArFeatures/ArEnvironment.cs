@@ -177,9 +177,9 @@ namespace GalriVo.Geometry.ArFeatures
     {
       // Fields are read in the same order WriteRaw writes them: date, then meshes, then planes.
       creationDate = inReader.ReadDateTime(nameof(CreationDate));
-      inReader.ReadByReference(nameof(Meshes), this,
+      inReader.ReadByReference<ArMeshes>(nameof(Meshes), this,
         r => meshes = r, ArMeshesPM);
-      inReader.ReadByReference(nameof(Planes), this,
+      inReader.ReadByReference<ArPlanes>(nameof(Planes), this,
         r => planes = r, ArPlanesPM);
     }
 
@@ -569,9 +569,9 @@ namespace GalriVo.Geometry.ArFeatures
     {
       base.ReadRaw(inReader);
       creationDate = inReader.ReadDateTime(nameof(CreationDate));
-      inReader.ReadByReference(nameof(Meshes), this,
+      inReader.ReadByReference<ArMeshes>(nameof(Meshes), this,
         r => meshes = r, ArMeshesPM);
-      inReader.ReadByReference(nameof(Planes), this,
+      inReader.ReadByReference<ArPlanes>(nameof(Planes), this,
         r => planes = r, ArPlanesPM);
     }
     #endregion

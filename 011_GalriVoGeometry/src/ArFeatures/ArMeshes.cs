@@ -148,7 +148,7 @@ namespace GalriVo.Geometry.ArFeatures
         {
             // The reader calls the first lambda with the list before it calls the second to
             // resolve each index, which is why the second can index arMeshList.
-            inReader.ReadByReferences(nameof(ArMeshList), this,
+            inReader.ReadByReferences<IArMesh>(nameof(ArMeshList), this,
                 l => { this.arMeshList = l != null ? new ObservableCollection<IArMesh>(l) : null; }, (i, r) => this.arMeshList[i] = r, ArMeshListPM);
         }
 
@@ -703,7 +703,7 @@ namespace GalriVo.Geometry.ArFeatures
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReferences(nameof(ArMeshList), this,
+            inReader.ReadByReferences<IArMesh>(nameof(ArMeshList), this,
                 l => { this.arMeshList = l != null ? new ObservableCollection<IArMesh>(l) : null; }, (i, r) => this.arMeshList[i] = r, ArMeshListPM);
 
 

@@ -52,7 +52,7 @@ namespace GalriVo.Geometry.ArFeatures
         {
             // The list is read as references; the second callback fills an index once its
             // reference is resolved, so the slots may hold null until then.
-            inReader.ReadByReferences(nameof(ArPlaneList), this, l => arPlaneList = l != null ? new ObservableCollection<IArPlane>(l) : null, (i, r) => arPlaneList[i] = r, ArPlaneListPM);
+            inReader.ReadByReferences<IArPlane>(nameof(ArPlaneList), this, l => arPlaneList = l != null ? new ObservableCollection<IArPlane>(l) : null, (i, r) => arPlaneList[i] = r, ArPlaneListPM);
         }
 
         /// <summary>
@@ -537,7 +537,7 @@ namespace GalriVo.Geometry.ArFeatures
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReferences(nameof(ArPlaneList), this, l => arPlaneList = l != null ? new ObservableCollection<IArPlane>(l) : null, (i, r) => arPlaneList[i] = r, ArPlaneListPM);
+            inReader.ReadByReferences<IArPlane>(nameof(ArPlaneList), this, l => arPlaneList = l != null ? new ObservableCollection<IArPlane>(l) : null, (i, r) => arPlaneList[i] = r, ArPlaneListPM);
         }
 
         #endregion

@@ -131,7 +131,7 @@ namespace GalriVo.Geometry.Assemblies
 
         protected ShapesAssembly(IReader inReader): base(inReader)
         {
-            inReader.ReadByReferences("ShapeList", this,
+            inReader.ReadByReferences<IShape>("ShapeList", this,
                                       l => this.shapeList = l != null ? new ObservableCollection<IShape>(l) : null,
                                       (i, r) => this.shapeList[i] = r,
                                       ShapeListPM);
@@ -487,7 +487,7 @@ namespace GalriVo.Geometry.Assemblies
             base.ReadRaw(inReader);
             // Must read fields in the same order that WriteRaw writes them, with the base fields
             // first.
-            inReader.ReadByReferences("ShapeList", this,
+            inReader.ReadByReferences<IShape>("ShapeList", this,
                                       l => this.shapeList = l != null ? new ObservableCollection<IShape>(l) : null,
                                       (i, r) => this.shapeList[i] = r,
                                       ShapeListPM);

@@ -760,11 +760,11 @@ namespace GalriVo.Geometry.Axes
 			length += inWriter.WriteReference( "FirstPlane",
 				this.firstPlane );
 			// The enum is narrowed to a byte, the form read back by ReadEnumAsByte.
-			length += inWriter.WriteEnumAsByte( "FirstPlaneType",
+			length += inWriter.WriteEnumAsByte<ProvidedPlaneType>( "FirstPlaneType",
 				(Byte) this.firstPlaneType );
 			length += inWriter.WriteReference( "SecondPlane",
 				this.secondPlane );
-			length += inWriter.WriteEnumAsByte( "SecondPlaneType",
+			length += inWriter.WriteEnumAsByte<ProvidedPlaneType>( "SecondPlaneType",
 				(Byte) this.secondPlaneType );
 
 			return length;

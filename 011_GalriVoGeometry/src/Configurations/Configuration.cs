@@ -201,7 +201,7 @@ namespace GalriVo.Geometry.Configurations
 		protected Configuration(IReader inReader) : base(inReader)
 		{
 			creationDateTime = inReader.ReadDateTime(nameof(CreationDateTime));
-			inReader.ReadByReferences(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = (IStateList)r, StateListPM);
+			inReader.ReadByReferences<IStateList>(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = (IStateList)r, StateListPM);
 			applyFilter = (ApplyConfigurationStatesFilters)inReader.ReadEnumAsInt(nameof(ApplyFilter));
 		}
 
@@ -724,7 +724,7 @@ namespace GalriVo.Geometry.Configurations
 			long size = base.WriteRaw(inWriter);
 			size += inWriter.WriteDateTime(nameof(CreationDateTime), ref creationDateTime);
 			size += inWriter.WriteByReferences(nameof(StateList), stateList);
-			size += inWriter.WriteEnumAsInt(nameof(ApplyFilter), (int)applyFilter);
+			size += inWriter.WriteEnumAsInt<ApplyConfigurationStatesFilters>(nameof(ApplyFilter), (int)applyFilter);
 
 			return size;
 		}
@@ -733,7 +733,7 @@ namespace GalriVo.Geometry.Configurations
 		{
 			base.ReadRaw(inReader);
 			creationDateTime = inReader.ReadDateTime(nameof(CreationDateTime));
-			inReader.ReadByReferences(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = (IStateList)r, StateListPM);
+			inReader.ReadByReferences<IStateList>(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = (IStateList)r, StateListPM);
 			applyFilter = (ApplyConfigurationStatesFilters)inReader.ReadEnumAsInt(nameof(ApplyFilter));
 		}
 

@@ -129,7 +129,7 @@ namespace GalriVo.Geometry.Constraints
         {
             // The deserialization constructor and ReadRaw must read the same key as WriteRaw
             // writes, or saved files will not reload.
-            inReader.ReadByReference(@"FixedRigidGroup", this, r => fixedRigidGroupRef = r, FixedRigidGroupPM);
+            inReader.ReadByReference<IConstrainable>(@"FixedRigidGroup", this, r => fixedRigidGroupRef = r, FixedRigidGroupPM);
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace GalriVo.Geometry.Constraints
         {
             base.ReadRaw(inReader);
 
-            inReader.ReadByReference(@"FixedRigidGroup", this, r => fixedRigidGroupRef = r, FixedRigidGroupPM);
+            inReader.ReadByReference<IConstrainable>(@"FixedRigidGroup", this, r => fixedRigidGroupRef = r, FixedRigidGroupPM);
         }
     }
 }

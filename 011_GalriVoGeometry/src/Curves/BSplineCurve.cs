@@ -1134,7 +1134,7 @@ namespace GalriVo.Geometry.Curves {
     /// <param name="inReader">The source</param>
     protected BSplineCurve([NotNull] IReader inReader) : base(inReader) {
       Bs = inReader.ReadReadable<BSpline>("Bs");
-      inReader.ReadAddresses("CtrlPointList", this, l => ctrlPointList = l, (i, r) => ctrlPointList[i] = r);
+      inReader.ReadAddresses<PointRef>("CtrlPointList", this, l => ctrlPointList = l, (i, r) => ctrlPointList[i] = r);
       CtrlWeightList = inReader.ReadDoubles("CtrlWeightList");
     }
 
@@ -1589,7 +1589,7 @@ namespace GalriVo.Geometry.Curves {
     protected override void ReadRaw(IReader inReader) {
       base.ReadRaw(inReader);
       Bs = inReader.ReadReadable<BSpline>("Bs");
-      inReader.ReadAddresses("CtrlPointList", this, l => ctrlPointList = l, (i, r) => ctrlPointList[i] = r);
+      inReader.ReadAddresses<PointRef>("CtrlPointList", this, l => ctrlPointList = l, (i, r) => ctrlPointList[i] = r);
       CtrlWeightList = inReader.ReadDoubles("CtrlWeightList");
     }
 

@@ -171,7 +171,7 @@ namespace GalriVo.Geometry.Curves
             : base(inReader)
         {
             isPeriodic = inReader.ReadBool(nameof(IsPeriodic));
-            inReader.ReadAddresses(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = (PointRef)r;});
+            inReader.ReadAddresses<PointRef>(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = (PointRef)r;});
         }
 
         /// <summary>
@@ -767,7 +767,7 @@ namespace GalriVo.Geometry.Curves
         {
             base.ReadRaw(inReader);
             isPeriodic = inReader.ReadBool(nameof(IsPeriodic));
-            inReader.ReadAddresses(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = (PointRef)r; });
+            inReader.ReadAddresses<PointRef>(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = (PointRef)r; });
         }
         
         /// <summary>

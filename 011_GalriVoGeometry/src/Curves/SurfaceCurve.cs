@@ -93,7 +93,7 @@ namespace GalriVo.Geometry.Curves
         protected SurfaceCurve(IReader inReader) : base(inReader)
         {
             // Reads the inner curve address in the same position WriteRaw writes it.
-            inReader.ReadAddress(nameof(Curve), this, r => curve = r);
+            inReader.ReadAddress<Curve>(nameof(Curve), this, r => curve = r);
         }
 
         public SurfaceCurve(SurfaceCurve inSurfaceCurve) : this(inSurfaceCurve, null)
@@ -416,7 +416,7 @@ namespace GalriVo.Geometry.Curves
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadAddress(nameof(Curve), this, r => curve = r);
+            inReader.ReadAddress<Curve>(nameof(Curve), this, r => curve = r);
         }
 
         /// <summary>

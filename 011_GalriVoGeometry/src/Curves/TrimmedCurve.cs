@@ -336,12 +336,12 @@ namespace GalriVo.Geometry.Curves
         {
             // Fields are read in the same order WriteRaw writes them: Curve, Trim1, Trim2,
             // SenseAgreement.
-            inReader.ReadAddress(nameof(Curve), this, r=> curve = r);
+            inReader.ReadAddress<Curve>(nameof(Curve), this, r=> curve = r);
             // The first callback receives the newly created list and the second fills it by index,
             // so the list is in place before any element is set.
-            inReader.ReadAddresses(nameof(Trim1), this, l=> trim1 = l,
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim1), this, l=> trim1 = l,
                 (i, r) => trim1[i] = r);
-            inReader.ReadAddresses(nameof(Trim2), this, l=> trim2 = l,
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim2), this, l=> trim2 = l,
                 (i, r) => trim2[i] = r);
             senseAgreement = inReader.ReadBool(nameof(SenseAgreement));
         }
@@ -703,9 +703,9 @@ namespace GalriVo.Geometry.Curves
         {
             base.ReadRaw(inReader);
             // Must stay in the same order as WriteRaw.
-            inReader.ReadAddress(nameof(Curve), this, r => curve = r);
-            inReader.ReadAddresses(nameof(Trim1), this, l => trim1 = l,(i, r) => trim1[i] = r);
-            inReader.ReadAddresses(nameof(Trim2), this, l => trim2 = l,(i, r) => trim2[i] = r);
+            inReader.ReadAddress<Curve>(nameof(Curve), this, r => curve = r);
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim1), this, l => trim1 = l,(i, r) => trim1[i] = r);
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim2), this, l => trim2 = l,(i, r) => trim2[i] = r);
             senseAgreement = inReader.ReadBool(nameof(SenseAgreement));
         }
 

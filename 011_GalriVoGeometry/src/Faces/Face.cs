@@ -107,7 +107,7 @@ namespace GalriVo.Geometry.Faces
             // Bounds are stored as addresses, not inline objects. The first callback installs the
             // list and the second fills slot i once address i is resolved, so entries may still be
             // null right after this call returns.
-            inReader.ReadAddresses(nameof(BoundList), this, l => boundList = l, (i, r) => boundList[i] = r);
+            inReader.ReadAddresses<FaceBound>(nameof(BoundList), this, l => boundList = l, (i, r) => boundList[i] = r);
         }
 
         /// <summary>
@@ -643,7 +643,7 @@ namespace GalriVo.Geometry.Faces
                 color.A = 255;
             // The bound list is rebuilt from stored addresses; a slot is filled only when its
             // address resolves, so readers must tolerate null slots until resolution finishes.
-            inReader.ReadAddresses(nameof(BoundList), this, l => boundList = l, (i, r) => boundList[i] = r);
+            inReader.ReadAddresses<FaceBound>(nameof(BoundList), this, l => boundList = l, (i, r) => boundList[i] = r);
         }
 
         #endregion

@@ -922,7 +922,7 @@ namespace GalriVo.Geometry.Faces
             : base(inReader)
         {
             inReader.ReadByReference<IWithFacesShape>(nameof(WithFacesShape), Editable, r => withFacesShape = r, ReferenceModifications);
-            inReader.ReadByReference(nameof(Face), Editable, r => face = r, ReferenceModifications);
+            inReader.ReadByReference<IFace>(nameof(Face), Editable, r => face = r, ReferenceModifications);
 
             // Files written before format 1.0.11 carry no BackSide field, so nothing is read and
             // it defaults to false; reading it anyway would consume the next field's bytes and
@@ -1364,7 +1364,7 @@ namespace GalriVo.Geometry.Faces
             base.ReadRaw(inReader);
 
             inReader.ReadByReference<IWithFacesShape>(nameof(WithFacesShape), Editable, r => withFacesShape = r, ReferenceModifications);
-            inReader.ReadByReference(nameof(Face), Editable, r => face = r, ReferenceModifications);
+            inReader.ReadByReference<IFace>(nameof(Face), Editable, r => face = r, ReferenceModifications);
 
             // Must stay in step with the reading constructor and with WriteRaw: the version gates
             // and the field order (shape, face, BackSide, IsReversed) have to match exactly, or

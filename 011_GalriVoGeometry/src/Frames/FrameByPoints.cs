@@ -1041,17 +1041,17 @@ namespace GalriVo.Geometry.Frames
 		{
 			Int64 length = base.WriteRaw(inWriter);
 			length += inWriter.WriteReference("FirstPoint", firstPoint);
-			length += inWriter.WriteEnumAsByte("FirstPointType", (Byte)firstPointType);
+			length += inWriter.WriteEnumAsByte<ProvidedPointType>("FirstPointType", (Byte)firstPointType);
 			length += inWriter.WriteReference("SecondPoint", secondPoint);
-			length += inWriter.WriteEnumAsByte("SecondPointType", (Byte)secondPointType);
+			length += inWriter.WriteEnumAsByte<ProvidedPointType>("SecondPointType", (Byte)secondPointType);
 			length += inWriter.WriteReference("ThirdPoint", thirdPoint);
-			length += inWriter.WriteEnumAsByte("ThirdPointType", (Byte)thirdPointType);
+			length += inWriter.WriteEnumAsByte<ProvidedPointType>("ThirdPointType", (Byte)thirdPointType);
 			length += inWriter.WriteReference("FourthPoint", fourthPoint);
-			length += inWriter.WriteEnumAsByte("FourthPointType", (Byte)fourthPointType);
+			length += inWriter.WriteEnumAsByte<ProvidedPointType>("FourthPointType", (Byte)fourthPointType);
 			length += inWriter.WriteReference("FifthPoint", fifthPoint);
-			length += inWriter.WriteEnumAsByte("FifthPointType", (Byte)fifthPointType);
+			length += inWriter.WriteEnumAsByte<ProvidedPointType>("FifthPointType", (Byte)fifthPointType);
 			length += inWriter.WriteReference("SixthPoint", sixthPoint);
-			length += inWriter.WriteEnumAsByte("SixthPointType", (Byte)sixthPointType);
+			length += inWriter.WriteEnumAsByte<ProvidedPointType>("SixthPointType", (Byte)sixthPointType);
 			length += inWriter.WriteBool(nameof(ReverseX), this.reverseX);
 			length += inWriter.WriteBool(nameof(ReverseZ), this.reverseZ);
 			return length;

@@ -107,7 +107,7 @@ namespace GalriVo.Geometry.Loops
 
 		protected EdgeLoop(IReader inReader) : base(inReader)
 		{
-			inReader.ReadAddresses("EdgeList", this, l => edgeList = l, (i, r) => edgeList[i] = r);
+			inReader.ReadAddresses<OrientedEdge>("EdgeList", this, l => edgeList = l, (i, r) => edgeList[i] = r);
 		}
 
 		#endregion
@@ -588,7 +588,7 @@ namespace GalriVo.Geometry.Loops
 		{
 			base.ReadRaw(inReader);
 
-			inReader.ReadAddresses("EdgeList", this, l => edgeList = l, (i, r) => edgeList[i] = r);
+			inReader.ReadAddresses<OrientedEdge>("EdgeList", this, l => edgeList = l, (i, r) => edgeList[i] = r);
 		}
 
 		#endregion

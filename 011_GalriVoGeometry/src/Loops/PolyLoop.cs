@@ -100,7 +100,7 @@ namespace GalriVo.Geometry.Loops
 		{
 			// The list must exist before the per-index callback runs, since that callback writes
 			// polygon[i].
-			inReader.ReadAddresses("Polygon", this, l => polygon = l, (i, r) => polygon[i] = r);
+			inReader.ReadAddresses<PointRef>("Polygon", this, l => polygon = l, (i, r) => polygon[i] = r);
 		}
 
 		#endregion
@@ -394,7 +394,7 @@ namespace GalriVo.Geometry.Loops
 		{
 			base.ReadRaw(inReader);
 
-			inReader.ReadAddresses("Polygon", this, l => polygon = l, (i, r) => polygon[i] = r);
+			inReader.ReadAddresses<PointRef>("Polygon", this, l => polygon = l, (i, r) => polygon[i] = r);
 		}
 
 		#endregion

@@ -233,7 +233,7 @@ namespace GalriVo.Geometry.Macros
             // Order must match ReadRaw: base state, then the identifier, then the point type byte.
             long size = base.WriteRaw(inWriter);
             size += inWriter.WriteWritable(nameof(AnchorPointIdentifier), anchorPointIdentifier);
-            size += inWriter.WriteEnumAsByte(nameof(AnchorPointType), (byte)anchorPointType);
+            size += inWriter.WriteEnumAsByte<ProvidedPointType>(nameof(AnchorPointType), (byte)anchorPointType);
             return size;
         }
 

@@ -1193,17 +1193,17 @@ namespace GalriVo.Geometry.POI
 			{
 				var size = base.WriteRaw(inWriter);
 				size += inWriter.WriteString(nameof(Link), ref link);
-				size += inWriter.WriteEnumAsByte(nameof(Type), (byte)type);
+				size += inWriter.WriteEnumAsByte<POITypes>(nameof(Type), (byte)type);
 				size += inWriter.WriteReference(nameof(Assembly), assemblyRef);
 				size += inWriter.WriteWritableStruct(nameof(DialogSize), ref dialogSize);
 				size += inWriter.WriteWritableStruct(nameof(DialogPosition), ref dialogPosition);
-				size += inWriter.WriteEnumAsByte(nameof(Action), (byte)action);
-				size += inWriter.WriteEnumAsByte(nameof(VideoType), (byte)videoType);
-				size += inWriter.WriteEnumAsByte(nameof(VisibilityType), (byte)visibilityType);
+				size += inWriter.WriteEnumAsByte<POIActions>(nameof(Action), (byte)action);
+				size += inWriter.WriteEnumAsByte<POIActionVideos>(nameof(VideoType), (byte)videoType);
+				size += inWriter.WriteEnumAsByte<POIActionVisibility>(nameof(VisibilityType), (byte)visibilityType);
 				size += inWriter.WriteReferences(nameof(VisibilitySceneObjectList), visibilitySceneObjectList);
 				size += inWriter.WriteReference(nameof(GatheringPlace), gatheringPlaceRef);
 				size += inWriter.WriteReference(nameof(Animation), animationRef);
-				size += inWriter.WriteEnumAsByte(nameof(AnimationType), (byte)animationType);
+				size += inWriter.WriteEnumAsByte<POIActionAnimations>(nameof(AnimationType), (byte)animationType);
 				size += inWriter.WriteBool(nameof(CloseAllOpenWindows), closeAllOpenWindows);
 				size += inWriter.WriteReferences(nameof(ConfigurationList), configurationList);
 				return size;

@@ -185,7 +185,7 @@ namespace GalriVo.Geometry.Scenes
         protected override long WriteRaw(IWriter inWriter)
         {
             long writingSize = base.WriteRaw(inWriter);
-            writingSize += inWriter.WriteEnumAsInt("Attributes", attributes);
+            writingSize += inWriter.WriteEnumAsInt<SceneObjectAttributes>("Attributes", (int)attributes);
             writingSize += inWriter.WriteGuid("LayerIdentifier", ref layerIdentifier);
             return writingSize;
         }

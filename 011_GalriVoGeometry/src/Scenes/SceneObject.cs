@@ -1195,7 +1195,7 @@ namespace GalriVo.Geometry.Scenes {
             memorySize += inWriter.WriteInt("Layer", layer);
             memorySize += inWriter.WriteBool("IsVisible", isVisible);
             memorySize += inWriter.WriteBool("IsGhost", isGhost);
-            memorySize += inWriter.WriteEnumAsInt("Attributes", (int)attributes);
+            memorySize += inWriter.WriteEnumAsInt<SceneObjectAttributes>("Attributes", (int)attributes);
             return memorySize;
         }
 
@@ -1206,7 +1206,7 @@ namespace GalriVo.Geometry.Scenes {
             // Unlike the reader constructor, this path registers the child through AddChild
             // without undo, so the ChildrenCount change notification is raised; the parent may be
             // resolved later, when the callback runs.
-            inReader.ReadByReference("Parent", this, r =>
+            inReader.ReadByReference<ISceneObject>("Parent", this, r =>
             {
                 parent = r;
                 if (parent != null)

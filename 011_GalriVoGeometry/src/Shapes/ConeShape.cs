@@ -138,7 +138,7 @@ namespace GalriVo.Geometry.Shapes
 		protected ConeShape(IReader inReader)
 			: base(inReader)
 		{
-			inReader.ReadByReference("SurfaceFrame", this, r => { SurfaceFrame = r; }, PropertyModifications.Shape);
+			inReader.ReadByReference<FrameRef>("SurfaceFrame", this, r => { SurfaceFrame = r; }, PropertyModifications.Shape);
 			// Radius must be set before Height because Height is converted to a semi-angle using
 			// the current radius.
 			Radius = inReader.ReadDouble("Radius");
@@ -293,7 +293,7 @@ namespace GalriVo.Geometry.Shapes
 		protected override void ReadRaw(IReader inReader)
 		{
 			base.ReadRaw(inReader);
-			inReader.ReadByReference("SurfaceFrame", this, r => { SurfaceFrame = r; }, PropertyModifications.Shape);
+			inReader.ReadByReference<FrameRef>("SurfaceFrame", this, r => { SurfaceFrame = r; }, PropertyModifications.Shape);
 			Radius = inReader.ReadDouble("Radius");
 			// Set after Radius so the semi-angle is computed from the radius just read.
 			Height = inReader.ReadDouble("Height");

@@ -93,7 +93,7 @@ namespace GalriVo.Geometry.Shapes
 		private MeshFShape(IReader inReader)
 			: base(inReader)
 		{
-			inReader.ReadAddress("Mesh", this, r => { mesh = (MeshF)r; });
+			inReader.ReadAddress<MeshF>("Mesh", this, r => { mesh = (MeshF)r; });
 		}
 
 		public MeshFShape(MeshFShape inMeshFShape)
@@ -332,7 +332,7 @@ namespace GalriVo.Geometry.Shapes
 		protected override void ReadRaw(IReader inReader)
 		{
 			base.ReadRaw(inReader);
-			inReader.ReadAddress("Mesh", this, r => { mesh = (MeshF)r; });
+			inReader.ReadAddress<MeshF>("Mesh", this, r => { mesh = (MeshF)r; });
 		}
 
 		#endregion Serializable

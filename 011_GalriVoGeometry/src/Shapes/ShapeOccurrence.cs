@@ -168,7 +168,7 @@ namespace GalriVo.Geometry.Shapes
     protected ShapeOccurrence(IReader inReader)
       : base(inReader)
     {
-      inReader.ReadByReference("Source", this, v => source = v, SourcePM);
+      inReader.ReadByReference<IWithFacesShape>("Source", this, v => source = v, SourcePM);
       // Files older than 1.0.2 do not hold this flag, so the behaviour of the time, sharing, is
       // assumed.
       if (inReader.FileVersion.IsBefore(1, 0, 2))
@@ -619,7 +619,7 @@ namespace GalriVo.Geometry.Shapes
     protected override void ReadRaw(IReader inReader)
     {
       base.ReadRaw(inReader);
-      inReader.ReadByReference("Source", this, v => source = v, SourcePM);
+      inReader.ReadByReference<IWithFacesShape>("Source", this, v => source = v, SourcePM);
       if (inReader.FileVersion.IsBefore(1, 0, 2))
         sharesMaterialAndColorWithSource = true;
       else

@@ -599,7 +599,7 @@ namespace GalriVo.Geometry.Surfaces
             inReader.ReadAddress<Surface>(nameof(BasisSurface), this, r => basisSurface = r);
             // The first callback receives the list. The second fills each slot as its reference
             // resolves, so the list must be assigned before any slot is set.
-            inReader.ReadAddresses(nameof(Boundaries), this, l => boundaries = l, (i, r) => boundaries[i] = r);
+            inReader.ReadAddresses<BoundaryCurve>(nameof(Boundaries), this, l => boundaries = l, (i, r) => boundaries[i] = r);
             implicitOuter = inReader.ReadBool(nameof(ImplicitOuter));
         }
         /// <summary>
@@ -879,7 +879,7 @@ namespace GalriVo.Geometry.Surfaces
             if (color != null && inReader.FileVersion.IsBefore(1, 0, 13))
                 color.A = byte.MaxValue; // alpha not recorded.
             inReader.ReadAddress<Surface>(nameof(BasisSurface), this, r => basisSurface = r);
-            inReader.ReadAddresses(nameof(Boundaries), this, l => boundaries = l, (i, r) => boundaries[i] = r);
+            inReader.ReadAddresses<BoundaryCurve>(nameof(Boundaries), this, l => boundaries = l, (i, r) => boundaries[i] = r);
             implicitOuter = inReader.ReadBool(nameof(ImplicitOuter));
         }
 

@@ -77,7 +77,7 @@ namespace GalriVo.Geometry.Surfaces
         private ExtrudedSurface(IReader inReader) :
             base(inReader)
         {
-            inReader.ReadAddress("ExtrusionAxis", this, r => { extrusionAxis = r; });
+            inReader.ReadAddress<VectorRef>("ExtrusionAxis", this, r => { extrusionAxis = r; });
         }
         public ExtrudedSurface(ExtrudedSurface inExtrudedSurface) :
             this(inExtrudedSurface, null)
@@ -338,7 +338,7 @@ namespace GalriVo.Geometry.Surfaces
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadAddress("ExtrusionAxis", this, r => { extrusionAxis = r; });
+            inReader.ReadAddress<VectorRef>("ExtrusionAxis", this, r => { extrusionAxis = r; });
         }
         #endregion
 

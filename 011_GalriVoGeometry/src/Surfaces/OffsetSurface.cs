@@ -137,7 +137,7 @@ namespace GalriVo.Geometry.Surfaces
             base(inReader)
         {
             basisSurface = null;
-            inReader.ReadAddress("BasisSurface", this, r => { basisSurface = r; });
+            inReader.ReadAddress<Surface>("BasisSurface", this, r => { basisSurface = r; });
             distance = inReader.ReadDouble("Distance");
             selfIntersect = inReader.ReadBool("SelfIntersect");
         }
@@ -416,7 +416,7 @@ namespace GalriVo.Geometry.Surfaces
         {
             base.ReadRaw(inReader);
 
-            inReader.ReadAddress("BasisSurface", this, r => { basisSurface = r; });
+            inReader.ReadAddress<Surface>("BasisSurface", this, r => { basisSurface = r; });
             distance = inReader.ReadDouble("Distance");
             selfIntersect = inReader.ReadBool("SelfIntersect");
         }

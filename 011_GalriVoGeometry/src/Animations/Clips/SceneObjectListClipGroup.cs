@@ -54,7 +54,7 @@ namespace GalriVo.Geometry.Animations.Clips
         /// </summary>
         public SceneObjectListClipGroup(IReader inReader) : base(inReader)
         {
-            inReader.ReadByReferences(nameof(SceneObjectList), this, l => sceneObjectList = l, (i, r) => sceneObjectList[i] = r, SceneObjectListPM);
+            inReader.ReadByReferences<TSceneObject>(nameof(SceneObjectList), this, l => sceneObjectList = l, (i, r) => sceneObjectList[i] = r, SceneObjectListPM);
         }
         /// <summary>
         /// Instanciates a new instance of <see cref="SceneObjectListClipGroup{TSceneObject}"/>
@@ -189,7 +189,7 @@ namespace GalriVo.Geometry.Animations.Clips
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReferences(nameof(SceneObjectList), this, l => sceneObjectList = l, (i, r) => sceneObjectList[i] = r, SceneObjectListPM);
+            inReader.ReadByReferences<TSceneObject>(nameof(SceneObjectList), this, l => sceneObjectList = l, (i, r) => sceneObjectList[i] = r, SceneObjectListPM);
         }
     }
 }

@@ -99,7 +99,7 @@ namespace GalriVo.Geometry.Configurations.States
 
         protected FrameRefPositionableSceneObjectState([NotNull] IReader inReader) : base(inReader)
         {
-            inReader.ReadByReference(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
+            inReader.ReadByReference<IFrameRefMacroAction>(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
         }
 
         /// <summary>
@@ -345,7 +345,7 @@ namespace GalriVo.Geometry.Configurations.States
         {
             base.ReadRaw(inReader);
 
-            inReader.ReadByReference(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
+            inReader.ReadByReference<IFrameRefMacroAction>(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
         }
 
         #endregion

@@ -78,7 +78,7 @@ namespace GalriVo.Geometry.Configurations.States
         {
             // The reference may be resolved later through the callback, so sceneObject can still
             // be null right after construction.
-            inReader.ReadByReference("SceneObject", this, (r) => sceneObject = r, SceneObjectPM);
+            inReader.ReadByReference<TSceneObject>("SceneObject", this, (r) => sceneObject = r, SceneObjectPM);
         }
 
         /// <summary>
@@ -271,7 +271,7 @@ namespace GalriVo.Geometry.Configurations.States
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReference("SceneObject", this, (r) => sceneObject = r, SceneObjectPM);
+            inReader.ReadByReference<TSceneObject>("SceneObject", this, (r) => sceneObject = r, SceneObjectPM);
         }
 
         #endregion

@@ -84,7 +84,7 @@ namespace GalriVo.Geometry.Configurations.States
         {
             // The first callback adopts the list that was read, as it is. The second callback
             // writes each item at its index, so the list must already hold that many entries.
-            inReader.ReadByReferences(nameof(SceneObjectList), this,
+            inReader.ReadByReferences<TSceneObject>(nameof(SceneObjectList), this,
                 l =>
                 { sceneObjectList = l; },
                 (i, r) =>
@@ -224,7 +224,7 @@ namespace GalriVo.Geometry.Configurations.States
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReferences(nameof(SceneObjectList), this,
+            inReader.ReadByReferences<TSceneObject>(nameof(SceneObjectList), this,
                 l =>
                 { sceneObjectList = l; },
                 (i, r) =>

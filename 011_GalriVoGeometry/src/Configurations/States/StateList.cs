@@ -82,7 +82,7 @@ namespace GalriVo.Geometry.Configurations.States
         {
             // The first callback adopts the list that was read. The second callback writes each
             // item at its index, so the list must already be long enough.
-            inReader.ReadByReferences(nameof(States), this,
+            inReader.ReadByReferences<TState>(nameof(States), this,
                 l =>
                 { states = l; },
                 (i, r) =>
@@ -225,7 +225,7 @@ namespace GalriVo.Geometry.Configurations.States
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReferences(nameof(States), this,
+            inReader.ReadByReferences<TState>(nameof(States), this,
                 l =>
                 { states = l; },
                 (i, r) =>

@@ -76,8 +76,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
         {
             // The reader assigns the fields through callbacks, presumably so the link can be
             // resolved after the target is loaded.
-            inReader.ReadByReference(nameof(FirstRigidGroup), this, r => firstRigidGroup = r, FirstRigidGroupPM);
-            inReader.ReadByReference(nameof(SecondRigidGroup), this, r => secondRigidGroup = r, SecondRigidGroupPM);
+            inReader.ReadByReference<RigidGroupDefinition>(nameof(FirstRigidGroup), this, r => firstRigidGroup = r, FirstRigidGroupPM);
+            inReader.ReadByReference<RigidGroupDefinition>(nameof(SecondRigidGroup), this, r => secondRigidGroup = r, SecondRigidGroupPM);
         }
 
         protected PairJointDefinition(PairJointDefinition inConstraint) : this(inConstraint, null) { }
@@ -290,8 +290,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
         protected override void ReadRaw(IReader inReader)
         {
             base.ReadRaw(inReader);
-            inReader.ReadByReference(nameof(FirstRigidGroup), this, r => firstRigidGroup = r, FirstRigidGroupPM);
-            inReader.ReadByReference(nameof(SecondRigidGroup), this, r => secondRigidGroup = r, SecondRigidGroupPM);
+            inReader.ReadByReference<RigidGroupDefinition>(nameof(FirstRigidGroup), this, r => firstRigidGroup = r, FirstRigidGroupPM);
+            inReader.ReadByReference<RigidGroupDefinition>(nameof(SecondRigidGroup), this, r => secondRigidGroup = r, SecondRigidGroupPM);
         }
     }
 }
