@@ -336,12 +336,12 @@ namespace GalriVo.Geometry.Curves
         {
             // Fields are read in the same order WriteRaw writes them: Curve, Trim1, Trim2,
             // SenseAgreement.
-            inReader.ReadAddress(nameof(Curve), this, r=> curve = r);
+            inReader.ReadAddress<Curve>(nameof(Curve), this, r=> curve = r);
             // The first callback receives the newly created list and the second fills it by index,
             // so the list is in place before any element is set.
-            inReader.ReadAddresses(nameof(Trim1), this, l=> trim1 = l,
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim1), this, l=> trim1 = l,
                 (i, r) => trim1[i] = r);
-            inReader.ReadAddresses(nameof(Trim2), this, l=> trim2 = l,
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim2), this, l=> trim2 = l,
                 (i, r) => trim2[i] = r);
             senseAgreement = inReader.ReadBool(nameof(SenseAgreement));
         }
@@ -703,9 +703,9 @@ namespace GalriVo.Geometry.Curves
         {
             base.ReadRaw(inReader);
             // Must stay in the same order as WriteRaw.
-            inReader.ReadAddress(nameof(Curve), this, r => curve = r);
-            inReader.ReadAddresses(nameof(Trim1), this, l => trim1 = l,(i, r) => trim1[i] = r);
-            inReader.ReadAddresses(nameof(Trim2), this, l => trim2 = l,(i, r) => trim2[i] = r);
+            inReader.ReadAddress<Curve>(nameof(Curve), this, r => curve = r);
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim1), this, l => trim1 = l,(i, r) => trim1[i] = r);
+            inReader.ReadAddresses<ITrimmingPoint>(nameof(Trim2), this, l => trim2 = l,(i, r) => trim2[i] = r);
             senseAgreement = inReader.ReadBool(nameof(SenseAgreement));
         }
 
@@ -792,6 +792,28 @@ namespace GalriVo.Geometry.Curves
             if (basicCurve == null)
                 return 0;
             return basicCurve.FindParameterOfProjection(inPoint);
+        }
+
+        /// <summary>
+        /// The base curve is used the other way: SenseAgreement is flipped. The computed curve is
+        /// rebuilt on next use.
+        /// </summary>
+        public override void ReverseOrientation(bool inManageUndoRedo)
+        {
+            SetSenseAgreement(!senseAgreement, inManageUndoRedo);
+            cachedTrimmedCurve = null;
+        }
+
+        /// <summary>
+        /// The same span is run the other way: the trims are swapped and SenseAgreement is
+        /// flipped. The computed curve is rebuilt on next use.
+        /// </summary>
+        public override void ReverseDirection(bool inManageUndoRedo)
+        {
+            List<ITrimmingPoint> oldTrim1 = trim1;
+            SetTrim1(trim2, inManageUndoRedo);
+            SetTrim2(oldTrim1, inManageUndoRedo);
+            ReverseOrientation(inManageUndoRedo);
         }
 
         /// <summary>

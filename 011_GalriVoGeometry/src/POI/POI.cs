@@ -17,6 +17,7 @@ using GalriVo.Core.Types;
 using GalriVo.Geometry.Animations;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Configurations;
+using GalriVo.Geometry.Extensions;
 using GalriVo.Geometry.GatheringPlaces;
 using GalriVo.Geometry.Positioning;
 using GalriVo.Geometry.Representations;
@@ -842,6 +843,22 @@ namespace GalriVo.Geometry.POI
 		}
 
 		/// <summary>
+		/// Turns the link into a Uri, resolving a relative link against the document's folder,
+		/// and reports the type of the file it points to.
+		/// </summary>
+		public bool TryGetUri(out Uri outUri, out FileExtType outFileExtType)
+		{
+			outFileExtType = FileExtType.Unknown;
+			var root = (Document == null || string.IsNullOrEmpty(Document.Filename)) ? null : Path.GetDirectoryName(Document.Filename);
+			if (!link.TryGetUri(root, out outUri))
+			{
+				return false;
+			}
+			outFileExtType = outUri.GetFileExtType();
+			return true;
+		}
+
+		/// <summary>
 		/// When the document moves folders, a relative link is rewritten. The link is set only when
 		/// UpdateRelativePath reports a change, so an unchanged link adds no undo step.
 		/// </summary>
@@ -1176,17 +1193,17 @@ namespace GalriVo.Geometry.POI
 			{
 				var size = base.WriteRaw(inWriter);
 				size += inWriter.WriteString(nameof(Link), ref link);
-				size += inWriter.WriteEnumAsByte(nameof(Type), (byte)type);
+				size += inWriter.WriteEnumAsByte<POITypes>(nameof(Type), (byte)type);
 				size += inWriter.WriteReference(nameof(Assembly), assemblyRef);
 				size += inWriter.WriteWritableStruct(nameof(DialogSize), ref dialogSize);
 				size += inWriter.WriteWritableStruct(nameof(DialogPosition), ref dialogPosition);
-				size += inWriter.WriteEnumAsByte(nameof(Action), (byte)action);
-				size += inWriter.WriteEnumAsByte(nameof(VideoType), (byte)videoType);
-				size += inWriter.WriteEnumAsByte(nameof(VisibilityType), (byte)visibilityType);
+				size += inWriter.WriteEnumAsByte<POIActions>(nameof(Action), (byte)action);
+				size += inWriter.WriteEnumAsByte<POIActionVideos>(nameof(VideoType), (byte)videoType);
+				size += inWriter.WriteEnumAsByte<POIActionVisibility>(nameof(VisibilityType), (byte)visibilityType);
 				size += inWriter.WriteReferences(nameof(VisibilitySceneObjectList), visibilitySceneObjectList);
 				size += inWriter.WriteReference(nameof(GatheringPlace), gatheringPlaceRef);
 				size += inWriter.WriteReference(nameof(Animation), animationRef);
-				size += inWriter.WriteEnumAsByte(nameof(AnimationType), (byte)animationType);
+				size += inWriter.WriteEnumAsByte<POIActionAnimations>(nameof(AnimationType), (byte)animationType);
 				size += inWriter.WriteBool(nameof(CloseAllOpenWindows), closeAllOpenWindows);
 				size += inWriter.WriteReferences(nameof(ConfigurationList), configurationList);
 				return size;
