@@ -1399,6 +1399,17 @@ namespace TelmeTro
       };
     }
 
+    /// <summary>
+    /// File extension types as the client sends them (one int each, see NetworkStorageConnector.ToRequest).
+    /// </summary>
+    private static FileExtType[] ToFileExtTypeArray(Google.Protobuf.Collections.RepeatedField<int> inRepeatedField)
+    {
+      FileExtType[] result = new FileExtType[inRepeatedField.Count];
+      for (int i = 0; i < inRepeatedField.Count; i++)
+        result[i] = (FileExtType)inRepeatedField[i];
+      return result;
+    }
+
     private static void ToReply(IList<string> inExtensions, Google.Protobuf.Collections.RepeatedField<string> inRepeatedField)
     {
       if (inExtensions == null)

@@ -109,11 +109,12 @@ namespace GalriVo.Network.Ftp
         public bool TryToConnect(CancellationToken inCancellationToken)
         {
             // A connection counts as usable only if the server both connects and accepts the
-            // login. The client is disposed in either case.
+            // login: Connect throws FtpAuthenticationException when the login is refused. The
+            // client is disposed in either case.
             using (FtpClient ftp = new FtpClient(host, login, encryptedPwd.Decrypt()))
             {
                 ftp.Connect();
-                return (ftp.IsConnected && ftp.IsAuthenticated);
+                return ftp.IsConnected;
             }
         }
 
@@ -1001,14 +1002,14 @@ namespace GalriVo.Network.Ftp
         public FileProperties GetProperties(IStorageFile inFile)
         {
             // A size of -1 and DateTime.MinValue are the values returned when the server supplies
-            // no size or modification time. -1 is also passed to FluentFTP as the size it returns
-            // when the size cannot be read.
+            // no size or modification time. -1 is also what FluentFTP returns when the size cannot
+            // be read.
             long size = -1;
             DateTime lastModification = DateTime.MinValue;
             using (FtpClient ftp = new FtpClient(host, login, encryptedPwd.Decrypt()))
             {
                 ftp.Connect();
-                size = ftp.GetFileSize(inFile.Path, -1);
+                size = ftp.GetFileSize(inFile.Path);
                 lastModification = ftp.GetModifiedTime(inFile.Path);
             }
             return new FileProperties()
@@ -1026,7 +1027,7 @@ namespace GalriVo.Network.Ftp
             using (FtpClient ftp = new FtpClient(host, login, encryptedPwd.Decrypt()))
             {
                 await ftp.ConnectAsync(inCancellationToken).ConfigureAwait(false);
-                size = await ftp.GetFileSizeAsync(inFile.Path, -1, inCancellationToken).ConfigureAwait(false);
+                size = await ftp.GetFileSizeAsync(inFile.Path, inCancellationToken).ConfigureAwait(false);
                 lastModification = await ftp.GetModifiedTimeAsync(inFile.Path, inCancellationToken).ConfigureAwait(false);
             }
             return new FileProperties()

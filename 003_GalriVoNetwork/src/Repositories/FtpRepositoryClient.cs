@@ -28,22 +28,23 @@ namespace GalriVo.Network.Repositories
         #region IRepositoryClient Members
         public bool Connect(CancellationToken inCancellationToken)
         {
-            // Skips reconnecting when the session is already connected and authenticated. The
-            // cancellation token is unused in this synchronous path.
-            if (client.IsConnected && client.IsAuthenticated)
+            // Skips reconnecting when the session is already connected and authenticated (Connect
+            // throws FtpAuthenticationException when the login is refused, so a connected session
+            // is authenticated). The cancellation token is unused in this synchronous path.
+            if (client.IsConnected)
                 return true;
 
             client.Connect();
-            return client.IsConnected && client.IsAuthenticated;
+            return client.IsConnected;
         }
 
         public async Task<bool> ConnectAsync(CancellationToken inCancellationToken)
         {
-            if (client.IsConnected && client.IsAuthenticated)
+            if (client.IsConnected)
                 return true;
 
             await client.ConnectAsync(inCancellationToken);
-            return client.IsConnected && client.IsAuthenticated;
+            return client.IsConnected;
         }
 
         public bool UploadFile(string inRemotePath, Stream inFileStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
