@@ -597,8 +597,8 @@ namespace GalriVo.Network
                     request.Recursively = inRecursively;
                     request.SkipRecords = inSkipRecords;
                     request.TakeRecords = inTakeRecords;
-                    request.OrderMethod = inOrderMethod;
-                    request.OrderBy = inOrderBy;
+                    request.OrderMethod = (GetItemsCustomRequest.Types.GrpcOrderMethod)inOrderMethod;
+                    request.OrderBy = (GetItemsCustomRequest.Types.GrpcOrderBy)inOrderBy;
                     ToRequest(inExtensions, request.Extensions);
                     var response = client.GetItemsCustom(request);
                     return FromReply(response.Items);
@@ -658,8 +658,8 @@ namespace GalriVo.Network
                     request.Recursively = inRecursively;
                     request.SkipRecords = inSkipRecords;
                     request.TakeRecords = inTakeRecords;
-                    request.OrderMethod = inOrderMethod;
-                    request.OrderBy = inOrderBy;
+                    request.OrderMethod = (GetItemsCustomRequest.Types.GrpcOrderMethod)inOrderMethod;
+                    request.OrderBy = (GetItemsCustomRequest.Types.GrpcOrderBy)inOrderBy;
                     ToRequest(inExtensions, request.Extensions);
                     var response = await client.GetItemsCustomAsync(request, cancellationToken: inCancellationToken);
                     return FromReply(response.Items);
@@ -908,7 +908,7 @@ namespace GalriVo.Network
                     request.Recursively = inRecursively;
                     request.SkipRecords = inSkipRecords;
                     request.TakeRecords = inTakeRecords;
-                    request.OrderMethod = inOrderMethod;
+                    request.OrderMethod = (GetFoldersCustomRequest.Types.GrpcOrderMethod)inOrderMethod;
                     var response = client.GetFoldersCustom(request);
                     return FromReply(response.Folders);
                 }
@@ -964,7 +964,7 @@ namespace GalriVo.Network
                     request.Recursively = inRecursively;
                     request.SkipRecords = inSkipRecords;
                     request.TakeRecords = inTakeRecords;
-                    request.OrderMethod = inOrderMethod;
+                    request.OrderMethod = (GetFoldersCustomRequest.Types.GrpcOrderMethod)inOrderMethod;
                     var response = await client.GetFoldersCustomAsync(request, cancellationToken: inCancellationToken);
                     return FromReply(response.Folders);
                 }
