@@ -355,7 +355,7 @@ namespace GalriVo.RW.Express
         }
 
 
-        private CoordinateSystemUpVector coordinateSystemUpVector = CoordinateSystemUpVector.ZUp;
+        private CoordinateSystemUpVector coordinateSystemUpVector = CoordinateSystemUpVector.Z;
         /// <summary>
         /// Gets or sets the coordinate system up vector.
         /// </summary>
@@ -372,7 +372,7 @@ namespace GalriVo.RW.Express
             }
         }
 
-        private CoordinateSystemFrontVector coordinateSystemFrontVector = CoordinateSystemFrontVector.NegativeYFront;
+        private CoordinateSystemFrontVector coordinateSystemFrontVector = CoordinateSystemFrontVector.ParityOddNegative;
 
         /// <summary>
         /// Gets or sets the coordinate system front vector.

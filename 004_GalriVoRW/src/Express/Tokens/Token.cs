@@ -9,6 +9,14 @@ public abstract class Token
     /// </summary>
     public Token NextToken { get; set; }
 
+    /// <summary>
+    /// Where the token was read (1-based line and columns), or 0 when the tokenizer does not
+    /// record it.
+    /// </summary>
+    public int Line { get; set; }
+    public int ColumnBegin { get; set; }
+    public int ColumnEnd { get; set; }
+
     protected Token(TokenKind inKind)
     {
         this.Kind = inKind;

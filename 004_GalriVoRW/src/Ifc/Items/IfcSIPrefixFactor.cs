@@ -34,29 +34,29 @@ namespace GalriVo.RW.Ifc.Items
             };
 
         /// <summary>
-        /// Maps to the matching base multiple; any unlisted prefix becomes UNIT, which keeps it
+        /// Maps to the matching base multiple; any unlisted prefix becomes Unit, which keeps it
         /// consistent with GetFactor returning 1.
         /// </summary>
         public static GalriVo.Base.Parameters.Units.Multiple Convert(this IfcSIPrefix inIfcSIPrefix) =>
             inIfcSIPrefix switch
             {
-                var x when x == IfcSIPrefix.EXA => GalriVo.Base.Parameters.Units.Multiple.EXA,
-                var x when x == IfcSIPrefix.PETA => GalriVo.Base.Parameters.Units.Multiple.PETA,
-                var x when x == IfcSIPrefix.TERA => GalriVo.Base.Parameters.Units.Multiple.TERA,
-                var x when x == IfcSIPrefix.GIGA => GalriVo.Base.Parameters.Units.Multiple.GIGA,
-                var x when x == IfcSIPrefix.MEGA => GalriVo.Base.Parameters.Units.Multiple.MEGA,
-                var x when x == IfcSIPrefix.KILO => GalriVo.Base.Parameters.Units.Multiple.KILO,
-                var x when x == IfcSIPrefix.HECTO => GalriVo.Base.Parameters.Units.Multiple.HECTO,
-                var x when x == IfcSIPrefix.DECA => GalriVo.Base.Parameters.Units.Multiple.DECA,
-                var x when x == IfcSIPrefix.DECI => GalriVo.Base.Parameters.Units.Multiple.DECI,
-                var x when x == IfcSIPrefix.CENTI => GalriVo.Base.Parameters.Units.Multiple.CENTI,
-                var x when x == IfcSIPrefix.MILLI => GalriVo.Base.Parameters.Units.Multiple.MILLI,
-                var x when x == IfcSIPrefix.MICRO => GalriVo.Base.Parameters.Units.Multiple.MICRO,
-                var x when x == IfcSIPrefix.NANO => GalriVo.Base.Parameters.Units.Multiple.NANO,
-                var x when x == IfcSIPrefix.PICO => GalriVo.Base.Parameters.Units.Multiple.PICO,
-                var x when x == IfcSIPrefix.FEMTO => GalriVo.Base.Parameters.Units.Multiple.FEMTO,
-                var x when x == IfcSIPrefix.ATTO => GalriVo.Base.Parameters.Units.Multiple.ATTO,
-                _ => GalriVo.Base.Parameters.Units.Multiple.UNIT
+                var x when x == IfcSIPrefix.EXA => GalriVo.Base.Parameters.Units.Multiple.Exa,
+                var x when x == IfcSIPrefix.PETA => GalriVo.Base.Parameters.Units.Multiple.Peta,
+                var x when x == IfcSIPrefix.TERA => GalriVo.Base.Parameters.Units.Multiple.Tera,
+                var x when x == IfcSIPrefix.GIGA => GalriVo.Base.Parameters.Units.Multiple.Giga,
+                var x when x == IfcSIPrefix.MEGA => GalriVo.Base.Parameters.Units.Multiple.Mega,
+                var x when x == IfcSIPrefix.KILO => GalriVo.Base.Parameters.Units.Multiple.Kilo,
+                var x when x == IfcSIPrefix.HECTO => GalriVo.Base.Parameters.Units.Multiple.Hecto,
+                var x when x == IfcSIPrefix.DECA => GalriVo.Base.Parameters.Units.Multiple.Deca,
+                var x when x == IfcSIPrefix.DECI => GalriVo.Base.Parameters.Units.Multiple.Deci,
+                var x when x == IfcSIPrefix.CENTI => GalriVo.Base.Parameters.Units.Multiple.Centi,
+                var x when x == IfcSIPrefix.MILLI => GalriVo.Base.Parameters.Units.Multiple.Milli,
+                var x when x == IfcSIPrefix.MICRO => GalriVo.Base.Parameters.Units.Multiple.Micro,
+                var x when x == IfcSIPrefix.NANO => GalriVo.Base.Parameters.Units.Multiple.Nano,
+                var x when x == IfcSIPrefix.PICO => GalriVo.Base.Parameters.Units.Multiple.Pico,
+                var x when x == IfcSIPrefix.FEMTO => GalriVo.Base.Parameters.Units.Multiple.Femto,
+                var x when x == IfcSIPrefix.ATTO => GalriVo.Base.Parameters.Units.Multiple.Atto,
+                _ => GalriVo.Base.Parameters.Units.Multiple.Unit
             };
     }
 }

@@ -1,5 +1,6 @@
 using GalriVo.RW.Step.Items;
 using System.Collections.Generic;
+using GalriVo.RW.Express.Syntaxes;
 
 namespace GalriVo.RW.Step.ItemMappers
 {

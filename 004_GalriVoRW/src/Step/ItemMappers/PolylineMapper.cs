@@ -2,6 +2,7 @@ using GalriVo.Base.Extensions;
 using GalriVo.RW.Step.Items;
 using System;
 using System.Collections.Generic;
+using GalriVo.RW.Express.Syntaxes;
 
 namespace GalriVo.RW.Step.ItemMappers
 {

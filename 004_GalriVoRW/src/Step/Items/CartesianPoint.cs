@@ -25,7 +25,7 @@ namespace GalriVo.RW.Step.Items
         /// </summary>
         internal static new CartesianPoint CreateFromSyntaxList(SyntaxList syntaxList)
         {
-            return AssignTo(new CartesianPoint(), syntaxList);
+            return (CartesianPoint)AssignTo(new CartesianPoint(), syntaxList);
         }
     }
 }

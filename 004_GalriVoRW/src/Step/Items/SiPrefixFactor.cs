@@ -57,7 +57,7 @@ namespace GalriVo.RW.Step.Items
                 case SiPrefix.Pico: return Base.Parameters.Units.Multiple.Pico;
                 case SiPrefix.Femto: return Base.Parameters.Units.Multiple.Femto;
                 case SiPrefix.Atto: return Base.Parameters.Units.Multiple.Atto;
-                default: return Base.Parameters.Units.Multiple.Index;
+                default: return Base.Parameters.Units.Multiple.Unit;
             }
         }
     }

@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Ifc.Items
+{
+    /// <summary>
+    /// Select of the styles a presentation style assignment holds.
+    /// </summary>
+    public interface IfcPresentationStyleSelect
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Ifc.Items
+{
+    /// <summary>
+    /// Select of the elements a surface style holds.
+    /// </summary>
+    public interface IfcSurfaceStyleElementSelect
+    {
+    }
+}

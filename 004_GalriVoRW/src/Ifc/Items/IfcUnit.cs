@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Ifc.Items
+{
+    /// <summary>
+    /// Select of the units a unit assignment holds.
+    /// </summary>
+    public interface IfcUnit
+    {
+    }
+}

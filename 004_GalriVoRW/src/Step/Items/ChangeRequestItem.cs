@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// Select of the items a change request can concern.
+    /// </summary>
+    public interface ChangeRequestItem
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// Select of the values of a product composition.
+    /// </summary>
+    public interface CharacterizedProductCompositionValue
+    {
+    }
+}

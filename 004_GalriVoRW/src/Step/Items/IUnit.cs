@@ -1,0 +1,9 @@
+namespace GalriVo.RW.Step.Items
+{
+    /// <summary>
+    /// Marks every unit item.
+    /// </summary>
+    public interface IUnit
+    {
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GalriVo.RW.Express;
+using GalriVo.RW.Express.Tokens;
+using GalriVo.RW.Step;
+using GalriVo.RW.Step.Items;
+using Xunit;
+
+namespace GalriVo.Tests;
+
+/// <summary>
+/// Reading ISO 10303-21 (STEP physical file) text through the express reader of GalriVo.RW.
+/// </summary>
+public class ExpressTests
+{
+    private static string DataPath(string inName) => Path.Combine(AppContext.BaseDirectory, "Data", "Step", inName);
+
+    private const string Header =
+        "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION(('test'),'2;1');\n" +
+        "FILE_NAME('t.stp','2026-01-02T03:04:05',('A','B'),('Org'),'pp','sys','');\n" +
+        "FILE_SCHEMA(('CONFIG_CONTROL_DESIGN'));\nENDSEC;\n";
+
+    [Fact]
+    public void ReadsBlockStepFileIntoItsEntities()
+    {
+        StepFile file;
+        using (var stream = File.OpenRead(DataPath("block.step")))
+        {
+            file = StepFile.Load(stream);
+        }
+
+        Assert.Equal("block.step", file.Name);
+        Assert.Equal("Test", file.Author);
+        Assert.Equal("A block 10 x 20 x 30 mm as a manifold solid B-rep", file.Description);
+        Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0), file.Timestamp);
+        Assert.Contains(SchemaTypes.AutomotiveDesign, file.Schemas);
+
+        // 8 vertices and 6 plane origins, plus the placement of the representation.
+        var points = file.GetItems<CartesianPoint>().ToList();
+        Assert.Equal(15, points.Count);
+        Assert.Contains(points, p => p.X == 10.0 && p.Y == 20.0 && p.Z == 30.0);
+        Assert.Equal(6, file.Items.Count(i => i.GetType().Name.StartsWith("AdvancedFace", StringComparison.Ordinal)));
+        var solid = file.Items.Single(i => i.GetType().Name.StartsWith("ManifoldSolidBrep", StringComparison.Ordinal));
+        Assert.Equal("Block", ((RepresentationItem)solid).Name);
+
+        // The complex instance (LENGTH_UNIT() NAMED_UNIT(*) SI_UNIT(.MILLI.,.METRE.)) is one item.
+        var metre = Assert.Single(file.GetItems<NamedUnit>().Select(u => u.Context).OfType<SiUnit>(), u => u.Name == SiUnitName.Metre);
+        Assert.Equal(SiPrefix.Milli, metre.Prefix);
+    }
+
+    [Fact]
+    public void ReadsEachKindOfParameter()
+    {
+        var file = StepFile.Parse(Header +
+            "DATA;\n" +
+            "/* a comment between instances */\n" +
+            "#10=PERSON('id','O''Neil','Ann',('M','N'),$,$);\n" +
+            "#20=CARTESIAN_POINT('p',(1,-2.5,3.E1));\n" +
+            "#30=(NAMED_UNIT(*)PLANE_ANGLE_UNIT()SI_UNIT($,.RADIAN.));\n" +
+            "ENDSEC;\nEND-ISO-10303-21;\n");
+
+        var person = Assert.Single(file.GetItems<Person>());
+        Assert.Equal("O'Neil", person.LastName);
+        Assert.Equal(new[] { "M", "N" }, person.MiddleNames);
+        Assert.Null(person.PrefixTitles);
+
+        // An integer is read where a real is expected.
+        var point = Assert.Single(file.GetItems<CartesianPoint>());
+        Assert.Equal((1.0, -2.5, 30.0), (point.X, point.Y, point.Z));
+
+        var unit = Assert.IsType<SiUnit>(Assert.Single(file.GetItems<NamedUnit>()).Context);
+        Assert.Equal(SiUnitName.Radian, unit.Name);
+        Assert.Null(unit.Prefix);
+        Assert.Equal("AB", file.Author);
+    }
+
+    [Fact]
+    public void TokenizerGivesEntityIdsInOrderOfFirstUse()
+    {
+        RootToken root;
+        using (var tokenizer = new Tokenizer(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("#7=A(#9,'x',.T.,*);#9=B();"))))
+        {
+            root = tokenizer.GetTokens(CancellationToken.None, null, false, out _);
+        }
+
+        var tokens = root.Enumerate().ToList();
+        Assert.Equal("#7=A(#9,'x',.T.,*);#9=B();", string.Concat(tokens.Select(t => t.ToString())));
+        var ids = tokens.OfType<IntEntityInstanceToken>().Select(t => (t.Id, t.ExpressId)).ToList();
+        Assert.Equal(new[] { (0, 7), (1, 9), (1, 9) }, ids);
+    }
+
+    [Theory]
+    [InlineData("DATA;\n#1=CARTESIAN_POINT('',(0.,0.,0.);\nENDSEC;\nEND-ISO-10303-21;\n")]
+    [InlineData("DATA;\n#1=CARTESIAN_POINT('',(0.,0.,0.))\n#2=CARTESIAN_POINT('',(0.,0.,0.));\nENDSEC;\nEND-ISO-10303-21;\n")]
+    [InlineData("DATA;\n#1=CARTESIAN_POINT('',(0.,0.,0.));\nENDSEC;\n")]
+    public void SyntaxErrorGivesExpressReadException(string inData)
+    {
+        Assert.Throws<ExpressReadException>(() => StepFile.Parse(Header + inData));
+    }
+
+    [Fact]
+    public void EmptyTextGivesExpressReadException()
+    {
+        Assert.Throws<ExpressReadException>(() => StepFile.Parse(string.Empty));
+    }
+}
