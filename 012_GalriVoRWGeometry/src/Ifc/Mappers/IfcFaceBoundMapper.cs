@@ -19,7 +19,7 @@ namespace GalriVo.RW.Geometry.Ifc.Mappers
         protected override string GetSyntax(FaceBound inItem)
         {
             // Any bound type other than outer is written as a plain face bound.
-            if (inItem.BoundType != FaceBound.FaceBoundType.FaceOuterBound)
+            if (inItem.BoundType != FaceBound.FaceBoundType.Outer)
                 return syntaxes[0];
             return syntaxes[1];
         }
@@ -29,7 +29,7 @@ namespace GalriVo.RW.Geometry.Ifc.Mappers
             FaceBound bound = base.Instanciate(inSyntax);
             // The syntax read from the file is the only source of the outer-bound flag, so it is
             // set as soon as the item is created.
-            bound.SetBoundType(inSyntax == syntaxes[1] ? FaceBound.FaceBoundType.FaceOuterBound : FaceBound.FaceBoundType.FaceBound,false);
+            bound.SetBoundType(inSyntax == syntaxes[1] ? FaceBound.FaceBoundType.Outer : FaceBound.FaceBoundType.Unknown,false);
             return bound;
         }
 

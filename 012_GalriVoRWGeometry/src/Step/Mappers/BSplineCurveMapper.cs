@@ -91,7 +91,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
 		protected override BSplineCurveForm GetCurveForm(BSplineCurve inItem)
 		{
-			return BSplineCurveForm.UNSPECIFIED;
+			return BSplineCurveForm.Unspecified;
 		}
 
 		protected override bool? GetClosedCurve(BSplineCurve inItem) => inItem.Bs.IsPeriodic;

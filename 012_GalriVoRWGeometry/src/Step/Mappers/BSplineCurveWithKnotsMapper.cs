@@ -216,7 +216,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         protected override BSplineCurveForm GetCurveForm(BSplineCurve inItem)
         {
             // The curve form is not stored, so it is always written as unspecified.
-            return BSplineCurveForm.UNSPECIFIED;
+            return BSplineCurveForm.Unspecified;
         }
 
         /// <summary>
@@ -291,18 +291,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
             // The checks run from most to least specific; the first one that holds is written.
             if (inItem.Bs.IsUniform)
             {
-                return KnotType.UNIFORM_KNOTS;
+                return KnotType.Uniform_Knots;
             }
             else if (inItem.Bs.IsQuasiUniform)
             {
-                return KnotType.QUASI_UNIFORM_KNOTS;
+                return KnotType.Quasi_Uniform_Knots;
             }
             else if (inItem.Bs.IsCubicBezierLike)
             {
-                return KnotType.PIECEWISE_BEZIER_KNOTS;
+                return KnotType.Piecewise_Bezier_Knots;
             }
 
-            return KnotType.UNSPECIFIED;
+            return KnotType.Unspecified;
         }
     }
 }

@@ -201,7 +201,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         protected override BSplineSurfaceForm GetSurfaceForm(BSplineSurface inItem)
         {
             // The surface form is not stored, so it is always written as unspecified.
-            return BSplineSurfaceForm.UNSPECIFIED;
+            return BSplineSurfaceForm.Unspecified;
         }
 
         /// <summary>

@@ -289,7 +289,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         {
             // The surface form is always written as unspecified, since the form read from the file
             // is not stored.
-            return BSplineSurfaceForm.UNSPECIFIED;
+            return BSplineSurfaceForm.Unspecified;
         }
 
         /// <summary>
@@ -448,18 +448,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
             // a mix falls back to unspecified.
             if (inItem.UBs.IsUniform && inItem.VBs.IsUniform)
             {
-                return KnotType.UNIFORM_KNOTS;
+                return KnotType.Uniform_Knots;
             }
             else if (inItem.UBs.IsQuasiUniform && inItem.VBs.IsQuasiUniform)
             {
-                return KnotType.QUASI_UNIFORM_KNOTS;
+                return KnotType.Quasi_Uniform_Knots;
             }
             else if (inItem.UBs.IsCubicBezierLike && inItem.VBs.IsCubicBezierLike)
             {
-                return KnotType.PIECEWISE_BEZIER_KNOTS;
+                return KnotType.Piecewise_Bezier_Knots;
             }
 
-            return KnotType.UNSPECIFIED;
+            return KnotType.Unspecified;
         }
 
     }

@@ -1,6 +1,7 @@
 using GalriVo.RW.Geometry.Step.Items;
 using GalriVo.RW.Step.ItemMappers;
 using GalriVo.RW.Step.Items;
+using ProductDefinitionShape = GalriVo.RW.Geometry.Step.Items.ProductDefinitionShape;
 
 namespace GalriVo.RW.Geometry.Step.Mappers
 {

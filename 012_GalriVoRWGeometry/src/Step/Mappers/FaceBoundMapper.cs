@@ -37,7 +37,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
             FaceBound g = base.Instanciate(inSyntax);
             // The bound type comes from the keyword read, because both keywords share this mapper;
             // anything other than the outer keyword gives None.
-            g.SetBoundTypeRaw(inSyntax == syntaxes[1] ? FaceBound.FaceBoundType.Outer : FaceBound.FaceBoundType.None);
+            g.SetBoundTypeRaw(inSyntax == syntaxes[1] ? FaceBound.FaceBoundType.Outer : FaceBound.FaceBoundType.Unknown);
             return g;
         }
 

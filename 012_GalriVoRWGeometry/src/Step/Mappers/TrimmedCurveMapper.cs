@@ -88,7 +88,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// </summary>
         protected override TrimmingPreference GetMasterRepresentation(TrimmedCurve inItem)
         {
-            return TrimmingPreference.Undefined;
+            return TrimmingPreference.Unspecified;
         }
     }
 }
