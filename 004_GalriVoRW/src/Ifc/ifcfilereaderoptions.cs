@@ -103,7 +103,7 @@ namespace GalriVo.RW.Ifc
             // Defaults: Y up, X front, right-handed. Files loaded with freshly created options use
             // these values.
             this.coordinateSystemUpVector = CoordinateSystemUpVector.Y;
-            this.coordinateSystemFrontVector = CoordinateSystemFrontVector.X;
+            this.coordinateSystemFrontVector = CoordinateSystemFrontVector.ParityEven;
             this.coordinateSystemType = CoordinateSystemType.RightHanded;
 
         }

@@ -237,8 +237,8 @@ namespace GalriVo.RW.Step
             linearTolerance = 1e-09;
             angularTolerance = 1.7453292519943296e-05;
 
-            coordinateSystemUpVector = CoordinateSystemUpVector.XAxis;
-            coordinateSystemFrontVector = CoordinateSystemFrontVector.YAxis;
+            coordinateSystemUpVector = CoordinateSystemUpVector.X;
+            coordinateSystemFrontVector = CoordinateSystemFrontVector.ParityEven;
             coordinateSystemType = CoordinateSystemType.LeftHanded;
 		}
 
