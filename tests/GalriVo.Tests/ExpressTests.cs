@@ -4,6 +4,8 @@ using System.Linq;
 using System.Threading;
 using GalriVo.RW.Express;
 using GalriVo.RW.Express.Tokens;
+using GalriVo.RW.Ifc;
+using GalriVo.RW.Ifc.Items;
 using GalriVo.RW.Step;
 using GalriVo.RW.Step.Items;
 using Xunit;
@@ -48,6 +50,23 @@ public class ExpressTests
         // The complex instance (LENGTH_UNIT() NAMED_UNIT(*) SI_UNIT(.MILLI.,.METRE.)) is one item.
         var metre = Assert.Single(file.GetItems<NamedUnit>().Select(u => u.Context).OfType<SiUnit>(), u => u.Name == SiUnitName.Metre);
         Assert.Equal(SiPrefix.Milli, metre.Prefix);
+    }
+
+    [Fact]
+    public void ReadsIfcWallFileIntoItsEntities()
+    {
+        IfcFile file;
+        using (var stream = File.OpenRead(DataPath("wall.ifc")))
+        {
+            file = IfcFile.Load(stream, null, CancellationToken.None, null);
+        }
+
+        Assert.Contains(SchemaTypes.Ifc2X3, file.Schemas);
+        var project = Assert.Single(file.GetItems<IfcProject>());
+        Assert.Equal("Project", project.Name);
+        var shell = Assert.Single(file.Items.OfType<IfcClosedShell<IfcFace<IfcFaceBound<IfcLoop>>>>());
+        Assert.Equal(6, shell.CfsFaces.Count);
+        Assert.Contains(file.GetItems<IfcSIUnit>(), u => u.Name == IfcSIUnitName.METRE && u.Prefix == IfcSIPrefix.MILLI);
     }
 
     [Fact]
