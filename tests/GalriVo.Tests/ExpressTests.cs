@@ -96,6 +96,26 @@ public class ExpressTests
     }
 
     [Fact]
+    public void WrittenStepTextReadsBackToTheSameEntities()
+    {
+        var file = StepFile.Parse(Header +
+            "DATA;\n" +
+            "#10=PERSON('id','O''Neil','Ann',('M','N'),$,$);\n" +
+            "#20=CARTESIAN_POINT('p',(1.,-2.5,30.));\n" +
+            "ENDSEC;\nEND-ISO-10303-21;\n");
+
+        var text = file.GetContentsAsString();
+        var again = StepFile.Parse(text);
+
+        Assert.Equal(file.Name, again.Name);
+        Assert.Equal(file.Description, again.Description);
+        var person = Assert.Single(again.GetItems<Person>());
+        Assert.Equal("O'Neil", person.LastName);
+        var point = Assert.Single(again.GetItems<CartesianPoint>());
+        Assert.Equal((1.0, -2.5, 30.0), (point.X, point.Y, point.Z));
+    }
+
+    [Fact]
     public void TokenizerGivesEntityIdsInOrderOfFirstUse()
     {
         RootToken root;

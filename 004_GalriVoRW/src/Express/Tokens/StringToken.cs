@@ -14,6 +14,7 @@ public sealed class StringToken : Token
 
     public override string ToString()
     {
-        return  "'" + this.Value + "'";
+        // An apostrophe in the text is written doubled, as the tokenizer reads it back.
+        return  "'" + this.Value?.Replace("'", "''") + "'";
     }
 }

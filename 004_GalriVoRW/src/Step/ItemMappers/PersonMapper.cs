@@ -54,11 +54,10 @@ namespace GalriVo.RW.Step.ItemMappers
             yield return writer.GetStringSyntax(GetId(inItem));
             yield return writer.GetStringSyntax(GetLastName(inItem));
             yield return writer.GetStringSyntax(GetFirstName(inItem));
-            // The lists are written with GetStringListSyntax. Whatever the getters return,
-            // including a null list, is passed through unchanged.
-            yield return writer.GetStringListSyntax(GetMiddleNames(inItem));
-            yield return writer.GetStringListSyntax(GetPrefixTitles(inItem));
-            yield return writer.GetStringListSyntax(GetSuffixTitles(inItem));
+            // The lists are optional, as read: a null list is written as omitted ($).
+            yield return writer.GetOptionalStringListSyntax(GetMiddleNames(inItem));
+            yield return writer.GetOptionalStringListSyntax(GetPrefixTitles(inItem));
+            yield return writer.GetOptionalStringListSyntax(GetSuffixTitles(inItem));
         }
 
         protected abstract void SetId(TItem inItem, string inId);
