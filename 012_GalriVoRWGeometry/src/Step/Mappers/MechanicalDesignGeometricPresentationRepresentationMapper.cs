@@ -15,13 +15,13 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 	/// Maps the STEP presentation representation onto a wrapper whose Rep holds the model
 	/// representation; name and items are stored on Rep.
 	/// </summary>
-	internal class MechanicalDesignGeometricPresentationRepresentationMapper : MechanicalDesignGeometricPresentationRepresentationBaseMapper<MechanicalDesignGeometricPresentationRepresentation,Geometry.Representations.IRepresentationItem, RepresentationContext>
+	internal class MechanicalDesignGeometricPresentationRepresentationMapper : MechanicalDesignGeometricPresentationRepresentationBaseMapper<MechanicalDesignGeometricPresentationRepresentation,GalriVo.Geometry.Representations.IRepresentationItem, RepresentationContext>
 	{
 		protected override void SetName(MechanicalDesignGeometricPresentationRepresentation inItem, string inName) => inItem.Rep.SetUserNameRaw(inName);
 
-		protected override void SetItems(MechanicalDesignGeometricPresentationRepresentation inItem, List<Geometry.Representations.IRepresentationItem> inItems) => inItem.Rep.SetItemsRaw(inItems);
+		protected override void SetItems(MechanicalDesignGeometricPresentationRepresentation inItem, List<GalriVo.Geometry.Representations.IRepresentationItem> inItems) => inItem.Rep.SetItemsRaw(inItems);
 
-		protected override void SetItem(MechanicalDesignGeometricPresentationRepresentation inItem, int inIndix, Geometry.Representations.IRepresentationItem inRepresentationItem) => inItem.Rep.SetItemRaw(inIndix, inRepresentationItem);
+		protected override void SetItem(MechanicalDesignGeometricPresentationRepresentation inItem, int inIndix, GalriVo.Geometry.Representations.IRepresentationItem inRepresentationItem) => inItem.Rep.SetItemRaw(inIndix, inRepresentationItem);
 
 		protected override void SetContextOfItems(MechanicalDesignGeometricPresentationRepresentation inItem, RepresentationContext inContextOfItems) => inItem.ContextOfItems = inContextOfItems;
 
@@ -36,7 +36,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
 		protected override string GetName(MechanicalDesignGeometricPresentationRepresentation inItem) => inItem.Rep.UserName;
 
-		protected override List<Geometry.Representations.IRepresentationItem> GetItems(MechanicalDesignGeometricPresentationRepresentation inItem) => inItem.Rep.Items;
+		protected override List<GalriVo.Geometry.Representations.IRepresentationItem> GetItems(MechanicalDesignGeometricPresentationRepresentation inItem) => inItem.Rep.Items;
 
 		protected override RepresentationContext GetContextOfItems(MechanicalDesignGeometricPresentationRepresentation inItem) => inItem.ContextOfItems;
 	}
