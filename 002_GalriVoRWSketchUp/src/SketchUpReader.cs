@@ -328,7 +328,7 @@ namespace GalriVo.RW.SketchUp
          }
          var m = new RenderingMesh
          {
-            VertexSize = RenderingVertexSize.S40,
+            VertexSize = RenderingVertexSize.Bytes40,
             Vertexes40 = vertexes,
             TriangleIndices = indexes,
             EdgeVertexes = edgeVertexes,

@@ -28,6 +28,12 @@ namespace GalriVo.Core.Logs
         /// </summary>
         [LocalisableDescription(nameof(Properties.Resources.LogType_Error), typeof(Properties.Resources))]
         [EnumMember]
-        Error = 2
+        Error = 2,
+
+        /// <summary>
+        /// A failed check.
+        /// </summary>
+        [EnumMember]
+        Assert = 3
     }
 }
