@@ -19,6 +19,11 @@ namespace GalriVo.Core.Types
 		Scene,
 		Package,
 		Audio,
+		File,
+		Read,
+		Reader,
+		Binary,
+		Data3D,
 		FileRead
 	}
 }
