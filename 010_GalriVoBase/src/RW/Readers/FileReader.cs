@@ -184,5 +184,19 @@ namespace GalriVo.Base.RW.Readers
 			// The null-conditional call keeps this a no-op when no handler is subscribed.
 			ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(inProgress, null));
 		}
+
+		/// <summary>
+		/// The file extensions of a reader of the given extensions (given without their dot): ".ext" each, of
+		/// files read.
+		/// </summary>
+		/// <param name="inExtensions">The extensions, without dot.</param>
+		/// <returns>One <see cref="FileExt"/> per extension.</returns>
+		protected static FileExt[] FilesMask(params string[] inExtensions)
+		{
+			FileExt[] result = new FileExt[inExtensions.Length];
+			for (int i = 0; i < inExtensions.Length; i++)
+				result[i] = new FileExt("." + inExtensions[i], FileExtType.FileRead);
+			return result;
+		}
 	}
 }
