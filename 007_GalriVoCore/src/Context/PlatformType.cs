@@ -31,33 +31,38 @@ namespace GalriVo.Core.Context
         Mac = 4,
 
         /// <summary>
+        /// Any desktop platform.
+        /// </summary>
+        Desktop = 5,
+
+        /// <summary>
         /// The iOS platform.
         /// </summary>
-        IOS = 5,
+        IOS = 6,
 
         /// <summary>
         /// The Nintendo Switch platform.
         /// </summary>
-        Switch = 6,
+        Switch = 7,
 
         /// <summary>
         /// The PlayStation 4 platform.
         /// </summary>
-        PS4 = 7,
+        PS4 = 8,
 
         /// <summary>
         /// The Xbox One platform.
         /// </summary>
-        XboxOne = 8,
+        XboxOne = 9,
 
         /// <summary>
         /// Mobile platforms.
         /// </summary>
-        Mobile = 9,
+        Mobile = 10,
 
         /// <summary>
         /// The web platform.
         /// </summary>
-        Web = 10,
+        Web = 11,
     }
 }

@@ -30,10 +30,30 @@ namespace GalriVo.Core.Logs
         [EnumMember]
         Error = 2,
 
+        /// <summary>A critical error log.</summary>
+        [EnumMember]
+        Critical = 3,
+
+        /// <summary>A debug log.</summary>
+        [EnumMember]
+        Debug = 4,
+
+        /// <summary>No log type.</summary>
+        [EnumMember]
+        None = 5,
+
+        /// <summary>A trace log.</summary>
+        [EnumMember]
+        Trace = 6,
+
+        /// <summary>A log of an undefined type.</summary>
+        [EnumMember]
+        Undefined = 7,
+
         /// <summary>
         /// A failed check.
         /// </summary>
         [EnumMember]
-        Assert = 3
+        Assert = 8
     }
 }

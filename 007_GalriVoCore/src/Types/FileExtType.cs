@@ -19,11 +19,17 @@ namespace GalriVo.Core.Types
 		Scene,
 		Package,
 		Audio,
-		File,
-		Read,
-		Reader,
-		Binary,
-		Data3D,
+		Animation,
+		Document,
+		GalriVoTouchPackage,
+		Model,
+		Music,
+		Slide,
+		Sound,
+		Texture,
+		VideoManual,
+		VideoMaterial,
+		VideoTutorial,
 		FileRead
 	}
 }
