@@ -35,7 +35,7 @@ namespace GalriVo.Security
                 case CryptoHash.Sha1: digest = new Sha1Digest(); break;
                 case CryptoHash.Sha256: digest = new Sha256Digest(); break;
                 case CryptoHash.Sha512: digest = new Sha512Digest(); break;
-                case CryptoHash.MD5: digest = new MD5Digest(); break;
+                case CryptoHash.Md5: digest = new MD5Digest(); break;
                 default: throw new ArgumentOutOfRangeException("inHash");
             }
             var buffer = new byte[4096];
@@ -53,7 +53,7 @@ namespace GalriVo.Security
                 case CryptoHash.Sha1: return Crypto.ConvertSha1(inData);
                 case CryptoHash.Sha256: return Crypto.ConvertSha256(inData);
                 case CryptoHash.Sha512: return Crypto.ConvertSha512(inData);
-                case CryptoHash.MD5: return Crypto.ConvertMd5(inData);
+                case CryptoHash.Md5: return Crypto.ConvertMd5(inData);
                 default: throw new ArgumentOutOfRangeException("inHash");
             }
         }
@@ -65,7 +65,7 @@ namespace GalriVo.Security
                 case CryptoHash.Sha1: return Crypto.ConvertSha1(inData);
                 case CryptoHash.Sha256: return Crypto.ConvertSha256(inData);
                 case CryptoHash.Sha512: return Crypto.ConvertSha512(inData);
-                case CryptoHash.MD5: return Crypto.ConvertMd5(inData);
+                case CryptoHash.Md5: return Crypto.ConvertMd5(inData);
                 default: throw new ArgumentOutOfRangeException("inHash");
             }
         }

@@ -40,11 +40,11 @@ namespace TelmeTroKernel.Options
             set
             {
                 // SetValue receives the old value, the new value, an apply delegate and the
-                // property name; the delegate assigns the field and raises a display-only change
+                // property name; the delegate assigns the field and raises a data change
                 // notification.
                 this.SetValue<bool>(this.startServer, value, delegate (bool b) {
                     this.startServer = b;
-                    OnPropertyChanged("StartServer", (GalriVo.Base.Editables.PropertyModifications)ModificationsTypes.DisplayModifications);
+                    OnPropertyChanged("StartServer", PropertyModifications.Data);
                 },
                 "StartServer", true);
             }
@@ -62,7 +62,7 @@ namespace TelmeTroKernel.Options
             {
                 this.SetValue<int>(this.serverPort, value, delegate (int b) {
                     this.serverPort = b;
-                    OnPropertyChanged("ServerPort", (GalriVo.Base.Editables.PropertyModifications)ModificationsTypes.DisplayModifications);
+                    OnPropertyChanged("ServerPort", PropertyModifications.Data);
                 },
                 "ServerPort", true);
             }
@@ -80,7 +80,7 @@ namespace TelmeTroKernel.Options
             {
                 this.SetValue<int>(this.maxConnections, value, delegate (int b) {
                     this.maxConnections = b;
-                    OnPropertyChanged("MaxConnections", (GalriVo.Base.Editables.PropertyModifications)ModificationsTypes.DisplayModifications);
+                    OnPropertyChanged("MaxConnections", PropertyModifications.Data);
                 },
                 "MaxConnections", true);
             }

@@ -42,8 +42,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(serverPort, value, b =>
             {
                 serverPort = b;
-                OnPropertyChanged(nameof(ServerPort));
-            });
+                OnPropertyChanged(nameof(ServerPort), PropertyModifications.Data);
+            }, nameof(ServerPort), true);
         }
 
         private bool useHttps;
@@ -59,8 +59,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(useHttps, value, b =>
             {
                 useHttps = b;
-                OnPropertyChanged(nameof(UseHttps));
-            });
+                OnPropertyChanged(nameof(UseHttps), PropertyModifications.Data);
+            }, nameof(UseHttps), true);
         }
 
         private string cacheDirectory;
@@ -76,8 +76,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(cacheDirectory, value, b =>
             {
                 cacheDirectory = b;
-                OnPropertyChanged(nameof(CacheDirectory));
-            });
+                OnPropertyChanged(nameof(CacheDirectory), PropertyModifications.Data);
+            }, nameof(CacheDirectory), true);
         }
 
         private string repositoryDirectory;
@@ -93,8 +93,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(repositoryDirectory, value, b =>
             {
                 repositoryDirectory = b;
-                OnPropertyChanged(nameof(RepositoryDirectory));
-            });
+                OnPropertyChanged(nameof(RepositoryDirectory), PropertyModifications.Data);
+            }, nameof(RepositoryDirectory), true);
         }
 
         private bool automaticUpdate;
@@ -111,8 +111,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(automaticUpdate, value, b =>
             {
                 automaticUpdate = b;
-                OnPropertyChanged(nameof(AutomaticUpdate));
-            });
+                OnPropertyChanged(nameof(AutomaticUpdate), PropertyModifications.Data);
+            }, nameof(AutomaticUpdate), true);
         }
 
         private string telmeTroAdminDirectory;
@@ -128,8 +128,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(telmeTroAdminDirectory, value, b =>
             {
                 telmeTroAdminDirectory = b;
-                OnPropertyChanged(nameof(TelmeTroAdminDirectory));
-            });
+                OnPropertyChanged(nameof(TelmeTroAdminDirectory), PropertyModifications.Data);
+            }, nameof(TelmeTroAdminDirectory), true);
         }
 
         private Guid telmeTroIdentifier;
@@ -146,8 +146,8 @@ namespace TelmeTroKernel.Options
             set => SetValue(telmeTroIdentifier, value, b =>
             {
                 telmeTroIdentifier = b;
-                OnPropertyChanged(nameof(TelmeTroIdentifier));
-            });
+                OnPropertyChanged(nameof(TelmeTroIdentifier), PropertyModifications.Data);
+            }, nameof(TelmeTroIdentifier), true);
         }
 
         /// <summary>

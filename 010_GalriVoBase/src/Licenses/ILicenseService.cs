@@ -91,6 +91,14 @@ namespace GalriVo.Base.Licenses
         bool Check(string inDeviceId, string inSoftwareFeature);
 
         /// <summary>
+        /// Checks current license for specified product, device ID and software feature.
+        /// </summary>
+        /// <param name="inProduct">The product.</param>
+        /// <param name="inDeviceId">The device ID.</param>
+        /// <param name="inSoftwareFeature">The software feature.</param>
+        bool Check(string inProduct, string inDeviceId, string inSoftwareFeature);
+
+        /// <summary>
         /// Checks current license with no intended device and with specified allowed and not allowed license types.
         /// </summary>
         /// <param name="inAllowedLicenseTypes">Types of the in allowed license.</param>
