@@ -48,6 +48,12 @@ namespace GalriVo.Core.Logs
 
         /// <summary>A log of an undefined type.</summary>
         [EnumMember]
-        Undefined = 7
+        Undefined = 7,
+
+        /// <summary>
+        /// A failed check.
+        /// </summary>
+        [EnumMember]
+        Assert = 8
     }
 }

@@ -129,6 +129,21 @@ namespace GalriVo.Geometry.Scenes {
             return null;
         }
 
+        /// <summary>Gets a reference to each layer that holds this object.</summary>
+        /// <returns>The layer references, empty when no layer holds this object.</returns>
+        public List<LayerReference> GetLayerReferenceList()
+        {
+            // Same source as GetLayer: the Layer objects among the back references.
+            var result = new List<LayerReference>();
+            for (var i = 0; i < BackReferencesCount; ++i)
+            {
+                var layer = GetBackReference(i).Editable as Layer;
+                if (layer != null)
+                    result.Add(new LayerReference(layer));
+            }
+            return result;
+        }
+
         #endregion
         #region Parent
 
@@ -1180,7 +1195,7 @@ namespace GalriVo.Geometry.Scenes {
             memorySize += inWriter.WriteInt("Layer", layer);
             memorySize += inWriter.WriteBool("IsVisible", isVisible);
             memorySize += inWriter.WriteBool("IsGhost", isGhost);
-            memorySize += inWriter.WriteEnumAsInt("Attributes", (int)attributes);
+            memorySize += inWriter.WriteEnumAsInt<SceneObjectAttributes>("Attributes", (int)attributes);
             return memorySize;
         }
 
@@ -1191,7 +1206,7 @@ namespace GalriVo.Geometry.Scenes {
             // Unlike the reader constructor, this path registers the child through AddChild
             // without undo, so the ChildrenCount change notification is raised; the parent may be
             // resolved later, when the callback runs.
-            inReader.ReadByReference("Parent", this, r =>
+            inReader.ReadByReference<ISceneObject>("Parent", this, r =>
             {
                 parent = r;
                 if (parent != null)

@@ -6,6 +6,7 @@ using GalriVo.Base.Extensions;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using GalriVo.Geometry.Scenes;
+using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -98,7 +99,7 @@ namespace GalriVo.Geometry.Configurations.States
 
         protected FrameRefPositionableSceneObjectState([NotNull] IReader inReader) : base(inReader)
         {
-            inReader.ReadByReference(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
+            inReader.ReadByReference<IFrameRefMacroAction>(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
         }
 
         /// <summary>
@@ -344,7 +345,7 @@ namespace GalriVo.Geometry.Configurations.States
         {
             base.ReadRaw(inReader);
 
-            inReader.ReadByReference(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
+            inReader.ReadByReference<IFrameRefMacroAction>(nameof(FrameMacro), this, r => { frameMacro = r; }, FrameMacroPM);
         }
 
         #endregion
