@@ -255,7 +255,7 @@ namespace GalriVo.Base.RW.Serializers
                         position += 4;
                         break;
                     default:
-                        // The writer escapes only backslashes, so anything else is kept as it is.
+                        // An escape JSON does not define is kept as written.
                         builder.Append('\\').Append(e);
                         break;
                 }

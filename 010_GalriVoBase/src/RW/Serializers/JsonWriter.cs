@@ -86,6 +86,36 @@ namespace GalriVo.Base.RW.Serializers
 		/// differs from the declared one, and marks the object as having a property so the first
 		/// real property gets a comma.
 		/// </summary>
+		/// <summary>
+		/// Escapes a string for a JSON string literal: backslashes, quotes and control characters.
+		/// </summary>
+		private static string Escape(string inText)
+		{
+			var builder = new StringBuilder(inText.Length + 8);
+			foreach (char c in inText)
+			{
+				switch (c)
+				{
+					case '\\': builder.Append("\\\\"); break;
+					case '"': builder.Append("\\\""); break;
+					case '\n': builder.Append("\\n"); break;
+					case '\r': builder.Append("\\r"); break;
+					case '\t': builder.Append("\\t"); break;
+					default:
+						if (c < ' ')
+						{
+							builder.Append("\\u").Append(((int)c).ToString("x4", CultureInfo.InvariantCulture));
+						}
+						else
+						{
+							builder.Append(c);
+						}
+						break;
+				}
+			}
+			return builder.ToString();
+		}
+
 		private int AppendType(Type inType)
 		{
 			string line = "\"__type\": \"" + inType.Name + ":#" + inType.Namespace + "\"";
@@ -411,9 +441,7 @@ namespace GalriVo.Base.RW.Serializers
 			}
 			else
 			{
-				// Only backslashes are escaped; quotes and control characters pass through as they
-				// are.
-				line = "\"" + inPropertyName + "\": \"" + inValue.Replace("\\", "\\\\") + "\"";
+				line = "\"" + inPropertyName + "\": \"" + Escape(inValue) + "\"";
 			}
 
 			return AppendProperty(line);
@@ -541,7 +569,7 @@ namespace GalriVo.Base.RW.Serializers
 
 				for (int i = 0; i < inValue.Count; i++)
 				{
-					written += Append(inValue[i] == null ? "null" : "\"" + inValue[i].Replace("\\", "\\\\") + "\"");
+					written += Append(inValue[i] == null ? "null" : "\"" + Escape(inValue[i]) + "\"");
 
 					if (i < inValue.Count - 1)
 					{

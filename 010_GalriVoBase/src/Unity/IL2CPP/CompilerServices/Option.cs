@@ -1,3 +1,5 @@
+// Stands in for the Unity IL2CPP `Option` enum that goes with the embedded Il2CppSetOptionAttribute
+// beside it; the options only guide IL2CPP code generation and change nothing under .NET.
 namespace Unity.IL2CPP.CompilerServices
 {
     /// <summary>

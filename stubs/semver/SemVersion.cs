@@ -1,3 +1,6 @@
+// Stands in for the semver library the code embedded as GalriVo.Base.Types.SemVersion (no served
+// package has its API): semver 2.0 parsing and precedence, plus the members the code adds (IsBefore,
+// IsAfter, known-object reading and writing). Written from its callers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
