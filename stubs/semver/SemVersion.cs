@@ -14,8 +14,9 @@ namespace GalriVo.Base.Types
 {
     /// <summary>
     /// A semantic version (https://semver.org, 2.0.0): MAJOR.MINOR.PATCH[-PRERELEASE][+BUILD].
-    /// Ordering follows semver precedence; the build metadata only breaks ties so the order agrees
-    /// with equality.
+    /// The comparison operators, IsBefore and IsAfter follow semver precedence (build metadata
+    /// ignored); CompareTo, used to sort, breaks precedence ties by build metadata so that it
+    /// agrees with equality.
     /// </summary>
     [DataContract]
     [KnownType("GetKnownType")]
@@ -318,13 +319,13 @@ namespace GalriVo.Base.Types
         }
 
         /// <summary>
-        /// Compares two versions (null ranks lowest).
+        /// Compares two versions by precedence (null ranks lowest).
         /// </summary>
-        public static int Compare(SemVersion inA, SemVersion inB)
+        private static int ComparePrecedence(SemVersion inA, SemVersion inB)
         {
             if (inA is null)
                 return inB is null ? 0 : -1;
-            return inA.CompareTo(inB);
+            return inA.CompareByPrecedence(inB);
         }
 
         public static bool operator ==(SemVersion left, SemVersion right)
@@ -339,22 +340,22 @@ namespace GalriVo.Base.Types
 
         public static bool operator >(SemVersion left, SemVersion right)
         {
-            return Compare(left, right) > 0;
+            return ComparePrecedence(left, right) > 0;
         }
 
         public static bool operator >=(SemVersion left, SemVersion right)
         {
-            return Compare(left, right) >= 0;
+            return ComparePrecedence(left, right) >= 0;
         }
 
         public static bool operator <(SemVersion left, SemVersion right)
         {
-            return Compare(left, right) < 0;
+            return ComparePrecedence(left, right) < 0;
         }
 
         public static bool operator <=(SemVersion left, SemVersion right)
         {
-            return Compare(left, right) <= 0;
+            return ComparePrecedence(left, right) <= 0;
         }
 
         /// <summary>
