@@ -2,8 +2,13 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System;
+using GalriVo.Base.Licenses;
 using GalriVo.Base.Net.Mails;
 using GalriVo.Base.Parameters;
+using GalriVo.Base.Parameters.ParameterTypes;
+using GalriVo.Base.RW.Readers;
+using GalriVo.Base.Types;
 using GalriVo.Base.Videos;
 using Xunit;
 
@@ -37,6 +42,46 @@ namespace GalriVo.Tests
             Assert.False(helper.Evaluate("(1 + 2", null, out value));
             Assert.False(helper.Evaluate("1 2", null, out value));
             Assert.Equal(0.0, value);
+        }
+
+        [Fact]
+        public void FakeLicenseServiceGrantsNothing()
+        {
+            var service = new FakeLicenseService();
+
+            Assert.False(service.HasValidLicense);
+            Assert.False(service.HasFreeLicense);
+            Assert.Empty(service.Licenses);
+            Assert.False(service.Check());
+            Assert.False(service.Check("device"));
+            Assert.False(service.Check("product", "device", "System"));
+            Assert.False(service.Check(new[] { LicenseType.Free }, new LicenseType[0]));
+            Assert.Equal(ImportReturn.Error, service.ImportFromString("<License />"));
+            Assert.Equal(ImportReturn.Error, service.DownloadAndImport("a@b.c", "0042", "device", "product", "soft"));
+            Assert.False(service.DeleteLicense(Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void ReaderFactoryRefusesReadersWithoutLicence()
+        {
+            // The MP4 reader is known, but the default licence service grants no feature, so the
+            // search by extension finds no usable reader.
+            var factory = new Mp4OnlyReaderFactory();
+
+            Assert.NotNull(factory.GetFileReader(typeof(Mp4FileReader)));
+            Assert.Null(factory.SearchFileReaderByFileExtension(".mp4"));
+        }
+
+        [Fact]
+        public void TextKindsValidateWithTheirPatterns()
+        {
+            Assert.True(new EmailParameterType().Validate("someone@example.org", out var results));
+            Assert.False(new EmailParameterType().Validate("someone.example.org", out results));
+            Assert.Single(results);
+            Assert.True(new IpAddressParameterType().Validate("192.168.0.254", out results));
+            Assert.False(new IpAddressParameterType().Validate("192.168.0.256", out results));
+            Assert.True(new WebsiteParameterType().Validate("https://example.org/a?b=c", out results));
+            Assert.False(new WebsiteParameterType().Validate("example org", out results));
         }
 
         [Fact]
@@ -87,6 +132,18 @@ namespace GalriVo.Tests
             using (var stream = new MemoryStream(Box("ftyp", new byte[8])))
             {
                 Assert.Throws<InvalidDataException>(() => Mp4SizeHelper.GetVideoSize(stream, true));
+            }
+        }
+
+        /// <summary>
+        /// Knows the MP4 reader only, instead of scanning the host's assemblies (the host sets the
+        /// assembly helper that the scan needs).
+        /// </summary>
+        private sealed class Mp4OnlyReaderFactory : FileReaderFactory
+        {
+            protected override HashSet<Type> FindAllType()
+            {
+                return new HashSet<Type> { typeof(Mp4FileReader) };
             }
         }
 
