@@ -2,6 +2,11 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using GalriVo.Base.Context;
+using GalriVo.Base.RW;
+using GalriVo.Base.Storages;
 using System;
 using GalriVo.Base.Licenses;
 using GalriVo.Base.Net.Mails;
@@ -16,6 +21,57 @@ namespace GalriVo.Tests
 {
     public class BaseServicesTests
     {
+        static BaseServicesTests()
+        {
+            // As Program.Main does: the file and directory helpers of the program.
+            ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
+            ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
+            ApplicationContext.GetApplicationVersion ??= () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
+        }
+
+        [Fact]
+        public async Task CacheFileServiceServesACacheOnlyWhileSourceAndTolerancesMatch()
+        {
+            string directory = Path.Combine(Path.GetTempPath(), "galrivo-cache-" + Guid.NewGuid().ToString("N"));
+            string cacheDirectory = Path.Combine(directory, "cache");
+            Directory.CreateDirectory(cacheDirectory);
+            try
+            {
+                string source = Path.Combine(directory, "part.stl");
+                File.WriteAllBytes(source, new byte[] { 1, 2, 3 });
+                var file = new LocalDiskStorageFile(LocalDiskStorageConnector.Identifier, source);
+                byte[] converted = { 9, 8, 7, 6 };
+
+                var service = new CacheFileService { GetCacheDirectory = () => cacheDirectory };
+                Assert.True(service.Run());
+                await service.SaveCacheFileAsync(file, 0.01, 0.1, new MemoryStream(converted), ".RctAsm", CancellationToken.None);
+
+                Assert.True(service.TryOpenCacheFile(file, 0.01, 0.1, out Stream stream));
+                using (stream)
+                using (var copy = new MemoryStream())
+                {
+                    stream.CopyTo(copy);
+                    Assert.Equal(converted, copy.ToArray());
+                }
+                Assert.False(service.TryOpenCacheFile(file, 0.02, 0.1, out stream));
+
+                // A new service finds the cache again in the folder.
+                var restarted = new CacheFileService { GetCacheDirectory = () => cacheDirectory };
+                Assert.True(restarted.Run());
+                Assert.True(restarted.TryOpenCacheFile(file, 0.01, 0.1, out stream));
+                stream.Dispose();
+
+                // Once the source changes, the cache is refused and its files are removed.
+                File.WriteAllBytes(source, new byte[] { 1, 2, 3, 4 });
+                Assert.False(restarted.TryOpenCacheFile(file, 0.01, 0.1, out stream));
+                Assert.Empty(Directory.GetFiles(cacheDirectory));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
         [Fact]
         public void ExpressionEvaluatorFollowsPrecedenceAndParameters()
         {
