@@ -141,6 +141,39 @@ namespace GalriVo.Tests
         }
 
         [Fact]
+        public void ExpressionReportsWhatItCannotEvaluate()
+        {
+            var unknown = new GalriVo.Base.Expressions.Expression("missing * 2");
+            Assert.Empty(unknown.Errors);
+            Assert.Null(unknown.Eval());
+            Assert.Single(unknown.Errors);
+
+            var badCall = new GalriVo.Base.Expressions.Expression("sqrt(4, 9)");
+            Assert.Null(badCall.Eval());
+            Assert.NotEmpty(badCall.Errors);
+
+            Assert.Equal(3.0, new GalriVo.Base.Expressions.Expression("sqrt(9)").Eval());
+        }
+
+        [Fact]
+        public void LocalisableDescriptionReadsItsTextsFromTheResources()
+        {
+            var description = new LocalisableDescription
+            {
+                ResourceType = typeof(GalriVo.Base.Properties.Resources),
+                Name = nameof(GalriVo.Base.Properties.Resources.LicenseService_Title),
+            };
+
+            Assert.Equal(GalriVo.Base.Properties.Resources.LicenseService_Title, description.GetName());
+            // No short name: the name stands in for it.
+            Assert.Equal(description.GetName(), description.GetShortName());
+            Assert.Null(description.GetPrompt());
+
+            description.Prompt = "NoSuchResource";
+            Assert.Throws<InvalidOperationException>(() => description.GetPrompt());
+        }
+
+        [Fact]
         public void MimeTypeMapFindsKnownExtensionsOnly()
         {
             Assert.Equal("application/pdf", MimeTypeMap.GetMimeType(".pdf"));
