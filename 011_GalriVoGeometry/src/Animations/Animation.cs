@@ -134,12 +134,12 @@ namespace GalriVo.Geometry.Animations
 			// handling, even when inManageUndoRedo is false.
 			InsertByReference(clipList, clipList.Count, inClip, delegate(IList<IClip> a, ListModificationType b) { OnPropertyChanged("ClipList", ClipListPM); }, "ClipList", ClipListPM, true);
 			if (lManageUndoRedo) {
-				lManager.PushAction(new RegistrationAction(inClip, Parent, true));
+				lManager.PushAction(new RegistrationAction(inClip, GetSceneFromParent(), true));
 				if (lState) lManager.CloseListAction();
 			}
 			// Registration happens after the insert and the undo bookkeeping, and only when this
 			// animation has a handle, which means it is itself registered.
-			if (inRegister && Handle != null) inClip.Register(Parent, inContext);
+			if (inRegister && Handle != null) inClip.Register(GetSceneFromParent(), inContext);
 		}
 
 		/// <summary>
@@ -160,11 +160,11 @@ namespace GalriVo.Geometry.Animations
 				lState = lManager.OpenListAction();
 				// The unregistration is pushed before the removal, so both end up in one list
 				// action and are undone together.
-				lManager.PushAction(new RegistrationAction(inClip, Parent, false));
+				lManager.PushAction(new RegistrationAction(inClip, GetSceneFromParent(), false));
 			}
 			// Unregistering before the removal is what clears the handle. A clip with no handle is
 			// removed without being unregistered.
-			if (inClip.Handle != null) inClip.Unregister(Parent);
+			if (inClip.Handle != null) inClip.Unregister(GetSceneFromParent());
 			int lIndex = clipList.IndexOf(inClip);
 			if (lIndex != -1) RemoveAtByReference(clipList, lIndex, delegate(IList<IClip> a, ListModificationType b) { OnPropertyChanged("ClipList", ClipListPM); }, "ClipList", ClipListPM, inManageUndoRedo);
 			if (lState) {

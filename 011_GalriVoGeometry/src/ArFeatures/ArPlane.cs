@@ -298,7 +298,7 @@ namespace GalriVo.Geometry.ArFeatures
 		public override OrientedBox3D GetOrientedBox()
 		{
 			if( IsGhost )
-				return new( Frame.OXYZ, Range3D.Empty );
+				return new( GalriVo.Base.Geometry.Frame.OXYZ, Range3D.Empty );
 
 			// This uses the surface field directly, so it assumes a plane that is not a ghost
 			// already has a surface. Unlike ComputeBox, it has no null check.
@@ -318,7 +318,7 @@ namespace GalriVo.Geometry.ArFeatures
 			ISceneObject parentObject = Parent;
 			while( parentObject is not null )
 			{
-				myAbsoluteFrame = parentObject?.DisplayPositioningFrame ?? Frame.OXYZ;
+				myAbsoluteFrame = parentObject?.DisplayPositioningFrame ?? GalriVo.Base.Geometry.Frame.OXYZ;
 				boxFrame = myAbsoluteFrame.ToAbsolute( boxFrame );
 				parentObject = parentObject.Parent;
 			}

@@ -88,7 +88,7 @@ namespace GalriVo.Geometry.Commands
                 {
                     Guid identifier = inMacroAction.SceneObjectToHideIdentifiers[i];
 
-                    ISceneObject sceneObject;
+                    ISceneObject sceneObject = null;
                     // Guid.Empty is never looked up and always resolves to null.
                     bool foundIt = identifier == Guid.Empty ?
                         false : inDocument.TryGetByIdentifier(identifier, out sceneObject);
@@ -111,7 +111,7 @@ namespace GalriVo.Geometry.Commands
                 {
                     Guid identifier = inMacroAction.SceneObjectToShowIdentifiers[i];
 
-                    ISceneObject sceneObject;
+                    ISceneObject sceneObject = null;
                     bool foundIt = identifier == Guid.Empty ?
                         false : inDocument.TryGetByIdentifier(identifier, out sceneObject);
 

@@ -202,7 +202,7 @@ namespace GalriVo.Geometry.Edges
         /// caller must pass a consistent chain: a face of the owner, a bound of that face, and an
         /// edge of that bound.
         /// </summary>
-        public EdgeReference(IWithFacesShape inOwner, Face inFace, FaceBound inFaceBound, Edge inEdge, bool inIsReversed)
+        public EdgeReference(IWithFacesShape inOwner, Face inFace, FaceBound inFaceBound, Edge inEdge, bool inIsReversed = false)
         {
             this.withFacesShape = inOwner;
             this.face = inFace;

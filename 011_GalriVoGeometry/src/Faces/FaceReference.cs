@@ -893,7 +893,7 @@ namespace GalriVo.Geometry.Faces
         /// <param name="inFace">The face.</param>
         /// <param name="inBackSide">if set to <c>true</c> [in back side].</param>
         /// <param name="inIsReversed">if set to <c>true</c> [reverse axis and normal].</param>
-        public FaceReference(IWithFacesShape inOwner, IFace inFace, bool inBackSide, bool inIsReversed)
+        public FaceReference(IWithFacesShape inOwner, IFace inFace, bool inBackSide = false, bool inIsReversed = false)
         {
             this.withFacesShape = inOwner;
             this.face = inFace;

@@ -295,13 +295,13 @@ namespace GalriVo.Geometry.Kinematics
 
             if (lManageUndoRedo)
             {
-                lManager.PushAction(new RegistrationAction(inRigidGroupDefinition, Parent, true));
+                lManager.PushAction(new RegistrationAction(inRigidGroupDefinition, GetSceneFromParent(), true));
                 if (lOpenList) { lManager.CloseListAction(); }
             }
 
             // Register the part
             if (inRegister && Handle != null)
-                inRigidGroupDefinition.Register(Parent, inContext);
+                inRigidGroupDefinition.Register(GetSceneFromParent(), inContext);
         }
 
         /// <summary>
@@ -327,12 +327,12 @@ namespace GalriVo.Geometry.Kinematics
             if (lManageUndoRedo)
             {
                 lOpenList = lManager.OpenListAction();
-                lManager.PushAction(new RegistrationAction(inRigidGroupDefinition, Parent, false));
+                lManager.PushAction(new RegistrationAction(inRigidGroupDefinition, GetSceneFromParent(), false));
             }
 
             if (inRigidGroupDefinition.Handle != null)
             {
-                inRigidGroupDefinition.Unregister(Parent);
+                inRigidGroupDefinition.Unregister(GetSceneFromParent());
             }
 
             // inManageUndoRedo controls only the record of the set change, which still lands
@@ -387,13 +387,13 @@ namespace GalriVo.Geometry.Kinematics
 
             if (lManageUndoRedo)
             {
-                lManager.PushAction(new RegistrationAction(inJointDefinition, Parent, true));
+                lManager.PushAction(new RegistrationAction(inJointDefinition, GetSceneFromParent(), true));
                 if (lOpenList) { lManager.CloseListAction(); }
             }
 
             // Register the part
             if (inRegister && Handle != null)
-                inJointDefinition.Register(Parent, inContext);
+                inJointDefinition.Register(GetSceneFromParent(), inContext);
         }
 
         /// <summary>
@@ -418,12 +418,12 @@ namespace GalriVo.Geometry.Kinematics
             if (lManageUndoRedo)
             {
                 lOpenList = lManager.OpenListAction();
-                lManager.PushAction(new RegistrationAction(inJointDefinition, Parent, false));
+                lManager.PushAction(new RegistrationAction(inJointDefinition, GetSceneFromParent(), false));
             }
 
             if (inJointDefinition.Handle != null)
             {
-                inJointDefinition.Unregister(Parent);
+                inJointDefinition.Unregister(GetSceneFromParent());
             }
 
             RemoveByReference(jointList, inJointDefinition, (a, b) => OnPropertyChanged(nameof(JointList), PropertyModifications.Registration), nameof(JointList), JointListPM, inManageUndoRedo);

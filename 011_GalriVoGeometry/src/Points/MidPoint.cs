@@ -200,8 +200,8 @@ namespace GalriVo.Geometry.Points
             }
             else
             {
-                firstPoint = inMidPoint.firstPoint?.Clone(this);
-                secondPoint = inMidPoint.secondPoint?.Clone(this);
+                firstPoint = (IPointProviderReference)inMidPoint.firstPoint?.Clone(this);
+                secondPoint = (IPointProviderReference)inMidPoint.secondPoint?.Clone(this);
             }
             // Point types are plain enum values, so they are copied directly on both paths.
             firstPointType = inMidPoint.firstPointType;

@@ -17,6 +17,6 @@ namespace GalriVo.Geometry.Providers
         /// </summary>
         Plane GetAbsolutePlane(ProvidedPlaneType inPlaneType);
 
-        BoundedPlane GetAbsoluteBoundedPlane(ProvidedPlaneType inPlaneType, double inLinearTolerance, double inAngularTolerance);
+        BoundedPlane GetAbsoluteBoundedPlane(ProvidedPlaneType inPlaneType, double inLinearTolerance = LinearComparer.DefaultPoint, double inAngularTolerance = AngularComparer.DefaultAngle);
     }
 }

@@ -20,7 +20,7 @@ namespace GalriVo.Geometry.Scenes
     /// </summary>
     [DataContract]
     [KnownType("GetKnownType")]
-    public sealed class PositionableSceneObjectReference : BaseSceneObjectReference<IPositionableSceneObject>, IPositionableSceneObjectReference
+    public sealed class PositionableSceneObjectReference : BaseSceneObjectReference<IPositionableSceneObject>, IPositionableSceneObjectReference, IPlaneProviderReference, IAxisProviderReference, IPointProviderReference
     {
         #region Constants
         /// <summary>

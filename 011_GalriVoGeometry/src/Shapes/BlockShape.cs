@@ -149,7 +149,7 @@ namespace GalriVo.Geometry.Shapes
 		#region Constructors and Destructor
 
 		/// <summary> Default constructor. </summary>
-		public BlockShape() : this( Color.White, new BasicFrameRef( Frame.OXYZ ), 0.1, 0.2, 0.3 ) { }
+		public BlockShape() : this( Color.White, new BasicFrameRef( GalriVo.Base.Geometry.Frame.OXYZ ), 0.1, 0.2, 0.3 ) { }
 
 		/// <summary> Constructor with references and names. </summary>
 		public BlockShape( Color inColor, FrameRef inBlockFrame,

@@ -202,7 +202,7 @@ namespace GalriVo.Geometry.Shapes
 		/// Constructor for cloning.
 		/// </summary>
 		public QuadShape()
-			: this(Color.White, new BasicFrameRef(Frame.OXYZ), 0.2, 0.2)
+			: this(Color.White, new BasicFrameRef(GalriVo.Base.Geometry.Frame.OXYZ), 0.2, 0.2)
 		{
 		}
 

@@ -691,7 +691,7 @@ namespace GalriVo.Geometry.Shapes
         {
             // A shape without a frame reports the identity frame instead of null.
             if (this.Frame == null)
-                return Frame.OXYZ;
+                return GalriVo.Base.Geometry.Frame.OXYZ;
 
             return this.Frame.Fr;
         }

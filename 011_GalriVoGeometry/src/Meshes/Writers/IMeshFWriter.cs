@@ -79,7 +79,7 @@ namespace GalriVo.Geometry.Meshes.Writers
       /// <summary>
       /// Loads stored meshes back into the writer; returns false when they cannot be used.
       /// </summary>
-      bool Set( TMeshStorage[] inMeshStorages, MeshBrowser[] inBrowsers );
+      bool Set( TMeshStorage[] inMeshStorages, MeshBrowser[] inBrowsers = null );
       TMeshStorage[] Get();
       /// <summary>
       /// Builds one TMesh for each entry written to the mesh list.
