@@ -1,5 +1,6 @@
 using System;
 using GalriVo.Base;
+using GalriVo.Base.Geometry;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 

@@ -120,7 +120,7 @@ namespace GalriVo.Geometry.Assemblies
         // AssembliesAssembly
         //----------------------------------------------------------------------------
         public AssembliesAssembly(AssembliesAssembly inAssembliesAssembly)
-            : this(inAssembliesAssembly, null)
+            : this(inAssembliesAssembly, (CopyingInfos)null)
         {
         }
 

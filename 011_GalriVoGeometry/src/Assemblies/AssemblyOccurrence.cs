@@ -52,7 +52,7 @@ namespace GalriVo.Geometry.Assemblies
                 occurrenceListPM);
         }
         public AssemblyOccurrence(AssemblyOccurrence inAssemblyOccurrence)
-            : this(inAssemblyOccurrence, null)
+            : this(inAssemblyOccurrence, (CopyingInfos)null)
         {
         }
         /// <summary>

@@ -113,7 +113,7 @@ namespace GalriVo.Geometry.Assemblies
 		/// </summary>
 		/// <param name="inBaseAssembly">BaseAssembly</param>
 		protected BaseAssembly(BaseAssembly inBaseAssembly)
-			: this(inBaseAssembly, null) { }
+			: this(inBaseAssembly, (EDI.CopyingInfos)null) { }
 
 		/// <summary>
 		/// Generic copy constructor

@@ -80,7 +80,7 @@ namespace GalriVo.Geometry.Assemblies
         }
 
         public ImportedFileAssembly(ImportedFileAssembly inImportedFileAssembly)
-            : this(inImportedFileAssembly, null)
+            : this(inImportedFileAssembly, (CopyingInfos)null)
         {
         }
 

@@ -137,7 +137,7 @@ namespace GalriVo.Geometry.Assemblies
                                       ShapeListPM);
         }
 
-        public ShapesAssembly(ShapesAssembly inAssembly) : this(inAssembly, null)
+        public ShapesAssembly(ShapesAssembly inAssembly) : this(inAssembly, (CopyingInfos)null)
         {
         }
 

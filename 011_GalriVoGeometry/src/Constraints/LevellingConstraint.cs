@@ -51,6 +51,7 @@ namespace GalriVo.Geometry.Constraints
         private const PropertyModifications SourcePM = (PropertyModifications)1;
         private const PropertyModifications AnglePM = (PropertyModifications)1;
         private const PropertyModifications IsReversedPM = (PropertyModifications)1;
+        private const PropertyModifications StructuredBasicConstraintPM = (PropertyModifications)1;
 
         #endregion
 

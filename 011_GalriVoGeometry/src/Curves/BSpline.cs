@@ -385,7 +385,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inBSpline">The in b spline.</param>
         public BSpline(BSpline inBSpline) :
-            base(inBSpline, null)
+            base(inBSpline, (CopyingInfos)null)
         {
             Knots = new List<double>(inBSpline.Knots);
             Degree = inBSpline.Degree;

@@ -445,7 +445,7 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inCurve">Original curve.</param>
         /// <param name="inRange">Range to use.</param>
         protected Curve(Curve inCurve, Range1D inRange)
-            : base(inCurve, null)
+            : base(inCurve, (CopyingInfos)null)
         {
             // The base is given null copying infos and the source range is discarded, so the new
             // curve takes the range passed in.

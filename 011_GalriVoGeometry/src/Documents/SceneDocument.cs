@@ -1134,7 +1134,7 @@ namespace GalriVo.Geometry.Documents
                 return false;
             try
             {
-                using (BinaryWriter binaryWriter = new BinaryWriter(inStream, new UTF8Encoding(false, true), true))
+                using (System.IO.BinaryWriter binaryWriter = new System.IO.BinaryWriter(inStream, new UTF8Encoding(false, true), true))
                 {
                     binaryWriter.Write(snapshotSource, 0, snapshotSource.Length);
                 }

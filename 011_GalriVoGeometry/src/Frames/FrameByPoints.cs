@@ -485,11 +485,11 @@ namespace GalriVo.Geometry.Frames
 		/// </summary>
 		protected override Frame? MakeGeometry()
 		{
-			if (firstPoint == null || secondPoint == null || thirdPoint == null)
+			if (this.firstPoint == null || this.secondPoint == null || this.thirdPoint == null)
 			{
 				return null;
 			}
-			if (fourthPoint == null || fifthPoint == null || sixthPoint == null)
+			if (this.fourthPoint == null || this.fifthPoint == null || this.sixthPoint == null)
 			{
 				return null;
 			}
@@ -504,7 +504,7 @@ namespace GalriVo.Geometry.Frames
 			Plane plane = default(Plane);
 			// Fails when the first three points do not define a plane, for example when they are
 			// collinear or coincide.
-			if (!Plane.TryMakePlane(firstPoint, secondPoint, thirdPoint, ref plane))
+			if (!Plane.TryMakePlane(firstPoint, secondPoint, thirdPoint, out plane))
 			{
 				return null;
 			}

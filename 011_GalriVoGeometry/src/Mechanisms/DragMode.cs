@@ -15,5 +15,8 @@ namespace GalriVo.Geometry.Mechanisms
 
         // Suivi en restant contraint et en accompagnant les rotations :
         LocalRotation = 3,
+
+        // Suivi libre (same as Normal):
+        Free = Normal,
     }
 }

@@ -987,14 +987,14 @@ namespace GalriVo.Geometry.Mechanisms
                 {
                     Body body = gBodies2[bi];
 
-                    foreach (Body body1 in body.LinkedBodies)
+                    foreach (Body linkedBody in body.LinkedBodies)
                     {
                         // Pulls in the whole cluster of bodies at the same depth that are linked
                         // to the seed.
-                        if (body1.Depth == di && !gBodies2.Contains(body1))
+                        if (linkedBody.Depth == di && !gBodies2.Contains(linkedBody))
                         {
-                            gBodies2.Add(body1);
-                            bodiesFree.Remove(body1);
+                            gBodies2.Add(linkedBody);
+                            bodiesFree.Remove(linkedBody);
                         }
                     }
                 }

@@ -92,7 +92,7 @@ namespace GalriVo.Geometry.Mechanisms
             //
             Point vOrigin1 = inAx.Po;
             UnitVector vAx = default(UnitVector), vAy = default(UnitVector);
-            inAx.Vx.GetOrthos(ref vAx, ref vAy);
+            inAx.Vx.GetOrthos(out vAx, out vAy);
             // Intersection plane.
             Plane vInterPlane = new Plane(vProjectedPoint, new UnitVector(vDeltaBA1, 1), new UnitVector(vV1, 1));
 
@@ -103,7 +103,7 @@ namespace GalriVo.Geometry.Mechanisms
 
             double vTheta0;
             Point vPIntersect = default(Point);
-            if (vInterPlane.SearchIntersection(inAx, ref vPIntersect))
+            if (vInterPlane.SearchIntersection(inAx, out vPIntersect))
             {
                 vTheta0 = Math.Atan2((vProjectedPoint | vPIntersect) * vV1, (vProjectedPoint | vPIntersect) * vDeltaBA1);
                 // The angle found is divided by the rotation speed to give a time.

@@ -100,7 +100,7 @@ namespace GalriVo.Geometry.POI
 				if (tStoragesService == null)
 					return null;
 
-				tStoragesService.TryFindStorageFile(tLink, ref tLinkFile);
+				tStoragesService.TryFindStorageFile(tLink, out tLinkFile);
 			}
 
 			// ViewModel containing the parameters

@@ -322,7 +322,7 @@ namespace GalriVo.Geometry.Planes
             // to build the source's bounded outline.
             if (this.Extent.IsEmpty)
             {
-              var bPlaneRel = originalPlane.GetRelativeBoundedPlane(originalPlaneType, 0.01, Angle.DegreesToRadians(10.0));
+              var bPlaneRel = originalPlane.GetRelativeBoundedPlane(originalPlaneType, 0.01, GalriVo.Base.Maths.Angle.DegreesToRadians(10.0));
               this.Extent = bPlaneRel.Extent;
             }
             return new BoundedPlane(lPlane, this.Extent);

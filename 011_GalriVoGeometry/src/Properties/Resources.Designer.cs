@@ -2505,6 +2505,12 @@ namespace GalriVo.Geometry.Properties {
             }
         }
         
+        public static string PolylineConstructionCurve_Name {
+            get {
+                return ResourceManager.GetString("PolylineConstructionCurve_Name", resourceCulture);
+            }
+        }
+        
         public static string PolylineCurve_Length {
             get {
                 return ResourceManager.GetString("PolylineCurve_Length", resourceCulture);

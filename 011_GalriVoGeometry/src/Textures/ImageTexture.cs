@@ -111,7 +111,7 @@ namespace GalriVo.Geometry.Textures
 			// kept.
 			if(imageHelper == null) return false;
 			
-			return imageHelper.TryGetTextureSize(image, ref outWidth, ref outHeight);
+			return imageHelper.TryGetTextureSize(image, out outWidth, out outHeight);
 		}
 
 		/// <summary>

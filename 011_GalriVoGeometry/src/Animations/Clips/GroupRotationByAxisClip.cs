@@ -175,11 +175,11 @@ namespace GalriVo.Geometry.Animations.Clips
 			// infos it is copied through the copy context.
 			if (inInfos == null)
 			{
-				axisRef = inGroupRotationByAxisClip.axisRef != null ? inGroupRotationByAxisClip.axisRef.Clone<IAxisProviderReference>(this) : null;
+				axisRef = inGroupRotationByAxisClip.axisRef != null ? (IAxisProviderReference)inGroupRotationByAxisClip.axisRef.Clone(this) : null;
 			}
 			else
 			{
-				axisRef = inGroupRotationByAxisClip.axisRef != null ? inGroupRotationByAxisClip.axisRef.Copy<IAxisProviderReference>(inInfos) : null;
+				axisRef = inGroupRotationByAxisClip.axisRef != null ? (IAxisProviderReference)((ICopyable)inGroupRotationByAxisClip.axisRef).Copy(inInfos) : null;
 			}
 		}
 

@@ -13,7 +13,7 @@ namespace GalriVo.Geometry.Animations.Clips
     /// group.
     /// </summary>
     public interface IClip
-                    : ISceneObject
+                    : ISceneObject, GalriVo.Base.Documents.IExternalPathProvider
     {
         #region Query --------------------------------------------------
 

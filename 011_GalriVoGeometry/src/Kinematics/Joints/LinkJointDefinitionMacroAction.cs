@@ -332,8 +332,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
         {
             // The base fields are written first, then the two identifiers, then IsReversed.
             long size = base.WriteRaw(inWriter);
-            size += inWriter.WriteGuid(nameof(FirstJointIdentifier), firstJointIdentifier);
-            size += inWriter.WriteGuid(nameof(SecondJointIdentifier), secondJointIdentifier);
+            size += inWriter.WriteGuid(nameof(FirstJointIdentifier), ref firstJointIdentifier);
+            size += inWriter.WriteGuid(nameof(SecondJointIdentifier), ref secondJointIdentifier);
             size += inWriter.WriteBool(nameof(IsReversed), isReversed);
             return size;
         }
