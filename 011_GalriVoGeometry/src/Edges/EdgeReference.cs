@@ -23,7 +23,7 @@ namespace GalriVo.Geometry.Edges
 {
     [DataContract]
     [KnownType("GetKnownType")]
-    public sealed class EdgeReference : Reference, IEdgeProviderReference
+    public sealed class EdgeReference : Reference, IEdgeProviderReference, IFrameProviderReference
     {
         private static readonly Guid TypeIdentifier = new Guid("386890DF-ED21-487A-8D39-227AA63F801B");
 

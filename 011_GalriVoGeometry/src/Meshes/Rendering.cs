@@ -38,7 +38,7 @@ namespace GalriVo.Geometry.Meshes
         /// Compute the texture coordinates of the shape's faces thanks to this shape's default color.
         /// </summary>
         /// <param name="inShapeColor">The shape's default color.</param>
-        public void ComputeTextureCoordinatesFromFacesColor<TFace>(List<TFace> inFaceList, Color inShapeColor) where TFace : IFace
+        public void ComputeTextureCoordinatesFromFacesColor<TFace>(List<TFace> inFaceList, Color inShapeColor = null) where TFace : IFace
         {
             // Without a browser there is no mapping from faces to triangles, so nothing is
             // assigned and the vertices keep their current UVs.

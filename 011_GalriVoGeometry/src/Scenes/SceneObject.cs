@@ -903,7 +903,7 @@ namespace GalriVo.Geometry.Scenes {
             // The scene is registered first so it has its own handle before this object's handle
             // is generated.
             if (inScene != null && inScene.Handle == null)
-                inScene.Register();
+                inScene.Register(inScene, inContext);
             // In deferred mode generation is queued on the context; the handle is still assigned
             // now, before it is generated.
             if (inContext != null && inContext.Defered)

@@ -382,7 +382,7 @@ namespace GalriVo.Geometry.Shapes
 			if (aOther == null)
 				return false;
 
-			if (!Editable.AreSimilar(items, aOther.items))
+			if (!Editable.AreSimilar((ISimilar)items, aOther.items))
 				return false;
 
 			return base.IsSimilar(aOther);

@@ -19,6 +19,7 @@ using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Surfaces;
 using GalriVo.Geometry.Algos.PlaneFinder;
+using Plane = GalriVo.Geometry.Algos.PlaneFinder.Plane;
 
 using GalriVo.Base.Editables;
 

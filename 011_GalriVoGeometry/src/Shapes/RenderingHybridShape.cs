@@ -11,6 +11,7 @@ using GalriVo.Base.Geometry;
 using GalriVo.Base.Types;
 
 using GalriVo.Geometry.Algos.PlaneFinder;
+using Plane = GalriVo.Geometry.Algos.PlaneFinder.Plane;
 using GalriVo.Geometry.Surfaces;
 using GalriVo.Geometry.Faces;
 using GalriVo.Geometry.Extensions;

@@ -51,7 +51,7 @@ namespace GalriVo.Geometry.SpatialMappingResult
                 List<Base.Geometry.Point> pts = new List<Base.Geometry.Point>(4);
                 BoundedPlane bp = new BoundedPlane(inShape.SurfaceFrame.Pxy, inShape.Range);
                 // The loop and UV switch assume exactly four corners in order around the quad.
-                bp.GetCorners(inIgnoreSign: false, pts);
+                bp.GetCorners(false, pts);
                 RenderingVertex32 v32 = new RenderingVertex32();
 
                 // All four corners share the plane's Z axis as their normal, set once before the
