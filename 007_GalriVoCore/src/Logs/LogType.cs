@@ -54,6 +54,12 @@ namespace GalriVo.Core.Logs
         /// A failed check.
         /// </summary>
         [EnumMember]
-        Assert = 8
+        Assert = 8,
+
+        /// <summary>Same as Warning (the name the mesh makers use).</summary>
+        LOGTYPE_WARNING = Warning,
+
+        /// <summary>Same as Info (the name the mesh makers use).</summary>
+        LOGTYPE_INFO = Info
     }
 }
