@@ -35,6 +35,7 @@ namespace GalriVo.Core.Types
 		Reader,
 		Binary,
 		Data3D,
-		FileRead
+		FileRead,
+		Assembly
 	}
 }

@@ -1,3 +1,4 @@
+using GalriVo.Base.Editables;
 using GalriVo.Geometry.Mechanisms;
 
 namespace GalriVo.Geometry.Constraints

@@ -8,6 +8,7 @@ using GalriVo.Geometry.Scenes;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Editables;
+using GalriVo.Base.Extensions;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Context;
 using GalriVo.Geometry.Properties;

@@ -3,6 +3,7 @@ namespace GalriVo.Geometry.Meshes.Makers
     #region Imports
 
     using System.Collections.Generic;
+    using GalriVo.Base.Extensions;
     using GalriVo.Geometry.Curves;
     using GalriVo.Geometry.Faces;
     using GalriVo.Geometry.Loops;
