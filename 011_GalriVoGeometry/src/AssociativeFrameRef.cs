@@ -155,10 +155,10 @@ namespace GalriVo.Geometry
     public override bool IsSimilar( object inOther )
     {
       if (!( inOther is AssociativeFrameRef other )                               ) return false ;
-      if ( !Editable.AreSimilar( poRef, other.poRef ) ) return false ;
-      if ( !Editable.AreSimilar( vxRef, other.vxRef ) ) return false ;
-      if ( !Editable.AreSimilar( vyRef, other.vyRef ) ) return false ;
-      if ( !Editable.AreSimilar( vzRef, other.vzRef ) ) return false ;
+      if ( !GalriVo.Base.Editables.Editable.AreSimilar( poRef, other.poRef ) ) return false ;
+      if ( !GalriVo.Base.Editables.Editable.AreSimilar( vxRef, other.vxRef ) ) return false ;
+      if ( !GalriVo.Base.Editables.Editable.AreSimilar( vyRef, other.vyRef ) ) return false ;
+      if ( !GalriVo.Base.Editables.Editable.AreSimilar( vzRef, other.vzRef ) ) return false ;
       return base.IsSimilar( other ) ;
     }
     #endregion similar

@@ -148,7 +148,7 @@ namespace GalriVo.Geometry
     public override bool IsSimilar( object inOther )
     {
       if (!( inOther is AssociativeVectorRef other )) return false ;
-      if ( !Editable.AreSimilar( direction, other.direction ) ) return false ;
+      if ( !GalriVo.Base.Editables.Editable.AreSimilar( direction, other.direction ) ) return false ;
       // Lengths are compared within tolerance, so tiny floating differences still count as
       // similar.
       if ( !length.EqualsWithTol( other.length ) ) return false ;

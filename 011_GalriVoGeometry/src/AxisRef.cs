@@ -215,7 +215,7 @@ namespace GalriVo.Geometry
 			// Both the specific property and "Ax" are raised, so anything bound to Ax also
 			// refreshes.
 			OnPropertyChanged(inPropertyName, PropertyModifications.Value);
-			OnPropertyChanged("Ax");
+			OnPropertyChanged("Ax", PropertyModifications.None);
 		}
 
 		/// <summary>

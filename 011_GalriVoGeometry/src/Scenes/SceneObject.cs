@@ -1101,6 +1101,13 @@ namespace GalriVo.Geometry.Scenes {
 
         #region IModifiable
 
+        /// <summary>Raises the change of a property that carries no modification flag.</summary>
+        /// <param name="inPropertyName">Name of the property.</param>
+        protected void OnPropertyChanged(string inPropertyName)
+        {
+            OnPropertyChanged(inPropertyName, PropertyModifications.None);
+        }
+
         /// <summary>Do the job for OnPropertyChanged.</summary>
         /// <param name="inPropertyName">Name of the property.</param>
         /// <param name="inModifications">The modifications.</param>
