@@ -1,11 +1,11 @@
-using GalriVo.Geometry.Scenes;
+using GalriVo.Geometry.Shapes;
 
 namespace GalriVo.Geometry
 {
     /// <summary>
-    /// A scene object that results from the spatial mapping of the real environment.
+    /// A shape that results from the spatial mapping of the real environment.
     /// </summary>
-    public interface ISpatialMappingResult : ISceneObject
+    public interface ISpatialMappingResult : IShape
     {
     }
 }

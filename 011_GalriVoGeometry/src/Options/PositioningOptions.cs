@@ -51,7 +51,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(fixPositionDuringImport, value, e => { fixPositionDuringImport = e; OnPropertyChanged("FixPositionDuringImport", PropertyModifications.Value); }, "FixPositionDuringImport", doUndoRedo: true);
+                SetValue(fixPositionDuringImport, value, e => { fixPositionDuringImport = e; OnPropertyChanged("FixPositionDuringImport", PropertyModifications.Value); }, "FixPositionDuringImport", inManageUndoRedo: true);
             }
         }
 
@@ -65,7 +65,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(neverInTheGround, value, e => { neverInTheGround = e; OnPropertyChanged("NeverInTheGround", PropertyModifications.Value); }, "NeverInTheGround", doUndoRedo: true);
+                SetValue(neverInTheGround, value, e => { neverInTheGround = e; OnPropertyChanged("NeverInTheGround", PropertyModifications.Value); }, "NeverInTheGround", inManageUndoRedo: true);
             }
         }
 
@@ -79,7 +79,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(inFrontOfYou, value, e => { inFrontOfYou = e; OnPropertyChanged("InFrontOfYou", PropertyModifications.Value); }, "InFrontOfYou", doUndoRedo: true);
+                SetValue(inFrontOfYou, value, e => { inFrontOfYou = e; OnPropertyChanged("InFrontOfYou", PropertyModifications.Value); }, "InFrontOfYou", inManageUndoRedo: true);
             }
         }
 
@@ -97,7 +97,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetLength(inFrontOfYouDistance, value, e => { inFrontOfYouDistance = e; OnPropertyChanged("InFrontOfYouDistance", PropertyModifications.Value); }, "InFrontOfYouDistance", doUndoRedo: true);
+                SetLength(inFrontOfYouDistance, value, e => { inFrontOfYouDistance = e; OnPropertyChanged("InFrontOfYouDistance", PropertyModifications.Value); }, "InFrontOfYouDistance", inManageUndoRedo: true);
             }
         }
 
@@ -111,7 +111,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetLength(inFrontOfYouPartMaxDimension, value, e => { inFrontOfYouPartMaxDimension = e; OnPropertyChanged("InFrontOfYouPartMaxDimension", PropertyModifications.Value); }, "InFrontOfYouPartMaxDimension", doUndoRedo: true);
+                SetLength(inFrontOfYouPartMaxDimension, value, e => { inFrontOfYouPartMaxDimension = e; OnPropertyChanged("InFrontOfYouPartMaxDimension", PropertyModifications.Value); }, "InFrontOfYouPartMaxDimension", inManageUndoRedo: true);
             }
         }
 
@@ -125,7 +125,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(positioningAfterImport, value, e => { positioningAfterImport = e; OnPropertyChanged("PositioningAfterImport", PropertyModifications.Value); }, "PositioningAfterImport", doUndoRedo: true);
+                SetValue(positioningAfterImport, value, e => { positioningAfterImport = e; OnPropertyChanged("PositioningAfterImport", PropertyModifications.Value); }, "PositioningAfterImport", inManageUndoRedo: true);
             }
         }
 

@@ -128,7 +128,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(lod, value, (LodMode v) => { lod = v; OnPropertyChanged("Lod", PropertyModifications.Value); }, "Lod", doUndoRedo: true);
+                SetValue(lod, value, (LodMode v) => { lod = v; OnPropertyChanged("Lod", PropertyModifications.Value); }, "Lod", inManageUndoRedo: true);
             }
         }
 
@@ -142,7 +142,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(filterByLength, value, (bool e) => { filterByLength = e; OnPropertyChanged("FilterByLength", PropertyModifications.Value); }, "FilterByLength", doUndoRedo: true);
+                SetValue(filterByLength, value, (bool e) => { filterByLength = e; OnPropertyChanged("FilterByLength", PropertyModifications.Value); }, "FilterByLength", inManageUndoRedo: true);
             }
         }
 
@@ -156,7 +156,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetLength(filterByLengthValue, value, (double e) => { filterByLengthValue = e; OnPropertyChanged("FilterByLengthValue", PropertyModifications.Value); }, "FilterByLengthValue", doUndoRedo: true);
+                SetLength(filterByLengthValue, value, (double e) => { filterByLengthValue = e; OnPropertyChanged("FilterByLengthValue", PropertyModifications.Value); }, "FilterByLengthValue", inManageUndoRedo: true);
             }
         }
 
@@ -173,7 +173,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetValue(removeHoles, value, (bool e) => { removeHoles = e; OnPropertyChanged("RemoveHoles", PropertyModifications.Value); }, "RemoveHoles", doUndoRedo: true);
+                SetValue(removeHoles, value, (bool e) => { removeHoles = e; OnPropertyChanged("RemoveHoles", PropertyModifications.Value); }, "RemoveHoles", inManageUndoRedo: true);
             }
         }
 
@@ -187,7 +187,7 @@ namespace GalriVo.Geometry.Options
             }
             set
             {
-                SetLength(removeHolesRadius, value, (double e) => { removeHolesRadius = e; OnPropertyChanged("RemoveHolesRadius", PropertyModifications.Value); }, "RemoveHolesRadius", doUndoRedo: true);
+                SetLength(removeHolesRadius, value, (double e) => { removeHolesRadius = e; OnPropertyChanged("RemoveHolesRadius", PropertyModifications.Value); }, "RemoveHolesRadius", inManageUndoRedo: true);
             }
         }
 

@@ -707,7 +707,7 @@ namespace GalriVo.Geometry.Scenes
                         // visit and skipped after that.
                         if (materialList.Contains(wRemovedMaterial))
                         {
-                            ((Editable)this).Remove(materialList, wRemovedMaterial,
+                            this.Remove(materialList, wRemovedMaterial,
                                 (a, b) => { OnPropertyChanged("MaterialList", PropertyModifications.Materials); }, "MaterialList", inManageUndoRedo);
                             // The texture is removed only along with its material. A material that
                             // was merged away or already gone leaves its texture in the list.
@@ -718,7 +718,7 @@ namespace GalriVo.Geometry.Scenes
                                 // from being removed more than once.
                                 if (textureList.Contains(wRemovedTexture))
                                 {
-                                    ((Editable)this).Remove(textureList, wRemovedTexture,
+                                    this.Remove(textureList, wRemovedTexture,
                                         (a, b) => { OnPropertyChanged("TextureList", PropertyModifications.Models); }, "TextureList", inManageUndoRedo);
                                 }
                             }
@@ -730,7 +730,7 @@ namespace GalriVo.Geometry.Scenes
 
 
             //Remove ArEnvironment from the collection
-            ((Editable)this).Remove(arEnvironmentList, inArEnvironment,
+            this.Remove(arEnvironmentList, inArEnvironment,
                 (a, b) => { OnPropertyChanged("ArEnvironmentList", PropertyModifications.CollectionItem); }, "ArEnvironmentList", inManageUndoRedo);
 
 

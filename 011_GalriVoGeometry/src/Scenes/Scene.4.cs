@@ -51,7 +51,7 @@ namespace GalriVo.Geometry.Scenes
             // The POI is parented before its content is collected and linked, so its children can
             // be attached to it below.
             inPOI.SetParent(this, lManageUndoRedo);
-            AddByReference(poiList, inPOI, delegate (HashSet<IPOI> a, SetModificationType b) { OnPropertyChanged(nameof(POIList), PropertyModifications.Content); OnPropertyChanged(nameof(POIList), PropertyModifications.Content); }, nameof(POIList), PropertyModifications.Content, existingManageUndoRedo: lManageUndoRedo);
+            AddByReference(poiList, inPOI, delegate (HashSet<IPOI> a, SetModificationType b) { OnPropertyChanged(nameof(POIList), PropertyModifications.Content); OnPropertyChanged(nameof(POIList), PropertyModifications.Content); }, nameof(POIList), PropertyModifications.Content, inManageUndoRedo: lManageUndoRedo);
 
             HashSet<IAssembly> lAssemblies = new HashSet<IAssembly>(new SceneObjectReferenceEqualityComparer<IAssembly>());
             HashSet<IShape> lShapes = new HashSet<IShape>(new SceneObjectReferenceEqualityComparer<IShape>());
@@ -86,7 +86,7 @@ namespace GalriVo.Geometry.Scenes
                         delegate (HashSet<IAssembly> a, SetModificationType b) { OnPropertyChanged(nameof(AssemblyList), PropertyModifications.Content); },
                         nameof(AssemblyList),
                         PropertyModifications.Content,
-                        existingManageUndoRedo: lManageUndoRedo);
+                        inManageUndoRedo: lManageUndoRedo);
                 }
             }
             if (lShapes.Count > 0)
@@ -121,7 +121,7 @@ namespace GalriVo.Geometry.Scenes
                                     delegate (HashSet<ITexture> a, SetModificationType b) { OnPropertyChanged(nameof(TextureList), PropertyModifications.Common); },
                                     nameof(TextureList),
                                     PropertyModifications.Common,
-                                    existingManageUndoRedo: lManageUndoRedo);
+                                    inManageUndoRedo: lManageUndoRedo);
                             }
                             AddByReference(
                                 materialList,
@@ -129,7 +129,7 @@ namespace GalriVo.Geometry.Scenes
                                 delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); },
                                 nameof(MaterialList),
                                 PropertyModifications.Appearance,
-                                existingManageUndoRedo: lManageUndoRedo);
+                                inManageUndoRedo: lManageUndoRedo);
                         }
                     }
                     AddByReference(
@@ -138,7 +138,7 @@ namespace GalriVo.Geometry.Scenes
                         delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); },
                         nameof(ShapeList),
                         PropertyModifications.Content,
-                        existingManageUndoRedo: lManageUndoRedo);
+                        inManageUndoRedo: lManageUndoRedo);
                 }
             }
             // Registration actions are pushed parent first: POI, assemblies, textures, materials,
@@ -350,15 +350,15 @@ namespace GalriVo.Geometry.Scenes
                 {
                     if (shapeList.Contains(lShape))
                     {
-                        Remove(shapeList, lShape, delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); }, nameof(ShapeList), existingManageUndoRedo: inManageUndoRedo);
+                        Remove(shapeList, lShape, delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); }, nameof(ShapeList), inManageUndoRedo: inManageUndoRedo);
                         IMaterial lShapeMaterial = lShape.Material;
                         if (lShapeMaterial != null && materialList.Contains(lShapeMaterial))
                         {
-                            Remove(materialList, lShapeMaterial, delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); }, nameof(MaterialList), existingManageUndoRedo: inManageUndoRedo);
+                            Remove(materialList, lShapeMaterial, delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); }, nameof(MaterialList), inManageUndoRedo: inManageUndoRedo);
                             ITexture lTexture = lShapeMaterial.Texture;
                             if (lTexture != null && textureList.Contains(lTexture))
                             {
-                                Remove(textureList, lTexture, delegate (HashSet<ITexture> a, SetModificationType b) { OnPropertyChanged(nameof(TextureList), PropertyModifications.Common); }, nameof(TextureList), existingManageUndoRedo: inManageUndoRedo);
+                                Remove(textureList, lTexture, delegate (HashSet<ITexture> a, SetModificationType b) { OnPropertyChanged(nameof(TextureList), PropertyModifications.Common); }, nameof(TextureList), inManageUndoRedo: inManageUndoRedo);
                             }
                         }
                     }
@@ -375,13 +375,13 @@ namespace GalriVo.Geometry.Scenes
                 {
                     if (assemblyList.Contains(lAssembly))
                     {
-                        Remove(assemblyList, lAssembly, delegate (HashSet<IAssembly> a, SetModificationType b) { OnPropertyChanged(nameof(AssemblyList), PropertyModifications.Content); }, nameof(AssemblyList), existingManageUndoRedo: inManageUndoRedo);
+                        Remove(assemblyList, lAssembly, delegate (HashSet<IAssembly> a, SetModificationType b) { OnPropertyChanged(nameof(AssemblyList), PropertyModifications.Content); }, nameof(AssemblyList), inManageUndoRedo: inManageUndoRedo);
                     }
                 }
             }
             // The POI leaves its set last, after all its content. Listeners notified here see a
             // scene that holds none of its parts any more.
-            Remove(poiList, inPOI, delegate (HashSet<IPOI> a, SetModificationType b) { OnPropertyChanged(nameof(POIList), PropertyModifications.Content); }, nameof(POIList), existingManageUndoRedo: inManageUndoRedo);
+            Remove(poiList, inPOI, delegate (HashSet<IPOI> a, SetModificationType b) { OnPropertyChanged(nameof(POIList), PropertyModifications.Content); }, nameof(POIList), inManageUndoRedo: inManageUndoRedo);
 
             if (lOldOpenAction)
             {
@@ -418,7 +418,7 @@ namespace GalriVo.Geometry.Scenes
             {
                 lOldOpenAction = lUndoRedoManager.OpenListAction();
             }
-            AddByReference(logoList, inLogo, delegate (HashSet<ILogo> a, SetModificationType b) { OnPropertyChanged(nameof(LogoList), PropertyModifications.Content); OnPropertyChanged(nameof(LogoList), PropertyModifications.Content); }, nameof(LogoList), PropertyModifications.Content, existingManageUndoRedo: lManageUndoRedo);
+            AddByReference(logoList, inLogo, delegate (HashSet<ILogo> a, SetModificationType b) { OnPropertyChanged(nameof(LogoList), PropertyModifications.Content); OnPropertyChanged(nameof(LogoList), PropertyModifications.Content); }, nameof(LogoList), PropertyModifications.Content, inManageUndoRedo: lManageUndoRedo);
 
             HashSet<IAssembly> lAssemblies = new HashSet<IAssembly>(new SceneObjectReferenceEqualityComparer<IAssembly>());
             HashSet<IShape> lShapes = new HashSet<IShape>(new SceneObjectReferenceEqualityComparer<IShape>());
@@ -456,7 +456,7 @@ namespace GalriVo.Geometry.Scenes
                                 delegate (HashSet<ITexture> a, SetModificationType b) { OnPropertyChanged(nameof(TextureList), PropertyModifications.Common); },
                                 nameof(TextureList),
                                 PropertyModifications.Common,
-                                existingManageUndoRedo: lManageUndoRedo);
+                                inManageUndoRedo: lManageUndoRedo);
                         }
                         AddByReference(
                             materialList,
@@ -464,7 +464,7 @@ namespace GalriVo.Geometry.Scenes
                             delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); },
                             nameof(MaterialList),
                             PropertyModifications.Appearance,
-                            existingManageUndoRedo: lManageUndoRedo);
+                            inManageUndoRedo: lManageUndoRedo);
                     }
                 }
             }
@@ -640,15 +640,15 @@ namespace GalriVo.Geometry.Scenes
                 {
                     if (shapeList.Contains(lShape))
                     {
-                        Remove(shapeList, lShape, delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); }, nameof(ShapeList), existingManageUndoRedo: inManageUndoRedo);
+                        Remove(shapeList, lShape, delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); }, nameof(ShapeList), inManageUndoRedo: inManageUndoRedo);
                         IMaterial lShapeMaterial = lShape.Material;
                         if (lShapeMaterial != null && materialList.Contains(lShapeMaterial))
                         {
-                            Remove(materialList, lShapeMaterial, delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); }, nameof(MaterialList), existingManageUndoRedo: inManageUndoRedo);
+                            Remove(materialList, lShapeMaterial, delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); }, nameof(MaterialList), inManageUndoRedo: inManageUndoRedo);
                             ITexture lTexture = lShapeMaterial.Texture;
                             if (lTexture != null && textureList.Contains(lTexture))
                             {
-                                Remove(textureList, lTexture, delegate (HashSet<ITexture> a, SetModificationType b) { OnPropertyChanged(nameof(TextureList), PropertyModifications.Common); }, nameof(TextureList), existingManageUndoRedo: inManageUndoRedo);
+                                Remove(textureList, lTexture, delegate (HashSet<ITexture> a, SetModificationType b) { OnPropertyChanged(nameof(TextureList), PropertyModifications.Common); }, nameof(TextureList), inManageUndoRedo: inManageUndoRedo);
                             }
                         }
                     }
@@ -665,12 +665,12 @@ namespace GalriVo.Geometry.Scenes
                 {
                     if (assemblyList.Contains(lAssembly))
                     {
-                        Remove(assemblyList, lAssembly, delegate (HashSet<IAssembly> a, SetModificationType b) { OnPropertyChanged(nameof(AssemblyList), PropertyModifications.Content); }, nameof(AssemblyList), existingManageUndoRedo: inManageUndoRedo);
+                        Remove(assemblyList, lAssembly, delegate (HashSet<IAssembly> a, SetModificationType b) { OnPropertyChanged(nameof(AssemblyList), PropertyModifications.Content); }, nameof(AssemblyList), inManageUndoRedo: inManageUndoRedo);
                     }
                 }
             }
             // The logo is removed last, after all its content is gone from the scene sets.
-            Remove(logoList, inLogo, delegate (HashSet<ILogo> a, SetModificationType b) { OnPropertyChanged(nameof(LogoList), PropertyModifications.Content); }, nameof(LogoList), existingManageUndoRedo: inManageUndoRedo);
+            Remove(logoList, inLogo, delegate (HashSet<ILogo> a, SetModificationType b) { OnPropertyChanged(nameof(LogoList), PropertyModifications.Content); }, nameof(LogoList), inManageUndoRedo: inManageUndoRedo);
 
             if (lOldOpenAction)
             {

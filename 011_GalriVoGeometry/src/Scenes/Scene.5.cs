@@ -91,7 +91,7 @@ namespace GalriVo.Geometry.Scenes
             var tree = new StaticExtentTree<IShape>();
             // The tree is built once from the current shapes. Later moves or visibility changes
             // are not reflected until a new tree is requested.
-            tree.Fill(shapesAbsoluteExtents, shapesReferences, createOwnDataList: true);
+            tree.Fill(shapesAbsoluteExtents, shapesReferences, true);
             return tree;
         }
 
@@ -117,7 +117,7 @@ namespace GalriVo.Geometry.Scenes
                     // result is still included.
                     assembly.GetAssembliesRecursively(
                         assemblies,
-                        inFilter: s => (s.IsSpatialMappingResult || s.IsVisible) && !s.IsGhost);
+                        s => (s.IsSpatialMappingResult || s.IsVisible) && !s.IsGhost);
                 }
 
                 // get the shapes of all the assemblies
@@ -211,7 +211,7 @@ namespace GalriVo.Geometry.Scenes
                 // Each id is resolved to its object and added to the new set. Resolution goes
                 // through ResolveReferences with the same property name and modification kind used
                 // when setting the list.
-                ResolveReferences(value, assemblyList, (i, r) => assemblyList.Add(r), nameof(AssemblyList), PropertyModifications.References);
+                ResolveReferences(value, assemblyList, (i, r) => assemblyList.Add((IAssembly)r), nameof(AssemblyList), PropertyModifications.References);
             }
         }
 
@@ -262,7 +262,7 @@ namespace GalriVo.Geometry.Scenes
                 // Starts from an empty reference-equality set, so loading replaces any previous
                 // shapes.
                 shapeList = new HashSet<IShape>(new SceneObjectReferenceEqualityComparer<IShape>());
-                ResolveReferences(value, shapeList, (i, r) => shapeList.Add(r), nameof(ShapeList), PropertyModifications.References);
+                ResolveReferences(value, shapeList, (i, r) => shapeList.Add((IShape)r), nameof(ShapeList), PropertyModifications.References);
             }
         }
         #endregion -- Shapes --
@@ -466,7 +466,7 @@ namespace GalriVo.Geometry.Scenes
                 // A fresh reference-equality set is created on load, so earlier materials are
                 // dropped.
                 materialList = new HashSet<IMaterial>(new SceneObjectReferenceEqualityComparer<IMaterial>());
-                ResolveReferences(value, materialList, (i, r) => materialList.Add(r), nameof(MaterialList), PropertyModifications.Materials);
+                ResolveReferences(value, materialList, (i, r) => materialList.Add((IMaterial)r), nameof(MaterialList), PropertyModifications.Materials);
             }
         }
 
@@ -518,7 +518,7 @@ namespace GalriVo.Geometry.Scenes
                 // A fresh reference-equality set is created on load, so earlier lights are
                 // dropped.
                 lightList = new HashSet<Light>(new SceneObjectReferenceEqualityComparer<Light>());
-                ResolveReferences(value, lightList, (i, r) => lightList.Add(r), nameof(LightList), PropertyModifications.Lights);
+                ResolveReferences(value, lightList, (i, r) => lightList.Add((Light)r), nameof(LightList), PropertyModifications.Lights);
             }
         }
 
@@ -628,7 +628,7 @@ namespace GalriVo.Geometry.Scenes
                 // A fresh reference-equality set is created on load, so earlier annotations are
                 // dropped.
                 annotationList = new HashSet<IAnnotation>(new SceneObjectReferenceEqualityComparer<IAnnotation>());
-                ResolveReferences(value, annotationList, (i, r) => annotationList.Add(r), nameof(AnnotationList), PropertyModifications.PositionableReferences);
+                ResolveReferences(value, annotationList, (i, r) => annotationList.Add((IAnnotation)r), nameof(AnnotationList), PropertyModifications.PositionableReferences);
             }
         }
         #endregion -- Annotations --
