@@ -281,7 +281,7 @@ namespace GalriVo.Geometry.Kinematics
          }
          // Appends at the end; duplicates are not rejected.
          InsertByReference(assemblyList, assemblyList.Count, inAssembly, null, "AssemblyList",
-                           PropertyModifications.Value);
+                           PropertyModifications.Value, true);
          if (returnValue)
          {
             undoRedoManager.CloseListAction();
@@ -308,7 +308,7 @@ namespace GalriVo.Geometry.Kinematics
             returnValue = undoRedoManager.OpenListAction();
          }
          RemoveAtByReference(assemblyList, index, null, "AssemblyList",
-                             PropertyModifications.Value);
+                             PropertyModifications.Value, true);
          if (returnValue)
          {
             undoRedoManager.CloseListAction();

@@ -49,7 +49,7 @@ namespace GalriVo.Geometry.Lights
 						range = v;
 						// Range changes request a sanity check along with the change notification.
 						OnPropertyChanged(nameof(Range), PropertyModifications.CheckSanity);
-					});
+					}, nameof(Range), true);
 			}
 		}
 		private double range;
@@ -70,7 +70,7 @@ namespace GalriVo.Geometry.Lights
 						constantAttenuation = v;
 						// Constant attenuation changes also request a sanity check.
 						OnPropertyChanged(nameof(ConstantAttenuation), PropertyModifications.CheckSanity);
-					});
+					}, nameof(ConstantAttenuation), true);
 			}
 		}
 		private double constantAttenuation;
@@ -90,7 +90,7 @@ namespace GalriVo.Geometry.Lights
 					{
 						linearAttenuation = v;
 						OnPropertyChanged(nameof(LinearAttenuation), PropertyModifications.CheckSanity);
-					});
+					}, nameof(LinearAttenuation), true);
 			}
 		}
 		private double linearAttenuation;
@@ -112,7 +112,7 @@ namespace GalriVo.Geometry.Lights
 						// Unlike the other three values, this notification passes no CheckSanity
 						// flag.
 						OnPropertyChanged(nameof(QuadraticAttenuation));
-					});
+					}, nameof(QuadraticAttenuation), true);
 			}
 		}
 		private double quadraticAttenuation;

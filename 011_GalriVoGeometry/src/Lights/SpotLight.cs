@@ -49,7 +49,7 @@ namespace GalriVo.Geometry.Lights
 					outerConeAngle = v;
 					// No sanity flag is passed for cone-angle changes.
 					OnPropertyChanged(nameof(OuterConeAngle));
-				});
+				}, nameof(OuterConeAngle), true);
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace GalriVo.Geometry.Lights
 				{
 					innerConeAngle = v;
 					OnPropertyChanged(nameof(InnerConeAngle));
-				});
+				}, nameof(InnerConeAngle), true);
 			}
 		}
 

@@ -114,7 +114,7 @@ namespace GalriVo.Geometry.Materials
                   // A diffuse colour change is reported with PropertyModifications.All, while the
                   // other three properties report only Visual.
                   OnPropertyChanged(nameof(DiffuseColor), PropertyModifications.All);
-              }, nameof(DiffuseColor));
+              }, nameof(DiffuseColor), true);
           }
       }
 
@@ -139,7 +139,7 @@ namespace GalriVo.Geometry.Materials
                   // property name, so the assignment and notification stay together as one
                   // undoable step.
                   OnPropertyChanged(nameof(SpecularShininess), PropertyModifications.Visual);
-              }, nameof(SpecularShininess));
+              }, nameof(SpecularShininess), true);
           }
       }
 
@@ -161,7 +161,7 @@ namespace GalriVo.Geometry.Materials
               {
                   specularSpreading = v;
                   OnPropertyChanged(nameof(SpecularSpreading), PropertyModifications.Visual);
-              }, nameof(SpecularSpreading));
+              }, nameof(SpecularSpreading), true);
           }
       }
 
@@ -183,7 +183,7 @@ namespace GalriVo.Geometry.Materials
               {
                   transparency = v;
                   OnPropertyChanged(nameof(Transparency), PropertyModifications.Visual);
-              }, nameof(Transparency));
+              }, nameof(Transparency), true);
           }
       }
       #endregion Properties

@@ -2253,7 +2253,7 @@ namespace GalriVo.Geometry.Surfaces {
                 return false;
             }
 
-            if (!this.ctrlPointList.AreSimilar(s.ctrlPointList)) {
+            if (!Editable.AreSimilar(this.ctrlPointList, s.ctrlPointList)) {
                 return false;
             }
 

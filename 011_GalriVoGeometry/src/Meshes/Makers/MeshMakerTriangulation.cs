@@ -164,10 +164,10 @@ namespace GalriVo.Geometry.Meshes.Makers {
                         var middleU = point1.U + dx / 2;
                         var middleV = point1.V + dy / 2;
                         var middlePoint = inSurface.GetPoint(middleU, middleV);
-                        var segment = Axis.Empty;
+                        var segment = default(Axis);
                         // Coincident end points give no axis, so such an edge is accepted as it
                         // is.
-                        if (!Axis.TryCreate(point1.Po3D, point2.Po3D, ref segment)) { item.Ok = true; continue; }
+                        if (!Axis.TryCreate(point1.Po3D, point2.Po3D, out segment)) { item.Ok = true; continue; }
                         var dist = segment.GetSqrDistance(middlePoint);
                         // Edges whose surface midpoint lies within tolerance of the straight chord
                         // are accepted.
