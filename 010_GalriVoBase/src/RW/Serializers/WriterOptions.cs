@@ -22,5 +22,10 @@ namespace GalriVo.Base.RW.Serializers
         /// Does not write rendering memory.
         /// </summary>
         DoNotWriteRendering = 1 << 1,
+
+        /// <summary>
+        /// Same as DoNotWriteRendering.
+        /// </summary>
+        NoRenderings = DoNotWriteRendering,
     }
 }
