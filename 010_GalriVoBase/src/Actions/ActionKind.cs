@@ -11,5 +11,6 @@ namespace GalriVo.Base.Actions
 		Delete = 3,
 		Shift = 4,
 		Reverse = 5,
+		Replacement = 6,
 	}
 }

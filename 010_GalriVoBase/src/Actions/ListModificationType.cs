@@ -13,6 +13,8 @@ namespace GalriVo.Base.Actions
         InsertRange,
         RemoveRange,
         Shift,
-        Reverse
+        Reverse,
+        Append,
+        ReplaceAll
     }
 }

@@ -79,5 +79,17 @@ namespace GalriVo.Base.Parameters.Queries
         [LocalisableDescription("ConditionOperator_NotEqualsIgnoreCase", typeof(Resources))]
         [EnumMember]
         NotEqualsIgnoreCase,
+
+        /// <summary>Same as Equals.</summary>
+        Equal = Equals,
+
+        /// <summary>Same as Equals.</summary>
+        IsEqual = Equals,
+
+        /// <summary>Same as NotEquals.</summary>
+        NotEqual = NotEquals,
+
+        /// <summary>Same as NotEquals.</summary>
+        IsNotEqual = NotEquals,
     }
 }

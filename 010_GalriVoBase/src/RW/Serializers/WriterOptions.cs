@@ -27,5 +27,15 @@ namespace GalriVo.Base.RW.Serializers
         /// Same as DoNotWriteRendering.
         /// </summary>
         NoRenderings = DoNotWriteRendering,
+
+        /// <summary>
+        /// Same as None: the default options.
+        /// </summary>
+        Default = None,
+
+        /// <summary>
+        /// The writing exports an imported file.
+        /// </summary>
+        ExportFile = 1 << 2,
     }
 }
