@@ -23,7 +23,7 @@ namespace GalriVo.Geometry.Edges
 {
     [DataContract]
     [KnownType("GetKnownType")]
-    public sealed class EdgeReference : Reference, IEdgeProviderReference
+    public sealed class EdgeReference : Reference, IEdgeProviderReference, IFrameProviderReference
     {
         private static readonly Guid TypeIdentifier = new Guid("386890DF-ED21-487A-8D39-227AA63F801B");
 
@@ -202,7 +202,7 @@ namespace GalriVo.Geometry.Edges
         /// caller must pass a consistent chain: a face of the owner, a bound of that face, and an
         /// edge of that bound.
         /// </summary>
-        public EdgeReference(IWithFacesShape inOwner, Face inFace, FaceBound inFaceBound, Edge inEdge, bool inIsReversed)
+        public EdgeReference(IWithFacesShape inOwner, Face inFace, FaceBound inFaceBound, Edge inEdge, bool inIsReversed = false)
         {
             this.withFacesShape = inOwner;
             this.face = inFace;

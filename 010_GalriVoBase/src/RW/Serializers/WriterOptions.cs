@@ -22,5 +22,20 @@ namespace GalriVo.Base.RW.Serializers
         /// Does not write rendering memory.
         /// </summary>
         DoNotWriteRendering = 1 << 1,
+
+        /// <summary>
+        /// Same as DoNotWriteRendering.
+        /// </summary>
+        NoRenderings = DoNotWriteRendering,
+
+        /// <summary>
+        /// Same as None: the default options.
+        /// </summary>
+        Default = None,
+
+        /// <summary>
+        /// The writing exports an imported file.
+        /// </summary>
+        ExportFile = 1 << 2,
     }
 }
