@@ -1718,7 +1718,7 @@ namespace GalriVo.Network
                 {
                     response.Buffer.WriteTo(bufferStream);
                     bufferStream.Seek(0, SeekOrigin.Begin);
-                    fileHeader = FileHeader.Load(bufferStream, inCancellationToken);
+                    fileHeader = FileHeader.Load(bufferStream, inCancellationToken, null);
                 }
                 return fileHeader;
             }

@@ -325,7 +325,7 @@ namespace GalriVo.Network.Ftp
                 // Sorting after the count is fine because the count does not depend on order. The
                 // items are sorted before the page is copied, so paging applies to the sorted
                 // order.
-                items.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Ascending));
+                items.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Increasing));
 
                 IStorageItem[] result = new IStorageItem[counter];
                 int index = inSkipRecords;
@@ -352,7 +352,7 @@ namespace GalriVo.Network.Ftp
                 if (counter <= 0)
                     return null;
 
-                items.Sort(new SortableStorageItemComparer(inOrderBy, true, inOrderMethod == StorageItemOrderMethod.Ascending));
+                items.Sort(new SortableStorageItemComparer(inOrderBy, true, inOrderMethod == StorageItemOrderMethod.Increasing));
 
                 IStorageItem[] result = new IStorageItem[counter];
                 int index = inSkipRecords;
@@ -397,7 +397,7 @@ namespace GalriVo.Network.Ftp
                 if (counter <= 0)
                     return null;
 
-                items.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Ascending));
+                items.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Increasing));
 
                 IStorageItem[] result = new IStorageItem[counter];
                 int index = inSkipRecords;
@@ -424,7 +424,7 @@ namespace GalriVo.Network.Ftp
                 if (counter <= 0)
                     return null;
 
-                items.Sort(new SortableStorageItemComparer(inOrderBy, true, inOrderMethod == StorageItemOrderMethod.Ascending));
+                items.Sort(new SortableStorageItemComparer(inOrderBy, true, inOrderMethod == StorageItemOrderMethod.Increasing));
 
                 IStorageItem[] result = new IStorageItem[counter];
                 int index = inSkipRecords;
@@ -512,7 +512,7 @@ namespace GalriVo.Network.Ftp
             if (counter <= 0)
                 return null;
 
-            folders.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Ascending));
+            folders.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Increasing));
 
             IStorageFolder[] result = new IStorageFolder[counter];
             int index = inSkipRecords;
@@ -553,7 +553,7 @@ namespace GalriVo.Network.Ftp
             if (counter <= 0)
                 return null;
 
-            folders.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Ascending));
+            folders.Sort(new StorageItemComparer(StorageItemComparer.OrderBy.Name, true, inOrderMethod == StorageItemOrderMethod.Increasing));
 
             IStorageFolder[] result = new IStorageFolder[counter];
             int index = inSkipRecords;
