@@ -70,6 +70,30 @@ public class ExpressTests
     }
 
     [Fact]
+    public void ReadsIfcOwnerHistoryWithItsApplicationAndEnumerations()
+    {
+        var file = IfcFile.Parse(
+            "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION((''),'2;1');\nFILE_NAME('','',(''),(''),'','','');\n" +
+            "FILE_SCHEMA(('IFC4'));\nENDSEC;\nDATA;\n" +
+            "#1=IFCPERSON($,'Doe','John',$,$,$,$,$);\n" +
+            "#2=IFCORGANIZATION($,'Org',$,$,$);\n" +
+            "#3=IFCPERSONANDORGANIZATION(#1,#2,$);\n" +
+            "#4=IFCAPPLICATION(#2,'1.0','Modeller','MOD');\n" +
+            "#5=IFCOWNERHISTORY(#3,#4,.READWRITE.,.ADDED.,$,$,$,1700000000);\n" +
+            "ENDSEC;\nEND-ISO-10303-21;\n");
+
+        Assert.Contains(SchemaTypes.Ifc4, file.Schemas);
+        var history = Assert.Single(file.GetItems<IfcOwnerHistory>());
+        Assert.Equal(IfcStateEnum.READWRITE, history.State);
+        Assert.Equal(IfcChangeActionEnum.ADDED, history.ChangeAction);
+        Assert.Null(history.LastModifiedDate);
+        Assert.Equal(1700000000, history.CreationDate);
+        Assert.Equal("Modeller", history.OwningApplication.ApplicationFullName);
+        Assert.Equal("Org", history.OwningApplication.ApplicationDeveloper.Name);
+        Assert.Equal("Doe", history.OwningUser.ThePerson.FamilyName);
+    }
+
+    [Fact]
     public void ReadsEachKindOfParameter()
     {
         var file = StepFile.Parse(Header +
