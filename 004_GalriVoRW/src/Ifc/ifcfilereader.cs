@@ -25,7 +25,7 @@ namespace GalriVo.RW.Ifc
         /// </summary>
         private static readonly FileExt[] Extensions = new FileExt[]
         {
-            new FileExt(".ifc", FileExtType.Writing, "IFC file")
+            new FileExt(".ifc", FileExtType.FileRead, "IFC file")
         };
                 
         /// <summary>

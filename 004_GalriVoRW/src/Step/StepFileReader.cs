@@ -14,9 +14,9 @@ namespace GalriVo.RW.Step
 
         private static readonly FileExt[] Extensions =
         {
-            new FileExt(@".step", FileExtType.Open, @"STEP file"),
-            new FileExt(@".stp", FileExtType.Open, @"STEP file"),
-            new FileExt(@".p21", FileExtType.Open, @"EXPRESS file")
+            new FileExt(@".step", FileExtType.FileRead, @"STEP file"),
+            new FileExt(@".stp", FileExtType.FileRead, @"STEP file"),
+            new FileExt(@".p21", FileExtType.FileRead, @"EXPRESS file")
         };
 
         public override FileExt[] FileExtensions => Extensions;

@@ -124,7 +124,7 @@ namespace GalriVo.RW.Step
             SetLength(linearTolerance, inValue, delegate (double e)
             {
                 linearTolerance = e;
-                OnPropertyChanged("LinearTolerance");
+                OnPropertyChanged("LinearTolerance", PropertyModifications.Minor);
             }, "LinearTolerance", inManageUndoRedo);
         }
 
@@ -149,7 +149,7 @@ namespace GalriVo.RW.Step
             SetAngle(angularTolerance, inValue, delegate (double v)
             {
                 angularTolerance = v;
-                OnPropertyChanged("AngularTolerance");
+                OnPropertyChanged("AngularTolerance", PropertyModifications.Minor);
             }, "AngularTolerance", inManageUndoRedo);
         }
 
@@ -176,7 +176,7 @@ namespace GalriVo.RW.Step
                 SetValue(coordinateSystemUpVector, value, delegate (CoordinateSystemUpVector e)
                 {
                     coordinateSystemUpVector = e;
-                    OnPropertyChanged("CoordinateSystemUpVector");
+                    OnPropertyChanged("CoordinateSystemUpVector", PropertyModifications.Minor);
                 }, "CoordinateSystemUpVector", true);
             }
         }
@@ -196,7 +196,7 @@ namespace GalriVo.RW.Step
                 SetValue(coordinateSystemFrontVector, value, delegate (CoordinateSystemFrontVector e)
                 {
                     coordinateSystemFrontVector = e;
-                    OnPropertyChanged("CoordinateSystemFrontVector");
+                    OnPropertyChanged("CoordinateSystemFrontVector", PropertyModifications.Minor);
                 }, "CoordinateSystemFrontVector", true);
             }
         }
@@ -216,7 +216,7 @@ namespace GalriVo.RW.Step
                 SetValue(coordinateSystemType, value, delegate (CoordinateSystemType e)
                 {
                     coordinateSystemType = e;
-                    OnPropertyChanged("CoordinateSystemType");
+                    OnPropertyChanged("CoordinateSystemType", PropertyModifications.Minor);
                 }, "CoordinateSystemType", true);
             }
         }
