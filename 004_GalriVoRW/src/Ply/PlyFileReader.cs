@@ -31,7 +31,7 @@ namespace GalriVo.RW.Ply
 		/// </summary>
 		protected override string GetSoftwareFeature()
 		{
-			return nameof(SoftwareFeature.ReadFilesPointsCloud);
+			return "ReadFilesPointsCloud";
 		}
 		public override string ToString()
 		{

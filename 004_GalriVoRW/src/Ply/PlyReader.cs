@@ -7,6 +7,7 @@ using GalriVo.Base.Context;
 using GalriVo.Core.Plugins;
 using GalriVo.Core.Types;
 using GalriVo.Base.Parameters;
+using Units = GalriVo.Base.Parameters.Units;
 
 namespace GalriVo.RW.Ply
 {

@@ -15,6 +15,7 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Actions;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.Options;
+using BinaryReader = System.IO.BinaryReader;
 
 namespace GalriVo.RW.Stl
 {

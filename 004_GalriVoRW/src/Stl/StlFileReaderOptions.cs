@@ -271,7 +271,7 @@ namespace GalriVo.RW.Stl {
         {
             long length = base.WriteRaw(inWriter);
 
-            length += inWriter.WriteEnumAsByte(@"Length", this.length);
+            length += inWriter.WriteEnumAsByte<Length>(@"Length", (byte)this.length);
             length += inWriter.WriteBool(@"RecreateFaces", this.recreateFaces);
             length += inWriter.WriteBool(@"ColorFaces", this.colorFaces);
             length += inWriter.WriteBool(@"ShapesAsSurfaces", this.shapesAsSurfaces);

@@ -183,7 +183,7 @@ public sealed class XyzFileReaderOptions : Options, IEquatable<XyzFileReaderOpti
 
     #region Overrides of Options
 
-    public override IViewModel CreateViewModel(ICommandContext? inContext, ViewModelCreationOptions? inOptions)
+    public override IViewModel CreateViewModel(ICommandContext? inContext, ViewModelCreationOptions inOptions)
     {
         return new EditableViewModel<XyzFileReaderOptions>(this);
     }

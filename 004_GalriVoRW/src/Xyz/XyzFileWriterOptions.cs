@@ -131,7 +131,7 @@ public sealed class XyzFileWriterOptions : Options, IEquatable<XyzFileWriterOpti
 
     #region Overrides of Options
 
-    public override IViewModel CreateViewModel(ICommandContext? inContext, ViewModelCreationOptions? inOptions)
+    public override IViewModel CreateViewModel(ICommandContext? inContext, ViewModelCreationOptions inOptions)
     {
         return new EditableViewModel<XyzFileWriterOptions>(this);
     }

@@ -353,6 +353,14 @@ namespace GalriVo.Base.Editables
         {
             this.SetValueExt(inValueBefore, inValueAfter, inDelegate, DoubleEqualityComparer.Volume, inPropertyName, inManageUndoRedo);
         }
+
+        /// <summary>
+        /// SetVolume with undo/redo managed.
+        /// </summary>
+        protected void SetVolume(double inValueBefore, double inValueAfter, SetPropertyValueDelegate<double> inDelegate, string inPropertyName)
+        {
+            SetVolume(inValueBefore, inValueAfter, inDelegate, inPropertyName, true);
+        }
         protected virtual void SetTemperature(double inValueBefore, double inValueAfter, SetPropertyValueDelegate<double> inDelegate, string inPropertyName, bool inManageUndoRedo)
         {
             this.SetValueExt(inValueBefore, inValueAfter, inDelegate, DoubleEqualityComparer.Temperature, inPropertyName, inManageUndoRedo);

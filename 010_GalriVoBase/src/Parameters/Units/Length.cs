@@ -42,6 +42,19 @@ namespace GalriVo.Base.Parameters.Units
         [Resource("GalriVo.Base.Images.length.foot", typeof(Resources))]
         [LocalisableDescription(nameof(Resources.Global_Foot), typeof(Resources))]
         [EnumMember]
-        Foot
+        Foot,
+
+        [EnumMember]
+        Centimeter,
+
+        [EnumMember]
+        Micrometer,
+
+        // Other spellings callers use.
+        m = Meter,
+        Metre = Meter,
+        Meters = Meter,
+        MilliMeter = Millimeter,
+        Mm = Millimeter
     }
 }

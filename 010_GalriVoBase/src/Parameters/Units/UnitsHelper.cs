@@ -159,6 +159,10 @@ namespace GalriVo.Base.Parameters.Units
                     return "in";
                 case Length.Foot:
                     return "ft";
+                case Length.Centimeter:
+                    return "cm";
+                case Length.Micrometer:
+                    return "µm";
                 default:
                     return "";
             }
@@ -365,6 +369,12 @@ namespace GalriVo.Base.Parameters.Units
                 case Length.Foot:
                     return inMultiple.ToDouble() * Lengths.FootToMeter(inValue);
 
+                case Length.Centimeter:
+                    return inMultiple.ToDouble() * inValue * 0.01;
+
+                case Length.Micrometer:
+                    return inMultiple.ToDouble() * inValue * 0.000001;
+
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(inLength), inLength, null);
             }
@@ -417,6 +427,12 @@ namespace GalriVo.Base.Parameters.Units
 
                 case Length.Foot:
                     return Lengths.MeterToFoot(inValue) / inMultiple.ToDouble();
+
+                case Length.Centimeter:
+                    return inValue * 100.0 / inMultiple.ToDouble();
+
+                case Length.Micrometer:
+                    return inValue * 1000000.0 / inMultiple.ToDouble();
 
                 default:
                     throw new System.ArgumentOutOfRangeException(nameof(inLength), inLength, null);
