@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 using GalriVo.Core.Types;
@@ -68,7 +69,8 @@ namespace GalriVo.RW.Ply
 			var percent = header.vertexCount / 100d;
 
 			ParseReturn parseReturn;
-			while (true)
+			// The faces follow the vertices, so only the declared number of vertices is read here.
+			while (numberOfVertex < header.vertexCount)
 			{
 				parseReturn = Parse.TryReadCoordinates(inReader, header.vertexProperties,
 					out var x, out var y, out var z,
@@ -94,6 +96,27 @@ namespace GalriVo.RW.Ply
 					inMapper.SetPoint(file, numberOfVertex, x, y, z);
 					numberOfVertex++;
 				}
+
+				inCancellationToken.ThrowIfCancellationRequested();
+			}
+
+			// One face per line: its number of vertices, then their indices.
+			for (var i = 0; i < header.faceCount; i++)
+			{
+				line = inReader.ReadLine();
+				if (line == null)
+				{
+					break;
+				}
+
+				var values = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+				var count = int.Parse(values[0], CultureInfo.InvariantCulture);
+				var indices = new int[count];
+				for (var n = 0; n < count; n++)
+				{
+					indices[n] = int.Parse(values[n + 1], CultureInfo.InvariantCulture);
+				}
+				inMapper.SetFace(file, i, count, indices);
 
 				inCancellationToken.ThrowIfCancellationRequested();
 			}
