@@ -207,9 +207,12 @@ namespace GalriVo.Tests
         }
 
         [Fact]
-        public void PlyWithoutItsMagicNumberGivesTheReadersError()
+        public void PlyWithoutItsMagicNumberOrEmptyGivesTheReadersError()
         {
-            Assert.Throws<ArgumentException>(() => ReadPly(() => Read(System.Text.Encoding.ASCII.GetBytes("plx\nformat ascii 1.0\nend_header\n"), ".ply")));
+            var e = Assert.Throws<ArgumentException>(() => ReadPly(() => Read(System.Text.Encoding.ASCII.GetBytes("plx\nformat ascii 1.0\nend_header\n"), ".ply")));
+            Assert.Contains("Magic number", e.Message);
+            e = Assert.Throws<ArgumentException>(() => ReadPly(() => Read(Array.Empty<byte>(), ".ply")));
+            Assert.Contains("Magic number", e.Message);
         }
 
         #endregion

@@ -87,12 +87,13 @@ namespace GalriVo.RW.Ply
 
 			// Read magic number             
 			currentLine = reader.ReadLine();
-			headerLenght += currentLine.Length + 1;
 
+			// Checked before its length is counted, so an empty stream gives this error too.
 			if (currentLine != "ply")
 			{
 				throw new ArgumentException("Magic number ('ply') mismatch.");
 			}
+			headerLenght += currentLine.Length + 1;
 
 
 			currentLine = reader.ReadLine();
