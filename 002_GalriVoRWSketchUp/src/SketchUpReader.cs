@@ -689,7 +689,7 @@ namespace GalriVo.RW.SketchUp
                      // Centimeters are stored as meters with a multiple applied, because Length
                      // has no centimeter value of its own.
                      result.Length = Length.Meter;
-                     result.LengthMultiple = Multiple.m0010;
+                     result.LengthMultiple = Multiple.Centi;
                      break;
                   case (int)LengthUnitConstants.Meter:
                      result.Length = Length.Meter;

@@ -176,7 +176,7 @@ namespace GalriVo.RW.Fbx
             {
                 // The SDK gives the size of one file unit in metres; for example, centimetres give
                 // 0.01. That value is turned into the application's length factor.
-                UnitsConfiguration unitsConfiguration = new UnitsConfiguration() { Length = Length.Meters, LengthMultiple = UnitsHelper.FromDouble(systemUnit.GetConversionFactorTo(meterUnit)) };
+                UnitsConfiguration unitsConfiguration = new UnitsConfiguration() { Length = Length.Meter, LengthMultiple = UnitsHelper.FromDouble(systemUnit.GetConversionFactorTo(meterUnit)) };
                 inUnitFactor = unitsConfiguration.LengthFactorFromUnit();
             }
             FbxAxisSystem axisSystem = globalSettings.GetAxisSystem();
