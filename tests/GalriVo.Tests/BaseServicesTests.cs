@@ -21,14 +21,6 @@ namespace GalriVo.Tests
 {
     public class BaseServicesTests
     {
-        static BaseServicesTests()
-        {
-            // As Program.Main does: the file and directory helpers of the program.
-            ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
-            ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
-            ApplicationContext.GetApplicationVersion ??= () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
-        }
-
         [Fact]
         public async Task CacheFileServiceServesACacheOnlyWhileSourceAndTolerancesMatch()
         {
