@@ -20,6 +20,10 @@ namespace GalriVo.Tests
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
+            // As Program.Main does, Base registers its types before any factory is built: a factory
+            // that finds some of its types in AllTypes (a reader or options added by a test) no
+            // longer scans the assemblies, so Base's own known objects must be there too.
+            GalriVo.Base.Stores.Add();
         }
     }
 }
