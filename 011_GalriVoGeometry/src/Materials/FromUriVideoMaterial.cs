@@ -8,6 +8,7 @@ using System.Runtime.Serialization;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;
+using GalriVo.Base.Documents;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Geometry;
