@@ -21,7 +21,7 @@ namespace GalriVo.Geometry.Curves
     /// </summary>
     [DataContract]
     [KnownType("GetKnownType")]
-    public class BoundaryCurve : CompositeCurveOnSurface, IFaceBound, IEquatable<BoundaryCurve>
+    public class BoundaryCurve : CompositeCurveOnSurface, IFaceBound, ILoop, IEquatable<BoundaryCurve>
     {
         #region variables
 
@@ -124,6 +124,19 @@ namespace GalriVo.Geometry.Curves
         public IEdgeCurveProvider GetEdgeCurveProvider(int inIndex)
         {
             return Segments[inIndex];
+        }
+
+        /// <summary>
+        /// As for the edge loops, only a boundary of exactly one segment can be a full circle.
+        /// </summary>
+        public override bool IsFullCircle(double inRadius, out CircleCurve outCircleCurve)
+        {
+            outCircleCurve = null;
+            if (Segments == null || Segments.Count != 1)
+            {
+                return false;
+            }
+            return Segments[0].ParentCurve.IsFullCircle(inRadius, out outCircleCurve);
         }
 
         public override bool IsSimilar(object inOther)

@@ -51,7 +51,7 @@ namespace GalriVo.Geometry.Curves
 		/// objects.
 		/// </summary>
 		public void SetSegments(List<CompositeCurveSegment> inValue, bool inManageUndoRedo)
-			{ VegaSetPropertyHelper.SetAddresses(this, segments, inValue, 
+			{ SetAddresses(segments, inValue, 
 				delegate(List<CompositeCurveSegment> v) { this.segments = v;  this.OnPropertyChanged("Segments", SegmentsPM); }, "Segments", inManageUndoRedo); }
 		public void SetSegmentsRaw(List<CompositeCurveSegment> inValue) { segments = inValue; }
 
@@ -80,7 +80,7 @@ namespace GalriVo.Geometry.Curves
 		/// not be null.
 		/// </summary>
 		public void SetSegment(int inIndix, CompositeCurveSegment inCompositeCurveSegment, bool inManageUndoRedo)
-			{ VegaSetPropertyHelper.SetAddress(this, segments[inIndix], inCompositeCurveSegment, 
+			{ SetAddress(segments[inIndix], inCompositeCurveSegment, 
 				delegate(CompositeCurveSegment v) { this.segments[inIndix] = v;  this.OnPropertyChanged("Segments", SegmentsPM); }, "Segments", inManageUndoRedo); }
 		public void SetSegmentRaw(int inIndix, CompositeCurveSegment inCompositeCurveSegment) { segments[inIndix] = inCompositeCurveSegment; }
 
@@ -221,6 +221,123 @@ namespace GalriVo.Geometry.Curves
 			}
 		}
 		
+		#endregion
+
+		#region Parameterization
+
+		// Segment i covers the composite parameters [i, i + 1]; inside it, the parameter runs
+		// linearly over the parent curve's range, from Ts to Te, or from Te to Ts when the segment
+		// does not follow the curve's sense.
+
+		/// GetFullRange ///
+
+		public override bool GetFullRange(out Range1D outRange)
+		{
+			// Not periodic: the full range is one unit per segment.
+			outRange = new Range1D(0.0, segments == null ? 0.0 : segments.Count);
+			return false;
+		}
+
+		/// IsFullRangePeriodic ///
+
+		public override bool IsFullRangePeriodic() { return false; }
+
+		/// GetPoint ///
+
+		public override Point GetPoint(double inParameter)
+		{
+			CompositeCurveSegment segment = GetSegment(inParameter, out double parentParameter, out double scale);
+			return segment.ParentCurve.GetPoint(parentParameter);
+		}
+
+		/// GetDerivative ///
+
+		public override Vector GetDerivative(Curve.Degree inDegree, double inParameter)
+		{
+			CompositeCurveSegment segment = GetSegment(inParameter, out double parentParameter, out double scale);
+			Vector derivative = segment.ParentCurve.GetDerivative(inDegree, parentParameter);
+			// Chain rule: each derivation multiplies by d(parent parameter)/d(composite parameter).
+			double factor = scale;
+			if (inDegree == Curve.Degree.II) factor = scale * scale;
+			else if (inDegree == Curve.Degree.III) factor = scale * scale * scale;
+			return factor * derivative;
+		}
+
+		/// FindParameterOfProjection ///
+
+		public override double FindParameterOfProjection(Point inPoint)
+		{
+			// The projection on each segment's curve, kept within the segment, and the nearest one wins.
+			double bestParameter = 0.0;
+			double bestSqrDistance = double.MaxValue;
+			for (int i = 0; i < segments.Count; i++)
+			{
+				Curve parent = segments[i].ParentCurve;
+				double parentParameter = parent.Range.Fit(parent.FindParameterOfProjection(inPoint));
+				double sqrDistance = parent.GetPoint(parentParameter).GetSqrDistance(inPoint);
+				if (sqrDistance < bestSqrDistance)
+				{
+					bestSqrDistance = sqrDistance;
+					double span = parent.Te - parent.Ts;
+					double local = span == 0.0 ? 0.0 : (parentParameter - parent.Ts) / span;
+					bestParameter = i + (segments[i].SameSens ? local : 1.0 - local);
+				}
+			}
+			return bestParameter;
+		}
+
+		/// MakeBasicCopy ///
+
+		public override Curve MakeBasicCopy(Range1D inRange)
+		{
+			var copy = new CompositeCurve(this);
+			copy.SetRangeRaw(inRange);
+			return copy;
+		}
+
+		/// ReverseOrientation, ReverseDirection ///
+
+		public override void ReverseOrientation(bool inManageUndoRedo)
+		{
+			// The segments are run in the opposite order, each in the opposite sense.
+			var reversed = new List<CompositeCurveSegment>(segments);
+			reversed.Reverse();
+			for (int i = 0; i < reversed.Count; i++)
+				reversed[i].SetSameSens(!reversed[i].SameSens, inManageUndoRedo);
+			SetSegments(reversed, inManageUndoRedo);
+		}
+
+		public override void ReverseDirection(bool inManageUndoRedo)
+		{
+			ReverseOrientation(inManageUndoRedo);
+		}
+
+		/// <summary>
+		/// Gets the segment of the composite parameter, the matching parameter of its parent curve and
+		/// d(parent parameter)/d(composite parameter).
+		/// </summary>
+		private CompositeCurveSegment GetSegment(double inParameter, out double outParentParameter, out double outScale)
+		{
+			int index = (int)Math.Floor(inParameter);
+			if (index < 0) index = 0;
+			if (index > segments.Count - 1) index = segments.Count - 1;
+			double local = inParameter - index;
+			CompositeCurveSegment segment = segments[index];
+			Curve parent = segment.ParentCurve;
+			double span = parent.Te - parent.Ts;
+			if (segment.SameSens)
+			{
+				outParentParameter = parent.Ts + local * span;
+				outScale = span;
+			}
+			else
+			{
+				outParentParameter = parent.Te - local * span;
+				outScale = -span;
+			}
+			return segment;
+		}
+
 		#endregion
 
 		#region GetInformations

@@ -86,7 +86,7 @@ namespace GalriVo.Geometry.Curves
 		/// notification.
 		/// </summary>
 		public void SetTransition(TransitionCode inValue, bool inManageUndoRedo)
-			{ VegaSetPropertyHelper.SetValue(this, transition, inValue, delegate(TransitionCode v) { this.transition = v;  this.OnPropertyChanged("Transition", TransitionPM); }, "Transition", inManageUndoRedo); }
+			{ SetValue(transition, inValue, delegate(TransitionCode v) { this.transition = v;  this.OnPropertyChanged("Transition", TransitionPM); }, "Transition", inManageUndoRedo); }
 		public void SetTransitionRaw(TransitionCode inValue) { transition = inValue; }
 
 		[IgnoreEntityFramework]
@@ -101,7 +101,7 @@ namespace GalriVo.Geometry.Curves
 		/// reference id and not duplicated.
 		/// </summary>
 		public void SetParentCurve(Curve inValue, bool inManageUndoRedo)
-			{ VegaSetPropertyHelper.SetAddress(this, parentCurve, inValue, delegate(Curve v) { this.parentCurve = v;  this.OnPropertyChanged("ParentCurve", ParentCurvePM); }, "ParentCurve", inManageUndoRedo); }
+			{ SetAddress(parentCurve, inValue, delegate(Curve v) { this.parentCurve = v;  this.OnPropertyChanged("ParentCurve", ParentCurvePM); }, "ParentCurve", inManageUndoRedo); }
 		public void SetParentCurveRaw(Curve inValue) { parentCurve = inValue; }
 
 		#region Reference(s) access
@@ -128,7 +128,7 @@ namespace GalriVo.Geometry.Curves
 			set { this.SetSameSens(value, true); }
 		}
 		public void SetSameSens(bool inValue, bool inManageUndoRedo)
-			{ VegaSetPropertyHelper.SetValue(this, sameSens, inValue, delegate(bool v) { this.sameSens = v;  this.OnPropertyChanged("SameSens", SameSensPM); }, "SameSens", inManageUndoRedo); }
+			{ SetValue(sameSens, inValue, delegate(bool v) { this.sameSens = v;  this.OnPropertyChanged("SameSens", SameSensPM); }, "SameSens", inManageUndoRedo); }
 		public void SetSameSensRaw(bool inValue) { sameSens = inValue; }
 
 		#endregion
