@@ -2,8 +2,18 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using GalriVo.Base.Context;
+using GalriVo.Base.RW;
+using GalriVo.Base.Storages;
+using System;
+using GalriVo.Base.Licenses;
 using GalriVo.Base.Net.Mails;
 using GalriVo.Base.Parameters;
+using GalriVo.Base.Parameters.ParameterTypes;
+using GalriVo.Base.RW.Readers;
+using GalriVo.Base.Types;
 using GalriVo.Base.Videos;
 using Xunit;
 
@@ -11,6 +21,49 @@ namespace GalriVo.Tests
 {
     public class BaseServicesTests
     {
+        [Fact]
+        public async Task CacheFileServiceServesACacheOnlyWhileSourceAndTolerancesMatch()
+        {
+            string directory = Path.Combine(Path.GetTempPath(), "galrivo-cache-" + Guid.NewGuid().ToString("N"));
+            string cacheDirectory = Path.Combine(directory, "cache");
+            Directory.CreateDirectory(cacheDirectory);
+            try
+            {
+                string source = Path.Combine(directory, "part.stl");
+                File.WriteAllBytes(source, new byte[] { 1, 2, 3 });
+                var file = new LocalDiskStorageFile(LocalDiskStorageConnector.Identifier, source);
+                byte[] converted = { 9, 8, 7, 6 };
+
+                var service = new CacheFileService { GetCacheDirectory = () => cacheDirectory };
+                Assert.True(service.Run());
+                await service.SaveCacheFileAsync(file, 0.01, 0.1, new MemoryStream(converted), ".RctAsm", CancellationToken.None);
+
+                Assert.True(service.TryOpenCacheFile(file, 0.01, 0.1, out Stream stream));
+                using (stream)
+                using (var copy = new MemoryStream())
+                {
+                    stream.CopyTo(copy);
+                    Assert.Equal(converted, copy.ToArray());
+                }
+                Assert.False(service.TryOpenCacheFile(file, 0.02, 0.1, out stream));
+
+                // A new service finds the cache again in the folder.
+                var restarted = new CacheFileService { GetCacheDirectory = () => cacheDirectory };
+                Assert.True(restarted.Run());
+                Assert.True(restarted.TryOpenCacheFile(file, 0.01, 0.1, out stream));
+                stream.Dispose();
+
+                // Once the source changes, the cache is refused and its files are removed.
+                File.WriteAllBytes(source, new byte[] { 1, 2, 3, 4 });
+                Assert.False(restarted.TryOpenCacheFile(file, 0.01, 0.1, out stream));
+                Assert.Empty(Directory.GetFiles(cacheDirectory));
+            }
+            finally
+            {
+                Directory.Delete(directory, true);
+            }
+        }
+
         [Fact]
         public void ExpressionEvaluatorFollowsPrecedenceAndParameters()
         {
@@ -37,6 +90,79 @@ namespace GalriVo.Tests
             Assert.False(helper.Evaluate("(1 + 2", null, out value));
             Assert.False(helper.Evaluate("1 2", null, out value));
             Assert.Equal(0.0, value);
+        }
+
+        [Fact]
+        public void FakeLicenseServiceGrantsNothing()
+        {
+            var service = new FakeLicenseService();
+
+            Assert.False(service.HasValidLicense);
+            Assert.False(service.HasFreeLicense);
+            Assert.Empty(service.Licenses);
+            Assert.False(service.Check());
+            Assert.False(service.Check("device"));
+            Assert.False(service.Check("product", "device", "System"));
+            Assert.False(service.Check(new[] { LicenseType.Free }, new LicenseType[0]));
+            Assert.Equal(ImportReturn.Error, service.ImportFromString("<License />"));
+            Assert.Equal(ImportReturn.Error, service.DownloadAndImport("a@b.c", "0042", "device", "product", "soft"));
+            Assert.False(service.DeleteLicense(Guid.NewGuid()));
+        }
+
+        [Fact]
+        public void ReaderFactoryRefusesReadersWithoutLicence()
+        {
+            // The MP4 reader is known, but the default licence service grants no feature, so the
+            // search by extension finds no usable reader.
+            var factory = new Mp4OnlyReaderFactory();
+
+            Assert.NotNull(factory.GetFileReader(typeof(Mp4FileReader)));
+            Assert.Null(factory.SearchFileReaderByFileExtension(".mp4"));
+        }
+
+        [Fact]
+        public void TextKindsValidateWithTheirPatterns()
+        {
+            Assert.True(new EmailParameterType().Validate("someone@example.org", out var results));
+            Assert.False(new EmailParameterType().Validate("someone.example.org", out results));
+            Assert.Single(results);
+            Assert.True(new IpAddressParameterType().Validate("192.168.0.254", out results));
+            Assert.False(new IpAddressParameterType().Validate("192.168.0.256", out results));
+            Assert.True(new WebsiteParameterType().Validate("https://example.org/a?b=c", out results));
+            Assert.False(new WebsiteParameterType().Validate("example org", out results));
+        }
+
+        [Fact]
+        public void ExpressionReportsWhatItCannotEvaluate()
+        {
+            var unknown = new GalriVo.Base.Expressions.Expression("missing * 2");
+            Assert.Empty(unknown.Errors);
+            Assert.Null(unknown.Eval());
+            Assert.Single(unknown.Errors);
+
+            var badCall = new GalriVo.Base.Expressions.Expression("sqrt(4, 9)");
+            Assert.Null(badCall.Eval());
+            Assert.NotEmpty(badCall.Errors);
+
+            Assert.Equal(3.0, new GalriVo.Base.Expressions.Expression("sqrt(9)").Eval());
+        }
+
+        [Fact]
+        public void LocalisableDescriptionReadsItsTextsFromTheResources()
+        {
+            var description = new LocalisableDescription
+            {
+                ResourceType = typeof(GalriVo.Base.Properties.Resources),
+                Name = nameof(GalriVo.Base.Properties.Resources.LicenseService_Title),
+            };
+
+            Assert.Equal(GalriVo.Base.Properties.Resources.LicenseService_Title, description.GetName());
+            // No short name: the name stands in for it.
+            Assert.Equal(description.GetName(), description.GetShortName());
+            Assert.Null(description.GetPrompt());
+
+            description.Prompt = "NoSuchResource";
+            Assert.Throws<InvalidOperationException>(() => description.GetPrompt());
         }
 
         [Fact]
@@ -87,6 +213,18 @@ namespace GalriVo.Tests
             using (var stream = new MemoryStream(Box("ftyp", new byte[8])))
             {
                 Assert.Throws<InvalidDataException>(() => Mp4SizeHelper.GetVideoSize(stream, true));
+            }
+        }
+
+        /// <summary>
+        /// Knows the MP4 reader only, instead of scanning the host's assemblies (the host sets the
+        /// assembly helper that the scan needs).
+        /// </summary>
+        private sealed class Mp4OnlyReaderFactory : FileReaderFactory
+        {
+            protected override HashSet<Type> FindAllType()
+            {
+                return new HashSet<Type> { typeof(Mp4FileReader) };
             }
         }
 

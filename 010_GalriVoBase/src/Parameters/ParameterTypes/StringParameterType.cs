@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Editables;
+using GalriVo.Base.Extensions;
 using GalriVo.Base.Parameters.Queries;
 using GalriVo.Base.Parameters.Validation;
 using GalriVo.Base.RW.Serializers;
