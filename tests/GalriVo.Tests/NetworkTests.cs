@@ -3,6 +3,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Google.Protobuf;
+using Google.Protobuf.WellKnownTypes;
 using GalriVo.Network;
 using Xunit;
 
@@ -28,6 +30,40 @@ namespace GalriVo.Tests
             {
                 return null;
             }
+        }
+
+        [Fact]
+        public void ConnectedStorageMessagesRoundTripThroughTheirParsers()
+        {
+            // Every message of the schema has its class, and the service its 24 methods.
+            var descriptor = ConnectedstorageReflection.Descriptor;
+            Assert.Equal(72, descriptor.MessageTypes.Count);
+            Assert.All(descriptor.MessageTypes, m => Assert.NotNull(m.ClrType));
+            Assert.Equal(24, descriptor.Services[0].Methods.Count);
+
+            var root = new GrpcStorageFolder { GrpcConnectorId = Guid.Empty.ToString(), GrpcPath = "/", GrpcIsRoot = true };
+            var folder = new GrpcStorageFolder { GrpcName = "models", GrpcPath = "/models", GrpcParentFolder = root };
+            var file = new GrpcStorageFile { GrpcName = "part", GrpcPath = "/models/part.stl", GrpcExt = ".stl", GrpcThumbnail = new GrpcStorageFile { GrpcPath = "/models/part.stl.png" } };
+            var reply = new GetItemsReply();
+            reply.Items.Add(new GetItemsReply.Types.GetItemReply { Folder = folder });
+            reply.Items.Add(new GetItemsReply.Types.GetItemReply { File = file });
+
+            GetItemsReply parsed = GetItemsReply.Parser.ParseFrom(reply.ToByteArray());
+
+            Assert.Equal(reply, parsed);
+            Assert.Equal(GetItemsReply.Types.GetItemReply.ItemTypeOneofCase.Folder, parsed.Items[0].ItemTypeCase);
+            Assert.Equal(GetItemsReply.Types.GetItemReply.ItemTypeOneofCase.File, parsed.Items[1].ItemTypeCase);
+            // The optional root flag keeps its presence: set on the root, absent on the child.
+            Assert.True(parsed.Items[0].Folder.GrpcParentFolder.HasGrpcIsRoot);
+            Assert.False(parsed.Items[0].Folder.HasGrpcIsRoot);
+            Assert.Equal("/models/part.stl.png", parsed.Items[1].File.Thumbnail.Path);
+
+            var licences = new GetLicensesReply();
+            licences.Licences.Add(new GrpcLicenseData { GrpcProduct = "product", GrpcQuantity = 2, GrpcExpiration = Timestamp.FromDateTime(new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc)) });
+            Assert.Equal(licences, GetLicensesReply.Parser.ParseFrom(licences.ToByteArray()));
+
+            var versions = new GetVersionsReply { ApplicationVersion = "1.0", TelmeTroId = Guid.Empty.ToString() };
+            Assert.Equal(versions, GetVersionsReply.Parser.ParseFrom(versions.ToByteArray()));
         }
 
         [Fact]
