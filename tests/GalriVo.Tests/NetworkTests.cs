@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using Google.Protobuf;
+using Google.Protobuf.Collections;
 using Google.Protobuf.WellKnownTypes;
+using GalriVo.Base.Storages;
 using GalriVo.Network;
 using Xunit;
 
@@ -64,6 +67,34 @@ namespace GalriVo.Tests
 
             var versions = new GetVersionsReply { ApplicationVersion = "1.0", TelmeTroId = Guid.Empty.ToString() };
             Assert.Equal(versions, GetVersionsReply.Parser.ParseFrom(versions.ToByteArray()));
+        }
+
+        [Fact]
+        public void NetworkConnectorConfigurationsGoToTheirGrpcFormAndBack()
+        {
+            var connectorId = Guid.NewGuid();
+            var storageId = Guid.NewGuid();
+            var source = new List<IStorageConnectorConfiguration>
+            {
+                new NetworkStorageConnectorConfiguration(connectorId, "server", 5051, true, new StorageConfiguration(storageId, "/models", "Models")),
+            };
+            var grpc = new RepeatedField<GrpcStorageConnectorConfiguration>();
+            ConnectedStorageClient.Fill(source, grpc);
+
+            // Unknown connectors are added to a new list.
+            var local = new List<IStorageConnectorConfiguration>();
+            List<IStorageConnectorConfiguration> added = ConnectedStorageClient.Fill(grpc, local);
+            Assert.Empty(local);
+            var network = Assert.IsType<NetworkStorageConnectorConfiguration>(Assert.Single(added));
+            Assert.Equal(connectorId, network.ConnectorIdentifier);
+            Assert.Equal(("server", 5051, true), (network.Host, network.Port, network.UseHttps));
+            var storage = Assert.Single(network.StorageConfigurations);
+            Assert.Equal((storageId, "/models", "Models"), (storage.Identifier, storage.Path, storage.Name));
+
+            // Known connectors are updated in place: nothing added, the storage renamed.
+            grpc[0].Configurations[0].Name = "Parts";
+            Assert.Null(ConnectedStorageClient.Fill(grpc, added));
+            Assert.Equal("Parts", Assert.Single(network.StorageConfigurations).Name);
         }
 
         [Fact]
