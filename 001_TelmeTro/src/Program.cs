@@ -50,7 +50,6 @@ using GalriVo.RW.Xyz;
 using GalriVo.RW.Geometry.Xyz;
 using System.Runtime.Versioning;
 using TelmeTro.Helpers;
-using TelmeTroKernel.Options.Storages;
 
 namespace TelmeTro
 {
