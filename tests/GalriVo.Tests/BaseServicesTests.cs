@@ -14,6 +14,7 @@ using GalriVo.Base.Parameters;
 using GalriVo.Base.Parameters.ParameterTypes;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Base.Types;
+using GalriVo.Core.Types;
 using GalriVo.Base.Videos;
 using Xunit;
 
@@ -118,6 +119,25 @@ namespace GalriVo.Tests
 
             Assert.NotNull(factory.GetFileReader(typeof(Mp4FileReader)));
             Assert.Null(factory.SearchFileReaderByFileExtension(".mp4"));
+        }
+
+        [Fact]
+        public void OnlyTheFixedExtensionsAreOfferedWithoutLicence()
+        {
+            // No reader is licensed, so only the fixed entries remain; a keep list wins over the
+            // skip list, and ".mp4" (listed under three types) comes once.
+            var context = ApplicationContext.Current;
+
+            Assert.Equal(new[] { ".png", ".jpg", ".jpeg", ".bmp" },
+                context.GetAvailableFileExts(new[] { FileExtType.Image }, new[] { FileExtType.Image }));
+            Assert.Equal(new[] { ".mp4" },
+                context.GetAvailableFileExts(null, new[] { FileExtType.VideoManual, FileExtType.VideoTutorial }));
+
+            string[] skipped = context.GetAvailableFileExts(new[] { FileExtType.Image, FileExtType.Music }, new FileExtType[0]);
+            Assert.Contains(".lic", skipped);
+            Assert.Single(skipped, ".mp4");
+            Assert.DoesNotContain(".png", skipped);
+            Assert.DoesNotContain(".wav", skipped);
         }
 
         [Fact]
