@@ -4,7 +4,7 @@ namespace TelmeTro
 {
     static class ArgsUtilities
     {
-        public static bool ContaintsArgument(string[] inArgs, string inArg)
+        public static bool ContaintsArgument(this string[] inArgs, string inArg)
         {
             for (int i = 0; i < inArgs.Length; i++)
             {
@@ -17,7 +17,7 @@ namespace TelmeTro
             return false;
         }
 
-        public static bool TryGetArgumentValue(string[] inArgs, string inArg, out string outValue)
+        public static bool TryGetArgumentValue(this string[] inArgs, string inArg, out string outValue)
         {
             outValue = null;
 
@@ -33,7 +33,7 @@ namespace TelmeTro
             return false;
         }
 
-        public static bool TryGetPort(string[] inArgs, out int outPort)
+        public static bool TryGetPort(this string[] inArgs, out int outPort)
         {
             outPort = 5050;
 

@@ -50,7 +50,7 @@ using GalriVo.RW.Xyz;
 using GalriVo.RW.Geometry.Xyz;
 using System.Runtime.Versioning;
 using TelmeTro.Helpers;
-using TelmeTroKernel.Options.Storages;
+using ApplicationContext = GalriVo.Base.Context.ApplicationContext;
 
 namespace TelmeTro
 {

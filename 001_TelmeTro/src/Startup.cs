@@ -78,7 +78,7 @@ namespace TelmeTro
                         sb.AppendLine($" Your IP address :       {context.Connection.RemoteIpAddress}");
                         sb.AppendLine($" GalriVo.Base version :     {typeof(GalriVo.Base.Stores).Assembly.GetName().Version}");
                         sb.AppendLine($" GalriVo.Core version :     {typeof(GalriVo.Core.Context.IApplicationContext).Assembly.GetName().Version}");
-                        sb.AppendLine($" GalriVo.Network version :  {typeof(GalriVo.Security.Stores).Assembly.GetName().Version}");
+                        sb.AppendLine($" GalriVo.Network version :  {typeof(GalriVo.Network.DiscoveryService).Assembly.GetName().Version}");
                         sb.AppendLine($" GalriVo.RW version :       {typeof(GalriVo.RW.Stores).Assembly.GetName().Version}");
                         sb.AppendLine($" GalriVo.Security version : {typeof(GalriVo.Security.Stores).Assembly.GetName().Version}");
                     }
