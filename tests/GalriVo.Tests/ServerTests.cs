@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using GalriVo.Base.Context;
+using GalriVo.Network;
+using Grpc.Core;
+using Grpc.Net.Client;
+using Grpc.Net.Client.Web;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Server.Kestrel.Core;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Logging;
+using TelmeTro;
+using TelmeTro.Helpers;
+using TelmeTroKernel.Options;
+using Xunit;
+
+namespace GalriVo.Tests
+{
+    /// <summary>
+    /// The server's jobs through the program's own Startup, ConnectedStorageService and SchedulerHelper.
+    /// </summary>
+    public class ServerTests
+    {
+        #region Context
+
+        private static readonly object RegisterLock = new object();
+
+        /// <summary>
+        /// Registers Base's and the server's options as Program.Main does before the context runs, and
+        /// returns the server's options.
+        /// </summary>
+        private static TelmeTroOptions ServerOptions()
+        {
+            lock (RegisterLock)
+            {
+                GalriVo.Base.Stores.Add();
+                TelmeTroKernel.Stores.Add();
+
+                // The options manager lists its types once: another test may have built it before.
+                var optionsManager = ApplicationContext.Current.OptionsManager;
+                if (optionsManager.Get<TelmeTroOptions>() == null)
+                {
+                    optionsManager.Clear();
+                }
+
+                return optionsManager.Get<TelmeTroOptions>();
+            }
+        }
+
+        /// <summary>
+        /// Hosts the program's Startup on a free loopback port (HTTP/1.1, as Program's Kestrel) and
+        /// returns its address.
+        /// </summary>
+        private static IHost StartServer(out string outAddress)
+        {
+            ServerOptions();
+
+            IHost host = Host.CreateDefaultBuilder()
+                             .ConfigureWebHostDefaults(webBuilder =>
+                             {
+                                 webBuilder.UseStartup<Startup>();
+                                 webBuilder.ConfigureKestrel(options => options.Listen(IPAddress.Loopback, 0, listenOptions => listenOptions.Protocols = HttpProtocols.Http1));
+                             })
+                             .Build();
+            host.Start();
+
+            outAddress = host.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+            return host;
+        }
+
+        private static ConnectedStorage.ConnectedStorageClient Client(string inAddress)
+        {
+            var handler = new GrpcWebHandler(GrpcWebMode.GrpcWeb, new HttpClientHandler()) { HttpVersion = HttpVersion.Version11 };
+            return new ConnectedStorage.ConnectedStorageClient(GrpcChannel.ForAddress(inAddress, new GrpcChannelOptions { HttpHandler = handler }));
+        }
+
+        #endregion
+
+        #region Web host
+
+        [Fact]
+        public void StatusPageShowsVersionsDeviceAndIdentifier()
+        {
+            using IHost host = StartServer(out string address);
+            using var http = new HttpClient();
+
+            string page = http.GetStringAsync(address + "/").Result;
+
+            Assert.StartsWith("*** GalriVo'Server by ObneRix ***", page);
+            Assert.Contains(" ApplicationVersion :    " + ApplicationContext.Current.ApplicationVersion, page);
+            Assert.Contains(" AssemblyVersion :       " + typeof(Program).Assembly.GetName().Version, page);
+            Assert.Contains(" DeviceId :", page);
+            Assert.Contains($" TelmeTroId :          {ServerOptions().TelmeTroIdentifier}", page);
+            Assert.Contains($" GalriVo.Network version :  {typeof(DiscoveryService).Assembly.GetName().Version}", page);
+            // The last line: nothing threw on the way.
+            Assert.Contains(" GalriVo.Security version : ", page);
+        }
+
+        [Fact]
+        public void GetVersionsAnswersTheServersVersionsAndIdentifier()
+        {
+            TelmeTroOptions options = ServerOptions();
+            using IHost host = StartServer(out string address);
+
+            GetVersionsReply reply = Client(address).GetVersions(new GetVersionsRequest());
+
+            Assert.Equal(options.TelmeTroIdentifier.ToString(), reply.TelmeTroId);
+            Assert.Equal(typeof(Program).Assembly.GetName().Version.ToString(), reply.AssemblyVersion);
+            Assert.Equal(ApplicationContext.Current.ApplicationVersion, reply.ApplicationVersion);
+            Assert.Equal(ApplicationContext.Current.SettingsDirectory, reply.TelmeTroSettingsDirectory);
+            Assert.Equal(options.CacheDirectory, reply.TelmeTroCacheDirectory);
+            Assert.Equal(options.RepositoryDirectory, reply.TelmeTroRepositoryDirectory);
+        }
+
+        [Fact]
+        public void GatedCallIsRefusedWithoutLicence()
+        {
+            using IHost host = StartServer(out string address);
+
+            var error = Assert.Throws<RpcException>(() => Client(address).GetStorages(new GetStoragesRequest()));
+
+            Assert.Equal(StatusCode.Unknown, error.StatusCode);
+            Assert.Equal("License", error.Status.Detail);
+        }
+
+        #endregion
+
+        #region SchedulerHelper
+
+        private sealed class ListLogger : ILogger<Program>
+        {
+            public readonly List<string> Messages = new List<string>();
+
+            public IDisposable BeginScope<TState>(TState state) => null;
+
+            public bool IsEnabled(LogLevel logLevel) => true;
+
+            public void Log<TState>(LogLevel logLevel, EventId eventId, TState state, Exception exception, Func<TState, Exception, string> formatter)
+            {
+                lock (this.Messages)
+                {
+                    this.Messages.Add(formatter(state, exception));
+                }
+            }
+
+            public bool Has(string inMessage)
+            {
+                lock (this.Messages)
+                {
+                    return this.Messages.Contains(inMessage);
+                }
+            }
+        }
+
+        [Fact]
+        public void SchedulerHelperLogsAnUpdateWhenAnExeLandsInTheAdminFolder()
+        {
+            TelmeTroOptions options = ServerOptions();
+            string adminDirectory = Path.Combine(Path.GetTempPath(), "telmetro-admin-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(adminDirectory);
+            var logger = new ListLogger();
+
+            try
+            {
+                options.AutomaticUpdate = true;
+                options.TelmeTroAdminDirectory = adminDirectory;
+                var schedulerHelper = new SchedulerHelper(logger);
+
+                File.WriteAllBytes(Path.Combine(adminDirectory, "GalriVoUpdate.exe"), new byte[] { 0x4D, 0x5A });
+
+                // The helper looks every minute.
+                DateTime end = DateTime.UtcNow.AddSeconds(90);
+                while (!logger.Has("Starts apply update.") && DateTime.UtcNow < end)
+                {
+                    Thread.Sleep(250);
+                }
+
+                Assert.True(logger.Has("A update has been founded."));
+                Assert.True(logger.Has("Starts apply update."));
+            }
+            finally
+            {
+                // Stops the helper's watcher and timer.
+                options.AutomaticUpdate = false;
+                options.TelmeTroAdminDirectory = null;
+                Directory.Delete(adminDirectory, true);
+            }
+        }
+
+        #endregion
+    }
+}
