@@ -9,7 +9,8 @@ using Xunit;
 namespace GalriVo.Tests
 {
     /// <summary>
-    /// Sets the application context's hooks as Program.Main does, before any test creates the context.
+    /// Sets the application context's hooks and registers the parts' stores as Program.Main does,
+    /// before any test uses the context.
     /// </summary>
     internal static class ProgramContext
     {
@@ -20,6 +21,11 @@ namespace GalriVo.Tests
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
+
+            // The parts' stores that compile so far, in Program.Main's order.
+            GalriVo.Base.Stores.Add();
+            GalriVo.Security.Stores.Add();
+            TelmeTroKernel.Stores.Add();
         }
     }
 }
