@@ -50,6 +50,7 @@ using GalriVo.RW.Xyz;
 using GalriVo.RW.Geometry.Xyz;
 using System.Runtime.Versioning;
 using TelmeTro.Helpers;
+using ApplicationContext = GalriVo.Base.Context.ApplicationContext;
 
 namespace TelmeTro
 {
