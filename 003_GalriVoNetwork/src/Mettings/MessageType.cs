@@ -9,6 +9,8 @@ namespace GalriVo.Network.Mettings
 	/// Moving is Transform, Disconnect is UserDisconnect, CreateMetting is CreateRoom, JoinMetting is JoinRoom.
 	/// A recorded macro is relayed with the byte its <see cref="MacroType"/> writes, so MacroMeeting is
 	/// SendBlockManutilatePrimitive and RepositoryMetting is SendTableManutilatePrimitive.
+	/// No kind uses 1: the server sends that byte alone to a peer that has just connected
+	/// (MettingServer.ConnectionOkMessage).
 	/// </remarks>
 	public enum MessageType : byte
 	{
@@ -20,77 +22,77 @@ namespace GalriVo.Network.Mettings
 		/// <summary>
 		/// A user leaves the meeting; the other users receive its identifier.
 		/// </summary>
-		UserDisconnect = 1,
+		UserDisconnect = 2,
 
 		/// <summary>
 		/// Creates a meeting (answered by <see cref="RoomCreated"/>, or <see cref="Launch"/> on failure).
 		/// </summary>
-		CreateRoom = 2,
+		CreateRoom = 3,
 
 		/// <summary>
 		/// Answer to <see cref="CreateRoom"/>: status, server identifier, repository port and https flag.
 		/// </summary>
-		RoomCreated = 3,
+		RoomCreated = 4,
 
 		/// <summary>
 		/// Joins an existing meeting.
 		/// </summary>
-		JoinRoom = 4,
+		JoinRoom = 5,
 
 		/// <summary>
 		/// Status of a creation or a join (0 good launch, 1 creation failed, 2 join failed).
 		/// </summary>
-		Launch = 5,
+		Launch = 6,
 
 		/// <summary>
 		/// A user joined the meeting: its name and id.
 		/// </summary>
-		Join = 6,
+		Join = 7,
 
 		/// <summary>
 		/// New roles of the receiving user.
 		/// </summary>
-		ChangeRoomRoles = 7,
+		ChangeRoomRoles = 8,
 
 		/// <summary>
 		/// Asks the animator to change the pixel ratio for a user.
 		/// </summary>
-		ChangePixelRatio = 8,
+		ChangePixelRatio = 9,
 
 		/// <summary>
 		/// Diagnostic: server start time, then every meeting with its users and roles.
 		/// </summary>
-		SeeMeeting = 9,
+		SeeMeeting = 10,
 
 		/// <summary>
 		/// Room information buffer, kept by the meeting and sent to users who join later.
 		/// </summary>
-		SendRoomInfosBuffer = 10,
+		SendRoomInfosBuffer = 11,
 
 		/// <summary>
 		/// Repository connection buffer, kept by the meeting and sent to users who join later.
 		/// </summary>
-		SendUserRepositoryConnectionBuffer = 11,
+		SendUserRepositoryConnectionBuffer = 12,
 
 		/// <summary>
 		/// A block manipulation macro, recorded as a <see cref="MacroType.BlockManutilate"/> macro and relayed.
 		/// </summary>
-		SendBlockManutilatePrimitive = 12,
+		SendBlockManutilatePrimitive = 13,
 
 		/// <summary>
 		/// A table manipulation macro, recorded as a <see cref="MacroType.TableManutilate"/> macro and relayed.
 		/// </summary>
-		SendTableManutilatePrimitive = 13,
+		SendTableManutilatePrimitive = 14,
 
 		/// <summary>
 		/// Asks for the list of meetings (answered by <see cref="SendRooms"/>).
 		/// </summary>
-		GetRooms = 14,
+		GetRooms = 15,
 
 		/// <summary>
 		/// The list of meetings: count, then name and password of each.
 		/// </summary>
-		SendRooms = 15,
+		SendRooms = 16,
 
 		/// <summary>
 		/// A recorded <see cref="MacroType.Normal"/> macro.
