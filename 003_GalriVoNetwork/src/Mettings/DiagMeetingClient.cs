@@ -65,7 +65,7 @@ namespace GalriVo.Network.Mettings
 				try
 				{
 					netManager = new NetManager(this);
-					netManager.Start(host, string.Empty, port);
+					netManager.Start();
 
 					bool connected = false;
 					// Connects once the manager reports running, then polls events every 15 ms
@@ -76,10 +76,6 @@ namespace GalriVo.Network.Mettings
 						{
 							connected = true;
 							netManager.Connect(host, port, "SomeConnectionKey");
-							// In start-and-stop mode the request goes out right after Connect,
-							// with no wait for the connection to complete.
-							if(startAndStop)
-								Send();
 						}
 
 						netManager.PollEvents();
@@ -114,6 +110,10 @@ namespace GalriVo.Network.Mettings
 			NetDataWriter writer = new NetDataWriter();
 			writer.Reset();
 			writer.Put((byte)MessageType.Diag);
+			// Every packet the server reads carries a meeting identifier and password after its
+			// kind; the diagnostic names no meeting.
+			writer.Put(string.Empty);
+			writer.Put(string.Empty);
 			netManager.GetPeerById(0).Send(writer, DeliveryMethod.ReliableOrdered);
 		}
 
@@ -131,7 +131,9 @@ namespace GalriVo.Network.Mettings
 		#region Not Used
 		void INetEventListener.OnPeerConnected(NetPeer peer)
 		{
-
+			// In start-and-stop mode the request goes out once the connection is made.
+			if (startAndStop)
+				Send();
 		}
 
 		void INetEventListener.OnPeerDisconnected(NetPeer peer, DisconnectInfo disconnectInfo)
