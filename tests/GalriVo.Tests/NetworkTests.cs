@@ -9,6 +9,9 @@ using Google.Protobuf.Collections;
 using Google.Protobuf.WellKnownTypes;
 using GalriVo.Base.Storages;
 using GalriVo.Network;
+using GalriVo.Network.Mettings;
+using LiteNetLib;
+using LiteNetLib.Utils;
 using Xunit;
 
 namespace GalriVo.Tests
@@ -95,6 +98,56 @@ namespace GalriVo.Tests
             grpc[0].Configurations[0].Name = "Parts";
             Assert.Null(ConnectedStorageClient.Fill(grpc, added));
             Assert.Equal("Parts", Assert.Single(network.StorageConfigurations).Name);
+        }
+
+        [Fact]
+        public void DiagMeetingClientReadsTheMeetingsOfADiagAnswer()
+        {
+            // A meeting server on loopback that answers the diagnostic as MettingServer does.
+            var listener = new EventBasedNetListener();
+            var server = new NetManager(listener);
+            listener.ConnectionRequestEvent += request => request.AcceptIfKey("SomeConnectionKey");
+            string requestRoom = null;
+            listener.NetworkReceiveEvent += (peer, reader, channel, method) =>
+            {
+                var kind = (MessageType)reader.GetByte();
+                requestRoom = reader.GetString() + "|" + reader.GetString();
+                if (kind != MessageType.SeeMeeting)
+                    return;
+                var writer = new NetDataWriter();
+                writer.Put((byte)MessageType.SeeMeeting);
+                writer.Put(DateTime.UtcNow.ToString("O"));
+                writer.Put(1);
+                writer.Put("123456789");
+                writer.Put("secret");
+                writer.Put(1);
+                writer.Put("7_ana");
+                writer.Put((byte)(GalriVo.Base.Rooms.RoomRoles.Owner | GalriVo.Base.Rooms.RoomRoles.Animator));
+                peer.Send(writer, DeliveryMethod.ReliableOrdered);
+            };
+            Assert.True(server.Start(IPAddress.Loopback, IPAddress.IPv6Loopback, 0));
+            var client = new DiagMeetingClient("127.0.0.1", server.LocalPort);
+            try
+            {
+                System.Collections.Generic.List<Metting> meetings = null;
+                client.DiagReceived += (sender, e) => meetings = e.Meetings;
+                client.RequestDiag(true);
+                for (int i = 0; i < 200 && meetings == null; i++)
+                {
+                    server.PollEvents();
+                    System.Threading.Thread.Sleep(15);
+                }
+
+                Assert.NotNull(meetings);
+                Assert.Equal("|", requestRoom);
+                Metting meeting = Assert.Single(meetings);
+                Assert.Equal(("123456789", "secret", 1), (meeting.Identifier, meeting.Password, meeting.UserCount));
+            }
+            finally
+            {
+                client.Stop();
+                server.Stop();
+            }
         }
 
         [Fact]
