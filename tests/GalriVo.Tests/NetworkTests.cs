@@ -129,7 +129,7 @@ namespace GalriVo.Tests
             var client = new DiagMeetingClient("127.0.0.1", server.LocalPort);
             try
             {
-                System.Collections.Generic.List<Metting> meetings = null;
+                List<Metting> meetings = null;
                 client.DiagReceived += (sender, e) => meetings = e.Meetings;
                 client.RequestDiag(true);
                 for (int i = 0; i < 200 && meetings == null; i++)
