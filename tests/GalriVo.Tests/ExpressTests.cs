@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using GalriVo.Base.RW.Readers;
+using GalriVo.Core.RW;
 using GalriVo.RW.Express;
 using GalriVo.RW.Express.Tokens;
 using GalriVo.RW.Ifc;
@@ -23,6 +25,30 @@ public class ExpressTests
         "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION(('test'),'2;1');\n" +
         "FILE_NAME('t.stp','2026-01-02T03:04:05',('A','B'),('Org'),'pp','sys','');\n" +
         "FILE_SCHEMA(('CONFIG_CONTROL_DESIGN'));\nENDSEC;\n";
+
+    /// <summary>
+    /// Registers the readers as Program.Main does with GalriVo.RW.Stores.Add(), and takes the
+    /// factory's first reader for the extension. FileReaderFactory.ReadFile would also ask the
+    /// licence service, which grants nothing in the tests, so the reader is called as ReadFile
+    /// then does.
+    /// </summary>
+    private static IFile ReadThroughFactory(string inName)
+    {
+        GalriVo.RW.Stores.Add();
+        var reader = new FileReaderFactory().GetAllFileReaders().First(r => r.FileExtensions != null
+            && r.FileExtensions.Any(e => e.Ext.Equals(Path.GetExtension(inName), StringComparison.OrdinalIgnoreCase)));
+        using var stream = File.OpenRead(DataPath(inName));
+        return reader.TryReadFile(null, stream, CancellationToken.None, null);
+    }
+
+    [Fact]
+    public void FileReaderFactoryReadsStepAndIfcFiles()
+    {
+        var step = Assert.IsType<StepFile>(ReadThroughFactory("block.step"));
+        Assert.Equal(15, step.GetItems<CartesianPoint>().Count());
+        var ifc = Assert.IsType<IfcFile>(ReadThroughFactory("wall.ifc"));
+        Assert.Single(ifc.GetItems<IfcProject>());
+    }
 
     [Fact]
     public void ReadsBlockStepFileIntoItsEntities()
