@@ -27,13 +27,15 @@ public class ExpressTests
         "FILE_SCHEMA(('CONFIG_CONTROL_DESIGN'));\nENDSEC;\n";
 
     /// <summary>
-    /// Registers the readers as Program.Main does with GalriVo.RW.Stores.Add(), and takes the
+    /// Registers the types as Program.Main does (GalriVo.Base.Stores.Add(), then
+    /// GalriVo.RW.Stores.Add() for the readers and their options), and takes the
     /// factory's first reader for the extension. FileReaderFactory.ReadFile would also ask the
     /// licence service, which grants nothing in the tests, so the reader is called as ReadFile
     /// then does.
     /// </summary>
     private static IFile ReadThroughFactory(string inName)
     {
+        GalriVo.Base.Stores.Add();
         GalriVo.RW.Stores.Add();
         var reader = new FileReaderFactory().GetAllFileReaders().First(r => r.FileExtensions != null
             && r.FileExtensions.Any(e => e.Ext.Equals(Path.GetExtension(inName), StringComparison.OrdinalIgnoreCase)));
