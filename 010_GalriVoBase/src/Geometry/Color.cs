@@ -214,6 +214,16 @@ namespace GalriVo.Base.Geometry
         #region Methods
 
         /// <summary>
+        /// Sets the red, green and blue channels from values between 0 and 1; alpha is kept.
+        /// </summary>
+        public void Set(double inR, double inG, double inB)
+        {
+            R = DoubleToByte(inR);
+            G = DoubleToByte(inG);
+            B = DoubleToByte(inB);
+        }
+
+        /// <summary>
         /// Returns the colour as hexadecimal RRGGBBAA.
         /// </summary>
         public string ToHexString()

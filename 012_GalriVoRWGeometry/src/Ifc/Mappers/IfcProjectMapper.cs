@@ -42,11 +42,11 @@ namespace GalriVo.RW.Geometry.Ifc.Mappers
                 units.Length = Base.Parameters.Units.Length.Meter;
                 // A prefixed metre such as millimetre sets the multiple from the prefix; with no
                 // prefix the unit multiple is used.
-                units.LengthMultiple = siUnit.Prefix.HasValue ? IfcSIPrefixFactor.Convert(siUnit.Prefix.Value) : Base.Parameters.Units.Multiple.U;
+                units.LengthMultiple = siUnit.Prefix.HasValue ? IfcSIPrefixFactor.Convert(siUnit.Prefix.Value) : Base.Parameters.Units.Multiple.Unit;
                 break;
               case IfcSIUnitName.RADIAN:
                 units.Angle = Base.Parameters.Units.Angle.Radian;
-                units.AngleMultiple = siUnit.Prefix.HasValue ? IfcSIPrefixFactor.Convert(siUnit.Prefix.Value) : Base.Parameters.Units.Multiple.U;
+                units.AngleMultiple = siUnit.Prefix.HasValue ? IfcSIPrefixFactor.Convert(siUnit.Prefix.Value) : Base.Parameters.Units.Multiple.Unit;
                 break;
             }
           }

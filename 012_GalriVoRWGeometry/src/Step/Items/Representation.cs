@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GalriVo.Base.Editables;
 using GalriVo.RW.Express;
 using GalriVo.RW.Step.Items;
 using GalriVo.RW.Express.Syntaxes;

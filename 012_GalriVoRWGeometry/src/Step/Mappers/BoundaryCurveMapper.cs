@@ -22,8 +22,8 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         protected override GalriVo.Geometry.Curves.BoundaryCurve Instanciate(System.String inSyntax)
         {
             var retVal = base.Instanciate(inSyntax);
-            // Any syntax other than OUTER_BOUNDARY_CURVE yields an inner boundary.
-            retVal.SetBoundaryTypeRaw(inSyntax == syntaxes[1] ? GalriVo.Geometry.Curves.BoundaryCurve.BoundaryCurveType.Outer : GalriVo.Geometry.Curves.BoundaryCurve.BoundaryCurveType.Inner);
+            // Any syntax other than OUTER_BOUNDARY_CURVE yields a boundary that is not outer.
+            retVal.SetBoundaryTypeRaw(inSyntax == syntaxes[1] ? GalriVo.Geometry.Curves.BoundaryCurve.BoundaryCurveType.Outer : GalriVo.Geometry.Curves.BoundaryCurve.BoundaryCurveType.Unknown);
 
             return retVal;
         }

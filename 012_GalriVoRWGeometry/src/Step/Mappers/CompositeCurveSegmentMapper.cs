@@ -3,6 +3,7 @@
 using GalriVo.Geometry.Curves;
 using GalriVo.RW.Step.ItemMappers;
 using GalriVo.RW.Step.Items;
+using Curve = GalriVo.Geometry.Curves.Curve;
 
 #endregion NSpace
 

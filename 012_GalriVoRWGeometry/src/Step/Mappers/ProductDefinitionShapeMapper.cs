@@ -3,6 +3,7 @@ using GalriVo.Geometry;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.Geometry.Scenes;
 using GalriVo.RW.Express;
+using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Geometry.Step.Items;
 using GalriVo.RW.Step;
 using GalriVo.RW.Step.ItemMappers;

@@ -62,7 +62,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                                             unitConfig.LengthMultiple = siUnit.Prefix != null
                                                                             ? SiPrefixFactor.Convert(siUnit.Prefix
                                                                                                                .Value)
-                                                                            : Multiple.None;
+                                                                            : Multiple.Unit;
                                         }
                                         break;
 
@@ -72,7 +72,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                                             unitConfig.Angle = Angle.Radian;
                                             unitConfig.AngleMultiple = siUnit.Prefix != null
                                                                            ? SiPrefixFactor.Convert(siUnit.Prefix.Value)
-                                                                           : Multiple.None;
+                                                                           : Multiple.Unit;
                                         }
                                         break;
 
@@ -89,13 +89,13 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                                 // inch or degree, so metre and radian apply.
                                 double measure = cbu.ConversionFactor == null 
                                     ? 1 
-                                    : cbu.ConversionFactor.GetMeasureValue(ref siUnitName, ref siPrefix);
+                                    : cbu.ConversionFactor.GetMeasureValue(out siUnitName, out siPrefix);
 
                                 if (namedUnit.Dimension is LengthUnit)
                                 {
                                     unitConfig.LengthMultiple = siPrefix != null
                                         ? SiPrefixFactor.Convert(siPrefix.Value)
-                                        : Multiple.None;
+                                        : Multiple.Unit;
 
                                     // The name check limits the 0.0254 match to units named inch,
                                     // case-insensitively.
@@ -105,7 +105,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                                         unitConfig.Length = Length.Inch;
                                         // Inch has no multiple, so any prefix read from the factor
                                         // is cleared.
-                                        unitConfig.LengthMultiple = Multiple.None;
+                                        unitConfig.LengthMultiple = Multiple.Unit;
                                     }
                                     else
                                     {
@@ -123,7 +123,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
                                     unitConfig.AngleMultiple = siPrefix != null
                                         ? SiPrefixFactor.Convert(siPrefix.Value)
-                                        : Multiple.None;
+                                        : Multiple.Unit;
                                 }
                             }
                         }

@@ -3,6 +3,7 @@ using GalriVo.Base.Editables;
 using GalriVo.Geometry.Representations;
 using GalriVo.RW.Geometry.Step.Items;
 using GalriVo.RW.Step.Items;
+using Representation = GalriVo.RW.Geometry.Step.Items.Representation;
 using GalriVo.RW.Express.Syntaxes;
 using GalriVo.RW.Express;
 using GalriVo.RW.Step.ItemMappers;

@@ -1,5 +1,6 @@
 using GalriVo.Geometry.Curves;
 using GalriVo.RW.Step.Items;
+using Curve = GalriVo.Geometry.Curves.Curve;
 
 namespace GalriVo.RW.Geometry.Step.Mappers
 {

@@ -3,6 +3,7 @@ using GalriVo.Geometry.Curves;
 using GalriVo.Geometry;
 using GalriVo.RW.Step.ItemMappers;
 using GalriVo.RW.Step.Items;
+using Curve = GalriVo.Geometry.Curves.Curve;
 
 namespace GalriVo.RW.Geometry.Step.Mappers
 {
