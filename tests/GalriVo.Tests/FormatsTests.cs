@@ -35,37 +35,14 @@ namespace GalriVo.Tests
 
         #region Reading through FileReaderFactory
 
-        private static readonly object RegisterLock = new object();
-
         /// <summary>
-        /// Registers the readers and options of these formats as GalriVo.RW.Stores.Add() does
-        /// (Stores itself waits on the STEP and IFC readers), and returns a factory built from them.
+        /// Registers the readers and options of GalriVo.RW as Program.Main does (Stores.Add()), and
+        /// returns a factory built from the registered types.
         /// </summary>
         private static FileReaderFactory Factory()
         {
-            lock (RegisterLock)
-            {
-                var types = ApplicationContext.Current.AllTypes;
-                types.Add(typeof(E57FileReader));
-                types.Add(typeof(Catia3dXmlFileReader));
-                types.Add(typeof(LasFileReader));
-                types.Add(typeof(PlyFileReader));
-                types.Add(typeof(StlFileReader));
-                types.Add(typeof(WavefrontObjFileReader));
-                types.Add(typeof(XyzFileReader));
-                var manager = ApplicationContext.Current;
-                manager.AddOptions<E57FileReaderOptions>();
-                manager.AddOptions<Catia3dXmlFileReaderOptions>();
-                manager.AddOptions<LasFileReaderOptions>();
-                manager.AddOptions<LasFileWriterOptions>();
-                manager.AddOptions<PlyFileReaderOptions>();
-                manager.AddOptions<PlyFileWriterOptions>();
-                manager.AddOptions<StlFileReaderOptions>();
-                manager.AddOptions<StlFileWriterOptions>();
-                manager.AddOptions<XyzFileReaderOptions>();
-                manager.AddOptions<XyzFileWriterOptions>();
-                return new FileReaderFactory();
-            }
+            GalriVo.RW.Stores.Add();
+            return new FileReaderFactory();
         }
 
         /// <summary>
