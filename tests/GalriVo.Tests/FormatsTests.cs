@@ -36,11 +36,13 @@ namespace GalriVo.Tests
         #region Reading through FileReaderFactory
 
         /// <summary>
-        /// Registers the readers and options of GalriVo.RW as Program.Main does (Stores.Add()), and
-        /// returns a factory built from the registered types.
+        /// Registers the types of Base and RW as Program.Main does (their Stores.Add(); the
+        /// factories use only the registered types once there are some), and returns a file reader
+        /// factory built from them.
         /// </summary>
         private static FileReaderFactory Factory()
         {
+            GalriVo.Base.Stores.Add();
             GalriVo.RW.Stores.Add();
             return new FileReaderFactory();
         }
@@ -325,6 +327,108 @@ namespace GalriVo.Tests
         public void Catia3dXmlWithoutManifestGivesNoFile()
         {
             Assert.Null(Read(Catia3dXml(false), ".3dxml"));
+        }
+
+        #endregion
+
+        #region Through the program's mappers (RW.Geometry)
+
+        /// <summary>
+        /// Sets the mappers of these formats as Program.Main does, runs inRead, then puts the
+        /// default mappers back.
+        /// </summary>
+        private static T WithProgramMappers<T>(Func<T> inRead)
+        {
+            GalriVo.RW.Geometry.Catia3dXml.Extensions.ItemMapperStoreExtensions.AddMappers(Catia3dXmlItemMapperStore.Current);
+            StlMapperStore.Current.SetMapper(new GalriVo.RW.Geometry.Stl.HybridShapeStlMapper());
+            WavefrontObjMapperStore.Current.SetMapper(new GalriVo.RW.Geometry.WavefrontObj.HybridShapeWavefrontObjMapper());
+            E57MapperStore.Current.SetMapper(new GalriVo.RW.Geometry.E57.PointsCloudE57Mapper());
+            LasMapperStore.Current.SetMapper(new GalriVo.RW.Geometry.Las.PointsCloudLasMapper());
+            PlyMapperStore.Current.SetPointsCloudMapper(new GalriVo.RW.Geometry.Ply.PointsCloudPlyMapper());
+            PlyMapperStore.Current.SetMeshMapper(new GalriVo.RW.Geometry.Ply.MeshPlyMapper());
+            XyzMapperStore.Current.SetMapper(new GalriVo.RW.Geometry.Xyz.PointsCloudXyzMapper());
+            try
+            {
+                return inRead();
+            }
+            finally
+            {
+                Catia3dXmlItemMapperStore.Current.Clear();
+                StlMapperStore.Current.RestoreDefault();
+                WavefrontObjMapperStore.Current.RestoreDefault();
+                E57MapperStore.Current.RestoreDefault();
+                LasMapperStore.Current.RestoreDefault();
+                PlyMapperStore.Current.RestoreDefault();
+                XyzMapperStore.Current.RestoreDefault();
+            }
+        }
+
+        private static List<GalriVo.Geometry.Meshes.RenderingColoredVertex16> CloudPoints(IFile inFile)
+        {
+            inFile.GetItems(out HashSet<GalriVo.Geometry.Clouds.PointsCloud> clouds);
+            var cloud = Assert.Single(clouds);
+            return Enumerable.Range(0, cloud.PointsNumber).Select(cloud.GetVertex).OrderBy(p => p.X).ToList();
+        }
+
+        [Fact]
+        public void ProgramReadsStlAndObjIntoHybridShapes()
+        {
+            var (text, binary, obj) = WithProgramMappers(() => (Read("tetrahedron.stl"), Read(BinaryTetrahedron(), ".stl"), Read("cube.obj")));
+
+            foreach (var stl in new[] { text, binary })
+            {
+                stl.GetItems(out HashSet<GalriVo.Geometry.Shapes.HybridShape> shapes);
+                var mesh = Assert.Single(shapes).Mesh;
+                Assert.Equal(12, mesh.TriangleIndices.Count);
+                // STL is read in millimetres by default: the unit points lie 0.001 m away.
+                Assert.Equal(0.001f, mesh.Positions.Max(p => p.X), 6);
+            }
+
+            obj.GetItems(out HashSet<GalriVo.Geometry.Shapes.HybridShape> cubes);
+            var cube = Assert.Single(cubes);
+            Assert.Equal("Cube", cube.UserName);
+            Assert.Equal(36, cube.Mesh.TriangleIndices.Count);
+            Assert.Equal(24, cube.Mesh.Positions.Count);
+        }
+
+        [Fact]
+        public void ProgramReadsPointCloudsWithTheirCoordinatesAndColours()
+        {
+            var (xyz, las, e57, ply) = WithProgramMappers(() => (
+                Read("points.xyz"),
+                Read(Las12Format2(new[] { (101.5, 202.25, 3.0, (ushort)65535, (ushort)0, (ushort)51200) }), ".las"),
+                Read(E57Points(new[] { (1.5, -2.25, 3.0, (byte)255, (byte)0, (byte)0), (-4.0, 0.5, 1.0, (byte)0, (byte)0, (byte)255) }), ".e57"),
+                Read(BinaryPlyPoints(new[] { (1.5f, -2f, 3.25f, (byte)255, (byte)0, (byte)10) }), ".ply")));
+
+            var points = CloudPoints(xyz);
+            Assert.Equal(new[] { -1f, 1.5f, 4f }, points.Select(p => p.X));
+            Assert.Equal((0, 255, 0), (points[0].R, points[0].G, points[0].B));
+
+            var lasPoint = Assert.Single(CloudPoints(las));
+            Assert.Equal((101.5f, 202.25f, 3f), (lasPoint.X, lasPoint.Y, lasPoint.Z));
+            Assert.Equal((255, 0, 200), (lasPoint.R, lasPoint.G, lasPoint.B));
+
+            points = CloudPoints(e57);
+            Assert.Equal(2, points.Count);
+            Assert.Equal((-4f, 0.5f, 1f), (points[0].X, points[0].Y, points[0].Z));
+            Assert.Equal((0, 0, 255), (points[0].R, points[0].G, points[0].B));
+
+            var plyPoint = Assert.Single(CloudPoints(ply));
+            Assert.Equal((1.5f, -2f, 3.25f), (plyPoint.X, plyPoint.Y, plyPoint.Z));
+            Assert.Equal((255, 0, 10), (plyPoint.R, plyPoint.G, plyPoint.B));
+        }
+
+        [Fact]
+        public void ProgramReadsPlyMeshAnd3dxmlIntoShapes()
+        {
+            var (ply, catia) = WithProgramMappers(() => (Read("mesh.ply"), Read(Catia3dXml(true), ".3dxml")));
+
+            ply.GetItems(out HashSet<GalriVo.Geometry.Shapes.RenderingHybridShape> plyShapes);
+            Assert.Equal(4, Assert.Single(plyShapes).Renderings[0].Mesh.VertexesCount);
+
+            catia.GetItems(out HashSet<GalriVo.Geometry.Shapes.RenderingHybridShape> shapes);
+            var square = Assert.Single(shapes);
+            Assert.Equal(4, square.Renderings[0].Mesh.VertexesCount);
         }
 
         #endregion

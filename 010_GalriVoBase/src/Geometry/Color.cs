@@ -119,6 +119,14 @@ namespace GalriVo.Base.Geometry
         }
 
         /// <summary>
+        /// Initializes a new colour from channels between 0 and 1.
+        /// </summary>
+        public Color(double inR, double inG, double inB, double inA)
+            : this(DoubleToByte(inR), DoubleToByte(inG), DoubleToByte(inB), DoubleToByte(inA))
+        {
+        }
+
+        /// <summary>
         /// Initializes a new colour as a copy of another.
         /// </summary>
         public Color(Color inColor)

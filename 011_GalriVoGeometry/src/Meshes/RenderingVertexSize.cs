@@ -36,6 +36,13 @@ namespace GalriVo.Geometry.Meshes
       /// <summary>
       /// Taille des sommets contenant les positions et les couleurs.
       /// </summary>
-      Bytes16 = 16
+      Bytes16 = 16,
+
+      // Other names callers use.
+      VertexSize12 = Bytes12,
+      Vertex24 = Bytes24,
+      OneVector24 = Bytes24,
+      Vertex40 = Bytes40,
+      OneVector40Uchar = Bytes40
    }
 }
