@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using Google.Protobuf;
+using Google.Protobuf.Collections;
+using Google.Protobuf.WellKnownTypes;
+using GalriVo.Base.Storages;
 using GalriVo.Network;
 using Xunit;
 
@@ -28,6 +33,68 @@ namespace GalriVo.Tests
             {
                 return null;
             }
+        }
+
+        [Fact]
+        public void ConnectedStorageMessagesRoundTripThroughTheirParsers()
+        {
+            // Every message of the schema has its class, and the service its 24 methods.
+            var descriptor = ConnectedstorageReflection.Descriptor;
+            Assert.Equal(72, descriptor.MessageTypes.Count);
+            Assert.All(descriptor.MessageTypes, m => Assert.NotNull(m.ClrType));
+            Assert.Equal(24, descriptor.Services[0].Methods.Count);
+
+            var root = new GrpcStorageFolder { GrpcConnectorId = Guid.Empty.ToString(), GrpcPath = "/", GrpcIsRoot = true };
+            var folder = new GrpcStorageFolder { GrpcName = "models", GrpcPath = "/models", GrpcParentFolder = root };
+            var file = new GrpcStorageFile { GrpcName = "part", GrpcPath = "/models/part.stl", GrpcExt = ".stl", GrpcThumbnail = new GrpcStorageFile { GrpcPath = "/models/part.stl.png" } };
+            var reply = new GetItemsReply();
+            reply.Items.Add(new GetItemsReply.Types.GetItemReply { Folder = folder });
+            reply.Items.Add(new GetItemsReply.Types.GetItemReply { File = file });
+
+            GetItemsReply parsed = GetItemsReply.Parser.ParseFrom(reply.ToByteArray());
+
+            Assert.Equal(reply, parsed);
+            Assert.Equal(GetItemsReply.Types.GetItemReply.ItemTypeOneofCase.Folder, parsed.Items[0].ItemTypeCase);
+            Assert.Equal(GetItemsReply.Types.GetItemReply.ItemTypeOneofCase.File, parsed.Items[1].ItemTypeCase);
+            // The optional root flag keeps its presence: set on the root, absent on the child.
+            Assert.True(parsed.Items[0].Folder.GrpcParentFolder.HasGrpcIsRoot);
+            Assert.False(parsed.Items[0].Folder.HasGrpcIsRoot);
+            Assert.Equal("/models/part.stl.png", parsed.Items[1].File.Thumbnail.Path);
+
+            var licences = new GetLicensesReply();
+            licences.Licences.Add(new GrpcLicenseData { GrpcProduct = "product", GrpcQuantity = 2, GrpcExpiration = Timestamp.FromDateTime(new DateTime(2030, 1, 1, 0, 0, 0, DateTimeKind.Utc)) });
+            Assert.Equal(licences, GetLicensesReply.Parser.ParseFrom(licences.ToByteArray()));
+
+            var versions = new GetVersionsReply { ApplicationVersion = "1.0", TelmeTroId = Guid.Empty.ToString() };
+            Assert.Equal(versions, GetVersionsReply.Parser.ParseFrom(versions.ToByteArray()));
+        }
+
+        [Fact]
+        public void NetworkConnectorConfigurationsGoToTheirGrpcFormAndBack()
+        {
+            var connectorId = Guid.NewGuid();
+            var storageId = Guid.NewGuid();
+            var source = new List<IStorageConnectorConfiguration>
+            {
+                new NetworkStorageConnectorConfiguration(connectorId, "server", 5051, true, new StorageConfiguration(storageId, "/models", "Models")),
+            };
+            var grpc = new RepeatedField<GrpcStorageConnectorConfiguration>();
+            ConnectedStorageClient.Fill(source, grpc);
+
+            // Unknown connectors are added to a new list.
+            var local = new List<IStorageConnectorConfiguration>();
+            List<IStorageConnectorConfiguration> added = ConnectedStorageClient.Fill(grpc, local);
+            Assert.Empty(local);
+            var network = Assert.IsType<NetworkStorageConnectorConfiguration>(Assert.Single(added));
+            Assert.Equal(connectorId, network.ConnectorIdentifier);
+            Assert.Equal(("server", 5051, true), (network.Host, network.Port, network.UseHttps));
+            var storage = Assert.Single(network.StorageConfigurations);
+            Assert.Equal((storageId, "/models", "Models"), (storage.Identifier, storage.Path, storage.Name));
+
+            // Known connectors are updated in place: nothing added, the storage renamed.
+            grpc[0].Configurations[0].Name = "Parts";
+            Assert.Null(ConnectedStorageClient.Fill(grpc, added));
+            Assert.Equal("Parts", Assert.Single(network.StorageConfigurations).Name);
         }
 
         [Fact]
