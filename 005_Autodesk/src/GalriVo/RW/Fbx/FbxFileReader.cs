@@ -1146,7 +1146,7 @@ namespace GalriVo.RW.Fbx
           CancellationToken inCancellationToken,
           IProgress<ProgressValue> inProgress)
         {
-            if (!ApplicationContext.Current.FileHelper.FileExists(inFile))
+            if (!GalriVo.Base.Context.ApplicationContext.Current.FileHelper.FileExists(inFile))
                 return (IFile)null;
             FbxFile file = new FbxFile();
             FbxFileReader.ImportAll(file, inFile, inCancellationToken, inProgress);
