@@ -7,7 +7,7 @@ namespace GalriVo.Tests
     /// <summary>
     /// The FBX, CoreTech and SketchUp readers on their stand-ins (stubs/fbx, stubs/kernel_io, stubs/sketchup).
     /// </summary>
-    public class NativeReadersTests
+    public partial class NativeReadersTests
     {
         [Fact]
         public void FbxPropertyDisposeOfAnOwnedPropertyThrowsOnceThenReleases()
