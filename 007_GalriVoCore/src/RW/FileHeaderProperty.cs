@@ -33,6 +33,7 @@ namespace GalriVo.Core.RW
         /// success as a bool.
         /// </summary>
         byte[] Save(System.Threading.CancellationToken inCancellationToken, IProgress<Types.ProgressValue> inProgress);
+        byte[] Save(System.Threading.CancellationToken inCancellationToken);
         bool Save(System.IO.Stream inStream, System.Threading.CancellationToken inCancellationToken, IProgress<Types.ProgressValue> inProgress);
     }
 }

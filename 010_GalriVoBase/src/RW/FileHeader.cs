@@ -147,6 +147,11 @@ namespace GalriVo.Base.RW
             }
         }
 
+        public byte[] Save(CancellationToken inCancellationToken)
+        {
+            return Save(inCancellationToken, null);
+        }
+
         public bool Save(System.IO.Stream inStream, CancellationToken inCancellationToken, IProgress<GalriVo.Core.Types.ProgressValue> inProgress)
         {
             SerializableEditable tSerializable = new SerializableEditable(this);

@@ -61,6 +61,8 @@ namespace GalriVo.Base.RW
         /// <summary>Same as <see cref="GalriVoBinary"/>.</summary>
         BSerialize = GalriVoBinary,
         /// <summary>Same as <see cref="GalriVoBinary"/>.</summary>
-        File = GalriVoBinary
+        File = GalriVoBinary,
+        /// <summary>Same as <see cref="GalriVoBinary"/>: the format the scene document reader loads.</summary>
+        TextBased = GalriVoBinary
     }
 }

@@ -682,6 +682,15 @@ namespace GalriVo.Geometry.Documents
         #region ImportFromFileAsync
 
         /// <summary>
+        /// Imports a file into the current scene on layer 0 (the layer scene objects start on); the
+        /// import positioning options decide whether the assembly is moved.
+        /// </summary>
+        public Task<bool> ImportFromFileAsync(IFile inFile, string inFilename, bool inRegister, HandleContext inContext)
+        {
+            return ImportFromFileAsync(inFile, inFilename, inRegister, inContext, 0, true);
+        }
+
+        /// <summary>
         /// Imports a file into the current scene as one ImportedFileAssembly. Scene documents are
         /// merged through the ISceneDocument overload instead. A file with neither assemblies nor
         /// shapes returns false and changes nothing.
