@@ -20,6 +20,7 @@ namespace GalriVo.Tests
             ApplicationContext.GetAssemblyHelper = () => new StaticAssemblyHelper(new[] { typeof(GalriVo.Base.Stores).Assembly });
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
+            ApplicationContext.GetCryptoHelper = () => new GalriVo.Security.CryptoHelper();
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
 
             // The parts' stores that compile so far, in Program.Main's order.

@@ -1,0 +1,341 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using Google.Protobuf;
+using GalriVo.Base.Context;
+using GalriVo.Base.Extensions;
+using GalriVo.Base.Storages;
+using GalriVo.Core.RW;
+using GalriVo.Core.RW.Readers;
+using GalriVo.Network;
+using GalriVo.Network.Ftp;
+using GalriVo.Network.Repositories;
+using Xunit;
+
+namespace GalriVo.Tests
+{
+    /// <summary>
+    /// What the licensed ConnectedStorage RPCs run once the licence check has passed: the context's storages
+    /// service, called with the storage folders and files as the client sends them (the gRPC messages).
+    /// </summary>
+    public class StorageJobsTests
+    {
+        /// <summary>
+        /// A temporary folder: a.obj (with its a.obj.png preview), b.stl, notes.txt, parts/c.stl, parts/deep/d.stl.
+        /// </summary>
+        private sealed class StorageFolder : IDisposable
+        {
+            public readonly string Root = Path.Combine(Path.GetTempPath(), "galrivo-storage-" + Guid.NewGuid().ToString("N"));
+            public readonly LocalDiskStorage Storage;
+
+            public StorageFolder()
+            {
+                Directory.CreateDirectory(Path.Combine(Root, "parts", "deep"));
+                File.WriteAllText(Path.Combine(Root, "a.obj"), "o a");
+                File.WriteAllBytes(Path.Combine(Root, "a.obj.png"), new byte[] { 0x89, 0x50 });
+                File.WriteAllText(Path.Combine(Root, "b.stl"), "solid b endsolid b");
+                File.WriteAllText(Path.Combine(Root, "notes.txt"), "notes of the models folder");
+                File.WriteAllText(Path.Combine(Root, "parts", "c.stl"), "solid c");
+                File.WriteAllText(Path.Combine(Root, "parts", "deep", "d.stl"), "solid d");
+                Storage = new LocalDiskStorage(Root);
+                ApplicationContext.Current.StoragesService.Add(Storage);
+            }
+
+            /// <summary>
+            /// A folder of the storage as the client sends it back (GrpcStorageFolder, through the wire).
+            /// </summary>
+            public GrpcStorageFolder Folder(string inRelative)
+            {
+                var folder = new GrpcStorageFolder
+                {
+                    GrpcConnectorId = Storage.ConnectorId.ToString(),
+                    GrpcName = inRelative,
+                    GrpcPath = inRelative.Length == 0 ? Root : Path.Combine(Root, inRelative),
+                    GrpcIsRoot = inRelative.Length == 0
+                };
+                return GrpcStorageFolder.Parser.ParseFrom(folder.ToByteArray());
+            }
+
+            public GrpcStorageFile FileOf(IStorageFile inFile)
+            {
+                var file = new GrpcStorageFile { GrpcConnectorId = inFile.ConnectorId.ToString(), GrpcName = inFile.Name, GrpcPath = inFile.Path, GrpcExt = inFile.Ext };
+                return GrpcStorageFile.Parser.ParseFrom(file.ToByteArray());
+            }
+
+            public void Dispose()
+            {
+                ApplicationContext.Current.StoragesService.Remove(Storage);
+                Directory.Delete(Root, true);
+            }
+        }
+
+        private static string[] Paths(System.Collections.Generic.IEnumerable<IStorageItem> inItems, string inRoot)
+        {
+            return inItems.Select(i => Path.GetRelativePath(inRoot, i.Path)).ToArray();
+        }
+
+        [Fact]
+        public async Task StoragesRpcsListTheFolderTheClientNames()
+        {
+            using var folder = new StorageFolder();
+            IStoragesService service = ApplicationContext.Current.StoragesService;
+            CancellationToken none = CancellationToken.None;
+
+            // GetStorages: the folder's storage is served with its root.
+            IStorage storage = Assert.Single(service.Storages, s => s.RootFolder.Path == folder.Root);
+            Assert.Equal(LocalDiskStorageConnector.Identifier, storage.ConnectorId);
+            Assert.True(storage.RootFolder.IsRoot);
+
+            // TryFindStorageFile: a file URI inside the storage is found (with its preview); a path outside is not.
+            Assert.True(service.TryFindStorageFile(new Uri(Path.Combine(folder.Root, "a.obj")), out IStorageFile found));
+            Assert.Equal(".obj", found.Ext);
+            Assert.Equal(Path.Combine(folder.Root, "a.obj.png"), found.Thumbnail.Path);
+            Assert.False(service.TryFindStorageFile(new Uri(Path.Combine(Path.GetTempPath(), "elsewhere.stl")), out _));
+
+            GrpcStorageFolder root = folder.Folder("");
+
+            // GetItemsNumber / GetItems: the sub-folder and the files; the preview goes with its file and is not
+            // counted on its own. The RPC passes null when the client sends no extension.
+            Assert.Equal(4, await service.GetItemsNumberAsync(root, false, none, null));
+            Assert.Equal(2, await service.GetItemsNumberAsync(root, false, none, ".stl"));
+            Assert.Equal(7, await service.GetItemsNumberAsync(root, true, none, null));
+            IStorageItem[] items = await service.GetItemsAsync(root, false, none);
+            Assert.Equal(new[] { "parts", "a.obj", "b.stl", "notes.txt" }, Paths(items, folder.Root).OrderBy(p => p.Contains('.')).ThenBy(p => p, StringComparer.Ordinal));
+
+            // GetItemsCustom: filtered by extension, ordered, then paged.
+            IStorageItem[] stl = await service.GetItemsAsync(root, true, none, 0, 10, StorageItemOrderMethod.Increasing, StorageItemOrderBy.Path, ".stl");
+            Assert.Equal(new[] { "parts", "parts/deep", "b.stl", "parts/c.stl", "parts/deep/d.stl" }.Select(p => p.Replace('/', Path.DirectorySeparatorChar)).OrderBy(p => p, StringComparer.Ordinal).ToArray(),
+                         Paths(stl, folder.Root).OrderBy(p => p, StringComparer.Ordinal).ToArray());
+            IStorageItem[] page = await service.GetItemsAsync(root, false, none, 1, 2, StorageItemOrderMethod.Increasing, StorageItemOrderBy.Path, null);
+            IStorageItem[] all = await service.GetItemsAsync(root, false, none, 0, 10, StorageItemOrderMethod.Increasing, StorageItemOrderBy.Path, null);
+            Assert.Equal(4, all.Length);
+            Assert.Equal(all.Skip(1).Take(2).Select(i => i.Path), page.Select(i => i.Path));
+            IStorageItem[] decreasing = await service.GetItemsAsync(root, false, none, 0, 10, StorageItemOrderMethod.Decreasing, StorageItemOrderBy.Path, null);
+            Assert.Equal(all.Select(i => i.Path).Reverse(), decreasing.Select(i => i.Path));
+            IStorageItem[] bySize = await service.GetItemsAsync(root, false, none, 0, 10, StorageItemOrderMethod.Increasing, StorageItemOrderBy.Size, ".obj", ".stl", ".txt");
+            Assert.Equal(new[] { "a.obj", "b.stl", "notes.txt" }, Paths(bySize.Where(i => i.ItemType == StorageItemType.File), folder.Root));
+            Assert.Null(await service.GetItemsAsync(root, false, none, 4, 10, StorageItemOrderMethod.Increasing, StorageItemOrderBy.Path, null));
+
+            // GetFolders / GetFoldersNumber / GetFoldersCustom.
+            Assert.Equal(new[] { "parts" }, Paths(await service.GetFoldersAsync(root, false, none), folder.Root));
+            Assert.Equal(2, await service.GetFoldersNumberAsync(root, true, none));
+            IStorageFolder[] folders = await service.GetFoldersAsync(root, true, none, 0, 10, StorageItemOrderMethod.Decreasing);
+            Assert.Equal(new[] { Path.Combine("parts", "deep"), "parts" }, Paths(folders, folder.Root));
+            Assert.Equal(new[] { Path.Combine("parts", "deep") }, Paths(await service.GetFoldersAsync(folder.Folder("parts"), false, none), folder.Root));
+
+            // GetFiles: with the client's extensions, recursively; a filter matching nothing gives an empty list.
+            IStorageFile[] files = await service.GetFilesAsync(folder.Folder("parts"), true, none, ".stl");
+            Assert.Equal(new[] { Path.Combine("parts", "c.stl"), Path.Combine("parts", "deep", "d.stl") }, Paths(files, folder.Root).OrderBy(p => p, StringComparer.Ordinal));
+            Assert.Empty(await service.GetFilesAsync(folder.Folder("parts/deep"), false, none, ".obj"));
+
+            // A folder of a connector the server doesn't know lists nothing.
+            GrpcStorageFolder unknown = folder.Folder("");
+            unknown.GrpcConnectorId = Guid.NewGuid().ToString();
+            Assert.Null(await service.GetItemsAsync(unknown, false, none));
+            Assert.Equal(0, await service.GetItemsNumberAsync(unknown, false, none, null));
+        }
+
+        [Fact]
+        public async Task FileRpcsReadWriteAndDescribeAStorageFile()
+        {
+            using var folder = new StorageFolder();
+            IStoragesService service = ApplicationContext.Current.StoragesService;
+            CancellationToken none = CancellationToken.None;
+            IStorageFile[] files = await service.GetFilesAsync(folder.Folder(""), false, none, ".stl", ".txt");
+            GrpcStorageFile notes = folder.FileOf(files.Single(f => f.Ext == ".txt"));
+
+            // Exists / GetProperties.
+            Assert.True(await service.ExistsAsync(notes));
+            FileProperties properties = await service.GetPropertiesAsync(notes, none);
+            Assert.Equal(new FileInfo(notes.Path).Length, properties.Size);
+            Assert.Equal(DateTimeKind.Utc, properties.LastModification.Kind);
+            GrpcStorageFile missing = folder.FileOf(new LocalDiskStorageFile(LocalDiskStorageConnector.Identifier, Path.Combine(folder.Root, "gone.stl")));
+            Assert.False(await service.ExistsAsync(missing));
+            Assert.Equal(FileProperties.Empty, await service.GetPropertiesAsync(missing, none));
+
+            // ReadFile of a file no reader imports: the storage's raw stream.
+            using (Stream stream = await service.ReadFileAsync(notes, none))
+            using (var reader = new StreamReader(stream))
+                Assert.Equal("notes of the models folder", reader.ReadToEnd());
+
+            // WriteFile: the header's file gets the data chunks; the reply compares the length with BytesSended.
+            GrpcStorageFile written = folder.FileOf(service.NewStorageFile(folder.Folder("parts"), "e", "stl"));
+            Assert.Equal(Path.Combine(folder.Root, "parts", "e.stl"), written.Path);
+            byte[] data = Encoding.ASCII.GetBytes("solid e endsolid e");
+            long length;
+            using (Stream stream = await service.WriteFileAsync(written, none))
+            {
+                ByteString.CopyFrom(data, 0, 6).WriteTo(stream);
+                ByteString.CopyFrom(data, 6, data.Length - 6).WriteTo(stream);
+                length = stream.Length;
+            }
+            Assert.Equal(data.Length, length);
+            Assert.Equal(data, File.ReadAllBytes(written.Path));
+
+            // CanReadFile / GetFileHeader through the reader factory: no reader is licensed here, so none is found
+            // for the extension, the factory lets the storage answer, and there is no header to send.
+            var context = new CanReadFileContext("1.0.0", GalriVo.Base.CurrentVersions.FileVersion.ToString());
+            Assert.Null(ApplicationContext.Current.FileReaderFactory.SearchFileReaderByFileExtension(notes.Ext));
+            Assert.True((await service.CanReadFileAsync(notes, context, none)).CanReadFile);
+            Assert.Null(await service.GetFileHeaderAsync(notes, none));
+            Assert.Null(await service.OpenFileAsync(notes, none, null));
+        }
+
+        [Fact]
+        public async Task UploadAndDownloadStayInsideTheRepositoryDirectory()
+        {
+            // As UploadFile and DownloadFile do: the client's path is combined with the repository directory, the
+            // missing folder is made, the file written, then read back through the context's helpers.
+            string repositoryDirectory = TelmeTroKernel.OptionsUtilities.GetRepositoryDirectory();
+            Assert.False(string.IsNullOrEmpty(repositoryDirectory));
+            string relative = Path.Combine("galrivo-repository-" + Guid.NewGuid().ToString("N"), "models", "up.bin");
+            string filePath = Path.Combine(repositoryDirectory, relative);
+            try
+            {
+                string directory = Path.GetDirectoryName(filePath);
+                Assert.False(await ApplicationContext.Current.DirectoryHelper.DirectoryExistsAsync(directory));
+                Assert.True(await ApplicationContext.Current.DirectoryHelper.DirectoryCreateAsync(directory));
+                byte[] data = Enumerable.Range(0, 3000).Select(i => (byte)i).ToArray();
+                using (Stream stream = await ApplicationContext.Current.FileHelper.FileWriteAsync(filePath, true))
+                {
+                    ByteString.CopyFrom(data).WriteTo(stream);
+                    Assert.Equal(data.Length, stream.Length);
+                }
+
+                Assert.True(await ApplicationContext.Current.FileHelper.FileExistsAsync(filePath));
+                using (Stream stream = await ApplicationContext.Current.FileHelper.FileReadAsync(filePath))
+                using (var reader = new BinaryReader(stream))
+                    Assert.Equal(data, reader.ReadBytes(1048576));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(repositoryDirectory, relative.Split(Path.DirectorySeparatorChar)[0]), true);
+            }
+        }
+
+        /// <summary>
+        /// A Debian FTP server (python3-pyftpdlib, installed by .ci/run) sharing a temporary folder. The connector and
+        /// the repository client take a host only (FTP's port 21), so each fixture listens on port 21 of its own
+        /// loopback address (127.x.y.z), with a user and password.
+        /// </summary>
+        private sealed class FtpServer : IDisposable
+        {
+            public const string Login = "galrivo";
+            public const string Password = "ftp-Pa55";
+            public readonly string Root = Path.Combine(Path.GetTempPath(), "galrivo-ftp-" + Guid.NewGuid().ToString("N"));
+            public readonly string Host = "127.77." + Random.Shared.Next(1, 255) + "." + Random.Shared.Next(1, 255);
+            private readonly Process process;
+
+            public FtpServer()
+            {
+                Directory.CreateDirectory(Path.Combine(Root, "models", "parts"));
+                File.WriteAllText(Path.Combine(Root, "models", "a.stl"), "solid a endsolid a");
+                File.WriteAllText(Path.Combine(Root, "models", "notes.txt"), "FTP notes");
+                File.WriteAllText(Path.Combine(Root, "models", "parts", "b.stl"), "solid b");
+
+                const string python = "/usr/bin/python3";
+                Assert.True(File.Exists(python), "The FTP server can't start: " + python + " is missing (apt-get install -y python3-pyftpdlib).");
+                var start = new ProcessStartInfo(python, new[] { "-m", "pyftpdlib", "-i", Host, "-p", "21", "-d", Root, "-w", "-u", Login, "-P", Password })
+                {
+                    RedirectStandardError = true,
+                    RedirectStandardOutput = true
+                };
+                process = Process.Start(start);
+                var log = new StringBuilder();
+                process.ErrorDataReceived += (s, e) => { lock (log) log.AppendLine(e.Data); };
+                process.BeginErrorReadLine();
+                process.BeginOutputReadLine();
+
+                // Ready when port 21 answers; a server that exits or stays silent fails the test with its output.
+                for (int i = 0; i < 100; i++)
+                {
+                    if (process.HasExited)
+                        break;
+                    try
+                    {
+                        using var probe = new TcpClient();
+                        probe.Connect(IPAddress.Parse(Host), 21);
+                        return;
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
+                Dispose();
+                lock (log)
+                    Assert.Fail("The FTP server (python3 -m pyftpdlib, needs the python3-pyftpdlib package and the right to listen on port 21) can't start on " + Host + ":21: " + log);
+            }
+
+            public void Dispose()
+            {
+                if (!process.HasExited)
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
+                process.Dispose();
+                if (Directory.Exists(Root))
+                    Directory.Delete(Root, true);
+            }
+        }
+
+        [Fact]
+        public async Task FtpStorageListsAFolderAndReadsAFile()
+        {
+            using var server = new FtpServer();
+            var configuration = new FtpStorageConnectorConfiguration(Guid.NewGuid(), server.Host, FtpServer.Login, FtpServer.Password, new StorageConfiguration("/models", "Models"));
+            IStorageConnector connector = configuration.GenerateConnector(true);
+            Assert.NotNull(connector);
+            IStorage storage = Assert.Single(configuration.GenerateStorages(connector));
+            Assert.Equal("/models", storage.RootFolder.Path);
+
+            // Listing: the folder, then the files; recursively the sub-folder's file too, and filtered by extension.
+            IStorageItem[] items = await connector.GetItemsAsync(storage.RootFolder, false, CancellationToken.None);
+            Assert.Equal(new[] { "/models/parts" }, items.Where(i => i.ItemType == StorageItemType.Folder).Select(i => i.Path));
+            Assert.Equal(new[] { "/models/a.stl", "/models/notes.txt" }, items.Where(i => i.ItemType == StorageItemType.File).Select(i => i.Path).OrderBy(p => p, StringComparer.Ordinal));
+            Assert.Equal(3, connector.GetItemsNumber(storage.RootFolder, false));
+            IStorageFile[] stl = connector.GetFiles(storage.RootFolder, true, ".stl");
+            Assert.Equal(new[] { "/models/a.stl", "/models/parts/b.stl" }, stl.Select(f => f.Path).OrderBy(p => p, StringComparer.Ordinal));
+
+            // Reading: the file's bytes come through the FTP read stream; its properties and existence are the server's.
+            IStorageFile notes = items.OfType<IStorageFile>().Single(f => f.Ext == ".txt");
+            Assert.True(await connector.ExistsAsync(notes));
+            Assert.Equal(9, connector.GetProperties(notes).Size);
+            using (Stream stream = connector.ReadFile(notes, CancellationToken.None, null))
+            using (var reader = new StreamReader(stream))
+                Assert.Equal("FTP notes", reader.ReadToEnd());
+            Assert.False(connector.Exists(connector.GenerateStorageFile("/models/gone.stl")));
+
+            // A refused login: the connector can't connect, so no connector is made from the configuration.
+            var refused = new FtpStorageConnectorConfiguration(Guid.NewGuid(), server.Host, FtpServer.Login, "wrong", new StorageConfiguration("/models", "Models"));
+            Assert.ThrowsAny<Exception>(() => refused.GenerateConnector(true));
+        }
+
+        [Fact]
+        public async Task FtpRepositoryClientUploadsAndDownloadsAFile()
+        {
+            using var server = new FtpServer();
+            using var client = new FtpRepositoryClient(server.Host, FtpServer.Login, FtpServer.Password);
+            Assert.True(client.Connect(CancellationToken.None));
+
+            // Upload makes the missing remote folders; download reads back into a stream or a buffer.
+            byte[] data = Enumerable.Range(0, 5000).Select(i => (byte)i).ToArray();
+            Assert.True(await client.UploadFileAsync("/inbox/new/c.bin", data, CancellationToken.None, null));
+            Assert.Equal(data, File.ReadAllBytes(Path.Combine(server.Root, "inbox", "new", "c.bin")));
+            Assert.Equal(data, await client.DownloadFileAsync("/inbox/new/c.bin", CancellationToken.None, null));
+            using (var memory = new MemoryStream())
+            {
+                Assert.True(client.DownloadFile("/models/parts/b.stl", memory, CancellationToken.None, null));
+                Assert.Equal("solid b", Encoding.ASCII.GetString(memory.ToArray()));
+            }
+            Assert.Null(client.DownloadFile("/models/gone.stl", CancellationToken.None, null));
+        }
+    }
+}
