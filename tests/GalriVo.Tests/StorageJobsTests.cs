@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Google.Protobuf;
+using Google.Protobuf.WellKnownTypes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Storages;
@@ -154,10 +155,16 @@ namespace GalriVo.Tests
             Assert.True(await service.ExistsAsync(notes));
             FileProperties properties = await service.GetPropertiesAsync(notes, none);
             Assert.Equal(new FileInfo(notes.Path).Length, properties.Size);
-            Assert.Equal(DateTimeKind.Utc, properties.LastModification.Kind);
+            Assert.Equal(new FileInfo(notes.Path).LastWriteTimeUtc, Timestamp.FromDateTime(properties.LastModification).ToDateTime());
+            // A missing file, or one of a connector the server doesn't know, has empty properties, which the RPC
+            // still turns into its reply's Timestamp.
             GrpcStorageFile missing = folder.FileOf(new LocalDiskStorageFile(LocalDiskStorageConnector.Identifier, Path.Combine(folder.Root, "gone.stl")));
             Assert.False(await service.ExistsAsync(missing));
-            Assert.Equal(FileProperties.Empty, await service.GetPropertiesAsync(missing, none));
+            FileProperties empty = await service.GetPropertiesAsync(missing, none);
+            Assert.Equal(FileProperties.Empty, empty);
+            Assert.Equal(DateTime.MinValue, Timestamp.FromDateTime(empty.LastModification).ToDateTime());
+            missing.GrpcConnectorId = Guid.NewGuid().ToString();
+            Assert.Equal(DateTime.MinValue, Timestamp.FromDateTime((await service.GetPropertiesAsync(missing, none)).LastModification).ToDateTime());
 
             // ReadFile of a file no reader imports: the storage's raw stream.
             using (Stream stream = await service.ReadFileAsync(notes, none))

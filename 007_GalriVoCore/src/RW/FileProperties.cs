@@ -73,6 +73,6 @@ namespace GalriVo.Core.RW
         /// <summary>
         /// An empty <see cref="FileProperties"/>.
         /// </summary>
-        public static readonly FileProperties Empty = new FileProperties() { Size = 0, LastModification = DateTime.MinValue };
+        public static readonly FileProperties Empty = new FileProperties() { Size = 0, LastModification = DateTime.SpecifyKind(DateTime.MinValue, DateTimeKind.Utc) };
     }
 }
