@@ -143,6 +143,45 @@ namespace GalriVo.Tests
         }
 
         [Fact]
+        public void ServerStoragesComeFromTheStorageOptions()
+        {
+            // What the README tells: a local-disk connector configuration (path and name) or the default local
+            // folder in StoragesServiceOptions gives the server's storages service a storage of that folder.
+            using var folder = new StorageFolder();
+            ApplicationContext.Current.StoragesService.Remove(folder.Storage);
+            string other = Path.Combine(folder.Root, "parts");
+            var options = ApplicationContext.Current.OptionsManager.GetOptions<StoragesServiceOptions>();
+            string defaultPath = options.DefaultLocalDiskStoragePath;
+            var configurations = options.ConnectorConfigurations;
+            var service = new StoragesService(new LocalDiskStorageConnector(), new LibraryStorageConnector());
+            try
+            {
+                options.DefaultLocalDiskStoragePath = other;
+                options.ConnectorConfigurations = new System.Collections.Generic.List<IStorageConnectorConfiguration> { new LocalDiskStorageConnectorConfiguration(new StorageConfiguration(folder.Root, "Models")) };
+                Assert.True(service.BeforeRun());
+
+                // The configured folder comes once its connector is made (on a worker thread).
+                IStorage configured = null;
+                for (int i = 0; i < 100 && configured == null; i++)
+                {
+                    configured = service.Storages.ToArray().FirstOrDefault(s => s.Configuration != null);
+                    Thread.Sleep(configured == null ? 50 : 0);
+                }
+                Assert.NotNull(configured);
+                Assert.Equal(folder.Root, configured.RootFolder.Path);
+                Assert.Equal("Models", configured.Configuration.Name);
+                Assert.Equal(4, service.GetItemsNumber(configured.RootFolder, false));
+                Assert.Contains(service.Storages, s => s.RootFolder.Path == other);
+            }
+            finally
+            {
+                service.Shutdown();
+                options.DefaultLocalDiskStoragePath = defaultPath;
+                options.ConnectorConfigurations = configurations;
+            }
+        }
+
+        [Fact]
         public async Task FileRpcsReadWriteAndDescribeAStorageFile()
         {
             using var folder = new StorageFolder();
