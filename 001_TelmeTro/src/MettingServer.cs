@@ -326,7 +326,7 @@ namespace TelmeTro
                             var id = inReader.GetString();
 
                             var s = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
-                            if (s != null)
+                            if (s != null && metting != null)
                             {
                                 if (me == null)
                                     s.AddUser(peer, username, id, RoomRoles.User);
@@ -528,7 +528,7 @@ namespace TelmeTro
                             writer.Put((int)newUser.Roles);
                             Send(newPeer, writer);
 
-                            metting.Animator = new WhiteList(peer, newUser.Identifier);
+                            metting.Animator = new WhiteList(newPeer, newUser.Identifier);
                             System.Console.WriteLine("Animator has changed : " + metting.Animator?.Identifier);
                         }
                         break;

@@ -6,28 +6,41 @@ namespace GalriVo.Network;
 
 public class DiscoveryClient
 {
+    private readonly IPAddress discoveryAddress;
     private readonly int discoveryPort;
 
     public DiscoveryClient()
     {
+        discoveryAddress = IPAddress.Broadcast;
         discoveryPort = 15000;
     }
 
     public DiscoveryClient(int inDiscoveryPort)
     {
+        discoveryAddress = IPAddress.Broadcast;
         discoveryPort = inDiscoveryPort;
     }
 
     /// <summary>
-    /// Broadcasts one request and waits for the first reply, with no timeout, so this can block
-    /// indefinitely. Returns null if the reply is malformed.
+    /// Sends the request to one address (a known host, or loopback for a server on this machine)
+    /// instead of the broadcast address.
+    /// </summary>
+    public DiscoveryClient(IPAddress inDiscoveryAddress, int inDiscoveryPort)
+    {
+        discoveryAddress = inDiscoveryAddress;
+        discoveryPort = inDiscoveryPort;
+    }
+
+    /// <summary>
+    /// Sends one request (broadcast unless an address was given) and waits for the first reply,
+    /// with no timeout, so this can block indefinitely. Returns null if the reply is malformed.
     /// </summary>
     public async Task<DiscoveryResult?> DiscoverAsync()
     {
         using var udp = new UdpClient { EnableBroadcast = true };
         var request = System.Text.Encoding.UTF8.GetBytes(DiscoveryService.DiscoveryRequestMessage);
 
-        await udp.SendAsync(request, request.Length, new IPEndPoint(IPAddress.Broadcast, discoveryPort));
+        await udp.SendAsync(request, request.Length, new IPEndPoint(discoveryAddress, discoveryPort));
         var response = await udp.ReceiveAsync();
         var message = System.Text.Encoding.UTF8.GetString(response.Buffer);
 

@@ -65,7 +65,7 @@ namespace GalriVo.Network.Mettings
 				try
 				{
 					netManager = new NetManager(this);
-					netManager.Start(host, string.Empty, port);
+					netManager.Start();
 
 					bool connected = false;
 					// Connects once the manager reports running, then polls events every 15 ms
@@ -76,10 +76,6 @@ namespace GalriVo.Network.Mettings
 						{
 							connected = true;
 							netManager.Connect(host, port, "SomeConnectionKey");
-							// In start-and-stop mode the request goes out right after Connect,
-							// with no wait for the connection to complete.
-							if(startAndStop)
-								Send();
 						}
 
 						netManager.PollEvents();
@@ -114,6 +110,9 @@ namespace GalriVo.Network.Mettings
 			NetDataWriter writer = new NetDataWriter();
 			writer.Reset();
 			writer.Put((byte)MessageType.Diag);
+			// The server reads a room identifier and password after every kind byte: none here.
+			writer.Put(string.Empty);
+			writer.Put(string.Empty);
 			netManager.GetPeerById(0).Send(writer, DeliveryMethod.ReliableOrdered);
 		}
 
@@ -128,12 +127,15 @@ namespace GalriVo.Network.Mettings
 		#endregion //Logic
 		#region INetEventListener
 
-		#region Not Used
 		void INetEventListener.OnPeerConnected(NetPeer peer)
 		{
-
+			// In start-and-stop mode the request goes out once the connection is complete (a
+			// packet sent while the peer is still connecting is dropped).
+			if(startAndStop)
+				Send();
 		}
 
+		#region Not Used
 		void INetEventListener.OnPeerDisconnected(NetPeer peer, DisconnectInfo disconnectInfo)
 		{
 
