@@ -9,6 +9,8 @@ namespace GalriVo.Network.Mettings
 	/// Moving is Transform, Disconnect is UserDisconnect, CreateMetting is CreateRoom, JoinMetting is JoinRoom.
 	/// A recorded macro is relayed with the byte its <see cref="MacroType"/> writes, so MacroMeeting is
 	/// SendBlockManutilatePrimitive and RepositoryMetting is SendTableManutilatePrimitive.
+	/// On connection the server sends the single byte 1 (connection accepted): 1 is a kind that only the
+	/// server receives (<see cref="CreateRoom"/>), so no client reads that byte as a message it handles.
 	/// </remarks>
 	public enum MessageType : byte
 	{
@@ -18,14 +20,14 @@ namespace GalriVo.Network.Mettings
 		Transform = 0,
 
 		/// <summary>
-		/// A user leaves the meeting; the other users receive its identifier.
-		/// </summary>
-		UserDisconnect = 1,
-
-		/// <summary>
 		/// Creates a meeting (answered by <see cref="RoomCreated"/>, or <see cref="Launch"/> on failure).
 		/// </summary>
-		CreateRoom = 2,
+		CreateRoom = 1,
+
+		/// <summary>
+		/// A user leaves the meeting; the other users receive its identifier.
+		/// </summary>
+		UserDisconnect = 2,
 
 		/// <summary>
 		/// Answer to <see cref="CreateRoom"/>: status, server identifier, repository port and https flag.
