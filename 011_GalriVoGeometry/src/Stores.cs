@@ -164,6 +164,7 @@ namespace GalriVo.Geometry
             rge_types.Add(typeof(TrimmedCurve));
             rge_types.Add(typeof(Configuration));
             rge_types.Add(typeof(ConfigurationReference));
+            rge_types.Add(typeof(ConfigurationIdentifier));
             // Joint states, object states and their list types are registered one by one. A list
             // type and its item type are separate entries, and neither implies the other.
             rge_types.Add(typeof(AngleRevoluteJointState));

@@ -89,6 +89,15 @@ namespace GalriVo.Geometry.Configurations
 
 		#endregion
 
+		/// <summary>
+		/// Creates the identifier of the referenced configuration.
+		/// </summary>
+		public override IReferenceableIdentifier CreateIdentifier()
+		{
+			// A configuration has no identifier of its own; it is found again by its creation date.
+			return new ConfigurationIdentifier(Configuration);
+		}
+
 
 		#region Methods
 
