@@ -22,6 +22,7 @@ namespace GalriVo.Tests
             try
             {
                 ApplicationContext.Current.SettingsDirectory = settingsDirectory;
+                GalriVo.Base.Stores.Add();
                 TelmeTroKernel.Stores.Add();
                 var manager = ApplicationContext.Current.OptionsManager;
                 manager.Clear();
