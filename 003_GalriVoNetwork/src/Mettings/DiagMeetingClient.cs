@@ -110,7 +110,8 @@ namespace GalriVo.Network.Mettings
 			NetDataWriter writer = new NetDataWriter();
 			writer.Reset();
 			writer.Put((byte)MessageType.Diag);
-			// The server reads a room identifier and password after every kind byte: none here.
+			// Every packet the server reads carries a meeting identifier and password after its
+			// kind; the diagnostic names no meeting.
 			writer.Put(string.Empty);
 			writer.Put(string.Empty);
 			netManager.GetPeerById(0).Send(writer, DeliveryMethod.ReliableOrdered);
@@ -127,15 +128,14 @@ namespace GalriVo.Network.Mettings
 		#endregion //Logic
 		#region INetEventListener
 
+		#region Not Used
 		void INetEventListener.OnPeerConnected(NetPeer peer)
 		{
-			// In start-and-stop mode the request goes out once the connection is complete (a
-			// packet sent while the peer is still connecting is dropped).
-			if(startAndStop)
+			// In start-and-stop mode the request goes out once the connection is made.
+			if (startAndStop)
 				Send();
 		}
 
-		#region Not Used
 		void INetEventListener.OnPeerDisconnected(NetPeer peer, DisconnectInfo disconnectInfo)
 		{
 

@@ -119,6 +119,14 @@ namespace GalriVo.Base.Geometry
         }
 
         /// <summary>
+        /// Initializes a new colour from channels between 0 and 1.
+        /// </summary>
+        public Color(double inR, double inG, double inB, double inA)
+            : this(DoubleToByte(inR), DoubleToByte(inG), DoubleToByte(inB), DoubleToByte(inA))
+        {
+        }
+
+        /// <summary>
         /// Initializes a new colour as a copy of another.
         /// </summary>
         public Color(Color inColor)
@@ -212,6 +220,16 @@ namespace GalriVo.Base.Geometry
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Sets the red, green and blue channels from values between 0 and 1; alpha is kept.
+        /// </summary>
+        public void Set(double inR, double inG, double inB)
+        {
+            R = DoubleToByte(inR);
+            G = DoubleToByte(inG);
+            B = DoubleToByte(inB);
+        }
 
         /// <summary>
         /// Returns the colour as hexadecimal RRGGBBAA.
