@@ -628,13 +628,13 @@ namespace GalriVo.Tests
 
         #region LAS
 
-        private static LasRecorder ReadLas(byte[] inData)
+        private static LasRecorder ReadLas(byte[] inData, string inExtension = ".las")
         {
             var recorder = new LasRecorder();
             LasMapperStore.Current.SetMapper(recorder);
             try
             {
-                Assert.IsType<LasFile>(Read(inData, ".las"));
+                Assert.IsType<LasFile>(Read(inData, inExtension));
             }
             finally
             {
@@ -671,7 +671,7 @@ namespace GalriVo.Tests
         {
             var data = Las12Format2(new[] { (100.0, 200.0, 0.0, (ushort)0, (ushort)0, (ushort)0) });
             data[104] |= 0x80; // LASzip marks compressed point data in the point data format
-            var e = Assert.Throws<InvalidDataException>(() => ReadLas(data));
+            var e = Assert.Throws<InvalidDataException>(() => ReadLas(data, ".laz"));
             Assert.Contains("compressed", e.Message);
         }
 
