@@ -22,7 +22,6 @@ namespace GalriVo.Tests
             try
             {
                 ApplicationContext.Current.SettingsDirectory = settingsDirectory;
-                GalriVo.Base.Stores.Add();
                 TelmeTroKernel.Stores.Add();
                 var manager = ApplicationContext.Current.OptionsManager;
                 manager.Clear();

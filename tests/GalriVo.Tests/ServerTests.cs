@@ -31,28 +31,12 @@ namespace GalriVo.Tests
     {
         #region Context
 
-        private static readonly object RegisterLock = new object();
-
         /// <summary>
-        /// Registers Base's and the server's options as Program.Main does before the context runs, and
-        /// returns the server's options.
+        /// The server's options, registered by ProgramContext as Program.Main does.
         /// </summary>
         private static TelmeTroOptions ServerOptions()
         {
-            lock (RegisterLock)
-            {
-                GalriVo.Base.Stores.Add();
-                TelmeTroKernel.Stores.Add();
-
-                // The options manager lists its types once: another test may have built it before.
-                var optionsManager = ApplicationContext.Current.OptionsManager;
-                if (optionsManager.Get<TelmeTroOptions>() == null)
-                {
-                    optionsManager.Clear();
-                }
-
-                return optionsManager.Get<TelmeTroOptions>();
-            }
+            return ApplicationContext.Current.OptionsManager.Get<TelmeTroOptions>();
         }
 
         /// <summary>
@@ -61,8 +45,6 @@ namespace GalriVo.Tests
         /// </summary>
         private static IHost StartServer(out string outAddress)
         {
-            ServerOptions();
-
             IHost host = Host.CreateDefaultBuilder()
                              .ConfigureWebHostDefaults(webBuilder =>
                              {
