@@ -399,7 +399,7 @@ namespace GalriVo.RW.SketchUp
          for (var i = 0; i < fs.Count; i++)
          {
             int[] triangleIndexes = null;
-            if (mb.TryGetFaceTrianglesIndicesByFaceIndex(i, ref triangleIndexes))
+            if (mb.TryGetFaceTrianglesIndicesByFaceIndex(i, out triangleIndexes))
             {
                var f = fs[i];
                var fc = f.Color;
@@ -483,7 +483,7 @@ namespace GalriVo.RW.SketchUp
                   var l = ReadLoop(loopArray[i], out _);
                   if (l != null)
                   {
-                     innerLoops.Add(new FaceBound(l, FaceBound.FaceBoundType.Inner));
+                     innerLoops.Add(new FaceBound(l, FaceBound.FaceBoundType.Unknown));
                   }
                }
             }

@@ -192,7 +192,7 @@ namespace GalriVo.RW.CoreTech
             CT_OBJECT_TYPE type = CT_OBJECT_TYPE.CT_OBJECT_NO_TYPE;
             CT_IO_ERROR error = NativeMethods.kio_object_ask_type(inObjectId, ref type);
 
-            AssembliesAssembly assembly;
+            BaseAssembly assembly;
             if (type == CT_OBJECT_TYPE.CT_PART_TYPE)
                 assembly = new ShapesAssembly();
 
@@ -1790,7 +1790,7 @@ namespace GalriVo.RW.CoreTech
                         for (int i = 0; i < faces.Count; i++)
                         {
 
-                            if (mBrowser.TryGetFaceTrianglesIndicesByFaceIndex(i, ref triangleIndices3))
+                            if (mBrowser.TryGetFaceTrianglesIndicesByFaceIndex(i, out triangleIndices3))
                             {
                                 var face = faces[i];
                                 var faceColor = face.Color ?? finalColor;
@@ -2035,7 +2035,7 @@ namespace GalriVo.RW.CoreTech
                             uvUMax = uvRange.Max.X;
                             uvVMax = uvRange.Max.Y;
 
-                            faceSurface.GetSize(uvRange, ref size_u, ref size_v);
+                            faceSurface.GetSize(uvRange, out size_u, out size_v);
 
                             // UnitarySpanRealLenght is 1, so these values are the surface sizes
                             // themselves converted to float.
@@ -2184,7 +2184,7 @@ namespace GalriVo.RW.CoreTech
             for (int i = 0; i < faceList.Count; i++)
             {
 
-                if (mBrowser.TryGetFaceTrianglesIndicesByFaceIndex(i, ref triangleIndices3))
+                if (mBrowser.TryGetFaceTrianglesIndicesByFaceIndex(i, out triangleIndices3))
                 {
                     var face = faceList[i];
                     var faceColor = (face.Color != null) ? face.Color : finalColor;
@@ -2289,7 +2289,7 @@ namespace GalriVo.RW.CoreTech
             GalriVo.Geometry.Faces.FaceBound.FaceBoundType boundType = 0;
             bool bExternal = ((properties & CT_LOOP_PROP.CT_LOOP_PROP_EXTERNAL) == CT_LOOP_PROP.CT_LOOP_PROP_EXTERNAL);
             if (bExternal)
-                boundType = GalriVo.Geometry.Faces.FaceBound.FaceBoundType.External;
+                boundType = GalriVo.Geometry.Faces.FaceBound.FaceBoundType.Outer;
 
             CT_LIST_IO ct_edges = new CT_LIST_IO();
             List<OrientedEdge> edgeLoopClosedShapeList = null;

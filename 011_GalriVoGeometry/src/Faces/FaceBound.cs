@@ -198,6 +198,13 @@ namespace GalriVo.Geometry.Faces
             boundType = inBoundType;
             isReversed = inIsReversed;
         }
+        /// <summary>
+        /// A bound of inBoundType along inBound, not reversed.
+        /// </summary>
+        public FaceBound(Loop inBound, FaceBoundType inBoundType)
+            : this(inBound, inBoundType, false)
+        {
+        }
         /// <inheritdoc/>
         protected FaceBound(IReader inReader)
             : base(inReader)
