@@ -2,10 +2,15 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Collections.Generic;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Core.RW;
 using GalriVo.RW.Express;
 using GalriVo.RW.Express.Tokens;
+using GalriVo.RW.Geometry.Ifc.Extensions;
+using GalriVo.Geometry.Meshes.Makers;
+using GalriVo.Geometry.Meshes.Writers;
+using GalriVo.Geometry.Shapes;
 using GalriVo.RW.Ifc;
 using GalriVo.RW.Ifc.Items;
 using GalriVo.RW.Step;
@@ -50,6 +55,38 @@ public class ExpressTests
         Assert.Equal(15, step.GetItems<CartesianPoint>().Count());
         var ifc = Assert.IsType<IfcFile>(ReadThroughFactory("wall.ifc"));
         Assert.Single(ifc.GetItems<IfcProject>());
+    }
+
+    /// <summary>
+    /// Registers the IFC geometry mappers of GalriVo.RW.Geometry as Program.Main does, reads the file
+    /// through the factory's reader and meshes its one solid as the ReadFile job does; the mappers
+    /// are cleared afterwards so the other tests read the plain STEP and IFC items.
+    /// </summary>
+    private static (ManifoldSolidBrep Solid, double Volume) ReadSolid(string inName)
+    {
+        ItemMapperStore.Current.AddIfcMappers();
+        try
+        {
+            var file = ReadThroughFactory(inName);
+            file.GetItems(out HashSet<IShape> shapes);
+            var solid = Assert.Single(shapes.OfType<ManifoldSolidBrep>());
+            Assert.True(solid.GetOrCreateRendering(new RenderingMeshFWriter(), new MeshMakerParameter(1e-4, 0.1)));
+            Assert.True(solid.TryGetShapeStats(out var stats));
+            return (solid, stats.Volume);
+        }
+        finally
+        {
+            ItemMapperStore.Current.Clear();
+        }
+    }
+
+    [Fact]
+    public void IfcWallBecomesASolidWithTheWallsVolumeAndBox()
+    {
+        var (solid, volume) = ReadSolid("wall.ifc");
+        var box = solid.GetRelativeBox();
+        Assert.Equal((0.0, 0.0, 0.0, 4.0, 0.2, 3.0), (box.XMin, box.YMin, box.ZMin, box.XMax, box.YMax, Math.Round(box.ZMax, 9)));
+        Assert.Equal(2.4, volume, 6);
     }
 
     [Fact]
