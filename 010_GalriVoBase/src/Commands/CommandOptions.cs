@@ -91,6 +91,92 @@ namespace GalriVo.Base.Commands
         /// <summary>
         /// THE COMMAND CAN BE RERUN
         /// </summary>
-        SupportRerun = 0x00040000
+        SupportRerun = 0x00040000,
+
+        // Other-version names of existing options, same meaning (callers elsewhere use these names).
+        /// <summary>Same as <see cref="SupportMacro"/>.</summary>
+        RegisterInMacro = SupportMacro,
+        AllowMacroRecord = SupportMacro,
+        RecordMacro = SupportMacro,
+        Recordable = SupportMacro,
+        CanAddToMacro = SupportMacro,
+        /// <summary>Same as <see cref="SupportRerun"/>.</summary>
+        Repeatable = SupportRerun,
+        CanBeRepeated = SupportRerun,
+        Renewable = SupportRerun,
+        UseUnlimitedRepeats = SupportRerun,
+        /// <summary>Same as <see cref="DoNotSupportUndoRedo"/>.</summary>
+        NoHistory = DoNotSupportUndoRedo,
+        /// <summary>Same as <see cref="ModifyCurrentDocument"/>.</summary>
+        AffectDirtyState = ModifyCurrentDocument,
+        AffectSavingState = ModifyCurrentDocument,
+        Writable = ModifyCurrentDocument,
+        /// <summary>Same as <see cref="DoNotSupportCurrentDocumentModification"/>.</summary>
+        ViewOnly = DoNotSupportCurrentDocumentModification,
+        /// <summary>Same as <see cref="DoNotSupportAcceptReject"/>.</summary>
+        OneClick = DoNotSupportAcceptReject,
+        InstantInvoke = DoNotSupportAcceptReject,
+        /// <summary>Same as <see cref="CanBeExecutedDuringAnotherCommandExecution"/>.</summary>
+        InvokeWithBlockedCommands = CanBeExecutedDuringAnotherCommandExecution,
+        // Undo/redo support and staying out of macros are Base's defaults (only DoNotSupportUndoRedo and SupportMacro change them), so these are None.
+        Undoable = None,
+        Redoable = None,
+        UndoRedo = None,
+        RegisterInUndoRedo = None,
+        RegisterMacroInUndoRedo = None,
+        IsUndoable = None,
+        EnableUndo = None,
+        CanAddToUndoRedoList = None,
+        UndoableSpecifier = None,
+        AffectHistory = None,
+        UndoPerformed = None,
+        IsExceptedFromMacro = None,
+        ExecuteOutsideMacro = None,
+        // Options of another version's command host (menus, command bars, views, selection and document requirements, refreshes, checks, logging, recent/favorite lists) that Base's commands have no concept of: None, they change nothing here.
+        CloseCurrentOnDone = None,
+        UniqueSelection = None,
+        DoesNotReset = None,
+        WantFocus = None,
+        RequireDocument = None,
+        RequireSelection = None,
+        RequiresSelection = None,
+        DisplayInTitle = None,
+        NoPreview = None,
+        ShowInSettingsCommandBar = None,
+        SetImageToMenuItem = None,
+        SetTitleToCommandBarItem = None,
+        Executable = None,
+        System = None,
+        Multioccurence = None,
+        RefreshViewports = None,
+        RefreshDocuments = None,
+        RefreshLayers = None,
+        KeepAlive = None,
+        Dialog = None,
+        HasAtLeastOneValidEntityObserver = None,
+        NeedsFrameAction = None,
+        RequiresParameter = None,
+        DockableView = None,
+        DocumentContext = None,
+        DocumentCanBeChanged = None,
+        SceneDocumentContext = None,
+        HasViews = None,
+        NoDocument = None,
+        UseCurrentCommand = None,
+        AutoAppendScene = None,
+        AutoAppendSceneSelection = None,
+        ControlsForbidden = None,
+        Enabled = None,
+        RootMenu = None,
+        RootToolBar = None,
+        Cancellable = None,
+        Trigger = None,
+        AffectEditingState = None,
+        LogEnabled = None,
+        CheckApplicationOperationAllowed = None,
+        CheckCanEdit = None,
+        CheckCanRemove = None,
+        DontRegisterInRecentlyUsedCommands = None,
+        DontRegisterInFavoritesCommands = None
     }
 }

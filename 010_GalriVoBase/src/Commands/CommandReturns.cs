@@ -28,6 +28,23 @@ namespace GalriVo.Base.Commands
         /// <summary>
         /// The command ends with its changes kept.
         /// </summary>
-        Redo = 0x1000
+        Redo = 0x1000,
+
+        // Other-version names of existing returns, same meaning (callers elsewhere use these names).
+        // Base has no disabling of a failed command, so FailedAndDisable is Error.
+        OK = Ok,
+        Success = Ok,
+        Done = Ok,
+        DoneNotToBeAborted = Ok,
+        Ended = Ok,
+        Yes = Ok,
+        Cancelled = Cancel,
+        Abort = Cancel,
+        Refuse = Cancel,
+        Failed = Error,
+        FailedAndDisable = Error,
+        InvalidParameters = Error,
+        InvalidParameter = Error,
+        InvalidInputParameter = Error
     }
 }

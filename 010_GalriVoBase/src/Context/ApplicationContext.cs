@@ -3294,9 +3294,13 @@ namespace GalriVo.Base.Context
         /// <returns>The message box result.</returns>
         public static MsgBoxReturn MessageBox(object inOwner, string inTitle, string inText, MsgBoxButton inMsgBoxButton, MsgBoxIcon inMsgBoxIcon, MsgBoxReturn inDefaultMsgBoxReturn)
         {
+            // Positive stands for the box's positive button: Yes on Yes/No boxes, Ok on Ok boxes
+            var positive = inMsgBoxButton == MsgBoxButton.YesNo || inMsgBoxButton == MsgBoxButton.YesNoCancel ? MsgBoxReturn.Yes : MsgBoxReturn.Ok;
+            var askedPositive = inDefaultMsgBoxReturn == MsgBoxReturn.Positive;
+
             if (MsgBox == null)
             {
-                return MsgBoxReturn.Ok;
+                return askedPositive ? MsgBoxReturn.Positive : MsgBoxReturn.Ok;
             }
 
             MsgBoxParameters parameters = new MsgBoxParameters()
@@ -3305,13 +3309,14 @@ namespace GalriVo.Base.Context
                 Text = inText,
                 Button = inMsgBoxButton,
                 Icon = inMsgBoxIcon,
-                DefaultButton = inDefaultMsgBoxReturn,
+                DefaultButton = askedPositive ? positive : inDefaultMsgBoxReturn,
                 CustomTextFirstButton = null,
                 CustomTextSecondButton = null,
                 CustomTextThirdButton = null,
             };
 
-            return MsgBox(inOwner, parameters);
+            var result = MsgBox(inOwner, parameters);
+            return askedPositive && result == positive ? MsgBoxReturn.Positive : result;
         }
 
         /// <summary>

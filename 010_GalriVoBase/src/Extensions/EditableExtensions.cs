@@ -1249,6 +1249,11 @@ namespace GalriVo.Base.Extensions
 
  
         /// <summary>
+        /// Creates and attaches an view of the specified view model, with no view creation options
+        /// </summary>
+        public static CommandReturns Edit(this ICommandContext inContext) => inContext.Edit(ViewCreationOptions.None);
+
+        /// <summary>
         /// Creates and attaches an view of the specified view model
         /// </summary>
         public static CommandReturns Edit(this ICommandContext inContext, ViewCreationOptions inViewCreationOptions)

@@ -140,7 +140,12 @@ namespace GalriVo.Base.UI
         /// <summary>   An enum constant representing the ok option. </summary>
         Ok,
         /// <summary>   An enum constant representing the cancel option. </summary>
-        Cancel
+        Cancel,
+        /// <summary>
+        /// The positive answer of whatever box is shown: ApplicationContext.MessageBox shows it as
+        /// Yes on Yes/No boxes and Ok on Ok boxes, and gives Positive back when that button is chosen.
+        /// </summary>
+        Positive
     }
 
     /// <summary>   A parameters for the open file dialog. </summary>

@@ -335,6 +335,12 @@ namespace GalriVo.Geometry.Scenes
         void AddLayer(Layer inLayer, bool inRegister, HandleContext inContext, bool inManageUndoRedo);
 
         /// <summary>
+        /// Adds the layer in the scene, registered in the default handle context, with undo/redo.
+        /// </summary>
+        /// <param name="inLayer">The layer.</param>
+        void AddLayer(Layer inLayer) => AddLayer(inLayer, true, HandleContext.Default, true);
+
+        /// <summary>
         /// Removes the layer from the scene.
         /// </summary>
         /// <param name="inLayer">The layer.</param>
