@@ -42,7 +42,8 @@ public class ExpressTests
     {
         GalriVo.Base.Stores.Add();
         GalriVo.RW.Stores.Add();
-        var reader = new FileReaderFactory().GetAllFileReaders().First(r => r.FileExtensions != null
+        // The CoreTech readers (priority 1) claim .step and .ifc too; these tests read through GalriVo.RW's own.
+        var reader = new FileReaderFactory().GetAllFileReaders().First(r => r.GetType().Assembly == typeof(StepFile).Assembly && r.FileExtensions != null
             && r.FileExtensions.Any(e => e.Ext.Equals(Path.GetExtension(inName), StringComparison.OrdinalIgnoreCase)));
         using var stream = File.OpenRead(DataPath(inName));
         return reader.TryReadFile(null, stream, CancellationToken.None, null);

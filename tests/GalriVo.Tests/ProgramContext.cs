@@ -17,14 +17,21 @@ namespace GalriVo.Tests
         [ModuleInitializer]
         internal static void Initialize()
         {
-            ApplicationContext.GetAssemblyHelper = () => new StaticAssemblyHelper(new[] { typeof(GalriVo.Base.Stores).Assembly });
+            ApplicationContext.GetAssemblyHelper = () => new StaticAssemblyHelper(new[] { typeof(GalriVo.Base.Stores).Assembly, typeof(GalriVo.RW.Stores).Assembly, typeof(GalriVo.RW.SketchUp.Stores).Assembly, typeof(TelmeTro.ArgsUtilities).Assembly });
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetCryptoHelper = () => new GalriVo.Security.CryptoHelper();
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
 
+            // Settings of this run only, in a folder of its own, as the program keeps them in its settings directory.
+            ApplicationContext.Current.SettingsDirectory = System.IO.Directory.CreateTempSubdirectory("galrivo-tests-").FullName;
+
             // The parts' stores that compile so far, in Program.Main's order.
             GalriVo.Base.Stores.Add();
+            GalriVo.RW.Stores.Add();
+            GalriVo.RW.CoreTech.Stores.Add();
+            GalriVo.RW.Fbx.Stores.Add();
+            GalriVo.RW.SketchUp.Stores.Add();
             GalriVo.Security.Stores.Add();
             TelmeTroKernel.Stores.Add();
         }
