@@ -242,6 +242,35 @@ namespace GalriVo.Geometry.Curves
       curve.ReverseDirection(inManageUndoRedo);
     }
 
+    /// <summary>
+    /// The topology is the base curve's, as for the other curves that wrap one.
+    /// </summary>
+    public override Topology GetTopology()
+    {
+      return curve == null ? Topology.Unknown : curve.GetTopology();
+    }
+
+    /// <summary>
+    /// The point is mapped to the surface's (U, V), which the base curve projects onto in
+    /// parameter space.
+    /// </summary>
+    public override double FindParameterOfProjection(Base::Geometry.Point inPoint)
+    {
+      double u, v;
+      basisSurface.GetParameters(inPoint, out u, out v);
+      return curve.FindParameterOfProjection(new Base::Geometry.Point(u, v, 0d));
+    }
+
+    /// <summary>
+    /// A surface cannot be placed in a frame, so the absolute copy is this curve's 3D polyline,
+    /// taken with the mesh makers' default tolerances, copied into the frame.
+    /// </summary>
+    public override Curve CopyAbsolute(Base::Geometry.Frame inFrame)
+    {
+      var parameter = Geometry::Meshes.Makers.MeshMakerParameter.Default;
+      return GetPolyline(parameter.LinearTolerance, parameter.AngularTolerance, null).CopyAbsolute(inFrame);
+    }
+
     public override Base::Geometry.Point GetPoint(double inParameter)
     {
       // The base curve is evaluated in the surface's parameter space, so its X and Y are read as
