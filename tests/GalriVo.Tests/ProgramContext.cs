@@ -17,7 +17,7 @@ namespace GalriVo.Tests
         [ModuleInitializer]
         internal static void Initialize()
         {
-            ApplicationContext.GetAssemblyHelper = () => new StaticAssemblyHelper(new[] { typeof(GalriVo.Base.Stores).Assembly, typeof(GalriVo.RW.Stores).Assembly, typeof(GalriVo.RW.SketchUp.Stores).Assembly, typeof(TelmeTro.ArgsUtilities).Assembly });
+            ApplicationContext.GetAssemblyHelper = () => new StaticAssemblyHelper(new[] { typeof(GalriVo.Base.Stores).Assembly, typeof(GalriVo.Geometry.Stores).Assembly, typeof(GalriVo.RW.Stores).Assembly, typeof(GalriVo.RW.Geometry.Step.Extensions.ItemMapperStoreExtensions).Assembly, typeof(GalriVo.RW.SketchUp.Stores).Assembly, typeof(TelmeTro.ArgsUtilities).Assembly });
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetCryptoHelper = () => new GalriVo.Security.CryptoHelper();
@@ -26,8 +26,9 @@ namespace GalriVo.Tests
             // Settings of this run only, in a folder of its own, as the program keeps them in its settings directory.
             ApplicationContext.Current.SettingsDirectory = System.IO.Directory.CreateTempSubdirectory("galrivo-tests-").FullName;
 
-            // The parts' stores that compile so far, in Program.Main's order.
+            // The parts' stores, in Program.Main's order.
             GalriVo.Base.Stores.Add();
+            GalriVo.Geometry.Stores.Add();
             GalriVo.RW.Stores.Add();
             GalriVo.RW.CoreTech.Stores.Add();
             GalriVo.RW.Fbx.Stores.Add();

@@ -20,7 +20,7 @@ namespace GalriVo.Geometry.Animations.Clips
     /// </summary>
     [DebuggerDisplay(nameof(GroupVisibilityClip) + " {" + nameof(Description) + "}")]
     [KnownType(nameof(GetKnownType))]
-    [DataContract(IsReference = true, Namespace = Edition.CurrentVersionDataContractNamespace)]
+    [DataContract(Namespace = Edition.CurrentVersionDataContractNamespace)]
     public class GroupVisibilityClip : Clip<BoolKeyFrame>, IEquatable<GroupVisibilityClip>
     {
         /// <summary>

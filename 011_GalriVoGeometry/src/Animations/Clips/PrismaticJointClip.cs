@@ -19,7 +19,7 @@ namespace GalriVo.Geometry.Animations.Clips
     /// </summary>
     [DebuggerDisplay(nameof(PrismaticJointClip) + " {" + nameof(Description) + "}")]
     [KnownType(nameof(GetKnownType))]
-    [DataContract(IsReference = true, Namespace = Edition.CurrentVersionDataContractNamespace)]
+    [DataContract(Namespace = Edition.CurrentVersionDataContractNamespace)]
     public class PrismaticJointClip : SceneObjectClip<PrismaticJointDefinition, DoubleKeyFrame>, IEquatable<PrismaticJointClip>
     {
         /// <summary>

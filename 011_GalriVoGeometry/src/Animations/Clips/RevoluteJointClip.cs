@@ -18,7 +18,7 @@ namespace GalriVo.Geometry.Animations.Clips
     /// </summary>
     [DebuggerDisplay(nameof(RevoluteJointClip) + " {" + nameof(Description) + "}")]
     [KnownType(nameof(GetKnownType))]
-    [DataContract(IsReference = true, Namespace = Edition.CurrentVersionDataContractNamespace)]
+    [DataContract(Namespace = Edition.CurrentVersionDataContractNamespace)]
     public class RevoluteJointClip : SceneObjectClip<RevoluteJointDefinition, DoubleKeyFrame>, IEquatable<RevoluteJointClip>
     {
         /// <summary>

@@ -17,7 +17,7 @@ namespace GalriVo.Geometry.Animations.Clips
     /// Defines an abstract <see cref="ClipGroup"/> that contains a list of <see cref="ISceneObject"/>, derived classes.
     /// </summary>
     [KnownType(nameof(GetKnownType))]
-    [DataContract(IsReference = true, Namespace = Edition.CurrentVersionDataContractNamespace)]
+    [DataContract(Namespace = Edition.CurrentVersionDataContractNamespace)]
     public abstract class SceneObjectListClipGroup<TSceneObject> : ClipGroup, ISceneObjectListClipGroup, IEquatable<SceneObjectListClipGroup<TSceneObject>> where TSceneObject : class, ISceneObject
     {
         private const PropertyModifications SceneObjectListPM = PropertyModifications.AddRemove;
