@@ -29,9 +29,8 @@ namespace GalriVo.Base.Core
 
     protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
     {
-      // With no context captured (null) this check is true only on threads that also have none; a
-      // change from any other thread then reaches Send on a null reference.
-      if (synchronizationContext == SynchronizationContext.Current)
+      // With no context captured (null) the change is raised on the calling thread.
+      if (synchronizationContext == null || synchronizationContext == SynchronizationContext.Current)
         RaiseCollectionChanged(e);
       else
         synchronizationContext.Send(RaiseCollectionChanged, e);
@@ -39,7 +38,7 @@ namespace GalriVo.Base.Core
 
     protected override void OnPropertyChanged(PropertyChangedEventArgs e)
     {
-      if (synchronizationContext == SynchronizationContext.Current)
+      if (synchronizationContext == null || synchronizationContext == SynchronizationContext.Current)
         RaisePropertyChanged(e);
       else
         synchronizationContext.Send(RaisePropertyChanged, e);
