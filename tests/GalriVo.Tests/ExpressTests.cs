@@ -40,8 +40,7 @@ public class ExpressTests
     /// </summary>
     private static IFile ReadThroughFactory(string inName)
     {
-        GalriVo.Base.Stores.Add();
-        GalriVo.RW.Stores.Add();
+        // The stores are registered once, as Program.Main does (ProgramContext).
         // The CoreTech readers (priority 1) claim .step and .ifc too; these tests read through GalriVo.RW's own.
         var reader = new FileReaderFactory().GetAllFileReaders().First(r => r.GetType().Assembly == typeof(StepFile).Assembly && r.FileExtensions != null
             && r.FileExtensions.Any(e => e.Ext.Equals(Path.GetExtension(inName), StringComparison.OrdinalIgnoreCase)));
