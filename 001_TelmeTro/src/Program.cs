@@ -175,6 +175,8 @@ namespace TelmeTro
             GalriVo.RW.CoreTech.Stores.Add();
             GalriVo.RW.Fbx.Stores.Add();
             GalriVo.RW.SketchUp.Stores.Add();
+            // The FTP and network connector configurations that the storage options and SetOptions save.
+            GalriVo.Network.Stores.Add();
             GalriVo.Security.Stores.Add();
             TelmeTroKernel.Stores.Add();
 

@@ -1789,7 +1789,8 @@ namespace GalriVo.Network
             string hostAddress = ResolveAddress(host).ToString();
             var outChannel = GrpcChannel.ForAddress(String.Format("{0}://{1}:{2}", scheme, hostAddress, port), new GrpcChannelOptions
             {
-                HttpHandler = new GrpcWebHandler(new HttpClientHandler())
+                // The server's Kestrel speaks HTTP/1.1 only: gRPC-Web over HTTP/2 is refused (HTTP_1_1_REQUIRED).
+                HttpHandler = new GrpcWebHandler(new HttpClientHandler()) { HttpVersion = HttpVersion.Version11 }
             });
             return outChannel;
         }

@@ -21,6 +21,8 @@ namespace GalriVo.Tests
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetCryptoHelper = () => new GalriVo.Security.CryptoHelper();
+            // No clipboard for a service: Program.Main's factory returns null.
+            ApplicationContext.GetWindowsClipboardHelper = () => null;
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
 
             // Settings of this run only, in a folder of its own, as the program keeps them in its settings directory.
@@ -33,6 +35,7 @@ namespace GalriVo.Tests
             GalriVo.RW.CoreTech.Stores.Add();
             GalriVo.RW.Fbx.Stores.Add();
             GalriVo.RW.SketchUp.Stores.Add();
+            GalriVo.Network.Stores.Add();
             GalriVo.Security.Stores.Add();
             TelmeTroKernel.Stores.Add();
         }

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading;
 using GalriVo.Base.Context;
+using GalriVo.Core.Logs;
 using GalriVo.Network;
 using Grpc.Core;
 using Grpc.Net.Client;
@@ -111,6 +112,36 @@ namespace GalriVo.Tests
 
             Assert.Equal(StatusCode.Unknown, error.StatusCode);
             Assert.Equal("License", error.Status.Detail);
+        }
+
+        [Fact]
+        public void NetworkStorageConnectorReachesTheServerAndReportsTheLicenceRefusal()
+        {
+            using IHost host = StartServer(out string address);
+            var uri = new Uri(address);
+            var configuration = new NetworkStorageConnectorConfiguration(uri.Host, uri.Port, false);
+
+            // Connecting asks GetVersions: the connector takes the server's identifier as its own.
+            var connector = Assert.IsType<NetworkStorageConnector>(configuration.GenerateConnector(true));
+            Assert.Equal(ServerOptions().TelmeTroIdentifier, connector.Id);
+
+            // A gated call: the connector answers nothing and logs the server's refusal.
+            var logged = new List<string>();
+            LogAddedEventHandler onLog = m => { lock (logged) logged.Add(m); };
+            ApplicationContext.Current.LogService.LogAdded += onLog;
+            try
+            {
+                Assert.Null(connector.GetAvailableFileExts(null, null));
+            }
+            finally
+            {
+                ApplicationContext.Current.LogService.LogAdded -= onLog;
+            }
+            Assert.Contains("No valid license on GalriVo'Server", logged);
+
+            // A server that doesn't answer: no connector is made.
+            host.StopAsync().Wait();
+            Assert.Null(configuration.GenerateConnector(true));
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -10,10 +11,19 @@ using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using GalriVo.Base.Context;
+using GalriVo.Base.RW;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Storages;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
+using GalriVo.Geometry.Documents;
+using GalriVo.Geometry.Handles;
+using GalriVo.Geometry.Meshes.Makers;
+using GalriVo.Geometry.Meshes.Writers;
+using GalriVo.Geometry.Scenes;
+using GalriVo.Geometry.Shapes;
+using GalriVo.RW.Geometry.WavefrontObj;
+using GalriVo.RW.WavefrontObj;
 using GalriVo.Network;
 using GalriVo.Network.Ftp;
 using GalriVo.Network.Repositories;
@@ -182,6 +192,38 @@ namespace GalriVo.Tests
         }
 
         [Fact]
+        public async Task FtpAndNetworkStorageConfigurationsAreSavedInTheOptionsAndReadBack()
+        {
+            // As SetOptions saves them (the README's storage options): this needs the configurations Program.Main
+            // registers through GalriVo.Network.Stores; without them the save fails.
+            string before = ApplicationContext.Current.SettingsDirectory;
+            ApplicationContext.Current.SettingsDirectory = Directory.CreateTempSubdirectory("galrivo-options-").FullName;
+            try
+            {
+                var manager = new GalriVo.Base.Options.OptionsManager();
+                Assert.True(manager.Load());
+                manager.GetOptions<StoragesServiceOptions>().ConnectorConfigurations = new List<IStorageConnectorConfiguration>
+                {
+                    new FtpStorageConnectorConfiguration(Guid.NewGuid(), "ftp.example", "user", "secret", new StorageConfiguration("/models", "Models")),
+                    new NetworkStorageConnectorConfiguration("server.example", 5050, false)
+                };
+                Assert.True(await manager.SaveAsync());
+
+                var again = new GalriVo.Base.Options.OptionsManager();
+                Assert.True(again.Load());
+                var read = again.GetOptions<StoragesServiceOptions>().ConnectorConfigurations;
+                var ftp = Assert.IsType<FtpStorageConnectorConfiguration>(read[0]);
+                Assert.Equal("/models", Assert.Single(ftp.StorageConfigurations).Path);
+                Assert.Equal(5050, Assert.IsType<NetworkStorageConnectorConfiguration>(read[1]).Port);
+            }
+            finally
+            {
+                Directory.Delete(ApplicationContext.Current.SettingsDirectory, true);
+                ApplicationContext.Current.SettingsDirectory = before;
+            }
+        }
+
+        [Fact]
         public async Task FileRpcsReadWriteAndDescribeAStorageFile()
         {
             using var folder = new StorageFolder();
@@ -231,6 +273,62 @@ namespace GalriVo.Tests
             Assert.True((await service.CanReadFileAsync(notes, context, none)).CanReadFile);
             Assert.Null(await service.GetFileHeaderAsync(notes, none));
             Assert.Null(await service.OpenFileAsync(notes, none, null));
+        }
+
+        [Fact]
+        public async Task ReadFileImportsAModelAndSendsItsSceneTextBased()
+        {
+            using var folder = new StorageFolder();
+            IStoragesService service = ApplicationContext.Current.StoragesService;
+            CancellationToken none = CancellationToken.None;
+            foreach (string name in new[] { "cube.obj", "cube.mtl" })
+                File.Copy(Path.Combine(AppContext.BaseDirectory, "Data", "Formats", name), Path.Combine(folder.Root, name));
+            Assert.True(service.TryFindStorageFile(new Uri(Path.Combine(folder.Root, "cube.obj")), out IStorageFile found));
+            GrpcStorageFile file = folder.FileOf(found);
+
+            // Without a licence the factory gives no reader: OpenFileAsync answers null and ReadFile sends the raw file.
+            Assert.Null(await service.OpenFileAsync(file, none, null));
+
+            // Behind the check: the reader the factory picks for the extension reads the file with the program's mapper.
+            IFileReaderFactory factory = ApplicationContext.Current.FileReaderFactory;
+            IFileReader reader = factory.GetAllFileReaders().First(r => (r.ExcludePlatforms == null || !r.ExcludePlatforms.Contains(ApplicationContext.Current.Platform))
+                && r.FileExtensions != null && r.FileExtensions.Any(e => e.Ext.Equals(file.Ext, StringComparison.OrdinalIgnoreCase)));
+            WavefrontObjMapperStore.Current.SetMapper(new HybridShapeWavefrontObjMapper());
+            IFile fileRead;
+            try
+            {
+                fileRead = reader.TryReadFile(factory, file.Path, none, null);
+            }
+            finally
+            {
+                WavefrontObjMapperStore.Current.RestoreDefault();
+            }
+
+            // Then as ReadFile: boxes of the read shapes, import into a scene document, renderings, TextBased save.
+            fileRead.GetItems(out HashSet<IShape> items);
+            Assert.Single(items).GetRelativeBox();
+            var document = new SceneDocument(0.001, 0.1);
+            document.SetUserNameRaw(file.Name);
+            var scene = new Scene();
+            document.SetRootRaw(scene);
+            scene.SetDocumentRaw(document);
+            var meshParameters = new MeshMakerParameter(document.LinearTolerance, document.AngularTolerance);
+            Assert.True(await document.ImportFromFileAsync(fileRead, file.Name, false, new HandleContext { Parameters = meshParameters }));
+            var shapes = new HashSet<IShape>(document.Scene.ShapeList);
+            shapes.RemoveWhere(s => s.IsOccurrence);
+            Assert.All(shapes, s => Assert.True(s.GetOrCreateRendering(new RenderingMeshFWriter(), meshParameters)));
+            byte[] saved;
+            using (var memory = new MemoryStream())
+            {
+                Assert.True(document.Save(memory, SerializerType.TextBased, none, null));
+                saved = memory.ToArray();
+            }
+
+            // The reply is labelled .RctAsm: read back by that extension's reader, it holds the imported cube.
+            var loaded = Assert.IsType<SceneDocument>(new SceneDocumentReader().TryReadFile(factory, new MemoryStream(saved), none, null));
+            IShape cube = Assert.Single(loaded.Scene.ShapeList);
+            Assert.Equal("Cube", cube.UserName);
+            Assert.Equal((1.0, 1.0, 1.0), (cube.GetRelativeBox().XSpan, cube.GetRelativeBox().YSpan, cube.GetRelativeBox().ZSpan));
         }
 
         [Fact]
