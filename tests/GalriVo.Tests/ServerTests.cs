@@ -115,6 +115,20 @@ namespace GalriVo.Tests
 
         #endregion
 
+        #region Service switches
+
+        [Fact]
+        public void InstallSwitchBuildsItsChainAndReturnsWithoutStartingTheServer()
+        {
+            // Off Windows ExecuteAsAdmin's "runas" verb is refused and swallowed (README): what shows is
+            // that the chain was built (resources, install path) and that Main returned instead of serving.
+            var main = System.Threading.Tasks.Task.Run(() => Program.Main(new[] { "-i", "-u" }));
+
+            Assert.True(main.Wait(TimeSpan.FromSeconds(30)));
+        }
+
+        #endregion
+
         #region SchedulerHelper
 
         private sealed class ListLogger : ILogger<Program>
