@@ -21,6 +21,8 @@ namespace GalriVo.Tests
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetCryptoHelper = () => new GalriVo.Security.CryptoHelper();
+            // No clipboard is available to a service (the context's default delegate throws).
+            ApplicationContext.GetWindowsClipboardHelper = () => null;
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
 
             // Settings of this run only, in a folder of its own, as the program keeps them in its settings directory.
