@@ -8,6 +8,7 @@ using GalriVo.Core.RW;
 using GalriVo.RW.Express;
 using GalriVo.RW.Express.Tokens;
 using GalriVo.RW.Geometry.Ifc.Extensions;
+using GalriVo.RW.Geometry.Step.Extensions;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Meshes.Writers;
 using GalriVo.Geometry.Shapes;
@@ -58,13 +59,14 @@ public class ExpressTests
     }
 
     /// <summary>
-    /// Registers the IFC geometry mappers of GalriVo.RW.Geometry as Program.Main does, reads the file
+    /// Registers the IFC and STEP geometry mappers of GalriVo.RW.Geometry as Program.Main does, reads the file
     /// through the factory's reader and meshes its one solid as the ReadFile job does; the mappers
     /// are cleared afterwards so the other tests read the plain STEP and IFC items.
     /// </summary>
     private static (ManifoldSolidBrep Solid, double Volume) ReadSolid(string inName)
     {
         ItemMapperStore.Current.AddIfcMappers();
+        ItemMapperStore.Current.AddStepMappers();
         try
         {
             var file = ReadThroughFactory(inName);
@@ -87,6 +89,16 @@ public class ExpressTests
         var box = solid.GetRelativeBox();
         Assert.Equal((0.0, 0.0, 0.0, 4.0, 0.2, 3.0), (box.XMin, box.YMin, box.ZMin, box.XMax, box.YMax, Math.Round(box.ZMax, 9)));
         Assert.Equal(2.4, volume, 6);
+    }
+
+    [Fact]
+    public void StepBlockBecomesASolidWithTheBlocksVolumeAndBox()
+    {
+        // The block is 10 x 20 x 30 mm; the file's length unit is the millimetre.
+        var (solid, volume) = ReadSolid("block.step");
+        var box = solid.GetRelativeBox();
+        Assert.Equal((0.0, 0.0, 0.0, 0.01, 0.02, 0.03), (box.XMin, box.YMin, box.ZMin, Math.Round(box.XMax, 9), Math.Round(box.YMax, 9), Math.Round(box.ZMax, 9)));
+        Assert.Equal(6e-6, volume, 1e-12);
     }
 
     [Fact]
