@@ -21,7 +21,7 @@ namespace GalriVo.Tests
             ApplicationContext.GetDirectoryHelper = () => new TelmeTro.Helpers.DirectoryHelper();
             ApplicationContext.GetFileHelper = () => new TelmeTro.Helpers.FileHelper();
             ApplicationContext.GetCryptoHelper = () => new GalriVo.Security.CryptoHelper();
-            // No clipboard for a service: Program.Main's factory returns null.
+            // No clipboard is available to a service (the context's default delegate throws).
             ApplicationContext.GetWindowsClipboardHelper = () => null;
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
 
