@@ -326,9 +326,12 @@ namespace GalriVo.Tests
 
             // The reply is labelled .RctAsm: read back by that extension's reader, it holds the imported cube.
             var loaded = Assert.IsType<SceneDocument>(new SceneDocumentReader().TryReadFile(factory, new MemoryStream(saved), none, null));
-            IShape cube = Assert.Single(loaded.Scene.ShapeList);
+            Assert.Equal((document.UserName, document.LinearTolerance), (loaded.UserName, loaded.LinearTolerance));
+            var cube = Assert.IsType<HybridShape>(Assert.Single(loaded.Scene.ShapeList));
             Assert.Equal("Cube", cube.UserName);
             Assert.Equal((1.0, 1.0, 1.0), (cube.GetRelativeBox().XSpan, cube.GetRelativeBox().YSpan, cube.GetRelativeBox().ZSpan));
+            Assert.Equal(((HybridShape)Assert.Single(shapes)).Mesh.PositionsCount, cube.Mesh.PositionsCount);
+            Assert.Equal(document.Scene.AssemblyList.Select(a => a.UserName), loaded.Scene.AssemblyList.Select(a => a.UserName));
         }
 
         [Fact]

@@ -620,7 +620,8 @@ namespace GalriVo.Network.Repositories
             string hostStr = ResolveAddress(inHost).ToString();
             var channel = GrpcChannel.ForAddress($"{scheme}://{hostStr}:{inPort}", new GrpcChannelOptions
             {
-                HttpHandler = new GrpcWebHandler(new HttpClientHandler())
+                // The server's Kestrel speaks HTTP/1.1 only: gRPC-Web over HTTP/2 is refused (HTTP_1_1_REQUIRED).
+                HttpHandler = new GrpcWebHandler(new HttpClientHandler()) { HttpVersion = System.Net.HttpVersion.Version11 }
             });
             return channel;
         }
