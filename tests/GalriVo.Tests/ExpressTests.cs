@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using GalriVo.Base.RW.Readers;
 using GalriVo.Core.RW;
@@ -9,8 +10,11 @@ using GalriVo.RW.Express;
 using GalriVo.RW.Express.Tokens;
 using GalriVo.RW.Geometry.Ifc.Extensions;
 using GalriVo.RW.Geometry.Step.Extensions;
+using GalriVo.Geometry.Documents;
+using GalriVo.Geometry.Handles;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Meshes.Writers;
+using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.RW.Ifc;
 using GalriVo.RW.Ifc.Items;
@@ -99,6 +103,32 @@ public class ExpressTests
         var box = solid.GetRelativeBox();
         Assert.Equal((0.0, 0.0, 0.0, 0.01, 0.02, 0.03), (box.XMin, box.YMin, box.ZMin, Math.Round(box.XMax, 9), Math.Round(box.YMax, 9), Math.Round(box.ZMax, 9)));
         Assert.Equal(6e-6, volume, 1e-12);
+    }
+
+    [Fact]
+    public async Task StepBlockImportsIntoASceneAsItsOneSolid()
+    {
+        // As the ReadFile job: the file read with the program's mappers is imported into a scene document.
+        ItemMapperStore.Current.AddIfcMappers();
+        ItemMapperStore.Current.AddStepMappers();
+        try
+        {
+            var document = new SceneDocument(0.001, 0.1);
+            var scene = new Scene();
+            document.SetRootRaw(scene);
+            scene.SetDocumentRaw(document);
+            var meshParameters = new MeshMakerParameter(document.LinearTolerance, document.AngularTolerance);
+            Assert.True(await document.ImportFromFileAsync(ReadThroughFactory("block.step"), "block.step", false, new HandleContext { Parameters = meshParameters }));
+
+            // The representation's solid lands in its shapes assembly once; its shell stays inside it.
+            var solid = Assert.IsType<ManifoldSolidBrep>(Assert.Single(document.Scene.ShapeList));
+            Assert.Equal("Block", solid.Parent.UserName);
+            Assert.True(solid.GetOrCreateRendering(new RenderingMeshFWriter(), meshParameters));
+        }
+        finally
+        {
+            ItemMapperStore.Current.Clear();
+        }
     }
 
     [Fact]

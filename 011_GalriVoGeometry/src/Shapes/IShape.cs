@@ -20,7 +20,7 @@ using GalriVo.Geometry.Scenes;
 namespace GalriVo.Geometry.Shapes
 {
     /// <summary>Shape : general interface for shapes.</summary>
-    public interface IShape : IBRepGeometry, IPositionableSceneObject, IColorable, IColorRefProvider, IGeometricalInformationsProvider, IMeshGenerator, GalriVo.Base.Geometry.Meshes.IReadableMeshFProvider
+    public interface IShape : IBRepGeometry, IPositionableSceneObject, IRepresentationItem, IColorable, IColorRefProvider, IGeometricalInformationsProvider, IMeshGenerator, GalriVo.Base.Geometry.Meshes.IReadableMeshFProvider
     {
         /// <summary>
         /// Read-only here; whether a shape is a mesh comes from the implementation, not from
