@@ -604,11 +604,11 @@ namespace GalriVo.Geometry
         public void Extend(double inX, double inY, double inZ)
         {
             if (Min.X > inX) Min.X = inX;
-            else if (Max.X < inX) Max.X = inX;
+            if (Max.X < inX) Max.X = inX;
             if (Min.Y > inY) Min.Y = inY;
-            else if (Max.Y < inY) Max.Y = inY;
+            if (Max.Y < inY) Max.Y = inY;
             if (Min.Z > inZ) Min.Z = inZ;
-            else if (Max.Z < inZ) Max.Z = inZ;
+            if (Max.Z < inZ) Max.Z = inZ;
         }
 
         public void Offset(double inOffset)

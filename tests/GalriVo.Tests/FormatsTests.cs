@@ -431,6 +431,25 @@ namespace GalriVo.Tests
             Assert.Equal(4, square.Renderings[0].Mesh.VertexesCount);
         }
 
+
+        [Fact]
+        public async System.Threading.Tasks.Task ProgramImportsAPointCloudIntoASceneWithTheBoxOfItsPoints()
+        {
+            // As the ReadFile job: the cloud read with the program's mapper is imported into a scene document.
+            var ply = WithProgramMappers(() => Read(BinaryPlyPoints(new[] { (1.5f, -2f, 3.25f, (byte)255, (byte)0, (byte)10), (0f, 1f, 0f, (byte)1, (byte)2, (byte)3) }), ".ply"));
+            var document = new GalriVo.Geometry.Documents.SceneDocument(0.001, 0.1);
+            var scene = new GalriVo.Geometry.Scenes.Scene();
+            document.SetRootRaw(scene);
+            scene.SetDocumentRaw(document);
+            var meshParameters = new GalriVo.Geometry.Meshes.Makers.MeshMakerParameter(document.LinearTolerance, document.AngularTolerance);
+            Assert.True(await document.ImportFromFileAsync(ply, "points.ply", false, new GalriVo.Geometry.Handles.HandleContext { Parameters = meshParameters }));
+
+            // The split cloud lists the second point first; the box still reaches both points on each axis.
+            var cloud = Assert.IsType<GalriVo.Geometry.Clouds.PointsCloud>(Assert.Single(document.Scene.ShapeList));
+            var box = cloud.GetRelativeBox();
+            Assert.Equal((0.0, -2.0, 0.0, 1.5, 1.0, 3.25), (box.Min.X, box.Min.Y, box.Min.Z, box.Max.X, box.Max.Y, box.Max.Z));
+            Assert.True(cloud.GetOrCreateRendering(new GalriVo.Geometry.Meshes.Writers.RenderingMeshFWriter(), meshParameters));
+        }
         #endregion
 
         #region OBJ
@@ -737,6 +756,7 @@ namespace GalriVo.Tests
         }
 
         #endregion
+
 
         #region Binary test files
 
