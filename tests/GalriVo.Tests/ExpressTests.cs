@@ -10,11 +10,8 @@ using GalriVo.RW.Express;
 using GalriVo.RW.Express.Tokens;
 using GalriVo.RW.Geometry.Ifc.Extensions;
 using GalriVo.RW.Geometry.Step.Extensions;
-using GalriVo.Geometry.Documents;
-using GalriVo.Geometry.Handles;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Meshes.Writers;
-using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.RW.Ifc;
 using GalriVo.RW.Ifc.Items;
@@ -37,9 +34,8 @@ public class ExpressTests
         "FILE_SCHEMA(('CONFIG_CONTROL_DESIGN'));\nENDSEC;\n";
 
     /// <summary>
-    /// Registers the types as Program.Main does (GalriVo.Base.Stores.Add(), then
-    /// GalriVo.RW.Stores.Add() for the readers and their options), and takes the
-    /// factory's first reader for the extension. FileReaderFactory.ReadFile would also ask the
+    /// Takes the factory's first GalriVo.RW reader for the extension, on the types ProgramContext
+    /// registers as Program.Main does. FileReaderFactory.ReadFile would also ask the
     /// licence service, which grants nothing in the tests, so the reader is called as ReadFile
     /// then does.
     /// </summary>
@@ -113,12 +109,7 @@ public class ExpressTests
         ItemMapperStore.Current.AddStepMappers();
         try
         {
-            var document = new SceneDocument(0.001, 0.1);
-            var scene = new Scene();
-            document.SetRootRaw(scene);
-            scene.SetDocumentRaw(document);
-            var meshParameters = new MeshMakerParameter(document.LinearTolerance, document.AngularTolerance);
-            Assert.True(await document.ImportFromFileAsync(ReadThroughFactory("block.step"), "block.step", false, new HandleContext { Parameters = meshParameters }));
+            var (document, meshParameters) = await ReadFileSteps.ImportAsync(ReadThroughFactory("block.step"), "block.step", 0.001);
 
             // The representation's solid lands in its shapes assembly once; its shell stays inside it.
             var solid = Assert.IsType<ManifoldSolidBrep>(Assert.Single(document.Scene.ShapeList));

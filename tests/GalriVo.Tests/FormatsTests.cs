@@ -6,7 +6,6 @@ using System.Threading;
 using GalriVo.Base.Context;
 using GalriVo.Base.Geometry;
 using GalriVo.Base.Parameters.Units;
-using GalriVo.Base.RW.Readers;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
 using GalriVo.Core.Types;
@@ -35,39 +34,16 @@ namespace GalriVo.Tests
 
         #region Reading through FileReaderFactory
 
-        /// <summary>
-        /// Registers the types of Base and RW as Program.Main does (their Stores.Add(); the
-        /// factories use only the registered types once there are some), and returns a file reader
-        /// factory built from them.
-        /// </summary>
-        private static FileReaderFactory Factory()
-        {
-            GalriVo.Base.Stores.Add();
-            GalriVo.RW.Stores.Add();
-            return new FileReaderFactory();
-        }
-
-        /// <summary>
-        /// The factory's reader for inExtension, first by priority. FileReaderFactory.ReadFile also
-        /// asks the licence service, which grants nothing here (FakeLicenseService), so the reader
-        /// is called directly as ReadFile then does.
-        /// </summary>
-        private static IFileReader ReaderFor(string inExtension)
-        {
-            return Factory().GetAllFileReaders().First(r => r.FileExtensions != null
-                && r.FileExtensions.Any(e => e.Ext.Equals(inExtension, StringComparison.OrdinalIgnoreCase)));
-        }
-
         private static IFile Read(byte[] inData, string inExtension)
         {
             using var stream = new MemoryStream(inData);
-            return ReaderFor(inExtension).TryReadFile(null, stream, CancellationToken.None, null);
+            return ReadFileSteps.ReaderFor(inExtension).TryReadFile(null, stream, CancellationToken.None, null);
         }
 
         private static IFile Read(string inDataFile)
         {
             using var stream = File.OpenRead(DataPath(inDataFile));
-            return ReaderFor(Path.GetExtension(inDataFile)).TryReadFile(null, stream, CancellationToken.None, null);
+            return ReadFileSteps.ReaderFor(Path.GetExtension(inDataFile)).TryReadFile(null, stream, CancellationToken.None, null);
         }
 
         #endregion
@@ -431,18 +407,12 @@ namespace GalriVo.Tests
             Assert.Equal(4, square.Renderings[0].Mesh.VertexesCount);
         }
 
-
         [Fact]
         public async System.Threading.Tasks.Task ProgramImportsAPointCloudIntoASceneWithTheBoxOfItsPoints()
         {
             // As the ReadFile job: the cloud read with the program's mapper is imported into a scene document.
             var ply = WithProgramMappers(() => Read(BinaryPlyPoints(new[] { (1.5f, -2f, 3.25f, (byte)255, (byte)0, (byte)10), (0f, 1f, 0f, (byte)1, (byte)2, (byte)3) }), ".ply"));
-            var document = new GalriVo.Geometry.Documents.SceneDocument(0.001, 0.1);
-            var scene = new GalriVo.Geometry.Scenes.Scene();
-            document.SetRootRaw(scene);
-            scene.SetDocumentRaw(document);
-            var meshParameters = new GalriVo.Geometry.Meshes.Makers.MeshMakerParameter(document.LinearTolerance, document.AngularTolerance);
-            Assert.True(await document.ImportFromFileAsync(ply, "points.ply", false, new GalriVo.Geometry.Handles.HandleContext { Parameters = meshParameters }));
+            var (document, meshParameters) = await ReadFileSteps.ImportAsync(ply, "points.ply", 0.001);
 
             // The split cloud lists the second point first; the box still reaches both points on each axis.
             var cloud = Assert.IsType<GalriVo.Geometry.Clouds.PointsCloud>(Assert.Single(document.Scene.ShapeList));
@@ -450,6 +420,7 @@ namespace GalriVo.Tests
             Assert.Equal((0.0, -2.0, 0.0, 1.5, 1.0, 3.25), (box.Min.X, box.Min.Y, box.Min.Z, box.Max.X, box.Max.Y, box.Max.Z));
             Assert.True(cloud.GetOrCreateRendering(new GalriVo.Geometry.Meshes.Writers.RenderingMeshFWriter(), meshParameters));
         }
+
         #endregion
 
         #region OBJ
@@ -756,7 +727,6 @@ namespace GalriVo.Tests
         }
 
         #endregion
-
 
         #region Binary test files
 

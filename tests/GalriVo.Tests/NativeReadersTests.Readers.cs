@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using GalriVo.Base.Context;
-using GalriVo.Base.RW.Readers;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
 using GalriVo.Geometry.Assemblies;
@@ -20,25 +18,6 @@ namespace GalriVo.Tests
     /// </summary>
     public partial class NativeReadersTests
     {
-        private static readonly object RegisterLock = new object();
-
-        /// <summary>
-        /// The factory's reader for inExtension, first by priority. FileReaderFactory.ReadFile also asks the
-        /// licence service, which grants nothing here (FakeLicenseService), so the reader is called directly as
-        /// ReadFile then does.
-        /// </summary>
-        private static IFileReader ReaderFor(string inExtension)
-        {
-            lock (RegisterLock)
-            {
-                GalriVo.RW.Fbx.Stores.Add();
-                GalriVo.RW.CoreTech.Stores.Add();
-                GalriVo.RW.SketchUp.Stores.Add();
-                return new FileReaderFactory().GetAllFileReaders().First(r => r.FileExtensions != null
-                    && r.FileExtensions.Any(e => e.Ext.Equals(inExtension, StringComparison.OrdinalIgnoreCase)));
-            }
-        }
-
         /// <summary>
         /// Reads a file holding inContent through the reader of inExtension; fails rather than blocks when the
         /// read does not come back.
@@ -49,7 +28,7 @@ namespace GalriVo.Tests
             File.WriteAllText(path, inContent);
             try
             {
-                IFileReader reader = ReaderFor(inExtension);
+                IFileReader reader = ReadFileSteps.ReaderFor(inExtension);
                 Task<IFile> read = Task.Run(() => reader.TryReadFile(null, path, CancellationToken.None, null));
                 Assert.True(read.Wait(TimeSpan.FromSeconds(30)), "the read did not come back");
                 return read.Result;

@@ -11,16 +11,11 @@ using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using GalriVo.Base.Context;
-using GalriVo.Base.RW;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Storages;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
 using GalriVo.Geometry.Documents;
-using GalriVo.Geometry.Handles;
-using GalriVo.Geometry.Meshes.Makers;
-using GalriVo.Geometry.Meshes.Writers;
-using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.RW.Geometry.WavefrontObj;
 using GalriVo.RW.WavefrontObj;
@@ -307,22 +302,8 @@ namespace GalriVo.Tests
             // Then as ReadFile: boxes of the read shapes, import into a scene document, renderings, TextBased save.
             fileRead.GetItems(out HashSet<IShape> items);
             Assert.Single(items).GetRelativeBox();
-            var document = new SceneDocument(0.001, 0.1);
-            document.SetUserNameRaw(file.Name);
-            var scene = new Scene();
-            document.SetRootRaw(scene);
-            scene.SetDocumentRaw(document);
-            var meshParameters = new MeshMakerParameter(document.LinearTolerance, document.AngularTolerance);
-            Assert.True(await document.ImportFromFileAsync(fileRead, file.Name, false, new HandleContext { Parameters = meshParameters }));
-            var shapes = new HashSet<IShape>(document.Scene.ShapeList);
-            shapes.RemoveWhere(s => s.IsOccurrence);
-            Assert.All(shapes, s => Assert.True(s.GetOrCreateRendering(new RenderingMeshFWriter(), meshParameters)));
-            byte[] saved;
-            using (var memory = new MemoryStream())
-            {
-                Assert.True(document.Save(memory, SerializerType.TextBased, none, null));
-                saved = memory.ToArray();
-            }
+            var (document, meshParameters) = await ReadFileSteps.ImportAsync(fileRead, file.Name, 0.001);
+            byte[] saved = ReadFileSteps.RenderAndSave(document, meshParameters);
 
             // The reply is labelled .RctAsm: read back by that extension's reader, it holds the imported cube.
             var loaded = Assert.IsType<SceneDocument>(new SceneDocumentReader().TryReadFile(factory, new MemoryStream(saved), none, null));
@@ -330,7 +311,7 @@ namespace GalriVo.Tests
             var cube = Assert.IsType<HybridShape>(Assert.Single(loaded.Scene.ShapeList));
             Assert.Equal("Cube", cube.UserName);
             Assert.Equal((1.0, 1.0, 1.0), (cube.GetRelativeBox().XSpan, cube.GetRelativeBox().YSpan, cube.GetRelativeBox().ZSpan));
-            Assert.Equal(((HybridShape)Assert.Single(shapes)).Mesh.PositionsCount, cube.Mesh.PositionsCount);
+            Assert.Equal(((HybridShape)Assert.Single(document.Scene.ShapeList, s => !s.IsOccurrence)).Mesh.PositionsCount, cube.Mesh.PositionsCount);
             Assert.Equal(document.Scene.AssemblyList.Select(a => a.UserName), loaded.Scene.AssemblyList.Select(a => a.UserName));
         }
 
