@@ -6,8 +6,8 @@ namespace GalriVo.Geometry
     public static class AngularComparer
     {
         /// <summary>
-        /// The default angle, in radians, under which two directions are the same: 1e-3 degree.
+        /// The default angle, in radians, under which two directions are the same: Base's angular tolerance.
         /// </summary>
-        public const double DefaultAngle = 1e-3 * System.Math.PI / 180.0;
+        public const double DefaultAngle = GalriVo.Base.Maths.Tolerances.AngleRadian;
     }
 }

@@ -6,8 +6,8 @@ namespace GalriVo.Geometry
     public static class LinearComparer
     {
         /// <summary>
-        /// The default distance under which two points coincide (as in Point.CoincidesWith).
+        /// The default distance under which two points coincide: Base's distance tolerance.
         /// </summary>
-        public const double DefaultPoint = 1e-7;
+        public const double DefaultPoint = GalriVo.Base.Maths.Tolerances.Distance;
     }
 }
