@@ -15,12 +15,11 @@ namespace GalriVo.Base.Types
     /// <summary>
     /// A semantic version (https://semver.org, 2.0.0): MAJOR.MINOR.PATCH[-PRERELEASE][+BUILD].
     /// The comparison operators, IsBefore and IsAfter follow semver precedence (build metadata
-    /// ignored); CompareTo, used to sort, breaks precedence ties by build metadata so that it
-    /// agrees with equality.
+    /// ignored).
     /// </summary>
     [DataContract]
     [KnownType("GetKnownType")]
-    public sealed class SemVersion : IComparable<SemVersion>, IComparable, IEquatable<SemVersion>, IKnownObject, IWritable, IReadable
+    public sealed class SemVersion : IEquatable<SemVersion>, IKnownObject, IWritable, IReadable
     {
         #region Static
 
@@ -135,23 +134,6 @@ namespace GalriVo.Base.Types
             return new SemVersion(major, minor, patch, match.Groups["pre"].Value, match.Groups["build"].Value);
         }
 
-        /// <summary>
-        /// Parses a version string; returns false (and null) when it is not a version.
-        /// </summary>
-        public static bool TryParse(string inVersion, out SemVersion outVersion, bool inStrict = false)
-        {
-            try
-            {
-                outVersion = Parse(inVersion, inStrict);
-                return true;
-            }
-            catch (Exception)
-            {
-                outVersion = null;
-                return false;
-            }
-        }
-
         #endregion
 
         #region Comparison
@@ -174,23 +156,6 @@ namespace GalriVo.Base.Types
             if (r != 0) return r;
 
             return CompareIdentifiers(Prerelease, other.Prerelease);
-        }
-
-        /// <summary>
-        /// Compares by precedence first, then by build metadata.
-        /// </summary>
-        public int CompareTo(SemVersion other)
-        {
-            int r = CompareByPrecedence(other);
-            if (r != 0 || other is null)
-                return r;
-            return CompareIdentifiers(Build, other.Build);
-        }
-
-        /// <inheritdoc/>
-        public int CompareTo(object obj)
-        {
-            return CompareTo((SemVersion)obj);
         }
 
         /// <summary>
