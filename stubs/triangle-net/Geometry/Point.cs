@@ -23,11 +23,6 @@ namespace GalriVo.Geometry.Algos.TriangleNet.Geometry
         /// </summary>
         public int ID => id;
 
-        /// <summary>
-        /// Boundary marker: the label of the contour the point came from, 0 for a free point.
-        /// </summary>
-        public int Label => label;
-
         public double X => x;
 
         public double Y => y;
