@@ -65,11 +65,11 @@ namespace Poly2Tri
             var tEngine = new ConstrainedDelaunay(tXs, tYs);
             foreach (int[] tRing in outers)
             {
-                InsertRing(tEngine, tRing);
+                tEngine.InsertRing(tRing, 0);
             }
             foreach (int[] tRing in holes)
             {
-                InsertRing(tEngine, tRing);
+                tEngine.InsertRing(tRing, 0);
             }
             tEngine.KeepInside(outers, holes);
             var tResult = new List<DelaunayTriangle>();
@@ -78,14 +78,6 @@ namespace Poly2Tri
                 tResult.Add(new DelaunayTriangle(points[tEngine.Corner(t, 0)], points[tEngine.Corner(t, 1)], points[tEngine.Corner(t, 2)]));
             }
             return tResult;
-        }
-
-        private static void InsertRing(ConstrainedDelaunay inEngine, int[] inRing)
-        {
-            for (int i = 0; i < inRing.Length; i++)
-            {
-                inEngine.InsertSegment(inRing[i], inRing[(i + 1) % inRing.Length], 0);
-            }
         }
 
         /// <summary>

@@ -123,6 +123,17 @@ namespace GalriVo.Geometry.Algos.TriangleNet
         }
 
         /// <summary>
+        /// Forces every edge of the closed ring (the last point joins back to the first) in as a segment.
+        /// </summary>
+        public void InsertRing(int[] inRing, int inLabel)
+        {
+            for (int i = 0; i < inRing.Length; i++)
+            {
+                InsertSegment(inRing[i], inRing[(i + 1) % inRing.Length], inLabel);
+            }
+        }
+
+        /// <summary>
         /// Removes the enclosing triangle's triangles and every triangle whose centroid lies outside all
         /// outer rings (no outer ring: keeps the convex hull) or inside a hole ring. Returns, per hole
         /// ring, a point inside it (a removed centroid), or null where none was met.

@@ -80,10 +80,7 @@ namespace GalriVo.Geometry.Algos.TriangleNet.Meshing
                 foreach (Contour tContour in inContours)
                 {
                     int[] tRing = tContour.Points.ConvertAll(IndexOf).ToArray();
-                    for (int i = 0; i < tRing.Length; i++)
-                    {
-                        tEngine.InsertSegment(tRing[i], tRing[(i + 1) % tRing.Length], tContour.Label);
-                    }
+                    tEngine.InsertRing(tRing, tContour.Label);
                     tRings.Add(tRing);
                 }
                 return tRings;
