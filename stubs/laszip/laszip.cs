@@ -16,8 +16,6 @@ namespace GalriVo.RW.Las
     /// </summary>
     internal sealed class laszip_header
     {
-        public byte version_major;
-        public byte version_minor;
         public ushort header_size;
         public uint offset_to_point_data;
         public uint number_of_variable_length_records;
@@ -41,11 +39,8 @@ namespace GalriVo.RW.Las
         public int X;
         public int Y;
         public int Z;
-        public ushort intensity;
         public byte classification;
-        public byte extended_classification;
-        public double gps_time;
-        public ushort[] rgb = new ushort[4];
+        public ushort[] rgb = new ushort[3];
     }
 
     /// <summary>
@@ -80,8 +75,6 @@ namespace GalriVo.RW.Las
             if (block.Length < MinimumHeaderSize)
                 return error("reading header: file is truncated");
 
-            header.version_major = block[24];
-            header.version_minor = block[25];
             header.header_size = BitConverter.ToUInt16(block, 94);
             header.offset_to_point_data = BitConverter.ToUInt32(block, 96);
             header.number_of_variable_length_records = BitConverter.ToUInt32(block, 100);
@@ -144,16 +137,14 @@ namespace GalriVo.RW.Las
             point.X = BitConverter.ToInt32(record, 0);
             point.Y = BitConverter.ToInt32(record, 4);
             point.Z = BitConverter.ToInt32(record, 8);
-            point.intensity = BitConverter.ToUInt16(record, 12);
 
             int format = header.point_data_format;
             int rgbOffset = -1;
             if (format <= 5)
             {
-                // Legacy formats: 5 classification bits in byte 15; GPS time after the 20 core bytes.
+                // Legacy formats: 5 classification bits in byte 15; RGB after the 20 core bytes (and
+                // after the GPS time in formats 3 and 5).
                 point.classification = (byte)(record[15] & 0x1F);
-                point.extended_classification = point.classification;
-                point.gps_time = format == 0 || format == 2 ? 0 : BitConverter.ToDouble(record, 20);
                 if (format == 2)
                     rgbOffset = 20;
                 else if (format == 3 || format == 5)
@@ -161,11 +152,9 @@ namespace GalriVo.RW.Las
             }
             else
             {
-                // LAS 1.4 formats: a full classification byte (values above 31 kept apart) and the
-                // GPS time inside the 30 core bytes.
-                point.extended_classification = record[16];
+                // LAS 1.4 formats: a full classification byte (values above 31 read as 0); RGB
+                // after the 30 core bytes.
                 point.classification = (byte)(record[16] < 32 ? record[16] : 0);
-                point.gps_time = BitConverter.ToDouble(record, 22);
                 if (format == 7 || format == 8 || format == 10)
                     rgbOffset = 30;
             }
@@ -175,11 +164,10 @@ namespace GalriVo.RW.Las
                 point.rgb[0] = BitConverter.ToUInt16(record, rgbOffset);
                 point.rgb[1] = BitConverter.ToUInt16(record, rgbOffset + 2);
                 point.rgb[2] = BitConverter.ToUInt16(record, rgbOffset + 4);
-                point.rgb[3] = format == 8 || format == 10 ? BitConverter.ToUInt16(record, rgbOffset + 6) : (ushort)0;
             }
             else
             {
-                point.rgb[0] = point.rgb[1] = point.rgb[2] = point.rgb[3] = 0;
+                point.rgb[0] = point.rgb[1] = point.rgb[2] = 0;
             }
 
             pointsRead++;
