@@ -13,8 +13,7 @@ namespace Autodesk.Fbx
     {
         public enum EPivotSet
         {
-            eSourcePivot,
-            eDestinationPivot
+            eSourcePivot
         }
 
         private readonly List<FbxNode> children = new List<FbxNode>();
@@ -323,10 +322,6 @@ namespace Autodesk.Fbx
     /// </summary>
     public class FbxSurfaceMaterial : FbxObject
     {
-        internal FbxSurfaceMaterial(string inName) : base(inName)
-        {
-        }
-
         internal FbxSurfaceMaterial(IntPtr inHandle, bool inMemoryOwn) : base(inHandle, inMemoryOwn)
         {
         }

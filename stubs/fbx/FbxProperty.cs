@@ -43,12 +43,6 @@ namespace Autodesk.Fbx
         {
         }
 
-        internal FbxPropertyDouble(double inValue)
-        {
-            this.isValid = true;
-            this.value = inValue;
-        }
-
         public bool IsValid() => this.isValid;
 
         public double Get() => this.value;
