@@ -77,9 +77,7 @@ namespace GalriVo.RW.SketchUp.Wrapper
 
         public enum ColorMaterialTypeConstants
         {
-            Color = 0,
-            Textured = 1,
-            ColorizedTexture = 2
+            Color = 0
         }
     }
 }
