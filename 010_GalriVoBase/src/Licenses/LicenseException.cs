@@ -8,18 +8,5 @@ namespace GalriVo.Base.Licenses
     /// </summary>
     public class LicenseException : Exception
     {
-        public LicenseException()
-        {
-        }
-
-        public LicenseException(string inMessage)
-            : base(inMessage)
-        {
-        }
-
-        public LicenseException(string inMessage, Exception inInnerException)
-            : base(inMessage, inInnerException)
-        {
-        }
     }
 }
