@@ -1,5 +1,3 @@
-using System.Threading;
-
 namespace GalriVo.Base.Commands
 {
     /// <summary>
@@ -7,19 +5,5 @@ namespace GalriVo.Base.Commands
     /// </summary>
     public interface IAsyncCommandTask : ICommandTask
     {
-        /// <summary>
-        /// The token of the current run.
-        /// </summary>
-        CancellationToken Token { get; }
-
-        /// <summary>
-        /// Starts the task with the given context.
-        /// </summary>
-        void Run(ICommandContext inContext);
-
-        /// <summary>
-        /// Asks the current run to stop.
-        /// </summary>
-        void Cancel();
     }
 }
