@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace GalriVo.Base.Expressions
 {
     /// <summary>
-    /// A text expression parsed once and evaluated against a <see cref="Context"/> (the default
-    /// context unless one is given). Parse errors are listed in Errors and make Eval return null.
+    /// A text expression parsed once and evaluated against the default <see cref="Context"/>.
+    /// Parse errors are listed in Errors and make Eval return null.
     /// </summary>
     public class Expression
     {
@@ -17,11 +17,6 @@ namespace GalriVo.Base.Expressions
         #region Properties
 
         /// <summary>
-        /// The expression text.
-        /// </summary>
-        public string Text { get; }
-
-        /// <summary>
         /// The parse errors, then the errors of the last evaluation.
         /// </summary>
         public List<string> Errors => this.tree.Errors;
@@ -31,14 +26,8 @@ namespace GalriVo.Base.Expressions
         #region Constructors
 
         public Expression(string inExpression)
-            : this(inExpression, Context.Default)
         {
-        }
-
-        public Expression(string inExpression, Context inContext)
-        {
-            this.Text = inExpression;
-            this.tree = new ParseTreeEvaluator(inExpression, inContext);
+            this.tree = new ParseTreeEvaluator(inExpression, Context.Default);
         }
 
         #endregion
