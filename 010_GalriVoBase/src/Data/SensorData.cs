@@ -67,12 +67,6 @@ namespace GalriVo.Base.Data
             name = null;
         }
 
-        public SensorData(IEditable inEditable)
-            : base(inEditable)
-        {
-            name = null;
-        }
-
         /// <summary>
         /// Creates a new instance with the name of any ISensorData.
         /// </summary>

@@ -109,14 +109,6 @@ namespace GalriVo.Base.Data
             ipAddress = null;
         }
 
-        public SessionData(IEditable inEditable)
-            : base(inEditable)
-        {
-            identifier = Guid.NewGuid();
-            creationDate = DateTime.UtcNow;
-            ipAddress = null;
-        }
-
         /// <summary>
         /// Copy constructor used by Clone. It writes the fields directly, so it raises no change
         /// notification.
