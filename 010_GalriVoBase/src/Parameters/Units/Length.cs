@@ -53,7 +53,6 @@ namespace GalriVo.Base.Parameters.Units
         // Other spellings callers use.
         m = Meter,
         Metre = Meter,
-        Meters = Meter,
         MilliMeter = Millimeter,
         Mm = Millimeter
     }
