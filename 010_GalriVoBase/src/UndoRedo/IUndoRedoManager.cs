@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.ComponentModel;
 
 using GalriVo.Base.Actions;
@@ -20,38 +19,11 @@ namespace GalriVo.Base.UndoRedo
         /// <summary>Gets whether a sequence can be redone.</summary>
         bool CanRedo { get; }
 
-        /// <summary>Gets whether an action of the current sequence can be undone.</summary>
-        bool CanUndoCurrentSequence { get; }
-
-        /// <summary>Gets whether an action of the current sequence can be redone.</summary>
-        bool CanRedoCurrentSequence { get; }
-
-        /// <summary>Gets the descriptions of the steps that can be undone.</summary>
-        IEnumerable<IUndoRedoStepDescription> UndoStepStack { get; }
-
-        /// <summary>Gets the descriptions of the steps that can be redone.</summary>
-        IEnumerable<IUndoRedoStepDescription> RedoStepStack { get; }
-
-        /// <summary>Gets the sequences that can be undone.</summary>
-        IEnumerable<ISequence> UndoSequenceStack { get; }
-
-        /// <summary>Gets the sequences that can be redone.</summary>
-        IEnumerable<ISequence> RedoSequenceStack { get; }
-
-        /// <summary>Gets the actions that can be undone.</summary>
-        IEnumerable<IAction> UndoStack { get; }
-
-        /// <summary>Gets the actions that can be redone.</summary>
-        IEnumerable<IAction> RedoStack { get; }
-
         /// <summary>Whether an action can be pushed now.</summary>
         bool CanPushAction();
 
         /// <summary>Pushes an action on the current sequence (or list action).</summary>
         void PushAction(IAction inAction);
-
-        /// <summary>Pushes a whole sequence on the undo stack.</summary>
-        void PushSequence(ISequence inSequence);
 
         /// <summary>Starts a sequence for a command.</summary>
         void StartSequence(ICommand inCommand, ICommandContext inContext);
@@ -82,8 +54,5 @@ namespace GalriVo.Base.UndoRedo
 
         /// <summary>Redoes up to the given step.</summary>
         void RedoTo(int inIndix);
-
-        /// <summary>Empties the stacks.</summary>
-        void Release();
     }
 }
