@@ -29,17 +29,12 @@ namespace GalriVo.Base.RW.Serializers
             /// </summary>
             public bool TryTake(string inName, out object outValue)
             {
-                for (int i = 0; i < Properties.Count; i++)
+                if (!TryPeek(inName, out outValue, out int index))
                 {
-                    if (!taken.Contains(i) && string.Equals(Properties[i].Key, inName, StringComparison.Ordinal))
-                    {
-                        taken.Add(i);
-                        outValue = Properties[i].Value;
-                        return true;
-                    }
+                    return false;
                 }
-                outValue = null;
-                return false;
+                taken.Add(index);
+                return true;
             }
 
             /// <summary>
@@ -47,15 +42,22 @@ namespace GalriVo.Base.RW.Serializers
             /// </summary>
             public bool TryPeek(string inName, out object outValue)
             {
+                return TryPeek(inName, out outValue, out _);
+            }
+
+            private bool TryPeek(string inName, out object outValue, out int outIndex)
+            {
                 for (int i = 0; i < Properties.Count; i++)
                 {
                     if (!taken.Contains(i) && string.Equals(Properties[i].Key, inName, StringComparison.Ordinal))
                     {
                         outValue = Properties[i].Value;
+                        outIndex = i;
                         return true;
                     }
                 }
                 outValue = null;
+                outIndex = -1;
                 return false;
             }
         }
