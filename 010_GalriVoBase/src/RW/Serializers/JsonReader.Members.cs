@@ -142,6 +142,24 @@ namespace GalriVo.Base.RW.Serializers
 			return ids;
 		}
 
+		/// <summary>
+		/// Reads lists of ids and makes, for each list, a list of as many empty places (null for a
+		/// null list).
+		/// </summary>
+		private List<List<TReferenceable>> ReadIdLists<TReferenceable>(object inValue, out int[][] outIds)
+			where TReferenceable : class
+		{
+			var lists = ToList(inValue);
+			var result = new List<List<TReferenceable>>(lists.Count);
+			outIds = new int[lists.Count][];
+			for (int i = 0; i < lists.Count; i++)
+			{
+				outIds[i] = lists[i] == null ? null : ReadIds(lists[i]);
+				result.Add(outIds[i] == null ? null : outIds[i].Length.NewList<TReferenceable>());
+			}
+			return result;
+		}
+
 		#endregion
 
 		#region Values
@@ -534,14 +552,7 @@ namespace GalriVo.Base.RW.Serializers
 				inSetListMethod(null);
 				return;
 			}
-			var lists = ToList(value);
-			var result = new List<List<TReferenceable>>(lists.Count);
-			var ids = new int[lists.Count][];
-			for (int i = 0; i < lists.Count; i++)
-			{
-				ids[i] = lists[i] == null ? null : ReadIds(lists[i]);
-				result.Add(ids[i] == null ? null : ids[i].Length.NewList<TReferenceable>());
-			}
+			var result = ReadIdLists<TReferenceable>(value, out int[][] ids);
 			inSetListMethod(result);
 			store.ResolveListList(inOwner, ids, (int i, int j, IReferenceable r) => inSetListItemMethod(i, j, (TReferenceable)r), inPropertyName, inNotifications);
 		}
@@ -585,14 +596,7 @@ namespace GalriVo.Base.RW.Serializers
 				inSetListMethod(null);
 				return;
 			}
-			var lists = ToList(value);
-			var result = new List<List<TReferenceable>>(lists.Count);
-			var ids = new int[lists.Count][];
-			for (int i = 0; i < lists.Count; i++)
-			{
-				ids[i] = lists[i] == null ? null : ReadIds(lists[i]);
-				result.Add(ids[i] == null ? null : ids[i].Length.NewList<TReferenceable>());
-			}
+			var result = ReadIdLists<TReferenceable>(value, out int[][] ids);
 			inSetListMethod(result);
 			store.ResolveAddressesList(inOwner, ids, (int i, int j, IReferenceable r) => inSetListItemMethod(i, j, (TReferenceable)r), inPropertyName);
 		}
