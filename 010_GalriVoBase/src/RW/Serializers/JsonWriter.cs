@@ -82,11 +82,6 @@ namespace GalriVo.Base.RW.Serializers
 		}
 
 		/// <summary>
-		/// Emits a type tag such as "__type": "Circle:#Shapes.Geometry" for a runtime type that
-		/// differs from the declared one, and marks the object as having a property so the first
-		/// real property gets a comma.
-		/// </summary>
-		/// <summary>
 		/// Escapes a string for a JSON string literal: backslashes, quotes and control characters.
 		/// </summary>
 		private static string Escape(string inText)
@@ -116,6 +111,11 @@ namespace GalriVo.Base.RW.Serializers
 			return builder.ToString();
 		}
 
+		/// <summary>
+		/// Emits a type tag such as "__type": "Circle:#Shapes.Geometry" for a runtime type that
+		/// differs from the declared one, and marks the object as having a property so the first
+		/// real property gets a comma.
+		/// </summary>
 		private int AppendType(Type inType)
 		{
 			string line = "\"__type\": \"" + inType.Name + ":#" + inType.Namespace + "\"";
