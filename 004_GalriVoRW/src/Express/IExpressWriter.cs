@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using GalriVo.RW.Express.Syntaxes;
 
@@ -21,13 +20,8 @@ namespace GalriVo.RW.Express
         Syntax GetRealListListSyntax(List<List<double>> inValues);
         Syntax GetIntegerSyntax(int inValue);
         Syntax GetOptionalIntegerSyntax(int? inValue);
-        Syntax GetIntegerListSyntax(IList<int> inValues);
-        Syntax GetIntegerListListSyntax(List<List<int>> inValues);
-        Syntax GetDateTimeSyntax(DateTime inValue);
-        Syntax GetOptionalDateTimeSyntax(DateTime? inValue);
         Syntax GetStringSyntax(string inValue);
         Syntax GetOptionalStringSyntax(string inValue);
-        Syntax GetStringListSyntax(IList<string> inValue);
         Syntax GetOptionalStringListSyntax(IList<string> inValue);
         Syntax GetEnumerationValueSyntax<TEnum>(TEnum inValue) where TEnum : struct;
         Syntax GetOptionalEnumerationValueSyntax<TEnum>(TEnum? inValue) where TEnum : struct;
