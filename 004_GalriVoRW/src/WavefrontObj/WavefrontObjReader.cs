@@ -9,7 +9,7 @@ namespace GalriVo.RW.WavefrontObj
 {
     /// <summary>
     /// Parses a Wavefront OBJ file (v, vt, vn, f, o, g, usemtl, mtllib) and the MTL libraries it
-    /// names (newmtl, Ka, Kd, Ks, Ns, d, Tr, illum, map_Kd); an MTL file read on its own gives its
+    /// names (newmtl, Kd, Ns); an MTL file read on its own gives its
     /// materials and no object. Polygons are split into triangle fans. Each object is handed to the
     /// mapper of WavefrontObjMapperStore with one index per distinct position/texture/normal corner.
     /// </summary>
@@ -182,31 +182,13 @@ namespace GalriVo.RW.WavefrontObj
                     materials.Add(currentMaterial);
                     materialsByName[currentMaterial.name] = currentMaterial;
                     break;
-                case "Ka":
-                    if (currentMaterial != null) currentMaterial.ambient = ParseColor(inTokens);
-                    break;
                 case "Kd":
                     if (currentMaterial != null) currentMaterial.diffuse = ParseColor(inTokens);
-                    break;
-                case "Ks":
-                    if (currentMaterial != null) currentMaterial.specular = ParseColor(inTokens);
                     break;
                 case "Ns":
                     if (currentMaterial != null) currentMaterial.shininess = ParseFloat(inTokens, 1);
                     break;
-                case "d":
-                    if (currentMaterial != null) currentMaterial.alpha = ParseFloat(inTokens, 1);
-                    break;
-                case "Tr":
-                    if (currentMaterial != null) currentMaterial.alpha = 1f - ParseFloat(inTokens, 1);
-                    break;
-                case "illum":
-                    if (currentMaterial != null) currentMaterial.illumination = (int)ParseFloat(inTokens, 1);
-                    break;
-                case "map_Kd":
-                    if (currentMaterial != null) currentMaterial.diffuseMap = inTokens[inTokens.Length - 1];
-                    break;
-                // Other statements (s, l, p, curves, other maps) carry nothing a mesh needs.
+                // Other statements (s, l, p, curves, Ka, Ks, d, Tr, illum, maps) carry nothing a mesh needs.
             }
         }
 
