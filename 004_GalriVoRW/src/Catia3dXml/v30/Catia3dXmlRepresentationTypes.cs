@@ -27,11 +27,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class ColorBufferType
 	{
-		[XmlAttribute]
-		public ColorFormatType format { get; set; }
-
-		[XmlText]
-		public string Value { get; set; }
 	}
 
 	/// <summary>Texture coordinates per vertex.</summary>
@@ -39,11 +34,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class TextureCoordinatesBufferType
 	{
-		[XmlAttribute]
-		public string dimension { get; set; }
-
-		[XmlText]
-		public string Value { get; set; }
 	}
 
 	/// <summary>Positions and normals ("x y z,x y z,...").</summary>
@@ -51,14 +41,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class VertexBufferType
 	{
-		public string Positions { get; set; }
-
-		public string Normals { get; set; }
-
-		[XmlElement("TextureCoordinates")]
-		public TextureCoordinatesBufferType[] TextureCoordinates { get; set; }
-
-		public ColorBufferType DiffuseColors { get; set; }
 	}
 
 	/// <summary>Closed curves, faces, polylines, points, texts...</summary>
@@ -75,10 +57,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class PolylineGPType : GraphicPrimitiveType
 	{
-		public LineAttributesType LineAttributes { get; set; }
-
-		[XmlAttribute]
-		public string vertices { get; set; }
 	}
 
 	/// <summary>A face made of triangles, strips and fans of vertex indices.</summary>
@@ -86,16 +64,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class FaceGPType : GraphicPrimitiveType
 	{
-		public SurfaceAttributesType SurfaceAttributes { get; set; }
-
-		[XmlAttribute]
-		public string triangles { get; set; }
-
-		[XmlAttribute]
-		public string strips { get; set; }
-
-		[XmlAttribute]
-		public string fans { get; set; }
 	}
 
 	/// <summary>Line drawing attributes.</summary>
@@ -103,13 +71,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class LineAttributesType : GraphicAttributesType
 	{
-		public ColorType Color { get; set; }
-
-		[XmlAttribute]
-		public LineTypeType lineType { get; set; }
-
-		[XmlAttribute]
-		public double thickness { get; set; }
 	}
 
 	/// <summary>A colour.</summary>
@@ -125,23 +86,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class RGBAColorType : ColorType
 	{
-		public RGBAColorType()
-		{
-			alpha = 1;
-		}
-
-		[XmlAttribute]
-		public double red { get; set; }
-
-		[XmlAttribute]
-		public double green { get; set; }
-
-		[XmlAttribute]
-		public double blue { get; set; }
-
-		[XmlAttribute]
-		[System.ComponentModel.DefaultValue(1d)]
-		public double alpha { get; set; }
 	}
 
 	/// <summary>Graphic attributes (general, point, line, surface).</summary>
@@ -160,7 +104,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class PointAttributesType : GraphicAttributesType
 	{
-		public ColorType Color { get; set; }
 	}
 
 	/// <summary>Surface attributes: a colour or a material application.</summary>
@@ -168,9 +111,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class SurfaceAttributesType : GraphicAttributesType
 	{
-		public ColorType Color { get; set; }
-
-		public MaterialApplicationType MaterialApplication { get; set; }
 	}
 
 	/// <summary>Material application.</summary>
@@ -202,8 +142,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class TextureMaterialType : BasicMaterialType
 	{
-		[XmlAttribute]
-		public FilteringType filtering { get; set; }
 	}
 
 	/// <summary>Texture material application.</summary>
@@ -242,10 +180,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class PolylineSetType : GraphicPrimitiveSetType
 	{
-		public LineAttributesType LineAttributes { get; set; }
-
-		[XmlElement("Polyline")]
-		public PolylineGPType[] Polyline { get; set; }
 	}
 
 	/// <summary>Parent of all indexed primitive sets.</summary>
@@ -260,10 +194,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class FaceSetType : GraphicPrimitiveSetType
 	{
-		public SurfaceAttributesType SurfaceAttributes { get; set; }
-
-		[XmlElement("Face")]
-		public FaceGPType[] Face { get; set; }
 	}
 
 	/// <summary>A level of detail of a PolygonalRep.</summary>
@@ -271,10 +201,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class PolygonalLODType
 	{
-		public FaceSetType Faces { get; set; }
-
-		[XmlAttribute]
-		public double accuracy { get; set; }
 	}
 
 	/// <summary>Root element of a representation (.3DRep) document.</summary>
@@ -283,10 +209,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlRoot("XMLRepresentation", Namespace = "http://www.3ds.com/xsd/3DXML", IsNullable = false)]
 	public class XMLRepresentationType
 	{
-		public VisualizationRepType Root { get; set; }
-
-		[XmlAttribute]
-		public string version { get; set; }
 	}
 
 	/// <summary>Visualization representation.</summary>
@@ -298,8 +220,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public abstract class VisualizationRepType
 	{
-		[XmlAttribute]
-		public uint id { get; set; }
 	}
 
 	/// <summary>A bag of representations ("Rep" children).</summary>
@@ -307,8 +227,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class BagRepType : VisualizationRepType
 	{
-		[XmlElement("Rep")]
-		public VisualizationRepType[] Rep { get; set; }
 	}
 
 	/// <summary>Tessellated representation: faces, edges and the vertex buffer.</summary>
@@ -316,20 +234,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class PolygonalRepType : VisualizationRepType
 	{
-		[XmlElement("PolygonalLOD")]
-		public PolygonalLODType[] PolygonalLOD { get; set; }
-
-		public FaceSetType Faces { get; set; }
-
-		public PolylineSetType Edges { get; set; }
-
-		public VertexBufferType VertexBuffer { get; set; }
-
-		[XmlAttribute]
-		public double accuracy { get; set; }
-
-		[XmlAttribute]
-		public bool solid { get; set; }
 	}
 
 	/// <summary>SVG representation.</summary>
@@ -351,8 +255,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class FontFaceNameType
 	{
-		[XmlAttribute]
-		public string name { get; set; }
 	}
 
 	/// <summary>Font face.</summary>
@@ -360,7 +262,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class FontFaceType
 	{
-		public FontFaceNameType FontFaceName { get; set; }
 	}
 
 	/// <summary>Font.</summary>
@@ -368,10 +269,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class FontType
 	{
-		public FontFaceType FontFace { get; set; }
-
-		[XmlAttribute]
-		public FontFormatTypeType format { get; set; }
 	}
 
 	/// <summary>Pixel image.</summary>
@@ -387,8 +284,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class ImageType
 	{
-		[XmlAttribute]
-		public string associatedFile { get; set; }
 	}
 
 	/// <summary>Image set.</summary>
@@ -396,8 +291,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class ImageSetType
 	{
-		[XmlElement("Image")]
-		public ImageType[] Image { get; set; }
 	}
 
 	/// <summary>Graphic properties of an occurrence of a reference.</summary>
@@ -405,9 +298,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class OccurencePropertyType
 	{
-		public v42.InstancesPathType OccurenceId { get; set; }
-
-		public GraphicPropertiesType GraphicProperties { get; set; }
 	}
 
 	/// <summary>Graphic properties: general, surface, line and point attributes.</summary>
@@ -416,12 +306,6 @@ namespace GalriVo.RW.Catia3dXml.v30
 	public class GraphicPropertiesType
 	{
 		public v42.GeneralAttributesType GeneralAttributes { get; set; }
-
-		public SurfaceAttributesType SurfaceAttributes { get; set; }
-
-		public LineAttributesType LineAttributes { get; set; }
-
-		public PointAttributesType PointAttributes { get; set; }
 	}
 
 	/// <summary>Viewpoint.</summary>
