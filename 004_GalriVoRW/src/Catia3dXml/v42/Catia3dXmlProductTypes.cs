@@ -52,8 +52,6 @@ namespace GalriVo.RW.Catia3dXml.v42
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class Reference3DType : PLMCoreReferenceType
 	{
-		[XmlElement("Extension")]
-		public Reference3DExtensionType[] Extension { get; set; }
 	}
 
 	/// <summary>PLM core representation reference.</summary>
@@ -73,15 +71,6 @@ namespace GalriVo.RW.Catia3dXml.v42
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class ReferenceRepType : PLMCoreRepReferenceType
 	{
-		[XmlElement("Extension")]
-		public ReferenceRepExtensionType[] Extension { get; set; }
-
-		[XmlAttribute]
-		public string format { get; set; }
-
-		[XmlAttribute]
-		public string version { get; set; }
-
 		[XmlAttribute(DataType = "anyURI")]
 		public string associatedFile { get; set; }
 	}
@@ -119,9 +108,6 @@ namespace GalriVo.RW.Catia3dXml.v42
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class Instance3DType : InstanceType
 	{
-		[XmlElement("Extension")]
-		public Instance3DExtensionType[] Extension { get; set; }
-
 		public string RelativeMatrix { get; set; }
 	}
 
@@ -242,8 +228,6 @@ namespace GalriVo.RW.Catia3dXml.v42
 	[XmlType(Namespace = "http://www.3ds.com/xsd/3DXML")]
 	public class DefaultViewType
 	{
-		public ViewpointType Viewpoint { get; set; }
-
 		[XmlElement("DefaultViewProperty")]
 		public DefaultViewPropertyType[] DefaultViewProperty { get; set; }
 	}
