@@ -10,9 +10,5 @@ namespace GalriVo.RW.Express
         public ExpressReadException(string inMessage) : base(inMessage)
         {
         }
-
-        public ExpressReadException(string inMessage, Exception inInnerException) : base(inMessage, inInnerException)
-        {
-        }
     }
 }
