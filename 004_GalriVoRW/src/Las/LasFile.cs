@@ -25,34 +25,11 @@ public class LasFile : IFile
 
     #endregion
 
-    #region Public methods
-
-    public void WriteText(Stream inStream)
-    {
-        WriteText(inStream, null);
-    }
-
-    public void WriteText(Stream inStream, LasFileWriterOptions? inOptions)
-    {
-        LasWriter writer = new LasWriter(this, inOptions);
-        writer.WriteText(inStream);
-    }
-
-    #endregion
-
     #region LasFileLoader
 
     /// <summary>
-    /// Reads a <see cref="LasFile"/> (uncompressed LAS 1.0 to 1.4) from the specified stream.
-    /// </summary>
-    public static LasFile Read(Stream inStream)
-    {
-        return Read(inStream, null, CancellationToken.None, null);
-    }
-
-    /// <summary>
-    /// Reads a <see cref="LasFile"/> from the specified stream; a compressed (LAZ), truncated or
-    /// non-LAS stream throws the engine's error.
+    /// Reads a <see cref="LasFile"/> (uncompressed LAS 1.0 to 1.4) from the specified stream; a
+    /// compressed (LAZ), truncated or non-LAS stream throws the engine's error.
     /// </summary>
     public static LasFile Read(Stream inStream,
         LasFileReaderOptions? inOptions,
@@ -61,17 +38,6 @@ public class LasFile : IFile
     {
         LasReader reader = new LasReader(inOptions);
         return reader.Read(inStream, inCancellationToken, inProgress);
-    }
-
-    /// <summary>
-    /// Load is the same call as Read with all four arguments.
-    /// </summary>
-    public static LasFile Load(Stream inStream,
-        LasFileReaderOptions? inOptions,
-        CancellationToken inCancellationToken,
-        IProgress<ProgressValue>? inProgress)
-    {
-        return Read(inStream, inOptions, inCancellationToken, inProgress);
     }
 
     #endregion

@@ -61,7 +61,7 @@ namespace GalriVo.RW.Las
             // Options are fetched on every load, so changes made between loads take effect without
             // re-registering the reader.
             var options = ApplicationContext.Current.OptionsManager.Get<LasFileReaderOptions>();
-            return LasFile.Load(inStream, options, inCancellationToken, inProgress);
+            return LasFile.Read(inStream, options, inCancellationToken, inProgress);
         }
 
         protected override IFileHeader LoadHeader(RWIO.Stream inStream, CancellationToken inCancellationToken, System.IProgress<ProgressValue> inProgress)
