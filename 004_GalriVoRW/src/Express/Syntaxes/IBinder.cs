@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
-using GalriVo.Core.Types;
 
 namespace GalriVo.RW.Express.Syntaxes
 {
@@ -16,8 +14,6 @@ namespace GalriVo.RW.Express.Syntaxes
         TValue TryCast<TValue>(object inValue, Syntax inSyntax) where TValue : class;
         void BindValue(Syntax inSyntax, Action<IBinder, object, Syntax> inBindAction);
         void BindReference(int inId, Syntax inSyntax, Action<IBinder, object, Syntax> inBindAction);
-        void AddItem(int inId, object inItem, int[] inChildren);
-        void BindRemainingValues(bool inParallelProcessing, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress);
         bool HasParentItems(int inId);
         IEnumerable<object> GetParentItems(int inId);
         IEnumerable<TItem> GetParentItems<TItem>(int inId) where TItem : class;
@@ -25,9 +21,6 @@ namespace GalriVo.RW.Express.Syntaxes
         IList<Tuple<int, TItem>> GetParentTuples<TItem>(int inId) where TItem : class;
         void GetChildItems(int inId, bool inRecursive, HashSet<object> inSet);
         int GetChildId(int inId, object inChild);
-        IEnumerable<object> GetItems();
-        IEnumerable<object> GetItems(Type inType);
-        IEnumerable<TItem> GetItems<TItem>() where TItem : class;
         int GetId(object inItem);
     }
 }
