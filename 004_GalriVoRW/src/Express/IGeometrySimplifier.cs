@@ -9,6 +9,5 @@ namespace GalriVo.RW.Express
         bool SimplifyCurves { get; }
         bool SimplifySurfaces { get; }
         double LinearTolerance { get; }
-        double AngularTolerance { get; }
     }
 }
