@@ -1,8 +1,3 @@
-using System;
-using System.Threading;
-using GalriVo.Core.Types;
-using GalriVo.RW.Express.Tokens;
-
 namespace GalriVo.RW.Express
 {
     /// <summary>
@@ -10,6 +5,5 @@ namespace GalriVo.RW.Express
     /// </summary>
     public interface ITokenizer
     {
-        RootToken GetTokens(CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress, bool inReadOnlyHeader, out bool outIsCorrupt);
     }
 }
