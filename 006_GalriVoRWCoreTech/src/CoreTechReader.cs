@@ -309,18 +309,7 @@ namespace GalriVo.RW.CoreTech
         /// </summary>
         public CoreTechFile Read(System.IO.Stream inStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
         {
-            if (inStream is System.IO.FileStream fileStream)
-                return Read(fileStream.Name, inCancellationToken, inProgress);
-
-            string path = CopyToTemporaryFile(inStream);
-            try
-            {
-                return Read(path, inCancellationToken, inProgress);
-            }
-            finally
-            {
-                System.IO.File.Delete(path);
-            }
+            return ReadByPath(inStream, path => Read(path, inCancellationToken, inProgress));
         }
 
         /// <summary>
@@ -328,26 +317,25 @@ namespace GalriVo.RW.CoreTech
         /// </summary>
         public IFileHeader ReadHeader(System.IO.Stream inStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
         {
-            if (inStream is System.IO.FileStream fileStream)
-                return ReadHeader(fileStream.Name, inCancellationToken, inProgress);
+            return ReadByPath(inStream, path => ReadHeader(path, inCancellationToken, inProgress));
+        }
 
-            string path = CopyToTemporaryFile(inStream);
+        private static T ReadByPath<T>(System.IO.Stream inStream, Func<string, T> inRead)
+        {
+            if (inStream is System.IO.FileStream fileStream)
+                return inRead(fileStream.Name);
+
+            string path = System.IO.Path.GetTempFileName();
+            using (System.IO.FileStream copy = System.IO.File.Create(path))
+                inStream.CopyTo(copy);
             try
             {
-                return ReadHeader(path, inCancellationToken, inProgress);
+                return inRead(path);
             }
             finally
             {
                 System.IO.File.Delete(path);
             }
-        }
-
-        private static string CopyToTemporaryFile(System.IO.Stream inStream)
-        {
-            string path = System.IO.Path.GetTempFileName();
-            using (System.IO.FileStream copy = System.IO.File.Create(path))
-                inStream.CopyTo(copy);
-            return path;
         }
 
         #endregion
