@@ -6,18 +6,16 @@ namespace GalriVo.Network;
 
 public class DiscoveryClient
 {
-    private readonly IPAddress discoveryAddress;
+    private readonly IPAddress discoveryAddress = IPAddress.Broadcast;
     private readonly int discoveryPort;
 
     public DiscoveryClient()
     {
-        discoveryAddress = IPAddress.Broadcast;
         discoveryPort = 15000;
     }
 
     public DiscoveryClient(int inDiscoveryPort)
     {
-        discoveryAddress = IPAddress.Broadcast;
         discoveryPort = inDiscoveryPort;
     }
 
