@@ -30,7 +30,7 @@ namespace GalriVo.Tests
 
         #region Helpers
 
-        private static int FreeUdpPort()
+        internal static int FreeUdpPort()
         {
             using var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
             return ((IPEndPoint)probe.Client.LocalEndPoint).Port;

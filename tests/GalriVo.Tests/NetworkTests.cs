@@ -18,12 +18,6 @@ namespace GalriVo.Tests
 {
     public class NetworkTests
     {
-        private static int FreeUdpPort()
-        {
-            using var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            return ((IPEndPoint)probe.Client.LocalEndPoint).Port;
-        }
-
         private static string ReceiveText(UdpClient inClient, int inTimeoutMs)
         {
             inClient.Client.ReceiveTimeout = inTimeoutMs;
@@ -153,7 +147,7 @@ namespace GalriVo.Tests
         [Fact]
         public void DiscoveryServiceAnswersTheRequestLineOnly()
         {
-            int port = FreeUdpPort();
+            int port = MeetingsTests.FreeUdpPort();
             var service = new DiscoveryService(port, 5051, 9051);
             service.Run();
             var serviceEndPoint = new IPEndPoint(IPAddress.Loopback, port);
