@@ -25,6 +25,10 @@ namespace GalriVo.Tests
             ApplicationContext.GetWindowsClipboardHelper = () => null;
             ApplicationContext.GetApplicationVersion = () => typeof(ApplicationContext).Assembly.GetName().Version.ToString();
 
+            // The licence service Program.Main builds, with the product's public key.
+            ApplicationContext.Current.ProductName = "GalriVo'Server";
+            ApplicationContext.GetLicenseService = () => new GalriVo.Security.Licenses.LicenseService(SecurityTests.ProductPublicKey);
+
             // Settings of this run only, in a folder of its own, as the program keeps them in its settings directory.
             ApplicationContext.Current.SettingsDirectory = System.IO.Directory.CreateTempSubdirectory("galrivo-tests-").FullName;
 

@@ -17,14 +17,9 @@ namespace GalriVo.Tests
     /// </summary>
     public class SecurityTests
     {
-        private const string ProductPublicKey = "MFkwEwYHKoZIzj0CAQYIKoZIzj0DAQcDQgAEVJwUS+Ipq00fiCjwH9c9xrzKFL1/YhHyGePtajd+xJT/PMexRjBuSn/cEN4mk9l41DzSbbgnkfFAKfJV9BLBPQ==";
+        internal const string ProductPublicKey = "MFkwEwYHKoZIzj0CAQYIKoZIzj0DAQcDQgAEVJwUS+Ipq00fiCjwH9c9xrzKFL1/YhHyGePtajd+xJT/PMexRjBuSn/cEN4mk9l41DzSbbgnkfFAKfJV9BLBPQ==";
 
         private const string ProductName = "GalriVo'Server";
-
-        public SecurityTests()
-        {
-            ApplicationContext.Current.ProductName = ProductName;
-        }
 
         private static string LicenceText(string inSignatureElement)
         {

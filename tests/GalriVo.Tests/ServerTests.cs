@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading;
 using GalriVo.Base.Context;
+using GalriVo.Base.Types;
 using GalriVo.Core.Logs;
 using GalriVo.Network;
 using Grpc.Core;
@@ -112,6 +113,46 @@ namespace GalriVo.Tests
 
             Assert.Equal(StatusCode.Unknown, error.StatusCode);
             Assert.Equal("License", error.Status.Detail);
+        }
+
+        [Fact]
+        public void LicenceAndOptionsCallsAnswerWithoutALicence()
+        {
+            using IHost host = StartServer(out string address);
+            ConnectedStorage.ConnectedStorageClient client = Client(address);
+
+            // No licence: HaveValidLicense says why, none is listed, and a text that is no licence is refused.
+            HaveValidLicenseReply valid = client.HaveValidLicense(new HaveValidLicenseRequest());
+            Assert.False(valid.Ret);
+            Assert.Contains(valid.Errors, e => e.Contains("No license") && e.Contains("GalriVo'Server"));
+            Assert.Empty(client.GetLicenses(new GetLicensesRequest()).Licences);
+            Assert.Equal((int)ImportReturn.Error, client.ImportLicense(new ImportLicenseRequest { License = "<License><Product>x</Product></License>" }).ImportReturn);
+
+            // SetOptions saves the options that GetOptions answers.
+            TelmeTroOptions options = ServerOptions();
+            (string cacheDirectory, string adminDirectory) = (options.CacheDirectory, options.TelmeTroAdminDirectory);
+            string cacheName = "telmetro-cache-" + Guid.NewGuid().ToString("N");
+            string newCacheDirectory = Path.Combine(Path.GetTempPath(), cacheName);
+            try
+            {
+                GetOptionsReply current = client.GetOptions(new GetOptionsRequest());
+                Assert.Equal(options.TelmeTroIdentifier.ToString(), current.TelmeTroId);
+                var request = new SetOptionsRequest
+                {
+                    ServerPort = current.ServerPort, UseHttps = current.UseHttps, CacheDirectory = newCacheDirectory,
+                    RepositoryDirectory = current.RepositoryDirectory, AutomaticUpdate = current.AutomaticUpdate,
+                    TelmeTroAdminDirectory = current.TelmeTroAdminDirectory, Language = current.Language, TelmeTroId = current.TelmeTroId
+                };
+                request.StorageConfigurations.Add(current.StorageConfigurations);
+
+                Assert.True(client.SetOptions(request).Ret);
+                Assert.Equal(newCacheDirectory, client.GetOptions(new GetOptionsRequest()).CacheDirectory);
+                Assert.Contains(cacheName, File.ReadAllText(Path.Combine(ApplicationContext.Current.SettingsDirectory, "Options.json")));
+            }
+            finally
+            {
+                (options.CacheDirectory, options.TelmeTroAdminDirectory) = (cacheDirectory, adminDirectory);
+            }
         }
 
         [Fact]
