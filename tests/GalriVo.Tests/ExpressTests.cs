@@ -12,6 +12,9 @@ using GalriVo.RW.Geometry.Ifc.Extensions;
 using GalriVo.RW.Geometry.Step.Extensions;
 using GalriVo.Geometry.Meshes.Makers;
 using GalriVo.Geometry.Meshes.Writers;
+using GalriVo.Base.Geometry;
+using GalriVo.Geometry.Assemblies;
+using GalriVo.Geometry.Scenes;
 using GalriVo.Geometry.Shapes;
 using GalriVo.RW.Ifc;
 using GalriVo.RW.Ifc.Items;
@@ -101,25 +104,53 @@ public class ExpressTests
         Assert.Equal(6e-6, volume, 1e-12);
     }
 
-    [Fact]
-    public async Task StepBlockImportsIntoASceneAsItsOneSolid()
+    /// <summary>
+    /// As the ReadFile job: the file read with the program's mappers is imported into a scene document; gives its
+    /// one solid, meshed, and the imported assembly's frame, made from the file's coordinate system, after checking
+    /// that it has three orthogonal unit axes.
+    /// </summary>
+    private static async Task<(ManifoldSolidBrep Solid, Frame Frame)> ImportOneSolidAsync(string inName)
     {
-        // As the ReadFile job: the file read with the program's mappers is imported into a scene document.
         ItemMapperStore.Current.AddIfcMappers();
         ItemMapperStore.Current.AddStepMappers();
         try
         {
-            var (document, meshParameters) = await ReadFileSteps.ImportAsync(ReadThroughFactory("block.step"), "block.step", 0.001);
-
-            // The representation's solid lands in its shapes assembly once; its shell stays inside it.
+            var (document, meshParameters) = await ReadFileSteps.ImportAsync(ReadThroughFactory(inName), inName, 0.001);
             var solid = Assert.IsType<ManifoldSolidBrep>(Assert.Single(document.Scene.ShapeList));
-            Assert.Equal("Block", solid.Parent.UserName);
             Assert.True(solid.GetOrCreateRendering(new RenderingMeshFWriter(), meshParameters));
+            ISceneObject parent = solid.Parent;
+            while (parent is not ImportedFileAssembly)
+                parent = parent.Parent;
+            var frame = ((ImportedFileAssembly)parent).Frame.Fr;
+            Assert.Equal((1.0, 1.0, 1.0), (Math.Round(frame.Vx * frame.Vx, 9), Math.Round(frame.Vy * frame.Vy, 9), Math.Round(frame.Vz * frame.Vz, 9)));
+            Assert.Equal((0.0, 0.0, 0.0), (Math.Round(frame.Vx * frame.Vy, 9), Math.Round(frame.Vy * frame.Vz, 9), Math.Round(frame.Vz * frame.Vx, 9)));
+            return (solid, frame);
         }
         finally
         {
             ItemMapperStore.Current.Clear();
         }
+    }
+
+    [Fact]
+    public async Task StepBlockImportsIntoASceneAsItsOneSolid()
+    {
+        // The representation's solid lands in its shapes assembly once; its shell stays inside it.
+        var (solid, frame) = await ImportOneSolidAsync("block.step");
+        Assert.Equal("Block", solid.Parent.UserName);
+        // The STEP reader's default system (X up, even front, left-handed) gives a right-handed frame.
+        Assert.Equal(1.0, Math.Round((frame.Vx ^ frame.Vy) * frame.Vz, 9));
+        // The block's 10, 20 and 30 mm stand on three different axes of the scene.
+        var box = solid.GetAbsoluteBox();
+        Assert.Equal(new[] { 0.01, 0.02, 0.03 }, new[] { box.XSpan, box.YSpan, box.ZSpan }.Select(d => Math.Round(d, 9)).OrderBy(d => d));
+    }
+
+    [Fact]
+    public async Task IfcWallImportsIntoASceneInAFrameOfThreeAxes()
+    {
+        var (solid, _) = await ImportOneSolidAsync("wall.ifc");
+        var box = solid.GetAbsoluteBox();
+        Assert.Equal(new[] { 0.2, 3.0, 4.0 }, new[] { box.XSpan, box.YSpan, box.ZSpan }.Select(d => Math.Round(d, 9)).OrderBy(d => d));
     }
 
     [Fact]

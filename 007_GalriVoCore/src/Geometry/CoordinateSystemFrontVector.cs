@@ -38,28 +38,16 @@ namespace GalriVo.Core.Geometry
         [EnumMember]
         ParityOddNegative,
 
-        /// <summary>
-        /// Front along Y.
-        /// </summary>
-        [EnumMember]
-        Y,
+        /// <summary>Same as <see cref="ParityEven"/>.</summary>
+        Y = ParityEven,
 
-        /// <summary>
-        /// Front along -Y.
-        /// </summary>
-        [EnumMember]
-        minusY,
+        /// <summary>Same as <see cref="ParityEvenNegative"/>.</summary>
+        minusY = ParityEvenNegative,
 
-        /// <summary>
-        /// Front along Z.
-        /// </summary>
-        [EnumMember]
-        Z,
+        /// <summary>Same as <see cref="ParityOdd"/>.</summary>
+        Z = ParityOdd,
 
-        /// <summary>
-        /// Front along -Z.
-        /// </summary>
-        [EnumMember]
-        minusZ,
+        /// <summary>Same as <see cref="ParityOddNegative"/>.</summary>
+        minusZ = ParityOddNegative,
     }
 }
