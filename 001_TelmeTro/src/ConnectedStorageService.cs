@@ -368,7 +368,7 @@ namespace TelmeTro
       {
         //Can read from cache only !
         CanReadFileResult canReadFileResult2 = await storagesService.CanReadFileAsync(file, canReadFileContext, CancellationToken.None).ConfigureAwait(false);
-        return new CanReadFileReply { CanReadFile = canReadFileResult2.CanReadFile, Message = canReadFileResult2.Message };
+        return new CanReadFileReply { CanReadFile = canReadFileResult2.CanReadFile, Message = canReadFileResult2.Message ?? string.Empty };
       }
       else
       {
@@ -387,7 +387,7 @@ namespace TelmeTro
         else
         {
           CanReadFileResult canReadFileResult = await storagesService.CanReadFileAsync(file, canReadFileContext, CancellationToken.None).ConfigureAwait(false);
-          return new CanReadFileReply { CanReadFile = canReadFileResult.CanReadFile, Message = canReadFileResult.Message };
+          return new CanReadFileReply { CanReadFile = canReadFileResult.CanReadFile, Message = canReadFileResult.Message ?? string.Empty };
         }
       }
     }

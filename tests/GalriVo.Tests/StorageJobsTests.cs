@@ -12,6 +12,7 @@ using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
 using GalriVo.Base.Context;
 using GalriVo.Base.Extensions;
+using GalriVo.Base.RW;
 using GalriVo.Base.Storages;
 using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
@@ -313,6 +314,34 @@ namespace GalriVo.Tests
             Assert.Equal((1.0, 1.0, 1.0), (cube.GetRelativeBox().XSpan, cube.GetRelativeBox().YSpan, cube.GetRelativeBox().ZSpan));
             Assert.Equal(((HybridShape)Assert.Single(document.Scene.ShapeList, s => !s.IsOccurrence)).Mesh.PositionsCount, cube.Mesh.PositionsCount);
             Assert.Equal(document.Scene.AssemblyList.Select(a => a.UserName), loaded.Scene.AssemblyList.Select(a => a.UserName));
+        }
+
+        [Fact]
+        public async Task CanReadFileAnswersForAFileNoReaderClaimsAndForACachedScene()
+        {
+            using var folder = new StorageFolder();
+            IStoragesService service = ApplicationContext.Current.StoragesService;
+            CancellationToken none = CancellationToken.None;
+
+            // ReadFile's cache, here a folder of the storage, saves the scene it sends for a.obj as <guid>.RctAsm.
+            string cacheDirectory = Directory.CreateDirectory(Path.Combine(folder.Root, "cache")).FullName;
+            var cache = new CacheFileService { GetCacheDirectory = () => cacheDirectory };
+            Assert.True(cache.Run());
+            Assert.True(service.TryFindStorageFile(new Uri(Path.Combine(folder.Root, "a.obj")), out IStorageFile model));
+            await cache.SaveCacheFileAsync(folder.FileOf(model), 0.001, 0.1, new MemoryStream(Encoding.ASCII.GetBytes("scene")), ".RctAsm", none);
+            Assert.True(service.TryFindStorageFile(new Uri(Directory.GetFiles(cacheDirectory, "*.RctAsm").Single()), out IStorageFile cached));
+            Assert.True(service.TryFindStorageFile(new Uri(Path.Combine(folder.Root, "notes.txt")), out IStorageFile notes));
+
+            // Behind the check, as CanReadFile: no reader is licensed here, so the storage answers for both files
+            // with a result that has no message, and the reply carries the empty text.
+            var context = new CanReadFileContext("1.0.0", GalriVo.Base.CurrentVersions.FileVersion.ToString());
+            foreach (IStorageFile file in new[] { notes, cached })
+            {
+                CanReadFileResult result = await service.CanReadFileAsync(folder.FileOf(file), context, none);
+                var reply = new CanReadFileReply { CanReadFile = result.CanReadFile, Message = result.Message ?? string.Empty };
+                Assert.True(reply.CanReadFile);
+                Assert.Equal("", CanReadFileReply.Parser.ParseFrom(reply.ToByteArray()).Message);
+            }
         }
 
         [Fact]
