@@ -1010,7 +1010,8 @@ namespace GalriVo.Network.Ftp
             {
                 ftp.Connect();
                 size = ftp.GetFileSize(inFile.Path);
-                lastModification = ftp.GetModifiedTime(inFile.Path);
+                // The server's MDTM time is UTC (RFC 3659); FluentFTP leaves its kind unspecified.
+                lastModification = DateTime.SpecifyKind(ftp.GetModifiedTime(inFile.Path), DateTimeKind.Utc);
             }
             return new FileProperties()
             {
@@ -1028,7 +1029,7 @@ namespace GalriVo.Network.Ftp
             {
                 await ftp.ConnectAsync(inCancellationToken).ConfigureAwait(false);
                 size = await ftp.GetFileSizeAsync(inFile.Path, inCancellationToken).ConfigureAwait(false);
-                lastModification = await ftp.GetModifiedTimeAsync(inFile.Path, inCancellationToken).ConfigureAwait(false);
+                lastModification = DateTime.SpecifyKind(await ftp.GetModifiedTimeAsync(inFile.Path, inCancellationToken).ConfigureAwait(false), DateTimeKind.Utc);
             }
             return new FileProperties()
             {
