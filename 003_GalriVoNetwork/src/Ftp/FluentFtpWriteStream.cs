@@ -25,7 +25,10 @@ namespace GalriVo.Network.Ftp
 
         public override bool CanWrite => stream != null && stream.CanWrite;
 
-        public override long Length => Opened.Length;
+        /// <summary>
+        /// The bytes written so far, which the data stream counts as its position.
+        /// </summary>
+        public override long Length => Opened.Position;
 
         public override long Position
         {
