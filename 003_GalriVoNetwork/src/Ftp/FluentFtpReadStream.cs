@@ -21,7 +21,7 @@ namespace GalriVo.Network.Ftp
         #region Properties
         public override bool CanRead => stream != null && stream.CanRead;
 
-        public override bool CanSeek => false;
+        public override bool CanSeek => stream != null;
 
         public override bool CanWrite => false;
 
@@ -33,7 +33,7 @@ namespace GalriVo.Network.Ftp
         public override long Position
         {
             get => Opened.Position;
-            set => throw new NotSupportedException();
+            set => Seek(value, SeekOrigin.Begin);
         }
 
         private Stream Opened => stream ?? throw new InvalidOperationException("The FTP file is not open.");
@@ -69,7 +69,20 @@ namespace GalriVo.Network.Ftp
         {
         }
 
-        public override long Seek(long offset, SeekOrigin origin) => throw new NotSupportedException();
+        /// <summary>
+        /// Reopens the server's data stream at the new offset (FTP's REST), unless it is already there.
+        /// </summary>
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            long position = origin == SeekOrigin.Begin ? offset : origin == SeekOrigin.Current ? Position + offset : Length + offset;
+            if (position != Opened.Position)
+            {
+                stream.Dispose();
+                client.GetReply();
+                stream = client.OpenRead(path, position);
+            }
+            return position;
+        }
 
         public override void SetLength(long value) => throw new NotSupportedException();
 
