@@ -731,7 +731,7 @@ namespace GalriVo.Tests
         #region Binary test files
 
         /// <summary>Binary STL of the tetrahedron of tetrahedron.stl.</summary>
-        private static byte[] BinaryTetrahedron(int inFacets = 4)
+        internal static byte[] BinaryTetrahedron(int inFacets = 4)
         {
             float[][] facets =
             {

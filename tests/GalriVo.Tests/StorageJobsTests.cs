@@ -17,7 +17,9 @@ using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
 using GalriVo.Geometry.Documents;
 using GalriVo.Geometry.Shapes;
+using GalriVo.RW.Geometry.Stl;
 using GalriVo.RW.Geometry.WavefrontObj;
+using GalriVo.RW.Stl;
 using GalriVo.RW.WavefrontObj;
 using GalriVo.Network;
 using GalriVo.Network.Ftp;
@@ -436,10 +438,43 @@ namespace GalriVo.Tests
             IStorageFile notes = items.OfType<IStorageFile>().Single(f => f.Ext == ".txt");
             Assert.True(await connector.ExistsAsync(notes));
             Assert.Equal(9, connector.GetProperties(notes).Size);
+            // GetProperties as the RPC asks: the server's size, and its modification time (to the second) in UTC for the Timestamp.
+            FileProperties properties = await connector.GetPropertiesAsync(notes, CancellationToken.None);
+            Assert.Equal(9, properties.Size);
+            DateTime modified = File.GetLastWriteTimeUtc(Path.Combine(server.Root, "models", "notes.txt"));
+            Assert.Equal(modified.AddTicks(-(modified.Ticks % TimeSpan.TicksPerSecond)), Timestamp.FromDateTime(properties.LastModification).ToDateTime());
             using (Stream stream = connector.ReadFile(notes, CancellationToken.None, null))
             using (var reader = new StreamReader(stream))
                 Assert.Equal("FTP notes", reader.ReadToEnd());
             Assert.False(connector.Exists(connector.GenerateStorageFile("/models/gone.stl")));
+
+            // WriteFile's steps: a new binary STL sent in two chunks; the reply compares the stream's length with BytesSended.
+            IStorageFile model = connector.NewStorageFile(storage.RootFolder, "tetra", "stl");
+            byte[] data = FormatsTests.BinaryTetrahedron();
+            using (Stream stream = await connector.WriteFileAsync(model, CancellationToken.None))
+            {
+                ByteString.CopyFrom(data, 0, 100).WriteTo(stream);
+                ByteString.CopyFrom(data, 100, data.Length - 100).WriteTo(stream);
+                Assert.Equal(data.Length, stream.Length);
+            }
+            Assert.Equal(data, File.ReadAllBytes(Path.Combine(server.Root, "models", "tetra.stl")));
+
+            // ReadFile: OpenFileAsync finds no licensed reader here; behind the check, the STL reader reads the FTP stream
+            // (seeking back after telling binary from text) and the model is imported into a scene.
+            Assert.Null(await connector.OpenFileAsync(model, CancellationToken.None, null));
+            IFile read;
+            StlMapperStore.Current.SetMapper(new HybridShapeStlMapper());
+            try
+            {
+                using Stream stream = await connector.ReadFileAsync(model, CancellationToken.None, null);
+                read = ReadFileSteps.ReaderFor(".stl").TryReadFile(ApplicationContext.Current.FileReaderFactory, stream, CancellationToken.None, null);
+            }
+            finally
+            {
+                StlMapperStore.Current.RestoreDefault();
+            }
+            var (document, _) = await ReadFileSteps.ImportAsync(read, model.Name, 0.001);
+            Assert.Equal(12, ((HybridShape)Assert.Single(document.Scene.ShapeList, s => !s.IsOccurrence)).Mesh.TriangleIndices.Count);
 
             // A refused login: the connector can't connect, so no connector is made from the configuration.
             var refused = new FtpStorageConnectorConfiguration(Guid.NewGuid(), server.Host, FtpServer.Login, "wrong", new StorageConfiguration("/models", "Models"));
