@@ -1,6 +1,6 @@
 // Stand-in for the Autodesk FBX SDK's SWIG bindings (Autodesk.Fbx): scene nodes, meshes, their layers and
-// layer elements, and surface materials. Plain holders of what a scene holds; the stand-in's importer never
-// fills a scene, so a scene only has its root node.
+// layer elements, and surface materials, each filled by FbxImporter from its record of the file (FbxParser):
+// Model, Geometry "Mesh" and its LayerElementNormal/UV/Material, Material.
 using System;
 using System.Collections.Generic;
 
@@ -19,9 +19,29 @@ namespace Autodesk.Fbx
         private readonly List<FbxNode> children = new List<FbxNode>();
         private readonly List<FbxSurfaceMaterial> materials = new List<FbxSurfaceMaterial>();
         private FbxMesh mesh;
+        private readonly FbxVector4 preRotation, postRotation, rotationOffset, rotationPivot, scalingOffset, scalingPivot;
 
         internal FbxNode(string inName) : base(inName)
         {
+        }
+
+        /// <summary>
+        /// The node of a Model record: its local transform, pivots and offsets from its Properties70; those it
+        /// lacks keep their defaults.
+        /// </summary>
+        internal FbxNode(string inName, FbxRecord inModel) : base(inName)
+        {
+            FbxVector4 Vector(string inProperty) => inModel.Double3(inProperty) is FbxDouble3 v ? new FbxVector4(v.X, v.Y, v.Z, 0.0) : new FbxVector4(0.0, 0.0, 0.0, 0.0);
+            FbxPropertyDouble3 Property(string inProperty, FbxPropertyDouble3 inDefault) => inModel.Double3(inProperty) is FbxDouble3 v ? new FbxPropertyDouble3(v) : inDefault;
+            this.LclTranslation = Property("Lcl Translation", this.LclTranslation);
+            this.LclRotation = Property("Lcl Rotation", this.LclRotation);
+            this.LclScaling = Property("Lcl Scaling", this.LclScaling);
+            this.preRotation = Vector("PreRotation");
+            this.postRotation = Vector("PostRotation");
+            this.rotationOffset = Vector("RotationOffset");
+            this.rotationPivot = Vector("RotationPivot");
+            this.scalingOffset = Vector("ScalingOffset");
+            this.scalingPivot = Vector("ScalingPivot");
         }
 
         public FbxPropertyDouble3 LclTranslation { get; } = new FbxPropertyDouble3(new FbxDouble3(0.0, 0.0, 0.0));
@@ -43,13 +63,13 @@ namespace Autodesk.Fbx
             return pIndex >= 0 && pIndex < this.children.Count ? this.children[pIndex] : null;
         }
 
-        // The stand-in's nodes carry no pivots, offsets, pre- or post-rotations: zero, as for a new node in the SDK.
-        public FbxVector4 GetPreRotation(EPivotSet pPivotSet) => new FbxVector4(0.0, 0.0, 0.0, 0.0);
-        public FbxVector4 GetPostRotation(EPivotSet pPivotSet) => new FbxVector4(0.0, 0.0, 0.0, 0.0);
-        public FbxVector4 GetRotationOffset(EPivotSet pPivotSet) => new FbxVector4(0.0, 0.0, 0.0, 0.0);
-        public FbxVector4 GetRotationPivot(EPivotSet pPivotSet) => new FbxVector4(0.0, 0.0, 0.0, 0.0);
-        public FbxVector4 GetScalingOffset(EPivotSet pPivotSet) => new FbxVector4(0.0, 0.0, 0.0, 0.0);
-        public FbxVector4 GetScalingPivot(EPivotSet pPivotSet) => new FbxVector4(0.0, 0.0, 0.0, 0.0);
+        // The file's pivots, offsets, pre- and post-rotations (zero when it has none; the stand-in keeps one pivot set).
+        public FbxVector4 GetPreRotation(EPivotSet pPivotSet) => this.preRotation;
+        public FbxVector4 GetPostRotation(EPivotSet pPivotSet) => this.postRotation;
+        public FbxVector4 GetRotationOffset(EPivotSet pPivotSet) => this.rotationOffset;
+        public FbxVector4 GetRotationPivot(EPivotSet pPivotSet) => this.rotationPivot;
+        public FbxVector4 GetScalingOffset(EPivotSet pPivotSet) => this.scalingOffset;
+        public FbxVector4 GetScalingPivot(EPivotSet pPivotSet) => this.scalingPivot;
 
         /// <summary>
         /// The node's mesh, or null when it has none.
@@ -70,6 +90,20 @@ namespace Autodesk.Fbx
         public FbxSurfaceMaterial GetMaterial(int pIndex)
         {
             return pIndex >= 0 && pIndex < this.materials.Count ? this.materials[pIndex] : null;
+        }
+
+        /// <summary>
+        /// Links inChild to this node as an "OO" connection of the file does: a node as a child, a mesh as the
+        /// node's mesh, a material as its next material.
+        /// </summary>
+        internal void Connect(FbxObject inChild)
+        {
+            if (inChild is FbxNode node)
+                this.children.Add(node);
+            else if (inChild is FbxMesh fbxMesh)
+                this.mesh = fbxMesh;
+            else if (inChild is FbxSurfaceMaterial material)
+                this.materials.Add(material);
         }
 
         /// <summary>
@@ -106,8 +140,34 @@ namespace Autodesk.Fbx
         private readonly List<int[]> polygons = new List<int[]>();
         private readonly List<FbxLayer> layers = new List<FbxLayer>();
 
-        internal FbxMesh(string inName) : base(inName)
+        /// <summary>
+        /// The mesh of a Geometry record: Vertices as control points, PolygonVertexIndex as polygons (a negative
+        /// index -i-1 closes its polygon), and each LayerElementNormal, UV and Material in the layer of its index.
+        /// </summary>
+        internal FbxMesh(string inName, FbxRecord inGeometry) : base(inName)
         {
+            double[] vertices = inGeometry.Value("Vertices") as double[] ?? new double[0];
+            for (int i = 0; i + 2 < vertices.Length; i += 3)
+                this.controlPoints.Add(new FbxVector4(vertices[i], vertices[i + 1], vertices[i + 2], 0.0));
+            List<int> polygon = new List<int>();
+            foreach (double index in inGeometry.Value("PolygonVertexIndex") as double[] ?? new double[0])
+            {
+                polygon.Add(index < 0 ? -(int)index - 1 : (int)index);
+                if (index < 0)
+                {
+                    this.polygons.Add(polygon.ToArray());
+                    polygon.Clear();
+                }
+            }
+            foreach (FbxRecord element in inGeometry.Children)
+            {
+                if (element.Name != "LayerElementNormal" && element.Name != "LayerElementUV" && element.Name != "LayerElementMaterial")
+                    continue;
+                int layerIndex = Convert.ToInt32(element.Properties[0]);
+                while (this.layers.Count <= layerIndex)
+                    this.layers.Add(new FbxLayer());
+                this.layers[layerIndex].Add(element);
+            }
         }
 
         public int GetControlPointsCount()
@@ -178,6 +238,19 @@ namespace Autodesk.Fbx
         private FbxLayerElementMaterial materials;
         private readonly Dictionary<FbxLayerElement.EType, FbxLayerElementUV> uvs = new Dictionary<FbxLayerElement.EType, FbxLayerElementUV>();
 
+        /// <summary>
+        /// Sets the layer's normals, UVs or materials from their LayerElement record.
+        /// </summary>
+        internal void Add(FbxRecord inElement)
+        {
+            if (inElement.Name == "LayerElementNormal")
+                this.normals = new FbxLayerElementNormal(inElement);
+            else if (inElement.Name == "LayerElementUV")
+                this.uvs[FbxLayerElement.EType.eTextureDiffuse] = new FbxLayerElementUV(inElement);
+            else
+                this.materials = new FbxLayerElementMaterial(inElement);
+        }
+
         public FbxLayerElementNormal GetNormals()
         {
             return this.normals;
@@ -230,10 +303,32 @@ namespace Autodesk.Fbx
         private readonly EReferenceMode referenceMode;
         private readonly FbxLayerElementArrayTemplateInt indexArray = new FbxLayerElementArrayTemplateInt();
 
-        internal FbxLayerElement(EMappingMode inMappingMode, EReferenceMode inReferenceMode)
+        /// <summary>
+        /// The mapping (MappingInformationType), reference (ReferenceInformationType) and index array (the array
+        /// inIndexName) of a LayerElement record.
+        /// </summary>
+        internal FbxLayerElement(FbxRecord inElement, string inIndexName)
         {
-            this.mappingMode = inMappingMode;
-            this.referenceMode = inReferenceMode;
+            switch (inElement.Value("MappingInformationType") as string)
+            {
+                case "ByVertice":
+                case "ByControlPoint":
+                    this.mappingMode = EMappingMode.eByControlPoint;
+                    break;
+                case "ByPolygonVertex":
+                    this.mappingMode = EMappingMode.eByPolygonVertex;
+                    break;
+                case "ByPolygon":
+                    this.mappingMode = EMappingMode.eByPolygon;
+                    break;
+                case "AllSame":
+                    this.mappingMode = EMappingMode.eAllSame;
+                    break;
+            }
+            string reference = inElement.Value("ReferenceInformationType") as string;
+            this.referenceMode = reference == "IndexToDirect" || reference == "Index" ? EReferenceMode.eIndexToDirect : EReferenceMode.eDirect;
+            foreach (double index in inElement.Value(inIndexName) as double[] ?? new double[0])
+                this.indexArray.items.Add((int)index);
         }
 
         public EMappingMode GetMappingMode()
@@ -256,8 +351,11 @@ namespace Autodesk.Fbx
     {
         private readonly FbxLayerElementArrayTemplateFbxVector4 directArray = new FbxLayerElementArrayTemplateFbxVector4();
 
-        internal FbxLayerElementNormal(EMappingMode inMappingMode, EReferenceMode inReferenceMode) : base(inMappingMode, inReferenceMode)
+        internal FbxLayerElementNormal(FbxRecord inElement) : base(inElement, "NormalsIndex")
         {
+            double[] values = inElement.Value("Normals") as double[] ?? new double[0];
+            for (int i = 0; i + 2 < values.Length; i += 3)
+                this.directArray.items.Add(new FbxVector4(values[i], values[i + 1], values[i + 2], 0.0));
         }
 
         public FbxLayerElementArrayTemplateFbxVector4 GetDirectArray()
@@ -270,8 +368,11 @@ namespace Autodesk.Fbx
     {
         private readonly FbxLayerElementArrayTemplateFbxVector2 directArray = new FbxLayerElementArrayTemplateFbxVector2();
 
-        internal FbxLayerElementUV(EMappingMode inMappingMode, EReferenceMode inReferenceMode) : base(inMappingMode, inReferenceMode)
+        internal FbxLayerElementUV(FbxRecord inElement) : base(inElement, "UVIndex")
         {
+            double[] values = inElement.Value("UV") as double[] ?? new double[0];
+            for (int i = 0; i + 1 < values.Length; i += 2)
+                this.directArray.items.Add(new FbxVector2 { X = values[i], Y = values[i + 1] });
         }
 
         public FbxLayerElementArrayTemplateFbxVector2 GetDirectArray()
@@ -285,14 +386,17 @@ namespace Autodesk.Fbx
     /// </summary>
     public class FbxLayerElementMaterial : FbxLayerElement
     {
-        internal FbxLayerElementMaterial(EMappingMode inMappingMode, EReferenceMode inReferenceMode) : base(inMappingMode, inReferenceMode)
+        /// <summary>
+        /// The record's Materials array is its index array.
+        /// </summary>
+        internal FbxLayerElementMaterial(FbxRecord inElement) : base(inElement, "Materials")
         {
         }
     }
 
     public class FbxLayerElementArrayTemplateInt
     {
-        private readonly List<int> items = new List<int>();
+        internal readonly List<int> items = new List<int>();
 
         public int GetCount() => this.items.Count;
 
@@ -301,7 +405,7 @@ namespace Autodesk.Fbx
 
     public class FbxLayerElementArrayTemplateFbxVector4
     {
-        private readonly List<FbxVector4> items = new List<FbxVector4>();
+        internal readonly List<FbxVector4> items = new List<FbxVector4>();
 
         public int GetCount() => this.items.Count;
 
@@ -310,7 +414,7 @@ namespace Autodesk.Fbx
 
     public class FbxLayerElementArrayTemplateFbxVector2
     {
-        private readonly List<FbxVector2> items = new List<FbxVector2>();
+        internal readonly List<FbxVector2> items = new List<FbxVector2>();
 
         public int GetCount() => this.items.Count;
 
@@ -322,6 +426,10 @@ namespace Autodesk.Fbx
     /// </summary>
     public class FbxSurfaceMaterial : FbxObject
     {
+        internal FbxSurfaceMaterial(string inName) : base(inName)
+        {
+        }
+
         internal FbxSurfaceMaterial(IntPtr inHandle, bool inMemoryOwn) : base(inHandle, inMemoryOwn)
         {
         }
@@ -341,6 +449,17 @@ namespace Autodesk.Fbx
             FbxSurfaceLambert lambert = NativeMethods.Target(cPtr) as FbxSurfaceLambert;
             this.Diffuse = lambert != null ? lambert.Diffuse : new FbxPropertyDouble3();
             this.TransparencyFactor = lambert != null ? lambert.TransparencyFactor : new FbxPropertyDouble();
+        }
+
+        /// <summary>
+        /// The material of a Material record (Lambert or Phong alike): DiffuseColor and TransparencyFactor from its
+        /// Properties70, each invalid when the record lacks it.
+        /// </summary>
+        internal FbxSurfaceLambert(string inName, FbxRecord inMaterial) : base(inName)
+        {
+            List<object> transparencyFactor = inMaterial.Property70("TransparencyFactor");
+            this.Diffuse = inMaterial.Double3("DiffuseColor") is FbxDouble3 diffuse ? new FbxPropertyDouble3(diffuse) : new FbxPropertyDouble3();
+            this.TransparencyFactor = transparencyFactor != null ? new FbxPropertyDouble(Convert.ToDouble(transparencyFactor[0])) : new FbxPropertyDouble();
         }
 
         public FbxPropertyDouble3 Diffuse { get; }

@@ -1,6 +1,8 @@
 // Stand-in for the Autodesk FBX SDK's SWIG bindings (Autodesk.Fbx): the SDK manager, IO settings, importer,
-// status, scene and its global settings. The stand-in holds no FBX parser: like the SDK when it cannot open a
-// file, FbxImporter.Initialize returns false and GetStatus() tells why, so the caller's own error path runs.
+// status, scene and its global settings. FbxImporter.Initialize reads an FBX 7.x file, binary or ASCII, with the
+// stand-in's own parser (FbxParser); Import builds the scene from its Objects (Model, Geometry "Mesh", Material),
+// Connections and GlobalSettings. A file that is no FBX 7.x file, or is cut short, fails Initialize with the reason
+// in GetStatus(), as the SDK does. No animation, skinning, cameras, lights or writing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,12 +130,13 @@ namespace Autodesk.Fbx
         }
 
         /// <summary>
-        /// The version of the FBX file format the SDK writes. The stand-in reads and writes no FBX format: 0.0.0.
+        /// The version of the FBX file format the SDK writes. The stand-in writes none; it reads FBX 7.x: 7.7.0,
+        /// the newest 7.x version.
         /// </summary>
         public static void GetFileFormatVersion(out int pMajor, out int pMinor, out int pRevision)
         {
-            pMajor = 0;
-            pMinor = 0;
+            pMajor = 7;
+            pMinor = 7;
             pRevision = 0;
         }
 
@@ -206,33 +209,56 @@ namespace Autodesk.Fbx
     }
 
     /// <summary>
-    /// Opens a file (Initialize) and imports it into a scene (Import). The stand-in opens no file.
+    /// Opens a file (Initialize) and imports it into a scene (Import).
     /// </summary>
     public class FbxImporter : FbxObject
     {
         private readonly FbxStatus status = new FbxStatus();
+        private readonly FbxManager manager;
         private Globals.FbxProgressCallback progressCallback;
+        private FbxRecord file;
+        private int fileVersion;
 
-        private FbxImporter(string inName) : base(inName)
+        private FbxImporter(FbxManager inManager, string inName) : base(inName)
         {
+            this.manager = inManager;
         }
 
         public static FbxImporter Create(FbxManager pManager, string pName)
         {
-            return pManager.Add(new FbxImporter(pName));
+            return pManager.Add(new FbxImporter(pManager, pName));
         }
 
         /// <summary>
-        /// Opens pFileName for import. The stand-in has no FBX reader, so it answers as the SDK does for a file
-        /// it cannot open: false, with the reason in GetStatus().
+        /// Opens and reads pFileName, an FBX 7.x file (binary or ASCII). False, with the reason in GetStatus(),
+        /// when the file is missing, no FBX file, cut short or of another version.
         /// </summary>
         public bool Initialize(string pFileName, int pFileFormat, FbxIOSettings pIOSettings)
         {
+            this.file = null;
+            this.fileVersion = 0;
             if (!File.Exists(pFileName))
+            {
                 this.status.SetCode(FbxStatus.EStatusCode.eFailure, "File not found");
-            else
-                this.status.SetCode(FbxStatus.EStatusCode.eFailure, "Unexpected file type: no FBX reader in this build (FBX SDK stand-in)");
-            return false;
+                return false;
+            }
+            try
+            {
+                FbxRecord read = FbxParser.Parse(pFileName, out this.fileVersion);
+                if (this.fileVersion / 1000 != 7)
+                {
+                    this.status.SetCode(FbxStatus.EStatusCode.eInvalidFileVersion, "File version not supported (FBX 7.x only)");
+                    return false;
+                }
+                this.file = read;
+            }
+            catch (Exception ex)
+            {
+                this.status.SetCode(FbxStatus.EStatusCode.eFailure, "Unexpected file type or file corrupted: " + ex.Message);
+                return false;
+            }
+            this.status.SetCode(FbxStatus.EStatusCode.eSuccess, string.Empty);
+            return true;
         }
 
         public FbxStatus GetStatus()
@@ -241,13 +267,13 @@ namespace Autodesk.Fbx
         }
 
         /// <summary>
-        /// The version of the file opened by Initialize; 0.0.0 while none is open.
+        /// The version of the file given to Initialize (7400 is 7.4.0); 0.0.0 when it has none.
         /// </summary>
         public void GetFileVersion(out int pMajor, out int pMinor, out int pRevision)
         {
-            pMajor = 0;
-            pMinor = 0;
-            pRevision = 0;
+            pMajor = this.fileVersion / 1000;
+            pMinor = this.fileVersion % 1000 / 100;
+            pRevision = this.fileVersion % 100;
         }
 
         public void SetProgressCallback(Globals.FbxProgressCallback pCallback)
@@ -256,12 +282,46 @@ namespace Autodesk.Fbx
         }
 
         /// <summary>
-        /// Imports the file opened by Initialize into pDocument. No file is ever open in the stand-in: false.
+        /// Imports the file opened by Initialize into pDocument: a node per Model, a mesh per Geometry "Mesh", a
+        /// Lambert material per Material, each linked to its parent node by the "OO" connections (parent 0 is the
+        /// root node), and the global settings. False when no file is open.
         /// </summary>
         public bool Import(FbxScene pDocument)
         {
-            this.status.SetCode(FbxStatus.EStatusCode.eFailure, "No file opened: call Initialize first");
-            return false;
+            if (this.file == null)
+            {
+                this.status.SetCode(FbxStatus.EStatusCode.eFailure, "No file opened: call Initialize first");
+                return false;
+            }
+            Dictionary<long, FbxObject> objects = new Dictionary<long, FbxObject>();
+            foreach (FbxRecord record in this.file.Child("Objects")?.Children ?? new List<FbxRecord>())
+            {
+                long id = Convert.ToInt64(record.Properties[0]);
+                // The name is "Name\0\x01Class" in binary files, "Class::Name" in ASCII ones.
+                string name = (string)record.Properties[1];
+                if (name.Contains("\0\x01"))
+                    name = name.Substring(0, name.IndexOf("\0\x01", StringComparison.Ordinal));
+                else if (name.Contains("::"))
+                    name = name.Substring(name.IndexOf("::", StringComparison.Ordinal) + 2);
+                if (record.Name == "Model")
+                    objects[id] = this.manager.Add(new FbxNode(name, record));
+                else if (record.Name == "Geometry" && (record.Properties[2] as string) == "Mesh")
+                    objects[id] = this.manager.Add(new FbxMesh(name, record));
+                else if (record.Name == "Material")
+                    objects[id] = this.manager.Add(new FbxSurfaceLambert(name, record));
+            }
+            foreach (FbxRecord connection in this.file.Child("Connections")?.Children ?? new List<FbxRecord>())
+            {
+                if (connection.Name != "C" || (connection.Properties[0] as string) != "OO" || !objects.TryGetValue(Convert.ToInt64(connection.Properties[1]), out FbxObject child))
+                    continue;
+                long parentId = Convert.ToInt64(connection.Properties[2]);
+                FbxNode parent = parentId == 0 ? pDocument.GetRootNode() : objects.GetValueOrDefault(parentId) as FbxNode;
+                parent?.Connect(child);
+            }
+            pDocument.GetGlobalSettings().Read(this.file.Child("GlobalSettings"));
+            this.progressCallback?.Invoke(100f, "Import done");
+            this.status.SetCode(FbxStatus.EStatusCode.eSuccess, string.Empty);
+            return true;
         }
     }
 
@@ -315,8 +375,29 @@ namespace Autodesk.Fbx
     /// </summary>
     public class FbxGlobalSettings
     {
-        private readonly FbxSystemUnit systemUnit = FbxSystemUnit.cm;
-        private readonly FbxAxisSystem axisSystem = new FbxAxisSystem(FbxAxisSystem.EUpVector.eYAxis, FbxAxisSystem.EFrontVector.eParityOdd, FbxAxisSystem.ECoordSystem.eRightHanded);
+        private FbxSystemUnit systemUnit = FbxSystemUnit.cm;
+        private FbxAxisSystem axisSystem = new FbxAxisSystem(FbxAxisSystem.EUpVector.eYAxis, FbxAxisSystem.EFrontVector.eParityOdd, FbxAxisSystem.ECoordSystem.eRightHanded);
+
+        /// <summary>
+        /// Takes the units (UnitScaleFactor: centimetres per unit) and axes (UpAxis, FrontAxis, CoordAxis: 0 for
+        /// X, 1 for Y, 2 for Z, each with its sign) of a GlobalSettings record; what it lacks keeps its default.
+        /// </summary>
+        internal void Read(FbxRecord inSettings)
+        {
+            if (inSettings == null)
+                return;
+            int Value(string inName, int inDefault) => Convert.ToInt32(inSettings.Property70(inName)?[0] ?? inDefault);
+            int up = Value("UpAxis", 1), front = Value("FrontAxis", 2), coord = Value("CoordAxis", 0);
+            int upSign = Value("UpAxisSign", 1), frontSign = Value("FrontAxisSign", 1), coordSign = Value("CoordAxisSign", 1);
+            // Parity even: the front axis is the first of the two axes other than the up axis (in X, Y, Z order);
+            // odd: the second. Right-handed when coord ^ up = front, i.e. (coord, up, front) in cyclic order with
+            // an even number of minus signs, or out of it with an odd one.
+            int parity = front == (up == 0 ? 1 : 0) ? 1 : 2;
+            bool cyclic = (up - coord + 3) % 3 == 1;
+            this.axisSystem = new FbxAxisSystem((FbxAxisSystem.EUpVector)((up + 1) * upSign), (FbxAxisSystem.EFrontVector)(parity * frontSign),
+                (cyclic ? 1 : -1) * coordSign * upSign * frontSign > 0 ? FbxAxisSystem.ECoordSystem.eRightHanded : FbxAxisSystem.ECoordSystem.eLeftHanded);
+            this.systemUnit = new FbxSystemUnit(Convert.ToDouble(inSettings.Property70("UnitScaleFactor")?[0] ?? 1.0));
+        }
 
         public FbxSystemUnit GetSystemUnit()
         {

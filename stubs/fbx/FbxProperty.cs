@@ -43,6 +43,12 @@ namespace Autodesk.Fbx
         {
         }
 
+        internal FbxPropertyDouble(double inValue)
+        {
+            this.isValid = true;
+            this.value = inValue;
+        }
+
         public bool IsValid() => this.isValid;
 
         public double Get() => this.value;

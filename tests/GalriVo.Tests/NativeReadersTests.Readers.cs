@@ -7,7 +7,6 @@ using GalriVo.Core.RW;
 using GalriVo.Core.RW.Readers;
 using GalriVo.Geometry.Assemblies;
 using GalriVo.RW.CoreTech;
-using GalriVo.RW.Fbx;
 using GalriVo.RW.SketchUp;
 using Xunit;
 
@@ -24,8 +23,13 @@ namespace GalriVo.Tests
         /// </summary>
         private static IFile Read(string inExtension, string inContent)
         {
+            return Read(inExtension, System.Text.Encoding.UTF8.GetBytes(inContent));
+        }
+
+        private static IFile Read(string inExtension, byte[] inContent)
+        {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + inExtension);
-            File.WriteAllText(path, inContent);
+            File.WriteAllBytes(path, inContent);
             try
             {
                 IFileReader reader = ReadFileSteps.ReaderFor(inExtension);
@@ -37,14 +41,6 @@ namespace GalriVo.Tests
             {
                 File.Delete(path);
             }
-        }
-
-        [Fact]
-        public void FbxFileTheSdkCannotOpenGivesAnEmptyFile()
-        {
-            var file = Assert.IsType<FbxFile>(Read(".fbx", "; FBX 7.4.0 project file\n"));
-
-            Assert.Empty(file.Items);
         }
 
         [Theory]
