@@ -146,11 +146,11 @@ namespace Autodesk.Fbx
         /// </summary>
         internal FbxMesh(string inName, FbxRecord inGeometry) : base(inName)
         {
-            double[] vertices = inGeometry.Value("Vertices") as double[] ?? new double[0];
+            double[] vertices = inGeometry.Doubles("Vertices");
             for (int i = 0; i + 2 < vertices.Length; i += 3)
                 this.controlPoints.Add(new FbxVector4(vertices[i], vertices[i + 1], vertices[i + 2], 0.0));
             List<int> polygon = new List<int>();
-            foreach (double index in inGeometry.Value("PolygonVertexIndex") as double[] ?? new double[0])
+            foreach (double index in inGeometry.Doubles("PolygonVertexIndex"))
             {
                 polygon.Add(index < 0 ? -(int)index - 1 : (int)index);
                 if (index < 0)
@@ -327,7 +327,7 @@ namespace Autodesk.Fbx
             }
             string reference = inElement.Value("ReferenceInformationType") as string;
             this.referenceMode = reference == "IndexToDirect" || reference == "Index" ? EReferenceMode.eIndexToDirect : EReferenceMode.eDirect;
-            foreach (double index in inElement.Value(inIndexName) as double[] ?? new double[0])
+            foreach (double index in inElement.Doubles(inIndexName))
                 this.indexArray.items.Add((int)index);
         }
 
@@ -353,7 +353,7 @@ namespace Autodesk.Fbx
 
         internal FbxLayerElementNormal(FbxRecord inElement) : base(inElement, "NormalsIndex")
         {
-            double[] values = inElement.Value("Normals") as double[] ?? new double[0];
+            double[] values = inElement.Doubles("Normals");
             for (int i = 0; i + 2 < values.Length; i += 3)
                 this.directArray.items.Add(new FbxVector4(values[i], values[i + 1], values[i + 2], 0.0));
         }
@@ -370,7 +370,7 @@ namespace Autodesk.Fbx
 
         internal FbxLayerElementUV(FbxRecord inElement) : base(inElement, "UVIndex")
         {
-            double[] values = inElement.Value("UV") as double[] ?? new double[0];
+            double[] values = inElement.Doubles("UV");
             for (int i = 0; i + 1 < values.Length; i += 2)
                 this.directArray.items.Add(new FbxVector2 { X = values[i], Y = values[i + 1] });
         }

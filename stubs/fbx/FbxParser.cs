@@ -36,6 +36,11 @@ namespace Autodesk.Fbx
         }
 
         /// <summary>
+        /// The numbers of the array that is the first property of the nested record inName; none when it has none.
+        /// </summary>
+        public double[] Doubles(string inName) => this.Value(inName) as double[] ?? new double[0];
+
+        /// <summary>
         /// The values of the Properties70 entry inName (its properties after name, type, label and flags), or
         /// null when the record has no such entry.
         /// </summary>

@@ -289,8 +289,7 @@ namespace GalriVo.Tests
 
             // Behind the check: the reader the factory picks for the extension reads the file with the program's mapper.
             IFileReaderFactory factory = ApplicationContext.Current.FileReaderFactory;
-            IFileReader reader = factory.GetAllFileReaders().First(r => (r.ExcludePlatforms == null || !r.ExcludePlatforms.Contains(ApplicationContext.Current.Platform))
-                && r.FileExtensions != null && r.FileExtensions.Any(e => e.Ext.Equals(file.Ext, StringComparison.OrdinalIgnoreCase)));
+            IFileReader reader = ReadFileSteps.ReaderFor(file.Ext);
             WavefrontObjMapperStore.Current.SetMapper(new HybridShapeWavefrontObjMapper());
             IFile fileRead;
             try
