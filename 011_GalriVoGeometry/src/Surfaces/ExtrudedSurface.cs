@@ -202,7 +202,10 @@ namespace GalriVo.Geometry.Surfaces
             if (inVDegree == Degree.None)
                 return SweptCurve.GetDerivative(Convert(inUDegree), inU);
             if (inVDegree == Degree.I && inUDegree == Degree.None)
-                return new Vector(ExtrusionAxis.X, ExtrusionAxis.Y, ExtrusionAxis.Z);
+            {
+                UnitVector axis = new UnitVector(ExtrusionAxis.X, ExtrusionAxis.Y, ExtrusionAxis.Z);
+                return new Vector(axis.X, axis.Y, axis.Z);
+            }
             return Vector.V0;
         }
         private static Curve.Degree Convert(Degree inDegree)
