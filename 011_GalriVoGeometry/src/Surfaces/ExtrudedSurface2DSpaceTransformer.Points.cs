@@ -33,9 +33,7 @@ namespace GalriVo.Geometry.Surfaces
             for (var i = 0; i < inPolyline.Count; ++i)
             {
                 var point = inPolyline[i];
-                double dU, dV;
-                var projected = frame.ToRelative(frame.FindProjection(point, out dU, out dV));
-                pointList.Add(new MeshMakerPoint(ioUniqueId++) { Po3D = projected, Po2D = To2DSpace(point) });
+                pointList.Add(new MeshMakerPoint(ioUniqueId++) { Po3D = point, Po2D = To2DSpace(point) });
             }
             pointList.IsPeriodic = inPolyline.IsPeriodic;
             return pointList;

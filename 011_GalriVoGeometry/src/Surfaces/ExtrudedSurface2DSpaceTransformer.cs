@@ -65,7 +65,7 @@ namespace GalriVo.Geometry.Surfaces
                     var lPo2D1 = new Vector2D(Point2D.P0, lP2D);
                     lPo2D1.MakeUnit();
                     lP2D += length*lPo2D1;
-                    var lVertex = new MeshMakerPoint(ioUniqueId++) { Po3D = lPoint, Po2D = lP2D };
+                    var lVertex = new MeshMakerPoint(ioUniqueId++) { Po3D = lPolyline[j], Po2D = lP2D };
                     lMeshMakerPointList.Add(lVertex);
                 }
                 lValue.Add(lMeshMakerPointList);
