@@ -327,7 +327,7 @@ namespace GalriVo.Geometry.Surfaces
             // kept, so for a radius of 10 and an offset of 2 the result has a radius of 12 at v =
             // 0.
             ConicalSurface res = new ConicalSurface(this);
-            res.SetRadiusRaw(res.radius + inDistance);
+            res.SetRadiusRaw(res.radius + (IsReversed ? -inDistance : inDistance));
             outSurface = res;
             return true;
         }

@@ -82,10 +82,10 @@ namespace GalriVo.Geometry.Surfaces
         public override bool TryGetOffsetSurface(double inDistance, out Surface outSurface)
         {
             PlanarSurface surface = new PlanarSurface(this);
-            // Moves the origin along the frame normal in a fresh frame, so the source frame is
-            // untouched; the normal is not flipped for a reversed surface.
+            // Moves the origin along the surface normal in a fresh frame, so the source frame is
+            // untouched; the normal is flipped for a reversed surface.
             GalriVo.Base.Geometry.Frame fr = this.Frame.Fr;
-            fr.Po = fr.Po + fr.Vz * inDistance;
+            fr.Po = fr.Po + this.GetNormal() * inDistance;
             // Set raw: the copy is new, so no undo record is wanted.
             surface.SetFrameRaw(new BasicFrameRef(fr));
             outSurface = surface;

@@ -151,7 +151,7 @@ namespace GalriVo.Geometry.Surfaces
 		{
 			SphericalSurface sphericalSurface = new SphericalSurface(this);
 			// The raw setter makes the copy's change skip undo/redo and property notifications.
-			sphericalSurface.SetRadiusRaw(sphericalSurface.radius + inDistance);
+			sphericalSurface.SetRadiusRaw(sphericalSurface.radius + (IsReversed ? -inDistance : inDistance));
 			outSurface = sphericalSurface;
 			return true;
 		}

@@ -300,7 +300,7 @@ namespace GalriVo.Geometry.Surfaces
       var aOffsetSurface =
         new ToroidalSurface(this)
           {
-            minorRadius = minorRadius + inDistance,
+            minorRadius = minorRadius + (IsReversed ? -inDistance : inDistance),
           };
 
       outSurface = aOffsetSurface;
