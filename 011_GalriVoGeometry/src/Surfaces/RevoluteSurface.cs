@@ -279,10 +279,28 @@ namespace GalriVo.Geometry.Surfaces
             // Pure U derivatives come from the swept curve alone.
             if (inVDegree == Degree.Null)
                 return SweptCurve.GetDerivative(Convert(inUDegree), inU);
-            if (inVDegree == Degree.I && inUDegree == Degree.Null)
-                return new Vector(AxisPosition.Ax.Vx.X, AxisPosition.Ax.Vx.Y, AxisPosition.Ax.Vx.Z);
-            // Every mixed or higher V derivative is returned as zero.
-            return Vector.V0;
+            var lAxis = AxisPosition.Ax;
+            Vector lBase;
+            if (inUDegree == Degree.Null)
+            {
+                var lCurvePoint = SweptCurve.GetPoint(inU);
+                lBase = new Vector(lCurvePoint.X - lAxis.Po.X, lCurvePoint.Y - lAxis.Po.Y, lCurvePoint.Z - lAxis.Po.Z);
+            }
+            else
+                lBase = SweptCurve.GetDerivative(Convert(inUDegree), inU);
+            // Each V derivative turns the part normal to the axis by a further quarter turn.
+            var lVOrder = inVDegree == Degree.I ? 1 : inVDegree == Degree.II ? 2 : 3;
+            return RotatePerpendicular(lAxis, lBase, inV + lVOrder * Math.PI / 2.0);
+        }
+
+        private static Vector RotatePerpendicular(Axis inAxis, Vector inVector, double inAngle)
+        {
+            var a = inAxis.Vx;
+            var o = inAxis.Po;
+            var lDot = inVector.X * a.X + inVector.Y * a.Y + inVector.Z * a.Z;
+            var lPoint = new Point(o.X + inVector.X - lDot * a.X, o.Y + inVector.Y - lDot * a.Y, o.Z + inVector.Z - lDot * a.Z);
+            lPoint.Transform(Matrix4x4.CreateFromAxisAngle(inAxis, inAngle));
+            return new Vector(lPoint.X - o.X, lPoint.Y - o.Y, lPoint.Z - o.Z);
         }
 
         private static Curves.Curve.Degree Convert(Degree inDegree)
