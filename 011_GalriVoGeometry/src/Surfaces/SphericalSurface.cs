@@ -350,7 +350,7 @@ namespace GalriVo.Geometry.Surfaces
 		{
 			outURange = Range1D.Trigonometric;
 			outVRange = Range1D.SemiTrigonometricCentered;
-			return Periodicities.UPeriodic | Periodicities.VPeriodic;
+			return Periodicities.UPeriodic;
 		}
 		#endregion
 
