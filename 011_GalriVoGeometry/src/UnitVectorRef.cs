@@ -79,9 +79,9 @@ namespace GalriVo.Geometry
         private UnitVectorRef(IReader inReader)
             : base(inReader)
         {
-            // The reader constructor reads key "Vx", while ReadRaw/WriteRaw use "UnitVector". Each
+            // The reader constructor reads key "UnitVector", as ReadRaw/WriteRaw do. Each
             // path must stay consistent with its writer.
-            unitVector = inReader.ReadReadableStruct<UnitVector>("Vx");
+            unitVector = inReader.ReadReadableStruct<UnitVector>("UnitVector");
         }
         public UnitVectorRef(UnitVectorRef inUnitVectorRef)
             : this(inUnitVectorRef, null)
