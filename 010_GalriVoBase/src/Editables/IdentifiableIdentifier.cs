@@ -118,9 +118,8 @@ namespace GalriVo.Base.Editables
 		/// <inheritdoc/>
 		public override Int32 GetHashCode()
 		{
-			// Equals compares identifiers but the hash is per instance, so equal identifiers do
-			// not share a hash.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash is that of the identifier Equals compares.
+			return identifier.GetHashCode();
 		}
 
 		#endregion // Overridden Methods

@@ -93,12 +93,11 @@ namespace GalriVo.Geometry.Clouds
         }
 
         /// <summary>
-        /// The hash is per instance while Equals compares values, so two equal identifiers can hash
-        /// differently; hashed collections will not treat them as the same key.
+        /// The hash is built from the same fields that Equals compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return HashCode.Combine(this.ownerIdentifier, this.id);
         }
         #endregion Methods - Others
         #region IReferenceableIdentifier Members

@@ -153,9 +153,8 @@ namespace GalriVo.Geometry.Edges
 
 		public override int GetHashCode()
 		{
-			// Hashing is by object identity while Equals compares fields, so two equal identifiers
-			// usually hash differently. Hashed collections will not treat them as the same key.
-			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+			// The hash is built from the same fields that Equals compares.
+			return HashCode.Combine(this.ownerIdentifier, this.faceId, this.faceBoundId, this.edgeId, this.isReversed);
 		}
 
 		/// <summary>
@@ -198,8 +197,9 @@ namespace GalriVo.Geometry.Edges
 			if (!(tempShape.GetFace(this.faceId) is Face tempFace))
 				return false;
 
-			// The face-bound index is used directly, with no range check, so a -1 or out-of-range
-			// value is handled however BoundList's indexer handles it.
+			// A -1 or out-of-range face-bound index returns false.
+			if (this.faceBoundId < 0 || this.faceBoundId >= tempFace.BoundList.Count)
+				return false;
 			FaceBound tempFaceBound = tempFace.BoundList[this.faceBoundId];
 			if ((tempFaceBound == null) || (tempFaceBound.Bound == null))
 				return false;
@@ -221,6 +221,8 @@ namespace GalriVo.Geometry.Edges
 			if (!(tempShape.GetFace(this.faceId) is Face tempFace))
 				return false;
 
+			if (this.faceBoundId < 0 || this.faceBoundId >= tempFace.BoundList.Count)
+				return false;
 			FaceBound tempFaceBound = tempFace.BoundList[this.faceBoundId];
 			if ((tempFaceBound == null) || (tempFaceBound.Bound == null))
 				return false;

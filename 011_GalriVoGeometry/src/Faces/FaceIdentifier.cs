@@ -232,10 +232,8 @@ namespace GalriVo.Geometry.Faces
         /// </returns>
         public override int GetHashCode()
         {
-            // The hash is by reference while Equals compares values, so two equal identifiers
-            // usually hash differently. Hash-based lookups of a separate but equal instance will
-            // generally not find a match.
-            return RuntimeHelpers.GetHashCode( this );
+            // The hash is built from the same fields that Equals compares.
+            return HashCode.Combine( ownerIdentifier, id, backSide, isReversed );
         }
 
         public static FaceIdentifier Create( IFace inFace )

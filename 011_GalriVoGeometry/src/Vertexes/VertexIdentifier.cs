@@ -215,10 +215,17 @@ namespace GalriVo.Geometry.Vertexes
         /// </summary>
         public override int GetHashCode()
         {
-            // Equals compares field values, but the hash comes from the base object, so two equal
-            // identifiers can hash differently; hash-based collections will not find one by the
-            // other.
-            return base.GetHashCode();
+            // The hash is built from the same field values that Equals compares, so equal
+            // identifiers hash the same.
+            unchecked
+            {
+                int hash = ownerIdentifier.GetHashCode();
+                hash = (hash * 397) ^ faceId;
+                hash = (hash * 397) ^ faceBoundId;
+                hash = (hash * 397) ^ edgeId;
+                hash = (hash * 397) ^ (startVertex ? 1 : 0);
+                return hash;
+            }
         }
 
         /// <summary>
@@ -306,8 +313,12 @@ namespace GalriVo.Geometry.Vertexes
                 return false;
             }
 
-			// The bound is taken by direct index; a -1 or out-of-range faceBoundId is not checked
-			// before indexing.
+			// The bound is taken by direct index; a -1 or out-of-range faceBoundId returns false.
+			if (faceBoundId < 0 || faceBoundId >= face.BoundList.Count)
+			{
+				return false;
+			}
+
 			FaceBound faceBound = face.BoundList[faceBoundId];
             if (faceBound == null || faceBound.Bound == null)
             {
@@ -347,6 +358,11 @@ namespace GalriVo.Geometry.Vertexes
             {
                 return false;
             }
+
+			if (faceBoundId < 0 || faceBoundId >= face.BoundList.Count)
+			{
+				return false;
+			}
 
 			FaceBound faceBound = face.BoundList[faceBoundId];
             if (faceBound == null || faceBound.Bound == null)
