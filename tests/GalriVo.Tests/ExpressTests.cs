@@ -92,6 +92,8 @@ public class ExpressTests
         var box = solid.GetRelativeBox();
         Assert.Equal((0.0, 0.0, 0.0, 4.0, 0.2, 3.0), (box.XMin, box.YMin, box.ZMin, box.XMax, box.YMax, Math.Round(box.ZMax, 9)));
         Assert.Equal(2.4, volume, 6);
+        // The wall's style colours its front (POSITIVE) side red.
+        Assert.Equal((255, 0, 0, 255), (solid.Color.R, solid.Color.G, solid.Color.B, solid.Color.A));
     }
 
     [Fact]

@@ -51,9 +51,9 @@ namespace GalriVo.RW.Geometry.Ifc.Extensions
                         continue;
                     if (ifcPresentationStyleSelect is IfcSurfaceStyle surfaceStyle)
                     {
-                        // Styles that only colour the positive side are skipped; NEGATIVE and BOTH
+                        // Styles that only colour the negative side are skipped; POSITIVE and BOTH
                         // sides are applied.
-                        if (surfaceStyle.Side == IfcSurfaceSide.POSITIVE)
+                        if (surfaceStyle.Side == IfcSurfaceSide.NEGATIVE)
                             continue;
                         if (surfaceStyle.Styles != null)
                         {
