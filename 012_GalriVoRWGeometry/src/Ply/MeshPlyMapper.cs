@@ -145,7 +145,7 @@ public sealed class MeshPlyMapper : IMeshPlyMapper
             return;
 
         // When shapes are read as surfaces, the rendering is made two-sided.
-        if (readOptions.ShapesAsSurfaces)
+        if (readOptions != null && readOptions.ShapesAsSurfaces)
             rendering.MakeTwoSideRendering();
     }
 
