@@ -46,13 +46,15 @@ public static class Utilities
             // one's is checked only when the second has none.
             if (sr2 != null && sr2.TryGetSourceAssembly(out IAssembly _sourceAssembly1))
             {
+                if (@base == null)
+                    return;
                 @base.AddAssemblyRaw(_sourceAssembly1);
                 inFile.Items.Add(@base);
                 return;
             }
             // The direction is reversed here: the first representation's source assembly is added
             // under the second representation's assembly.
-            if (sr1 != null && sr1.TryGetSourceAssembly(out IAssembly _sourceAssembly2))
+            if (sr1 != null && sr2 != null && sr1.TryGetSourceAssembly(out IAssembly _sourceAssembly2))
             {
                 @base = sr2.AssembliesAssembly;
                 @base.AddAssemblyRaw(_sourceAssembly2);
@@ -61,7 +63,7 @@ public static class Utilities
             }
             // Fallback: the second representation's assembly is linked only when it holds at least
             // one assembly, so empty ones are never attached.
-            if (sr2 != null && sr2.TryGetAssembly(out AssembliesAssembly inAssembly) && 
+            if (@base != null && sr2 != null && sr2.TryGetAssembly(out AssembliesAssembly inAssembly) && 
                 inAssembly != null && inAssembly.AssembliesCount > 0)
             {
                 @base.AddAssemblyRaw(inAssembly);
