@@ -1352,7 +1352,7 @@ namespace GalriVo.Geometry.Curves {
       outKnots = new List<double>(nk);
       outKnotMultiplicities = new List<int>(nk);
       // The lists are sized for the worst case of all knots being distinct, and the unused tail
-      // stays zero.
+      // is removed at the end.
       for (int i = 0; i < nk; i++) {
         outKnots.Add(0.0);
         outKnotMultiplicities.Add(0);
@@ -1365,6 +1365,8 @@ namespace GalriVo.Geometry.Curves {
         ni = ni + outKnotMultiplicities[j];
         j = j + 1;
       }
+      outKnots.RemoveRange(j, nk - j);
+      outKnotMultiplicities.RemoveRange(j, nk - j);
     }
 
     /// <summary>

@@ -239,7 +239,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
         protected override List<int> GetKnotMultiplicities(BSplineCurve inItem)
         {
-            // The list is sized to the expanded knot count, so it ends with trailing zeros;
+            // The list is sized to the expanded knot count, then trimmed to the distinct knots;
             // GetMulti must return at least 1 or the loop never ends.
             int inOriginalKnotsCount = inItem.Bs.Knots.Count;
             List<int> knotMultiplicities = new List<int>(inOriginalKnotsCount);
@@ -259,6 +259,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                 i += knot; j++;
             }
 
+            knotMultiplicities.RemoveRange(j, knotMultiplicities.Count - j);
             return knotMultiplicities;
         }
 
@@ -283,6 +284,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                 i += knot; j++;
             }
 
+            knots.RemoveRange(j, knots.Count - j);
             return knots;
         }
 
