@@ -327,8 +327,8 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// <param name="inItem">Item.</param>
         protected override List<int> GetUMultiplicities(BSplineSurface inItem)
         {
-            // The list is sized to the expanded knot count, so it ends with trailing zeros after
-            // the real multiplicities; GetMulti must return at least 1 or the loop never ends.
+            // The list is sized to the expanded knot count and trimmed to the runs found after
+            // the walk; GetMulti must return at least 1 or the loop never ends.
             int inOriginalKnotsCount = inItem.UBs.Knots.Count;
             List<int> knotMultiplicities = new List<int>(inOriginalKnotsCount);
 
@@ -349,6 +349,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                 knotMultiplicities[j] = knot;
                 i += knot; j++;
             }
+            knotMultiplicities.RemoveRange(j, knotMultiplicities.Count - j);
 
             return knotMultiplicities;
         }
@@ -359,7 +360,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// <param name="inItem">Item.</param>
         protected override List<int> GetVMultiplicities(BSplineSurface inItem)
         {
-            // This mirrors GetUMultiplicities for the V knots, with the same trailing zeros.
+            // This mirrors GetUMultiplicities for the V knots.
             int inOriginalKnotsCount = inItem.VBs.Knots.Count;
             List<int> knotMultiplicities = new List<int>(inOriginalKnotsCount);
 
@@ -377,6 +378,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                 knotMultiplicities[j] = knot;
                 i += knot; j++;
             }
+            knotMultiplicities.RemoveRange(j, knotMultiplicities.Count - j);
 
             return knotMultiplicities;
         }
@@ -387,8 +389,8 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// <param name="inItem">Item.</param>
         protected override List<double> GetUKnots(BSplineSurface inItem)
         {
-            // Keeps one value per run of equal knots, in step with GetUMultiplicities; the rest of
-            // the list stays 0.
+            // Keeps one value per run of equal knots, in step with GetUMultiplicities; the unused
+            // rest of the list is removed.
             int inOriginalKnotsCount = inItem.UBs.Knots.Count;
             List<double> knots = new List<double>(inOriginalKnotsCount);
 
@@ -406,6 +408,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                 knots[j] = inItem.UBs.Knots[i];
                 i += knot; j++;
             }
+            knots.RemoveRange(j, knots.Count - j);
 
             return knots;
         }
@@ -434,6 +437,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                 knots[j] = inItem.VBs.Knots[i];
                 i += knot; j++;
             }
+            knots.RemoveRange(j, knots.Count - j);
 
             return knots;
         }
