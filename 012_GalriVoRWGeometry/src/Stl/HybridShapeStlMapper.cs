@@ -53,8 +53,6 @@ namespace GalriVo.RW.Geometry.Stl
             HybridShape hybridShape = new HybridShape ();
             hybridShape.SetMeshRaw (currentMesh);
             inStlFile.Solid = hybridShape;
-            // Each solid starts over at Direct orientation.
-            Orientation = FacetOrientation.Direct;
             points = new Dictionary<PointNormal, int> ();
         }
 

@@ -99,8 +99,6 @@ namespace GalriVo.RW.Geometry.Stl
 			{
 				Mesh = mesh
 			};
-			// Reset for each solid, so an Orientation set before a read is overwritten.
-			Orientation = FacetOrientation.CounterClockwise;
 			points = new Dictionary<PointNormal, int>();
 		}
 
@@ -272,10 +270,11 @@ namespace GalriVo.RW.Geometry.Stl
 				return;
 			}
 
-			// Builds a frame in the facet plane: x along edge 1-2, z as its normal, y
-			// perpendicular to both, so the facet can be projected to 2D with pt1 at the origin.
+			// Builds a frame in the facet plane: x along edge 1-2, z as the facet normal read from
+			// the file (or the triangle's own normal when that is zero), y perpendicular to both,
+			// so the facet can be projected to 2D with pt1 at the origin.
 			VectorF x = v12;
-			VectorF z = x ^ v13;
+			VectorF z = normal.SqrNorm < 1e-18 ? x ^ v13 : normal;
 			VectorF y = z ^ x;
 
 			VectorF v = pt1 | pt2;
@@ -290,9 +289,9 @@ namespace GalriVo.RW.Geometry.Stl
 			xz = v * z;
 			var d13 = new PointF2D(xx, xy);
 
-			// When the projected winding differs from inOrientation the file order is kept;
-			// otherwise vertices 2 and 3 are swapped.
-			if (PartitionModel.GetOrientation(PointF2D.P0, d12, d13) != inOrientation)
+			// When the projected winding is inOrientation the file order is kept; otherwise
+			// vertices 2 and 3 are swapped.
+			if (PartitionModel.GetOrientation(PointF2D.P0, d12, d13) == inOrientation)
 			{
 				inMesh.TriangleIndices.Add(vertexId1);
 				inMesh.TriangleIndices.Add(vertexId2);

@@ -54,9 +54,6 @@ namespace GalriVo.RW.Geometry.Stl
             currentMesh.SetNormalsRaw (new List<VectorF> (initialCapacity));
             currentMesh.SetTriangleIndicesRaw (new List<int> (initialCapacity * 3));
             inStlFile.Solid = currentMesh;
-            // Resets to Direct for each solid, so an orientation set before SolidBegin does not
-            // carry over.
-            Orientation = FacetOrientation.Direct;
             points = new Dictionary<PointNormal, int> ();
         }
 
