@@ -52,13 +52,13 @@ namespace GalriVo.RW.Geometry.Stl
 
 		/// <summary>
 		/// Must run before any facet getter, because it fills the meshes list those getters walk.
-		/// writeOptions must already be set, or this throws.
+		/// Without writeOptions, hidden elements are written too.
 		/// </summary>
 		public int GetFacetNumber(StlFile inStlFile)
 		{
 			// Recup facette en 1er
 			meshes = new List<Tuple<IReadableMeshF, Frame>>(20);
-			bool onlyVisible = writeOptions.OnlyVisibleElements;
+			bool onlyVisible = writeOptions != null && writeOptions.OnlyVisibleElements;
 			int outN = 0;
 			for (int i = 0; i < inStlFile.Solids.Count; i++)
 			{
