@@ -5,7 +5,6 @@ using GalriVo.Base.Types;
 using GalriVo.Geometry.Shapes;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace GalriVo.Geometry.Clouds

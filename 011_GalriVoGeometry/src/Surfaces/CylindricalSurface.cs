@@ -123,8 +123,9 @@ namespace GalriVo.Geometry.Surfaces
         {
             CylindricalSurface surface = new CylindricalSurface(this);
             // The copy keeps the frame and sense, and the distance is added to the radius (taken
-            // off it when reversed, as the normal then points inward); a radius of 10 offset by -3 gives 7, and an offset of -10 or less gives zero or a
-            // negative radius without any check.
+            // off it when reversed, as the normal then points inward); a radius of 10 offset by -3
+            // gives 7, and an offset of -10 or less gives zero or a negative radius without any
+            // check.
             surface.SetRadiusRaw(surface.radius + (IsReversed ? -inDistance : inDistance));
             outSurface = surface;
             return true;

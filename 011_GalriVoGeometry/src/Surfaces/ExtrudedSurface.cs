@@ -202,10 +202,7 @@ namespace GalriVo.Geometry.Surfaces
             if (inVDegree == Degree.None)
                 return SweptCurve.GetDerivative(Convert(inUDegree), inU);
             if (inVDegree == Degree.I && inUDegree == Degree.None)
-            {
-                UnitVector axis = new UnitVector(ExtrusionAxis.X, ExtrusionAxis.Y, ExtrusionAxis.Z);
-                return new Vector(axis.X, axis.Y, axis.Z);
-            }
+                return new UnitVector(ExtrusionAxis.X, ExtrusionAxis.Y, ExtrusionAxis.Z);
             return Vector.V0;
         }
         private static Curve.Degree Convert(Degree inDegree)

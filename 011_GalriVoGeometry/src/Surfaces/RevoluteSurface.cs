@@ -280,27 +280,20 @@ namespace GalriVo.Geometry.Surfaces
             if (inVDegree == Degree.Null)
                 return SweptCurve.GetDerivative(Convert(inUDegree), inU);
             var lAxis = AxisPosition.Ax;
-            Vector lBase;
-            if (inUDegree == Degree.Null)
-            {
-                var lCurvePoint = SweptCurve.GetPoint(inU);
-                lBase = new Vector(lCurvePoint.X - lAxis.Po.X, lCurvePoint.Y - lAxis.Po.Y, lCurvePoint.Z - lAxis.Po.Z);
-            }
-            else
-                lBase = SweptCurve.GetDerivative(Convert(inUDegree), inU);
-            // Each V derivative turns the part normal to the axis by a further quarter turn.
-            var lVOrder = inVDegree == Degree.I ? 1 : inVDegree == Degree.II ? 2 : 3;
-            return RotatePerpendicular(lAxis, lBase, inV + lVOrder * Math.PI / 2.0);
+            Vector lBase = inUDegree == Degree.Null
+                ? lAxis.Po | SweptCurve.GetPoint(inU)
+                : SweptCurve.GetDerivative(Convert(inUDegree), inU);
+            // Each V derivative (degree I to III) turns the part normal to the axis by a further
+            // quarter turn.
+            return RotatePerpendicular(lAxis, lBase, inV + (int)inVDegree * Math.PI / 2.0);
         }
 
         private static Vector RotatePerpendicular(Axis inAxis, Vector inVector, double inAngle)
         {
-            var a = inAxis.Vx;
-            var o = inAxis.Po;
-            var lDot = inVector.X * a.X + inVector.Y * a.Y + inVector.Z * a.Z;
-            var lPoint = new Point(o.X + inVector.X - lDot * a.X, o.Y + inVector.Y - lDot * a.Y, o.Z + inVector.Z - lDot * a.Z);
-            lPoint.Transform(Matrix4x4.CreateFromAxisAngle(inAxis, inAngle));
-            return new Vector(lPoint.X - o.X, lPoint.Y - o.Y, lPoint.Z - o.Z);
+            // The part along the axis is dropped; a vector's transform ignores the translation.
+            Vector lPerpendicular = inVector - (inVector * inAxis.Vx) * inAxis.Vx;
+            lPerpendicular.Transform(Matrix4x4.CreateFromAxisAngle(inAxis, inAngle));
+            return lPerpendicular;
         }
 
         private static Curves.Curve.Degree Convert(Degree inDegree)
