@@ -301,8 +301,8 @@ namespace GalriVo.Geometry.Algos.Splitting
           sectorDiff = 1;
         }
 
-        // Edges jumping more than two sectors are rejected unless they start at the origin.
-        if (sectorDiff > 2 && !isPoint01ForStatic)
+        // Edges jumping more than two sectors are rejected unless they start or end at the origin.
+        if (sectorDiff > 2 && !isPoint01ForStatic && !isPoint02ForStatic)
         {
           return false;
         }
