@@ -473,10 +473,10 @@ namespace GalriVo.Geometry.Algos.Trees
 
 		public bool InsertExtent(Range3D inExtent, T inId)
 		{
-			var result = InsertExtent1(inExtent, inId, null, ref root, 0);
-
-			// The tree is updated before the id is recorded here.
+			// The id is recorded before the tree is updated.
 			boxes.Add(inId, inExtent);
+
+			var result = InsertExtent1(inExtent, inId, null, ref root, 0);
 			ClearBranchBuf();
 			return result;
 		}
@@ -677,9 +677,9 @@ namespace GalriVo.Geometry.Algos.Trees
 			{
 				for (var i = 0; i < Nodecard; ++i)
 				{
-					// Matches by comparer only. The leaf test does not check the branch bit, so an
-					// empty slot is compared using its default id.
-					if(comparer.Equals(inNode.GetId(i), inId))
+					// Matches by comparer among filled branches only, so an empty slot is never
+					// compared using its default id.
+					if(!inNode.IsBranchEmpty(i) && comparer.Equals(inNode.GetId(i), inId))
 					{
 						inNode.DisconnectBranch(i);
 						return true;
