@@ -138,6 +138,7 @@ namespace GalriVo.Geometry.Algos.Trees
             // logarithm of zero.
             if (inExtents.Count == 0)
             {
+                nodeCount = 0;
                 return;
             }
             // The count is split into (count + 4) / 5 groups, the depth is the ceiling of log2 of
