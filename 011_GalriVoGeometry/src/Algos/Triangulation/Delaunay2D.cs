@@ -445,7 +445,7 @@ namespace GalriVo.Geometry.Algos.Triangulation {
 									Triangles.RemoveAt(t);
 								}
 								else {
-									bool markAsComplete = (circumCirclecenterY < lastY + tolerance) && ((deltaY > circumCircleRadius + tolerance));
+									bool markAsComplete = (circumCirclecenterY < lastY + tolerance) && ((deltaY > Math.Sqrt(circumCircleRadius) + tolerance));
 
 									// Don't "mark a as complete" in the case where there was already some points along the axis, that were not completed (mostly the "vent" configuration)
 									if (markAsComplete && uniqueIndex != -1 && UVindex < uniqueIndex - 1) {
