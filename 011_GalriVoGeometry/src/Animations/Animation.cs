@@ -130,9 +130,9 @@ namespace GalriVo.Geometry.Animations
 			// by an outer caller is left for that caller to close.
 			if (lManageUndoRedo) lState = lManager.OpenListAction();
 			if (clipList == null) clipList = new List<IClip>();
-			// The last argument is always true, so the insertion is always handed true for undo
-			// handling, even when inManageUndoRedo is false.
-			InsertByReference(clipList, clipList.Count, inClip, delegate(IList<IClip> a, ListModificationType b) { OnPropertyChanged("ClipList", ClipListPM); }, "ClipList", ClipListPM, true);
+			// The last argument is inManageUndoRedo, so the insertion is recorded for undo only
+			// when the caller asked for it.
+			InsertByReference(clipList, clipList.Count, inClip, delegate(IList<IClip> a, ListModificationType b) { OnPropertyChanged("ClipList", ClipListPM); }, "ClipList", ClipListPM, inManageUndoRedo);
 			if (lManageUndoRedo) {
 				lManager.PushAction(new RegistrationAction(inClip, GetSceneFromParent(), true));
 				if (lState) lManager.CloseListAction();
@@ -153,9 +153,9 @@ namespace GalriVo.Geometry.Animations
 			if (clipList.Contains(inClip) == false) return false;
 			IUndoRedoManager lManager = UndoRedoManager;
 			bool lState = false;
-			// Unlike AddClip, this ignores inManageUndoRedo. Whether the registration is recorded
-			// depends only on the clip having a handle.
-			bool lManageUndoRedo = (inClip.Handle != null && UndoRedoRecording && lManager != null && lManager.CanPushAction());
+			// Like AddClip, this honours inManageUndoRedo. Whether the registration is recorded
+			// also depends on the clip having a handle.
+			bool lManageUndoRedo = (inManageUndoRedo && inClip.Handle != null && UndoRedoRecording && lManager != null && lManager.CanPushAction());
 			if (lManageUndoRedo) {
 				lState = lManager.OpenListAction();
 				// The unregistration is pushed before the removal, so both end up in one list
