@@ -102,6 +102,7 @@ namespace GalriVo.Geometry.Animations.Clips
 		public AudioFileClip(AudioFileClip inAudioFileClip, CopyingInfos inInfos)
 			: base(inAudioFileClip, inInfos)
 		{
+			link = inAudioFileClip.link;
 		}
 
 		/// <summary>
