@@ -819,11 +819,11 @@ namespace GalriVo.Geometry.Animations.Clips
 
 			bool value = false;
 
-			// This adopts the other clip's list instance itself, so both clips then share one
+			// This adopts a copy of the other clip's list, so the two clips do not share one
 			// keyframe list.
 			if (keyFrames.ListEquals(clip.keyFrames) == false)
 			{
-				SetKeyFrames(clip.keyFrames, true);
+				SetKeyFrames(clip.keyFrames != null ? new List<TKeyFrame>(clip.keyFrames) : null, true);
 				value = true;
 			}
 
