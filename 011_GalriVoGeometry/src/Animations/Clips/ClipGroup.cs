@@ -258,9 +258,8 @@ namespace GalriVo.Geometry.Animations.Clips
             if (mustManage)
             {
                 closeAction = urm.OpenListAction();
-                // This casts Parent to IScene directly, while the unregister call below uses
-                // GetSceneFromParent; a parent that is not a scene throws here.
-                urm.PushAction(new RegistrationAction(inClip, (IScene)Parent, false));
+                // Uses the same scene lookup as the unregister call below.
+                urm.PushAction(new RegistrationAction(inClip, GetSceneFromParent(), false));
             }
 
             if (inClip.Handle != null)
@@ -421,7 +420,7 @@ namespace GalriVo.Geometry.Animations.Clips
                 if (clipList == null) return 0f;
 
                 // Starts at float.MinValue so any active clip wins the Max. With clips but none
-                // active, this value is returned as is, not 0; only a null list gives 0. Example:
+                // active, 0 is returned, as for a null list. Example:
                 // active clips of 2.5 and 4 give 4, and inactive clips never count.
                 float totalTime = float.MinValue;
                 for (int i = 0; i < clipList.Count; i++)
@@ -433,7 +432,7 @@ namespace GalriVo.Geometry.Animations.Clips
                         totalTime = System.Math.Max(totalTime, ct);
                     }
                 }
-                return totalTime;
+                return totalTime == float.MinValue ? 0f : totalTime;
             }
         }
 
@@ -627,9 +626,8 @@ namespace GalriVo.Geometry.Animations.Clips
             bool isDifferent = false;
             if ((!EqualsExtension.ListReferenceEquals(this.clipList, other.clipList)))
             {
-                // Assigns the other group's own list instance, not a copy, so both groups then
-                // share and mutate one list.
-                this.SetClipList(other.clipList, true);
+                // Assigns a copy of the other group's list, so each group keeps its own list.
+                this.SetClipList(other.clipList != null ? new List<IClip>(other.clipList) : null, true);
                 isDifferent = true;
             }
             if ((this.isActive != other.isActive))
