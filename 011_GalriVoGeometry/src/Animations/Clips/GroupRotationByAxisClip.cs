@@ -290,9 +290,8 @@ namespace GalriVo.Geometry.Animations.Clips
 
 				var absoluteAxis = axisRef.GetAbsoluteAxis(ProvidedAxisType.Unknown);
 
-				// The loop is bounded by SceneObjects.Count but indexes PositionableSceneObjects,
-				// so the two lists need equal length.
-				for (int i = 0; i < clipGroup.SceneObjects.Count; i++)
+				// The loop is bounded by the list it indexes, PositionableSceneObjects.
+				for (int i = 0; i < clipGroup.PositionableSceneObjects.Count; i++)
 				{
 					var sceneObject = clipGroup.PositionableSceneObjects[i];
 
@@ -333,7 +332,7 @@ namespace GalriVo.Geometry.Animations.Clips
 			if (!HasParentGroup(out IPositionableSceneObjectListClipGroup clipGroup))
 				return;
 
-			if (clipGroup.SceneObjects == null)
+			if (clipGroup.PositionableSceneObjects == null)
 				return;
 
 			for (int i = 0; i < clipGroup.PositionableSceneObjects.Count; i++)

@@ -221,7 +221,7 @@ namespace GalriVo.Geometry.Animations.Clips
 				// along the direction.
 				var translation = directionRef.GetAbsoluteDirection(ProvidedDirectionType.Unknown, out temp)*(newPosition - currentPosition);
 
-				for (int i=0;i<grp.SceneObjects.Count;i++)
+				for (int i=0;i<grp.PositionableSceneObjects.Count;i++)
 				{
 					var positionable = grp.PositionableSceneObjects[i];
 					var absoluteTransformation = positionable.AbsoluteDisplayPositioningFrame;
@@ -255,7 +255,7 @@ namespace GalriVo.Geometry.Animations.Clips
 			IPositionableSceneObjectListClipGroup grp;
 			if (!HasParentGroup<IPositionableSceneObjectListClipGroup>(out grp))
 				return;
-			if (grp.SceneObjects == null)
+			if (grp.PositionableSceneObjects == null)
 				return;
 			for (int i = 0; i < grp.PositionableSceneObjects.Count; i++)
 			{
