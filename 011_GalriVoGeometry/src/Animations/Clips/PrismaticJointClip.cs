@@ -73,7 +73,7 @@ namespace GalriVo.Geometry.Animations.Clips
             return LocalizedClassName;
         }
 
-        public override string Description => SceneObject.ClipProviderName;
+        public override string Description => SceneObject != null ? SceneObject.ClipProviderName : string.Empty;
 
         /// <summary>
         /// Sets <paramref name="outDistance"/> as the interpolated properties to apply on a <see cref="PrismaticJointDefinition"/>

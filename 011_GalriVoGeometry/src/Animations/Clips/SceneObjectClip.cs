@@ -187,8 +187,8 @@ namespace GalriVo.Geometry.Animations.Clips
         {
             get
             {
-                // Reads UserName straight from the field, with no null check.
-                return sceneObject.UserName;
+                // Reads UserName from the field, or an empty string when no scene object is set.
+                return sceneObject != null ? sceneObject.UserName : string.Empty;
             }
         }
 
