@@ -83,7 +83,7 @@ namespace GalriVo.Geometry.Animations.Clips
             }
             else
             {
-                sceneObjectList = inSceneObjectListClipGroup.sceneObjectList == null ? null : inSceneObjectListClipGroup.sceneObjectList;
+                sceneObjectList = inSceneObjectListClipGroup.sceneObjectList == null ? null : new List<TSceneObject>(inSceneObjectListClipGroup.sceneObjectList);
             }
         }
 
