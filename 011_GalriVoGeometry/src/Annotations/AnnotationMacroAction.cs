@@ -117,9 +117,9 @@ namespace GalriVo.Geometry.Annotations
             noteList = inReader.ReadReadableList<Note>(nameof(NoteList));
             anchorPointIdentifier = inReader.ReadReadable<IReferenceableIdentifier>(nameof(AnchorPointIdentifier));
             anchorPointType = (ProvidedPointType)inReader.ReadEnumAsByte(nameof(AnchorPointType));
-            // This read uses the field name while WriteRaw and ReadRaw use the property name; both
-            // give different strings, so the key differs from the one written.
-            size = inReader.ReadReadableStruct<Vector2D>(nameof(size));
+            // This read uses the property name, as WriteRaw and ReadRaw do, so the key matches the
+            // one written.
+            size = inReader.ReadReadableStruct<Vector2D>(nameof(Size));
         }
 
         /// <summary>
