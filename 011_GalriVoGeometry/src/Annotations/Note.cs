@@ -16,6 +16,8 @@ namespace GalriVo.Geometry.Annotations
     /// An annotation entry with text, an author and a date; the date defaults to the local time of
     /// creation.
     /// </summary>
+    [DataContract]
+    [KnownType(nameof(GetKnownType))]
     public class Note : Editable, IEquatable<Note>
     {
         #region Private Fields
