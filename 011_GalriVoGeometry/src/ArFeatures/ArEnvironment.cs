@@ -278,12 +278,17 @@ namespace GalriVo.Geometry.ArFeatures
 
     public void GetRecursively(HashSet<IAssembly> inAssemblies, HashSet<IShape> inShapes)
     {
-      // Both meshes and planes are assumed non-null; a null child adds null to the set and the
-      // GetShapes call then throws.
-      inAssemblies.Add(meshes);
-      inAssemblies.Add(planes);
-      meshes.GetShapes(inShapes);
-      planes.GetShapes(inShapes);
+      // Only children that are present are added and walked.
+      if (meshes != null)
+      {
+        inAssemblies.Add(meshes);
+        meshes.GetShapes(inShapes);
+      }
+      if (planes != null)
+      {
+        inAssemblies.Add(planes);
+        planes.GetShapes(inShapes);
+      }
     }
 
     /// <summary>
