@@ -44,6 +44,14 @@ namespace GalriVo.Geometry.ArFeatures
         {
           return;
         }
+        if (scene != null)
+        {
+          scene.HandleChanged -= SceneHandleChanged;
+          if (scene.Handle != null)
+          {
+            scene.Handle.GeneratedObjectChanged -= SceneHandleGeneratedObjectChanged;
+          }
+        }
         scene = value;
         OnSceneChanged();
         if (scene == null)
@@ -200,6 +208,7 @@ namespace GalriVo.Geometry.ArFeatures
       initArEnvironment = false;
       canGetArEnvironment = false;
       requestArEnvironment = false;
+      newArEnvironmentMsgBoxIsOpen = false;
       CreateArItems = true;
       ArEnvironment = null;
       // manage arRenderItems (if any)
@@ -243,6 +252,7 @@ namespace GalriVo.Geometry.ArFeatures
       }
       // ask if the existing environment must be used or if it must be created
       newArEnvironmentMsgBoxIsOpen = true;
+      var askedScene = scene;
       Task.Run(async () =>
       {
         // Waits three seconds on a worker thread before asking; the question and the handling of
@@ -264,6 +274,10 @@ namespace GalriVo.Geometry.ArFeatures
       {
         try
         {
+          if (scene != askedScene)
+          {
+            return;
+          }
           // Cancel turns off AR item creation and leaves ArEnvironment unset.
           if (t.Result == MsgBoxReturn.Cancel)
           {
@@ -292,8 +306,11 @@ namespace GalriVo.Geometry.ArFeatures
         }
         finally
         {
-          // Cleared in every case, including on an exception, so later requests can ask again.
-          newArEnvironmentMsgBoxIsOpen = false;
+          // Cleared unless the scene changed meanwhile, including on an exception, so later requests can ask again.
+          if (scene == askedScene)
+          {
+            newArEnvironmentMsgBoxIsOpen = false;
+          }
         }
       }).ConfigureAwait(false);
     }
