@@ -349,10 +349,10 @@ namespace GalriVo.Geometry.ArFeatures
                 {
                     this.arMeshList = new ObservableCollection<IArMesh>();
                 }
-                // The insert always passes true for undo/redo management, whatever
-                // inManageUndoRedo says, so it records itself whenever the manager is recording.
+                // The insert passes inManageUndoRedo for undo/redo management, so it records
+                // itself only when the caller asks for it.
                 this.InsertByReference(this.arMeshList, this.arMeshList.Count, inArMesh,
-                    (a, b) => OnPropertyChanged(nameof(this.ArMeshList), ArMeshListPM), nameof(this.ArMeshList), ArMeshListPM, true);
+                    (a, b) => OnPropertyChanged(nameof(this.ArMeshList), ArMeshListPM), nameof(this.ArMeshList), ArMeshListPM, inManageUndoRedo);
 
                 if (manageUndoRedo)
                 {
