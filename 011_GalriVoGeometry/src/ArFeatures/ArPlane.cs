@@ -142,6 +142,10 @@ namespace GalriVo.Geometry.ArFeatures
 		/// <param name="inReader">Lecteur.</param>
 		protected ArPlane( IReader inReader ) : base( inReader )
 		{
+			//surface
+			if( FaceList?.Count > 0 )
+				surface = FaceList[0].GetSurface() as BoundedPlanarSurface;
+
 			//planeIdentifier
 			planeIdentifier = inReader.ReadString( nameof( PlaneIdentifier ) );
 
