@@ -278,9 +278,9 @@ namespace GalriVo.Geometry.ArFeatures
                 if (lDoRedo)
                     lOpened = lUndoRedoManager.OpenListAction();
                 if (arPlaneList == null) arPlaneList = new ObservableCollection<IArPlane>();
-                // The insertion always records undo (true) so it joins the open list action; with
-                // no list action open it is recorded on its own.
-                this.InsertByReference(arPlaneList, arPlaneList.Count, inArPlane, ((a, b) => OnPropertyChanged(nameof(ArPlaneList), ArPlaneListPM)), nameof(ArPlaneList), ArPlaneListPM, true);
+                // The insertion records undo when the caller asks for it, joining the open list
+                // action; with no list action open it is recorded on its own.
+                this.InsertByReference(arPlaneList, arPlaneList.Count, inArPlane, ((a, b) => OnPropertyChanged(nameof(ArPlaneList), ArPlaneListPM)), nameof(ArPlaneList), ArPlaneListPM, inManageUndoRedo);
                 if (lDoRedo)
                 {
                     // The scene is taken as the grandparent; if that parent is not an IScene, null
