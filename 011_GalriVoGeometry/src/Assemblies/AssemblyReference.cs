@@ -43,11 +43,13 @@ namespace GalriVo.Geometry.Assemblies
             return Assembly.GetRelativeFrame(inFrameType);
         }
         /// <summary>
-        /// The relative frame is expressed in the assembly's absolute display frame; unlike the
-        /// relative query there is no null check on the target here.
+        /// The relative frame is expressed in the assembly's absolute display frame; like the
+        /// relative query, without a target the global frame OXYZ is returned.
         /// </summary>
         public Frame GetAbsoluteFrame(ProvidedFrameType inFrameType)
         {
+            if (Assembly == null)
+                return Frame.OXYZ;
             Frame lDFrame = Assembly.AbsoluteDisplayPositioningFrame;
             Frame lFrame = GetRelativeFrame(inFrameType);
             lFrame = lDFrame.ToAbsolute(lFrame);

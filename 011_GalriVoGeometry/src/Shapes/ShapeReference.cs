@@ -106,8 +106,11 @@ namespace GalriVo.Geometry.Shapes
 		/// </summary>
 		public Frame GetAbsoluteFrame(ProvidedFrameType inFrameType)
 		{
-			// This dereferences Target before GetRelativeFrame applies its fallback, so a null
-			// target fails here and OXYZ is never used on this path.
+			// Like the relative query, without a target the identity frame OXYZ is returned.
+			if (this.Target == null)
+			{
+				return Frame.OXYZ;
+			}
 			Frame absoluteParentFrame = this.Target.AbsoluteDisplayPositioningFrame;
 			Frame relativeFrame = this.GetRelativeFrame(inFrameType);
 			// The relative frame is expressed in the target's display positioning frame and then
