@@ -448,8 +448,9 @@ namespace GalriVo.Geometry.Assemblies
         /// <inheritdoc />
         public override Range3D ComputeOrientedBox(GEO.Frame inFrame)
         {
-            // inFrame is not used; the box is built in this assembly's display frame, the same as
-            // in ComputeBox.
+            // The box is built in the given frame, which is in this assembly's local coordinates
+            // as ComputeBox's result is (OXYZ gives the plain box), with the same assemblies and
+            // shapes as in ComputeBox.
             Range3D _box = Range3D.Empty;
 
             HashSet<IAssembly> _final_assemblies = new HashSet<IAssembly>(new COMPS.SceneObjectReferenceEqualityComparer<IAssembly>());
@@ -457,7 +458,7 @@ namespace GalriVo.Geometry.Assemblies
 
             if (_final_assemblies.Count > 0)
             {
-                var _this_self_pos_frame = AbsoluteDisplayPositioningFrame;
+                var _this_self_pos_frame = AbsoluteDisplayPositioningFrame.ToAbsolute(inFrame);
 
                 foreach (var assembly in _final_assemblies)
                 {
