@@ -85,8 +85,8 @@ namespace GalriVo.Geometry.Assemblies
 
     public override int GetHashCode()
     {
-      // Hash is per instance, so value-equal actions can still hash differently.
-      return RuntimeHelpers.GetHashCode(this);
+      // Hash defers to the base, matching the equality comparison.
+      return base.GetHashCode();
     }
     #endregion
     #region IParameterContainer Members

@@ -62,9 +62,9 @@ namespace GalriVo.Geometry.Macros
 
         public override int GetHashCode()
         {
-            // Hash is per instance and ignores the identifier. Equal steps do not share a hash
+            // Hash of the identifier, the only field Equals compares, so equal steps share a hash
             // code.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            return sceneObjectIdentifier.GetHashCode();
         }
 
         public bool Equals(SceneObjectIdentifierMacroAction<TSceneObject> other)
