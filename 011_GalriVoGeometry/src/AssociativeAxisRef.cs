@@ -243,9 +243,14 @@ namespace GalriVo.Geometry
         /// </returns>
         public override int GetHashCode()
         {
-            // Identity hash, because Equals depends on mutable references; a value-based hash
-            // would change while the object sits in a hash set.
-            return RuntimeHelpers.GetHashCode(this);
+            // Built from the same references that Equals compares, so equal instances hash alike.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (poRef != null ? poRef.GetHashCode() : 0);
+                hash = hash * 31 + (vxRef != null ? vxRef.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         /// <summary>

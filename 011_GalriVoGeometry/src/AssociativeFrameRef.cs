@@ -199,12 +199,11 @@ namespace GalriVo.Geometry
       return Equals( obj as AssociativeFrameRef ) ;
     }
     /// <summary>
-    /// Identity hash, since Equals compares mutable links; it keeps the object stable inside hash
-    /// sets while edited.
+    /// Built from the same links that Equals compares, so equal instances hash alike.
     /// </summary>
     public override int GetHashCode()
     {
-      return RuntimeHelpers.GetHashCode( this ) ;
+      return HashCode.Combine( poRef, vxRef, vyRef, vzRef ) ;
     }
 
     #region cloning

@@ -77,7 +77,8 @@ namespace GalriVo.Geometry
     }
     public override int GetHashCode()
     {
-      return RuntimeHelpers.GetHashCode( this ) ;
+      // Only the direction link: Equals compares the length within a tolerance.
+      return direction is null ? 0 : direction.GetHashCode() ;
     }
     #endregion equals
     #region units
