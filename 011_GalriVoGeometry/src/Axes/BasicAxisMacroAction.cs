@@ -133,11 +133,9 @@ namespace GalriVo.Geometry.Axes
 		/// <returns>The hash code for the current object.</returns>
 		public override int GetHashCode()
 		{
-			// The hash is identity based while Equals compares content, so two equal actions can
-			// hash differently; avoid using them as keys in hashed collections where equality
-			// matters.
-			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(
-				this );
+			// Equals compares the axis with the tolerant CoincidesWith test, so the hash cannot
+			// depend on the axis values; a per-type constant keeps equal actions hashing alike.
+			return TypeIdentifier.GetHashCode();
 		}
 		#endregion
 		#region Public Interface of IEquatable<BasicAxisMacroAction>
