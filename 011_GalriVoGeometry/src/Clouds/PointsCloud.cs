@@ -127,7 +127,7 @@ public sealed class PointsCloud : Shape, IPointsCloudShape
 
     public override bool Equals(object obj)
     {
-        return this.Equals((Shape)(obj as MeshFShape));
+        return this.Equals((Shape)(obj as PointsCloud));
     }
 
     public override Range3D ComputeBox()
@@ -303,13 +303,17 @@ public sealed class PointsCloud : Shape, IPointsCloudShape
             float ySpan = box.YSpan;
             float zSpan = box.ZSpan;
 
+            // A flat axis is given the span of one chunk, so the division below never computes 0/0.
+            if (xSpan == 0) xSpan = inChunkMaxSize;
+            if (ySpan == 0) ySpan = inChunkMaxSize;
+            if (zSpan == 0) zSpan = inChunkMaxSize;
+
             float xMin = box.XMin;
             float yMin = box.YMin;
             float zMin = box.ZMin;
 
             // An axis shorter than the chunk size keeps its whole span as one chunk. A span of
-            // zero would make the division below 0/0, so flat clouds depend on the mesh box never
-            // being flat on any axis.
+            // zero would make the division below 0/0, so a flat axis was widened above.
             float chunkXSpan = xSpan > inChunkMaxSize ? inChunkMaxSize : xSpan;
             float chunkYSpan = ySpan > inChunkMaxSize ? inChunkMaxSize : ySpan;
             float chunkZSpan = zSpan > inChunkMaxSize ? inChunkMaxSize : zSpan;
@@ -587,7 +591,7 @@ public sealed class PointsCloud : Shape, IPointsCloudShape
 
     public override InstanciateKnownObjectDelegate GetInstanciateKnownObjectDelegate()
     {
-        return () => new RenderingMesh();
+        return () => new PointsCloud();
     }
 
     public override InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
