@@ -60,9 +60,9 @@ namespace GalriVo.Geometry.Commands
             get { return this.byNameReference; }
             set
             {
-                // Equality follows the current case mode, so while case is ignored, typing "Bolt"
-                // over "bolt" neither stores the new text nor searches again.
-                if (String.Equals(this.byNameReference, value, this.respectCase ? StringComparison.CurrentCulture : StringComparison.CurrentCultureIgnoreCase)) return;
+                // Equality is exact whatever the case mode, so typing "Bolt"
+                // over "bolt" stores the new text and searches again.
+                if (String.Equals(this.byNameReference, value, StringComparison.Ordinal)) return;
                 this.byNameReference = value;
                 // Find runs before the change notification, so the result property is already
                 // refreshed when listeners react to the new reference.
