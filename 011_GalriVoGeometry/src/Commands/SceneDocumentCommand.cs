@@ -57,18 +57,25 @@ namespace GalriVo.Geometry.Commands
 			// The handler is subscribed on the shared store and never removed here, so the store
 			// keeps every command instance alive.
 			DocumentsStore.Current.CurrentDocumentChanged += OnCurrentDocumentChanged;
+			ISceneDocument currentDocument = DocumentsStore.Current.CurrentDocument as ISceneDocument;
+			if (currentDocument != null && currentDocument.Scene != null)
+				((INotifyPropertyChanged)currentDocument.Scene).PropertyChanged += OnScenePropertyChanged;
+			Evaluate();
 		}
 
 		public SceneDocumentCommand(SceneDocumentCommand inSceneDocumentCommand)
 			: base(inSceneDocumentCommand)
 		{
-			// A copied command starts disabled until the next document change runs Evaluate,
-			// because the flags are reset rather than copied.
+			// The flags are reset rather than copied, then evaluated against the current scene.
 			numberOfAssembliesRequiredInSceneOk = false;
 			numberOfShapesRequiredInSceneOk = false;
 			NumberOfAssembliesRequiredInScene = inSceneDocumentCommand.NumberOfAssembliesRequiredInScene;
 			NumberOfShapesRequiredInScene = inSceneDocumentCommand.NumberOfShapesRequiredInScene;
 			DocumentsStore.Current.CurrentDocumentChanged += OnCurrentDocumentChanged;
+			ISceneDocument currentDocument = DocumentsStore.Current.CurrentDocument as ISceneDocument;
+			if (currentDocument != null && currentDocument.Scene != null)
+				((INotifyPropertyChanged)currentDocument.Scene).PropertyChanged += OnScenePropertyChanged;
+			Evaluate();
 		}
 
 		#endregion
@@ -187,15 +194,15 @@ namespace GalriVo.Geometry.Commands
 
 		private void OnScenePropertyChanged(object sender, PropertyChangedEventArgs inE)
 		{
-			// Only these named properties trigger a new evaluation; a change to
-			// SpatialMappingResultList alone does not refresh the shape count.
+			// Only these named properties trigger a new evaluation.
 			if (NumberOfAssembliesRequiredInScene.HasValue && string.Equals(inE.PropertyName, "AssemblyList", StringComparison.Ordinal))
 			{
 				Evaluate();
 				return;
 			}
 
-			if (NumberOfShapesRequiredInScene.HasValue && string.Equals(inE.PropertyName, "ShapeList", StringComparison.Ordinal))
+			if (NumberOfShapesRequiredInScene.HasValue && (string.Equals(inE.PropertyName, "ShapeList", StringComparison.Ordinal)
+				|| string.Equals(inE.PropertyName, "SpatialMappingResultList", StringComparison.Ordinal)))
 			{
 				Evaluate();
 				return;
