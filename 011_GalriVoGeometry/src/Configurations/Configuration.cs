@@ -91,7 +91,7 @@ namespace GalriVo.Geometry.Configurations
 			{
 				stateList = new List<IStateList>();
 			}
-			InsertByReference(stateList, stateList.Count, inState, (a, b) => OnPropertyChanged(nameof(StateList), StateListPM), nameof(StateList), StateListPM, true);
+			InsertByReference(stateList, stateList.Count, inState, (a, b) => OnPropertyChanged(nameof(StateList), StateListPM), nameof(StateList), StateListPM, inManageUndoRedo);
 		}
 
 		public bool RemoveState(IStateList inState, bool inManageUndoRedo)
@@ -417,9 +417,9 @@ namespace GalriVo.Geometry.Configurations
 					}
 				}
 				HashSet<IPositionableSceneObject> set = new HashSet<IPositionableSceneObject>(new SceneObjectReferenceEqualityComparer<IPositionableSceneObject>());
-				set.UnionWith(inScene.AnnotationList);
-				set.UnionWith(inScene.GatheringPlaceList);
-				set.UnionWith(inScene.LogoList);
+				if (inScene.AnnotationList != null) set.UnionWith(inScene.AnnotationList);
+				if (inScene.GatheringPlaceList != null) set.UnionWith(inScene.GatheringPlaceList);
+				if (inScene.LogoList != null) set.UnionWith(inScene.LogoList);
 				foreach (IPositionableSceneObject positionableSceneObject in set)
 				{
 					FrameRef frameRef = positionableSceneObject.Frame;
