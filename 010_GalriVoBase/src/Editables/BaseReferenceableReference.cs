@@ -89,8 +89,8 @@ namespace GalriVo.Base.Editables
 
         public override int GetHashCode()
         {
-            // Hashing is by instance identity, so the hash stays stable when Target changes.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashing is by the target's identity, as Equals compares the target by reference.
+            return RuntimeHelpers.GetHashCode(target);
         }
 
         protected override string GetReferenceDescription()

@@ -91,7 +91,7 @@ namespace GalriVo.Base.Editables
 		/// <inheritdoc/>
 		public override Int32 GetHashCode()
 		{
-			return RuntimeHelpers.GetHashCode(this);
+			return base.GetHashCode();
 		}
 
 		public override IReferenceableIdentifier CreateIdentifier()

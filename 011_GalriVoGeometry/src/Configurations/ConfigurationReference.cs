@@ -123,9 +123,8 @@ namespace GalriVo.Geometry.Configurations
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// The hash is based on identity, not content, so two references that Equals reports
-			// equal can still hash differently.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash is left to the base, matching the base comparison used by Equals.
+			return base.GetHashCode();
 		}
 
 		/// <summary>

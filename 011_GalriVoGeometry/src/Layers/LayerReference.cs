@@ -100,10 +100,8 @@ namespace GalriVo.Geometry.Layers
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// The hash is by reference identity, not by the fields that Equals compares. Two equal
-			// references can therefore hash differently, which matters when they are used as
-			// dictionary or set keys.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash is left to the base, matching the base comparison used by Equals.
+			return base.GetHashCode();
 		}
 
 		/// <summary>
