@@ -188,6 +188,9 @@ namespace GalriVo.Geometry.Configurations.States
             Configuration inConfiguration, 
             bool inManageUndoRedo)
         {
+            if (frameMacro == null)
+                return true;
+
             var frameRef = frameMacro.CreateFrameRef(inSceneDocument);
             SceneObject.SetFrame(frameRef, inManageUndoRedo);
             // Solving runs after SetFrame so constraints see the new frame.
