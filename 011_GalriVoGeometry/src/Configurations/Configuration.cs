@@ -643,6 +643,7 @@ namespace GalriVo.Geometry.Configurations
 
 			if (!stateList.ListReferenceEquals(other.stateList))
 			{
+				SetStateList(other.stateList != null ? new List<IStateList>(other.stateList) : null, true);
 				differenceFound = true;
 			}
 

@@ -179,9 +179,12 @@ namespace GalriVo.Geometry.Configurations.States
             if (otherState == null)
             { return false; }
             bool rtn = false;
-            // This only reports a difference. The states themselves are left unchanged here.
+            // When the states differ, the other list's states are copied here and a change is reported.
             if (!states.ListEquals(otherState.states))
-            { rtn = true; }
+            {
+                SetStates((otherState.states != null) ? new List<TState>(otherState.states) : null, true);
+                rtn = true;
+            }
             // The non-short-circuit | makes sure the base Equalise always runs.
             return rtn | base.Equalise(inOther);
         }
