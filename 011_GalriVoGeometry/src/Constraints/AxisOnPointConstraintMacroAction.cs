@@ -134,8 +134,11 @@ namespace GalriVo.Geometry.Constraints
 
 		public override int GetHashCode()
 		{
-			// The hash follows the instance, not Equals, so equal actions may hash differently.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash follows the two kinds compared by Equals.
+			unchecked
+			{
+				return (sourceAxisType.GetHashCode() * 397) ^ destinationPointType.GetHashCode();
+			}
 		}
 
 		/// <summary>
