@@ -157,11 +157,10 @@ namespace GalriVo.Geometry.Constraints
         public override bool Equals(object obj) => Equals(obj as Constraint);
 
         /// <summary>
-        /// The hash is identity-based while Equals compares values. Two equal constraints can
-        /// therefore hash differently, so value-equal instances are not found as the same key in
-        /// hashed collections.
+        /// The hash uses only isInvalid, a value Equals compares: the base hash comes from the
+        /// identifier, which Equals ignores, so value-equal constraints hash alike.
         /// </summary>
-        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => isInvalid.GetHashCode();
 
         #endregion
 
