@@ -241,9 +241,12 @@ namespace GalriVo.Geometry.Constraints
 
 		public override int GetHashCode()
 		{
-			// The hash comes from the instance, not its values, so two actions that are Equal can
-			// still hash differently.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash uses only the frame kinds, since offsets and rotations are compared within a
+			// tolerance and cannot be hashed consistently with Equals.
+			unchecked
+			{
+				return (sourceFrameType.GetHashCode() * 397) ^ destinationFrameType.GetHashCode();
+			}
 		}
 
 		/// <summary>
