@@ -125,7 +125,15 @@ namespace GalriVo.Geometry.Constraints
 
         public override int GetHashCode()
         {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (sourceIdentifier == null ? 0 : sourceIdentifier.GetHashCode());
+                hash = hash * 31 + (destinationIdentifier == null ? 0 : destinationIdentifier.GetHashCode());
+                hash = hash * 31 + isReversed.GetHashCode();
+                hash = hash * 31 + destinationOwnerIdentifier.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
