@@ -72,7 +72,7 @@ namespace GalriVo.Geometry.Constraints
     /// <summary>
     /// Gets and sets the destination point type.
     /// </summary>
-    [EnumByteParameterType(Name = "PlaneOnPointConstraint_DestinationPointType", ResourceType = typeof(Properties.Resources), EnumType = typeof(ProvidedPlaneType))]
+    [EnumByteParameterType(Name = "PlaneOnPointConstraint_DestinationPointType", ResourceType = typeof(Properties.Resources), EnumType = typeof(ProvidedPointType))]
     public ProvidedPointType DestinationPointType
     {
       get { return this.destinationPointType; }
