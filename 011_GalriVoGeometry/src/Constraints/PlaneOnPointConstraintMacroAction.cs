@@ -117,8 +117,8 @@ namespace GalriVo.Geometry.Constraints
 
     public override int GetHashCode()
     {
-      // Hash is per instance, so value-equal actions can still hash differently.
-      return RuntimeHelpers.GetHashCode(this);
+      // Hash is built from the same fields that Equals compares.
+      return (this.sourcePlaneType.GetHashCode() * 397) ^ this.destinationPointType.GetHashCode();
     }
     #endregion
 
