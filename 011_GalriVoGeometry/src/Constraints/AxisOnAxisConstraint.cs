@@ -191,9 +191,8 @@ namespace GalriVo.Geometry.Constraints
 
             // The source type is relative to its absolute children frame reference
             Axis axis1 = Source.GetAbsoluteAxis(sourceAxisType);
-            // A tagged first body uses its provider's display frame; an untagged body keeps the
-            // absolute axis.
-            if (inFirstBody.Tag != null) axis1 = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(axis1);
+            // The axis is expressed relative to the first body's frame.
+            axis1 = inFirstBody.Frame.ToRelative(axis1);
             // The reversal is applied after the frame change, so it flips the direction expressed
             // in the first body's frame.
             if (IsReversed) axis1.Reverse();

@@ -255,13 +255,8 @@ namespace GalriVo.Geometry.Constraints
 
          // source axis
          Axis sourceAbsoluteAxis = this.Source.GetAbsoluteAxis(this.sourceAxisType);
-         // Does the first body has an axis origin
-         if (inFirstBody.Tag != null)
-         {
-            // Tag is cast directly, so any non-null Tag must be an IPositioningFrameProvider or
-            // the cast throws. When Tag is null, the axis stays in absolute coordinates.
-            sourceAbsoluteAxis = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourceAbsoluteAxis);
-         }
+         // The axis is expressed relative to the first body's frame.
+         sourceAbsoluteAxis = inFirstBody.Frame.ToRelative(sourceAbsoluteAxis);
 
          // destination point
          Point destinationAbsolutePoint = this.Destination.GetAbsolutePoint(this.destinationPointType);
@@ -818,13 +813,8 @@ namespace GalriVo.Geometry.Constraints
 
          // source axis
          Axis sourceAbsoluteAxis = this.Source.GetAbsoluteAxis(this.sourceAxisType);
-         // Does the first body has an axis origin
-         if (inFirstBody.Tag != null)
-         {
-            // Tag is cast directly, so any non-null Tag must be an IPositioningFrameProvider or
-            // the cast throws. When Tag is null, the axis stays in absolute coordinates.
-            sourceAbsoluteAxis = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourceAbsoluteAxis);
-         }
+         // The axis is expressed relative to the first body's frame.
+         sourceAbsoluteAxis = inFirstBody.Frame.ToRelative(sourceAbsoluteAxis);
 
          // destination plane
          Plane destinationAbsolutePlane = this.Destination.GetAbsolutePlane(this.destinationPlaneType);

@@ -377,13 +377,8 @@ namespace GalriVo.Geometry.Constraints
 
             // The out point is not used; only the direction goes to the joint.
             Base.Geometry.UnitVector sourceDir = Source.GetAbsoluteDirection(SourceDirectionType, out source);
-            // The source direction is made relative to the first body's display frame only when
-            // that body carries a Tag, which is then cast to IPositioningFrameProvider; without a
-            // Tag the absolute direction is kept.
-            if (inFirstBody.Tag != null)
-            {
-                sourceDir = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourceDir);
-            }
+            // The source direction is expressed relative to the first body's frame.
+            sourceDir = inFirstBody.Frame.ToRelative(sourceDir);
 
             // The reversal happens after the frame change, so a reversed constraint asks for the
             // opposite source direction at the same angle.
@@ -391,8 +386,7 @@ namespace GalriVo.Geometry.Constraints
                 sourceDir.Reverse();
 
             Base.Geometry.UnitVector destDir = Destination.GetAbsoluteDirection(DestinationDirectionType, out destination);
-            // The destination always uses the second body's Frame, unlike the source, which uses
-            // the Tag's display frame.
+            // The destination uses the second body's Frame, as the source uses the first body's.
             destDir = inSecondBody.Frame.ToRelative(destDir);
 
             Joint joint = new SpatialAngleJoint(inFirstBody, inSecondBody, sourceDir, destDir, angle);

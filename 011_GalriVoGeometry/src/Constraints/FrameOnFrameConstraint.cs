@@ -367,16 +367,11 @@ namespace GalriVo.Geometry.Constraints
                 return false;
 
             var bodyFrame = Source.GetAbsoluteFrame(sourceFrameType);
-            if (inFirstBody.Tag != null)
-            {
-                // A first body with a Tag has its source frame expressed relative to that tag's
-                // display positioning frame; a body without a Tag keeps the absolute frame, so the
-                // cast assumes every Tag here is an IPositioningFrameProvider.
-                bodyFrame = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(bodyFrame);
-            }
+            // The source frame is expressed relative to the first body's frame.
+            bodyFrame = inFirstBody.Frame.ToRelative(bodyFrame);
             var geomBody = Destination.GetAbsoluteFrame(destinationFrameType);
-            // The destination frame is always made relative to the second body's frame, unlike the
-            // source, which depends on the first body's Tag.
+            // The destination frame is made relative to the second body's frame, as the source is
+            // to the first body's.
             geomBody = inSecondBody.Frame.ToRelative(geomBody);
             // The offsets move the destination origin along the destination frame's own axes,
             // after it has been made relative to the second body, so 2 mm on X shifts Po by 2

@@ -281,12 +281,7 @@ namespace GalriVo.Geometry.Constraints
             var sourcePlane = this.Source.GetAbsolutePlane(this.sourcePlaneType);
 
             // Express it relative to the first body
-            if (inFirstBody.Tag != null)
-            {
-                // The source plane is made relative to the first body only when that body's tag
-                // carries a positioning frame. Otherwise the absolute plane is used as is.
-                sourcePlane = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourcePlane);
-            }
+            sourcePlane = inFirstBody.Frame.ToRelative(sourcePlane);
 
             // Reverse ?
             if (this.IsReversed)

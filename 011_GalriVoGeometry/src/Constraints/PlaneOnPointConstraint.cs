@@ -242,9 +242,8 @@ namespace GalriVo.Geometry.Constraints
       if (!this.Source.HasPlane(this.sourcePlaneType) || !this.Destination.HasPoint(this.destinationPointType)) return false;
 
       Plane sourcePlane = this.Source.GetAbsolutePlane(this.sourcePlaneType);
-      // The plane is put in the first body's frame only when that body carries a positioning frame
-      // provider as its Tag; otherwise it stays absolute.
-      if (inFirstBody.Tag != null) sourcePlane = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourcePlane);     
+      // The plane is expressed relative to the first body's frame.
+      sourcePlane = inFirstBody.Frame.ToRelative(sourcePlane);
       // Reversing before the offset means the distance is applied along the flipped normal, so the
       // point ends up on the other side.
       if (this.IsReversed) sourcePlane.Reverse();

@@ -299,17 +299,12 @@ namespace GalriVo.Geometry.Constraints
             }
 
             Point sourcePoint = Source.GetAbsolutePoint(sourcePointType);
-            // With no Tag on the first body, the point stays in absolute coordinates. Otherwise it
-            // is expressed in the Tag's display positioning frame, which means a non-null Tag must
-            // implement IPositioningFrameProvider or the cast throws.
-            if (inFirstBody.Tag != null)
-            {
-                sourcePoint = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourcePoint);
-            }
+            // The point is expressed relative to the first body's frame.
+            sourcePoint = inFirstBody.Frame.ToRelative(sourcePoint);
 
             Axis destinationAxis = Destination.GetAbsoluteAxis(destinationAxisType);
             // The axis is expressed relative to the second body's frame, while the point is
-            // expressed relative to the first body's Tag. The joint receives each item in its own
+            // expressed relative to the first body's frame. The joint receives each item in its own
             // body's coordinates.
             destinationAxis = inSecondBody.Frame.ToRelative(destinationAxis);
 

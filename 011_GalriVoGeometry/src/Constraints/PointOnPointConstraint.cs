@@ -189,10 +189,8 @@ public class PointOnPointConstraint
         // The source type is relative to its absolute children frame reference
         Point firstPoint = Source.GetAbsolutePoint(sourcePointType);
 
-        // A tagged first body works in the display frame of its positioning provider, so the point
-        // is made relative to that frame; without a tag it stays absolute.
-        if (inFirstBody.Tag != null)
-            firstPoint = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(firstPoint);
+        // The point is expressed relative to the first body's frame.
+        firstPoint = inFirstBody.Frame.ToRelative(firstPoint);
 
         // The destination type is relative to its absolute children frame reference
         Point secondPoint = Destination.GetAbsolutePoint(destinationPointType);
