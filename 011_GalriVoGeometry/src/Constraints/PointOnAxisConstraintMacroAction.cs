@@ -130,8 +130,11 @@ namespace GalriVo.Geometry.Constraints
 
 		public override int GetHashCode()
 		{
-			// An instance-based hash, not derived from the fields that Equals compares.
-			return RuntimeHelpers.GetHashCode(this);
+			// Derived from the same fields that Equals compares.
+			unchecked
+			{
+				return ((int)sourcePointType * 397) ^ (int)destinationAxisType;
+			}
 		}
 
 		/// <summary>
