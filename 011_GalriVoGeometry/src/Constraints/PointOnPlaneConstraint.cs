@@ -333,12 +333,9 @@ namespace GalriVo.Geometry.Constraints
             }
 
             Point sourcePoint = Source.GetAbsolutePoint(sourcePointType);
-            // With no Tag on the first body, the point stays absolute. A non-null Tag must
-            // implement IPositioningFrameProvider or the cast throws.
-            if (inFirstBody.Tag != null)
-            {
-                sourcePoint = ((IPositioningFrameProvider)inFirstBody.Tag).AbsoluteDisplayPositioningFrame.ToRelative(sourcePoint);
-            }
+            // The point is expressed relative to the first body's frame, matching how the plane
+            // is expressed relative to the second body's frame.
+            sourcePoint = inFirstBody.Frame.ToRelative(sourcePoint);
 
             Plane destinationPlane = Destination.GetAbsolutePlane(destinationPlaneType);
             // The plane is expressed relative to the second body's frame, matching how the joint
