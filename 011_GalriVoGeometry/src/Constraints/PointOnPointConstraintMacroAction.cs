@@ -95,9 +95,8 @@ namespace GalriVo.Geometry.Constraints
 
 		public override int GetHashCode()
 		{
-			// Reference hash, unlike Equals, which compares values; two equal steps rarely share a
-			// hash.
-			return RuntimeHelpers.GetHashCode(this);
+			// Built from the same values that Equals compares, so equal steps share a hash.
+			return ((int)sourcePointType * 397) ^ (int)destinationPointType;
 		}
 
 		public override IConstraint CreateConstraint(IDocument inDocument)
