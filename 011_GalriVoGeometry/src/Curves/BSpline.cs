@@ -285,7 +285,7 @@ namespace GalriVo.Geometry.Curves
                             {
                                 // Each integer value repeats Degree times; the periodic start 0
                                 // appears once, because it is the same point as the period end.
-                                if ((i % inDegree) == 1)
+                                if (((i - 1) % inDegree) == 0)
                                 {
                                     t++;
                                 }
@@ -1646,14 +1646,14 @@ namespace GalriVo.Geometry.Curves
             {
                 if (i1 == 0)
                 {
-                    for (i = Knots.Count - 2; (i > i3) && (Knots[i] == knot); i--)
+                    for (i = Knots.Count - 2; (i > i3) && (Knots[i] == Knots[Knots.Count - 1]); i--)
                     {
                         mult++;
                     }
                 }
                 else if (i3 == (Knots.Count - 1))
                 {
-                    for (i = 1; (i < i1) && (Knots[i] == knot); i++)
+                    for (i = 1; (i < i1) && (Knots[i] == Knots[0]); i++)
                     {
                         mult++;
                     }
