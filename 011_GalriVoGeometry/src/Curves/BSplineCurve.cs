@@ -410,7 +410,7 @@ namespace GalriVo.Geometry.Curves {
       // -- Redefine and overlay knots --
       int n = ctrlPointList.Count;
       // Capacity is only a hint here. The knot and point loops below are what define the result.
-      Bs.Knots.Capacity = 2 * n + 1 - Bs.Knots.Count;
+      Bs.Knots.Capacity = Bs.Knots.Count + n;
       double dt = Bs.Knots.GetLast() - Bs.Knots.GetFirst();
       for (int i = 1; i <= n; i++) {
         // Each new knot is an earlier knot shifted by one period, dt. Example: knots 0,1,2,4 have
@@ -983,9 +983,15 @@ namespace GalriVo.Geometry.Curves {
       // Closes the gap left by the removed points by shifting the tail down.
       for (i = first + 1; i < nc; i++) {
         ctrlPointList[last] = ctrlPointList[i];
+        if (IsRational) {
+          CtrlWeightList[last] = CtrlWeightList[i];
+        }
         last = last + 1;
       }
       ctrlPointList.RemoveRange(last, i - last);
+      if (IsRational) {
+        CtrlWeightList.RemoveRange(last, i - last);
+      }
       return removed;
     }
 
@@ -1500,7 +1506,7 @@ namespace GalriVo.Geometry.Curves {
         modified = true;
       }
       if (!ctrlPointList.ListReferenceEquals(other.ctrlPointList)) {
-        CtrlPointList = other.ctrlPointList;
+        CtrlPointList = new List<PointRef>(other.ctrlPointList);
         modified = true;
       }
       if (!CtrlWeightList.ListEqualsWithTol(other.CtrlWeightList)) {
@@ -2243,10 +2249,17 @@ namespace GalriVo.Geometry.Curves {
     /// Reverses the orientation of the current instance.
     /// </summary>
     public override void ReverseDirection(bool inManageUndoRedo) {
+      double knotSum = Bs.Knots[0] + Bs.Knots.GetLast();
       ReverseOrientation(inManageUndoRedo);
-      // The range read here is discarded.
+      // The range is mirrored so that it follows the reversed knots.
       if (IsFullRangePeriodic()) {
-        GetFullRange(out Range1D _);
+        GetFullRange(out Range1D idleRange);
+        if (!(Math.Abs(Range.Span).EqualsWithTolFast(Math.Abs(idleRange.Span)))) {
+          SetRangeRaw(new Range1D(idleRange.Max - Range.Max, idleRange.Max - Range.Min));
+        }
+      }
+      else {
+        SetRangeRaw(new Range1D(knotSum - Range.Max, knotSum - Range.Min));
       }
     }
 
