@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base;
 using GalriVo.Base.Actions;
@@ -189,9 +188,9 @@ namespace GalriVo.Geometry.Curves
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Identity hash while Equals compares values, so equal curves may have different
-            // hashes.
-            return RuntimeHelpers.GetHashCode(this);
+            // Equals compares the axis and the range within a tolerance, which no hash of their
+            // values can follow (Axis hashes the boxed instance), so equal curves share one hash.
+            return typeof(BasicLineCurve).GetHashCode();
         }
 
         /// <summary>
