@@ -317,7 +317,7 @@ namespace GalriVo.Geometry.Curves
         {
             outFrame = frame.Fr;
 
-            return false;
+            return true;
         }
         #endregion ITangible and related
 
