@@ -128,7 +128,7 @@ namespace GalriVo.Geometry.Curves
 			// Throws if the source has no segment list.
 			this.segments = new List<CompositeCurveSegment>(inCompositeCurve.segments.Count);
 			for (int i = 0; i < inCompositeCurve.segments.Count; i++)
-				this.segments.Add(inCompositeCurve.segments[i].CopyAbsolute(inFrame));
+				this.segments.Add(inCompositeCurve.segments[i] != null ? inCompositeCurve.segments[i].CopyAbsolute(inFrame) : null);
 		}
 
 		#endregion
@@ -272,6 +272,8 @@ namespace GalriVo.Geometry.Curves
 			double bestSqrDistance = double.MaxValue;
 			for (int i = 0; i < segments.Count; i++)
 			{
+				if (segments[i] == null)
+					continue;
 				Curve parent = segments[i].ParentCurve;
 				double parentParameter = parent.Range.Fit(parent.FindParameterOfProjection(inPoint));
 				double sqrDistance = parent.GetPoint(parentParameter).GetSqrDistance(inPoint);
@@ -303,7 +305,8 @@ namespace GalriVo.Geometry.Curves
 			var reversed = new List<CompositeCurveSegment>(segments);
 			reversed.Reverse();
 			for (int i = 0; i < reversed.Count; i++)
-				reversed[i].SetSameSens(!reversed[i].SameSens, inManageUndoRedo);
+				if (reversed[i] != null)
+					reversed[i].SetSameSens(!reversed[i].SameSens, inManageUndoRedo);
 			SetSegments(reversed, inManageUndoRedo);
 		}
 
