@@ -850,7 +850,7 @@ namespace GalriVo.Geometry.Curves
                         // 1 with period 2π give end 1+2π.
                         realParameterEnd += originalCurveRange.Span;
                     }
-                    if (!inSameOrientation && realParameterStart > realParameterEnd)
+                    if (!inSameOrientation && realParameterStart < realParameterEnd)
                     {
                         realParameterStart += originalCurveRange.Span;
                     }
