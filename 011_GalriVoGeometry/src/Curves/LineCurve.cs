@@ -223,7 +223,7 @@ namespace GalriVo.Geometry.Curves
             double curveLength = Range.Max;
 
             Axis axis = GetAxis();
-            var ps = axis.Po;
+            var ps = axis.Po + axis.Vx*Range.Min;
             var pe = axis.Po + axis.Vx*curveLength;
 
             if (inTrimStart != null)
