@@ -480,9 +480,13 @@ namespace GalriVo.Geometry.Curves
                 if (prev == null) { prev = pstl; continue; }
 
                 double dist = prev.Item1.GetDistance(pstl.Item1);
-                // Degenerate segments are skipped; dist is also the divisor below.
+                // Degenerate segments are skipped, and the next segment starts from their end;
+                // dist is also the divisor below.
                 if(dist < 1e-09)
+                {
+                    prev = pstl;
                     continue;
+                }
 
                 cur.SetRaw(prev.Item1, pstl.Item1);
 
@@ -495,9 +499,9 @@ namespace GalriVo.Geometry.Curves
                 {
                     mind = curd;
                     // s is divided by the segment length to turn it into a fraction of the
-                    // segment. For example, s = 2 on a 4-unit segment starting at parameter 2
-                    // gives 2.5.
-                    mins = prev.Item2 + s / dist;
+                    // segment, then scaled by the segment's parameter span. For example, s = 2 on
+                    // a 4-unit segment from parameter 2 to 3 gives 2.5.
+                    mins = prev.Item2 + (pstl.Item2 - prev.Item2) * s / dist;
                 }
 
                 prev = pstl;
@@ -638,7 +642,7 @@ namespace GalriVo.Geometry.Curves
 
             if (!pointList.ListReferenceEquals(curve.pointList))
             {
-                PointList = curve.pointList;
+                PointList = new List<PointRef>(curve.pointList);
                 changed = true;
             }
 
