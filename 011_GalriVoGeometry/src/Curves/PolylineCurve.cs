@@ -605,10 +605,11 @@ namespace GalriVo.Geometry.Curves
 				{
 					double segmentLength = previous.Item1.GetDistance(current.Item1);
 					// Segments shorter than 1e-9 are skipped because dividing by their length
-					// would blow up the parameter. "previous" stays unchanged, so the next segment
-					// starts from the same point.
+					// would blow up the parameter. "previous" moves on, so the next segment
+					// starts from the end of the skipped one.
 					if (segmentLength < 1e-09)
 					{
+						previous = current;
 						continue;
 					}
 
@@ -622,7 +623,7 @@ namespace GalriVo.Geometry.Curves
 						// The line parameter is a distance along the segment, so dividing by the
 						// segment length gives a fraction. For example, 1.5 along a segment of
 						// length 3 starting at parameter 2 gives 2.5.
-						result = previous.Item2 + lineParameter / segmentLength;
+						result = previous.Item2 + (current.Item2 - previous.Item2) * lineParameter / segmentLength;
 					}
 				}
 				previous = current;
@@ -789,9 +790,8 @@ namespace GalriVo.Geometry.Curves
 			}
 			if (!PointList.ListStructEquals(other.PointList))
 			{
-				// The other curve's list is shared, not copied, so the two curves then point at
-				// the same list object.
-				PointList = other.PointList;
+				// The other curve's list is copied, so the two curves can be edited separately.
+				PointList = new List<Point>(other.PointList);
 				changed = true;
 			}
 			// The non-short-circuit | ensures base.Equalise always runs, even when this level
