@@ -502,6 +502,8 @@ namespace GalriVo.Geometry.Curves
                 a += (p2.X - p1.X) * (p2.Y + p1.Y) / 2;
             }
 
+            // A positive sum here marks a clockwise ring.
+            bool isClockwise = a > 0.0;
             if (a < 0.0)
             {
                 a *= -1;
@@ -512,9 +514,8 @@ namespace GalriVo.Geometry.Curves
             y /= 6 * a;
           
             // With |a| as the divisor, a clockwise ring gives a centroid with flipped sign. This
-            // step negates both coordinates whenever x comes out negative. As a consequence, a
-            // true centroid with negative x is also flipped.
-            if (x < 0.0)
+            // step negates both coordinates for a clockwise ring.
+            if (isClockwise)
             {
                 x = -x;
                 y = -y;
@@ -743,6 +744,7 @@ namespace GalriVo.Geometry.Curves
             }
 
             var polyline = new PolylineCurve(pts.Count) { PointList = pts };
+            polyline.SetIsPeriodicRaw(isPeriodic);
 
             return polyline;
         }
@@ -796,9 +798,10 @@ namespace GalriVo.Geometry.Curves
                 {
                     double distance = first.Item1.GetDistance(second.Item1);
                     // Segments shorter than 1e-9 are skipped, which prevents a division by a
-                    // near-zero length. The segment's start is not moved forward in that case.
+                    // near-zero length. The segment's start moves forward to the skipped point.
                     if (distance < 1e-9)
                     {
+                        first = second;
                         continue;
                     }
 
@@ -812,10 +815,10 @@ namespace GalriVo.Geometry.Curves
                     {
                         sqrDistance = testedSqrDistance;
                         // testedParameter is taken as a length along the segment and divided by
-                        // the segment length to give a fraction. That fraction is added to the
-                        // start parameter; for example, 3 units along a segment of length 4 that
-                        // starts at parameter 2 gives 2.75.
-                        lowestParam = first.Item2 + testedParameter / distance;
+                        // the segment length to give a fraction. That fraction, scaled by the
+                        // segment's parameter span, is added to the start parameter; for example,
+                        // 3 units along a segment of length 4 spanning parameters 2 to 3 gives 2.75.
+                        lowestParam = first.Item2 + testedParameter / distance * (second.Item2 - first.Item2);
                     }
                 }
 
@@ -1167,9 +1170,9 @@ namespace GalriVo.Geometry.Curves
             // pts
             if (!PointList.ListStructEquals(other.PointList))
             {
-                // This assigns the other curve's list instance, so after equalising both curves
-                // share one list and an edit to one affects the other.
-                PointList = other.PointList;
+                // This copies the other curve's points into a new list, so the two curves stay
+                // independent after equalising.
+                PointList = new List<Point2D>(other.PointList);
                 ret = true;
             }
 
