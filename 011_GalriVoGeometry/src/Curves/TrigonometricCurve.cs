@@ -203,10 +203,15 @@ namespace GalriVo.Geometry.Curves
             double non2 = (inTrimEnd != null) ? inTrimEnd.GetTrimmingParameter(this) : val2;
 
             // When both trim parameters already match the bounds within tolerance, an untrimmed
-            // copy is returned. That copy keeps this curve's orientation even when
+            // copy is returned. That copy has its orientation reversed when
             // inSameOrientation is false.
             if (non1.EqualsWithTol(val1) && non2.EqualsWithTol(val2))
-                return MakeBasicCopy(Range);
+            {
+                var copy = MakeBasicCopy(Range);
+                if (!inSameOrientation)
+                    copy.ReverseOrientationRaw();
+                return copy;
+            }
 
             if (inTrimStart != null)
                 val1 = non1;
