@@ -76,6 +76,7 @@ namespace GalriVo.Geometry.Curves
             // Geometry modification is reported.
             SetAddress(curve, inValue, v =>
             {
+                cachedTrimmedCurve = null;
                 curve = v;
                 OnPropertyChanged(nameof(Curve), CurvePM);
             }, nameof(Curve), inManageUndoRedo);
@@ -88,6 +89,7 @@ namespace GalriVo.Geometry.Curves
         public void SetCurveRaw(Curve inValue)
         {
             // Assigns the field with no notification and no undo step.
+            cachedTrimmedCurve = null;
             curve = inValue;
         }
 
@@ -129,6 +131,7 @@ namespace GalriVo.Geometry.Curves
         {
             SetAddresses(trim1, inValue, v =>
             {
+                cachedTrimmedCurve = null;
                 trim1 = v;
                 OnPropertyChanged(nameof(Trim1), Trim1PM);
             }, nameof(Trim1), inManageUndoRedo);
@@ -140,6 +143,7 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inValue">The value.</param>
         public void SetTrim1Raw(List<ITrimmingPoint> inValue)
         {
+            cachedTrimmedCurve = null;
             trim1 = inValue;
         }
 
@@ -175,6 +179,7 @@ namespace GalriVo.Geometry.Curves
             // the whole Trim1 list.
             SetAddress(trim1[inIndix], inTrimmingPoint, v =>
             {
+                cachedTrimmedCurve = null;
                 trim1[inIndix] = v;
                 OnPropertyChanged(nameof(Trim1), Trim1PM);
             }, nameof(Trim1), inManageUndoRedo);
@@ -188,6 +193,7 @@ namespace GalriVo.Geometry.Curves
         public void SetTrim1Raw(int inIndix, ITrimmingPoint inTrimmingPoint)
         {
             // No bounds check and no notification are made here; the index must already exist.
+            cachedTrimmedCurve = null;
             trim1[inIndix] = inTrimmingPoint;
         }
 
@@ -214,6 +220,7 @@ namespace GalriVo.Geometry.Curves
         {
             SetAddresses(trim2, inValue, v =>
             {
+                cachedTrimmedCurve = null;
                 trim2 = v;
                 OnPropertyChanged(nameof(Trim2), Trim2PM);
             }, nameof(Trim2), inManageUndoRedo);
@@ -225,6 +232,7 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inValue">The value.</param>
         public void SetTrim2Raw(List<ITrimmingPoint> inValue)
         {
+            cachedTrimmedCurve = null;
             trim2 = inValue;
         }
 
@@ -256,6 +264,7 @@ namespace GalriVo.Geometry.Curves
         {
             SetAddress(trim2[inIndix], inTrimmingPoint, v =>
             {
+                cachedTrimmedCurve = null;
                 trim2[inIndix] = v;
                 OnPropertyChanged(nameof(Trim2), Trim2PM);
             }, nameof(Trim2), inManageUndoRedo);
@@ -268,6 +277,7 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inTrimmingPoint">The in value.</param>
         public void SetTrim2Raw(int inIndix, ITrimmingPoint inTrimmingPoint)
         {
+            cachedTrimmedCurve = null;
             trim2[inIndix] = inTrimmingPoint;
         }
         #endregion
@@ -299,6 +309,7 @@ namespace GalriVo.Geometry.Curves
         {
             SetValue(senseAgreement, inValue, v =>
             {
+                cachedTrimmedCurve = null;
                 senseAgreement = v;
                 OnPropertyChanged(nameof(SenseAgreement), SenseAgreementPM);
             }, nameof(SenseAgreement), inManageUndoRedo);
@@ -310,6 +321,7 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inValue">The value.</param>
         public void SetSenseAgreementRaw(bool inValue)
         {
+            cachedTrimmedCurve = null;
             senseAgreement = inValue;
         }
         #endregion
@@ -881,8 +893,8 @@ namespace GalriVo.Geometry.Curves
             // run backwards.
             if (!senseAgreement)
                 value.ReverseOrientationRaw();
-            // The cache is filled once and never cleared in this class, so setting Curve, Trim1,
-            // Trim2 or SenseAgreement here does not by itself refresh a curve already computed.
+            // The cache is cleared whenever Curve, Trim1, Trim2 or SenseAgreement is set, so the
+            // next call computes the curve again.
             cachedTrimmedCurve = value;
             return value;
         }
