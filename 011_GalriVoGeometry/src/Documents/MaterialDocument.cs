@@ -328,9 +328,9 @@ namespace GalriVo.Geometry.Documents
             }
             if (!this.outputTextures.ListEquals(other.outputTextures))
             {
-                // The field is assigned directly, so this change records no undo and raises no
-                // notice, and both documents then share one list.
-                this.outputTextures = other.outputTextures;
+                // Goes through the public setter with a copy of the other's list, so the change is
+                // recorded for undo and each document keeps its own list.
+                this.OutputTextures = other.outputTextures == null ? null : new List<TextureData>(other.outputTextures);
                 modified = true;
             }
             // Uses | instead of ||, so the base equalise always runs.
