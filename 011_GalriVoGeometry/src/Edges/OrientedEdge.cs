@@ -337,9 +337,9 @@ namespace GalriVo.Geometry.Edges
 		/// <inheritdoc/>
 		public override object Clone()
 		{
-			// This calls the (Edge, bool) constructor, so the clone wraps this OrientedEdge rather
-			// than copying its fields. The false is the new wrapper's reversed flag.
-			return new OrientedEdge(this, false);
+			// This calls the copy constructor, so the clone shares the wrapped edge and keeps the
+			// reversed flag.
+			return new OrientedEdge(this);
 		}
 
 		#endregion
@@ -349,9 +349,9 @@ namespace GalriVo.Geometry.Edges
 		/// <inheritdoc/>
 		public override object Copy(CopyingInfos inInfos)
 		{
-			// inInfos is not used. The result is a new non-copied wrapper around this edge, with
-			// its reversed flag set to true.
-			return new OrientedEdge(this, true);
+			// The copy constructor copies the wrapped edge through inInfos and keeps the reversed
+			// flag.
+			return new OrientedEdge(this, inInfos);
 		}
 
 		#endregion
