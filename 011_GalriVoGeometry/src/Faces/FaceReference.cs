@@ -1013,9 +1013,16 @@ namespace GalriVo.Geometry.Faces
         /// </returns>
         public override int GetHashCode()
         {
-            // Uses identity hashing while Equals compares by value, so two equal references can
-            // hash differently. Hash-based collections will treat them as distinct.
-            return RuntimeHelpers.GetHashCode(this);
+            // Combines the same fields that Equals compares, using identity hashes for the shape
+            // and the face to match the reference comparison there.
+            unchecked
+            {
+                var hash = RuntimeHelpers.GetHashCode(withFacesShape);
+                hash = (hash * 397) ^ RuntimeHelpers.GetHashCode(face);
+                hash = (hash * 397) ^ (backSide ? 1 : 0);
+                hash = (hash * 397) ^ (isReversed ? 1 : 0);
+                return hash;
+            }
         }
 
         /// <summary>
