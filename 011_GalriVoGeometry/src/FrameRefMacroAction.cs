@@ -66,8 +66,7 @@ namespace GalriVo.Geometry {
 
 		#region Object members
 		public override bool Equals(object obj) {
-			// All macro actions of one closed generic type compare equal, since
-			// Equals(FrameRefMacroAction) only checks for null. GetHashCode still stays per
+			// Macro actions compare by instance, matching GetHashCode, which stays per
 			// instance, so hashed collections keep distinct instances apart.
 			return Equals(obj as FrameRefMacroAction<TFrameRef>);
 		}
@@ -88,9 +87,8 @@ namespace GalriVo.Geometry {
 		public bool Equals(FrameRefMacroAction<TFrameRef> other) {
 			if (other == null)
 				return false;
-			// No state of this level is compared. Any non-null action of the same closed type
-			// counts as equal here.
-			return true;
+			// No state of this level is compared; only the same instance counts as equal here.
+			return ReferenceEquals(this, other);
 		}
 		#endregion
 
