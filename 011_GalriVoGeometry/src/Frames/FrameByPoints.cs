@@ -28,17 +28,17 @@ namespace GalriVo.Geometry.Frames
 	public class FrameByPoints : ConstructionFrame, IEquatable<FrameByPoints>
 	{
 		/// <summary>
-		/// Changing a point, a point type or a flag is reported as a property change. The geometry
-		/// change shows up when the frame is rebuilt.
+		/// Changing a point, a point type or a flag is reported as both a property change and a
+		/// geometry change, so the frame is rebuilt.
 		/// </summary>
-		private const PropertyModifications FirstPointPM = PropertyModifications.Properties;
-		private const PropertyModifications SecondPointPM = PropertyModifications.Properties;
-		private const PropertyModifications ThirdPointPM = PropertyModifications.Properties;
-		private const PropertyModifications FourthPointPM = PropertyModifications.Properties;
-		private const PropertyModifications FifthPointPM = PropertyModifications.Properties;
-		private const PropertyModifications SixthPointPM = PropertyModifications.Properties;
-		private const PropertyModifications ReverseXPM = PropertyModifications.Properties;
-		private const PropertyModifications ReverseZPM = PropertyModifications.Properties;
+		private const PropertyModifications FirstPointPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications SecondPointPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications ThirdPointPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications FourthPointPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications FifthPointPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications SixthPointPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications ReverseXPM = PropertyModifications.Properties | PropertyModifications.Geometry;
+		private const PropertyModifications ReverseZPM = PropertyModifications.Properties | PropertyModifications.Geometry;
 
 		#region FirstPoint
 		private IPointProviderReference firstPoint;
