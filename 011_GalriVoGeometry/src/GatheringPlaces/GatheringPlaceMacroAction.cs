@@ -81,10 +81,9 @@ namespace GalriVo.Geometry.GatheringPlaces
         /// <returns>Код хэширования.</returns>
         public override int GetHashCode()
         {
-            // The hash is taken from object identity, not from the fields that Equals compares.
-            // Two actions that Equals reports as equal can therefore hash differently, so hashed
-            // collections keep them apart.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // Equals compares only the frame step, whose frames are compared within a tolerance,
+            // and the base hash is per instance, so equal actions share one hash.
+            return typeof(GatheringPlaceMacroAction).GetHashCode();
         }
 
         /// <summary>
