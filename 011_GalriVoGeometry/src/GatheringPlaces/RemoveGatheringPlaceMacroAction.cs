@@ -92,9 +92,8 @@ namespace GalriVo.Geometry.GatheringPlaces
         /// <returns>Код хэширования.</returns>
         public override int GetHashCode()
         {
-            // The hash comes from reference identity, so it does not follow Equals. Equal actions
-            // may land in different hash buckets.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // The hash comes from the base identifier action, so it follows Equals.
+            return base.GetHashCode();
         }
 
         /// <summary>
