@@ -155,6 +155,10 @@ namespace GalriVo.Geometry.Handles
                 // Example: weights 30 and 170 give 2.0, and after the first finishes 30/2.0 = 15%.
                 // If every weight is zero, Done returns early and nothing is divided.
                 this.progressEnd = total / 100.0;
+                if (total == 0 && !(this.progressHelper is null))
+                {
+                    this.progressHelper.Close();
+                }
 
                 // Generation on HandleTo only starts async work, so Done calls can come later and
                 // on other threads.
@@ -188,12 +192,10 @@ namespace GalriVo.Geometry.Handles
 
             int prog = inHandle.ManageProgress;
             if (prog == 0) { return; }
-            // The read and the add are separate steps, so the Interlocked exchange does not make
-            // concurrent Done calls fully atomic.
-            prog += this.currentProgress;
-            Interlocked.Exchange(ref this.currentProgress, prog);
+            // The read and the add are one atomic step, so concurrent Done calls each count.
+            prog = Interlocked.Add(ref this.currentProgress, prog);
 
-            int progress = (int)(prog / this.progressEnd);
+            int progress = (int)(prog * 100L / (long)Math.Round(this.progressEnd * 100.0));
             // A report is sent only when the whole percentage changes, and the window closes only
             // when it reaches exactly 100.
             if (progress == this.lastProgress) { return; }
