@@ -96,9 +96,8 @@ namespace GalriVo.Geometry.Kinematics
       /// </returns>
       public override int GetHashCode()
       {
-         // Hash is identity-based while Equals compares contents, so two equal actions usually
-         // hash differently; do not rely on them as dictionary keys for value lookup.
-         return RuntimeHelpers.GetHashCode(this);
+         // Hash defers to the base state, matching Equals.
+         return base.GetHashCode();
       }
 
       /// <summary>

@@ -88,8 +88,8 @@ namespace GalriVo.Geometry.Macros
 
         public override int GetHashCode()
         {
-            // Uses the base hash, which is per instance. Two equal steps can therefore hash
-            // differently, so hashed collections only find the same instance.
+            // Uses the base hash of the identifier, which Equals also compares, so equal steps
+            // hash alike.
             return base.GetHashCode();
         }
 
