@@ -233,8 +233,8 @@ namespace GalriVo.Geometry.Kinematics
             // assignment above.
             AssemblyList = null;
          }
-         // Uses the undo-managed setter, while the fixed flag below is assigned directly.
-         DisplayPosition = inMacroAction.DisplayPosition;
+         // Sets the position without undo management, like the fixed flag below.
+         SetDisplayPosition(inMacroAction.DisplayPosition, false);
          isFixed = inMacroAction.IsFixed;
       }
       #endregion

@@ -95,9 +95,9 @@ namespace GalriVo.Geometry.Kinematics.Joints
             : base(inDocument, inMacroAction)
         {
             this.isActive = inMacroAction.IsActive;
-            // Goes through the property setter, so building from a macro action records an undo
-            // step for the position but not for IsActive.
-            this.DisplayPosition = inMacroAction.DisplayPosition;
+            // Sets the position without undo management, so building from a macro action records
+            // no undo step for the position or for IsActive.
+            this.SetDisplayPosition(inMacroAction.DisplayPosition, false);
         }
 
         public override bool Equals(object obj)
