@@ -133,10 +133,10 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
         public override bool Equals(object obj) => Equals(obj as PairJointDefinitionMacroAction<TSceneObject>);
         /// <summary>
-        /// The hash is per instance, while Equals compares identifiers, so two equal actions can
-        /// hash differently; keep this in mind before using these as dictionary keys.
+        /// The hash is built from the same identifiers that Equals compares, so equal actions
+        /// hash alike.
         /// </summary>
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => unchecked((firstRigidGroupIdentifier.GetHashCode() * 397) ^ secondRigidGroupIdentifier.GetHashCode());
 
         /// <summary>
         /// Determines whether the specified <see cref="PairJointDefinitionMacroAction{TSceneObject}"/> is equal to the current <see cref="PairJointDefinitionMacroAction{TSceneObject}"/>.
