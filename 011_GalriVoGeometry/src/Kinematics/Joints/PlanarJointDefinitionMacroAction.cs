@@ -139,8 +139,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            // The hash is the identity hash of this instance, independent of the plane identifier.
-            return RuntimeHelpers.GetHashCode(this);
+            // The hash is derived from the plane identifier, matching Equals.
+            return this.planeIdentifier == null ? 0 : this.planeIdentifier.GetHashCode();
         }
 
         /// <summary>
