@@ -429,8 +429,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
             bool hasDiff = false;
 
-            // Direction and the distances go through the public setters, so they record undo/redo
-            // and notify, while hasLimits is assigned directly and does neither.
+            // Direction, HasLimits and the distances go through the public setters, so they record
+            // undo/redo and notify.
             if (!(Equals(directionRef, sOther.directionRef)))
             {
                 Direction = sOther.directionRef;
@@ -439,7 +439,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
             if (hasLimits != sOther.hasLimits)
             {
-                hasLimits = sOther.hasLimits;
+                HasLimits = sOther.hasLimits;
                 hasDiff = true;
             }
             if (!(minimumDistance.EqualsWithTol(sOther.minimumDistance)))
