@@ -138,8 +138,14 @@ namespace GalriVo.Geometry.Kinematics.Joints
         /// <returns>A hash code for the current object.</returns>
         public override int GetHashCode()
         {
-            // Instance-based hash, so value-equal steps do not share hash codes.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // Distances are compared with a tolerance, so only the exact-compared fields are hashed.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (directionIdentifier?.GetHashCode() ?? 0);
+                hash = hash * 31 + hasLimits.GetHashCode();
+                return hash;
+            }
         }
 
         /// <summary>
