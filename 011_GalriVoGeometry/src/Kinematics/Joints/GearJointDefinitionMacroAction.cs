@@ -101,7 +101,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
                 return false;
             }
 
-            return true;
+            // The linked joint identifiers and IsReversed are compared by base.Equals.
+            return base.Equals(other);
         }
         #endregion Equatable<>
         #endregion Public methods

@@ -152,11 +152,10 @@ namespace GalriVo.Geometry.Kinematics.Joints
         {
             if (other == null) return false;
 
-            // Only the plane identifier is compared. Base class fields take no part in this
-            // equality.
+            // The plane identifier is compared here, the rigid group identifiers by base.Equals.
             if (!Object.Equals(this.planeIdentifier, other.planeIdentifier)) return false;
 
-            return true;
+            return base.Equals(other);
         }
 
 

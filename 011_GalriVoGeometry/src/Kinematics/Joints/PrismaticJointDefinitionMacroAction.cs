@@ -161,7 +161,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
             if (!minimumDistance.EqualsWithTol(other.minimumDistance, 1e-9)) return false;
             if (!maximumDistance.EqualsWithTol(other.maximumDistance, 1e-9)) return false;
 
-            return true;
+            // The rigid group identifiers are compared by base.Equals.
+            return base.Equals(other);
         }
         #endregion
 

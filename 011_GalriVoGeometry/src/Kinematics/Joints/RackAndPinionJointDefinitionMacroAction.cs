@@ -195,9 +195,9 @@ namespace GalriVo.Geometry.Kinematics.Joints
                 return false;
             }
 
-            // Returns true without calling base.Equals. The linked joint identifiers and
-            // IsReversed recorded in the base action are therefore not compared here.
-            return true;
+            // The linked joint identifiers and IsReversed recorded in the base action are
+            // compared by base.Equals.
+            return base.Equals(other);
         }
 
         #endregion

@@ -166,7 +166,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
             if (!maximumAngle.EqualsWithTol(other.maximumAngle, 1.7453292519943296e-05)) return false;
             if (useMotor != other.useMotor) return false;
 
-            return true;
+            // The rigid group identifiers are compared by base.Equals.
+            return base.Equals(other);
         }
         #endregion
 

@@ -231,7 +231,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
             if (!minimumAngleZ.EqualsWithTol(other.minimumAngleZ, 1e-9)) return false;
             if (!maximumAngleZ.EqualsWithTol(other.maximumAngleZ, 1e-9)) return false;
 
-            return true;
+            // The rigid group identifiers are compared by base.Equals.
+            return base.Equals(other);
         }
         #endregion
 
