@@ -397,8 +397,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
         /// <summary>
         /// Copies the differing values from another joint and reports whether anything changed.
-        /// Axis and the angle limits go through their property setters, so they are recorded for
-        /// undo and notify; hasLimits and useMotor are assigned directly to their fields.
+        /// Every value goes through its property setter, so each change is recorded for undo and
+        /// notifies.
         /// </summary>
         public override bool Equalise(object inOther)
         {
@@ -415,7 +415,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
             }
             if (this.hasLimits != l_Other.hasLimits)
             {
-                this.hasLimits = l_Other.hasLimits;
+                this.HasLimits = l_Other.hasLimits;
                 l_IsModified = true;
             }
             if (!this.minimumAngle.EqualsWithTol(l_Other.minimumAngle, 1e-9))
@@ -430,7 +430,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
             }
             if (this.useMotor != l_Other.useMotor)
             {
-                this.useMotor = l_Other.useMotor;
+                this.UseMotor = l_Other.useMotor;
                 l_IsModified = true;
             }
             // Non-short-circuit | makes the base Equalise run even when this level already changed
