@@ -256,12 +256,11 @@ namespace GalriVo.Geometry.Kinematics.Joints
         }
 
         /// <summary>
-        /// The limits are scaled by the length factor, not an angle factor. For example, a factor
-        /// of 1000 turns a limit of 0.5 into 500.
+        /// The limits are angles, so they are scaled by the angle factor.
         /// </summary>
         public override bool ApplyUnits(UnitsConfiguration inConfiguration)
         {
-            double l_Factor = inConfiguration.LengthFactorFromUnit();
+            double l_Factor = inConfiguration.AngleFactorFromUnit();
             SetMinimumAngle(this.minimumAngle * l_Factor, false);
             SetMaximumAngle(this.maximumAngle * l_Factor, false);
             return base.ApplyUnits(inConfiguration);
@@ -272,7 +271,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
         /// </summary>
         public override bool ApplyUnitsRaw(UnitsConfiguration inConfiguration)
         {
-            double l_Factor = inConfiguration.LengthFactorFromUnit();
+            double l_Factor = inConfiguration.AngleFactorFromUnit();
             SetMinimumAngleRaw(this.minimumAngle * l_Factor);
             SetMaximumAngleRaw(this.maximumAngle * l_Factor);
             return base.ApplyUnitsRaw(inConfiguration);

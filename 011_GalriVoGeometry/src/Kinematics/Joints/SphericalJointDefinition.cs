@@ -563,10 +563,9 @@ namespace GalriVo.Geometry.Kinematics.Joints
     /// <returns>True if something changed.</returns>
     public override bool ApplyUnits(UnitsConfiguration inConfiguration)
     {
-      // Every angle is multiplied by the same factor before the base class applies its own units.
-      // For example, with a factor of 1000 a bound of 0.5 becomes 500. Undo is off for each step,
-      // so only the caller decides how the conversion is recorded.
-      double lF = inConfiguration.LengthFactorFromUnit();
+      // Every angle is multiplied by the angle factor before the base class applies its own units.
+      // Undo is off for each step, so only the caller decides how the conversion is recorded.
+      double lF = inConfiguration.AngleFactorFromUnit();
       this.SetMinimumAngleX(this.minimumAngleX * lF, false);
       this.SetMaximumAngleX(this.maximumAngleX * lF, false);
       this.SetMinimumAngleY(this.minimumAngleY * lF, false);
@@ -584,7 +583,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
     {
       // This is the raw form of ApplyUnits. The Raw setters only assign fields, so this raises no
       // change events and records no undo steps.
-      double lF = inConfiguration.LengthFactorFromUnit();
+      double lF = inConfiguration.AngleFactorFromUnit();
       this.SetMinimumAngleXRaw(this.minimumAngleX * lF);
       this.SetMaximumAngleXRaw(this.maximumAngleX * lF);
       this.SetMinimumAngleYRaw(this.minimumAngleY * lF);
@@ -704,7 +703,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
       // References and angles are assigned through their public properties, so each change goes
       // through undo management and raises a change notification.
       if (!Object.Equals(this.centerRef, o.centerRef)) { this.Center = o.centerRef; b = true; }
-      if (this.hasLimits != o.hasLimits) { this.hasLimits = o.hasLimits; b = true; }
+      if (this.hasLimits != o.hasLimits) { this.HasLimits = o.hasLimits; b = true; }
       if (!Object.Equals(this.directionZRef, o.directionZRef)) { this.DirectionZ = o.directionZRef; b = true; }
       if (!this.minimumAngleX.EqualsWithTol(o.minimumAngleX, 1e-09)) { this.MinimumAngleX = o.minimumAngleX; b = true; }
       if (!this.maximumAngleX.EqualsWithTol(o.maximumAngleX, 1e-09)) { this.MaximumAngleX = o.maximumAngleX; b = true; }
