@@ -357,6 +357,7 @@ namespace GalriVo.Geometry.Kinematics
 
             // Returns the first group in set order that contains the assembly. The set has no
             // defined order, so if several groups hold it, which one wins is not fixed.
+            if (rigidGroupList != null)
             foreach (var lRigidGroup in rigidGroupList)
             {
                 if (lRigidGroup.Contains(inAssembly))
@@ -445,12 +446,14 @@ namespace GalriVo.Geometry.Kinematics
             // them. The result is false if any single registration fails.
             bool lReturn = base.Register(inScene, inContext);
 
+            if (rigidGroupList != null)
             foreach (ISceneObject lRigidGroup in rigidGroupList)
             {
                 if (lRigidGroup.Handle == null)
                     lReturn &= lRigidGroup.Register(inScene, inContext);
             }
 
+            if (jointList != null)
             foreach (ISceneObject lJoint in jointList)
             {
                 if (lJoint.Handle == null)
@@ -471,12 +474,14 @@ namespace GalriVo.Geometry.Kinematics
             // only those that still have a handle.
             bool lReturn = true;
 
+            if (rigidGroupList != null)
             foreach (ISceneObject lRigidGroup in rigidGroupList)
             {
                 if (lRigidGroup.Handle != null)
                     lReturn &= lRigidGroup.Unregister(inScene);
             }
 
+            if (jointList != null)
             foreach (ISceneObject lJoint in jointList)
             {
                 if (lJoint.Handle != null)
@@ -631,10 +636,10 @@ namespace GalriVo.Geometry.Kinematics
 
             // SetEquals uses this set's reference comparer, so the sets match only when they hold
             // the same instances.
-            if (!rigidGroupList.SetEquals(other.rigidGroupList))
+            if ((rigidGroupList == null || other.rigidGroupList == null) ? rigidGroupList != other.rigidGroupList : !rigidGroupList.SetEquals(other.rigidGroupList))
                 return false;
 
-            if (!jointList.SetEquals(other.jointList))
+            if ((jointList == null || other.jointList == null) ? jointList != other.jointList : !jointList.SetEquals(other.jointList))
                 return false;
 
             if (allowManualManipulation != other.allowManualManipulation)
