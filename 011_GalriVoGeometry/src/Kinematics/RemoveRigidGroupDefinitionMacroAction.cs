@@ -96,9 +96,8 @@ namespace GalriVo.Geometry.Kinematics
       /// </returns>
       public override int GetHashCode()
       {
-         // Hash is identity-based while Equals compares contents, so equal actions usually hash
-         // differently.
-         return RuntimeHelpers.GetHashCode(this);
+         // Hash follows the base state, matching what Equals compares.
+         return base.GetHashCode();
       }
 
       /// <summary>
