@@ -168,7 +168,7 @@ namespace GalriVo.Geometry.Layers
 
             if (this.sceneObjectList != null)
                 foreach (ISceneObject sceneObject in this.sceneObjectList)
-                    yield return new ByReference(sceneObject, "sceneObjectList", PropertyModifications.ChildStructure);
+                    yield return new ByReference(sceneObject, "SceneObjectList", PropertyModifications.ChildStructure);
         }
         #endregion
         #region GetDescription                   
@@ -233,11 +233,11 @@ namespace GalriVo.Geometry.Layers
                 return false;
 
             bool res = false;
-            // When the sets differ, the other layer's set instance itself is assigned, not a copy.
-            // Afterwards both layers share one HashSet.
+            // When the sets differ, a copy of the other layer's set is assigned, not the instance itself.
+            // Afterwards each layer keeps its own HashSet.
             if (!this.sceneObjectList.SetEquals(other.sceneObjectList))
             {
-                this.SceneObjectList = other.sceneObjectList;
+                this.SceneObjectList = new HashSet<ISceneObject>(other.sceneObjectList, new SceneObjectReferenceEqualityComparer<ISceneObject>());
                 res = true;
             }
 
