@@ -167,7 +167,7 @@ public abstract class Light : PositionableSceneObject, ILight {
       Intensity = lOther.intensity;
       lResult = true;
     }
-    return lResult || base.Equalise(inOther);
+    return base.Equalise(inOther) || lResult;
   }
   [Preserve]
   private static IEnumerable<Type> GetKnownType() {
