@@ -281,7 +281,7 @@ namespace GalriVo.Geometry.Logos
 
         public Frame? GetFrame(LogoHorizontalAlignment inHorizontalAlignment, LogoVerticalAlignment inVerticalAlignment)
         {
-            if (FaceReferences.Count == 0)
+            if (FaceReferences == null || FaceReferences.Count == 0)
                 return null;
 
             var faceReference = FaceReferences[0];
@@ -336,7 +336,7 @@ namespace GalriVo.Geometry.Logos
 
         public Frame? GetFrame()
         {
-            if (FaceReferences.Count == 0)
+            if (FaceReferences == null || FaceReferences.Count == 0)
                 return null;
 
             var faceReference = FaceReferences[0];
@@ -393,6 +393,7 @@ namespace GalriVo.Geometry.Logos
         private RangeF2D GetShapesRange()
         {
             RangeF2D shapesRange = RangeF2D.Empty;
+            bool isFirstRange = true;
 
             for (int shapeIndex = 0; shapeIndex < ShapesCount; shapeIndex++)
             {
@@ -402,8 +403,11 @@ namespace GalriVo.Geometry.Logos
                 for (int renderingIndex = 0; renderingIndex < shape.Renderings.Length; renderingIndex++)
                 {
                     Rendering rendering = shape.Renderings[renderingIndex];
-                    if (renderingIndex == 0)
+                    if (isFirstRange)
+                    {
                         shapesRange = rendering.Mesh.ComputeUV2Range();
+                        isFirstRange = false;
+                    }
                     else
                         shapesRange.Unite(rendering.Mesh.ComputeUV2Range());
                 }
@@ -414,6 +418,7 @@ namespace GalriVo.Geometry.Logos
         private RangeF2D GetShapesUV3Range()
         {
             RangeF2D range = RangeF2D.Empty;
+            bool isFirstRange = true;
             for (int shapeIndex = 0; shapeIndex < ShapesCount; shapeIndex++)
             {
                 IShape shape = GetShape(shapeIndex);
@@ -422,8 +427,11 @@ namespace GalriVo.Geometry.Logos
                 for (int renderingIndex = 0; renderingIndex < shape.Renderings.Length; renderingIndex++)
                 {
                     Rendering rendering = shape.Renderings[renderingIndex];
-                    if (renderingIndex == 0)
+                    if (isFirstRange)
+                    {
                         range = rendering.Mesh.ComputeUV3Range();
+                        isFirstRange = false;
+                    }
                     else
                         range.Unite(rendering.Mesh.ComputeUV3Range());
                 }
