@@ -221,7 +221,7 @@ namespace GalriVo.Geometry.Loops
 
 						if (referenceVertex != null)
 						{
-							edge.SetStartVertexRaw(previusEdge.EndVertex);
+							edge.SetStartVertexRaw(referenceVertex);
 						}
 						else
 						{
@@ -241,11 +241,11 @@ namespace GalriVo.Geometry.Loops
 
 						if (referenceVertex != null)
 						{
-							edge.SetEndVertexRaw(nextEdge.StartVertex);
+							edge.SetEndVertexRaw(referenceVertex);
 						}
 						else
 						{
-							edge.SetStartVertexRaw(orientedEdge.StartVertex);
+							edge.SetEndVertexRaw(orientedEdge.StartVertex);
 						}
 					}
 				}
