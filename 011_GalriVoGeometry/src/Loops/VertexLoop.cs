@@ -135,9 +135,9 @@ namespace GalriVo.Geometry.Loops
 
         public override int GetHashCode()
         {
-            // Hashes by reference identity, so two loops that Equals counts as equal can still
-            // give different hash codes.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // Hashes by the identity of the vertex, which Equals compares by reference, so loops
+            // that Equals counts as equal give the same hash code.
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this.vertex);
         }
 
         public override void Unreference(bool inManageUndoRedo)
