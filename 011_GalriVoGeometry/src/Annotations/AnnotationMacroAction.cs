@@ -96,9 +96,9 @@ namespace GalriVo.Geometry.Annotations
         public AnnotationMacroAction(IAnnotation inSceneObject)
             : base(inSceneObject)
         {
-            // The annotation's own note list is kept by reference, not copied, so later edits to
-            // the annotation's notes also show up in this action until it is copied.
-            noteList = inSceneObject.NoteList;
+            // Owns a new list that holds the same Note items, so later edits to the annotation's
+            // list are not followed; a null list stays null.
+            noteList = inSceneObject.NoteList != null ? new List<Note>(inSceneObject.NoteList) : null;
             // The anchor is stored as an identifier rather than the object, so the action can be
             // written out and resolved again later; a missing anchor is kept as null.
             anchorPointIdentifier = inSceneObject.Anchor != null ? ((IReference)inSceneObject.Anchor).CreateIdentifier() : null;

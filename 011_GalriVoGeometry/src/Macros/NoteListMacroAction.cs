@@ -56,9 +56,9 @@ namespace GalriVo.Geometry.Macros
         public NoteListMacroAction(IAnnotation inAnnotation)
             : base(inAnnotation)
         {
-            // Keeps the annotation's own list by reference, so it follows later edits to that list
-            // until the action is copied.
-            noteList = inAnnotation.NoteList;
+            // Owns a new list that holds the same Note items, so later edits to the annotation's
+            // list are not followed; a null list stays null.
+            noteList = inAnnotation.NoteList != null ? new List<Note>(inAnnotation.NoteList) : null;
         }
 
         /// <summary>
