@@ -142,9 +142,14 @@ namespace GalriVo.Geometry.Materials
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		public override int GetHashCode()
 		{
-			// Hash is per reference, while Equals compares field values, so two equal actions may
-			// hash differently; hash-based collections will treat them as distinct keys.
-			return RuntimeHelpers.GetHashCode(this);
+			// Hash is built from the same fields and string comparison that Equals uses.
+			unchecked
+			{
+				int hash = this.assetIdentifier.GetHashCode();
+				hash = (hash * 31) + (this.assetName == null ? 0 : StringComparer.CurrentCulture.GetHashCode(this.assetName));
+				hash = (hash * 31) + (this.assetDescription == null ? 0 : StringComparer.CurrentCulture.GetHashCode(this.assetDescription));
+				return hash;
+			}
 		}
 
 		#endregion
