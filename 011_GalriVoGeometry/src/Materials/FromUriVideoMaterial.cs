@@ -160,9 +160,8 @@ namespace GalriVo.Geometry.Materials
 			: base(inFromUriVideoMaterial, inInfos)
 		{
 			this.videoType = inFromUriVideoMaterial.videoType;
-			// Rebuilding from AbsoluteUri needs an absolute source URI; a relative path makes the
-			// Uri property throw here.
-			this.path = inFromUriVideoMaterial.Path != null ? new Uri(inFromUriVideoMaterial.Path.AbsoluteUri, UriKind.Absolute) : null;
+			// Absolute URIs are rebuilt from AbsoluteUri; relative ones from their original string.
+			this.path = inFromUriVideoMaterial.Path != null ? (inFromUriVideoMaterial.Path.IsAbsoluteUri ? new Uri(inFromUriVideoMaterial.Path.AbsoluteUri, UriKind.Absolute) : new Uri(inFromUriVideoMaterial.Path.OriginalString, UriKind.Relative)) : null;
 		}
 
 		public override bool Equals(object obj)
