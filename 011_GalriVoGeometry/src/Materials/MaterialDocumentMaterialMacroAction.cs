@@ -121,11 +121,11 @@ namespace GalriVo.Geometry.Materials
         }
 
         /// <summary>
-        /// Reference hash while Equals compares by path, so equal actions may hash differently.
+        /// Hash of the path, using the same culture-sensitive comparison as Equals.
         /// </summary>
         public override Int32 GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return path == null ? 0 : StringComparer.CurrentCulture.GetHashCode(path);
         }
 
         #endregion
