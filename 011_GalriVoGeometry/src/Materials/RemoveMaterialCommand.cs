@@ -166,10 +166,10 @@ namespace GalriVo.Geometry.Materials
                 }
 
                 // Replace the material by null in all shapes
-                for (int i = 0; i < inMaterial.BackReferencesCount; ++i)
+                for (int i = inMaterial.BackReferencesCount - 1; i >= 0; --i)
                 {
-                    // Clearing a shape's material may change the back reference list while this
-                    // loop is indexing it.
+                    // Clearing a shape's material removes its back reference; walking from the end
+                    // keeps the entries still to visit at their index.
                     IShape lShape = inMaterial.GetBackReference(i).Editable as IShape;
                     if (lShape == null)
                     {
