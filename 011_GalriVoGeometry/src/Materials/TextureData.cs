@@ -222,9 +222,22 @@ namespace GalriVo.Geometry.Materials
         /// <returns>A 32-bit signed integer that is the hash code for this instance.</returns>
         public override Int32 GetHashCode()
         {
-            // The hash is based on identity while Equals compares contents, so two equal instances
-            // can give different hashes; hashed collections will treat them as distinct keys.
-            return RuntimeHelpers.GetHashCode(this);
+            // The hash is built from the same fields Equals compares, so equal instances give
+            // equal hashes.
+            var comparer = StructuralComparisons.StructuralEqualityComparer;
+            unchecked
+            {
+                var hash = comparer.GetHashCode(this.data);
+                hash = hash * 31 + this.width;
+                hash = hash * 31 + this.height;
+                hash = hash * 31 + this.format;
+                hash = hash * 31 + comparer.GetHashCode(this.descriptionIdentifier);
+                hash = hash * 31 + comparer.GetHashCode(this.descriptionLabel);
+                hash = hash * 31 + this.descriptionIndex;
+                hash = hash * 31 + comparer.GetHashCode(this.descriptionChannel);
+                hash = hash * 31 + comparer.GetHashCode(this.alphaChannel);
+                return hash;
+            }
         }
 
         /// <summary>
