@@ -94,6 +94,10 @@ namespace GalriVo.Geometry.Mechanisms
 
 			// 1) Add equations of the ground body
 			mechanism.AddFixedBodyEquation(this.GroundBody);
+			for(int bIx = 1;bIx < bodies.Count;++bIx)
+			{
+				if(bodies[bIx].IsFixed) mechanism.AddFixedBodyEquation(bodies[bIx]);
+			}
 			
 			// 2) Add joint equations
 			var isSatisfied = this.AddJointsEquations(out outLinearStep,out outAngularStep);
