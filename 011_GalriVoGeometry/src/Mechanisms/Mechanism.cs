@@ -447,6 +447,7 @@ namespace GalriVo.Geometry.Mechanisms
             dragPoint = inPoint;
             // Runs before the Group check, because Group is assigned by MakeGroups inside
             // PrepareSolver.
+            isSolverPrepared = false;
             PrepareSolver();
 
             // An ungrouped body has no equations to drag through; Drag then reports failure.
