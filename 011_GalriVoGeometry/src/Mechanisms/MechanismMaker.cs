@@ -101,7 +101,7 @@ namespace GalriVo.Geometry.Mechanisms
             // Positions are written back without simulation, so every rigid group receives its
             // solved frame.
             UpdatePositions(false);
-            if (automaticConstraints != null && !constraintsAreEvanescent)
+            if (automaticConstraints != null && !constraintsAreEvanescent && rigidGroupIx != -1)
             {
                 var vConstrainable = rigidGroups[rigidGroupIx];
                 var vPoint = vConstrainable.ConstraintFrame.ToAbsolute(pickedPoint);
