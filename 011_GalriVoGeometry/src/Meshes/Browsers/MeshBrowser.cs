@@ -133,7 +133,7 @@ namespace GalriVo.Geometry.Meshes.Browsers {
         /// Rendu bi fasciale
         /// </summary>
         public void MakeTwoSideRendering(int inOriginalTriangleIndicesCount) {
-            int indexToAdd = inOriginalTriangleIndicesCount;
+            int indexToAdd = inOriginalTriangleIndicesCount / 3;
             int indexFaceToAdd = inOriginalTriangleIndicesCount / 3;
             var newFaceIndexByTriangleIndex = new Dictionary<int, int>(faceIndexByTriangleIndex);
             foreach (var item in faceIndexByTriangleIndex) {
