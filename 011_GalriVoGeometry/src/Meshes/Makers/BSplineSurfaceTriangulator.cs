@@ -33,10 +33,9 @@ namespace GalriVo.Geometry.Meshes.Makers
             if (iCount < 10) iCount = 10;
             if (jCount < 10) jCount = 10;
 
-            // The step is span/count, so samples cover Min up to Min + span·(count-1)/count. The
-            // Max edge is never sampled because closure wraps back to the first row or column.
-            double deltaU = rangeU.Span / iCount;
-            double deltaV = rangeV.Span / jCount;
+            // The step is span/(count-1), so samples cover Min up to Max inclusive.
+            double deltaU = rangeU.Span / (iCount - 1);
+            double deltaV = rangeV.Span / (jCount - 1);
 
             for (int j = 0; j < jCount; j++)
             {
@@ -49,11 +48,11 @@ namespace GalriVo.Geometry.Meshes.Makers
                 }
             }
 
-            for (int j = 0; j < jCount; j++)
+            for (int j = 0; j < jCount - 1; j++)
             {
-                for (int i = 0; i < iCount; i++)
+                for (int i = 0; i < iCount - 1; i++)
                 {
-                    // On ferme d'office U et V en reliant la dernière rangée à la première.
+                    // La dernière rangée n'est pas reliée à la première.
                     int k, l;
                     if (i + 1 == iCount)
                     {
@@ -78,9 +77,8 @@ namespace GalriVo.Geometry.Meshes.Makers
                         n = (j + 1) * iCount;
                     }
 
-                    // Two triangles per grid cell. Vertex index is i + j·iCount. The last column
-                    // links to column 0 and the last row to row 0, which closes the surface in
-                    // both directions even when it is not periodic.
+                    // Two triangles per grid cell. Vertex index is i + j·iCount. Cells span
+                    // neighbouring rows and columns only, so the surface stays open.
                     result.AddFacet(new MeshMakerFacet(k + m, k + n, l + m));
                     result.AddFacet(new MeshMakerFacet(l + m, k + n, l + n));
                 }
