@@ -253,6 +253,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 				if (!tDico.TryGetValue(tP0, out tId0))
 				{
 					tId0 = ioUniqueId;
+					tDico.Add(tP0, tId0);
 					outTriangulation.VertexList.Add(new MeshMakerPoint(ioUniqueId++, new Point2D(tX, tY), tPoint3D, tX, tY));
 				}
 				tX = tP1.X;
@@ -262,6 +263,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 				if (!tDico.TryGetValue(tP1, out tId1))
 				{
 					tId1 = ioUniqueId;
+					tDico.Add(tP1, tId1);
 					outTriangulation.VertexList.Add(new MeshMakerPoint(ioUniqueId++, new Point2D(tX, tY), tPoint3D, tX, tY));
 				}
 				tX = tP2.X;
@@ -271,6 +273,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 				if (!tDico.TryGetValue(tP2, out tId2))
 				{
 					tId2 = ioUniqueId;
+					tDico.Add(tP2, tId2);
 					outTriangulation.VertexList.Add(new MeshMakerPoint(ioUniqueId++, new Point2D(tX, tY), tPoint3D, tX, tY));
 				}
 				FacetOrientation tFacetOrientation = MeshMakerTriangulation.GetOrientation(tP0.X, tP0.Y, tP1.X, tP1.Y, tP2.X, tP2.Y);
@@ -436,9 +439,10 @@ namespace GalriVo.Geometry.Meshes.Makers
 					for (int iFace = tMeshInfo.StartingFaceIdInclusive; iFace < tMeshInfo.EndingFaceIdExclusive; iFace++)
 					{
 						var tPositions = this.positionsByFace[iFace];
-						for (int i = 0; i < tPositions.Count; i++)
+						var tPositionIds = this.GetWrittenPositionIds(tMeshInfo, iFace);
+						for (int k = 0; k < tPositionIds.Count; k++)
 						{
-							var tPoint = tPositions[i].Po3D;
+							var tPoint = tPositions[tPositionIds[k]].Po3D;
 							tRenderingVertex.X = (float)tPoint.X;
 							tRenderingVertex.Y = (float)tPoint.Y;
 							tRenderingVertex.Z = (float)tPoint.Z;
@@ -492,9 +496,10 @@ namespace GalriVo.Geometry.Meshes.Makers
 							}
 						}
 						bool tIsRev = tFace.GetIsReversed();
-						for (int i = 0; i < tPositions.Count; i++)
+						var tPositionIds = this.GetWrittenPositionIds(tMeshInfo, iFace);
+						for (int k = 0; k < tPositionIds.Count; k++)
 						{
-							var tMeshMakerPoint = tPositions[i];
+							var tMeshMakerPoint = tPositions[tPositionIds[k]];
 							var tPoint = tMeshMakerPoint.Po3D;
 							tRenderingVertex.X = (float)tPoint.X;
 							tRenderingVertex.Y = (float)tPoint.Y;
@@ -977,6 +982,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 				MeshInfo tMeshInfo = inMeshInfoList[iMesh];
 				inWriter.GrowAndFillVertexList(iMesh, tMeshInfo.PositionsCount, RenderingVertexSize.Bytes48);
 				int tCount = 0;
+				int tForStart = this.TwoSides ? 2 : 1;
+				for (int tNormalsi = 0; tNormalsi < tForStart; tNormalsi++)
+				{
 				for (int iFace = tMeshInfo.StartingFaceIdInclusive; iFace < tMeshInfo.EndingFaceIdExclusive; iFace++)
 				{
 					var tPositions = this.positionsByFace[iFace];
@@ -1044,9 +1052,13 @@ namespace GalriVo.Geometry.Meshes.Makers
 								{
 									tNormal = tSurface.GetNormal(tMeshMakerPoint.U, tMeshMakerPoint.V);
 								}
-								// This layout writes a single pass with no back-side flip.
+								// The back-side pass flips the normal again.
 								Vector tVertexNormal = tNormal;
 								if (tIsRev)
+								{
+									tVertexNormal *= -1;
+								}
+								if (tNormalsi == 1)
 								{
 									tVertexNormal *= -1;
 								}
@@ -1146,6 +1158,10 @@ namespace GalriVo.Geometry.Meshes.Makers
 							{
 								tVertexNormal *= -1;
 							}
+							if (tNormalsi == 1)
+							{
+								tVertexNormal *= -1;
+							}
 							tRenderingVertex.P = (float)tVertexNormal.X;
 							tRenderingVertex.Q = (float)tVertexNormal.Y;
 							tRenderingVertex.R = (float)tVertexNormal.Z;
@@ -1223,6 +1239,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 						}
 					}
 				}
+				}
 				WriteTriangleIndices(inWriter, iMesh, tMeshInfo);
 				if (this.Parameters.GenerateEdges)
 				{
@@ -1245,6 +1262,38 @@ namespace GalriVo.Geometry.Meshes.Makers
 				result.Extend(tMeshMakerPoint.U, tMeshMakerPoint.V);
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Returns the face's position indices written in this mesh: for a split face, those used
+		/// by its triangle slice in first-use order; otherwise all of them.
+		/// </summary>
+		private List<int> GetWrittenPositionIds(MeshInfo inMeshInfo, int iFace)
+		{
+			List<int> tIds = new List<int>();
+			bool tIsStarting = inMeshInfo.StartingFaceSplited && iFace == inMeshInfo.StartingFaceIdInclusive;
+			if (tIsStarting || inMeshInfo.EndingFaceSplited && iFace + 1 == inMeshInfo.EndingFaceIdExclusive)
+			{
+				List<int> tTrianglesIndices = this.triangleIndicesByFace[iFace];
+				int tStart = tIsStarting ? inMeshInfo.StartingSplitedFaceStartingTriangleIdInclusive : inMeshInfo.EndingSplitedFaceStartingTriangleIdInclusive;
+				int tEnd = tIsStarting ? inMeshInfo.StartingSplitedFaceEndingTriangleIdExclusive : inMeshInfo.EndingSplitedFaceEndingTriangleIdExclusive;
+				HashSet<int> tSet = new HashSet<int>();
+				for (int iTri = tStart; iTri < tEnd; iTri++)
+				{
+					if (tSet.Add(tTrianglesIndices[iTri]))
+					{
+						tIds.Add(tTrianglesIndices[iTri]);
+					}
+				}
+			}
+			else
+			{
+				for (int i = 0; i < this.positionsByFace[iFace].Count; i++)
+				{
+					tIds.Add(i);
+				}
+			}
+			return tIds;
 		}
 
 		/// <summary>
