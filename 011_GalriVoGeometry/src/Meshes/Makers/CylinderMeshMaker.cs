@@ -67,6 +67,8 @@ namespace GalriVo.Geometry.Meshes.Makers
 				inWriter.GrowAndFillTriangleIndicesList(0, triangleIndicesCount);
 
 				var rv32 = new RenderingVertex32();
+				// The box grows with each vertex, so it holds the mesh whatever the frame's turn.
+				var box = new RangeF3D(RangeF3D.Empty);
 				int vertexId = 0;
 				for (int i = 0; i <= hdiv; i++)
 				{
@@ -78,6 +80,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 						rv32.X = (float)x;
 						rv32.Y = (float)y;
 						rv32.Z = (float)zNew;
+						box.Extend(rv32.X, rv32.Y, rv32.Z);
 						GetNormal(theta, z, vx, vy, vz, po, out var nx, out var ny, out var nz);
 						rv32.P = (float)nx;
 						rv32.Q = (float)ny;
@@ -116,7 +119,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 				for (int i = 0; i < indexes.Length; i++) indexes[i] = i;
 				browser.AddTriangles(0, indexes);
 
-				inWriter.SetMeshBox(0, new RangeF3D(po - vx * radius - vy * radius, po + vx * radius + vy * radius + vz * inShape.Height));
+				inWriter.SetMeshBox(0, box);
 				return true;
 			}
 			catch (Exception exception)

@@ -217,11 +217,17 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                 aCurrentBrowser.AddTriangles(1, new int[] { 2, 3 });
 
-                // The box spans the origin to the opposite corner; with negative lengths or skewed
-                // axes this pair may not be min and max.
-                inWriter.SetMeshBox(0, new RangeF3D(
+                // The box takes both diagonals, so it holds the four corners whatever the frame's
+                // turn.
+                RangeF3D aBox = new RangeF3D(
                     aQuadFramePo,
-                    aQuadFramePo + (aQuadFrameX * aLengthX) + (aQuadFrameY * aLengthY)));
+                    aQuadFramePo + (aQuadFrameX * aLengthX) + (aQuadFrameY * aLengthY));
+                RangeF3D aOtherDiagonal = new RangeF3D(
+                    aQuadFramePo + (aQuadFrameX * aLengthX),
+                    aQuadFramePo + (aQuadFrameY * aLengthY));
+                aBox.Extend(aOtherDiagonal.Min);
+                aBox.Extend(aOtherDiagonal.Max);
+                inWriter.SetMeshBox(0, aBox);
 
                 return true;
             }

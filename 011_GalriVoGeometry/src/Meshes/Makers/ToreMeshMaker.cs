@@ -68,6 +68,8 @@ namespace GalriVo.Geometry.Meshes.Makers
 				inWriter.GrowAndFillVertexList(0,vertexCount,RenderingVertexSize.Bytes32);
 				inWriter.GrowAndFillTriangleIndicesList(0,(this.divU*this.divV)*6);
 				RenderingVertex32 v = default(RenderingVertex32);
+				// The box grows with each vertex, so it holds the mesh whatever the frame's turn.
+				RangeF3D box = new RangeF3D(RangeF3D.Empty);
 				int vix = 0;
 				// Dividing by divU-1 while the loop goes to divU makes the last two columns pass
 				// 2π; with divU=90 the step is 2π/89 and the last u is 90*2π/89.
@@ -87,6 +89,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 						v.X = (float) x;
 						v.Y = (float) y;
 						v.Z = (float) z;
+						box.Extend(v.X,v.Y,v.Z);
 
 						double p0,p1,p2;
 						GetNormal(majorRadius,minorRadius,u,vv,vx,vy,vz,po,out p0,out p1,out p2);
@@ -122,11 +125,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 					indices[i] = i;
 				}
 				browser.AddTriangles(0,indices);
-				// Ring extent is major+minor in the frame X and Y directions; along Z the tube
-				// reaches only the minor radius.
-				Point pmin = po - vx * (majorRadius+minorRadius) - vy * (majorRadius+minorRadius) - vz * (minorRadius); 
-				Point pmax = po + vx * (majorRadius+minorRadius) + vy * (majorRadius+minorRadius) + vz * (minorRadius);
-				inWriter.SetMeshBox(0,new RangeF3D(pmin,pmax));
+				inWriter.SetMeshBox(0,box);
 				return true;
 			}
 			catch(System.Exception ex)
