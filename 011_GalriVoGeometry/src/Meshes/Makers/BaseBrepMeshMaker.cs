@@ -2085,8 +2085,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 		}
 
 		/// <summary>
-		/// The no-hole cases with 3 or 4 points are triangulated directly, without Poly2Tri. Points
-		/// with ids 0 to 3 are used here and ioUniqueId is not advanced.
+		/// The no-hole cases with 3 points, or 4 points whose diagonals cross, are triangulated
+		/// directly, without Poly2Tri. Points with ids 0 to 3 are used here and ioUniqueId is not
+		/// advanced.
 		/// </summary>
 		internal static bool Triangulate(Poly2Tri.Polygon inOuter, FacetOrientation inOrientation, double inLinearTolerance, Surface.Topology inTopology, IUVSpaceTransformer inTransform, ref int ioUniqueId, out MeshMakerTriangulation outTriangulation)
 		{
@@ -2114,8 +2115,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 					MeshMakerPoint tMP3 = new MeshMakerPoint(3, tP3, inTransform.GetPoint(tP3.X, tP3.Y));
 
 					outTriangulation = new MeshMakerTriangulation();
-					// The quad is split only when its diagonals cross. If the 0-2 diagonal also
-					// touches a side, the quad is split along 1-3 instead.
+					// The quad is split here only when its diagonals cross; otherwise Poly2Tri
+					// meshes it below. If the 0-2 diagonal also touches a side, the quad is split
+					// along 1-3 instead.
 					if (Point2D.Intersects(ref tP0, ref tP2, ref tP1, ref tP3))
 					{
 						if (Point2D.Intersects(ref tP0, ref tP2, ref tP0, ref tP1) ||
@@ -2131,8 +2133,8 @@ namespace GalriVo.Geometry.Meshes.Makers
 							outTriangulation.AddFacet(tMP0, tMP1, tMP2, inOrientation);
 							outTriangulation.AddFacet(tMP0, tMP2, tMP3, inOrientation);
 						}
+						return true;
 					}
-					return true;
 				}
 				else if (inOuter.Points.Count == 3)
 				{

@@ -1032,10 +1032,10 @@ namespace GalriVo.Geometry.Meshes.Makers {
                 // tolerance: 2·acos(1 − tol/r). For example, r = 10 and tol = 0.1 give
                 // 2·acos(0.99) ≈ 0.283 rad. A radius at or below the tolerance gives π, and both
                 // results are capped by the angular tolerance.
-                if (torus.MinorRadius > inParameters.LinearTolerance) surDeltaU = 2 * Math.Acos(1 - inParameters.LinearTolerance / torus.MinorRadius);
+                if (torus.MajorRadius > inParameters.LinearTolerance) surDeltaU = 2 * Math.Acos(1 - inParameters.LinearTolerance / torus.MajorRadius);
                 else surDeltaU = Math.PI;
                 if (surDeltaU > inParameters.AngularTolerance) surDeltaU = inParameters.AngularTolerance;
-                if (torus.MajorRadius > inParameters.LinearTolerance) surDeltaV = 2 * Math.Acos(1 - inParameters.LinearTolerance / torus.MajorRadius);
+                if (torus.MinorRadius > inParameters.LinearTolerance) surDeltaV = 2 * Math.Acos(1 - inParameters.LinearTolerance / torus.MinorRadius);
                 else surDeltaV = Math.PI;
                 if (surDeltaV > inParameters.AngularTolerance) surDeltaV = inParameters.AngularTolerance;
             }
@@ -1521,8 +1521,7 @@ namespace GalriVo.Geometry.Meshes.Makers {
 
                     var res = new MeshMakerTriangulation();
                     // Facets are added only if the diagonals a-c and b-d intersect. If they do
-                    // not, the returned triangulation is empty and not null, so there is no
-                    // fallback.
+                    // not, the general path below is used.
                     if (Point2D.Intersects(ref au, ref cu, ref bu, ref du)) {
                         // If diagonal a-c touches any side, the quad is split along b-d instead.
                         if (Point2D.Intersects(ref au, ref cu, ref au, ref bu) ||
@@ -1536,8 +1535,8 @@ namespace GalriVo.Geometry.Meshes.Makers {
                             res.AddFacet(aq, bq, cq, inParameters.FacetOrientation);
                             res.AddFacet(aq, cq, dq, inParameters.FacetOrientation);
                         }
+                        return res;
                     }
-                    return res;
                 }
                 else if (outers.Count == 3) {
                     inSurface.GetParameters(outers, out var us, out var vs);
@@ -1831,7 +1830,7 @@ namespace GalriVo.Geometry.Meshes.Makers {
                     var u1 = minU;
 
                     for (int k = 1; k < uLen; k++) {
-                        var u = rangeU.Min + stepU * k;
+                        var u = minU + stepU * k;
 
                         // From the second column onward, the chord between neighbouring grid
                         // points along U is subdivided wherever the surface deviates from it.
