@@ -205,8 +205,8 @@ namespace GalriVo.Geometry.Meshes.Makers
             {
                 IFace aFace = inFacesContainer.GetFace(i);
 
-                // Flags are computed even when RemoveHoles is false; only SkipFace looks at
-                // RemoveHoles.
+                // Flags are computed even when RemoveHoles is false; only SkipFace and
+                // SkipFaceBound look at RemoveHoles.
                 faceIsHole[i] = CanBeHole(aFace, RemoveHolesRadius);
             }
 
@@ -255,7 +255,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 
             // A bound is skipped only when its circle matches a rim stored by Prepare, so this
             // relies on Prepare having run first.
-            return holesCircles.Contains(aCircle);
+            return RemoveHoles && holesCircles.Contains(aCircle);
         }
 
         private bool CanBeHole(IFace inFace, double inRadius)
