@@ -77,7 +77,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 
 				// The side normal's vertical part is computed from the height and radius, before
 				// the vector is normalized below.
-				double y32 = Math.Sin(Math.PI - Math.Atan(height / radius) * 2) * Math.Sqrt(height * height + radius * radius);
+				double y32 = radius * radius / height;
 				int vertexId = 2;
 				for (int i = 0; i <= 45; i++)
 				{
@@ -132,9 +132,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 				for (int i = 0; i < indexes.Length; i++) indexes[i] = i * 2 + 1;
 				browser.AddTriangles(1, indexes);
 
-				// The box is taken from the shape frame, but the vertices above are in local
-				// coordinates centered on the origin.
-				inWriter.SetMeshBox(0, new RangeF3D(po - vx * radius - vy * radius, po + vx * radius + vy * radius + vz * height));
+				// The box is taken in the same local coordinates as the vertices above,
+				// centered on the origin.
+				inWriter.SetMeshBox(0, new RangeF3D(new Point(-radius, -height / 2, -radius), new Point(radius, height / 2, radius)));
 				return true;
 			}
 			catch (Exception exception)
