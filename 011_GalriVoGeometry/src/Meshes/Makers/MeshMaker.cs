@@ -380,6 +380,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                     // The startIndex + 1 != next test skips an empty piece, which would happen if
                     // two seam crossings fell on consecutive edges.
+                    // A single cut found on the closing edge takes the whole loop as the piece.
+                    if (cut && startIndex == -1 && y == copyOfLoop.Count - 1)
+                        next = copyOfLoop.Count;
                     if (cut && startIndex + 1 != next)
                     {
                         needCut = true;
@@ -1199,7 +1202,7 @@ namespace GalriVo.Geometry.Meshes.Makers
                         if (extremity.Boundary == previousExtremity.Boundary)
                         {
 //Add first point if outline is only composed of a vertical line or an horizontal line.
-                            if (loop.Count == 0 || loop.GetLast().Po2D.CoincidesWith(previousExtremity.Point))
+                            if (loop.Count == 0 || !loop.GetLast().Po2D.CoincidesWith(previousExtremity.Point))
                                 loop.Add(new MeshMakerPoint(inShift++, previousExtremity.Point, previousExtremity.Point.X, previousExtremity.Point.Y));
                             MeshMakerPointList createLink = CreateLink(previousExtremity.Point, extremity.Point, inUTolerance, inVTolerance, ref inShift);
                             if (createLink != null)
