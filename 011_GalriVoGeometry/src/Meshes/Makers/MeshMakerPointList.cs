@@ -618,8 +618,8 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                     if (System.Math.Abs(deltaIp1) > System.Math.Abs(deltaI))
                     {
-                        // i + 1 can equal Count when the jump is on the closing edge.
-                        periodicIndexes.Add(i + 1);
+                        // i + 1 wraps to 0 when the jump is on the closing edge.
+                        periodicIndexes.Add(i + 1 == this.Count ? 0 : i + 1);
                     }
                     else
                     {
@@ -643,7 +643,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                         if (System.Math.Abs(deltaIp1) > System.Math.Abs(deltaI))
                         {
-                            periodicIndexes.Add(i + 1);
+                            periodicIndexes.Add(i + 1 == this.Count ? 0 : i + 1);
                         }
                         else
                         {
@@ -664,11 +664,11 @@ namespace GalriVo.Geometry.Meshes.Makers
                 periodicIndexes.Reverse();
 
                 // On parcourt 
-                for (int i = 0; i < periodicIndexes.Count; i += 2)
+                for (int i = 0; i + 1 < periodicIndexes.Count; i += 2)
                 {
                     int iIndex = periodicIndexes[i];
-                    // The pairing assumes an even number of recorded indices. With an odd count, i
-                    // + 1 runs past the end of the list.
+                    // The pairing assumes an even number of recorded indices. With an odd count, the
+                    // last recorded index is left unpaired.
                     int jIndex = periodicIndexes[i + 1];
                     if (iIndex == jIndex + 1)
                     {
