@@ -53,8 +53,8 @@ namespace GalriVo.Geometry.Meshes.Makers
         {
             // Regrouper en un seul appel
             int pointsCount = points.Length;
-            // The vertex list is grown for slot 0 whatever the value of inMeshId.
-            inWriter.GrowAndFillVertexList(0, pointsCount, RenderingVertexSize.Bytes16);
+            // The vertex list is grown for the slot given by inMeshId.
+            inWriter.GrowAndFillVertexList(inMeshId, pointsCount, RenderingVertexSize.Bytes16);
 
             // Copied from Empty and then grown by each vertex. With zero points it stays Empty.
             RangeF3D meshBox = new RangeF3D(RangeF3D.Empty);
@@ -66,7 +66,7 @@ namespace GalriVo.Geometry.Meshes.Makers
             }
 
             // Positionner la boite d'encombrement
-            inWriter.SetMeshBox(0, meshBox);
+            inWriter.SetMeshBox(inMeshId, meshBox);
             
         }
     }
