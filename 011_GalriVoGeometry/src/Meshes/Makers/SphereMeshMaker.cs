@@ -119,9 +119,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 					indices[i] = i;
 				}
 				browser.AddTriangles(0,indices);
-				// Axis-aligned in the shape frame: the cube of half-side radius around the center
-				// encloses the sphere.
-				inWriter.SetMeshBox(0,new RangeF3D(center - vx * radius - vy * radius - vz * radius,center + vx * radius + vy * radius + vz * radius));
+				// Axis-aligned in world axes, as the vertices are: the cube of half-side radius
+				// around the center encloses the sphere.
+				inWriter.SetMeshBox(0,new RangeF3D(new Point(center.X - radius,center.Y - radius,center.Z - radius),new Point(center.X + radius,center.Y + radius,center.Z + radius)));
 				return true;
 			}
 			catch(System.Exception ex)
