@@ -48,8 +48,8 @@ namespace GalriVo.Geometry.Meshes.Makers
 
 		protected override bool TesselateShape(IToreShape inShape,IMeshFWriter inWriter,System.Threading.CancellationToken inCancellationToken,System.IProgress<GalriVo.Core.Types.ProgressValue> inProgress)
 		{
-			// Steps below divide by divU-1 and divV-1, so fewer than two divisions would divide by
-			// zero or yield a degenerate grid.
+			// Steps below divide by divU and divV, so fewer than two divisions would yield a
+			// degenerate grid.
 			if(this.divU<2 || this.divV<2) return false;
 			
 			try
@@ -71,10 +71,10 @@ namespace GalriVo.Geometry.Meshes.Makers
 				// The box grows with each vertex, so it holds the mesh whatever the frame's turn.
 				RangeF3D box = new RangeF3D(RangeF3D.Empty);
 				int vix = 0;
-				// Dividing by divU-1 while the loop goes to divU makes the last two columns pass
-				// 2π; with divU=90 the step is 2π/89 and the last u is 90*2π/89.
-				double stepU = 2.0 * System.Math.PI / (divU-1);
-				double stepV = 2.0 * System.Math.PI / (divV-1);
+				// Dividing by divU while the loop goes to divU makes the last column close the
+				// ring exactly at 2π; with divU=90 the step is 2π/90.
+				double stepU = 2.0 * System.Math.PI / divU;
+				double stepV = 2.0 * System.Math.PI / divV;
 				for(int i=0;i<=divU;++i)
 				{
 					double u = i*stepU;
@@ -161,8 +161,6 @@ namespace GalriVo.Geometry.Meshes.Makers
 			Vector tu = (majorRadius + minorRadius * cosV) * (-sinU*vx + cosU*vy);
 			Vector tv = -minorRadius * sinV * (cosU*vx + sinU * vy) + minorRadius*cosV*vz;
 			Vector n = tu^tv;
-			// Re-expresses the cross product components through the frame vectors.
-			n = n.X*vx+n.Y*vy+n.Z*vz;
 			outX = n.X;
 			outY = n.Y;
 			outZ = n.Z;
