@@ -678,6 +678,7 @@ namespace GalriVo.Geometry.Meshes
           outMeshBrowsers[i] = new MeshBrowser();
       }
 
+      int lFirstSourceIndice = 0;
       for (int i = 0; i < lTrianglesValuesList.Count; i++)
       {
         var lCurrentTriangleIndices = lTrianglesValuesList[i];
@@ -707,15 +708,15 @@ namespace GalriVo.Geometry.Meshes
           }
 
           int lSourceIndice;
-          // Face numbers are derived by dividing vertex indices by 3, both from the source vertex
-          // index and from the target local index. The browser lookup therefore depends on that
-          // convention, not on the triangle's position in the list.
-          if (inMeshBrowser != null && inMeshBrowser.TryGetFaceIndex(lIndice / 3, out lSourceIndice))
-            outMeshBrowsers[i].AddTriangle(lSourceIndice, lTargetIndice / 3);
+          // Face numbers are derived from the triangle's position, in the source list and in the
+          // current bucket, and each triangle is mapped once, on its first corner.
+          if (inMeshBrowser != null && j % 3 == 0 && inMeshBrowser.TryGetFaceIndex((lFirstSourceIndice + j) / 3, out lSourceIndice))
+            outMeshBrowsers[i].AddTriangle(lSourceIndice, j / 3);
           // The bucket lists are rewritten in place from source indices to local indices. Because
           // of this, the lists must not be reused after this loop.
           lCurrentTriangleIndices[j] = lTargetIndice;
         }
+        lFirstSourceIndice += lCurrentTriangleIndices.Count;
       }
 
       var lReturn = new MeshF[lCount];
