@@ -33,7 +33,7 @@ namespace GalriVo.Geometry.Meshes.Readers {
         /// Renvoie la taille de la liste des maillages (en mémoire).
         /// </summary>
         public int GetMeshListSize() {
-            return 1;
+            return renderings.Length;
         }
 
         /// <summary>
