@@ -578,13 +578,10 @@ namespace GalriVo.Geometry.Meshes
                     {
                         break;
                     }
-                    for (int j = 0; j < trianglesIndices.Length; ++j)
+                    foreach (int position1Index in GetFaceVertexIndices(trianglesIndices))
                     {
-                        // Unlike the range methods, the triangle index is used directly as a slot
-                        // without multiplying by 3, so only one slot per entry is shifted.
-                        int indice1 = trianglesIndices[j];
-
-                        int position1Index = Mesh.TriangleIndices[indice1];
+                        // Each vertex of the face's triangles is shifted once, even when several
+                        // triangles share it.
 
                         // Vertices are structs, so the modified copy has to be written back into
                         // the array.
@@ -601,12 +598,8 @@ namespace GalriVo.Geometry.Meshes
                     {
                         break;
                     }
-                    for (int j = 0; j < trianglesIndices.Length; ++j)
+                    foreach (int position1Index in GetFaceVertexIndices(trianglesIndices))
                     {
-                        int indice1 = trianglesIndices[j];
-
-                        int position1Index = Mesh.TriangleIndices[indice1];
-
                         RenderingVertex40 vertex = vertexes40[position1Index];
                         vertex.U += inShiftU;
                         vertex.V += inShiftV;
@@ -620,12 +613,8 @@ namespace GalriVo.Geometry.Meshes
                     {
                         break;
                     }
-                    for (int j = 0; j < trianglesIndices.Length; ++j)
+                    foreach (int position1Index in GetFaceVertexIndices(trianglesIndices))
                     {
-                        int indice1 = trianglesIndices[j];
-
-                        int position1Index = Mesh.TriangleIndices[indice1];
-
                         RenderingVertex48 vertex = vertexes48[position1Index];
                         vertex.U += inShiftU;
                         vertex.V += inShiftV;
@@ -660,12 +649,8 @@ namespace GalriVo.Geometry.Meshes
                     {
                         break;
                     }
-                    for (int j = 0; j < trianglesIndices.Length; ++j)
+                    foreach (int position1Index in GetFaceVertexIndices(trianglesIndices))
                     {
-                        int indice1 = trianglesIndices[j];
-
-                        int position1Index = Mesh.TriangleIndices[indice1];
-
                         RenderingVertex40 vertex = Mesh.Vertexes40[position1Index];
                         vertex.U2 += inShiftU;
                         vertex.V2 += inShiftV;
@@ -678,12 +663,8 @@ namespace GalriVo.Geometry.Meshes
                     {
                         break;
                     }
-                    for (int j = 0; j < trianglesIndices.Length; ++j)
+                    foreach (int position1Index in GetFaceVertexIndices(trianglesIndices))
                     {
-                        int indice1 = trianglesIndices[j];
-
-                        int position1Index = Mesh.TriangleIndices[indice1];
-
                         RenderingVertex48 vertex = Mesh.Vertexes48[position1Index];
                         vertex.U2 += inShiftU;
                         vertex.V2 += inShiftV;
@@ -696,6 +677,19 @@ namespace GalriVo.Geometry.Meshes
                 default:
                     throw new NotImplementedException();
             }
+        }
+
+        private HashSet<int> GetFaceVertexIndices(int[] inTrianglesIndices)
+        {
+            var result = new HashSet<int>();
+            foreach (int triangleIndex in inTrianglesIndices)
+            {
+                int indice1 = triangleIndex * 3;
+                result.Add(Mesh.TriangleIndices[indice1]);
+                result.Add(Mesh.TriangleIndices[indice1 + 1]);
+                result.Add(Mesh.TriangleIndices[indice1 + 2]);
+            }
+            return result;
         }
 
         #endregion
