@@ -13,8 +13,8 @@ namespace GalriVo.Geometry.Meshes.Streams {
         public MeshStream(IWritableMesh inMesh) : base(inMesh) { }
 
         public override void Write(byte[] buffer, int offset, int count) {
-            if (((buffer.Length - offset) % 8) != 0) {
-                throw new InvalidDataException("buffer size must be a multiple of 8! (take account offset)");
+            if ((count % 8) != 0) {
+                throw new InvalidDataException("count must be a multiple of 8!");
             }
             i = 0;
             //positionsCount
