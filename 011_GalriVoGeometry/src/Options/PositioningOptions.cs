@@ -285,7 +285,7 @@ namespace GalriVo.Geometry.Options
 
             if (this.fixPositionDuringImport != options.fixPositionDuringImport)
             {
-                this.fixPositionDuringImport = options.fixPositionDuringImport;
+                this.FixPositionDuringImport = options.fixPositionDuringImport;
                 result = true;
             }
 
@@ -309,13 +309,13 @@ namespace GalriVo.Geometry.Options
 
             if (!this.inFrontOfYouPartMaxDimension.EqualsWithTol(options.inFrontOfYouPartMaxDimension))
             {
-                this.inFrontOfYouPartMaxDimension = options.inFrontOfYouPartMaxDimension;
+                this.InFrontOfYouPartMaxDimension = options.inFrontOfYouPartMaxDimension;
                 result = true;
             }
 
             if (this.positioningAfterImport != options.positioningAfterImport)
             {
-                this.positioningAfterImport = options.positioningAfterImport;
+                this.PositioningAfterImport = options.positioningAfterImport;
                 result = true;
             }
 
