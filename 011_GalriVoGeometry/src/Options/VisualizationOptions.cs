@@ -161,10 +161,11 @@ namespace GalriVo.Geometry.Options
         }
 
         /// <summary>
-        /// This property has no DataMember, unlike its neighbours, so the DataContract serializer
-        /// leaves it out. The IWriter path still writes it.
+        /// Like its neighbours, this property is written by both the DataContract serializer and
+        /// the IWriter path.
         /// </summary>
         [BooleanParameterType(Name = "VisualizationOptions_RemoveHoles", ResourceType = typeof(Resources), Prompt = "VisualizationOptions_RemoveHoles_Prompt")]
+        [DataMember]
         public bool RemoveHoles
         {
             get
