@@ -150,7 +150,9 @@ namespace GalriVo.Geometry
 		public override int GetHashCode()
 		{
 #pragma warning disable 660,661
-			return RuntimeHelpers.GetHashCode(this);
+			// Equals compares the frame and the spans within a tolerance, so only a constant hash
+			// stays consistent with it.
+			return 0;
 #pragma warning restore 660,661
 		}
 		#endregion
@@ -381,19 +383,19 @@ namespace GalriVo.Geometry
 				case ProvidedAxisType.FrontBottom:
 				case ProvidedAxisType.BackTop:
 				case ProvidedAxisType.BackBottom:
-					dir = UnitVector.VX;
+					dir = UnitVector.VZ;
 					break;
 				case ProvidedAxisType.MiddleTopLeft:
 				case ProvidedAxisType.MiddleTopRight:
 				case ProvidedAxisType.MiddleBottomLeft:
 				case ProvidedAxisType.MiddleBottomRight:
-					dir = UnitVector.VY;
+					dir = UnitVector.VX;
 					break;
 				case ProvidedAxisType.FrontLeft:
 				case ProvidedAxisType.FrontRight:
 				case ProvidedAxisType.BackLeft:
 				case ProvidedAxisType.BackRight:
-					dir = UnitVector.VZ;
+					dir = UnitVector.VY;
 					break;
 				default:
 					break;
