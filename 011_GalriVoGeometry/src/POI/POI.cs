@@ -597,9 +597,9 @@ namespace GalriVo.Geometry.POI
 			}
 			else
 			{
-				// Only the list is new. The ISceneObjectReference entries are the same instances
-				// as in the source.
-				visibilitySceneObjectList = inPOI.visibilitySceneObjectList != null ? new List<ISceneObjectReference>(inPOI.visibilitySceneObjectList) : null;
+				// The list is new and each ISceneObjectReference entry is cloned with this POI as
+				// owner.
+				visibilitySceneObjectList = inPOI.visibilitySceneObjectList != null ? inPOI.visibilitySceneObjectList.ConvertAll(r => (ISceneObjectReference)r?.Clone(this)) : null;
 			}
 			if (inInfos != null)
 			{
@@ -618,7 +618,7 @@ namespace GalriVo.Geometry.POI
 			}
 			else
 			{
-				configurationList = inPOI.configurationList != null ? new List<IConfigurationReference>(inPOI.configurationList) : null;
+				configurationList = inPOI.configurationList != null ? inPOI.configurationList.ConvertAll(r => (IConfigurationReference)r?.Clone(this)) : null;
 			}
 			closeAllOpenWindows = inPOI.closeAllOpenWindows;
 		}
@@ -703,6 +703,7 @@ namespace GalriVo.Geometry.POI
 			SetVisibilitySceneObjectList(null, inManageUndoRedo);
 			SetGatheringPlace(null, inManageUndoRedo);
 			SetAnimation(null, inManageUndoRedo);
+			SetConfigurationList(null, inManageUndoRedo);
             base.Unreference(inManageUndoRedo);
 		}
 
