@@ -119,9 +119,16 @@ namespace GalriVo.Geometry.Planes
 
         public override int GetHashCode()
         {
-            // Reference-based hash despite value-based Equals: equal actions are not guaranteed
-            // equal hash codes, which matters in hashed collections.
-            return RuntimeHelpers.GetHashCode(this);
+            // Value-based hash over the fields compared in Equals, so equal actions share a hash code.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (this.firstPlaneIdentifier != null ? this.firstPlaneIdentifier.GetHashCode() : 0);
+                hash = hash * 31 + (this.secondPlaneIdentifier != null ? this.secondPlaneIdentifier.GetHashCode() : 0);
+                hash = hash * 31 + this.firstPlaneType.GetHashCode();
+                hash = hash * 31 + this.secondPlaneType.GetHashCode();
+                return hash;
+            }
         }
 
         public bool Equals(MidPlaneMacroAction other)
