@@ -107,9 +107,13 @@ namespace GalriVo.Geometry.Planes
 
         public override int GetHashCode()
         {
-            // Hashing by reference while Equals compares by value keeps the hash stable if fields
-            // change, but two equal actions may hash differently in sets and dictionaries.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashes only the fields Equals compares exactly; the distance is left out because it
+            // is compared with a tolerance.
+            unchecked
+            {
+                int hash = this.originalPlaneIdentifier?.GetHashCode() ?? 0;
+                return (hash * 397) ^ this.originalPlaneType.GetHashCode();
+            }
         }
 
         public bool Equals(OffsetPlaneMacroAction other)
