@@ -145,9 +145,18 @@ namespace GalriVo.Geometry.Planes
 
         public override int GetHashCode()
         {
-            // Hash is per instance while Equals compares values, so two equal actions can land in
-            // different hash buckets.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hash is built from the same point values that Equals compares.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (this.firstPointIdentifier?.GetHashCode() ?? 0);
+                hash = hash * 31 + (this.secondPointIdentifier?.GetHashCode() ?? 0);
+                hash = hash * 31 + (this.thirdPointIdentifier?.GetHashCode() ?? 0);
+                hash = hash * 31 + (int)this.firstPointType;
+                hash = hash * 31 + (int)this.secondPointType;
+                hash = hash * 31 + (int)this.thirdPointType;
+                return hash;
+            }
         }
 
         public bool Equals(PlaneBy3PointsMacroAction other)
