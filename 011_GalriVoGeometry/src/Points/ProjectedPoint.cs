@@ -156,9 +156,8 @@ namespace GalriVo.Geometry.Points
 		public PointProjectionType ProjectionType { get { return this.projectionType; } set { this.SetProjectionType(value, true); } }
 		public void SetProjectionType(PointProjectionType inValue, bool inManageUndoRedo)
 		{
-			// A change of projection type is notified as a Render modification, not with the Base
-			// flags the references use.
-			this.SetValue(this.projectionType, inValue, v => { this.projectionType = v; this.OnPropertyChanged(nameof(this.ProjectionType), PropertyModifications.Render); }, nameof(this.ProjectionType), inManageUndoRedo);
+			// A change of projection type is notified with the same Base flags the references use.
+			this.SetValue(this.projectionType, inValue, v => { this.projectionType = v; this.OnPropertyChanged(nameof(this.ProjectionType), PropertyModifications.Base); }, nameof(this.ProjectionType), inManageUndoRedo);
 		}
 
 		// ----------------------------------------------------
