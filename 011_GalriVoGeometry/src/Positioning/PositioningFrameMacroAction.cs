@@ -131,9 +131,10 @@ namespace GalriVo.Geometry.Positioning
         public override bool Equals(object obj) => Equals(obj as PositioningFrameMacroAction);
 
         /// <summary>
-        /// Identity hash paired with value equality. Equal actions may still hash differently.
+        /// Equals compares the frames within a tolerance, so only the constraint count, which
+        /// equal actions share, is hashed.
         /// </summary>
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => constraintMacroActions?.Count ?? 0;
 
         #endregion
 
