@@ -33,7 +33,7 @@ namespace GalriVo.Network.Properties {
                     System.String resourceName = "fr";
                     if(Culture != null)
                     {
-                        switch (Culture.Name)
+                        switch (Culture.TwoLetterISOLanguageName)
                         {
                             case "de":
                                 resourceName = "de";

@@ -28,12 +28,12 @@ namespace GalriVo.RW.Properties {
 					string lang = "fr";
 					if (Culture != null)
 					{
-						switch (Culture.Name)
+						switch (Culture.TwoLetterISOLanguageName)
 						{
 							case "fr":
 							case "en":
 							case "de":
-								lang = Culture.Name;
+								lang = Culture.TwoLetterISOLanguageName;
 								break;
 							default:
 								lang = "fr";

@@ -26,10 +26,10 @@ namespace GalriVo.RW.CoreTech.Properties
           var aCultureName = "fr";
           if (Culture != null)
           {
-            var aName = Culture.Name;
+            var aName = Culture.TwoLetterISOLanguageName;
             if (aName == "de" || aName == "en" || aName == "fr")
             {
-              aCultureName = Culture.Name;
+              aCultureName = aName;
             }
             else
             {

@@ -36,17 +36,17 @@ namespace GalriVo.Core.Properties
                     string cultureName = "fr";
                     if (Culture != null)
                     {
-                        if (Culture.Name == "de")
+                        if (Culture.TwoLetterISOLanguageName == "de")
                         {
-                            cultureName = Culture.Name;
+                            cultureName = Culture.TwoLetterISOLanguageName;
                         }
-                        else if (Culture.Name == "en")
+                        else if (Culture.TwoLetterISOLanguageName == "en")
                         {
-                            cultureName = Culture.Name;
+                            cultureName = Culture.TwoLetterISOLanguageName;
                         }
-                        else if (Culture.Name == "fr")
+                        else if (Culture.TwoLetterISOLanguageName == "fr")
                         {
-                            cultureName = Culture.Name;
+                            cultureName = Culture.TwoLetterISOLanguageName;
                         }
                         else
                         {

@@ -31,11 +31,11 @@ namespace GalriVo.Base.Properties {
                     string spn = "fr";
                     
                     if (resourceCulture!=null) {
-                        switch (resourceCulture.Name) {
+                        switch (resourceCulture.TwoLetterISOLanguageName) {
                          	case "de":
                          	case "en":
                          	case "fr":
-                         		spn = resourceCulture.Name;
+                         		spn = resourceCulture.TwoLetterISOLanguageName;
                          		break;
                          	default:
                          		spn = "fr";

@@ -20,8 +20,8 @@ namespace GalriVo.Geometry.Properties {
             get {
                 if (object.ReferenceEquals(resourceMan, null)) {
                     string resourceName = "fr";
-                    if ((Culture != null) && ((Culture.Name == "de") || ((Culture.Name == "en") || (Culture.Name == "fr")))) {
-                        resourceName = Culture.Name;
+                    if ((Culture != null) && ((Culture.TwoLetterISOLanguageName == "de") || ((Culture.TwoLetterISOLanguageName == "en") || (Culture.TwoLetterISOLanguageName == "fr")))) {
+                        resourceName = Culture.TwoLetterISOLanguageName;
                     }
                     else {
                         resourceName = "fr";
