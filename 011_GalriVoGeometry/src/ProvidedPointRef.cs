@@ -190,9 +190,6 @@ namespace GalriVo.Geometry
         /// <returns>true if inPointType is handle by this object; false otherwise.</returns>
         public override bool HasPoint(ProvidedPointType inPointType)
         {
-            // Only the Unknown type is forwarded; every other type returns false before the
-            // provider is asked.
-            if (inPointType != ProvidedPointType.Unknown) return false;
             // With no provider, no point type is reported, which keeps callers from reaching
             // GetPoint's null dereference.
             if (providerPoint == null) return false;
