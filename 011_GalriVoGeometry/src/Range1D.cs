@@ -68,7 +68,7 @@ namespace GalriVo.Geometry
 			{
 				// Infinite bounds and NaN both fail these comparisons, so any such range, Empty
 				// included, reports false.
-				return (Double.MinValue <= this.Min) && (this.Max <= Double.MaxValue);
+				return (Double.MinValue <= this.Min) && (this.Min <= Double.MaxValue) && (Double.MinValue <= this.Max) && (this.Max <= Double.MaxValue);
 			}
 		}
 
@@ -222,7 +222,8 @@ namespace GalriVo.Geometry
 		/// </returns>
 		public override int GetHashCode()
 		{
-			return RuntimeHelpers.GetHashCode(this);
+			// Equals compares bounds within a tolerance, so only a constant hash stays consistent with it.
+			return 0;
 		}
 
 		public static bool operator ==(Range1D obj1, Range1D obj2)

@@ -39,7 +39,7 @@ namespace GalriVo.Geometry
         /// This only checks the outer bounds, so Empty (+∞, −∞) passes, while any range open toward
         /// −∞ or +∞ fails.
         /// </summary>
-        public bool IsFinite => (float.MinValue <= Min && Max <= float.MaxValue);
+        public bool IsFinite => (float.MinValue <= Min && Min <= float.MaxValue && float.MinValue <= Max && Max <= float.MaxValue);
 
         public bool IsInfinite => Min == float.NegativeInfinity && Max == float.PositiveInfinity;
         /// <summary>
