@@ -185,7 +185,7 @@ namespace GalriVo.Geometry
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return unchecked(Min.GetHashCode() * 397 ^ Max.GetHashCode());
         }
 
         public static bool operator ==(Range3D obj1, Range3D obj2)
@@ -582,9 +582,9 @@ namespace GalriVo.Geometry
         public bool IsIncludeIn(Range3D inRange3D)
         {
             if (this.IsEmpty || inRange3D.IsEmpty) return false;
-            if (inRange3D.Min.X < this.Min.X || this.Max.X < inRange3D.Max.X) return false;
-            if (inRange3D.Min.Y < this.Min.Y || this.Max.Y < inRange3D.Max.Y) return false;
-            if (inRange3D.Min.Z < this.Min.Z || this.Max.Z < inRange3D.Max.Z) return false;
+            if (this.Min.X < inRange3D.Min.X || inRange3D.Max.X < this.Max.X) return false;
+            if (this.Min.Y < inRange3D.Min.Y || inRange3D.Max.Y < this.Max.Y) return false;
+            if (this.Min.Z < inRange3D.Min.Z || inRange3D.Max.Z < this.Max.Z) return false;
             return true;
         }
 

@@ -838,18 +838,17 @@ namespace GalriVo.Geometry
         }
 
         /// <summary>
-        /// True when the argument lies within this box, so the receiver is the container despite
-        /// the name; empty operands give false.
+        /// True when this box lies within the argument; empty operands give false.
         /// </summary>
         public bool IsIncludeIn(RangeF3D inRangeF3D)
         {
             if (IsEmpty || inRangeF3D.IsEmpty)
                 return false;
-            if (inRangeF3D.Min.X < Min.X || Max.X < inRangeF3D.Max.X)
+            if (Min.X < inRangeF3D.Min.X || inRangeF3D.Max.X < Max.X)
                 return false;
-            if (inRangeF3D.Min.Y < Min.Y || Max.Y < inRangeF3D.Max.Y)
+            if (Min.Y < inRangeF3D.Min.Y || inRangeF3D.Max.Y < Max.Y)
                 return false;
-            if (inRangeF3D.Min.Z < Min.Z || Max.Z < inRangeF3D.Max.Z)
+            if (Min.Z < inRangeF3D.Min.Z || inRangeF3D.Max.Z < Max.Z)
                 return false;
             return true;
         }
