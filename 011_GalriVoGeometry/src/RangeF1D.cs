@@ -155,7 +155,8 @@ namespace GalriVo.Geometry
         //---------------------------------------------------------------------
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            // Equals compares bounds within a tolerance, so only a constant hash stays consistent with it.
+            return 0;
         }
 
         //---------------------------------------------------------------------
