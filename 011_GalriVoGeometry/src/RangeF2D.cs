@@ -199,7 +199,10 @@ namespace GalriVo.Geometry
         //---------------------------------------------------------------------
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            unchecked
+            {
+                return (Min.GetHashCode() * 397) ^ Max.GetHashCode();
+            }
         }
 
         //---------------------------------------------------------------------
