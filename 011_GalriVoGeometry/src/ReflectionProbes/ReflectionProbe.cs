@@ -133,10 +133,11 @@ namespace GalriVo.Geometry.ReflectionProbes
         /// <summary>
         /// Gets or sets the CustomSkyboxTextureWidth
         /// </summary>
+        [DataMember]
         public int CustomSkyboxTextureWidth
         {
-            // Width and height carry no DataMember attribute, so only the WriteRaw/ReadRaw path
-            // stores them.
+            // Width and height are stored by both the DataContract and the WriteRaw/ReadRaw
+            // paths.
             get => customSkyboxTextureWidth;
             set => SetCustomSkyboxTextureWidth(value, true);
         }
@@ -156,6 +157,7 @@ namespace GalriVo.Geometry.ReflectionProbes
         /// <summary>
         /// Gets or sets the CustomSkyboxTextureHeight
         /// </summary>
+        [DataMember]
         public int CustomSkyboxTextureHeight
         {
             get => customSkyboxTextureHeight;
