@@ -91,9 +91,8 @@ namespace GalriVo.Geometry.Animations
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// The hash comes from object identity while equality is delegated to the base, so two
-			// Equal references can hash differently.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash comes from the base, matching the base comparison equality is delegated to.
+			return base.GetHashCode();
 		}
 
 		/// <summary>

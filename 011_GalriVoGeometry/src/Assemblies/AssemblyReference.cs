@@ -81,12 +81,11 @@ namespace GalriVo.Geometry.Assemblies
         }
 
         /// <summary>
-        /// Hash uses object identity while Equals defers to the base comparison, so equal
-        /// references may hash differently in a dictionary.
+        /// Hash comes from the base class, matching the base comparison that Equals defers to.
         /// </summary>
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return base.GetHashCode();
         }
 
         /// <summary>

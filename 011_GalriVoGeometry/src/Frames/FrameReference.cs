@@ -59,9 +59,8 @@ namespace GalriVo.Geometry.Frames {
 
 		//----------------------------------------------------------------------
 		public override Int32 GetHashCode() {
-			// The hash uses object identity while Equals defers to the base, so equal references
-			// need not share a hash code.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash comes from the base, matching the base comparison Equals defers to.
+			return base.GetHashCode();
 		}
 
 		//----------------------------------------------------------------------

@@ -96,9 +96,8 @@ namespace GalriVo.Geometry.GatheringPlaces
         /// <returns>Код хэширования.</returns>
         public override int GetHashCode()
         {
-            // The identity-based hash does not agree with Equals. Two equal references built
-            // separately will usually hash differently.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // The hash comes from the base, matching the base comparison Equals defers to.
+            return base.GetHashCode();
         }
 
         /// <summary>

@@ -230,7 +230,7 @@ namespace GalriVo.Geometry.Planes
         /// <returns>
         /// A hash code for the current <see cref="T:System.Object"/>.
         /// </returns>
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => base.GetHashCode();
 
         /// <summary>
         /// Check if similar to other.

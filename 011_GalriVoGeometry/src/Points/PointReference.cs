@@ -55,7 +55,7 @@ namespace GalriVo.Geometry.Points {
 
 		public override bool Equals(object obj) => this.Equals(obj as PointReference);
 
-		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+		public override int GetHashCode() => base.GetHashCode();
 
 		#endregion
 

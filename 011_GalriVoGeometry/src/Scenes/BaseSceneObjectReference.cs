@@ -121,7 +121,7 @@ namespace GalriVo.Geometry.Scenes
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return RuntimeHelpers.GetHashCode(target);
         }
 
         #endregion Methods.Object

@@ -171,7 +171,7 @@ namespace GalriVo.Geometry.Scenes
         /// <inheritdoc/>
         public override bool Equals(object obj) { return Equals(obj as PositionableSceneObjectReference); }
         /// <inheritdoc/>
-        public override Int32 GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+        public override Int32 GetHashCode() { return base.GetHashCode(); }
         public override bool IsSimilar(object inOther)
         {
             PositionableSceneObjectReference lOther = inOther as PositionableSceneObjectReference;

@@ -38,7 +38,7 @@ namespace GalriVo.Geometry.Scenes
         /// <inheritdoc/>
         public override bool Equals(object obj) { return Equals(obj as SceneObjectReference); }
         /// <inheritdoc/>
-        public override Int32 GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+        public override Int32 GetHashCode() { return base.GetHashCode(); }
         /// <inheritdoc/>
         public GeometryProviderTypes GeometryTypes { get { return GeometryProviderTypes.Layer; } }
         /// <summary>
