@@ -316,32 +316,32 @@ namespace GalriVo.Geometry.Scenes
 			switch (inAxisType)
 			{
 				case ProvidedAxisType.FrontTop:
-					// The range is centered on the start point, which is a box corner and not the
-					// edge midpoint. So the bounded axis covers half a span beyond each end of
-					// that corner. For example, XSpan 4 gives -2 to 2 around the corner.
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOZ)), UnitVector.VX, new Range1D(-box.XSpan / 2.0, box.XSpan / 2.0));
+					// The range starts at the start point, which is the edge's minimum-side box
+					// corner, and runs one span along the axis. For example, XSpan 4 gives 0 to 4
+					// from the corner.
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOZ)), UnitVector.VX, new Range1D(0.0, box.XSpan));
 				case ProvidedAxisType.FrontBottom:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOO)), UnitVector.VX, new Range1D(-box.XSpan / 2.0, box.XSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOO)), UnitVector.VX, new Range1D(0.0, box.XSpan));
 				case ProvidedAxisType.FrontLeft:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOO)), UnitVector.VZ, new Range1D(-box.ZSpan / 2.0, box.ZSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOO)), UnitVector.VZ, new Range1D(0.0, box.ZSpan));
 				case ProvidedAxisType.FrontRight:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XOO)), UnitVector.VZ, new Range1D(-box.ZSpan / 2.0, box.ZSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XOO)), UnitVector.VZ, new Range1D(0.0, box.ZSpan));
 				case ProvidedAxisType.BackTop:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OYZ)), UnitVector.VX, new Range1D(-box.XSpan / 2.0, box.XSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OYZ)), UnitVector.VX, new Range1D(0.0, box.XSpan));
 				case ProvidedAxisType.BackBottom:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OYO)), UnitVector.VX, new Range1D(-box.XSpan / 2.0, box.XSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OYO)), UnitVector.VX, new Range1D(0.0, box.XSpan));
 				case ProvidedAxisType.BackLeft:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OYO)), UnitVector.VZ, new Range1D(-box.ZSpan / 2.0, box.ZSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OYO)), UnitVector.VZ, new Range1D(0.0, box.ZSpan));
 				case ProvidedAxisType.BackRight:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XYO)), UnitVector.VZ, new Range1D(-box.ZSpan / 2.0, box.ZSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XYO)), UnitVector.VZ, new Range1D(0.0, box.ZSpan));
 				case ProvidedAxisType.MiddleTopLeft:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOZ)), UnitVector.VY, new Range1D(-box.YSpan / 2.0, box.YSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOZ)), UnitVector.VY, new Range1D(0.0, box.YSpan));
 				case ProvidedAxisType.MiddleTopRight:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XOZ)), UnitVector.VY, new Range1D(-box.YSpan / 2.0, box.YSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XOZ)), UnitVector.VY, new Range1D(0.0, box.YSpan));
 				case ProvidedAxisType.MiddleBottomLeft:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOO)), UnitVector.VY, new Range1D(-box.YSpan / 2.0, box.YSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.OOO)), UnitVector.VY, new Range1D(0.0, box.YSpan));
 				case ProvidedAxisType.MiddleBottomRight:
-					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XOO)), UnitVector.VY, new Range1D(-box.YSpan / 2.0, box.YSpan / 2.0));
+					return new BoundedAxis(box.GetCorner(Convert(ProvidedPointType.XOO)), UnitVector.VY, new Range1D(0.0, box.YSpan));
 				default:
 					return BoundedAxis.OZ;
 			}
