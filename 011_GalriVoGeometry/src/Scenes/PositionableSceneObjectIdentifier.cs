@@ -103,12 +103,14 @@ namespace GalriVo.Geometry.Scenes
         }
 
         /// <summary>
-        /// Uses the object hash while Equals compares the identifier and flag, so equal instances
-        /// may hash differently.
+        /// Combines the identifier and flag, the same members that Equals compares.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                return (identifier.GetHashCode() * 397) ^ isReversed.GetHashCode();
+            }
         }
 
         #endregion Methods.Object
