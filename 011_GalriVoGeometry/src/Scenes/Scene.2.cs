@@ -462,7 +462,7 @@ namespace GalriVo.Geometry.Scenes
                     foreach (var lS in lShapes)
                     {
                         IMaterial lM = lS.Material;
-                        if (lM != null)
+                        if (lM != null && !IsMaterialUsedElsewhere(lM, lShapes))
                         {
                             lManager.PushAction(new RegistrationAction(lM, this, false));
                         }
@@ -470,7 +470,7 @@ namespace GalriVo.Geometry.Scenes
                     foreach (var lS in lShapes)
                     {
                         IMaterial lM = lS.Material;
-                        if (lM != null)
+                        if (lM != null && !IsMaterialUsedElsewhere(lM, lShapes))
                         {
                             ITexture lT = lM.Texture;
                             if (lT != null)
@@ -501,7 +501,7 @@ namespace GalriVo.Geometry.Scenes
                 foreach (var lS in lShapes)
                 {
                     IMaterial lM = lS.Material;
-                    if (lM != null)
+                    if (lM != null && !IsMaterialUsedElsewhere(lM, lShapes))
                     {
                         if (lM.Handle != null)
                         {
@@ -512,7 +512,7 @@ namespace GalriVo.Geometry.Scenes
                 foreach (var lS in lShapes)
                 {
                     IMaterial lM = lS.Material;
-                    if (lM != null)
+                    if (lM != null && !IsMaterialUsedElsewhere(lM, lShapes))
                     {
                         ITexture lT = lM.Texture;
                         if (lT != null)
@@ -546,7 +546,7 @@ namespace GalriVo.Geometry.Scenes
                         {
                             // A material is removed only when its shape was in the scene, and its
                             // texture only when the material itself was removed.
-                            if (materialList.Contains(lMaterial))
+                            if (materialList.Contains(lMaterial) && !IsMaterialUsedElsewhere(lMaterial, lShapes))
                             {
                                 Remove(materialList, lMaterial, (a, b) => { OnPropertyChanged("MaterialList", PropertyModifications.INSTANCE); }, "MaterialList", inManageUndoRedo);
                                 ITexture lTexture = lMaterial.Texture;
@@ -606,6 +606,18 @@ namespace GalriVo.Geometry.Scenes
         public bool RemoveMaterial(IMaterial inMaterial, bool inManageUndoRedo)
         {
             return this.Remove(materialList, inMaterial, "MaterialList", PropertyModifications.INSTANCE, inManageUndoRedo);
+        }
+
+        private bool IsMaterialUsedElsewhere(IMaterial inMaterial, HashSet<IShape> inExcluded)
+        {
+            if (shapeList == null)
+                return false;
+            foreach (IShape lOther in shapeList)
+            {
+                if (lOther.Material == inMaterial && !inExcluded.Contains(lOther))
+                    return true;
+            }
+            return false;
         }
     }
 }
