@@ -286,7 +286,7 @@ namespace GalriVo.Geometry.Scenes
                     foreach (IShape lShape in lShapes)
                     {
                         IMaterial lShapeMaterial = lShape.Material;
-                        if (lShapeMaterial != null)
+                        if (lShapeMaterial != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                         {
                             lUndoRedoManager.PushAction(new RegistrationAction(lShapeMaterial, this, false));
                         }
@@ -294,7 +294,7 @@ namespace GalriVo.Geometry.Scenes
                     foreach (IShape lShape in lShapes)
                     {
                         IMaterial lShapeMaterial = lShape.Material;
-                        if (lShapeMaterial != null)
+                        if (lShapeMaterial != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                         {
                             ITexture lTexture = lShapeMaterial.Texture;
                             if (lTexture != null)
@@ -323,12 +323,12 @@ namespace GalriVo.Geometry.Scenes
                 foreach (IShape lShape in lShapes)
                 {
                     IMaterial lShapeMaterial = lShape.Material;
-                    if (lShapeMaterial != null && lShapeMaterial.Handle != null) { lShapeMaterial.Unregister(this); }
+                    if (lShapeMaterial != null && lShapeMaterial.Handle != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes)) { lShapeMaterial.Unregister(this); }
                 }
                 foreach (IShape lShape in lShapes)
                 {
                     IMaterial lShapeMaterial = lShape.Material;
-                    if (lShapeMaterial != null)
+                    if (lShapeMaterial != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                     {
                         ITexture lTexture = lShapeMaterial.Texture;
                         if (lTexture != null && lTexture.Handle != null) { lTexture.Unregister(this); }
@@ -352,7 +352,7 @@ namespace GalriVo.Geometry.Scenes
                     {
                         Remove(shapeList, lShape, delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); }, nameof(ShapeList), inManageUndoRedo: inManageUndoRedo);
                         IMaterial lShapeMaterial = lShape.Material;
-                        if (lShapeMaterial != null && materialList.Contains(lShapeMaterial))
+                        if (lShapeMaterial != null && materialList.Contains(lShapeMaterial) && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                         {
                             Remove(materialList, lShapeMaterial, delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); }, nameof(MaterialList), inManageUndoRedo: inManageUndoRedo);
                             ITexture lTexture = lShapeMaterial.Texture;
@@ -587,7 +587,7 @@ namespace GalriVo.Geometry.Scenes
                     foreach (IShape lShape in lShapes)
                     {
                         IMaterial lShapeMaterial = lShape.Material;
-                        if (lShapeMaterial != null)
+                        if (lShapeMaterial != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                         {
                             lUndoRedoManager.PushAction(new RegistrationAction(lShapeMaterial, this, false));
                         }
@@ -595,7 +595,7 @@ namespace GalriVo.Geometry.Scenes
                     foreach (IShape lShape in lShapes)
                     {
                         IMaterial lShapeMaterial = lShape.Material;
-                        if (lShapeMaterial != null)
+                        if (lShapeMaterial != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                         {
                             ITexture lTexture = lShapeMaterial.Texture;
                             if (lTexture != null)
@@ -604,6 +604,10 @@ namespace GalriVo.Geometry.Scenes
                             }
                         }
                     }
+                }
+                foreach (IAssembly lAssembly in lAssemblies)
+                {
+                    lUndoRedoManager.PushAction(new RegistrationAction(lAssembly, this, false));
                 }
                 lUndoRedoManager.PushAction(new RegistrationAction(inLogo, this, false));
             }
@@ -618,12 +622,12 @@ namespace GalriVo.Geometry.Scenes
                 foreach (IShape lShape in lShapes)
                 {
                     IMaterial lShapeMaterial = lShape.Material;
-                    if (lShapeMaterial != null && lShapeMaterial.Handle != null) { lShapeMaterial.Unregister(this); }
+                    if (lShapeMaterial != null && lShapeMaterial.Handle != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes)) { lShapeMaterial.Unregister(this); }
                 }
                 foreach (IShape lShape in lShapes)
                 {
                     IMaterial lShapeMaterial = lShape.Material;
-                    if (lShapeMaterial != null)
+                    if (lShapeMaterial != null && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                     {
                         ITexture lTexture = lShapeMaterial.Texture;
                         if (lTexture != null && lTexture.Handle != null) { lTexture.Unregister(this); }
@@ -634,6 +638,7 @@ namespace GalriVo.Geometry.Scenes
             {
                 if (lAssembly.Handle != null) { lAssembly.Unregister(this); }
             }
+            if (inLogo.Handle != null) { inLogo.Unregister(this); }
             if (lShapes.Count > 0)
             {
                 foreach (IShape lShape in lShapes)
@@ -642,7 +647,7 @@ namespace GalriVo.Geometry.Scenes
                     {
                         Remove(shapeList, lShape, delegate (HashSet<IShape> a, SetModificationType b) { OnPropertyChanged(nameof(ShapeList), PropertyModifications.Content); }, nameof(ShapeList), inManageUndoRedo: inManageUndoRedo);
                         IMaterial lShapeMaterial = lShape.Material;
-                        if (lShapeMaterial != null && materialList.Contains(lShapeMaterial))
+                        if (lShapeMaterial != null && materialList.Contains(lShapeMaterial) && !IsMaterialUsedElsewhere(lShapeMaterial, lShapes))
                         {
                             Remove(materialList, lShapeMaterial, delegate (HashSet<IMaterial> a, SetModificationType b) { OnPropertyChanged(nameof(MaterialList), PropertyModifications.Appearance); }, nameof(MaterialList), inManageUndoRedo: inManageUndoRedo);
                             ITexture lTexture = lShapeMaterial.Texture;
