@@ -474,7 +474,7 @@ namespace GalriVo.Geometry.Scenes
             valueSize += inWriter.WriteByReferences("TextureList", this.textureList);
 
             // serialize spatial mapping results
-            valueSize += inWriter.WriteByReferences<ISpatialMappingResult>("SpatialMappingResultList", new HashSet<ISpatialMappingResult>(new SceneObjectReferenceEqualityComparer<ISpatialMappingResult>()));
+            valueSize += inWriter.WriteByReferences("SpatialMappingResultList", this.spatialMappingResultList);
 
 			// serialize the anchor
             valueSize += inWriter.WriteByReference("Anchor", anchor);
