@@ -200,11 +200,10 @@ namespace GalriVo.Geometry.Scenes {
         /// <summary>Get's the scene containing this joint's scene object, if it exists.</summary>
         public IScene GetSceneFromParent()
         {
-            // Assumes a parent exists: called on a root object, parent is null and the loop
-            // dereferences it. The top ancestor is returned only if it is an IScene, otherwise
-            // null.
+            // A root object has no parent and gets null. The top ancestor is returned only if it
+            // is an IScene, otherwise null.
             var parent = this.parent;
-            while (parent.Parent != null)
+            while (parent != null && parent.Parent != null)
             {
                 parent = parent.Parent;
             }
@@ -637,9 +636,9 @@ namespace GalriVo.Geometry.Scenes {
             this.parent = inSceneObject.parent != null && inInfos != null ?  inInfos.TryGetCopy(inSceneObject.parent) : inSceneObject.parent;
             if (parent != null)
                 parent.AddChildRaw(this);
-            // The children list is copied shallowly, so the copy lists the same child objects as
-            // the source.
-            this.children = inSceneObject.children == null ? null : new ObservableCollection<ISceneObject>(inSceneObject.children);
+            // The copy starts with no children; children copied along with it add themselves when
+            // their parent is mapped to this copy.
+            this.children = null;
             
             this.handle = null;
             this.layer = inSceneObject.layer;
@@ -865,21 +864,24 @@ namespace GalriVo.Geometry.Scenes {
         /// <summary>Remove a child in the scene scene object. Undo/redo not supported</summary>
         public bool RemoveChildRaw(ISceneObject inSceneObject)
         {
-            if (children == null)
-                return false;
-            int index = -1;
-            for (int i = children.Count - 1; i >= 0; --i)
+            lock (AddChildRawThreadLock)
             {
-                if (children[i] == inSceneObject)
+                if (children == null)
+                    return false;
+                int index = -1;
+                for (int i = children.Count - 1; i >= 0; --i)
                 {
-                    index = i;
-                    break;
+                    if (children[i] == inSceneObject)
+                    {
+                        index = i;
+                        break;
+                    }
                 }
+                if (index == -1)
+                    return false;
+                children.RemoveAt(index);
+                return true;
             }
-            if (index == -1)
-                return false;
-            children.RemoveAt(index);
-            return true;
         }
 
         #region Handle life cycle
