@@ -36,9 +36,8 @@ namespace GalriVo.Geometry.Scenes {
             return Equals(obj as SceneObjectIdentifier);
         }
         public override int GetHashCode() {
-            // Hashes by reference while Equals defers to the base comparison, so two equal
-            // identifiers can land in different hash buckets when used as dictionary keys.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashes through the base, matching Equals, which defers to the base comparison.
+            return base.GetHashCode();
         }
         [Preserve]
         private static IEnumerable<Type> GetKnownType() {
