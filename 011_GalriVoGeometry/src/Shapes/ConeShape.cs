@@ -32,6 +32,8 @@ namespace GalriVo.Geometry.Shapes
 		private const PropertyModifications RadiusPM = PropertyModifications.Shape;
 		private const PropertyModifications HeightPM = PropertyModifications.Shape;
 		private ConicalSurface surface;
+		private bool isDeserializing;
+		private double? deserializedHeight;
 
 		#endregion Fields
 
@@ -97,6 +99,7 @@ namespace GalriVo.Geometry.Shapes
 			{
 				// The old value passed for undo is the derived Height; the new value is turned
 				// into a semi-angle using the current radius.
+				if (isDeserializing) { deserializedHeight = value; return; }
 				this.SetValue(Height, value, v => { Surface.SemiAngle = SemiAngleFromHeight(Surface.Radius, v); OnPropertyChanged("Height", HeightPM); }, "Height", true);
 			}
 		}
@@ -114,6 +117,19 @@ namespace GalriVo.Geometry.Shapes
 		/// </summary>
 		private static double SemiAngleFromHeight(double inRadius, double inHeight)
 		{ return Math.Atan(0.5 * inRadius / inHeight); }
+
+		[OnDeserializing]
+		private void OnConeDeserializing(StreamingContext inContext)
+		{ isDeserializing = true; }
+
+		[OnDeserialized]
+		private void OnConeDeserialized(StreamingContext inContext)
+		{
+			isDeserializing = false;
+			if (deserializedHeight.HasValue)
+				Surface.SemiAngle = SemiAngleFromHeight(Surface.Radius, deserializedHeight.Value);
+			deserializedHeight = null;
+		}
 
 		#endregion Properties
 
