@@ -96,14 +96,12 @@ namespace GalriVo.Geometry.Shapes
                 if (this.outer == null)
                     yield break;
 
-                // Every mesh of the shell is returned with this solid's display frame rather than
-                // the frame the shell gave it, so the meshes are placed where this object is
-                // displayed.
-                Frame displayFrame = AbsoluteDisplayPositioningFrame;
+                // Every mesh of the shell is returned with the frame the shell gave it, so each
+                // mesh keeps its own placement.
                 foreach (Tuple<IReadableMeshF, Frame> row in outer.ReadableMeshes)
                 {
-                    // Only the mesh is kept from each pair; the shell's own frame is dropped.
-                    yield return new Tuple<IReadableMeshF, Frame>(row.Item1, displayFrame);
+                    // Each pair is kept whole, mesh and frame.
+                    yield return row;
                 }
             }
         }
