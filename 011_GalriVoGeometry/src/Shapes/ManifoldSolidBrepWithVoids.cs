@@ -231,11 +231,11 @@ namespace GalriVo.Geometry.Shapes
 
       bool changes = false;
 
-      // The other object's list instance is assigned directly, so both objects then share one
-      // list. The public setter records undo by default.
+      // A copy of the other object's list is assigned, so each object keeps its own list. The
+      // public setter records undo by default.
       if (EqualsExtension.ListReferenceEquals(this.voidList, otherManifoldSolidBrepWithVoids.voidList) == false)
       {
-        this.VoidList = otherManifoldSolidBrepWithVoids.voidList;
+        this.VoidList = otherManifoldSolidBrepWithVoids.voidList != null ? new List<OrientedClosedShape>(otherManifoldSolidBrepWithVoids.voidList) : null;
         changes = true;
       }
 
