@@ -127,8 +127,8 @@ namespace GalriVo.Geometry.Shapes
         	return string.Format("{0}=[{1}][{2}][{3}]", "PointInRenderingIdentifier", ownerIdentifier, renderingId, vertexId);
     	}
 	    /// <summary>
-	    /// Equality compares the owner, rendering and vertex values, but GetHashCode returns the
-	    /// identity hash, so two equal identifiers can hash differently.
+	    /// Equality compares the owner, rendering and vertex values, and GetHashCode combines the
+	    /// same values, so two equal identifiers hash alike.
 	    /// </summary>
 	    public override bool Equals(object obj)
 		{
@@ -136,7 +136,13 @@ namespace GalriVo.Geometry.Shapes
 		}
         public override int GetHashCode()
         {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            unchecked
+            {
+                int hash = ownerIdentifier.GetHashCode();
+                hash = hash * 31 + renderingId;
+                hash = hash * 31 + vertexId;
+                return hash;
+            }
         }
         
         #region IReferenceableIdentifier Members
