@@ -282,9 +282,8 @@ namespace GalriVo.Geometry.Shapes
 		/// <returns>The hash code.</returns>
 		public override int GetHashCode()
 		{
-			// The hash is based on object identity, so two references that are equal by the base
-			// comparison can still have different hash codes.
-			return RuntimeHelpers.GetHashCode(this);
+			// The hash comes from the base class, so it matches the base equality comparison.
+			return base.GetHashCode();
 		}
 
 		#endregion
