@@ -221,7 +221,7 @@ namespace GalriVo.Geometry.Shapes
 
 		/// <inheritdoc />
 		public override Range3D ComputeBox()
-			=> new Range3D( blockFrame.Po, blockFrame.Po + blockFrame.Vx * lengthX + blockFrame.Vy * lengthY + blockFrame.Vz * lengthZ );
+			=> new Range3D( 0.0, lengthX, 0.0, lengthY, 0.0, lengthZ ).ToAbsolute( blockFrame.Fr );
 
 		/// <inheritdoc />
 		public override void Unreference( bool inManageUndoRedo )

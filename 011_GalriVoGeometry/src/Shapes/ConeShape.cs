@@ -190,9 +190,9 @@ namespace GalriVo.Geometry.Shapes
 
 			Frame frame = surface.Frame.Fr;
 			double radius = surface.Radius;
-			// Box spans plus and minus radius along Vx and Vy from the origin and runs from the
+			// Box encloses plus and minus radius along Vx and Vy from the origin and runs from the
 			// origin up Height along Vz.
-			return new Range3D(frame.Po - frame.Vx * radius - frame.Vy * radius, frame.Po + frame.Vx * radius + frame.Vy * radius + frame.Vz * Height);
+			return new Range3D(-radius, radius, -radius, radius, 0.0, Height).ToAbsolute(frame);
 		}
 
 		public override void Unreference(bool inManageUndoRedo)

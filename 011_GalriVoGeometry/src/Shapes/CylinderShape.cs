@@ -231,10 +231,10 @@ namespace GalriVo.Geometry.Shapes
             }
             Frame f = surface.Frame.Fr;
             double rad = surface.Radius;
-            // The box spans plus and minus the radius along Vx and Vy, and from 0 to the height
-            // along Vz, so the frame origin is the centre of the base. With radius 10 and height
-            // 50 on the global frame, it runs from (-10,-10,0) to (10,10,50).
-            return new Range3D(f.Po - f.Vx * rad - f.Vy * rad, f.Po + f.Vx * rad + f.Vy * rad + f.Vz * height);
+            // The box encloses the corners of plus and minus the radius along Vx and Vy, and 0 to
+            // the height along Vz, so the frame origin is the centre of the base. With radius 10
+            // and height 50 on the global frame, it runs from (-10,-10,0) to (10,10,50).
+            return new Range3D(-rad, rad, -rad, rad, 0.0, height).ToAbsolute(f);
         }
 
         #endregion

@@ -303,10 +303,10 @@ namespace GalriVo.Geometry.Shapes
 		/// </summary>
 		public override Range3D ComputeBox()
 		{
-			// The box spans from the origin to the opposite corner Po + Vx*LX + Vy*LY. For
-			// example, axis-aligned vectors with lengths 2 and 3 give a box from Po to Po+(2,3,0).
+			// The box encloses the four corners Po + Vx*(0 or LX) + Vy*(0 or LY). For example,
+			// axis-aligned vectors with lengths 2 and 3 give a box from Po to Po+(2,3,0).
 			// quadFrame must not be null.
-			return new Range3D(quadFrame.Po, quadFrame.Po + quadFrame.Vx * lengthX + quadFrame.Vy * lengthY);
+			return new Range3D(0.0, lengthX, 0.0, lengthY, 0.0, 0.0).ToAbsolute(quadFrame.Fr);
 		}
 
 		#endregion

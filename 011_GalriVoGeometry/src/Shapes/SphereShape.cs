@@ -220,14 +220,17 @@ namespace GalriVo.Geometry.Shapes
             if(surface == null)
                 return Range3D.Empty;
 
-            // The box is the axis-aligned cube of half-size radius along the frame's axes. For
-            // example, with an identity frame at origin (1,2,3) and radius 2, it runs from
-            // (-1,0,1) to (3,4,5).
+            // The box is the cube of half-size radius along the world axes, centred on the frame
+            // origin. For example, with an identity frame at origin (1,2,3) and radius 2, it runs
+            // from (-1,0,1) to (3,4,5).
             GalriVo.Base.Geometry.Frame fr = surface.Frame.Fr;
             double radius = surface.Radius;
+            var diag = fr.Vx * ((fr.Vx.X + fr.Vx.Y + fr.Vx.Z) * radius)
+                + fr.Vy * ((fr.Vy.X + fr.Vy.Y + fr.Vy.Z) * radius)
+                + fr.Vz * ((fr.Vz.X + fr.Vz.Y + fr.Vz.Z) * radius);
             return new Range3D(
-                fr.Po - fr.Vx * radius - fr.Vy * radius - fr.Vz * radius,
-                fr.Po + fr.Vx * radius + fr.Vy * radius + fr.Vz * radius);
+                fr.Po - diag,
+                fr.Po + diag);
         }
 
         /// <summary>
