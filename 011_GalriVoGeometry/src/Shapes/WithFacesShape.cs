@@ -390,6 +390,8 @@ namespace GalriVo.Geometry.Shapes
         foreach (Edge edge in loop.GetEdges())
         {
           Curve curve = edge.GetCurve();
+          if (curve == null)
+            continue;
           double t = curve.FindParameterOfProjection(ptRef);
           Point ptProj = curve.GetPoint(t);
           double dCurveSqrDist = ptProj.GetSqrDistance(ptRef);
@@ -510,7 +512,7 @@ namespace GalriVo.Geometry.Shapes
         }
       }
       
-      if (container == null)
+      if (container == null || Math.Sqrt(dMinDist) > inDistance)
         return false;
 
       outReference = new EdgeReference(inOwner, face, boundContainer, container);
