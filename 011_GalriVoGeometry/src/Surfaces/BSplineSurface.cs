@@ -171,7 +171,7 @@ namespace GalriVo.Geometry.Surfaces {
                 double uclampfirstfree = this.UBs.Knots[ind];
                 int msu = this.UBs.GetMulti(ind);
                 if (msu < degree) {
-                    this.UBs.Knots.Insert(degree - msu, uclampfirstfree); // insert
+                    this.UBs.Knots.Insert(ind, uclampfirstfree); // insert
                 }
                 ind = this.UBs.Knots.Count - 1;
                 while (this.UBs.Knots[ind] != uclampfirstfree) {
@@ -937,7 +937,7 @@ namespace GalriVo.Geometry.Surfaces {
 
             for (int i = 0; i <= surface.UBs.Degree; i++) {
                 for (int j = 0; j <= surface.VBs.Degree; j++) {
-                    Point pt = surface.ctrlPointList[i][j].GetPoint();
+                    Point pt = surface.ctrlPointList[uIdegree + i][vJdegree + j].GetPoint();
 
                     if (pt.X < xm) {
                         xm = pt.X;
@@ -1954,7 +1954,7 @@ namespace GalriVo.Geometry.Surfaces {
                     double[] cwxk = data.cwx[k];
                     double[] cwyk = data.cwy[k];
                     double[] cwzk = data.cwz[k];
-                    for (int l = 0; l <= inDegree - k; l++) {
+                    for (int l = 0; l <= inDegree; l++) {
                         Vector grafkl = new(cwxk[l], cwyk[l], cwzk[l]);
 
                         // calcul Ck1l - sum(i=1,l,bi,0.Ck1l-i)
@@ -3001,9 +3001,8 @@ namespace GalriVo.Geometry.Surfaces {
         }
 
         public override Vector GetDerivative(Degree inUDegree, Degree inVDegree, double inU, double inV) {
-            // The derivative table is sized for the larger of the two orders. The entry read is
-            // valid only when the two orders together do not exceed that degree, since
-            // GetDerivatives fills only k + l ≤ degree.
+            // The derivative table is sized for the larger of the two orders. GetDerivatives fills
+            // every entry k, l ≤ degree, mixed orders included.
             int inDegree = Math.Max((int)inUDegree, (int)inVDegree);
             Vector[,] derivatives = new Vector[inDegree + 1, inDegree + 1];
             this.GetDerivatives(inDegree, inU, inV, out _, derivatives);
