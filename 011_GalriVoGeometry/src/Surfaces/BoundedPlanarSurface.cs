@@ -87,9 +87,8 @@ namespace GalriVo.Geometry.Surfaces
 
     public override Int32 GetHashCode()
     {
-      // Hash is per-instance identity, while Equals compares values, so two equal surfaces can
-      // hash differently; do not rely on them colliding in hashed collections.
-      return RuntimeHelpers.GetHashCode(this);
+      // Hash is derived from the range, which Equals compares, so equal surfaces hash the same.
+      return range.GetHashCode();
     }
 
     #endregion
