@@ -166,8 +166,8 @@ namespace GalriVo.Geometry.Surfaces
         private ConicalSurface(IReader inReader)
             : base(inReader)
         {
-            // This reader constructor reads the radius under the "Rad" key.
-            radius = inReader.ReadDouble("Rad");
+            // This reader constructor reads the radius under the same key that WriteRaw writes.
+            radius = inReader.ReadDouble(nameof(Radius));
             semiAngle = inReader.ReadDouble(nameof(SemiAngle));
         }
 
@@ -504,7 +504,7 @@ namespace GalriVo.Geometry.Surfaces
             // ∂/∂v, the first V derivative with no U derivative.
             if ((Degree.I == inVDegree) && (Degree.O == inUDegree))
             {
-                return (tanH * Math.Cos(inU)) * f.Vx + (Math.Sin(inU) * f.Vy) + new Vector((Vector) f.Vz);
+                return (tanH * Math.Cos(inU)) * f.Vx + (tanH * Math.Sin(inU)) * f.Vy + new Vector((Vector) f.Vz);
             }
             // The mixed derivative ∂²/∂u∂v is the tangent of the semi-angle times the unit U
             // direction.
