@@ -194,6 +194,8 @@ namespace GalriVo.Geometry.Surfaces
             // projecting at -2, 5 and 1 give the range [-2, 5].
             Range1D range = Range1D.Empty;
             Axis axis = GetRelativeAxis(inAxisType);
+            if (boundaries == null)
+                return new BoundedAxis(axis, Range1D.UnitCentered);
             // Outer boundaries are tried first because they enclose the face. Inner boundaries are
             // used only when no outer polyline gave a valid range.
             for (int i = 0; i < boundaries.Count; i++)
