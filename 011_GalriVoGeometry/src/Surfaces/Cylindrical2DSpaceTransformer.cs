@@ -38,6 +38,7 @@ namespace GalriVo.Geometry.Surfaces
             var inVector = (Vector)frame.Vx;
             var inVector2 = (Vector)frame.Vy;
             var inVector3 = (Vector)frame.Vz;
+            shift = double.MinValue;
             // First pass finds how far below the apex (height -radius) any point goes, so every
             // scaled radius stays positive.
             for (var i = 0; i < inPolylines.Count; ++i)
