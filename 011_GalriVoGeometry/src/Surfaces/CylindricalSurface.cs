@@ -73,9 +73,9 @@ namespace GalriVo.Geometry.Surfaces
 
         public override int GetHashCode()
         {
-            // Hash is per instance while Equals compares radius within a tolerance, so two equal
-            // surfaces can hash differently and land in different buckets.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // Equals compares radius within a tolerance, so the hash is the same for every
+            // cylinder to keep equal surfaces in the same bucket.
+            return CylindricalSurface.TypeIdentifier.GetHashCode();
         }
 
         public override bool ApplyUnits(GalriVo.Base.Parameters.Units.UnitsConfiguration inConfiguration)
@@ -291,8 +291,8 @@ namespace GalriVo.Geometry.Surfaces
         {
             // Chord-type deviation for the angular tolerance; the linear tolerance is only ever
             // lowered, never raised.
-            double delta = Math.Sin(ioAngularTolerance);
-            double norm = this.Radius - Math.Cos(ioAngularTolerance);
+            double delta = this.Radius * Math.Sin(ioAngularTolerance);
+            double norm = this.Radius - this.Radius * Math.Cos(ioAngularTolerance);
             double toleranceToApply = Math.Sqrt(delta * delta + norm * norm);
             ioLinearTolerance = Math.Min(toleranceToApply, ioLinearTolerance);
         }
