@@ -269,11 +269,10 @@ namespace GalriVo.Geometry.Faces
             IWithFacesShape owner;
             if ( inDocument.TryGetByIdentifier( OwnerIdentifier, out owner ) == true )
             {
-                // Succeeds as soon as the owner is found, even if GetFace yields null for this
-                // index; the caller then gets true with a null result, unlike TryCreateReference
-                // which fails in that case.
+                // Succeeds only if GetFace yields a face for this index, as TryCreateReference
+                // does.
                 outReferenceable = owner.GetFace( id );
-                return true;
+                return outReferenceable != null;
             }
 
             outReferenceable = null;
