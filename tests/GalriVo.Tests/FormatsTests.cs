@@ -421,6 +421,19 @@ namespace GalriVo.Tests
             Assert.True(cloud.GetOrCreateRendering(new GalriVo.Geometry.Meshes.Writers.RenderingMeshFWriter(), meshParameters));
         }
 
+        [Fact]
+        public async System.Threading.Tasks.Task ProgramImportsAFlatPointCloudSplitIntoChunks()
+        {
+            // Four points in the plane z = 0, 2.5 apart on X and Y: the import splits the cloud into chunks
+            // of at most 1, one for each corner, though the cloud has no thickness on Z.
+            var ply = WithProgramMappers(() => Read(BinaryPlyPoints(new[] { (0f, 0f, 0f, (byte)1, (byte)2, (byte)3), (2.5f, 0f, 0f, (byte)1, (byte)2, (byte)3), (0f, 2.5f, 0f, (byte)1, (byte)2, (byte)3), (2.5f, 2.5f, 0f, (byte)1, (byte)2, (byte)3) }), ".ply"));
+            var (document, _) = await ReadFileSteps.ImportAsync(ply, "flat.ply", 0.001);
+
+            var cloud = Assert.IsType<GalriVo.Geometry.Clouds.PointsCloud>(Assert.Single(document.Scene.ShapeList));
+            Assert.Equal(4, cloud.Renderings.Length);
+            Assert.All(cloud.Renderings, r => Assert.Equal(1, r.Mesh.VertexesCount));
+        }
+
         #endregion
 
         #region OBJ
