@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Collections.Generic ;
 

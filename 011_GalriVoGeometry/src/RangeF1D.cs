@@ -13,7 +13,6 @@ namespace GalriVo.Geometry
     using System.Diagnostics;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
-    using System.Runtime.CompilerServices;
     using System.Runtime.Serialization;
     using System.Text;
 

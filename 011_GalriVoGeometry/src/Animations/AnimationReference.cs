@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Geometry.Properties;

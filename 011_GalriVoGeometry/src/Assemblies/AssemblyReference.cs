@@ -12,7 +12,6 @@ using GalriVo.Geometry.Scenes;
 using GalriVo.Base.Geometry;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Text;
 

@@ -5,7 +5,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 using GalriVo.Base.Attributes;

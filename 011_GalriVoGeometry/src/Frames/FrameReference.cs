@@ -11,7 +11,6 @@ namespace GalriVo.Geometry.Frames {
 	using GalriVo.Geometry.Scenes;
 	using System;
 	using System.Collections.Generic;
-	using System.Runtime.CompilerServices;
 	using System.Runtime.Serialization;
 
 	/// <summary>

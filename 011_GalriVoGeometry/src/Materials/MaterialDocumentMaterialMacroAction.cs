@@ -6,7 +6,6 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace GalriVo.Geometry.Materials

@@ -5,7 +5,6 @@ using GalriVo.Base.Parameters;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using System.Collections;
-using System.Runtime.CompilerServices;
 
 namespace GalriVo.Geometry.Materials
 {

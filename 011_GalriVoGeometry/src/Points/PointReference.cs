@@ -10,7 +10,6 @@ using GalriVo.Geometry.Providers;
 using GalriVo.Geometry.Scenes;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace GalriVo.Geometry.Points {

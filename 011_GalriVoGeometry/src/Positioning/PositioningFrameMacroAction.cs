@@ -14,7 +14,6 @@ using GalriVo.Geometry.Mechanisms;
 using GalriVo.Geometry.Constraints;
 using GalriVo.Geometry.Macros;
 using GalriVo.Geometry.Scenes;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace GalriVo.Geometry.Positioning

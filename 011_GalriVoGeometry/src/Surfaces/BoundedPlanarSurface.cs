@@ -9,7 +9,6 @@ using GalriVo.Base.UndoRedo;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace GalriVo.Geometry.Surfaces

@@ -4,7 +4,6 @@ using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 
 namespace GalriVo.Geometry.Kinematics.Joints
