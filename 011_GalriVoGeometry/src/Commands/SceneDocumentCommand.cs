@@ -57,10 +57,8 @@ namespace GalriVo.Geometry.Commands
 			// The handler is subscribed on the shared store and never removed here, so the store
 			// keeps every command instance alive.
 			DocumentsStore.Current.CurrentDocumentChanged += OnCurrentDocumentChanged;
-			ISceneDocument currentDocument = DocumentsStore.Current.CurrentDocument as ISceneDocument;
-			if (currentDocument != null && currentDocument.Scene != null)
-				((INotifyPropertyChanged)currentDocument.Scene).PropertyChanged += OnScenePropertyChanged;
-			Evaluate();
+			// Observes the current scene and evaluates, as a document change does.
+			OnCurrentDocumentChanged(this, new CurrentDocumentChangedEventArgs(null, DocumentsStore.Current.CurrentDocument));
 		}
 
 		public SceneDocumentCommand(SceneDocumentCommand inSceneDocumentCommand)
@@ -72,10 +70,8 @@ namespace GalriVo.Geometry.Commands
 			NumberOfAssembliesRequiredInScene = inSceneDocumentCommand.NumberOfAssembliesRequiredInScene;
 			NumberOfShapesRequiredInScene = inSceneDocumentCommand.NumberOfShapesRequiredInScene;
 			DocumentsStore.Current.CurrentDocumentChanged += OnCurrentDocumentChanged;
-			ISceneDocument currentDocument = DocumentsStore.Current.CurrentDocument as ISceneDocument;
-			if (currentDocument != null && currentDocument.Scene != null)
-				((INotifyPropertyChanged)currentDocument.Scene).PropertyChanged += OnScenePropertyChanged;
-			Evaluate();
+			// Observes the current scene and evaluates, as a document change does.
+			OnCurrentDocumentChanged(this, new CurrentDocumentChangedEventArgs(null, DocumentsStore.Current.CurrentDocument));
 		}
 
 		#endregion

@@ -393,7 +393,6 @@ namespace GalriVo.Geometry.Logos
         private RangeF2D GetShapesRange()
         {
             RangeF2D shapesRange = RangeF2D.Empty;
-            bool isFirstRange = true;
 
             for (int shapeIndex = 0; shapeIndex < ShapesCount; shapeIndex++)
             {
@@ -403,13 +402,8 @@ namespace GalriVo.Geometry.Logos
                 for (int renderingIndex = 0; renderingIndex < shape.Renderings.Length; renderingIndex++)
                 {
                     Rendering rendering = shape.Renderings[renderingIndex];
-                    if (isFirstRange)
-                    {
-                        shapesRange = rendering.Mesh.ComputeUV2Range();
-                        isFirstRange = false;
-                    }
-                    else
-                        shapesRange.Unite(rendering.Mesh.ComputeUV2Range());
+                    // Uniting Empty with the first range copies it.
+                    shapesRange.Unite(rendering.Mesh.ComputeUV2Range());
                 }
             }
             return shapesRange;
@@ -418,7 +412,6 @@ namespace GalriVo.Geometry.Logos
         private RangeF2D GetShapesUV3Range()
         {
             RangeF2D range = RangeF2D.Empty;
-            bool isFirstRange = true;
             for (int shapeIndex = 0; shapeIndex < ShapesCount; shapeIndex++)
             {
                 IShape shape = GetShape(shapeIndex);
@@ -427,13 +420,8 @@ namespace GalriVo.Geometry.Logos
                 for (int renderingIndex = 0; renderingIndex < shape.Renderings.Length; renderingIndex++)
                 {
                     Rendering rendering = shape.Renderings[renderingIndex];
-                    if (isFirstRange)
-                    {
-                        range = rendering.Mesh.ComputeUV3Range();
-                        isFirstRange = false;
-                    }
-                    else
-                        range.Unite(rendering.Mesh.ComputeUV3Range());
+                    // Uniting Empty with the first range copies it.
+                    range.Unite(rendering.Mesh.ComputeUV3Range());
                 }
             }
             return range;

@@ -225,9 +225,7 @@ namespace GalriVo.Geometry.Shapes
             // from (-1,0,1) to (3,4,5).
             GalriVo.Base.Geometry.Frame fr = surface.Frame.Fr;
             double radius = surface.Radius;
-            var diag = fr.Vx * ((fr.Vx.X + fr.Vx.Y + fr.Vx.Z) * radius)
-                + fr.Vy * ((fr.Vy.X + fr.Vy.Y + fr.Vy.Z) * radius)
-                + fr.Vz * ((fr.Vz.X + fr.Vz.Y + fr.Vz.Z) * radius);
+            var diag = new Vector(radius, radius, radius);
             return new Range3D(
                 fr.Po - diag,
                 fr.Po + diag);

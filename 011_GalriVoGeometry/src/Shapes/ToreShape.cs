@@ -269,14 +269,9 @@ namespace GalriVo.Geometry.Shapes
             double rad2 = surface.MinorRadius;
             // The box always covers the full ring whatever the start and end angles are: plus and
             // minus (major + minor) in the frame plane and plus and minus minor along Vz. With
-            // radii 20 and 5 this is ±25 along Vx and Vy and ±5 along Vz, projected onto the
-            // global axes.
+            // radii 20 and 5 this is ±25 along Vx and Vy and ±5 along Vz, taken to the global axes.
             double r = rad1 + rad2;
-            Vector v = new Vector(
-                (Math.Abs(f.Vx.X) + Math.Abs(f.Vy.X)) * r + Math.Abs(f.Vz.X) * rad2,
-                (Math.Abs(f.Vx.Y) + Math.Abs(f.Vy.Y)) * r + Math.Abs(f.Vz.Y) * rad2,
-                (Math.Abs(f.Vx.Z) + Math.Abs(f.Vy.Z)) * r + Math.Abs(f.Vz.Z) * rad2);
-            return new Range3D(f.Po - v, f.Po + v);
+            return new Range3D(-r, r, -r, r, -rad2, rad2).ToAbsolute(f);
         }
 
         #endregion

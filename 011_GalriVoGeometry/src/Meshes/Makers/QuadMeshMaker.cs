@@ -222,11 +222,9 @@ namespace GalriVo.Geometry.Meshes.Makers
                 RangeF3D aBox = new RangeF3D(
                     aQuadFramePo,
                     aQuadFramePo + (aQuadFrameX * aLengthX) + (aQuadFrameY * aLengthY));
-                RangeF3D aOtherDiagonal = new RangeF3D(
+                aBox.Unite(new RangeF3D(
                     aQuadFramePo + (aQuadFrameX * aLengthX),
-                    aQuadFramePo + (aQuadFrameY * aLengthY));
-                aBox.Extend(aOtherDiagonal.Min);
-                aBox.Extend(aOtherDiagonal.Max);
+                    aQuadFramePo + (aQuadFrameY * aLengthY)));
                 inWriter.SetMeshBox(0, aBox);
 
                 return true;
