@@ -329,14 +329,7 @@ namespace GalriVo.Geometry.Meshes.Makers
                 double dxMax = Math.Max(0, xdir.X * length) + Math.Max(0, ydir.X * depth) + Math.Max(0, zdir.X * height);
                 double dyMax = Math.Max(0, xdir.Y * length) + Math.Max(0, ydir.Y * depth) + Math.Max(0, zdir.Y * height);
                 double dzMax = Math.Max(0, xdir.Z * length) + Math.Max(0, ydir.Z * depth) + Math.Max(0, zdir.Z * height);
-                // The frame axes are orthonormal, so a world offset is rebuilt from its projections on them
-                var boxMin = position + xdir * (dxMin * xdir.X + dyMin * xdir.Y + dzMin * xdir.Z)
-                                      + ydir * (dxMin * ydir.X + dyMin * ydir.Y + dzMin * ydir.Z)
-                                      + zdir * (dxMin * zdir.X + dyMin * zdir.Y + dzMin * zdir.Z);
-                var boxMax = position + xdir * (dxMax * xdir.X + dyMax * xdir.Y + dzMax * xdir.Z)
-                                      + ydir * (dxMax * ydir.X + dyMax * ydir.Y + dzMax * ydir.Z)
-                                      + zdir * (dxMax * zdir.X + dyMax * zdir.Y + dzMax * zdir.Z);
-                inWriter.SetMeshBox(0, new RangeF3D(boxMin, boxMax));
+                inWriter.SetMeshBox(0, new RangeF3D(position + new Vector(dxMin, dyMin, dzMin), position + new Vector(dxMax, dyMax, dzMax)));
                 return true;
             }
             catch (Exception e)
