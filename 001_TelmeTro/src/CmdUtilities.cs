@@ -62,7 +62,7 @@ namespace TelmeTro
             string displayName = Properties.Resources.WindowsService_DisplayName;
             string description = Properties.Resources.WindowsService_Description;
 
-            inStringBuilder.Append(" sc.exe stop \"TelmeTro\"");
+            inStringBuilder.Append(" net stop \"TelmeTro\"");
             inStringBuilder.Append(" & sc.exe delete \"TelmeTro\"");
             inStringBuilder.Append(" & netsh advfirewall firewall delete rule name=\"TelmeTro\"");
             inStringBuilder.Append(" & mkdir \"" + tarangetDir + "\"");
@@ -104,7 +104,7 @@ namespace TelmeTro
             string displayName = Properties.Resources.UpdaterService_DisplayName;
             string description = Properties.Resources.UpdaterService_Description;
 
-            inStringBuilder.Append(" sc.exe stop \"GalriVoUpdater\"");
+            inStringBuilder.Append(" net stop \"GalriVoUpdater\"");
             inStringBuilder.Append(" & sc.exe delete \"GalriVoUpdater\"");
             inStringBuilder.Append(" & mkdir \"" + tarangetDir + "\"");
             inStringBuilder.Append(" & xcopy /E /K /H /I /Y /Q /R \"" + fileDir + "\" \"" + tarangetDir + "\"");
@@ -175,7 +175,7 @@ namespace TelmeTro
             string programW6432 = Environment.ExpandEnvironmentVariables("%ProgramW6432%");
             string tarangetDir = Path.Combine(programW6432, "ObneRix", "TelmeTro");
 
-            inStringBuilder.Append(" sc.exe stop \"TelmeTro\"");
+            inStringBuilder.Append(" net stop \"TelmeTro\"");
             inStringBuilder.Append(" & xcopy /E /K /H /I /Y /Q /R \"" + fileDir + "\" \"" + tarangetDir + "\"");
             inStringBuilder.Append(" && sc.exe start \"TelmeTro\"");
         }
