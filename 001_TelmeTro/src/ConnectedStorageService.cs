@@ -499,6 +499,7 @@ namespace TelmeTro
 
       try
       {
+        responseStream = new SerializedStreamWriter(responseStream);
         progressProvider = new GrpcProgressProvider(responseStream);
 
         await responseStream.WriteAsync(new ReadFileReply
@@ -1336,6 +1337,36 @@ namespace TelmeTro
     #endregion
 
     #region private methods
+    private sealed class SerializedStreamWriter : IServerStreamWriter<ReadFileReply>
+    {
+      private readonly IServerStreamWriter<ReadFileReply> inner;
+      private readonly SemaphoreSlim gate = new SemaphoreSlim(1, 1);
+
+      public SerializedStreamWriter(IServerStreamWriter<ReadFileReply> inInner)
+      {
+        inner = inInner;
+      }
+
+      public WriteOptions WriteOptions
+      {
+        get => inner.WriteOptions;
+        set => inner.WriteOptions = value;
+      }
+
+      public async Task WriteAsync(ReadFileReply message)
+      {
+        await gate.WaitAsync().ConfigureAwait(false);
+        try
+        {
+          await inner.WriteAsync(message).ConfigureAwait(false);
+        }
+        finally
+        {
+          gate.Release();
+        }
+      }
+    }
+
     private static bool IsInsideDirectory(string inBaseDirectory, string inPath)
     {
       string baseDirectory = Path.GetFullPath(string.IsNullOrEmpty(inBaseDirectory) ? "." : inBaseDirectory)
