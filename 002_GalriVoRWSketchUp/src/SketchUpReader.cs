@@ -1019,13 +1019,11 @@ namespace GalriVo.RW.SketchUp
             var newShapeSubAssemblyItem = ReadFaces(inFile, entities, cumulatedTransform, materials, inMaterial, inMustTransformMesh, inMeshTransform);
             if (newShapeSubAssemblyItem != null)
             {
-               inFile.Items.Add(newShapeSubAssemblyItem);
                newShapeSubAssemblyItem.SetUserNameRaw(compDefName);
                inParentAssembly.AddAssemblyRaw(newShapeSubAssemblyItem);
                // Definitions are keyed by GUID. Adding the same GUID twice throws, so a definition
                // is read unbaked only when the caller has not found it in the dictionary.
                if (inMustTransformMesh == false) { inComponentDefinitions.Add(compDefUUID, newShapeSubAssemblyItem); }
-               inParentAssembly.AddAssemblyRaw(newShapeSubAssemblyItem);
             }
          }
          else
@@ -1225,7 +1223,6 @@ namespace GalriVo.RW.SketchUp
                                                       cumulatedTransform * t, materials, mat, mustTransform, inMeshTransform * t);
                   if (newCompositesubItem != null)
                   {
-                     inFile.Items.Add(newCompositesubItem);
                      newCompositesubItem.SetUserNameRaw(groupName);
                      if (mustTransform == false)
                      {
@@ -1245,7 +1242,7 @@ namespace GalriVo.RW.SketchUp
                   }
                   inParentAssembly.AddAssemblyRaw(newSubItem);
                   ReadEntities(inFile, entitiesRef, cumulatedTransform * t, newSubItem,
-                               inComponentDefinitions, assemblyOccurrenceByComponentId, materials, mat, mustTransform, inMeshTransform * t);
+                               inComponentDefinitions, assemblyOccurrenceByComponentId, materials, mat, mustTransform, mustTransform ? inMeshTransform * t : Transformation.Identity);
                }
             }
          }
