@@ -82,7 +82,7 @@ public class ConnectedStorageClient
                 }
 
                 IStorageConnectorConfiguration? newDestStorageConnectorConfiguration = null;
-                switch (storageConnectorConfiguration.DerivedStorageConnectorConfiguration.ItemTypeCase)
+                switch (storageConnectorConfiguration.DerivedStorageConnectorConfiguration?.ItemTypeCase ?? GrpcClassReferences.ItemTypeOneofCase.None)
                 {
                     // An entry with no connector type is skipped.
                     case GrpcClassReferences.ItemTypeOneofCase.None:
