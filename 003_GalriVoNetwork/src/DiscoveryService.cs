@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace GalriVo.Network;
@@ -20,7 +21,8 @@ public sealed class DiscoveryService
     private readonly int repositoryPort;
     private readonly int meetingServerPort;
     private Task? task;
-    private bool isRunning = true;
+    private volatile bool isRunning = true;
+    private CancellationTokenSource? cts;
 
     public DiscoveryService(int inRepositoryPort, int inMeetingServerPort)
     {
@@ -41,6 +43,8 @@ public sealed class DiscoveryService
     public void Run()
     {
         isRunning = true;
+        cts = new CancellationTokenSource();
+        var token = cts.Token;
         task = Task.Run(async () =>
         {
             try
@@ -49,11 +53,11 @@ public sealed class DiscoveryService
                 // loop silently.
                 using var udp = new UdpClient(discoveryPort);
 
-                // isRunning is checked only after a packet arrives, so Stop waits until the next
-                // datagram is received.
+                // Stop cancels the pending receive, so the loop ends without waiting for another
+                // datagram.
                 while (isRunning)
                 {
-                    var result = await udp.ReceiveAsync();
+                    var result = await udp.ReceiveAsync(token);
                     var message = Encoding.UTF8.GetString(result.Buffer);
 
                     // Only an exact match is answered, and other traffic is ignored.
@@ -75,6 +79,7 @@ public sealed class DiscoveryService
     public void Stop()
     {
         isRunning = false;
+        cts?.Cancel();
         // Throws if Run was never called, because task is null.
         Task.WaitAll(task!);
     }
