@@ -20,10 +20,10 @@ namespace GalriVo.Network.Mettings
         }
 
         /// <summary>
-        /// The hash uses the peer's own hash rather than the endpoint, so peers equal by endpoint
-        /// may hash differently.
+        /// The hash uses the endpoint, so peers equal by endpoint
+        /// hash the same.
         /// </summary>
-        public override int GetHashCode(NetPeer obj) => obj.GetHashCode();
+        public override int GetHashCode(NetPeer obj) => System.HashCode.Combine(obj.Address, obj.Port);
     }
 
     public static class NetPeerEqualityComparerExt
