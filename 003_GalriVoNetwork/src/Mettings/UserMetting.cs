@@ -103,7 +103,7 @@ namespace GalriVo.Network.Mettings
 			return EqualityComparer<NetPeer>.Default.Equals(peer, other.peer);
 		}
 
-		public override int GetHashCode() => base.GetHashCode();
+		public override int GetHashCode() => EqualityComparer<NetPeer>.Default.GetHashCode(peer);
 
 		public static bool operator ==(UserMetting a, UserMetting b)
 		{
