@@ -69,8 +69,8 @@ namespace GalriVo.Network {
 		/// Wraps the caller's buffer without copying it, and the counter only advances after the
 		/// write completes.
 		/// </summary>
-		public async override void Write(Byte[] buffer, Int32 offset, Int32 count) {
-			await this.stream.WriteAsync(new WriteFileRequest { Data = new WriteFileData() { Buffer = UnsafeByteOperations.UnsafeWrap(new ReadOnlyMemory<Byte>(buffer, offset, count)) } });
+		public override void Write(Byte[] buffer, Int32 offset, Int32 count) {
+			this.stream.WriteAsync(new WriteFileRequest { Data = new WriteFileData() { Buffer = UnsafeByteOperations.UnsafeWrap(new ReadOnlyMemory<Byte>(buffer, offset, count)) } }).GetAwaiter().GetResult();
 			this.progress += count;
 		}
 
@@ -78,10 +78,12 @@ namespace GalriVo.Network {
 		/// Order matters: the end message with the total byte count, then completing the request
 		/// stream, then awaiting the server reply.
 		/// </summary>
-		protected async override void Dispose(Boolean disposing) {
-			await this.stream.WriteAsync(new WriteFileRequest { End = new WriteFileEnd() { BytesSended = this.progress } });
-			await this.stream.CompleteAsync();
-			WriteFileReply lReply = await this.reply.ResponseAsync;
+		protected override void Dispose(Boolean disposing) {
+			if (this.stream == null) { return; }
+			this.stream.WriteAsync(new WriteFileRequest { End = new WriteFileEnd() { BytesSended = this.progress } }).GetAwaiter().GetResult();
+			this.stream.CompleteAsync().GetAwaiter().GetResult();
+			this.stream = null;
+			WriteFileReply lReply = this.reply.ResponseAsync.GetAwaiter().GetResult();
 			LogHelper.Log("NetworkStorageFileStream", (lReply.Ret) ? "Dispose OK" : "Dispose ERROR", 
 				(lReply.Ret) ? LogType.Debug : LogType.Error);
 
