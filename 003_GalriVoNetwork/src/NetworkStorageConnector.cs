@@ -1786,7 +1786,8 @@ namespace GalriVo.Network
                 AppContext.SetSwitch("System.Net.Http.SocketsHttpHandler.Http2UnencryptedSupport", true);
             }
             AppContext.SetSwitch("System.Net.Http.SocketsHttpHandler.Http2Support", true);
-            string hostAddress = ResolveAddress(host).ToString();
+            string resolvedAddress = ResolveAddress(host).ToString();
+            string hostAddress = useHttps ? host : resolvedAddress;
             var outChannel = GrpcChannel.ForAddress(String.Format("{0}://{1}:{2}", scheme, hostAddress, port), new GrpcChannelOptions
             {
                 // The server's Kestrel speaks HTTP/1.1 only: gRPC-Web over HTTP/2 is refused (HTTP_1_1_REQUIRED).

@@ -72,9 +72,9 @@ namespace GalriVo.Network.Repositories
 
         public bool UploadFile(string inRemotePath, Stream inFileStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
         {
-            // Blocks on the async upload. ConfigureAwait(false) lets the continuations avoid the
+            // Blocks on the async upload. Running it on the thread pool lets the continuations avoid the
             // caller's synchronization context, which would deadlock a UI thread that waits here.
-            return UploadFileAsync(inRemotePath, inFileStream, inCancellationToken, inProgress).ConfigureAwait(false).GetAwaiter().GetResult();
+            return Task.Run(() => UploadFileAsync(inRemotePath, inFileStream, inCancellationToken, inProgress)).GetAwaiter().GetResult();
         }
 
         public async Task<bool> UploadFileAsync(string inRemotePath, Stream inFileStream, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
@@ -85,7 +85,7 @@ namespace GalriVo.Network.Repositories
                 // percent; a 5 MiB stream gives 52428.8, and 2 MiB sent reports 40. With an empty
                 // stream this is zero, but the loop never runs, so no division happens.
                 double progressEnd = inFileStream.Length / 100.0d;
-                int progress = 0;
+                long progress = 0;
                 int lastProgress = 0;
 
                 // Go to the begining of the stream
@@ -170,7 +170,7 @@ namespace GalriVo.Network.Repositories
 
         public bool UploadFile(string inRemotePath, byte[] inBytes, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
         {
-            return UploadFileAsync(inRemotePath, inBytes, inCancellationToken, inProgress).ConfigureAwait(false).GetAwaiter().GetResult();
+            return Task.Run(() => UploadFileAsync(inRemotePath, inBytes, inCancellationToken, inProgress)).GetAwaiter().GetResult();
         }
 
         public async Task<bool> UploadFileAsync(string inRemotePath, byte[] inBytes, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
@@ -615,9 +615,10 @@ namespace GalriVo.Network.Repositories
             // Activate http/2 protocol
             AppContext.SetSwitch("System.Net.Http.SocketsHttpHandler.Http2Support", true);
 
-            // The host name is replaced by its resolved IP address, so the HTTPS certificate is
-            // validated against that IP address rather than against the name.
-            string hostStr = ResolveAddress(inHost).ToString();
+            // The host is always resolved, so an unknown host fails here. Over HTTPS the name is
+            // kept so the certificate is validated against it; otherwise the resolved IP is used.
+            string resolvedStr = ResolveAddress(inHost).ToString();
+            string hostStr = inUseHttps ? inHost : resolvedStr;
             var channel = GrpcChannel.ForAddress($"{scheme}://{hostStr}:{inPort}", new GrpcChannelOptions
             {
                 // The server's Kestrel speaks HTTP/1.1 only: gRPC-Web over HTTP/2 is refused (HTTP_1_1_REQUIRED).
