@@ -151,9 +151,9 @@ namespace GalriVo.RW.Catia3dXml
 
         public virtual object InstanciateAndReadItemFrom(ZipArchive inArchive, Catia3dXmlFile inFile, ICatia3dXmlBinder inBinder, object inItemFrom)
         {
-            // The syntax passed to Instanciate is the binder's type name rather than the source
-            // item's, so overrides of Instanciate see that name.
-            string syntax = inBinder.GetType().Name;
+            // The syntax passed to Instanciate is this mapper's own syntax, so overrides of
+            // Instanciate see that name.
+            string syntax = GetSyntax();
             TItem item = Instanciate(syntax);
             ReadItemFrom(inArchive, inFile, item, inBinder, inItemFrom, false);
 
