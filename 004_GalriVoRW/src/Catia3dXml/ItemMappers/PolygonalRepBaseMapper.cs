@@ -93,12 +93,13 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 								{
 									List<int> tempsIds = new List<int>();
 									ReadFace(inReader, currentLodIndex, accuracy, tempsIds);
+									bool isEmptyFace = inReader.IsEmptyElement;
 
 									faceId++;
 									bool haveColor = false;
 									double red = 0, green = 0, blue = 0, alpha = 0;
 
-									while (inReader.Read())
+									while (isEmptyFace == false && inReader.Read())
 									{
 										if (inReader.NodeType == XmlNodeType.EndElement)
 										{
