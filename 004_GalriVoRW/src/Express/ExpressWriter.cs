@@ -144,7 +144,7 @@ namespace GalriVo.RW.Express {
     }
 
     public Syntax GetDateTimeSyntax( DateTime inValue ) {
-      return new StringSyntax( inValue.ToString( CultureInfo.InvariantCulture ) );
+      return new StringSyntax( inValue.ToString( "s", CultureInfo.InvariantCulture ) );
     }
 
     public Syntax GetOptionalDateTimeSyntax( DateTime? inValue ) {
