@@ -135,8 +135,7 @@ namespace GalriVo.RW.Express
 
         /// <summary>
         /// The lock-free lookup handles the common case. Two threads adding the same new keyword
-        /// may both take the lock; the second TryAdd fails, but it still uses up an id and returns
-        /// an id that has no mapping in idByKeyword.
+        /// may both take the lock; the second finds the keyword already added and returns its id.
         /// </summary>
         internal ushort GetKeywordId(string inKeyword)
         {
@@ -144,6 +143,8 @@ namespace GalriVo.RW.Express
                 return result;
             lock (this)
             {
+                if (idByKeyword.TryGetValue(inKeyword, out result))
+                    return result;
                 // With ushort ids, more than 65536 keywords would wrap around to ids already in
                 // use.
                 result = lastKeywordId++;
