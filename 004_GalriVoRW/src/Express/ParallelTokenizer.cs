@@ -489,6 +489,7 @@ namespace GalriVo.RW.Express
                     if (currentApos && lastApos)
                     {
                         inEscape = !inEscape;
+                        lastApos = false;
                         valueChars[valueIndex] = character;
                         valueIndex++;
 
@@ -522,6 +523,7 @@ namespace GalriVo.RW.Express
                     }
                     else if (backslashMode)
                     {
+                        backslashMode = false;
                         valueChars[valueIndex] = character;
                         valueIndex++;
 
@@ -556,11 +558,17 @@ namespace GalriVo.RW.Express
                 {
                     var id = TakeWhileIsDigit();
 
-                    var dbId = parallelTokenizer.lastDbId;
-                    // GetOrAdd returns dbId only when this call added the entry, so the counter
-                    // moves on only for new names.
-                    if (parallelTokenizer.dbIdByExpressId.GetOrAdd(id, dbId) == dbId)
-                        Interlocked.Increment(ref parallelTokenizer.lastDbId);
+                    int dbId;
+                    // The lookup and the counter update happen under one lock, so the counter
+                    // moves on only for new names and known names keep their stored id.
+                    lock (parallelTokenizer.dbIdByExpressId)
+                    {
+                        if (!parallelTokenizer.dbIdByExpressId.TryGetValue(id, out dbId))
+                        {
+                            dbId = parallelTokenizer.lastDbId++;
+                            parallelTokenizer.dbIdByExpressId[id] = dbId;
+                        }
+                    }
 
                     // Names that overflow int keep their text in a StringEntityInstanceToken.
                     if (int.TryParse(id, out var numId))
@@ -589,13 +597,13 @@ namespace GalriVo.RW.Express
                 if (IsDigit(character))
                 {
                     var id = TakeWhileIsDigit();
-                    return new ConstantValueToken(id);
+                    return new InstanceValueToken(int.Parse(id));
                 }
 
                 if (IsUpper(character))
                 {
                     var value = TakeWhileIsUpperOrDigit();
-                    return new InstanceValueToken(int.Parse(value));
+                    return new ConstantValueToken(value);
                 }
 
                 throw new ExpressReadException("Expected constant value or instance value");
@@ -748,7 +756,7 @@ namespace GalriVo.RW.Express
             // so every chunk has been tokenized before merging.
             while (!reader.EndOfStream || runningTaskNumber > 0 || chunks.Count > 0)
             {
-                if (errors > 0)
+                if (errors > 0 || inCancellationToken.IsCancellationRequested)
                     return null;
 
                 if (chunks.Count <= maxChunks || runningTaskNumber < maxTasks)
@@ -793,6 +801,9 @@ namespace GalriVo.RW.Express
                     }
                 }
             }
+
+            if (errors > 0)
+                return null;
 
             // Sorting chunks' tokens. First, I put startLines in a list...
             var sortedKeys = new List<int>(dic.Count);
