@@ -689,6 +689,7 @@ public class Tokenizer : ITokenizer, IDisposable
             if (isApostrophe && lastCharWasApostrophe)
             {
                 inside = !inside;
+                lastCharWasApostrophe = false;
                 EnsureCapacity(ref this.valueChars, index);
                 this.valueChars[index] = c;
                 index++;
@@ -726,6 +727,7 @@ public class Tokenizer : ITokenizer, IDisposable
                 }
                 else if (escaped)
                 {
+                    escaped = false;
                     EnsureCapacity(ref this.valueChars, index);
                     this.valueChars[index] = c;
                     index++;
