@@ -92,9 +92,9 @@ namespace GalriVo.RW.Ifc.ItemMappers
                 yield return syntax;
             }
 
-            // Object type is written as a required string, while long name and phase are written
-            // as optional. The write order must match the order Read consumes.
-            yield return writer.GetStringSyntax(GetObjectType(inItem));
+            // Object type, long name and phase are written as optional strings. The write order
+            // must match the order Read consumes.
+            yield return writer.GetOptionalStringSyntax(GetObjectType(inItem));
             yield return writer.GetOptionalStringSyntax(GetLongName(inItem));
             yield return writer.GetOptionalStringSyntax(GetPhase(inItem));
             yield return writer.GetReferenceListSyntax(GetRepresentationContexts(inItem));

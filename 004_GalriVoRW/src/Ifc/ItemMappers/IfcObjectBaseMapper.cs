@@ -41,7 +41,7 @@ namespace GalriVo.RW.Ifc.ItemMappers
         {
             foreach (var syntax in base.Write(writer, inItem)) yield return syntax;
             // Written after the parent's fields, in the same order Read consumes them.
-            yield return writer.GetStringSyntax(GetObjectType(inItem));
+            yield return writer.GetOptionalStringSyntax(GetObjectType(inItem));
         }
         #endregion
     }
