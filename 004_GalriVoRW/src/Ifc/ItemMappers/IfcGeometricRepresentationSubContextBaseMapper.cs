@@ -90,9 +90,9 @@ namespace GalriVo.RW.Ifc.ItemMappers
             yield return writer.GetReferenceSyntax(GetParentContext(inItem));
             yield return writer.GetOptionalRealSyntax(GetTargetScale(inItem));
             yield return writer.GetEnumerationValueSyntax(GetTargetView(inItem));
-            // The user-defined target view is written with GetStringSyntax, not the optional form
-            // used for other nullable text fields.
-            yield return writer.GetStringSyntax(GetUserDefinedTargetView(inItem));
+            // The user-defined target view is written with the optional form, like other nullable
+            // text fields.
+            yield return writer.GetOptionalStringSyntax(GetUserDefinedTargetView(inItem));
         }
     }
 }
