@@ -32,7 +32,7 @@ namespace GalriVo.RW.Ifc.Items
                     var x when x == IfcSIUnitName.JOULE => new IfcDimensionalExponents() { LengthExponent = 2, MassExponent = 1, TimeExponent = -2 },
                     var x when x == IfcSIUnitName.KELVIN => new IfcDimensionalExponents() { ThermodynamicTemperatureExponent = 1 },
                     var x when x == IfcSIUnitName.LUMEN => new IfcDimensionalExponents() { LuminousIntensityExponent = 1 },
-                    var x when x == IfcSIUnitName.LUX => new IfcDimensionalExponents() { LengthExponent = -2 },
+                    var x when x == IfcSIUnitName.LUX => new IfcDimensionalExponents() { LengthExponent = -2, LuminousIntensityExponent = 1 },
                     var x when x == IfcSIUnitName.METRE => new IfcDimensionalExponents() { LengthExponent = 1 },
                     var x when x == IfcSIUnitName.MOLE => new IfcDimensionalExponents() { AmountOfSubstanceExponent = 1 },
                     var x when x == IfcSIUnitName.NEWTON => new IfcDimensionalExponents() { LengthExponent = 1, MassExponent = 1, TimeExponent = -2 },
