@@ -179,8 +179,11 @@ namespace GalriVo.RW.Ifc
         /// <returns>An int32 hash code value.</returns>
         public override int GetHashCode()
         {
-            // Hash is based on reference identity, not on the three compared values.
-            return SystemRuntimeCompilerServices.RuntimeHelpers.GetHashCode(this);
+            // Hash is based on the three compared values, so equal options hash alike.
+            unchecked
+            {
+                return ((this.coordinateSystemUpVector.GetHashCode() * 397) ^ this.coordinateSystemFrontVector.GetHashCode()) * 397 ^ this.coordinateSystemType.GetHashCode();
+            }
         }
 
         /// <summary>Creates the <see cref="IfcFileReaderOptions"/> view model.</summary>
