@@ -55,7 +55,10 @@ namespace GalriVo.RW.Las
 
             laszip laszip = new laszip();
             bool b = true;
-            laszip.open_reader_stream(inStream, out b, false);
+            if (laszip.open_reader_stream(inStream, out b, false) != 0)
+            {
+                throw new InvalidDataException("The stream could not be opened as a LAS file.");
+            }
 
             // A legacy count of zero means the count is held in the extended field. Either value
             // is narrowed to int.
@@ -64,9 +67,9 @@ namespace GalriVo.RW.Las
             lasMapper.SetPointsNumber(file, pointsNumber);
 
             byte type = laszip.header.point_data_format;
-            // Only point formats 2, 3 and 5 are treated as carrying RGB. Every other format is
+            // Only point formats 2, 3, 5, 7, 8 and 10 are treated as carrying RGB. Every other format is
             // coloured from the classification.
-            bool rgb = type == 2 || type == 3 || type == 5;
+            bool rgb = type == 2 || type == 3 || type == 5 || type == 7 || type == 8 || type == 10;
 
             int lastStep = 0;
             // This is the number of points per percent of progress. For example, 2000 points gives
