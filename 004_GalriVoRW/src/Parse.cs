@@ -311,9 +311,9 @@ namespace GalriVo.RW
                 len = 28;
             }
             int num = begin + len;
-            // Here 0x13 is 19. This loop indexes from the start of the string rather than from
-            // begin, just as the next loop starts at the absolute position 19.
-            for (int j = index; j < 0x13; j++)
+            // Here 0x13 is 19. This loop and the next one index relative to begin, splitting the
+            // token at its nineteenth character.
+            for (int j = index; j < begin + 0x13; j++)
             {
                 char ch2 = input[j];
                 if (ch2 == '.')
@@ -325,7 +325,7 @@ namespace GalriVo.RW
             }
             int num4 = 0;
             bool flag2 = false;
-            for (int k = 19; k < end; k++)
+            for (int k = begin + 19; k < begin + len; k++)
             {
                 char ch3 = input[k];
                 if (ch3 == '.')
@@ -336,7 +336,7 @@ namespace GalriVo.RW
                 }
                 num4 = (num4 * 10) + (ch3 - 48);
             }
-            byte scale = (byte)(len - num);
+            byte scale = (byte)(begin + len - num);
             // Combines the leading nineteen digits, scaled up by the count of trailing digits,
             // with those trailing digits. The trailing digits are one fewer when the dot falls
             // among them.
