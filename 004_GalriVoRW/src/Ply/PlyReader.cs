@@ -139,7 +139,7 @@ namespace GalriVo.RW.Ply
 							header.unit = Units.Length.MilliMeter;
 						}
 					}
-					ignoreLine = true;
+					continue;
 				}
 				else if (string.Equals(keyword, "element", StringComparison.Ordinal))
 				{
