@@ -391,6 +391,18 @@ namespace GalriVo.RW.Ply
                                     case DataProperty.A32:
                                         a = (byte)(reader.ReadSingle() * 255f);
                                         break;
+                                    case DataProperty.Data8:
+                                        reader.ReadByte();
+                                        break;
+                                    case DataProperty.Data16:
+                                        reader.BaseStream.Position += 2;
+                                        break;
+                                    case DataProperty.Data32:
+                                        reader.BaseStream.Position += 4;
+                                        break;
+                                    case DataProperty.Data64:
+                                        reader.BaseStream.Position += 8;
+                                        break;
 
                                     case DataProperty.List8:
                                         ++n;
