@@ -169,7 +169,7 @@ namespace GalriVo.RW.Step.ItemMappers
             {
                 yield return baseItem;
             }
-            foreach (Syntax ownItem in this.WriteSyntax(writer, inItem))
+            foreach (Syntax ownItem in this.WriteSurfaceSyntax(writer, inItem))
             {
                 yield return ownItem;
             }
@@ -180,6 +180,11 @@ namespace GalriVo.RW.Step.ItemMappers
         /// reference list syntax.
         /// </summary>
         protected override IEnumerable<Syntax> WriteSyntax(IExpressWriter writer, TItem inItem)
+        {
+            return this.WriteSurfaceSyntax(writer, inItem);
+        }
+
+        private IEnumerable<Syntax> WriteSurfaceSyntax(IExpressWriter writer, TItem inItem)
         {
 			yield return writer.GetIntegerSyntax(GetUdegree(inItem));
 

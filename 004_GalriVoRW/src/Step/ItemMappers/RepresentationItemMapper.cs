@@ -48,8 +48,7 @@ namespace GalriVo.RW.Step.ItemMappers
 			foreach (var syntax in base.Write(writer, inItem))
 				yield return syntax;
 
-			foreach (var syntax in WriteSyntax(writer, inItem))
-				yield return syntax;
+			yield return writer.GetStringSyntax(GetName(inItem));
 		}
 
 		/// <inheritdoc />
