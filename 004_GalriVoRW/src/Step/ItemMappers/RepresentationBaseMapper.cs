@@ -51,7 +51,7 @@ namespace GalriVo.RW.Step.ItemMappers
             }
 
             // The context reference is bound after all item references have been registered.
-            inBinder.BindValue(inSyntaxList.Values[ioPos], (b, v, s) => SetContextOfItems(inItem, b.Cast<TRepresentationContext>(v, s)));
+            inBinder.BindValue(inSyntaxList.Values[ioPos], (b, v, s) => SetContextOfItems(inItem, b.Cast<TRepresentationContext>(v, s))); ioPos++;
         }
 
         protected override IEnumerable<object> GetReferencedItems(TItem inItem)
