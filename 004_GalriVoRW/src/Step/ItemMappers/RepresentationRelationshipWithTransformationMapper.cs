@@ -7,14 +7,14 @@ namespace GalriVo.RW.Step.ItemMappers
   /// Fixes the defaults: a general representation with RepresentationItem and
   /// RepresentationContext, and Transformation as the operator type.
   /// </summary>
-  internal class RepresentationRelationshipWithTransformationMapper : RepresentationRelationshipWithTransformationMapper<RepresentationRelationshipWithTransformation<Representation<RepresentationItem, RepresentationContext>, Transformation>, Transformation>
+  internal class RepresentationRelationshipWithTransformationMapper : RepresentationRelationshipWithTransformationMapper<Representation<RepresentationItem, RepresentationContext>, Transformation>
   {
   }
   
   /// <summary>
   /// Keeps the default context and operator types; only the item type of the representation varies.
   /// </summary>
-  public class RepresentationRelationshipWithTransformationMapper<TRepresentationItem> : RepresentationRelationshipWithTransformationMapper<RepresentationRelationshipWithTransformation<Representation<TRepresentationItem, RepresentationContext>, Transformation>, Transformation>
+  public class RepresentationRelationshipWithTransformationMapper<TRepresentationItem> : RepresentationRelationshipWithTransformationMapper<Representation<TRepresentationItem, RepresentationContext>, Transformation>
   where TRepresentationItem : class
   {
   }

@@ -14,9 +14,9 @@ namespace GalriVo.RW.Geometry.Step.Mappers
     /// Maps representation relationships that carry a transformation. After reading, it connects
     /// them through the same helper as the plain relationship mapper.
     /// </summary>
-    internal class RepresentationRelationshipWithTransformationMapper : ItemMappers.RepresentationRelationshipWithTransformationMapper<RepresentationRelationshipWithTransformation<Representation<IRepresentationItem, RepresentationContext>, IRelationshipTransformation>, IRelationshipTransformation>
+    internal class RepresentationRelationshipWithTransformationMapper : ItemMappers.RepresentationRelationshipWithTransformationMapper<Representation<IRepresentationItem, RepresentationContext>, IRelationshipTransformation>
     {
-        protected override void AfterReadingFileTyped(int inId, RepresentationRelationshipWithTransformation<RepresentationRelationshipWithTransformation<Representation<IRepresentationItem, RepresentationContext>, IRelationshipTransformation>, IRelationshipTransformation> inItem, IBinder inBinder, ExpressFile inFile)
+        protected override void AfterReadingFileTyped(int inId, RepresentationRelationshipWithTransformation<Representation<IRepresentationItem, RepresentationContext>, IRelationshipTransformation> inItem, IBinder inBinder, ExpressFile inFile)
         {
             base.AfterReadingFileTyped(inId, inItem, inBinder, inFile);
             // The transformation is not applied by this call.
