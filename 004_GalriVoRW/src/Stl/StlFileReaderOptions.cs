@@ -167,9 +167,15 @@ namespace GalriVo.RW.Stl {
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // The hash is based on reference identity while Equals compares values, so two equal
-            // instances can hash differently in a dictionary.
-            return RuntimeHelpers.GetHashCode(this);
+            // The hash is based on the same fields that Equals compares, so equal instances hash
+            // alike.
+            unchecked {
+                var hash = (int) this.length;
+                hash = (hash * 397) ^ this.recreateFaces.GetHashCode();
+                hash = (hash * 397) ^ this.colorFaces.GetHashCode();
+                hash = (hash * 397) ^ this.shapesAsSurfaces.GetHashCode();
+                return hash;
+            }
         }
 
         #region Overridden methods
