@@ -74,10 +74,9 @@ namespace GalriVo.RW.Stl {
                         line = inReader.ReadLine();
                         linesRead++;
 
-                        // Only an exact, case-sensitive "endsolid" stops the facet loop here;
-                        // "endsolid name" falls through and ends the loop at the failed coordinate
-                        // parse below.
-                        if (line.Equals("endsolid", StringComparison.Ordinal)) {
+                        // The end of the stream, or a case-sensitive "endsolid" line with or
+                        // without a name, stops the facet loop here.
+                        if (line == null || line.StartsWith("endsolid", StringComparison.Ordinal)) {
                             break;
                         }
 
