@@ -79,6 +79,12 @@ namespace GalriVo.RW.Xyz
 
                 // Go back.
                 inReader.BaseStream.Seek(0, RWIO.SeekOrigin.Begin);
+                inReader.DiscardBufferedData();
+                // Skip a byte-order mark decoded again after the rewind.
+                if (inReader.Peek() == 0xFEFF)
+                {
+                    inReader.Read();
+                }
             }
             xyzMapper.SetPointsNumber(file, filePoints);
 
