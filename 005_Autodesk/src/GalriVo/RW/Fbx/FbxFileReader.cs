@@ -499,7 +499,7 @@ namespace GalriVo.RW.Fbx
             scalingPivotMatrix.SetT(scalingPivot);
             // FbxAMatrix products apply right to left, so the scaling chain acts on a point first
             // and the translation acts last.
-            FbxAMatrix transform = translationMatrix * rotationOffsetMatrix * rotationPivotMatrix * preRotationMatrix * rotationMatrix * postRotationMatrix * rotationPivotMatrix.Inverse() * scalingOffsetMatrix * scalingPivotMatrix * scalingMatrix * scalingPivotMatrix.Inverse();
+            FbxAMatrix transform = translationMatrix * rotationOffsetMatrix * rotationPivotMatrix * preRotationMatrix * rotationMatrix * postRotationMatrix.Inverse() * rotationPivotMatrix.Inverse() * scalingOffsetMatrix * scalingPivotMatrix * scalingMatrix * scalingPivotMatrix.Inverse();
             FbxVector4 position = transform.GetT();
             FbxQuaternion orientation = transform.GetQ();
             // The frame holds only position and orientation. The scale is returned so the mesh
@@ -943,11 +943,12 @@ namespace GalriVo.RW.Fbx
                                 case 3:
                                     break;
                                 default:
-                                    continue;
+                                    break;
                             }
                             indices1.Add(firstIndex);
                             indices1.Add(thirdIndex);
                             indices1.Add(vertexIndex);
+                            thirdIndex = vertexIndex;
                         }
                         polygonVertexOffset += polygonSize;
                     }
@@ -1011,11 +1012,12 @@ namespace GalriVo.RW.Fbx
                                 case 3:
                                     break;
                                 default:
-                                    continue;
+                                    break;
                             }
                             indices2.Add(firstIndex);
                             indices2.Add(thirdIndex);
                             indices2.Add(vertexIndex);
+                            thirdIndex = vertexIndex;
                         }
                         polygonVertexOffset += polygonSize;
                     }
