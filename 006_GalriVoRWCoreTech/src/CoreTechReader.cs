@@ -1342,10 +1342,11 @@ namespace GalriVo.RW.CoreTech
                         code = NativeMethods.kio_revolution_ask_parameters(inSurfaceId, ref origin, ref axis, ref pCurveId);
                         Curve basis_curve;
                         bool is_reversed;
+                        bool was_cached = already_written.ContainsKey(pCurveId);
                         ImportCurve(pCurveId, inFile, already_written, out basis_curve, out is_reversed);
                         // The basis curve is cached and may be shared, so reversing it here also
                         // affects any later user of the same curve.
-                        if (is_reversed)
+                        if (is_reversed && !was_cached && basis_curve != null)
                             basis_curve.ReverseDirectionRaw();
 
                         var axis_ref = new BasicAxisRef(new Axis(new Point(origin.x, origin.y, origin.z),
@@ -1437,8 +1438,9 @@ namespace GalriVo.RW.CoreTech
                         code = NativeMethods.kio_swept_ask_parameters(inSurfaceId, ref pCurveId, ref translation);
                         Curve basis_curve;
                         bool is_reversed;
+                        bool was_cached = already_written.ContainsKey(pCurveId);
                         ImportCurve(pCurveId, inFile, already_written, out basis_curve, out is_reversed);
-                        if (is_reversed)
+                        if (is_reversed && !was_cached && basis_curve != null)
                             basis_curve.ReverseDirectionRaw();
 
                         var translation_ref = new BasicVectorRef(new Vector(translation.x, translation.y, translation.z));
@@ -1596,7 +1598,7 @@ namespace GalriVo.RW.CoreTech
 
                 outShape = brep;
 
-                ImportShellFacesWithVisualization(inShellId, inFile, already_written, shape, inColor);
+                ImportShellFacesWithVisualization(inShellId, inFile, already_written, shape, color);
             }
             else if (bIsDiscretised)
             {
