@@ -51,7 +51,7 @@ namespace GalriVo.RW.CoreTech.Readers
           var aYV = 0;
           // Takes the two characters after the prefix as the release, so "CATIA V5R28" gives 28; a
           // non-numeric release is refused.
-          if (!int.TryParse(aV.Substring("CATIA V5R".Length, 2), out aYV))
+          if (aV.Length < "CATIA V5R".Length + 2 || !int.TryParse(aV.Substring("CATIA V5R".Length, 2), out aYV))
           {
             return new CanReadFileResult(false, string.Format(Properties.Resources.CatiaCoreTechFileReader_CanNotReadFile_F1, aProperty.Value.Trim()));
           }

@@ -48,7 +48,7 @@ namespace GalriVo.RW.CoreTech.Readers
           var aYV = 0;
           // Takes the four characters after the prefix as a year, so "Solidworks 2021 SP3" gives
           // 2021; a non-numeric year is refused.
-          if (!int.TryParse(aV.Substring("Solidworks ".Length, 4), out aYV))
+          if (aV.Length < "Solidworks ".Length + 4 || !int.TryParse(aV.Substring("Solidworks ".Length, 4), out aYV))
           {
             return new CanReadFileResult(false, string.Format(Properties.Resources.SolidworksCoreTechFileReader_CanNotReadFile_F1, aProperty.Value.Trim()));
           }
