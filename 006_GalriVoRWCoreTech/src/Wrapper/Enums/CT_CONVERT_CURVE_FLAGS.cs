@@ -33,7 +33,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Enums
         CT_CONVERT_HYPERBOLA_HIGH_PRIORITY = 0x00080000,
         CT_CONVERT_PARABOLA_HIGH_PRIORITY = 0x00100000,
         CT_CONVERT_COMPO_CURVE_HIGH_PRIORITY = 0x00200000,
-        CT_CONVERT_POLYLINE_HIGH_PRIORITY = 0x00402000,
+        CT_CONVERT_POLYLINE_HIGH_PRIORITY = 0x00400000,
         /// <summary>
         /// 0x7F is the seven null-priority bits ORed together, from line (0x01) through polyline
         /// (0x40).
