@@ -74,10 +74,19 @@ namespace GalriVo.Base.Actions
 			if (this.indix > this.list.Count || this.indix < 0)
 				return false;
 
-			if (this.count == 0 || this.count > this.list.Count)
+			if (this.count <= 0 || this.count > this.list.Count)
 				return false;
 
 			return base.Validate();
+		}
+
+		protected override bool CanExecuteAction(ISequence inSequence, object inParameter)
+		{
+			// Undo validates the shortened list, so only execute needs the whole range present.
+			if (this.list != null && this.count > this.list.Count - this.indix)
+				return false;
+
+			return base.CanExecuteAction(inSequence, inParameter);
 		}
 
 		protected override bool ExecuteAction(ISequence inSequence, object inParameter)
