@@ -447,8 +447,7 @@ namespace GalriVo.Base.ArFeatures
 
 		private void ArFeaturesOptionsPropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			// Only the plane, mesh and density options are forwarded; changes to the anchors
-			// option raise nothing here.
+			// The plane, mesh, density and anchors options are forwarded to the managers.
 			if(string.Equals("CreateArMeshes", e.PropertyName, StringComparison.InvariantCulture))
 			{
 				OnCreateArMeshesChanged(this.arFeaturesOptions != null && this.arFeaturesOptions.CreateArMeshes);
@@ -461,6 +460,10 @@ namespace GalriVo.Base.ArFeatures
 			{
 				// Unlike the other branches, this one reads the options without a null check.
 				OnMeshDensityChanged(this.arFeaturesOptions.MeshDensity);
+			}
+			else if(string.Equals("CreateArAnchors", e.PropertyName, StringComparison.InvariantCulture))
+			{
+				OnCreateArAnchorsChanged(this.arFeaturesOptions != null && this.arFeaturesOptions.CreateArAnchors);
 			}
 		}
 
