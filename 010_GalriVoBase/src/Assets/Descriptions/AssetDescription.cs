@@ -195,9 +195,9 @@ namespace GalriVo.Base.Assets.Descriptions
     /// <returns>A hash code for the current object</returns>
     public override int GetHashCode()
     {
-      // Hashing by reference keeps the hash stable while the mutable Name and Description change,
-      // at the cost of not matching value equality.
-      return RuntimeHelpers.GetHashCode(this);
+      // Hashing on the identifier alone keeps the hash stable while the mutable Name and Description
+      // change, and stays consistent with value equality.
+      return identifier.GetHashCode();
     }
 
     /// <summary>
