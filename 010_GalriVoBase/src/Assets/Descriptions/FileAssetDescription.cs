@@ -203,9 +203,10 @@ namespace GalriVo.Base.Assets.Descriptions
     /// <returns>A hash code for the current object</returns>
     public override int GetHashCode()
     {
-      // The hash is based on reference identity, not on the compared values, so two entries that
-      // are Equals can still hash differently in a dictionary or set.
-      return RuntimeHelpers.GetHashCode(this);
+      // The hash uses only fields that Equals compares exactly (or case-insensitively), so two
+      // entries that are Equals always hash the same in a dictionary or set.
+      int extHash = ext != null ? StringComparer.OrdinalIgnoreCase.GetHashCode(ext) : 0;
+      return (extHash * 397) ^ size.GetHashCode();
     }
 
     /// <summary>
