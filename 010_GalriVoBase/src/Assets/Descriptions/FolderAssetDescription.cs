@@ -130,7 +130,7 @@ namespace GalriVo.Base.Assets.Descriptions
     /// <returns>A hash code for the current object</returns>
     public override int GetHashCode()
     {
-      return RuntimeHelpers.GetHashCode(this);
+      return base.GetHashCode();
     }
 
     /// <summary>
