@@ -72,8 +72,8 @@ namespace GalriVo.Base.Assets.Descriptions
 		/// <returns>A hash code for this instance that is suitable for use in hashing algorithms and data structures such as a hash table.</returns>
 		public override int GetHashCode()
 		{
-			// The hash is the reference identity, while equality comes from the base values.
-			return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+			// The hash comes from the base values, matching equality.
+			return base.GetHashCode();
 		}
 
 		/// <summary>
