@@ -391,7 +391,7 @@ namespace GalriVo.Base.Assets
 		/// <inheritdoc />
 		public override int GetHashCode()
 		{
-			return RuntimeHelpers.GetHashCode(this);
+			return assetIdentifier.GetHashCode();
 		}
 
 		/// <inheritdoc />
