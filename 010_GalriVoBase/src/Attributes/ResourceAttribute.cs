@@ -95,8 +95,12 @@ namespace GalriVo.Base.Attributes
 
         public override int GetHashCode()
         {
-            // Based on object identity, not on the fields compared in Equals.
-            return RuntimeHelpers.GetHashCode(this);
+            // Based on the image name and assembly, which Equals compares.
+            unchecked
+            {
+                int hash = StringComparer.CurrentCulture.GetHashCode(this.ImageResourceName ?? string.Empty);
+                return (hash * 397) ^ (this.ResourceAssembly != null ? this.ResourceAssembly.GetHashCode() : 0);
+            }
         }
 
         public bool Equals(ResourceAttribute other)
