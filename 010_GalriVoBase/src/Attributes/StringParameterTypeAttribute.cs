@@ -27,9 +27,9 @@ namespace GalriVo.Base.Attributes
 		///  cref="P:GalriVo.Base.Parameters.ParameterTypes.StringParameterType.MultiLines" />
 		public bool MultiLines
 		{
-			// Goes to the string parameter type created in this class's constructor.
-			get { return parameterType.MultiLines; }
-			set { parameterType.MultiLines = value; }
+			// Goes to the string parameter type handed out by GetParameter.
+			get { return ((StringParameterType)GetParameter()).MultiLines; }
+			set { ((StringParameterType)GetParameter()).MultiLines = value; }
 		}
 
 		/// <summary>
