@@ -101,13 +101,16 @@ namespace GalriVo.Base.Commands
     public override bool CanExecute(object inParameter)
     {
       bool changed = false;
-      // The loop runs backwards so RemoveAt does not shift the indexes still to be visited.
-      for (int i = asyncTasks.Count - 1; i >= 0; i--)
+      lock (asyncTasks)
       {
-        if (asyncTasks[i].Status == CommandTaskStatus.Finished)
+        // The loop runs backwards so RemoveAt does not shift the indexes still to be visited.
+        for (int i = asyncTasks.Count - 1; i >= 0; i--)
         {
-          asyncTasks.RemoveAt(i);
-          changed = true;
+          if (asyncTasks[i].Status == CommandTaskStatus.Finished)
+          {
+            asyncTasks.RemoveAt(i);
+            changed = true;
+          }
         }
       }
       if (changed)
@@ -164,9 +167,9 @@ namespace GalriVo.Base.Commands
         OnPropertyChanged(nameof(AsyncTasks));
       }
       asyncCommandTask.Run(context);
-      // The continuation uses the task's own token, so a cancelled token can stop the continuation
-      // from ever being scheduled.
-      asyncCommandTask.ContinueWith(t => ContinueAsync(asyncCommandTask, context, t), asyncCommandTask.Token, TaskContinuationOptions.None, TaskScheduler.Current);
+      // The continuation is not tied to the task's own token, so it is scheduled even when the
+      // task is cancelled.
+      asyncCommandTask.ContinueWith(t => ContinueAsync(asyncCommandTask, context, t), CancellationToken.None, TaskContinuationOptions.None, TaskScheduler.Current);
     }
 
     /// <summary>
@@ -174,15 +177,15 @@ namespace GalriVo.Base.Commands
     /// </summary>
     private async Task<CommandReturns> ContinueAsync(AsyncCommandTask<TResultAsync> asyncCommandTask, ICommandContext context, Task<TResultAsync> t)
     {
-      // A cancelled task returns Cancel at once, before the try block, so Terminate and the
-      // removal in finally are skipped.
-      if (t.IsCanceled)
-      {
-        return CommandReturns.Cancel;
-      }
       CommandReturns ret = CommandReturns.None;
       try
       {
+        // A cancelled task returns Cancel at once; Terminate and the removal in finally still run.
+        if (t.IsCanceled)
+        {
+          ret = CommandReturns.Cancel;
+          return ret;
+        }
         ret |= context.BeforeInvoke(this);
         if (Options.Contains(CommandOptions.DoNotSupportUndoRedo) == false)
         {

@@ -103,13 +103,8 @@ namespace GalriVo.Base.Commands
 
 		protected virtual Task<CommandReturns> GetTask(Task<TResultAsync> inResultAsyncTask, Func<Task<TResultAsync>, Task<CommandReturns>> inContinuationAction)
 		{
-			// The cancelled path skips the finally block, so the token source is not disposed, End
-			// is not reported and Status stays Running.
-			if (inResultAsyncTask.IsCanceled)
-			{
-				return System.Threading.Tasks.Task.FromResult<CommandReturns>(CommandReturns.Cancel);
-			}
-
+			// A cancelled task also goes to the continuation, which handles it, and then to the
+			// finally block, so the task ends Finished.
 			try
 			{
 				return inContinuationAction(inResultAsyncTask);
