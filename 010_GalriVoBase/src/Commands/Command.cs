@@ -789,8 +789,10 @@ namespace GalriVo.Base.Commands
                 context = this.CreateContext(parameter, inIsExecutedAsync, nextCommandArgs);
             context.NextCommand = nextCommand;
             // The navigator is told about the command before invocation, so other commands'
-            // CanExecute checks see it as current.
-            ApplicationContext.Current.CommandNavigator.PushCurrentCommand(this, context);
+            // CanExecute checks see it as current. When the user cancels the interruption of the
+            // current command, which stays current, this command does not run.
+            if (!ApplicationContext.Current.CommandNavigator.PushCurrentCommand(this, context))
+                return;
             var returns = CommandReturns.None;
 
             try

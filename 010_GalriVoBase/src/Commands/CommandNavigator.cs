@@ -77,28 +77,30 @@ namespace GalriVo.Base.Commands
         /// Makes a command current and subscribes to its accept and cancel change events so
         /// listeners can refresh.
         /// </summary>
-        public void PushCurrentCommand(ICommand inCommand, ICommandContext inContext)
+        public bool PushCurrentCommand(ICommand inCommand, ICommandContext inContext)
         {
             if (inCommand == null)
             {
-                return;
+                return true;
             }
             // Commands that may run during another command never become current, so they are never
             // interrupted or stacked.
-            if(inCommand.Options.Contains(CommandOptions.CanBeExecutedDuringAnotherCommandExecution)) return;
+            if(inCommand.Options.Contains(CommandOptions.CanBeExecutedDuringAnotherCommandExecution)) return true;
 
             // Interrupting runs BeforeNavigate, which may terminate every current command after
-            // asking the user; its result is ignored here, so the push continues even when the
-            // user cancels.
+            // asking the user; if the user cancels, the push stops here.
             if (inCommand.Options.Contains(CommandOptions.Interuptive))
             {
-                InterruptCurrentCommand(inContext);
+                if (!InterruptCurrentCommand(inContext).IsOk())
+                {
+                    return false;
+                }
             }
             // A terminating command only ends the running one, so it is checked after the
             // interrupt and never stacked itself.
             if (inCommand.Options.Contains(CommandOptions.Terminating))
             {
-                return;
+                return true;
             }
             // Every handler added here must be removed in PopCurrentCommand with the same shape,
             // or the navigator keeps dead view models alive and raises stale events.
@@ -118,6 +120,7 @@ namespace GalriVo.Base.Commands
             }
             currentCommmands.Push(new KeyValuePair<ICommand, ICommandContext>(inCommand, inContext));
             OnCurrentCommandsChanged(inCommand);
+            return true;
         }
 
         /// <summary>

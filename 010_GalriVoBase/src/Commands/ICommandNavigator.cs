@@ -9,9 +9,10 @@ namespace GalriVo.Base.Commands
     public interface ICommandNavigator : INotifyPropertyChanged
     {
         /// <summary>
-        /// Paired with PopCurrentCommand, which returns the command it removes.
+        /// Paired with PopCurrentCommand, which returns the command it removes. Returns false when
+        /// the user cancels the interruption of the current command; the command must then not run.
         /// </summary>
-        void PushCurrentCommand(ICommand inCommand, ICommandContext inContext);
+        bool PushCurrentCommand(ICommand inCommand, ICommandContext inContext);
         ICommand PopCurrentCommand();
         ICommand CurrentCommmand { get; }
         ICommandContext CurrentCommmandContext { get; }
