@@ -109,10 +109,10 @@ namespace GalriVo.Base.Commands
 
 			progressProvider.Report(ProgressValue.Start);
 
-			// The continuation takes the same token, so cancelling before the body finishes can
-			// cancel the continuation too, and ContinueWithMethod then never runs.
+			// The continuation takes no token, so it always runs and resets Status, even when the
+			// body is cancelled.
 			return Task.Factory.StartNew(() => { return Execute(inParameter); }, cancellationTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default).
-			ContinueWith<ICommandTask>(ContinueWith, cancellationTokenSource.Token);
+			ContinueWith<ICommandTask>(ContinueWith);
 		}
 
 		protected virtual ICommandTask Execute(object inParameter)
