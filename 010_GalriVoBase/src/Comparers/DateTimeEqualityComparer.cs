@@ -48,8 +48,8 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public override int GetHashCode(DateTime obj)
         {
-            // The hash is exact and ignores the tolerance.
-            return obj.GetHashCode();
+            // The hash is constant, since any two dates within the tolerance must hash alike.
+            return 0;
         }
 
 
