@@ -49,8 +49,8 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public override int GetHashCode(DateTimeOffset obj)
         {
-            // The hash is exact and ignores the tolerance.
-            return obj.GetHashCode();
+            // The hash is constant, since tolerant equality allows no finer grouping of instants.
+            return 0;
         }
 
         /// <summary>
