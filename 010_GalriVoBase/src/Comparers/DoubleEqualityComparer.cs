@@ -104,8 +104,9 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public override int GetHashCode(double obj)
         {
-            // The hash truncates toward zero; for example, 2.7 gives 2 and -2.7 gives -2.
-            return (int)obj;
+            // Equality within the tolerance is not transitive, so only a single hash for all values
+            // keeps equal values hashing alike.
+            return 0;
         }
         #endregion
     }
