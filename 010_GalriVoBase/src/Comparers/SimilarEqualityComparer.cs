@@ -31,8 +31,8 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public override int GetHashCode(T obj)
         {
-            // The hash is by object identity and ignores similarity.
-            return RuntimeHelpers.GetHashCode(obj);
+            // Similarity is not bound to any hashable state, so all items share one hash.
+            return 0;
         }
         #endregion
     }
