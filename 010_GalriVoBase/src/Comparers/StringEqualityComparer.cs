@@ -40,8 +40,8 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public int GetHashCode(string obj)
         {
-            // The hash is the default string hash and does not depend on the chosen comparison.
-            return obj.GetHashCode();
+            // The hash follows the chosen comparison so that equal strings hash alike.
+            return obj.GetHashCode(this.comparison);
         }
     }
 }
