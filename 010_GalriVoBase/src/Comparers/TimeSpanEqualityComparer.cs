@@ -48,8 +48,8 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public override int GetHashCode(TimeSpan obj)
         {
-            // The hash is exact and ignores the tolerance.
-            return obj.GetHashCode();
+            // Equality within the tolerance is not transitive, so all spans share one hash.
+            return 0;
         }
 
         /// <summary>
