@@ -31,7 +31,8 @@ namespace GalriVo.Base.Comparers
         /// </summary>
         public override int GetHashCode(Vector2D obj)
         {
-            return obj.GetHashCode();
+            // Equality uses a tolerance, so only a constant hash stays consistent with Equals.
+            return 0;
         }
         #endregion
 
