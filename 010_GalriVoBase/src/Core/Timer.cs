@@ -26,7 +26,7 @@ namespace GalriVo.Base.Core
             if (WaitForCallbackBeforeNextPeriod)
               tuple.Item1(tuple.Item2);
             else
-              await Task.Run(() => tuple.Item1(tuple.Item2));
+              _ = Task.Run(() => tuple.Item1(tuple.Item2));
 
             // Cancellation during this wait makes Delay throw, and that ends the loop.
             await Task.Delay(inMillisecondsPeriod, Token).ConfigureAwait(false);
