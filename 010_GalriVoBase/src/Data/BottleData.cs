@@ -246,9 +246,20 @@ namespace GalriVo.Base.Data
 
         public override int GetHashCode()
         {
-            // Identity hash: equal records can hash differently, so lookups by value in hashed
-            // collections do not find them.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hash over the fields compared in Equals, with strings hashed by the same culture
+            // comparison, so equal records hash alike.
+            unchecked
+            {
+                int lHash = 17;
+                lHash = lHash * 31 + (name == null ? 0 : StringComparer.CurrentCulture.GetHashCode(name));
+                lHash = lHash * 31 + type.GetHashCode();
+                lHash = lHash * 31 + nfcTagType;
+                lHash = lHash * 31 + nfcTagId;
+                lHash = lHash * 31 + (nfcTagInfos == null ? 0 : StringComparer.CurrentCulture.GetHashCode(nfcTagInfos));
+                lHash = lHash * 31 + flashCode;
+                lHash = lHash * 31 + barCode.GetHashCode();
+                return lHash;
+            }
         }
 
         /// <summary>
