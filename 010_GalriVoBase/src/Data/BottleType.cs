@@ -21,12 +21,12 @@ namespace GalriVo.Base.Data
     [Capacity(0.05)]
     Mignonette = 0,
     /// <summary>
-    /// Demi Bouteille bottle with a capacity of 5 cl.
+    /// Demi Bouteille bottle with a capacity of 37,5 cl.
     /// </summary>
     [EnumMember]
     [LocalisableDescription("BottleType_DemiBouteille", typeof(Properties.Resources))]
     [Resource("GalriVo.Base.Images.bottle", typeof(Properties.Resources))]
-    [Capacity(0.05)]
+    [Capacity(0.375)]
     DemiBouteille = 1,
     /// <summary>
     /// Fillette bottle with a capacity of 37,5 cl.
