@@ -309,8 +309,10 @@ namespace GalriVo.Base.Data
             this.timeZone = inCalendarEventData.TimeZone;
 
             // Copies the list so the two instances do not share attendees, but the tuples
-            // themselves are shared; this throws if the source has a null Attendees list.
-            this.attendees = new List<Tuple<string, string>>(inCalendarEventData.Attendees);
+            // themselves are shared; a null Attendees list on the source gives an empty list.
+            this.attendees = inCalendarEventData.Attendees != null
+                ? new List<Tuple<string, string>>(inCalendarEventData.Attendees)
+                : new List<Tuple<string, string>>(5);
         }
 
         /// <summary>
@@ -330,9 +332,10 @@ namespace GalriVo.Base.Data
             this.dateEnd = inCalendarEventData.dateEnd;
             this.timeZone = inCalendarEventData.timeZone;
 
-            // Same shallow copy as above; a null attendees list on the source throws here,
-            // although CreateIcsFile tolerates null.
-            this.attendees = new List<Tuple<string, string>>(inCalendarEventData.attendees);
+            // Same shallow copy as above; a null attendees list on the source gives an empty list.
+            this.attendees = inCalendarEventData.attendees != null
+                ? new List<Tuple<string, string>>(inCalendarEventData.attendees)
+                : new List<Tuple<string, string>>(5);
         }
 
         #endregion
@@ -548,15 +551,17 @@ namespace GalriVo.Base.Data
             file.WriteLine("CALSCALE:GREGORIAN");
             file.WriteLine("METHOD:REQUEST");
 
-            // TZID takes the Olson name of the zone, but the offsets written below are fixed at
-            // +0100 whatever the zone.
+            // TZID takes the Olson name of the zone; the offsets written below are those of the
+            // zone at the start date.
             var timezone = this.timeZone.TimeZoneInfoToOlsonTimeZone();
+            var offset = this.timeZone.GetUtcOffset(DateTime.SpecifyKind(this.DateStart, DateTimeKind.Unspecified));
+            var offsetText = (offset < TimeSpan.Zero ? "-" : "+") + offset.ToString("hhmm");
 
             file.WriteLine("BEGIN:VTIMEZONE");
             file.WriteLine("TZID:" + timezone);
             file.WriteLine("BEGIN:STANDARD");
-            file.WriteLine("TZOFFSETTO:+0100");
-            file.WriteLine("TZOFFSETFROM:+0100");
+            file.WriteLine("TZOFFSETTO:" + offsetText);
+            file.WriteLine("TZOFFSETFROM:" + offsetText);
             file.WriteLine("END:STANDARD");
             file.WriteLine("END:VTIMEZONE");
 
@@ -569,14 +574,14 @@ namespace GalriVo.Base.Data
             // each export as a separate event and not an update.
             file.WriteLine("UID:"+ Guid.NewGuid() + DateTime.Now.ToString("yyyyMMddTHHmm00"));
             file.WriteLine("DTSTAMP:" + DateTime.Now.ToString("yyyyMMddTHHmm00"));
-            file.WriteLine("SUMMARY:" + this.Summary);
-            file.WriteLine("LOCATION:"+ this.Location);
-            file.WriteLine("DESCRIPTION:" + this.Description);
+            file.WriteLine("SUMMARY:" + EscapeIcsText(this.Summary));
+            file.WriteLine("LOCATION:"+ EscapeIcsText(this.Location));
+            file.WriteLine("DESCRIPTION:" + EscapeIcsText(this.Description));
             // The HTML description line is left out when it is null or empty, while the plain
             // fields are always written, even as empty values.
             if (!string.IsNullOrEmpty(this.DescriptionHtml))
             {
-                file.WriteLine("X-ALT-DESC;FMTTYPE=text/html:" + this.DescriptionHtml);
+                file.WriteLine("X-ALT-DESC;FMTTYPE=text/html:" + EscapeIcsText(this.DescriptionHtml));
             }
 
             file.WriteLine("PRIORITY:3");
@@ -600,6 +605,20 @@ namespace GalriVo.Base.Data
             file.Flush();
             file.BaseStream.Seek(0, SeekOrigin.Begin);
             return stream;
+        }
+
+        /// <summary>
+        /// Escapes a text value for an ics content line.
+        /// </summary>
+        private static string EscapeIcsText(string text)
+        {
+            if (text == null)
+            {
+                return null;
+            }
+
+            return text.Replace("\\", "\\\\").Replace(";", "\\;").Replace(",", "\\,")
+                .Replace("\r\n", "\\n").Replace("\n", "\\n").Replace("\r", "\\n");
         }
 
         /// <summary>
