@@ -245,9 +245,19 @@ namespace GalriVo.Base.Data
 
         public override int GetHashCode()
         {
-            // Identity hash: it stays fixed while fields change, but two equal cellars normally
-            // hash differently.
-            return RuntimeHelpers.GetHashCode(this);
+            // Built from the fields that Equals compares, so equal cellars hash alike.
+            unchecked
+            {
+                int lHash = 17;
+                lHash = lHash * 31 + (name == null ? 0 : StringComparer.CurrentCulture.GetHashCode(name));
+                lHash = lHash * 31 + (shape3DName == null ? 0 : StringComparer.CurrentCulture.GetHashCode(shape3DName));
+                lHash = lHash * 31 + argbColorA;
+                lHash = lHash * 31 + argbColorR;
+                lHash = lHash * 31 + argbColorG;
+                lHash = lHash * 31 + argbColorB;
+                lHash = lHash * 31 + barCode.GetHashCode();
+                return lHash;
+            }
         }
 
         [Preserve]
