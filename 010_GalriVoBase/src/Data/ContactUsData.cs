@@ -83,7 +83,7 @@ namespace GalriVo.Base.Data
         /// <summary>
         /// Email de l'émetteur du message
         /// </summary>
-        [Attributes.PathsParameterType(Name = "ContactUsData_Email", ResourceType = typeof(Properties.Resources), PathType = PathType.File, Prompt = "ContactUsData_Email_Prompt")]
+        [Attributes.EmailParameterType(Name = "ContactUsData_Email", ResourceType = typeof(Properties.Resources), Prompt = "ContactUsData_Email_Prompt")]
         [DataMember(EmitDefaultValue = false)]
         [DefaultValue(null)]
         public string Email
@@ -102,7 +102,7 @@ namespace GalriVo.Base.Data
         /// <summary>
         /// Message envoyé
         /// </summary>
-        [Attributes.EmailParameterType(Name = "ContactUsData_Message", ResourceType = typeof(Properties.Resources), Prompt = "ContactUsData_Message_Prompt")]
+        [Attributes.StringParameterType(Name = "ContactUsData_Message", ResourceType = typeof(Properties.Resources), Prompt = "ContactUsData_Message_Prompt")]
         [DataMember(EmitDefaultValue = false)]
         [DefaultValue(null)]
         public string Message
