@@ -562,6 +562,7 @@ namespace GalriVo.Base.Data
 			if (!String.Equals(this.serializedMeasure, other.serializedMeasure, StringComparison.Ordinal))
 			{
 				this.SerializedMeasure = other.serializedMeasure;
+				this.measures = null;
 				isModified = true;
 			}
 
