@@ -46,7 +46,7 @@ namespace GalriVo.Base.Data
             Name = "MemberProfileData_Level",
             ResourceType = typeof(Resources),
             EnumType = typeof(MemberLevel),
-            SkippedValues = new int[] { 0 }
+            SkippedValues = new int[] { }
         )]
         [DataMember(EmitDefaultValue = false)]
         [DefaultValue(MemberLevel.Free)]
