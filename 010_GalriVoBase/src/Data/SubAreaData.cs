@@ -105,9 +105,9 @@ namespace GalriVo.Base.Data
 
         public override int GetHashCode()
         {
-            // The hash is based on reference identity, not on Name. Editing the name therefore
-            // never moves an instance between hash buckets.
-            return RuntimeHelpers.GetHashCode(this);
+            // The hash is based on Name, compared ordinally as in Equals, so equal sub areas share
+            // a hash code.
+            return name == null ? 0 : StringComparer.Ordinal.GetHashCode(name);
         }
 
         #endregion
