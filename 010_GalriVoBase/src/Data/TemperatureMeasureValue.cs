@@ -82,7 +82,7 @@ namespace GalriVo.Base.Data
     /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
     [SuppressMessage("Style", "IDE0004:Supprimer le cast inutile", Justification = "<En attente>")]
     [SuppressMessage("Sonar", "S1244:Do not check floating point equality with exact values", Justification = "<En attente>")]
-    public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+    public override int GetHashCode() => GetMeasureType().GetHashCode();
 
     /// <summary>
     /// The GetMeasureType.
