@@ -663,9 +663,11 @@ namespace GalriVo.Base.Documents
                 inCancellationToken,
                 inProgress);
 
-            // Marking clean happens without an undo step, and it happens even when base.Save
-            // returns false.
-            this.SetIsModified(false, false);
+            // Marking clean happens without an undo step, and only when base.Save succeeds.
+            if (result)
+            {
+                this.SetIsModified(false, false);
+            }
 
             return result;
         }
