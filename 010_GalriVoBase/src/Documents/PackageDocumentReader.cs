@@ -70,7 +70,7 @@ namespace GalriVo.Base.Documents
 
                 using (Stream lEntryStream = lZipArchiveEntryManifest.Open())
                 {
-                    return GalriVo.Base.Context.ApplicationContext.Current.SerializationHelper.Deserialize<PackageManifest>(SerializerType.DataContractSerializer, lEntryStream);
+                    return GalriVo.Base.Context.ApplicationContext.Current.SerializationHelper.Deserialize<PackageManifest>(SerializerType.XmlSerializer, lEntryStream);
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace GalriVo.Base.Documents
 
                 using (Stream lEntryStream = lZipArchiveEntryManifest.Open())
                 {
-                    PackageManifest lPackageManifest = GalriVo.Base.Context.ApplicationContext.Current.SerializationHelper.Deserialize<PackageManifest>(SerializerType.DataContractSerializer, lEntryStream);
+                    PackageManifest lPackageManifest = GalriVo.Base.Context.ApplicationContext.Current.SerializationHelper.Deserialize<PackageManifest>(SerializerType.XmlSerializer, lEntryStream);
 
                     if (lPackageManifest == null)
                     {
