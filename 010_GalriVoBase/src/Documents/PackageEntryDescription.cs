@@ -159,7 +159,14 @@ namespace GalriVo.Base.Documents
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (originalAbsolutePath != null ? originalAbsolutePath.GetHashCode() : 0);
+                hash = hash * 31 + (relativePath != null ? relativePath.GetHashCode() : 0);
+                hash = hash * 31 + haveVersion.GetHashCode();
+                return hash;
+            }
         }
 
         #endregion
