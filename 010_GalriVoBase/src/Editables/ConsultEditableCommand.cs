@@ -107,8 +107,8 @@ namespace GalriVo.Base.Editables
                 return false;
             }
 
-            // The CanEdit check of the base command is still applied after the null check, so an
-            // editable that cannot be edited cannot be consulted either.
+            // Consulting does not change the editable, so the base command skips its CanEdit check
+            // for this command and an editable that cannot be edited can still be consulted.
             return base.CanExecute(inParameter);
         }
 

@@ -124,9 +124,9 @@ namespace GalriVo.Base.Editables
         public override bool CanExecute(object inParameter)
         {
             IEditable sel = inParameter.GetFromParameter<IEditable>();
-            // CanEdit gates execution here; subclasses that call this base check, such as the
-            // consult command, inherit the gate.
-            if (sel == null || !sel.CanEdit())
+            // CanEdit gates execution here, except for the consult command, which only views the
+            // editable.
+            if (sel == null || (!sel.CanEdit() && !(this is ConsultEditableCommand)))
             {
                 return false;
             }
