@@ -412,10 +412,8 @@ namespace GalriVo.Base.Editables
 				return refId;
 			}
 
-			// Reading lastId and then incrementing it are two separate steps, so two threads can
-			// get the same id; the id is then taken from the value read before the increment.
-			refId = lastId;
-			System.Threading.Interlocked.Increment(ref lastId);
+			// The id is taken atomically from the value before the increment.
+			refId = System.Threading.Interlocked.Increment(ref lastId) - 1;
 
 			// Fails when another thread has registered this object after the lookup above.
 			if (!refIdByObject.TryAdd(referenceable, refId))
@@ -446,6 +444,10 @@ namespace GalriVo.Base.Editables
 			if (!refIdByObject.TryAdd(referenceable, refId))
 			{
 				throw new InvalidOperationException(string.Format("'{0}' referenceable has been already added with '{1}' id!", referenceable, refId));
+			}
+			int current;
+			while ((current = lastId) <= refId && System.Threading.Interlocked.CompareExchange(ref lastId, refId + 1, current) != current)
+			{
 			}
 			
 
