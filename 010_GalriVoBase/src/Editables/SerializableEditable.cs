@@ -99,6 +99,7 @@ namespace GalriVo.Base.Editables
         public SerializableEditable(IEditable inEditable, SemVersion inFileVersion)
         {
             FileVersion = inFileVersion;
+            ProductName = ApplicationContext.Current.ProductName;
             Root = inEditable;
             FileHeaderPropertyList = null;
             
