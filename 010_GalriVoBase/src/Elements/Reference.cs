@@ -180,7 +180,10 @@ namespace GalriVo.Base.Elements
         /// <param name="inReader">The data reader.</param>
         protected Reference(IReader inReader) : base(inReader)
         {
-            this.isResolved = inReader.ReadBool("IsResolved");
+            // The stored flag is read but not kept: the target is not restored, so it is resolved
+            // again on the first read of Target.
+            inReader.ReadBool("IsResolved");
+            this.isResolved = false;
             // Options is read as a single byte, so every ReferenceOptions value must fit in a
             // byte. Only the identifier is restored, never the target element.
             this.options = (ReferenceOptions)inReader.ReadEnumAsByte("Options");
@@ -281,7 +284,7 @@ namespace GalriVo.Base.Elements
 
             IElement target;
             this.IsResolved = SearchTarget(out target);
-            this.Target = target;
+            this.target = target;
 
             if (asActions)
             {
@@ -301,7 +304,7 @@ namespace GalriVo.Base.Elements
 
             IElement target;
             this.IsResolved = SearchTarget(out target);
-            this.Target = target;
+            this.target = target;
 
             if (asActions)
             {
