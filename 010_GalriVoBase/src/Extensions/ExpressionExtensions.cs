@@ -207,15 +207,15 @@ namespace GalriVo.Base.Extensions
 
 
             /// <summary>
-            /// The operands of unary nodes are not visited, so a source nested inside a Convert or
-            /// Not is left in place.
+            /// The operands of unary nodes are visited as well, so a source nested inside a Convert or
+            /// Not is also replaced.
             /// </summary>
             protected override Expression VisitUnary(UnaryExpression node)
             {
                 if (ReferenceEquals(node, source))
                     return dest;
 
-                return node;
+                return base.VisitUnary(node);
             }
         }
 
