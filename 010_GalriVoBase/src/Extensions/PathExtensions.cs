@@ -119,7 +119,7 @@ namespace GalriVo.Base.Extensions
             if (!String.IsNullOrEmpty(inRootFolder)) {
                 // With a root folder, a relative path is resolved against it; a rooted path comes
                 // back unchanged from GetAbsolutePath.
-                aPath = inPath.GetAbsolutePath(inRootFolder.CrossPlatformNormalization());
+                aPath = aPath.GetAbsolutePath(inRootFolder.CrossPlatformNormalization());
             }
             if (!Path.IsPathRooted(aPath) && !aPath.StartsWith("/")) {
                 // Append a "/" so that Uri understands what we mean
@@ -276,7 +276,12 @@ namespace GalriVo.Base.Extensions
             string aFirstPath = Path.GetFullPath(inFirstPath).TrimEnd('\\');
             string aSecondPath = Path.GetFullPath(inSecondPath).TrimEnd('\\');
 
-            return aFirstPath.StartsWith(aSecondPath, StringComparison.InvariantCultureIgnoreCase);
+            if (!aFirstPath.StartsWith(aSecondPath, StringComparison.InvariantCultureIgnoreCase)) {
+                return false;
+            }
+            return aFirstPath.Length == aSecondPath.Length ||
+                PathInternalNetCore.EndsInDirectorySeparator(aSecondPath) ||
+                PathInternalNetCore.IsDirectorySeparator(aFirstPath[aSecondPath.Length]);
         }
 
         /// <summary>
@@ -334,9 +339,9 @@ namespace GalriVo.Base.Extensions
                     aAbsolutePath = "/" + aAbsolutePath;
                 }
                 string aComputedPath;
-                // Both root folders must be non-null here, since CrossPlatformNormalization is
-                // called on them.
-                if (!aAbsolutePath.UpdateRelativePath(inOldRootFolder.CrossPlatformNormalization(), inNewRootFolder.CrossPlatformNormalization(), out aComputedPath)) {
+                // The new root folder must be non-null here, since CrossPlatformNormalization is
+                // called on it.
+                if (!aAbsolutePath.UpdateRelativePath(inOldRootFolder?.CrossPlatformNormalization(), inNewRootFolder.CrossPlatformNormalization(), out aComputedPath)) {
                     return false;
                 }
                 // The rebased text is wrapped as a relative Uri; false if it does not parse as
