@@ -378,7 +378,7 @@ namespace GalriVo.Base.Extensions
 
                 // 3D part (compressed)
                 case ".stepxz":
-                    outExt = "..stepxz1";
+                    outExt = ".stepxz1";
                     return true;
 
                 #endregion
