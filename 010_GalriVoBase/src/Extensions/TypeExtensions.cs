@@ -150,10 +150,10 @@ namespace GalriVo.Base.Extensions
             List<T> objects = new List<T>(count);
             foreach (var type in inTypeSet)
             {
-                // Types without a non-private parameterless constructor are skipped rather than
-                // failing.
+                // Abstract types and types without a non-private parameterless constructor are
+                // skipped rather than failing.
                 var constructor = GetDefaultConstructor(type);
-                if (constructor != null)
+                if (constructor != null && !type.GetTypeInfo().IsAbstract)
                 {
                     objects.Add((T)constructor.Invoke(new object[0]));
                 }
@@ -619,14 +619,14 @@ namespace GalriVo.Base.Extensions
         private static IList<ParameterTypeAttribute> SearchParameterAttributes(System.Reflection.TypeInfo inTypeInfoToScan, bool inScanObjectInEditable)
         {
             var type = inTypeInfoToScan.AsType();
-            // Results are cached by type alone, so the first call's inScanObjectInEditable setting
-            // decides what later calls get.
-            if (!cache.ContainsKey(type))
+            // Results are cached by type, separately for each inScanObjectInEditable setting.
+            var selectedCache = inScanObjectInEditable ? nestedCache : cache;
+            if (!selectedCache.ContainsKey(type))
             {
                 var values = ScanParameterAttributes(inTypeInfoToScan, inScanObjectInEditable).ToList();
-                cache.Add(type, values);
+                selectedCache.Add(type, values);
             }
-            return cache[type];
+            return selectedCache[type];
         }
 
         private static IEnumerable<ParameterTypeAttribute> ScanParameterAttributes(System.Reflection.TypeInfo inTypeInfoToScan, bool inScanObjectInEditable)
@@ -655,6 +655,7 @@ namespace GalriVo.Base.Extensions
 
         private static readonly Dictionary<Type, ParameterTypeTree> treeCache = new Dictionary<Type, ParameterTypeTree>();
         private static readonly Dictionary<Type, IList<ParameterTypeAttribute>> cache = new Dictionary<Type, IList<ParameterTypeAttribute>>();
+        private static readonly Dictionary<Type, IList<ParameterTypeAttribute>> nestedCache = new Dictionary<Type, IList<ParameterTypeAttribute>>();
         #endregion TypeInfo methods
     }
 }
