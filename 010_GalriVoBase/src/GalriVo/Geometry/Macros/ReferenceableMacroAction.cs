@@ -108,9 +108,9 @@ namespace GalriVo.Geometry.Macros
             if (other == null)
                 return false;
 
-            // Any non-null instance of this type counts as equal; this level adds no members of
-            // its own to compare.
-            return true;
+            // This level adds no members of its own to compare, so equality of the referenced
+            // object and base state is decided by the base class.
+            return base.Equals(other);
         }
 
         #endregion
