@@ -127,9 +127,11 @@ namespace GalriVo.Base.Geometry
 
         public override int GetHashCode()
         {
-            // This hash is computed from the boxed instance, not from Po and Vx, so axes that are
-            // equal under Equals may hash differently.
-            return RuntimeHelpers.GetHashCode(this);
+            // This hash is computed from Po and Vx, matching the fields compared by Equals.
+            unchecked
+            {
+                return (Po.GetHashCode() * 397) ^ Vx.GetHashCode();
+            }
         }
 
         /// <summary>
