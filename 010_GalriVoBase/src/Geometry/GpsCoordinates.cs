@@ -101,6 +101,7 @@ namespace GalriVo.Base.Geometry
             var furLeLongitude= double.NegativeInfinity;
 
             var furLeString1 = inString;
+            furLeString1 = furLeString1.Replace("GpsCoordinates", "");
             furLeString1 = furLeString1.Replace("(", "");
             furLeString1 = furLeString1.Replace(")", "");
             furLeString1 = furLeString1.Replace(" ", "");
