@@ -262,7 +262,7 @@ namespace GalriVo.Base.Geometry
             var B1 = A1;
             var E1 = new UnitVector(B1);
 
-            var A2 = new Vector(this[1, 0], this[1, 1], 0.0);
+            var A2 = new Vector(this[1, 0], this[1, 1], this[1, 2]);
             var B2 = A2 - E1 * (E1 * A2);
             var E2 = new UnitVector(B2);
 
