@@ -930,23 +930,23 @@ namespace GalriVo.Base.Geometry
                     pivot = 0.5 / Math.Sqrt(1.0 + M11 - M22 - M33);
                     outW = (M23 - M32) * pivot;
                     outX = 0.25 / pivot;
-                    outY = (M12 - M21) * pivot;
-                    outZ = (M31 - M13) * pivot;
+                    outY = (M12 + M21) * pivot;
+                    outZ = (M31 + M13) * pivot;
                 }
                 else if (M22 >= M33)
                 {
                     pivot = 0.5 / Math.Sqrt(1.0 + M22 - M11 - M33);
                     outW = (M31 - M13) * pivot;
-                    outX = (M12 - M21) * pivot;
+                    outX = (M12 + M21) * pivot;
                     outY = 0.25 / pivot;
-                    outZ = (M23 - M32) * pivot;
+                    outZ = (M23 + M32) * pivot;
                 }
                 else
                 {
                     pivot = 0.5 / Math.Sqrt(1.0 + M33 - M11 - M22);
                     outW = (M12 - M21) * pivot;
-                    outX = (M31 - M13) * pivot;
-                    outY = (M23 - M32) * pivot;
+                    outX = (M31 + M13) * pivot;
+                    outY = (M23 + M32) * pivot;
                     outZ = 0.25 / pivot;
                 }
             }
