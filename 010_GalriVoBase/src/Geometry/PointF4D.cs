@@ -361,6 +361,9 @@ namespace GalriVo.Base.Geometry {
       var temp = inString;
       // Brackets and all spaces are removed, so both the ToString layout and a bare "x;y;z;w" are
       // accepted.
+      if (temp.StartsWith(nameof(PointF4D), StringComparison.Ordinal)) {
+        temp = temp.Substring(nameof(PointF4D).Length);
+      }
       temp = temp.Replace("(", "");
       temp = temp.Replace(")", "");
       temp = temp.Replace(" ", "");
