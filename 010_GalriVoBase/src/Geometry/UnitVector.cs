@@ -331,10 +331,9 @@ namespace GalriVo.Base.Geometry
 
         public override int GetHashCode()
         {
-            // This hash comes from the runtime on the boxed value, while Equals compares with a
-            // tolerance. Vectors that are equal within tolerance therefore have no guaranteed
-            // matching hash codes.
-            return RuntimeHelpers.GetHashCode(this);
+            // Equals compares with a tolerance, so no hash built from the components can match it.
+            // A constant hash keeps vectors that are equal within tolerance consistent.
+            return 0;
         }
 
         /// <summary>
@@ -566,9 +565,7 @@ namespace GalriVo.Base.Geometry
 
         public static UnitVector Parse(string inString)
         {
-            // If the text does not split into exactly three parts, the components stay at negative
-            // infinity. The normalizing constructor then receives non-finite values and does not
-            // raise a format error.
+            // If the text does not split into exactly three parts, a format error is raised.
             double lX = double.NegativeInfinity, lY = double.NegativeInfinity, lZ = double.NegativeInfinity;
             var lString = inString;
             lString = lString.Replace("(", "");
@@ -585,6 +582,8 @@ namespace GalriVo.Base.Geometry
                 lY = double.Parse(lParsed[1], CultureInfo.InvariantCulture);
                 lZ = double.Parse(lParsed[2], CultureInfo.InvariantCulture);
             }
+            else
+                throw new FormatException();
             return new UnitVector(lX, lY, lZ);
         }
 
