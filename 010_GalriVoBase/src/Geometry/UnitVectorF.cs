@@ -236,7 +236,9 @@ namespace GalriVo.Base.Geometry
 		//! Object GetHashCode method.
 		public override int GetHashCode()
 		{
-			return RuntimeHelpers.GetHashCode(this);
+			// Equality uses a tolerance, so vectors that compare equal may differ slightly in
+			// their components; a constant keeps equal vectors on the same hash.
+			return 0;
         }
 
 		//! Conversion to VectorF operator.
