@@ -112,10 +112,10 @@ namespace GalriVo.Base.Geometry
 
         public override int GetHashCode()
         {
-            // This hash is computed from the boxed instance and not from X and Y. Equal vectors
-            // can therefore hash differently, so this type is unreliable as a dictionary or set
-            // key.
-            return RuntimeHelpers.GetHashCode(this);
+            // Equality is tolerance based, so no hash of X and Y can match it for every pair of
+            // equal vectors. A constant hash keeps equal vectors on the same hash; lookups in
+            // dictionaries and sets stay correct, though they are slower.
+            return 0;
         }
 
         #endregion
