@@ -107,10 +107,10 @@ namespace GalriVo.Base.Logs
             }
             catch (Exception)
             {
-                // ignored
+                // The file could not be opened, so no line can be written.
+                return false;
             }
-            // Returns true even when opening failed. swriter then stays null, and later writes
-            // fail inside WriteLineAsync, where the error is swallowed.
+            // Returns true only when the file was opened.
             return true;
         }
         /// <inheritdoc />
