@@ -131,8 +131,8 @@ namespace GalriVo.Base.Macros
 		}
 
 		/// <summary>
-		/// Blocks until loading finishes. The event auto-resets, so only the first call returns; a
-		/// later call blocks unless the event is set again. True means finished, not succeeded;
+		/// Blocks until loading finishes. The event is set again after each wait, so every call
+		/// returns once loading has finished. True means finished, not succeeded;
 		/// check DecoratedMacro for null.
 		/// </summary>
 		public bool IsLoaded
@@ -140,6 +140,7 @@ namespace GalriVo.Base.Macros
 			get
 			{
 				readyEvent.WaitOne();
+				readyEvent.Set();
 				return loaded;
 			}
 		}
