@@ -70,8 +70,8 @@ namespace GalriVo.Base.Macros
 		#region IEquatable
 
 		/// <summary>
-		/// Any two non-null actions compare equal here; subclasses wanting content equality must
-		/// supply their own comparison.
+		/// This level adds no members of its own, so equality is decided by the base class;
+		/// subclasses wanting content equality must supply their own comparison.
 		/// </summary>
 		public bool Equals( MacroAction other )
 		{
@@ -80,7 +80,7 @@ namespace GalriVo.Base.Macros
 				return false;
 			}
 
-			return true;
+			return base.Equals( other );
 		}
 
 		#endregion
