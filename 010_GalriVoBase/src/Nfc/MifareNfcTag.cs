@@ -75,9 +75,17 @@ namespace GalriVo.Base.Nfc
         /// <filterpriority>2</filterpriority>
         public override int GetHashCode()
         {
-            // Hash code is by identity while Equals compares fields, so two equal tags may hash
-            // differently in dictionaries and sets.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hash code combines the same fields that Equals compares.
+            unchecked
+            {
+                object id = this.Id;
+                int hash = 17;
+                hash = hash * 31 + (id == null ? 0 : id.GetHashCode());
+                hash = hash * 31 + this.Type.GetHashCode();
+                hash = hash * 31 + this.TlvType;
+                hash = hash * 31 + (this.Infos == null ? 0 : this.Infos.GetHashCode());
+                return hash;
+            }
         }
 
         #endregion
@@ -109,8 +117,8 @@ namespace GalriVo.Base.Nfc
                 return false;
             }
 
-            // Infos is dereferenced, so a tag whose Infos is null throws here.
-            if (!this.Infos.Equals(other.Infos))
+            // Infos is compared as strings; a null Infos only equals another null Infos.
+            if (!string.Equals(this.Infos, other.Infos))
             {
                 return false;
             }
