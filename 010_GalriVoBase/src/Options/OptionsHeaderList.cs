@@ -74,7 +74,7 @@ namespace GalriVo.Base.Options
 		/// <returns>A hash code for this instance that is suitable for use in hashing algorithms and data structures such as a hash table.</returns>
 		public override int GetHashCode()
 		{
-			return RuntimeHelpers.GetHashCode(this);
+			return Reset.GetHashCode();
 		}
 
 		/// <summary>
