@@ -603,12 +603,16 @@ namespace GalriVo.Base.Options
                     if (thisOptions == null || foreignOptions.GetType() != thisOptions.GetType()) { continue; }
                     existingIndex.Add(index);
                     existed = true;
-                    // Types whose dates match within tolerance are not added to the merged list
-                    // here. They appear in neither the outgoing data nor the new local list.
+                    // Types whose dates match within tolerance keep the local copy and do not
+                    // count as a difference.
                     if (!foreignOptions.LastModificationDate.EqualsWithTol(thisOptions.LastModificationDate))
                     {
                         foreignHasNewer = true;
                         synchronizedOptionsHeaderList.Add(new OptionsHeader(foreignOptions.LastModificationDate > thisOptions.LastModificationDate ? foreignOptions : thisOptions));
+                    }
+                    else
+                    {
+                        synchronizedOptionsHeaderList.Add(new OptionsHeader(thisOptions));
                     }
                     break;
                 }
