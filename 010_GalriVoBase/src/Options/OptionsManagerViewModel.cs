@@ -25,7 +25,10 @@ namespace GalriVo.Base.Options
             var modification = OptionModifications.None;
             for (int i = 0; i < this.Items.Count; i++)
             {
-                modification |= this.Items[i].Modification;
+                if (this.Items[i] != null)
+                {
+                    modification |= this.Items[i].Modification;
+                }
             }
             return modification;
         }
