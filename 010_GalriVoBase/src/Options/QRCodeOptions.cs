@@ -143,7 +143,7 @@ namespace GalriVo.Base.Options
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return (loadAssociatedFile ? 1 : 0) | (createQRCodeWhenSaveFile ? 2 : 0);
         }
 
         protected override void OnDeserializing(StreamingContext inContext)
