@@ -100,6 +100,15 @@ namespace GalriVo.Base.Options{
         /// <param name="inInfos">Copying informations</param>
         public TestOptions(TestOptions inTestOptions, CopyingInfos inInfos)
             : base(inTestOptions, inInfos) {
+            TestEnumValue = inTestOptions.TestEnumValue;
+            TestBoolValue = inTestOptions.TestBoolValue;
+            TestTextValue = inTestOptions.TestTextValue;
+            TestIntegerValue = inTestOptions.TestIntegerValue;
+            TestIntegerMinValue = inTestOptions.TestIntegerMinValue;
+            TestIntegerMaxValue = inTestOptions.TestIntegerMaxValue;
+            TestFloatValue = inTestOptions.TestFloatValue;
+            TestFloatMinValue = inTestOptions.TestFloatMinValue;
+            TestFloatMaxValue = inTestOptions.TestFloatMaxValue;
         }
         #endregion
 
@@ -217,8 +226,17 @@ namespace GalriVo.Base.Options{
             }
 
             bool aModified = false;
-            // The result is true only when the base reports that it changed something.
+            // The result is true when the base or any own property changed.
             aModified |= base.Equalise(aOther);
+            if(TestEnumValue != aOther.TestEnumValue) { TestEnumValue = aOther.TestEnumValue; aModified = true; }
+            if(TestBoolValue != aOther.TestBoolValue) { TestBoolValue = aOther.TestBoolValue; aModified = true; }
+            if(TestTextValue != aOther.TestTextValue) { TestTextValue = aOther.TestTextValue; aModified = true; }
+            if(TestIntegerValue != aOther.TestIntegerValue) { TestIntegerValue = aOther.TestIntegerValue; aModified = true; }
+            if(TestIntegerMinValue != aOther.TestIntegerMinValue) { TestIntegerMinValue = aOther.TestIntegerMinValue; aModified = true; }
+            if(TestIntegerMaxValue != aOther.TestIntegerMaxValue) { TestIntegerMaxValue = aOther.TestIntegerMaxValue; aModified = true; }
+            if(TestFloatValue != aOther.TestFloatValue) { TestFloatValue = aOther.TestFloatValue; aModified = true; }
+            if(TestFloatMinValue != aOther.TestFloatMinValue) { TestFloatMinValue = aOther.TestFloatMinValue; aModified = true; }
+            if(TestFloatMaxValue != aOther.TestFloatMaxValue) { TestFloatMaxValue = aOther.TestFloatMaxValue; aModified = true; }
           
             return aModified;
         }
