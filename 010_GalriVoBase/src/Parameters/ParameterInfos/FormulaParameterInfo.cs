@@ -60,9 +60,9 @@ namespace GalriVo.Base.Parameters.ParameterInfos {
 		}
 
 		public override int GetHashCode() {
-			// Reference hash, while Equals compares the formula and path, so equal instances can
-			// hash differently.
-			return RuntimeHelpers.GetHashCode(this);
+			// Hash of the formula only, which Equals compares ordinally, so equal instances hash
+			// the same.
+			return Formula == null ? 0 : StringComparer.Ordinal.GetHashCode(Formula);
 		}
 
 		[Preserve]
