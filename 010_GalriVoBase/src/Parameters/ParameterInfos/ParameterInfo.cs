@@ -73,9 +73,8 @@ namespace GalriVo.Base.Parameters.ParameterInfos {
 		}
 
 		public override int GetHashCode() {
-			// Reference hash, while Equals compares paths, so equal instances can hash
-			// differently.
-			return RuntimeHelpers.GetHashCode(this);
+			// Hashes the path, matching Equals, so equal instances hash the same.
+			return path == null ? 0 : path.GetHashCode();
 		}
 
 		[Preserve]
