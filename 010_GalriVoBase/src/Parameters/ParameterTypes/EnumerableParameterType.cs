@@ -32,8 +32,8 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override int GetHashCode()
         {
-            // Identity hash, so instances that compare Equal can still hash differently.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hash on the separator, which Equals requires to match, so equal instances hash alike.
+            return Separator.GetHashCode();
         }
 
         public override bool IsNullOrEmpty(object inValue)
