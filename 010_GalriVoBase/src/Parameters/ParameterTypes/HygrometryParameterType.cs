@@ -29,7 +29,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return Unit.GetHashCode();
         }
 
         public override Expression<Func<double, double, bool>> GetWhereExpressionTypedValue(ConditionOperator inConditionOperator)
