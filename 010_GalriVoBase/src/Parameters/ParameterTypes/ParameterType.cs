@@ -46,7 +46,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
             if (other == null)
                 return false;
 
-            if (!Property.Equals(other.Property))
+            if (!object.Equals(Property, other.Property))
                 return false;
 
             if (ParameterValueType != other.ParameterValueType)
