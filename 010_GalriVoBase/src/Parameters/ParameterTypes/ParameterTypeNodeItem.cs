@@ -542,10 +542,14 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override int GetHashCode()
         {
-            // The hash comes from the object's identity while Equals compares property chains, so
-            // two equal items can have different hashes. Take care when using them as dictionary
-            // keys.
-            return base.GetHashCode();
+            // The hash is built from the same property chain that Equals compares, so two equal
+            // items have equal hashes.
+            var hash = 17;
+            foreach (var propertyInfo in GetPropertyInfoTree(true))
+            {
+                hash = unchecked(hash * 31 + (propertyInfo != null ? propertyInfo.GetHashCode() : 0));
+            }
+            return hash;
         }
 
         public bool Equals(ParameterTypeNodeItem other)
