@@ -46,9 +46,8 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override int GetHashCode()
         {
-            // Identity hash, while Equals compares values, so two equal instances can hash
-            // differently and dictionaries will treat them as separate keys.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hash from the unit, which Equals compares, so equal instances hash alike.
+            return Unit.GetHashCode();
         }
 
         #endregion
