@@ -29,7 +29,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return Format == null ? 0 : StringComparer.Ordinal.GetHashCode(Format);
         }
 
         public override bool CanUseCondition(ConditionOperator inConditionOperator)
