@@ -47,6 +47,7 @@ namespace GalriVo.Base.Parameters.Queries
 
         private List<DefaultQueryCondition> queryConditions;
 
+        [DataMember]
         public List<DefaultQueryCondition> QueryConditions
         {
             get
