@@ -34,9 +34,13 @@ namespace GalriVo.Base.Parameters.Queries {
 			// drop it when saving.
 			get => path == null ? string.Empty : path.GetIdentifier();
 			set {
-				// Goes through Path rather than the field, so the operator and reference value are
-				// reset by Init.
+				// Goes through Path rather than the field, so the reference value is reset by Init;
+				// the operator already held is kept when the new path accepts it.
+				ConditionOperator previousOperator = conditionOperator;
 				Path = value.GetParameterTypePathFromIdentifier();
+				if(AvailableConditions.Contains(previousOperator)) {
+					ConditionOperator = previousOperator;
+				}
 
 				OnPropertyChanged(nameof(ParameterTypeIdentifier));
 			}
