@@ -34,8 +34,17 @@ namespace GalriVo.Base.Parameters.Validation
                 case PathType.File:
                     // The file name and the folder part are checked separately, because file names
                     // forbid more characters than paths do, such as the path separators.
-                    var v = Path.GetDirectoryName(inValue);
-                    var filename = Path.GetFileName(inValue);
+                    string v;
+                    string filename;
+                    try
+                    {
+                        v = Path.GetDirectoryName(inValue) ?? string.Empty;
+                        filename = Path.GetFileName(inValue);
+                    }
+                    catch (ArgumentException)
+                    {
+                        return new ValidationResult(ValidationReturn.Error, Resources.ValidationRule_Path_InvalidFilePath);
+                    }
 
                     // The file name is checked first, so a path that is bad in both parts reports
                     // the file name error.
