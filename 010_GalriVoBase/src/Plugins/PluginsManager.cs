@@ -133,9 +133,17 @@ namespace GalriVo.Base.Plugins
                             continue;
                         }
                         bool hasAtLeastOnePlugin = false;
-                        // If GetTypes throws, the outer catch ends the whole scan, including any
-                        // files and folders not yet visited.
-                        Type[] types = assembly.GetTypes();
+                        // If GetTypes throws, this assembly is skipped and the scan goes on with
+                        // the next file.
+                        Type[] types;
+                        try
+                        {
+                            types = assembly.GetTypes();
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
                         HashSet<Type> pluginsTypes = new HashSet<Type>();
                         for (int k = 0; k < types.Length; ++k)
                         {
@@ -165,11 +173,18 @@ namespace GalriVo.Base.Plugins
                                 {
                                     continue;
                                 }
-                                // The plugin is added to the list before Load runs, so it stays
-                                // listed even if Load throws. A throw from Load reaches the outer
-                                // catch and stops the scan.
+                                // The plugin is added to the list before Load runs. If Load throws,
+                                // the plugin is removed from the list and skipped.
                                 plugins.Add(plugin);
-                                plugin.Load(pluginsDirectory);
+                                try
+                                {
+                                    plugin.Load(pluginsDirectory);
+                                }
+                                catch (Exception)
+                                {
+                                    plugins.Remove(plugin);
+                                    continue;
+                                }
                                 pluginsTypes.Add(type);
                                 hasAtLeastOnePlugin = true;
                             }
