@@ -73,12 +73,11 @@ namespace GalriVo.Base.Presets
         }
 
         /// <summary>
-        /// The hash is by reference while Equals compares contents. Two equal presets may therefore
-        /// hash differently.
+        /// The hash is the base preset's, from the identifier, so equal presets hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            return base.GetHashCode();
         }
 
         public override Type GetValueType()

@@ -85,9 +85,8 @@ namespace GalriVo.Base.Presets
         /// <returns>Hashcode</returns>
         public override int GetHashCode()
         {
-            // RuntimeHelpers.GetHashCode gives a reference-based hash and ignores any override, so
-            // two distinct instances usually hash differently.
-            return RuntimeHelpers.GetHashCode(this);
+            // Based on the identifier only, which Equals always compares, so equal presets hash alike.
+            return identifier == null ? 0 : identifier.GetHashCode();
         }
         /// <inheritdoc />
         public bool Equals(Preset other)
