@@ -113,8 +113,8 @@ namespace GalriVo.Base.RW
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Hashes by reference, while Equals compares the bytes element by element.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashes the bytes element by element, matching how Equals compares them.
+            return StructuralComparisons.StructuralEqualityComparer.GetHashCode(value);
         }
         #endregion
 
