@@ -103,9 +103,8 @@ namespace GalriVo.Base.RW
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Hashes by reference while Equals compares by value, so equal properties need not
-            // share a hash.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashes by value, which Equals always compares, so equal properties share a hash.
+            return value.GetHashCode();
         }
         #endregion
 

@@ -114,9 +114,8 @@ namespace GalriVo.Base.RW
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Hashes by reference while Equals compares by value, so two equal properties can land
-            // in different hash buckets.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashes the version, which Equals always compares, so equal properties share a hash.
+            return value == null ? 0 : value.GetHashCode();
         }
         #endregion
 
