@@ -207,12 +207,12 @@ namespace GalriVo.Base.RW
             if (SerializerType != other.SerializerType)
                 return false;
 
-            // Equality uses only the serializer type and stored text, read from the field without
-            // refreshing from the item.
-            if (serialization != other.serialization)
+            // Equality uses only the serializer type and stored text, refreshed from the item when
+            // one is present.
+            if (Serialization != other.Serialization)
                 return false;
 
-            if (!string.Equals(serialization, other.serialization, StringComparison.Ordinal))
+            if (!string.Equals(Serialization, other.Serialization, StringComparison.Ordinal))
                 return false;
 
             return true;
