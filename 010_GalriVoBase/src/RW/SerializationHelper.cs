@@ -591,9 +591,9 @@ namespace GalriVo.Base.RW
             // output is a string.
             using (var stream = new StringWriter())
             {
-                // FromTypes builds a new serializer on each call, with no known types added.
+                // The type-only constructor reuses the framework's cached serializer, with no known types added.
                 var ser =
-                    System.Xml.Serialization.XmlSerializer.FromTypes(new[] { ObjectType })[0];
+                    new System.Xml.Serialization.XmlSerializer(ObjectType);
                 ser.Serialize(stream, inObject);
 
                 return stream.ToString();
@@ -617,7 +617,7 @@ namespace GalriVo.Base.RW
             ObjectType = inObject.GetType();
 
             var ser =
-                System.Xml.Serialization.XmlSerializer.FromTypes(new[] { ObjectType })[0];
+                new System.Xml.Serialization.XmlSerializer(ObjectType);
             ser.Serialize(inStream, inObject);
         }
 
@@ -639,7 +639,7 @@ namespace GalriVo.Base.RW
             using (var stream = new StringReader(inString))
             {
                 var ser =
-                    System.Xml.Serialization.XmlSerializer.FromTypes(new[] { ObjectType })[0];
+                    new System.Xml.Serialization.XmlSerializer(ObjectType);
 
                 return ser.Deserialize(stream);
             }
@@ -660,7 +660,7 @@ namespace GalriVo.Base.RW
                 return null;
 
             var ser =
-                System.Xml.Serialization.XmlSerializer.FromTypes(new[] { ObjectType })[0];
+                new System.Xml.Serialization.XmlSerializer(ObjectType);
 
             return ser.Deserialize(inStream);
         }
