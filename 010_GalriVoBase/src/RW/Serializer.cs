@@ -368,9 +368,8 @@ namespace GalriVo.Base.RW
             try
             {
                 fs = ApplicationContext.Current.FileHelper.FileRead(file);
-                // FromTypes with a single type returns a one-element array, so index 0 is the
-                // serializer for ObjectType.
-                XmlSerializer xmlSerializer = XmlSerializer.FromTypes(new Type[] { ObjectType })[0];
+                // The single-type constructor reuses the serializer generated for ObjectType.
+                XmlSerializer xmlSerializer = new XmlSerializer(ObjectType);
                 return xmlSerializer.Deserialize(fs);
             }
             finally
@@ -393,7 +392,7 @@ namespace GalriVo.Base.RW
                 fs = ApplicationContext.Current.FileHelper.FileWrite(File, true);
                 // The serializer is rebuilt on every call from the object's runtime type; a
                 // base-class declared type would not be used here.
-                XmlSerializer xmlSerializer = XmlSerializer.FromTypes(new Type[] { ObjectType })[0];
+                XmlSerializer xmlSerializer = new XmlSerializer(ObjectType);
                 xmlSerializer.Serialize(fs, inObject);
             }
             finally
@@ -416,7 +415,7 @@ namespace GalriVo.Base.RW
             try
             {
                 fs = await ApplicationContext.Current.FileHelper.FileWriteAsync(File, true);
-                XmlSerializer xmlSerializer = XmlSerializer.FromTypes(new Type[] { ObjectType })[0];
+                XmlSerializer xmlSerializer = new XmlSerializer(ObjectType);
                 // As with the other async saves, serialization is synchronous after the awaited
                 // open.
                 xmlSerializer.Serialize(fs, inObject);
