@@ -836,13 +836,19 @@ namespace GalriVo.Base.RW.Serializers
 
             // Asks the stream only for the space left after the kept bytes. The stream may return
             // fewer bytes than requested, and zero at end of stream.
-            this.currentBufferSize = this.stream.Read(this.buffer, begin, this.currentBufferSize - begin);
-            // Only bytes actually taken from the stream count toward the position used for
-            // progress and for the final size check. The moved tail was already counted.
-            this.streamPosition += this.currentBufferSize;
             // From here on currentBufferSize means "valid bytes in buffer", the kept tail plus the
             // newly read bytes.
-            this.currentBufferSize += begin;
+            this.currentBufferSize = begin;
+            int read;
+            do
+            {
+                read = this.stream.Read(this.buffer, this.currentBufferSize, BufferSize - this.currentBufferSize);
+                // Only bytes actually taken from the stream count toward the position used for
+                // progress and for the final size check. The moved tail was already counted.
+                this.streamPosition += read;
+                this.currentBufferSize += read;
+            }
+            while (read > 0 && this.currentBufferSize < inSize);
             this.offset = 0;
             // Every refill passes through Progress, so cancellation is only observed at buffer
             // boundaries, never in the middle of a value.
