@@ -800,7 +800,7 @@ namespace GalriVo.Base.RW.Serializers {
                 this.factory = ApplicationContext.Current.KnownObjectFactory;
                 this.stream = inStream;
                 this.streamPosition = 0;
-                // One store lives for the life of this writer. The measuring pass does not use it,
+                // A fresh store is made for each write. The measuring pass does not use it,
                 // because Counter returns a fixed size for each reference.
                 this.refStore = new WriteReferenceableStore();
                 this.buffer = new byte[BufferSize];
@@ -881,8 +881,11 @@ namespace GalriVo.Base.RW.Serializers {
             [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]
             public override long Write<TWritable>(TWritable inWritable, System.Threading.CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress) {
                 try {
-                    // Progress state is reset so that a reused writer reports from zero again.
+                    // Progress, position and reference state are reset so that a reused writer
+                    // reports from zero again and assigns ids as a fresh reader expects.
                     this.currentProgress = 0;
+                    this.streamPosition = 0;
+                    this.refStore = new WriteReferenceableStore();
                     this.progress = inProgress;
                     this.cancellationToken = inCancellationToken;
                     // The first field is the total size measured in the first pass. It includes
