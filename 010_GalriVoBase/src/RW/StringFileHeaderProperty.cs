@@ -111,8 +111,8 @@ namespace GalriVo.Base.RW
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // Hashes by reference while Equals compares the text.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hashes the text, which Equals also compares.
+            return value == null ? 0 : value.GetHashCode();
         }
         #endregion
 
