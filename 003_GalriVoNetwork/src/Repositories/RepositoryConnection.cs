@@ -138,10 +138,9 @@ namespace GalriVo.Network.Repositories
         public override bool Equals(object obj) => Equals(obj as NetworkRepositoryConnection);
 
         /// <summary>
-        /// Identity hash while Equals compares values: two equal connections can give different
-        /// hash codes, so do not rely on them as dictionary or set keys by value.
+        /// Hashes the host, which Equals always compares, so equal connections hash alike.
         /// </summary>
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => host == null ? 0 : host.GetHashCode();
 
         public bool Equals(NetworkRepositoryConnection other)
         {
@@ -374,10 +373,9 @@ namespace GalriVo.Network.Repositories
         public override bool Equals(object obj) => Equals(obj as FtpRepositoryConnection);
 
         /// <summary>
-        /// Identity hash while Equals compares values, so equal connections may hash differently;
-        /// do not use them as value keys in hashed collections.
+        /// Hashes the host, which Equals always compares, so equal connections hash alike.
         /// </summary>
-        public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => host == null ? 0 : host.GetHashCode();
 
         public override IStorageConnectorConfiguration CreateStorageConnectorConfiguration() => new FtpStorageConnectorConfiguration(this);
 

@@ -103,9 +103,8 @@ namespace GalriVo.Base.Repositories
         /// <inheritdoc />
         public override int GetHashCode()
         {
-            // The hash is per instance while Equals compares identifiers, so two equal connections
-            // can still land in different hash buckets.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // The hash follows the connector identifier, matching what Equals compares.
+            return this.connectorIdentifier.GetHashCode();
         }
 
         /// <inheritdoc />
