@@ -120,9 +120,8 @@ namespace GalriVo.Base.Rooms
     /// <returns>Hascode of the instance.</returns>
     public override int GetHashCode()
     {
-      // The hash is based on object identity, while Equals(MeetingConnection) treats any two
-      // non-null instances as equal. Equal instances can therefore have different hashes, so
-      // hashed collections fall back to identity.
+      // The hash is based on object identity, matching Equals(MeetingConnection), which compares
+      // instances by identity.
       return RuntimeHelpers.GetHashCode(this);
     }
 
@@ -208,9 +207,8 @@ namespace GalriVo.Base.Rooms
       if (other == null)
         return false;
 
-      // Any two non-null meeting connections count as equal, whatever their content or runtime
-      // type.
-      return true;
+      // Two meeting connections are equal only when they are the same instance.
+      return ReferenceEquals(this, other);
     }
     #endregion
     #region Object management
