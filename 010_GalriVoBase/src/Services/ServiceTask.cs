@@ -132,7 +132,7 @@ namespace GalriVo.Base.Services
                         }
 
                         // Got command result
-                        var serviceReturn = t.Result;
+                        var serviceReturn = t.Exception != null ? ServiceReturns.TaskFaulted : t.Result;
 
                         // Set service returns with 
                         if (t.IsCanceled)
@@ -153,8 +153,7 @@ namespace GalriVo.Base.Services
                         // Set service returns with 
                         if (t.IsFaulted)
                         {
-                            // For a faulted task, reading Result above throws first, so this line
-                            // is not reached.
+                            // For a faulted task, the result above already carries this flag.
                             serviceReturn |= ServiceReturns.TaskFaulted;
                         }
 
