@@ -133,7 +133,15 @@ namespace GalriVo.Base.Sessions
             }
             var result = false;
             result |= memberData.Equalise(editableMemberSession.memberData);
-            result |= sessionData.Equalise(editableMemberSession.sessionData);
+            if (sessionData != null)
+            {
+                result |= sessionData.Equalise(editableMemberSession.sessionData);
+            }
+            else if (editableMemberSession.sessionData != null)
+            {
+                sessionData = editableMemberSession.sessionData;
+                result = true;
+            }
             result |= base.Equalise(editableMemberSession);
             return result;
         }
@@ -191,14 +199,14 @@ namespace GalriVo.Base.Sessions
         #region IWritable
 
         /// <summary>
-        /// Writes only the member data after the base fields, while ReadRaw and the reader
-        /// constructor also read "SessionData", so what the reader gets for it depends on how it
-        /// treats an absent entry.
+        /// Writes the member data and the session data after the base fields, matching ReadRaw
+        /// and the reader constructor.
         /// </summary>
         protected override long WriteRaw(IWriter inWriter)
         {
             var size = base.WriteRaw(inWriter);
             size += inWriter.WriteWritable("MemberData", memberData);
+            size += inWriter.WriteWritable("SessionData", sessionData);
             return size;
         }
         #endregion
