@@ -198,12 +198,12 @@ namespace GalriVo.Base.Storages
         /// <returns>File URI.</returns>
         public Uri GetUri(IStorageFile inStorageFile)
         {
-            // The file path becomes the host part of the URI. Setting the port to 0 keeps the
-            // default port of UriBuilder out of the produced URI.
+            // The file path becomes the host part of the URI. Setting the port to -1 keeps any
+            // port out of the produced URI.
             UriBuilder ub = new UriBuilder(inStorageFile.Path)
             {
                 Scheme = Scheme,
-                Port = 0
+                Port = -1
             };
 
             return ub.Uri;
@@ -273,9 +273,12 @@ namespace GalriVo.Base.Storages
             {
                 foreach (IAsset tmpAsset in asset.Assets)
                 {
-                    // Non-File assets count as ".mat" here, the same rule the paged GetItems uses.
-                    // When a filter is given, assets of other types can therefore be counted too,
-                    // as long as ".mat" is in the filter.
+                    // Assets other than File and Material are skipped, and a Material counts as
+                    // ".mat" here, the same rule the paged GetItems uses.
+                    if (tmpAsset.AssetType != AssetType.File && tmpAsset.AssetType != AssetType.Material)
+                    {
+                        continue;
+                    }
                     string tmpAssetExt = tmpAsset.AssetType == AssetType.File ? ((IFileAsset) tmpAsset).AssetExt : ".mat";
                     bool contained = false;
                     for (int i = 0; i < inExtensions.Length; ++i)
@@ -412,10 +415,15 @@ namespace GalriVo.Base.Storages
             {
                 foreach (IAsset tmpAsset in asset.Assets)
                 {
-                    // Any asset that is not a File is compared under the extension ".mat". Only
+                    // Assets other than File and Material are skipped, and a Material is compared
+                    // under the extension ".mat". Only
                     // Files carry their own extension. This rule is repeated in GetItemsNumber and
                     // in the filtered GetFiles, and all three must stay in step so that counts
                     // match listings.
+                    if (tmpAsset.AssetType != AssetType.File && tmpAsset.AssetType != AssetType.Material)
+                    {
+                        continue;
+                    }
                     string tmpAssetExt = tmpAsset.AssetType == AssetType.File ? ((IFileAsset) tmpAsset).AssetExt : ".mat";
                     bool contained = false;
                     for (int i = 0; i < inExtensions.Length; ++i)
