@@ -94,9 +94,9 @@ namespace GalriVo.Base.Storages
 
         public override int GetHashCode()
         {
-            // Hash is per instance while Equals compares values, so two equal actions can hash
-            // differently; do not use them as keys expecting value lookup.
-            return RuntimeHelpers.GetHashCode(this);
+            // Hash follows the asset identifier, which Equals compares, so equal actions hash
+            // the same.
+            return this.assetIdentifier.GetHashCode();
         }
 
         #endregion
