@@ -39,7 +39,9 @@ namespace GalriVo.Network.Ftp
         public override bool TryFindStorageFile(string inPath, out IStorageFile outStorageFile)
         {
             outStorageFile = null;
-            if (string.IsNullOrEmpty(inPath) || !inPath.StartsWith(RootFolder.Path))
+            // A trailing separator keeps a sibling such as "/models2" from matching the root "/models".
+            string root = string.IsNullOrEmpty(RootFolder.Path) || RootFolder.Path.EndsWith("/") ? RootFolder.Path : RootFolder.Path + "/";
+            if (string.IsNullOrEmpty(inPath) || !inPath.StartsWith(root))
                 return false;
 
             IStoragesService storagesService = ApplicationContext.Current.StoragesService;

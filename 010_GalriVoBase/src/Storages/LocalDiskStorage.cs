@@ -199,9 +199,9 @@ namespace GalriVo.Base.Storages
         {
             if (other == null) { return false; }
             if (asLibrary != other.asLibrary) { return false; }
-            // This compares the cached nullable kinds, so two storages on the same drive can
-            // compare unequal when only one has already read LocalDiskStorageType.
-            if (Equals(localDiskStorageType, other.localDiskStorageType) == false) { return false; }
+            // This compares the resolved drive kinds, so the result does not depend on which
+            // instance has already read LocalDiskStorageType.
+            if (LocalDiskStorageType != other.LocalDiskStorageType) { return false; }
             return base.Equals(other);
         }
 
@@ -234,6 +234,7 @@ namespace GalriVo.Base.Storages
         {
             outStorageFile = null;
             var rootFolderPath = Path.GetFullPath(RootFolder.Path);
+            if (rootFolderPath.EndsWith(Path.DirectorySeparatorChar.ToString()) == false) { rootFolderPath += Path.DirectorySeparatorChar; }
             var filePath = Path.GetFullPath(inPath);
             // Both paths are made absolute first so a relative input is resolved against the
             // current directory before the prefix test; files outside the root folder are never
