@@ -145,7 +145,7 @@ namespace GalriVo.Network
 
         public override bool Equals(object obj) => Equals(obj as NetworkStorageConnectorConfiguration);
 
-        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => base.GetHashCode();
 
         public bool Equals(NetworkStorageConnectorConfiguration other)
         {

@@ -162,7 +162,7 @@ namespace GalriVo.Network.Ftp
 
         public override bool Equals(object obj) => Equals(obj as FtpStorageConnectorConfiguration);
 
-        public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+        public override int GetHashCode() => base.GetHashCode();
 
         public bool Equals(FtpStorageConnectorConfiguration other)
         {

@@ -91,8 +91,8 @@ namespace GalriVo.Base.Storages {
         }
 
         public override int GetHashCode() {
-            // Identity hash, so configurations that compare equal can still hash differently.
-            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
+            // Defers to the base hash, matching the base comparison used by Equals.
+            return base.GetHashCode();
         }
 
         public override global::GalriVo.Base.UI.ViewModels.IViewModel CreateViewModel(global::GalriVo.Base.Commands.ICommandContext inContext, GalriVo.Base.UI.ViewModels.ViewModelCreationOptions inOptions) {

@@ -167,9 +167,8 @@ namespace GalriVo.Base.Storages
         }
         public override int GetHashCode()
         {
-            // The hash is based on the reference, while Equals compares by value: two equal
-            // configurations can have different hashes, so keep them out of hashed collections.
-            return RuntimeHelpers.GetHashCode(this);
+            // The hash follows the connector identifier, which Equals always compares.
+            return this.connectorIdentifier.GetHashCode();
         }
         public bool Equals(StorageConnectorConfiguration<TStorageConnector> other)
         {
