@@ -162,12 +162,15 @@ namespace GalriVo.Base.Storages
         }
 
         /// <summary>
-        /// Hash is per instance and does not follow Equals, so hash-based collections will not
-        /// match equal configurations.
+        /// Hash follows Equals: it is built from path and name only, compared ordinally.
         /// </summary>
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            unchecked
+            {
+                int hash = this.path == null ? 0 : StringComparer.Ordinal.GetHashCode(this.path);
+                return hash * 397 ^ (this.name == null ? 0 : StringComparer.Ordinal.GetHashCode(this.name));
+            }
         }
 
         #endregion
