@@ -303,14 +303,15 @@ namespace GalriVo.Base.Storages
             {
                 this.tokenSource.Cancel();
             }
-            this.tokenSource = new CancellationTokenSource();
-            var ct = tokenSource.Token;
-            Task.Run(async () => await this.UpdateTemplates(ct), tokenSource.Token)
+            var source = new CancellationTokenSource();
+            this.tokenSource = source;
+            var ct = source.Token;
+            Task.Run(async () => await this.UpdateTemplates(ct), ct)
                 .ContinueWith(t =>
                 {
-                    // Clears the field when the task ends, cancelled or not. The cleared source
-                    // may already be a newer one.
-                    this.tokenSource = null;
+                    // Clears the field when the task ends, cancelled or not, unless a newer
+                    // source has replaced it.
+                    Interlocked.CompareExchange(ref this.tokenSource, null, source);
                 })
                 .ConfigureAwait(false);
         }
