@@ -51,8 +51,11 @@ namespace GalriVo.Base.Types
 
         public bool MoveNext()
         {
-            // The first call yields StartingIndex itself; an empty list would fail when Current is
-            // read.
+            // An empty list yields nothing. The first call yields StartingIndex itself.
+            if (list.Count == 0)
+            {
+                return false;
+            }
             if (CurrentIndex == -1)
             {
                 CurrentIndex = StartingIndex;
