@@ -30,7 +30,7 @@ namespace GalriVo.Base.Types
             get
             {
                 // ThreadLock is static, so discovery in one factory blocks TypeList reads in every
-                // other factory. EnsureTypeList, Clear and GetTypes do not take this lock.
+                // other factory. EnsureTypeList takes it too; Clear and GetTypes do not take this lock.
                 lock (ThreadLock)
                 {
                     if (typeList == null)
@@ -53,13 +53,16 @@ namespace GalriVo.Base.Types
 
 
         /// <summary>
-        /// Same lazy fill as TypeList, but without taking ThreadLock.
+        /// Same lazy fill as TypeList, under the same ThreadLock.
         /// </summary>
         protected void EnsureTypeList()
         {
-            if (typeList == null)
+            lock (ThreadLock)
             {
-                typeList = FindAllType();
+                if (typeList == null)
+                {
+                    typeList = FindAllType();
+                }
             }
         }
 
@@ -275,6 +278,10 @@ namespace GalriVo.Base.Types
         protected override HashSet<Type> FindAllType()
         {
             var result = base.FindAllType();
+            typeFromTypeIdentifier.Clear();
+            delegateFromTypeIdentifier.Clear();
+            delegateWithReaderFromTypeIdentifier.Clear();
+            typeIdentifierFromType.Clear();
             foreach (Type item in result)
             {
                 var knownObject = item.CreateInstance() as IKnownObject;
