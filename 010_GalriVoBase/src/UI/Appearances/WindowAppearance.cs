@@ -95,7 +95,7 @@ namespace GalriVo.Base.UI.Appearances
 
         public override int GetHashCode()
         {
-            return RuntimeHelpers.GetHashCode(this);
+            return State.GetHashCode();
         }
 
         #endregion
