@@ -28,14 +28,14 @@ namespace GalriVo.Base.UI.Descriptors
 		/// Holds the raw name and its localized form. Name exposes the raw value and LocalizedName
 		/// the translated one.
 		/// </summary>
-		private readonly LocalisableString name;
+		private LocalisableString name;
 
 		[DataMember]
 		public string Name
 		{
 			get { return name.Value; }
 			// Writes through to the localisable string, which is created in every constructor and
-			// therefore never null.
+			// before deserialization, and therefore never null.
 			set { name.Value = value; }
 		}
 
@@ -81,6 +81,15 @@ namespace GalriVo.Base.UI.Descriptors
 			name = new LocalisableString(inMenuDescriptor.name);
 			// Shallow copy of the item list; the items are shared with the source.
 			Items = inMenuDescriptor.Items != null ? new List<ItemDescriptor>(inMenuDescriptor.Items) : new List<ItemDescriptor>(20);
+		}
+
+		[OnDeserializing]
+		private void InitializeNameOnDeserializing(StreamingContext context)
+		{
+			name = new LocalisableString(nameof(Resources.MenubarMenuNewMenuMenuItem))
+			{
+				ResourceType = typeof(Resources)
+			};
 		}
 		#endregion
 
