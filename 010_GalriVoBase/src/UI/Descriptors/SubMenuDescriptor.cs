@@ -44,6 +44,7 @@ namespace GalriVo.Base.UI.Descriptors
 		/// </summary>
 		/// <param name="inSubMenuDescriptor">The SubMenuDescriptor instance to copy.</param>
 		public SubMenuDescriptor(SubMenuDescriptor inSubMenuDescriptor)
+			: base(inSubMenuDescriptor)
 		{
 			// Shares the same MenuDescriptor instance with the source rather than copying it.
 			SubMenu = inSubMenuDescriptor.SubMenu;
