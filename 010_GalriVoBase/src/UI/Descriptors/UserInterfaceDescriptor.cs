@@ -58,10 +58,9 @@ namespace GalriVo.Base.UI.Descriptors
         public UserInterfaceDescriptor(UserInterfaceDescriptor inUserInterfaceDescriptor)
         {
             Reset = inUserInterfaceDescriptor.Reset;
-            // Deep copy through Clone; this throws if the source menu bar or toolbar has been set
-            // to null.
-            mainMenubar = (MenubarDescriptor)inUserInterfaceDescriptor.mainMenubar.Clone();
-            mainToolbar = (ToolbarDescriptor)inUserInterfaceDescriptor.mainToolbar.Clone();
+            // Deep copy through Clone; a null source menu bar or toolbar stays null in the copy.
+            mainMenubar = (inUserInterfaceDescriptor.mainMenubar != null) ? (MenubarDescriptor)inUserInterfaceDescriptor.mainMenubar.Clone() : null;
+            mainToolbar = (inUserInterfaceDescriptor.mainToolbar != null) ? (ToolbarDescriptor)inUserInterfaceDescriptor.mainToolbar.Clone() : null;
         }
 
         #endregion
