@@ -112,6 +112,7 @@ namespace GalriVo.Base.UI
             userInterfaceDescriptor = inUserInterfaceManager.userInterfaceDescriptor != null ?
                 (UserInterfaceDescriptor) inUserInterfaceManager.userInterfaceDescriptor.Clone() :
                 new UserInterfaceDescriptor();
+            userInterfaceLoaded = inUserInterfaceManager.userInterfaceLoaded;
         }
         
         #endregion
