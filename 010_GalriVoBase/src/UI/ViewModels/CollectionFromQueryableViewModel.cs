@@ -91,15 +91,15 @@ namespace GalriVo.Base.UI.ViewModels
 
             set
             {
-                // Unhooks from the old query before the equality check, so assigning the same
-                // query again leaves it unregistered.
-                if (query != null)
-                {
-                    query.Unregister(QueryOnPropertyChanged);
-                }
+                // Assigning the same query again keeps it registered; otherwise unhooks from the
+                // old query.
                 if (Equals(value, query))
                 {
                     return;
+                }
+                if (query != null)
+                {
+                    query.Unregister(QueryOnPropertyChanged);
                 }
 
                 query = value;
@@ -134,8 +134,8 @@ namespace GalriVo.Base.UI.ViewModels
 
                 recordsPagesCount = value;
                 OnPropertyChanged("RecordsPagesCount");
-                // Resets to the first page when the current page is beyond the new page count.
-                if (currentRecordsPage > recordsPagesCount)
+                // Resets to the first page when the current page is beyond the last page.
+                if (currentRecordsPage >= recordsPagesCount)
                 {
                     currentRecordsPage = 0;
                     OnPropertyChanged("CurrentRecordsPage");
