@@ -377,6 +377,13 @@ namespace GalriVo.Base.UndoRedo
             inSequence.UndoRedoStackIndix = this.undoSequencesStack.Count;
             inSequence.State = SequenceState.Closed;
             this.undoSequencesStack.Push(inSequence);
+            while (!this.redoSequencesStack.IsEmpty)
+            {
+                if(this.redoSequencesStack.TryPop(out ISequence outSequence))
+                {
+                    outSequence.Release();
+                }
+            }
 
             this.EvaluateCanUndo();
             this.EvaluateCanRedo();
@@ -404,6 +411,11 @@ namespace GalriVo.Base.UndoRedo
         /// <param name="inCommand">The command.</param>
         public ISequence AcceptSequence(ICommand inCommand, ICommandContext inContext)
         {
+            if(this.currentListAction != null)
+            {
+                this.CloseListAction();
+            }
+            
             if(this.currentSequences.TryPop(out ISequence sequence))
             {
                 // An empty sequence is popped but neither accepted nor stacked, so commands that
