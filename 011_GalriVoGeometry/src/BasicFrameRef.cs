@@ -177,9 +177,9 @@ namespace GalriVo.Geometry
 			bool result = frame.ApplyUnits(inConfiguration);
 			// The change is raised even when the conversion altered nothing.
 			OnFrameChanged("Frame");
-			// Both results are combined with &=, so the return value is true only when the frame
-			// and the base both report a change.
-			result &= base.ApplyUnits(inConfiguration);
+			// Both results are combined with |=, so the return value is true when the frame
+			// or the base reports a change.
+			result |= base.ApplyUnits(inConfiguration);
 			return result;
 		}
 
@@ -191,7 +191,7 @@ namespace GalriVo.Geometry
 		{
 			// This is the same conversion as ApplyUnits, but it raises no change event.
 			bool result = frame.ApplyUnits(inConfiguration);
-			result &= base.ApplyUnitsRaw(inConfiguration);
+			result |= base.ApplyUnitsRaw(inConfiguration);
 			return result;
 		}
 
