@@ -152,9 +152,9 @@ namespace GalriVo.Geometry
 			// nothing changed.
 			bool result = plane.ApplyUnits(inConfiguration);
 			OnPropertyChanged("Plane", PropertyModifications.Value);
-			// Both results are combined with &=, so the return value is true only when the plane
-			// and the base both report a change.
-			result &= base.ApplyUnits(inConfiguration);
+			// Both results are combined with |=, so the return value is true when the plane
+			// or the base reports a change.
+			result |= base.ApplyUnits(inConfiguration);
 			return result;
 		}
 
@@ -166,7 +166,7 @@ namespace GalriVo.Geometry
 		{
 			// This is the same conversion as ApplyUnits, but it raises no PropertyChanged event.
 			bool result = plane.ApplyUnits(inConfiguration);
-			result &= base.ApplyUnitsRaw(inConfiguration);
+			result |= base.ApplyUnitsRaw(inConfiguration);
 			return result;
 		}
 
