@@ -145,9 +145,9 @@ namespace GalriVo.Geometry
 			bool result = vector.ApplyUnits(inConfiguration);
 			// The change is raised even when the conversion altered nothing.
 			OnVectorChanged("Vector");
-			// Both results are combined with &=, so the return value is true only when the vector
-			// and the base both report a change.
-			result &= base.ApplyUnits(inConfiguration);
+			// Both results are combined with |=, so the return value is true when the vector
+			// or the base reports a change.
+			result |= base.ApplyUnits(inConfiguration);
 			return result;
 		}
 
@@ -158,7 +158,7 @@ namespace GalriVo.Geometry
 		public override bool ApplyUnitsRaw(UnitsConfiguration inConfiguration)
 		{
 			bool result = vector.ApplyUnits(inConfiguration);
-			result &= base.ApplyUnitsRaw(inConfiguration);
+			result |= base.ApplyUnitsRaw(inConfiguration);
 			return result;
 		}
 
