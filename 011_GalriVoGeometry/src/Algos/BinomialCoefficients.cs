@@ -37,7 +37,7 @@ namespace GalriVo.Geometry.Algos
             // throw IndexOutOfRangeException from Get. Cells with k > n stay 0.
             coefs = new double[DegreeMax + 1, DegreeMax + 1];
 
-            coefs[0, 0] = 0.0;
+            coefs[0, 0] = 1.0;
 
             // Row n is built from row n - 1 with Pascal's rule. For example, row 4 is 1, 4, 6, 4,
             // 1, where 6 = 3 + 3.
