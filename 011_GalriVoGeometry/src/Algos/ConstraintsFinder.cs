@@ -31,6 +31,7 @@ namespace GalriVo.Geometry.Algos
 
 
 		private Frame previousFrame;
+		private bool previousFrameValid;
 		private double sqrPlanesDistanceBetweenClosestPoints;
 		private double planesDistanceBetweenClosestPoints;
 
@@ -87,6 +88,7 @@ namespace GalriVo.Geometry.Algos
 			this.assemblyToConstrain = inAssemblyToConstrain;
 			this.tree = this.scene.GetShapesTree(this.assemblyToConstrain);
 			this.initialBox = this.assemblyToConstrain.GetRelativeBox();
+			this.previousFrameValid = false;
 		}
 
 		/// <summary>
@@ -127,12 +129,13 @@ namespace GalriVo.Geometry.Algos
 		{
 			// If the frame has not moved beyond the linear and angular tolerances, the same result
 			// object is returned unchanged.
-			if (this.previousFrame.CoincidesWith(inFrame, this.LinearTolerance, this.AngularTolerance))
+			if (this.previousFrameValid && this.previousFrame.CoincidesWith(inFrame, this.LinearTolerance, this.AngularTolerance))
 			{
 				// We do not update anything, because the position has been checked previously.
 				return this.previousResult;
 			}
 			this.previousFrame = inFrame;
+			this.previousFrameValid = true;
 
 			// Success is reset before the work starts, so an early return with no intersected
 			// shapes leaves it false.
@@ -394,6 +397,7 @@ namespace GalriVo.Geometry.Algos
 				{
 					var result = previousResult.results[i];
 					if (result.Constraint is PointOnPlaneConstraint pointOnPlaneConstraint &&
+						result.CanDelete &&
 						result.IsSame(this.assemblyToConstrain, constrainableDestination, intersectedShape, plane0, point0, plane1, reverseNormal, false))
 					{
 						previousResult.results.RemoveAt(i);
