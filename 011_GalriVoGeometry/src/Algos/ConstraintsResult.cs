@@ -41,7 +41,7 @@ namespace GalriVo.Geometry.Algos
 			bool result = false;
 			for (int i = this.results.Count - 1; i >= 0; i--)
 			{
-				if (this.results[i].CanDelete)
+				if (this.results[i] != null && this.results[i].CanDelete)
 				{
 					this.results.RemoveAt(i);
 					result = true;
