@@ -199,7 +199,7 @@ namespace GalriVo.Geometry.Algos
 			int v = 0;
 			int indx = 0;
 			// CW writes triangles as A, C, B and the other orientation as A, B, C. The indices
-			// remain original point indices and are not remapped through the vertices dictionary.
+			// start as original point indices and are then remapped through the vertices dictionary.
 			if (inFacetOrientation == FacetOrientation.CW)
 			{
 				for (int i = 0; i < t.Count; i++)
@@ -243,6 +243,10 @@ namespace GalriVo.Geometry.Algos
 						vertices.Add(triangle.C, v++);
 					}
 				}
+			}
+			for (int i = 0; i < indices.Length; i++)
+			{
+				indices[i] = vertices[indices[i]];
 			}
 			// The vertex array is sized to the number of distinct points used, in first-seen
 			// order.
