@@ -1287,9 +1287,9 @@ namespace GalriVo.Geometry.Algos
                 int order = EqualsWithTol(x1, x2) ? 0 : x2 > x1 ? 1 : -1;
                 int delta = Math.Abs(index1 - index2);
 
-                // A single edge may span at most two strips (index difference 4). A longer edge
-                // would skip a strip entirely, so the loop is rejected instead of being split.
-                if (delta > 4)
+                // A single edge may span at most two adjacent strips (index difference 2). A longer
+                // edge would cross a whole strip, so the loop is rejected instead of being split.
+                if (delta > 2)
                 {
                     // this is a little weird, this is one big polygon.
                     return false;
