@@ -435,6 +435,7 @@ namespace GalriVo.Geometry.Algos.Splitting
             // Collinear points are removed before the AreSame check, so comparing against the
             // original points can fail even when the shape is the same.
             RemoveAlignedPoints(nextCurve, inOuterLoops, inInnerLoops);
+            if (nextCurve.Count < 3) { return null; }
             if (AreSame(nextCurve, thisSectorSegmentPoints)) { return null; }
             return new SectorCurve(nextCurve);
         }
