@@ -191,5 +191,52 @@ namespace GalriVo.Tests
 
             Assert.Empty(file.Items);
         }
+
+        /// <summary>
+        /// An ASCII file of one node "Node" holding a mesh of the given polygons, one normal per polygon, and the
+        /// given node properties.
+        /// </summary>
+        private static byte[] FbxNodeMesh(double[] inVertices, int[] inPolygons, double[] inNormals, params Record[] inNodeProperties)
+        {
+            return Encoding.UTF8.GetBytes(FbxAscii(new[]
+            {
+                R("FBXHeaderExtension") with { Children = new[] { R("FBXVersion", 7400) } },
+                R("GlobalSettings") with { Children = new[] { R("Properties70") with { Children = new[] { P("UpAxis", 2), P("UpAxisSign", 1), P("FrontAxis", 1), P("FrontAxisSign", -1), P("CoordAxis", 0), P("CoordAxisSign", 1), P("UnitScaleFactor", 1.0) } } } },
+                R("Objects") with { Children = new[]
+                {
+                    R("Geometry", 100L, "Geometry::Node", "Mesh") with { Children = new[]
+                    {
+                        R("Vertices", inVertices), R("PolygonVertexIndex", inPolygons),
+                        R("LayerElementNormal", 0) with { Children = new[] { R("MappingInformationType", "ByPolygon"), R("ReferenceInformationType", "Direct"), R("Normals", inNormals) } }
+                    } },
+                    R("Model", 200L, "Model::Node", "Mesh") with { Children = new[] { R("Properties70") with { Children = inNodeProperties } } }
+                } },
+                R("Connections") with { Children = new[] { R("C", "OO", 200L, 0L), R("C", "OO", 100L, 200L) } }
+            }));
+        }
+
+        [Fact]
+        public async Task FbxPentagonIsImportedAsThreeTriangles()
+        {
+            byte[] content = FbxNodeMesh(new double[] { 0, 0, 0, 2, 0, 0, 3, 1, 0, 1, 2, 0, -1, 1, 0 }, new[] { 0, 1, 2, 3, -5 }, new double[] { 0, 0, 1 });
+            var file = Assert.IsType<FbxFile>(Read(".fbx", content));
+
+            var (document, _) = await ReadFileSteps.ImportAsync(file, "pentagon.fbx", 0.001);
+            var shape = Assert.IsType<RenderingHybridShape>(Assert.Single(document.Scene.ShapeList));
+            Assert.Equal(9, shape.Renderings[0].Mesh.TriangleIndices.Length);
+        }
+
+        [Fact]
+        public async Task FbxNodePostRotationIsUndoneInItsPlacement()
+        {
+            // The SDK's chain applies the inverse of the post-rotation: 90 degrees about Z turns X to -Y.
+            byte[] content = FbxNodeMesh(new double[] { 0, 0, 0, 1, 0, 0, 0, 1, 0 }, new[] { 0, 1, -3 }, new double[] { 0, 0, 1 }, P("PostRotation", 0, 0, 90));
+            var file = Assert.IsType<FbxFile>(Read(".fbx", content));
+
+            var (document, _) = await ReadFileSteps.ImportAsync(file, "node.fbx", 0.001);
+            var node = Assert.Single(document.Scene.AssemblyList.OfType<AssembliesAssembly>(), a => a.UserName == "Node");
+            var x = node.Frame.Fr.Vx;
+            Assert.Equal((0.0, -1.0, 0.0), (Math.Round(x.X, 9), Math.Round(x.Y, 9), Math.Round(x.Z, 9)));
+        }
     }
 }
