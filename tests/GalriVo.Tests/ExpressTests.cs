@@ -251,6 +251,15 @@ public class ExpressTests
     }
 
     [Fact]
+    public void ReadsAStringEndingWithADoubledApostrophe()
+    {
+        var file = StepFile.Parse(Header +
+            "DATA;\n#10=PERSON('id','O''','Ann',$,$,$);\nENDSEC;\nEND-ISO-10303-21;\n");
+
+        Assert.Equal("O'", Assert.Single(file.GetItems<Person>()).LastName);
+    }
+
+    [Fact]
     public void WrittenStepTextReadsBackToTheSameEntities()
     {
         var file = StepFile.Parse(Header +

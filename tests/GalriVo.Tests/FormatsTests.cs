@@ -80,6 +80,13 @@ namespace GalriVo.Tests
         }
 
         [Fact]
+        public void TextStlWithoutItsEndLineHasFourTriangles()
+        {
+            var text = File.ReadAllText(DataPath("tetrahedron.stl")).Replace("endsolid\n", "");
+            AssertTetrahedron(Read(System.Text.Encoding.ASCII.GetBytes(text), ".stl"));
+        }
+
+        [Fact]
         public void TruncatedBinaryStlGivesTheReadersError()
         {
             var data = BinaryTetrahedron();
@@ -625,6 +632,24 @@ namespace GalriVo.Tests
             Assert.Equal((1.5f, 2.5f, 3.5f), (recorder.Points[0].X, recorder.Points[0].Y, recorder.Points[0].Z));
             Assert.Equal((255, 0, 0), (recorder.Points[0].R, recorder.Points[0].G, recorder.Points[0].B));
             Assert.Equal((0, 0, 255), (recorder.Points[2].R, recorder.Points[2].G, recorder.Points[2].B));
+        }
+
+        [Fact]
+        public void XyzCoordinateOfMoreThanNineteenCharactersIsReadWhole()
+        {
+            var recorder = new XyzRecorder();
+            XyzMapperStore.Current.SetMapper(recorder);
+            try
+            {
+                Assert.IsType<XyzFile>(Read(System.Text.Encoding.ASCII.GetBytes("1\n1.5 2.5 3.12345678901234567890 255 0 0\n"), ".xyz"));
+            }
+            finally
+            {
+                XyzMapperStore.Current.RestoreDefault();
+            }
+
+            var point = Assert.Single(recorder.Points);
+            Assert.Equal((1.5f, 2.5f, 3.1234567f), (point.X, point.Y, point.Z));
         }
 
         #endregion
