@@ -528,5 +528,45 @@ namespace GalriVo.Tests
             }
             Assert.Null(client.DownloadFile("/models/gone.stl", CancellationToken.None, null));
         }
+
+        [Fact]
+        public void AFileOfASiblingFolderNamedLikeTheRootIsNotFound()
+        {
+            using var folder = new StorageFolder();
+            // "<root>-other" begins with the root's name but lies outside the storage.
+            string sibling = Directory.CreateDirectory(folder.Root + "-other").FullName;
+            try
+            {
+                File.WriteAllText(Path.Combine(sibling, "e.stl"), "solid e");
+                Assert.True(folder.Storage.TryFindStorageFile(Path.Combine(folder.Root, "b.stl"), out _));
+                Assert.False(folder.Storage.TryFindStorageFile(Path.Combine(sibling, "e.stl"), out _));
+            }
+            finally
+            {
+                Directory.Delete(sibling, true);
+            }
+        }
+
+        [Fact]
+        public void ASavedSceneReadsBackFromAStreamThatGivesFewBytesAtATime()
+        {
+            // A scene saved as the cache saves it, read back from a stream that, like a network one, hands over
+            // a few bytes per read.
+            var document = new SceneDocument(0.01, 0.1) { UserName = "few bytes" };
+            var scene = new GalriVo.Geometry.Scenes.Scene();
+            document.SetRootRaw(scene);
+            scene.SetDocumentRaw(document);
+            using var memory = new MemoryStream();
+            Assert.True(document.Save(memory, SerializerType.TextBased, CancellationToken.None, null));
+            var loaded = new SceneDocumentReader().TryReadFile(ApplicationContext.Current.FileReaderFactory, new FewBytesStream(memory.ToArray()), CancellationToken.None, null);
+            Assert.Equal("few bytes", Assert.IsType<SceneDocument>(loaded).UserName);
+        }
+
+        private sealed class FewBytesStream : MemoryStream
+        {
+            public FewBytesStream(byte[] inBytes) : base(inBytes, false) { }
+            public override int Read(byte[] buffer, int offset, int count) => base.Read(buffer, offset, Math.Min(count, 7));
+            public override int Read(Span<byte> buffer) => base.Read(buffer.Slice(0, Math.Min(buffer.Length, 7)));
+        }
     }
 }
