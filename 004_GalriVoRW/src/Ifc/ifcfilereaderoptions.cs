@@ -13,7 +13,6 @@ using GalriVo.Base.Types;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Core.Geometry;
 
-using SystemRuntimeCompilerServices = System.Runtime.CompilerServices;
 using SystemRuntimeSerialization = System.Runtime.Serialization;
 using SystemCollectionsGeneric = System.Collections.Generic;
 using SystemGuid = System.Guid;

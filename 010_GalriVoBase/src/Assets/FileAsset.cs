@@ -4,7 +4,6 @@ namespace GalriVo.Base.Assets
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Diagnostics;
-	using System.Runtime.CompilerServices;
 	using System.Runtime.Serialization;
 
 	using GalriVo.Base.Actions;

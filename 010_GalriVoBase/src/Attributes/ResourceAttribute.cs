@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using GalriVo.Base.Context;
 
 namespace GalriVo.Base.Attributes

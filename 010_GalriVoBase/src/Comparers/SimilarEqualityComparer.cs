@@ -1,6 +1,5 @@
 using GalriVo.Base.Editables;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace GalriVo.Base.Comparers
 {

@@ -8,7 +8,6 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using System;
 using System.Diagnostics.CodeAnalysis;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base.Attributes;
 using GalriVo.Base.Context;

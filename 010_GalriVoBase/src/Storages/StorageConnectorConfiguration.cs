@@ -8,7 +8,6 @@ using GalriVo.Base.Types;
 using GalriVo.Base.Extensions;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base.UI.ViewModels;
 using GalriVo.Base.UndoRedo;

@@ -3,7 +3,6 @@ using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 

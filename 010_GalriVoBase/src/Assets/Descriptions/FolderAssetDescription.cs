@@ -4,7 +4,6 @@ using GalriVo.Base.Types;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using GalriVo.Base.Extensions;

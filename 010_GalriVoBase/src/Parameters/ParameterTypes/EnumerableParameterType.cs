@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using System.Runtime.CompilerServices;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Parameters.Queries;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using System.Runtime.CompilerServices;
 using GalriVo.Base.Extensions;
 using GalriVo.Base.Parameters.Queries;
 using GalriVo.Base.Parameters.Units;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Runtime.CompilerServices;
 using GalriVo.Base.Commands;
 using GalriVo.Base.Editables;
 using GalriVo.Base.Extensions;

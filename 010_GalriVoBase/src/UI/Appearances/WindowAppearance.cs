@@ -6,7 +6,6 @@ using GalriVo.Base.Types;
 using GalriVo.Base.UI.Visuals;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 
