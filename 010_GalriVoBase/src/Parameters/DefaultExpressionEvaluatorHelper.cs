@@ -21,8 +21,15 @@ namespace GalriVo.Base.Parameters
             if (e.Errors.Count > 0)
                 return false;
 
-            // The cast throws if Eval returns a value that is not a T.
-            outResult = (T)e.Eval();
+            // If Eval returns a value that is not a T, outResult stays default(T).
+            try
+            {
+                outResult = (T)e.Eval();
+            }
+            catch (System.InvalidCastException)
+            {
+                return false;
+            }
             return true;
         }
     }
