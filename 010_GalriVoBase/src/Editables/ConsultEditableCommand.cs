@@ -95,6 +95,11 @@ namespace GalriVo.Base.Editables
         }
 
         /// <summary>
+        /// Consulting only views the editable, so it need not be editable.
+        /// </summary>
+        protected override bool RequiresCanEdit => false;
+
+        /// <summary>
         /// Determines whether whether this instance can be executed for the specified parameter.
         /// </summary>
         /// <param name="inParameter">The parameter of the command.</param>
@@ -107,8 +112,8 @@ namespace GalriVo.Base.Editables
                 return false;
             }
 
-            // Consulting does not change the editable, so the base command skips its CanEdit check
-            // for this command and an editable that cannot be edited can still be consulted.
+            // Consulting does not change the editable, so RequiresCanEdit is false, the base command
+            // skips its CanEdit check and an editable that cannot be edited can still be consulted.
             return base.CanExecute(inParameter);
         }
 

@@ -117,6 +117,11 @@ namespace GalriVo.Base.Editables
         }
 
         /// <summary>
+        /// Gets whether the command needs an editable that can be edited.
+        /// </summary>
+        protected virtual bool RequiresCanEdit => true;
+
+        /// <summary>
         /// Determines whether whether this instance can be executed for the specified parameter.
         /// </summary>
         /// <param name="inParameter">The parameter of the command.</param>
@@ -124,9 +129,8 @@ namespace GalriVo.Base.Editables
         public override bool CanExecute(object inParameter)
         {
             IEditable sel = inParameter.GetFromParameter<IEditable>();
-            // CanEdit gates execution here, except for the consult command, which only views the
-            // editable.
-            if (sel == null || (!sel.CanEdit() && !(this is ConsultEditableCommand)))
+            // CanEdit gates execution here, unless the command only views the editable.
+            if (sel == null || (!sel.CanEdit() && RequiresCanEdit))
             {
                 return false;
             }
