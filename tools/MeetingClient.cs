@@ -1,4 +1,4 @@
-#:project ../003_GalriVoNetwork/GalriVo.Network.csproj
+#:project ../GalriVo.Network/GalriVo.Network.csproj
 // Runs the meeting test clients of GalriVo.Network against a running meeting server:
 //   dotnet run tools/MeetingClient.cs -- [host] [port]        ClientTestMetting's console menu
 //   dotnet run tools/MeetingClient.cs -- [host] [port] diag   DiagMeetingClient: prints the meetings once

@@ -1,6 +1,6 @@
 /*
  * Stand-in for "kernel_io", the native CAD translation kernel (CoreTechnologie) that the CoreTech readers
- * call through P/Invoke (006_GalriVoRWCoreTech/src/Wrapper/NativeMethods.cs). It exports the functions the
+ * call through P/Invoke (GalriVo.RW.CoreTech/src/Wrapper/NativeMethods.cs). It exports the functions the
  * readers call first: the string conversions that CT_STR uses and kio_initialize_kernel, which answers as
  * the kernel does without a licence (IO_ERROR_LICENSE), so the readers stop there and return their handled
  * result. It reads no CAD file.
