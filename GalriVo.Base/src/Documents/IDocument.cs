@@ -1,189 +1,211 @@
-using GalriVo.Base.Editables;
-using GalriVo.Base.Extensions;
-using GalriVo.Base.Types;
-using GalriVo.Base.RW;
-using GalriVo.Base.RW.Serializers;
-using GalriVo.Core.Geometry;
-using GalriVo.Core.RW;
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
+using System.ComponentModel;
+using System.IO;
 using System.Threading;
+using GalriVo.Base.Editables;
+using GalriVo.Base.Parameters;
+using GalriVo.Base.RW;
+using GalriVo.Base.RW.Serializers;
+using GalriVo.Base.Storages;
+using GalriVo.Base.Types;
+using GalriVo.Base.UI.ViewModels;
+using GalriVo.Base.UI.Views;
+using GalriVo.Base.UndoRedo;
+using GalriVo.Core.Types;
+using S = GalriVo.Base.Properties.Resources;
 
-namespace GalriVo.Base.Documents
-{
-    /// <summary>
-    /// Interface of document that can be opened without loading all the data.
-    /// </summary>
-    public interface ILightDocument : IDocument
-    {
-        #region Methods
+namespace GalriVo.Base.Documents {
+	/// <summary>
+	/// A document is itself referenceable and editable, and it also acts as a file. It owns the
+	/// editables that hold it in their Document property, and it resolves their identifiers.
+	/// </summary>
+	public interface IDocument : IReferenceable, IEditable, IParametersContainer, INotifyPropertyChanged, IViewProvider, IViewModelProvider, IUndoable, IValidatable, GalriVo.Base.Types.ICloneable, IEqualisable, ISimilar, ICopyable, IReplaceable, IDisplayable, IWritable, IKnownObject, IReadable, IUnitDependent, ITitleProvider, IDescriptionProvider, GalriVo.Core.RW.IFile {
+		#region Extension
 
-        /// <summary>
-        /// Used for quickopen (get infos without uncompressinga all stream data).
-        /// </summary>
-        /// <param name="inStream"></param>
-        /// <param name="inCancellationToken"></param>
-        void LoadHeader(System.IO.Stream inStream, CancellationToken inCancellationToken);
+		/// <summary>
+		/// Get the current <see cref="Extension"/>.
+		/// </summary>
+		string Extension { get; }
 
-        #endregion
-    }
+		#endregion
 
-    /// <summary>
-    /// Interface for a document that can be stored as a package (ie. a groupe of documents which describes a final file, ie. this file and its references, like rif or simulation files).
-    /// <br/>Example: a GalriVo'Touch project file stored as a Zip containing a Manifest and other additional files (scan, configurations...).
-    /// </summary>
-    //See https://docs.microsoft.com/fr-fr/dotnet/standard/io/packaging
-    public interface IPackageDocument : IDocument
-    {
+		#region SceneName
 
-    }
+		/// <summary>
+		/// Get the current <see cref="SceneName"/>.
+		/// </summary>
+		string SceneName { get; }
 
-    /// <summary>
-    /// Interface for a manifest of a package (packagea, e.g. a project file and others files, interdependant).
-    /// </summary>
-    /// <remarks>Related with ISO : "Open Packaging Convention : Part 2 : Packaging directory structure"</remarks>
-    public interface IPackageManifest : IFile
-    {
-        /// <summary>
-        /// The first element is the root document, as GetRootItem returns Entries[0].
-        /// </summary>
-        List<PackageEntryDescription> Entries
-        {
-            get; set;
-        }
+		#endregion
 
-        /// <summary>
-        /// Syntactic sugar.
-        /// </summary>
-        SemVersion Version
-        {
-            get; set;
-        }
-    }
+		#region IsModifying
 
-    /// <summary>
-    /// Interface that describing a file entry into a package/container (such a Zip) file.
-    /// </summary>
-    public interface IPackageEntryDescription
-    {
-        #region Properties
+		/// <summary>
+		/// Get the current <see cref="IsModifying"/>.
+		/// </summary>
+		bool IsModifying { get; }
 
-        string OriginalAbsolutePath
-        {
-            get; set;
-        }
+		#endregion
 
-        string RelativePath
-        {
-            get; set;
-        }
+		#region IsModified
 
-        bool HaveVersion
-        {
-            get; set;
-        }
+		/// <summary>
+		/// Get or set the current <see cref="IsModified"/>.
+		/// </summary>
+		bool IsModified { get; set; }
 
-        /// <summary>
-        /// Can be null if <see cref="HaveVersion"/> is false.
-        /// </summary>
-        SemVersion Version
-        {
-            get; set;
-        }
+		#endregion
 
-        #endregion
-    }
+		#region Filename
 
-    /// <summary>
-    /// The flag is read once, at construction. Later changes to the document are not reflected in
-    /// it.
-    /// </summary>
-    public class CurrentDocumentIsModifyingChangedEventArgs : EventArgs
-    {
-        #region Public fields
+		/// <summary>
+		/// Get or set the current <see cref="Filename"/>.
+		/// </summary>
+		string Filename { get; set; }
 
-        public readonly IDocument Document;
-        public readonly bool IsModifying;
+		/// <summary>
+		/// Setter pairs in this contract follow one pattern. The plain setter takes
+		/// inManageUndoRedo to choose whether the change is recorded for undo. The Raw form assigns
+		/// the value with no undo record.
+		/// </summary>
+		void SetFilename(string inValue, bool inManageUndoRedo);
 
-        #endregion
+		void SetFilenameRaw(string inValue);
 
-        #region Constructor
+		#endregion
 
-        public CurrentDocumentIsModifyingChangedEventArgs(IDocument inDocument)
-        {
-            Document = inDocument;
-            // A null document is reported as not modifying.
-            IsModifying = inDocument != null ? inDocument.IsModifying : false;
-        }
+		#region ThumbnailImageType
 
-        #endregion
-    }
+		/// <summary>
+		/// Get or set the <see cref="ThumbnailImageType"/> value.
+		/// </summary>
+		ImageBinaryType ThumbnailImageType { get; set; }
 
-    public class CurrentDocumentIsModifiedChangedEventArgs : EventArgs
-    {
-        #region Public fields
+		void SetThumbnailImageType(ImageBinaryType inValue, bool inManageUndoRedo);
 
-        public readonly IDocument Document;
-        public readonly bool IsModified;
+		void SetThumbnailImageTypeRaw(ImageBinaryType inValue);
 
-        #endregion
+		#endregion
 
-        #region Constructor
+		#region ThumbnailImageData
 
-        public CurrentDocumentIsModifiedChangedEventArgs(IDocument inDocument)
-        {
-            Document = inDocument;
-            // A null document is reported as not modified.
-            IsModified = inDocument != null ? inDocument.IsModified : false;
-        }
+		/// <summary>
+		/// Get or set the <see cref="ThumbnailImageData"/> value.
+		/// </summary>
+		byte[] ThumbnailImageData { get; set; }
 
-        #endregion
-    }
+		void SetThumbnailImageData(byte[] inValue, bool inManageUndoRedo);
 
-    public class CurrentDocumentIsReadOnlyChangedEventArgs : EventArgs
-    {
-        #region Public fields
+		void SetThumbnailImageDataRaw(byte[] inValue);
 
-        public readonly IDocument Document;
-        public readonly bool IsReadOnly;
+		#endregion
 
-        #endregion
+		#region Identifier
 
-        #region Constructor
+		/// <summary>
+		/// Get the document identifier.
+		/// </summary>
+		string Identifier { get; }
 
-        public CurrentDocumentIsReadOnlyChangedEventArgs(IDocument inDocument)
-        {
-            Document = inDocument;
-            // A null document counts as read-only. A non-null document must implement IEditable,
-            // or the cast throws InvalidCastException.
-            IsReadOnly = inDocument != null ? ((IEditable)inDocument).IsReadOnly : true;
-        }
+		#endregion
 
-        #endregion
-    }
+		#region Category
 
-    public class CurrentDocumentChangedEventArgs : EventArgs
-    {
-        #region Public fields
+		/// <summary>
+		/// Get document category
+		/// </summary>
+		string Category { get; }
 
-        public readonly IDocument PreviousDocument;
-        public readonly IDocument CurrentDocument;
+		#endregion
 
-        #endregion
+		/// <summary>
+		/// Rewrites relative links when the root folder moves from inRootFolderBefore to
+		/// inRootFolderAfter.
+		/// </summary>
+		void UpdateRelativeLink(string inRootFolderBefore, string inRootFolderAfter, bool inManageUndoRedo);
 
-        #region Constructor
+		#region Save
 
-        /// <summary>
-        /// Either document may be null, for example when the first document is opened or the last
-        /// one is closed.
-        /// </summary>
-        public CurrentDocumentChangedEventArgs(IDocument inPreviousDocument, IDocument inCurrentDocument)
-        {
-            PreviousDocument = inPreviousDocument;
-            CurrentDocument = inCurrentDocument;
-        }
+		/// <summary>
+		/// Each Save overload returns false when the save did not complete.
+		/// </summary>
+		bool Save();
 
-        #endregion
-    }
+		bool Save(CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress);
+
+		bool Save(SerializerType inSerializerType, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress);
+
+		#endregion
+
+		#region SaveAs
+
+		/// <summary>
+		/// Saves under inFilename with the chosen serializer.
+		/// </summary>
+		bool SaveAs(SerializerType inSerializerType, string inFilename, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress);
+
+		#endregion
+
+		#region SaveTemplate
+
+		/// <summary>
+		/// Saves the document as a template instead of as a regular file.
+		/// </summary>
+		bool SaveTemplate(SerializerType inSerializerType, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress);
+
+		#endregion
+
+		void InitializeDefaultDocument();
+
+		void Unregister();
+
+		void UpdateRecentDocuments(IStorageFile inFile);
+
+		/// <summary>
+		/// Each lookup returns false and leaves the out value unusable when no match is found. The
+		/// generic forms also need the match to be of the requested type.
+		/// </summary>
+		bool TryGetByIdentifier(Guid inIdentifier, out IEditable outEditable);
+		bool TryGetByIdentifier<TEditable>(Guid inIdentifier, out TEditable outEditable) where TEditable : class, IEditable;
+		bool TryGetByIdentifier(IReferenceableIdentifier inIdentifier, out IReferenceable outReferenceable);
+		bool TryGetByIdentifier<TReferenceable>(IReferenceableIdentifier inIdentifier, out TReferenceable outReferenceable) where TReferenceable : class, IReferenceable;
+
+		/// <summary>
+		/// Adds to the list it is given, which the caller must create first; it does not replace
+		/// it.
+		/// </summary>
+		void GetExternalFiles(List<ExternalFileInformations> ioExternalFiles);
+
+		/// <summary>
+		/// Dessine une image du document et le sauve dans un fichier PNG.
+		/// </summary>
+		bool SavePngSnapshot(Stream inStream);
+
+		/// <summary>
+		/// Dessine une image du document et la sauve dans un document de type PNG.
+		/// </summary>
+		bool SavePngSnapshot();
+
+		/// <summary>
+		/// Charge une image PNG représentant un snapshot du document.
+		/// </summary>
+		byte[] LoadPngSnapshot();
+
+		/// <summary>
+		/// Writes a QR code image in PNG format.
+		/// </summary>
+		bool SavePngQRCode();
+
+		bool SavePngQRCode(Stream inStream);
+
+		/// <summary>
+		/// PropertiesToWrite fills the list with header properties to write. PropertiesFromRead
+		/// takes them back in after a read.
+		/// </summary>
+		void PropertiesToWrite(IList<IRWFileHeaderProperty> inList);
+
+		void PropertiesFromRead(IList<IRWFileHeaderProperty> inList);
+
+	}
 }
