@@ -22,94 +22,94 @@ namespace GalriVo.Geometry.Scenes
         /// its kind of change: Material for materials, Texture for textures, AddRemove for the
         /// rest.
         /// </summary>
-        private void OnShapeSetChanged(HashSet<IShape> a, SetModificationType b)
+        private void OnShapeSetChanged(HashSet<IShape> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(ShapeList), PropertyModifications.AddRemove);
         }
 
-        private void OnMaterialSetChanged(HashSet<IMaterial> a, SetModificationType b)
+        private void OnMaterialSetChanged(HashSet<IMaterial> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(MaterialList), PropertyModifications.Material);
         }
 
-        private void OnTextureSetChanged(HashSet<ITexture> a, SetModificationType b)
+        private void OnTextureSetChanged(HashSet<ITexture> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(TextureList), PropertyModifications.Texture);
         }
 
-        private void OnAssemblySetChanged(HashSet<IAssembly> a, SetModificationType b)
+        private void OnAssemblySetChanged(HashSet<IAssembly> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(AssemblyList), PropertyModifications.AddRemove);
         }
 
-        private void OnAssemblyListChanged(HashSet<IAssembly> a, SetModificationType b)
+        private void OnAssemblyListChanged(HashSet<IAssembly> inSet, SetModificationType inModification)
         {
             // OnAssemblyChanged runs before listeners hear that AssemblyList changed.
-            OnAssemblyChanged(a, b);
+            OnAssemblyChanged(inSet, inModification);
             OnPropertyChanged(nameof(AssemblyList), PropertyModifications.AddRemove);
         }
 
-        private void OnMaterialListChanged(HashSet<IMaterial> a, SetModificationType b)
+        private void OnMaterialListChanged(HashSet<IMaterial> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(MaterialList), PropertyModifications.Material);
         }
 
-        private void OnTextureListChanged(HashSet<ITexture> a, SetModificationType b)
+        private void OnTextureListChanged(HashSet<ITexture> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(TextureList), PropertyModifications.Texture);
         }
 
-        private void OnArEnvironmentListChanged(HashSet<IArEnvironment> a, SetModificationType b)
+        private void OnArEnvironmentListChanged(HashSet<IArEnvironment> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(ArEnvironmentList), PropertyModifications.AddRemove);
         }
 
-        private void OnShapeListChanged(HashSet<IShape> a, SetModificationType b)
+        private void OnShapeListChanged(HashSet<IShape> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(ShapeList), PropertyModifications.AddRemove);
         }
 
-        private void OnMaterialCollectionChanged(HashSet<IMaterial> a, SetModificationType b)
+        private void OnMaterialCollectionChanged(HashSet<IMaterial> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(MaterialList), PropertyModifications.Material);
         }
 
-        private void OnTextureCollectionChanged(HashSet<ITexture> a, SetModificationType b)
+        private void OnTextureCollectionChanged(HashSet<ITexture> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(TextureList), PropertyModifications.Texture);
         }
 
-        private void OnAssemblyCollectionChanged(HashSet<IAssembly> a, SetModificationType b)
+        private void OnAssemblyCollectionChanged(HashSet<IAssembly> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(AssemblyList), PropertyModifications.AddRemove);
         }
 
-        private void OnPOIListChanged(HashSet<IPOI> a, SetModificationType b)
+        private void OnPOIListChanged(HashSet<IPOI> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(POIList), PropertyModifications.AddRemove);
         }
 
-        private void OnShapeItemsChanged(HashSet<IShape> a, SetModificationType b)
+        private void OnShapeItemsChanged(HashSet<IShape> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(ShapeList), PropertyModifications.AddRemove);
         }
 
-        private void OnMaterialItemsChanged(HashSet<IMaterial> a, SetModificationType b)
+        private void OnMaterialItemsChanged(HashSet<IMaterial> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(MaterialList), PropertyModifications.Material);
         }
 
-        private void OnTextureItemsChanged(HashSet<ITexture> a, SetModificationType b)
+        private void OnTextureItemsChanged(HashSet<ITexture> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(TextureList), PropertyModifications.Texture);
         }
 
-        private void OnAssemblyItemsChanged(HashSet<IAssembly> a, SetModificationType b)
+        private void OnAssemblyItemsChanged(HashSet<IAssembly> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(AssemblyList), PropertyModifications.AddRemove);
         }
 
-        private void OnLogoListChanged(HashSet<ILogo> a, SetModificationType b)
+        private void OnLogoListChanged(HashSet<ILogo> inSet, SetModificationType inModification)
         {
             OnPropertyChanged(nameof(LogoList), PropertyModifications.AddRemove);
         }
