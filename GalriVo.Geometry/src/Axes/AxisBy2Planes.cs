@@ -570,34 +570,34 @@ namespace GalriVo.Geometry.Axes
 			{
 				return false;
 			}
-			bool flag = false;
+			bool changed = false;
 
 			if( !Equals( firstPlane,
 				other.firstPlane ) )
 			{
 				this.FirstPlane = other.firstPlane;
-				flag = true;
+				changed = true;
 			}
 			if( !Equals( secondPlane,
 				other.secondPlane ) )
 			{
 				this.SecondPlane = other.secondPlane;
-				flag = true;
+				changed = true;
 			}
 			if( this.firstPlaneType != other.firstPlaneType )
 			{
 				this.FirstPlaneType = other.firstPlaneType;
-				flag = true;
+				changed = true;
 			}
 			if( this.secondPlaneType != other.secondPlaneType )
 			{
 				this.SecondPlaneType = other.secondPlaneType;
-				flag = true;
+				changed = true;
 			}
 
 			// The non-short-circuit | ensures base.Equalise always runs, even when this level
 			// already changed something.
-			return flag | base.Equalise( inOther );
+			return changed | base.Equalise( inOther );
 		}
 		#endregion
 

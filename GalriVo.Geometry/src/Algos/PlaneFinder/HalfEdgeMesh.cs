@@ -189,7 +189,7 @@ namespace GalriVo.Geometry.Algos.PlaneFinder
     /// </summary>
     private bool AddTriangle(int vertex1, int vertex2, int vertex3, Edge ioEdge1, Edge ioEdge2, Edge ioEdge3)
     {
-      bool flag = false;
+      bool nonManifold = false;
 
       ioEdge1.Vertex = vertex1;
 
@@ -203,7 +203,7 @@ namespace GalriVo.Geometry.Algos.PlaneFinder
       }
       else if (edge != null)
       {
-        flag = true;
+        nonManifold = true;
       }
 
       ioEdge2.Vertex = vertex2;
@@ -216,7 +216,7 @@ namespace GalriVo.Geometry.Algos.PlaneFinder
       }
       else if (edge != null)
       {
-        flag = true;
+        nonManifold = true;
       }
 
       ioEdge3.Vertex = vertex3;
@@ -229,7 +229,7 @@ namespace GalriVo.Geometry.Algos.PlaneFinder
       }
       else if (edge != null)
       {
-        flag = true;
+        nonManifold = true;
       }
 
       Edge edge2 = vertices[vertex1];
@@ -273,7 +273,7 @@ namespace GalriVo.Geometry.Algos.PlaneFinder
       ioEdge2.Next = ioEdge3;
       ioEdge3.Next = ioEdge1;
 
-      return !flag;
+      return !nonManifold;
     }
 
     private Edge FindExistingEdge(Edge inEdge, int inEndIndex)

@@ -528,19 +528,19 @@ namespace GalriVo.Geometry.Meshes.Makers
                         //Cela veut dire qu'il n'a pas été associé à un autre extrêmité. 
                         //On le met dans la liste s'il n'y est pas déjà.
 
-                        bool flag = true;
+                        bool isNewStart = true;
                         for (int j = 0; j < result.Count; j++)
                         {
                             if (result[j].Loop == current.Loop && result[j].LoopId == current.LoopId)
                             {
                                 result[j].Next = current;
                                 current.Previous = result[j];
-                                flag = false;
+                                isNewStart = false;
                                 break;
                             }
                         }
 
-                        if (flag) result.Add(current);
+                        if (isNewStart) result.Add(current);
                     }
                 }
             }
@@ -575,19 +575,19 @@ namespace GalriVo.Geometry.Meshes.Makers
                     {
                         //Cela veut dire qu'il n'a pas été associé à un autre extrêmité. 
                         //On le met dans la liste s'il n'y est pas déjà.
-                        bool flag = true;
+                        bool isNewStart = true;
                         for (int j = 0; j < result.Count; j++)
                         {
                             if (result[j].Loop == current.Loop && result[j].LoopId == current.LoopId)
                             {
                                 result[j].Next = current;
                                 current.Previous = result[j];
-                                flag = false;
+                                isNewStart = false;
                                 break;
                             }
                         }
 
-                        if (flag) result.Add(current);
+                        if (isNewStart) result.Add(current);
                     }
                 }
             }
@@ -623,19 +623,19 @@ namespace GalriVo.Geometry.Meshes.Makers
                     {
                         //Cela veut dire qu'il n'a pas été associé à un autre extrêmité. 
                         //On le met dans la liste s'il n'y est pas déjà.
-                        bool flag = true;
+                        bool isNewStart = true;
                         for (int j = 0; j < result.Count; j++)
                         {
                             if (result[j].Loop == current.Loop && result[j].LoopId == current.LoopId)
                             {
                                 result[j].Next = current;
                                 current.Previous = result[j];
-                                flag = false;
+                                isNewStart = false;
                                 break;
                             }
                         }
 
-                        if (flag) result.Add(current);
+                        if (isNewStart) result.Add(current);
                     }
                 }
             }
@@ -671,19 +671,19 @@ namespace GalriVo.Geometry.Meshes.Makers
                     {
                         //Cela veut dire qu'il n'a pas été associé à un autre extrêmité. 
                         //On le met dans la liste s'il n'y est pas déjà.
-                        bool flag = true;
+                        bool isNewStart = true;
                         for (int index = 0; index < result.Count; index++)
                         {
                             if (result[index].Loop == current.Loop && result[index].LoopId == current.LoopId)
                             {
                                 result[index].Next = current;
                                 current.Previous = result[index];
-                                flag = false;
+                                isNewStart = false;
                                 break;
                             }
                         }
 
-                        if (flag) result.Add(current);
+                        if (isNewStart) result.Add(current);
                     }
                 }
             }
