@@ -125,8 +125,7 @@ namespace GalriVo.Geometry
 		public virtual BoundedAxis GetRelativeBoundedAxis(ProvidedAxisType inAxisType, double inLinearTolerance, double inAngularTolerance)
 		{
 			// The bounds are always the unit range, whatever tolerances are passed in.
-			BoundedAxis result = new BoundedAxis(GetRelativeAxis(inAxisType), Range1D.Unit);
-			return result;
+			return new BoundedAxis(GetRelativeAxis(inAxisType), Range1D.Unit);
 		}
 
 		/// <summary>

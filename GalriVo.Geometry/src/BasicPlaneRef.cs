@@ -221,8 +221,7 @@ namespace GalriVo.Geometry
 		public override BoundedPlane GetRelativeBoundedPlane(ProvidedPlaneType inPlaneType, double inLinearTolerance, double inAngularTolerance)
 		{
 			// The bounds are always the unit-centered range, whatever tolerances are passed in.
-			BoundedPlane result = new BoundedPlane(GetRelativePlane(inPlaneType), Range2D.UnitCentered);
-			return result;
+			return new BoundedPlane(GetRelativePlane(inPlaneType), Range2D.UnitCentered);
 		}
 
 		/// <summary>

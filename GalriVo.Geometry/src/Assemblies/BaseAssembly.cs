@@ -296,8 +296,7 @@ namespace GalriVo.Geometry.Assemblies
 
             // The cast throws if a subclass's Occurrence returns something other than an
             // IAssembly.
-            var assembly = (IAssembly)Occurrence(_infos);
-            return assembly;
+            return (IAssembly)Occurrence(_infos);
         }
 
         /// <summary>

@@ -713,8 +713,7 @@ namespace GalriVo.Geometry.Configurations
 
 		public override object Copy(CopyingInfos inInfos)
 		{
-			Configuration copy = new Configuration(this, inInfos);
-			return copy;
+			return new Configuration(this, inInfos);
 		}
 		#endregion
 

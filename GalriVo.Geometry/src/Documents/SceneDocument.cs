@@ -701,8 +701,7 @@ namespace GalriVo.Geometry.Documents
             ISceneDocument sceneDocument = inFile as ISceneDocument;
             if (sceneDocument != null)
             {
-                bool done = await ImportFromFileAsync(sceneDocument, inRegister, inContext, inLayer, inFixAssemblyPosition).ConfigureAwait(false);
-                return done;
+                return await ImportFromFileAsync(sceneDocument, inRegister, inContext, inLayer, inFixAssemblyPosition).ConfigureAwait(false);
             }
             else
             {
@@ -906,8 +905,7 @@ namespace GalriVo.Geometry.Documents
             await Task.Yield();
             if (inSceneDocument.IsCorrupt)
                 loadedScene.SetAttributesRaw(loadedScene.Attributes | SceneObjectAttributes.FromCorruptedFile);
-            bool done = await Scene.UnionWith(loadedScene, inRegister, inContext, inFixAssemblyPosition).ConfigureAwait(false);
-            return done;
+            return await Scene.UnionWith(loadedScene, inRegister, inContext, inFixAssemblyPosition).ConfigureAwait(false);
         }
 
         /// <summary>

@@ -668,8 +668,7 @@ namespace GalriVo.Geometry.Edges
                 return null;
             }
 
-            PolylineCurve edge = this.edge.GetPolyline(inLinearTolerance, inAngularTolerance, null);
-            return edge;
+            return this.edge.GetPolyline(inLinearTolerance, inAngularTolerance, null);
         }
         #endregion
 

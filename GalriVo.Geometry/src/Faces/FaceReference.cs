@@ -269,8 +269,7 @@ namespace GalriVo.Geometry.Faces
         {
             var currentCoordinateSystem = withFacesShape.AbsoluteDisplayPositioningFrame;
             var p = GetRelativePlane(inPlaneType);
-            var tp = currentCoordinateSystem.ToAbsolute(p);
-            return tp;
+            return currentCoordinateSystem.ToAbsolute(p);
         }
 
         /// <summary>
@@ -391,8 +390,7 @@ namespace GalriVo.Geometry.Faces
         {
             var currentCoordinateSystem = withFacesShape.AbsoluteDisplayPositioningFrame;
             var p = GetRelativeAxis(inAxisType);
-            var tp = currentCoordinateSystem.ToAbsolute(p);
-            return tp;
+            return currentCoordinateSystem.ToAbsolute(p);
         }
 
         /// <summary>
@@ -510,8 +508,7 @@ namespace GalriVo.Geometry.Faces
         {
             var currentCoordinateSystem = withFacesShape.AbsoluteDisplayPositioningFrame;
             var p = GetRelativePoint(inPointType);
-            var tp = currentCoordinateSystem.ToAbsolute(p);
-            return tp;
+            return currentCoordinateSystem.ToAbsolute(p);
         }
 
         /// <summary>
@@ -523,8 +520,7 @@ namespace GalriVo.Geometry.Faces
         public Point GetRelativePoint(ProvidedPointType inPointType)
         {
             // Points have no orientation, so BackSide and IsReversed do not apply here.
-            var p = face.GetRelativePoint(inPointType);
-            return p;
+            return face.GetRelativePoint(inPointType);
         }
 
         #endregion
@@ -633,8 +629,7 @@ namespace GalriVo.Geometry.Faces
             // A reference with no face yields the identity frame instead of throwing, unlike the
             // plane, axis and direction getters, which dereference face directly.
             if (face is null) return Frame.OXYZ;
-            var p = face.GetRelativeFrame(inFrameType);
-            return p;
+            return face.GetRelativeFrame(inFrameType);
         }
 
         /// <summary>
@@ -646,8 +641,7 @@ namespace GalriVo.Geometry.Faces
         {
             var currentCoordinateSystem = withFacesShape.AbsoluteDisplayPositioningFrame;
             var p = GetRelativeFrame(inFrameType);
-            var tp = currentCoordinateSystem.ToAbsolute(p);
-            return tp;
+            return currentCoordinateSystem.ToAbsolute(p);
         }
 
         #endregion

@@ -203,8 +203,7 @@ namespace GalriVo.Geometry.GatheringPlaces
         {
             // No extra fields are written, so the saved layout is the base layout. ReadRaw must
             // keep reading in the same order as this writes.
-            long ressult = base.WriteRaw(inWriter);
-            return ressult;
+            return base.WriteRaw(inWriter);
         }
 
         /// <summary>

@@ -584,8 +584,7 @@ namespace GalriVo.Geometry.Kinematics
       /// <returns></returns>
       public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)
       {
-         var returnValue = base.ReplaceReference(inOld, inNew, inInfos);
-         return returnValue;
+         return base.ReplaceReference(inOld, inNew, inInfos);
       }
 
       /// <summary>

@@ -113,8 +113,7 @@ public sealed class DefaultSunlight : DirectionalLight, IEquatable<DefaultSunlig
   /// identity and the rule against deletion.
   /// </summary>
   public override object Clone() {
-    DirectionalLight lResult = new DirectionalLight(this);
-    return lResult;
+    return new DirectionalLight(this);
   }
 
 }

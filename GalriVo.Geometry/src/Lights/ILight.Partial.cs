@@ -76,14 +76,12 @@ public class AmbientLight : Light, IEquatable<AmbientLight> {
     return [typeof(AmbientLight)];
   }
   public override object Clone() {
-    AmbientLight lResult = new AmbientLight(this);
-    return lResult;
+    return new AmbientLight(this);
   }
   /// <summary>
   /// Copy passes the copying information down to the base constructor, whereas Clone passes null.
   /// </summary>
   public override object Copy(CopyingInfos inInfos) {
-    AmbientLight lResult = new AmbientLight(this, inInfos);
-    return lResult;
+    return new AmbientLight(this, inInfos);
   }
 }

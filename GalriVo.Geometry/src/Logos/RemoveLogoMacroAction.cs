@@ -69,11 +69,9 @@ public sealed class RemoveLogoMacroAction : SceneObjectIdentifierMacroAction<ILo
 		return [typeof(RemoveLogoMacroAction)];
 	}
 	public override object Clone() {
-		RemoveLogoMacroAction lResult = new RemoveLogoMacroAction(this);
-		return lResult;
+		return new RemoveLogoMacroAction(this);
 	}
 	public override object Copy(CopyingInfos inInfos) {
-		RemoveLogoMacroAction lResult = new RemoveLogoMacroAction(this, inInfos);
-		return lResult;
+		return new RemoveLogoMacroAction(this, inInfos);
 	}
 }

@@ -691,8 +691,7 @@ namespace GalriVo.Geometry.Scenes
         protected override string GetImageResourceName()
         {
             // This is a resource name, resolved in the assembly returned by GetResourceAssembly.
-            var imageFullName = "GalriVo.Geometry.Images.scene";
-            return imageFullName;
+            return "GalriVo.Geometry.Images.scene";
         }
 
         protected override System.Reflection.Assembly GetResourceAssembly()

@@ -306,16 +306,14 @@ namespace GalriVo.Geometry.Shapes
     #region IClonable Members
     public override object? Clone()
     {
-      ManifoldSolidBrepWithVoids clone = new ManifoldSolidBrepWithVoids(this);
-      return clone;
+      return new ManifoldSolidBrepWithVoids(this);
     }
     #endregion
 
     #region ICopyable Members
     public override object? Copy(CopyingInfos inInfos)
     {
-      ManifoldSolidBrepWithVoids copy = new ManifoldSolidBrepWithVoids(this, inInfos);
-      return copy;
+      return new ManifoldSolidBrepWithVoids(this, inInfos);
     }
     #endregion
 

@@ -327,16 +327,14 @@ namespace GalriVo.Geometry.Shapes
     #region IClonable Members
     public override object? Clone()
     {
-      OrientedClosedShape clone = new OrientedClosedShape(this);
-      return clone;
+      return new OrientedClosedShape(this);
     }
     #endregion
 
     #region ICopyable Members
     public override object? Copy(CopyingInfos inInfos)
     {
-      OrientedClosedShape copy = new OrientedClosedShape(this, inInfos);
-      return copy;
+      return new OrientedClosedShape(this, inInfos);
     }
     #endregion
 

@@ -114,8 +114,7 @@ namespace GalriVo.Geometry.Shapes
 			Frame relativeFrame = this.GetRelativeFrame(inFrameType);
 			// The relative frame is expressed in the target's display positioning frame and then
 			// converted to world coordinates.
-			Frame absoluteFrame = absoluteParentFrame.ToAbsolute(relativeFrame);
-			return absoluteFrame;
+			return absoluteParentFrame.ToAbsolute(relativeFrame);
 		}
 
 		#endregion
