@@ -290,18 +290,18 @@ namespace GalriVo.RW
             // the low 64 bits of a decimal.
             if (len <= 19)
             {
-                int num2 = begin + len;
+                int shortFractionStart = begin + len;
                 for (int i = index; i < end; i++)
                 {
                     char ch = input[i];
                     if (ch == '.')
                     {
-                        num2 = i + 1;
+                        shortFractionStart = i + 1;
                         continue;
                     }
                     lResult = (lResult * 10L) + (ch - 48);
                 }
-                return new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, (byte)(end - num2));
+                return new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, (byte)(end - shortFractionStart));
             }
 
             // A decimal can hold at most 28 to 29 significant digits, so any characters past the
@@ -310,7 +310,7 @@ namespace GalriVo.RW
             {
                 len = 28;
             }
-            int num = begin + len;
+            int fractionStart = begin + len;
             // Here 0x13 is 19. This loop and the next one index relative to begin, splitting the
             // token at its nineteenth character.
             for (int j = index; j < begin + 0x13; j++)
@@ -318,31 +318,31 @@ namespace GalriVo.RW
                 char ch2 = input[j];
                 if (ch2 == '.')
                 {
-                    num = j + 1;
+                    fractionStart = j + 1;
                     continue;
                 }
                 lResult = (lResult * 10L) + (ch2 - 48);
             }
-            int num4 = 0;
-            bool flag2 = false;
+            int tailValue = 0;
+            bool dotInTail = false;
             for (int k = begin + 19; k < begin + len; k++)
             {
                 char ch3 = input[k];
                 if (ch3 == '.')
                 {
-                    num = k + 1;
-                    flag2 = true;
+                    fractionStart = k + 1;
+                    dotInTail = true;
                     continue;
                 }
-                num4 = (num4 * 10) + (ch3 - 48);
+                tailValue = (tailValue * 10) + (ch3 - 48);
             }
-            byte scale = (byte)(begin + len - num);
+            byte scale = (byte)(begin + len - fractionStart);
             // Combines the leading nineteen digits, scaled up by the count of trailing digits,
             // with those trailing digits. The trailing digits are one fewer when the dot falls
             // among them.
             return (new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, scale) *
-                (decimal)powof10[len - ((!flag2) ? 19 : 20)]) +
-                new decimal(num4, 0, 0, bIsNeg, scale);
+                (decimal)powof10[len - ((!dotInTail) ? 19 : 20)]) +
+                new decimal(tailValue, 0, 0, bIsNeg, scale);
         }
 
         public static bool TryParseByte(string input, int begin, int end, out byte result)
@@ -681,52 +681,52 @@ namespace GalriVo.RW
             }
             if (len <= 19)
             {
-                int num2 = len;
+                int shortFractionStart = len;
                 for (int i = index; i < len; i++)
                 {
                     char ch = input[i];
                     if (ch == '.')
                     {
-                        num2 = i + 1;
+                        shortFractionStart = i + 1;
                         continue;
                     }
                     lResult = (lResult * 10L) + (ch - 48);
                 }
-                return (float)new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, (byte)(len - num2));
+                return (float)new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, (byte)(len - shortFractionStart));
             }
 
             if (len > 28)
             {
                 len = 28;
             }
-            int num = len;
+            int fractionStart = len;
             for (int j = index; j < 0x13; j++)
             {
                 char ch2 = input[j];
                 if (ch2 == '.')
                 {
-                    num = j + 1;
+                    fractionStart = j + 1;
                     continue;
                 }
                 lResult = (lResult * 10L) + (ch2 - 48);
             }
-            int num4 = 0;
-            bool flag2 = false;
+            int tailValue = 0;
+            bool dotInTail = false;
             for (int k = 19; k < len; k++)
             {
                 char ch3 = input[k];
                 if (ch3 == '.')
                 {
-                    num = k + 1;
-                    flag2 = true;
+                    fractionStart = k + 1;
+                    dotInTail = true;
                     continue;
                 }
-                num4 = (num4 * 10) + (ch3 - 48);
+                tailValue = (tailValue * 10) + (ch3 - 48);
             }
-            byte scale = (byte)(len - num);
+            byte scale = (byte)(len - fractionStart);
             return (float)((new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, scale) *
-                (decimal)powof10[len - ((!flag2) ? 19 : 20)]) +
-                new decimal(num4, 0, 0, bIsNeg, scale));
+                (decimal)powof10[len - ((!dotInTail) ? 19 : 20)]) +
+                new decimal(tailValue, 0, 0, bIsNeg, scale));
         }
 
         private static bool TryParseByte(string input, out byte result)
