@@ -54,8 +54,8 @@ namespace GalriVo.RW.Las
             lasMapper.SetReadOptions(options);
 
             laszip laszip = new laszip();
-            bool b = true;
-            if (laszip.open_reader_stream(inStream, out b, false) != 0)
+            bool isCompressed = true;
+            if (laszip.open_reader_stream(inStream, out isCompressed, false) != 0)
             {
                 throw new InvalidDataException("The stream could not be opened as a LAS file.");
             }
@@ -92,7 +92,7 @@ namespace GalriVo.RW.Las
                 laszip.read_point();
                 laszip.get_coordinates(targetCoords);
 
-                byte r = 0, g = 0, b2 = 0;
+                byte r = 0, g = 0, b = 0;
 
                 if (rgb)
                 {
@@ -100,7 +100,7 @@ namespace GalriVo.RW.Las
                     // = 255.
                     r = (byte)(laszip.point.rgb[0] >> 8);
                     g = (byte)(laszip.point.rgb[1] >> 8);
-                    b2 = (byte)(laszip.point.rgb[2] >> 8);
+                    b = (byte)(laszip.point.rgb[2] >> 8);
                 }
                 else
                 {
@@ -111,37 +111,37 @@ namespace GalriVo.RW.Las
                         case 0:
                             r = 170;
                             g = 170;
-                            b2 = 170;
+                            b = 170;
                             break;
                         case 2:
                             r = 170;
                             g = 85;
-                            b2 = 0;
+                            b = 0;
                             break;
                         case 3:
                             r = 0;
                             g = 170;
-                            b2 = 170;
+                            b = 170;
                             break;
                         case 4:
                             r = 85;
                             g = 255;
-                            b2 = 85;
+                            b = 85;
                             break;
                         case 5:
                             r = 0;
                             g = 170;
-                            b2 = 0;
+                            b = 0;
                             break;
                         case 6:
                             r = 255;
                             g = 85;
-                            b2 = 85;
+                            b = 85;
                             break;
                         case 9:
                             r = 85;
                             g = 255;
-                            b2 = 255;
+                            b = 255;
                             break;
                         case 10:
                         case 11:
@@ -158,7 +158,7 @@ namespace GalriVo.RW.Las
                 }
 
                 // Alpha is always 255 on read.
-                lasMapper.SetPoint(file, i, (float)targetCoords[0], (float)targetCoords[1], (float)targetCoords[2], r, g, b2, 255);
+                lasMapper.SetPoint(file, i, (float)targetCoords[0], (float)targetCoords[1], (float)targetCoords[2], r, g, b, 255);
 
                 // Cancellation is checked after each point is handed to the mapper. A cancelled
                 // read throws before EndRead and the collection below run.
