@@ -37,15 +37,15 @@ public abstract class IfcCartesianPointBaseMapper<TItem> : ItemMapper<TItem>
     {
         base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
 
-        var multiSyntax2_0 = inSyntaxList.Values[ioPos].GetValueList();
+        var coordinatesList = inSyntaxList.Values[ioPos].GetValueList();
         ioPos++;
         // Missing entries fall back to a default, so a two-value list such as (1.0, 2.0) still
         // yields three coordinates.
-        var x = multiSyntax2_0.GetRealValueOrDefault(0);
+        var x = coordinatesList.GetRealValueOrDefault(0);
 
-        var y = multiSyntax2_0.GetRealValueOrDefault(1);
+        var y = coordinatesList.GetRealValueOrDefault(1);
 
-        var z = multiSyntax2_0.GetRealValueOrDefault(2);
+        var z = coordinatesList.GetRealValueOrDefault(2);
         SetValues(inItem, x, y, z);
     }
 

@@ -43,10 +43,10 @@ namespace GalriVo.RW.Ifc.ItemMappers
         protected override void Read(string inSyntax, IBinder inBinder, SyntaxList inSyntaxList, TItem inItem, ref int ioPos, bool inOnlySyntaxData)
         {
             base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
-            Double v1 = inSyntaxList.Values[ioPos].GetRealValue(); ioPos++;
-            Double v2 = inSyntaxList.Values[ioPos].GetRealValue(); ioPos++;
-            Double v3 = inSyntaxList.Values[ioPos].GetRealValue(); ioPos++;
-            SetRGB(inItem, v1, v2, v3);
+            Double r = inSyntaxList.Values[ioPos].GetRealValue(); ioPos++;
+            Double g = inSyntaxList.Values[ioPos].GetRealValue(); ioPos++;
+            Double b = inSyntaxList.Values[ioPos].GetRealValue(); ioPos++;
+            SetRGB(inItem, r, g, b);
         }
 
         /// <summary>

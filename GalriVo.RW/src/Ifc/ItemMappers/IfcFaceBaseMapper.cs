@@ -37,21 +37,21 @@ public abstract class IfcFaceBaseMapper<TItem, TFaceBound> : ItemMapper<TItem>
     {
         base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
 
-        var multiSyntax2_0 = inSyntaxList.Values[ioPos].GetValueList();
+        var boundsList = inSyntaxList.Values[ioPos].GetValueList();
         ioPos++;
 
         // The list is attached before any binding so that each deferred callback can write into
         // its slot by index, whenever the referenced record becomes available.
-        var bounds = multiSyntax2_0.Values.Count.NewList<TFaceBound>();
+        var bounds = boundsList.Values.Count.NewList<TFaceBound>();
         SetBounds(inItem, bounds);
 
-        for (var i = 0; i < multiSyntax2_0.Values.Count; i++)
+        for (var i = 0; i < boundsList.Values.Count; i++)
         {
             // Copies the loop variable so each callback keeps its own index; the callback may run
             // after the loop has finished.
             var ii = i;
 
-            inBinder.BindValue(multiSyntax2_0.Values[ii], (b,v,s) => SetBound(inItem, ii, b.Cast<TFaceBound>(v, s)));
+            inBinder.BindValue(boundsList.Values[ii], (b,v,s) => SetBound(inItem, ii, b.Cast<TFaceBound>(v, s)));
         }
     }
 

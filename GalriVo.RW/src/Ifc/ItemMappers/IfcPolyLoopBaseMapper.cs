@@ -37,20 +37,20 @@ public abstract class IfcPolyLoopBaseMapper<TItem, TIfcCartesianPoint> : ItemMap
     {
         base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
 
-        var multiSyntax2_0 = inSyntaxList.Values[ioPos].GetValueList();
+        var polygonList = inSyntaxList.Values[ioPos].GetValueList();
         ioPos++;
 
         // The list is created with the record's item count and attached before binding, so
         // callbacks can fill slots by index in any order.
-        var polygon = multiSyntax2_0.Values.Count.NewList<TIfcCartesianPoint>();
+        var polygon = polygonList.Values.Count.NewList<TIfcCartesianPoint>();
         SetPolygon(inItem, polygon);
 
-        for (var i = 0; i < multiSyntax2_0.Values.Count; i++)
+        for (var i = 0; i < polygonList.Values.Count; i++)
         {
             // Each callback captures its own index copy; it may run after the loop ends.
             var ii = i;
 
-            inBinder.BindValue(multiSyntax2_0.Values[ii], (b,v,s) => SetPolygonCartesianPoint(inItem, ii, b.Cast<TIfcCartesianPoint>(v, s)));
+            inBinder.BindValue(polygonList.Values[ii], (b,v,s) => SetPolygonCartesianPoint(inItem, ii, b.Cast<TIfcCartesianPoint>(v, s)));
         }
     }
 
