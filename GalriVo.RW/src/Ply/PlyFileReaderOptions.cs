@@ -269,38 +269,38 @@ namespace GalriVo.RW.Ply
 		/// </summary>
 		public override Boolean Equalise(Object inOther)
 		{
-			PlyFileReaderOptions obj = inOther as PlyFileReaderOptions;
+			PlyFileReaderOptions other = inOther as PlyFileReaderOptions;
 
-			if (obj == null)
+			if (other == null)
 			{
 				return false;
 			}
 
 			Boolean modified = false;
-			if (this.length != obj.length)
+			if (this.length != other.length)
 			{
-				this.Length = obj.length;
+				this.Length = other.length;
 				modified = true;
 			}
-			if (this.limitDensity != obj.limitDensity)
+			if (this.limitDensity != other.limitDensity)
 			{
-				this.LimitDensity = obj.limitDensity;
+				this.LimitDensity = other.limitDensity;
 				modified = true;
 			}
 			// Uses the same 1e-09 tolerance as Equals, so after equalising the two instances
 			// compare equal.
-			if (!this.maximumDensity.EqualsWithTol(obj.maximumDensity, 1e-09))
+			if (!this.maximumDensity.EqualsWithTol(other.maximumDensity, 1e-09))
 			{
-				this.MaximumDensity = obj.maximumDensity;
+				this.MaximumDensity = other.maximumDensity;
 				modified = true;
 			}
-			if (this.shapesAsSurfaces != obj.shapesAsSurfaces)
+			if (this.shapesAsSurfaces != other.shapesAsSurfaces)
 			{
-				this.ShapesAsSurfaces = obj.shapesAsSurfaces;
+				this.ShapesAsSurfaces = other.shapesAsSurfaces;
 				modified = true;
 			}
 
-			modified |= base.Equalise(obj);
+			modified |= base.Equalise(other);
 
 			return modified;
 		}

@@ -153,21 +153,21 @@ namespace GalriVo.RW.Ply
 		/// </summary>
 		public override Boolean Equalise(Object inOther)
 		{
-			PlyFileWriterOptions obj = inOther as PlyFileWriterOptions;
+			PlyFileWriterOptions other = inOther as PlyFileWriterOptions;
 
-			if (obj == null)
+			if (other == null)
 			{
 				return false;
 			}
 
 			Boolean modified = false;
-			if (this.length != obj.length)
+			if (this.length != other.length)
 			{
-				this.Length = obj.length;
+				this.Length = other.length;
 				modified = true;
 			}
 
-			modified |= base.Equalise(obj);
+			modified |= base.Equalise(other);
 
 			return modified;
 		}
