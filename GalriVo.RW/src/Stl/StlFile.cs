@@ -484,8 +484,7 @@ namespace GalriVo.RW.Stl
       , StlFileReaderOptions inOptions)
     {
       var stlReader = new StlReader(inOptions);
-      var stlFile = stlReader.ReadBinary(inReader, inCancellationToken, inProgress);
-      return stlFile;
+      return stlReader.ReadBinary(inReader, inCancellationToken, inProgress);
     }
 
     #endregion Read Methods

@@ -33,8 +33,7 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
         {
             string[] partitions = inName.Split(':');
             string localName = partitions[partitions.Length - 1];
-            ZipArchiveEntry zipArchiveEntry = inArchive.GetEntry(localName);
-            return zipArchiveEntry;
+            return inArchive.GetEntry(localName);
         }
 
         void LoadShapeFile(ZipArchiveEntry inZipArchiveEntry, Catia3dXmlFile inFile, ICatia3dXmlBinder inBinder, TItem inItem, string inName)

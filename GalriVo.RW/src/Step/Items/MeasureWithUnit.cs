@@ -22,8 +22,7 @@ namespace GalriVo.RW.Step.Items
         public virtual double GetMeasureValue(out SiUnitName? outSiUnitName, out SiPrefix? outSiPrefix)
         {
             outSiUnitName = null; outSiPrefix = null;
-            double result = ValueComponent.GetMeasureValue();
-            return result;
+            return ValueComponent.GetMeasureValue();
         }
     }
 }
