@@ -156,8 +156,8 @@ namespace GalriVo.RW.Stl.Extensions {
 
             // Convert result
             outX = BitConverter.ToSingle(data, 0);
-            outY = BitConverter.ToSingle(data, 4);
-            outZ = BitConverter.ToSingle(data, 8);
+            outY = BitConverter.ToSingle(data, oneFloatSize);
+            outZ = BitConverter.ToSingle(data, twoFloatSize);
 
             return true;
         }
