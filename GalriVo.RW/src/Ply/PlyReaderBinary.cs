@@ -302,7 +302,7 @@ namespace GalriVo.RW.Ply
 			{
 				case FaceReadType.IJK_32:
                     {
-                        int[] temp = new int[5];
+                        int[] indices = new int[5];
                         for (var i = 0; i < face_number; i++)
                         {
                             if (inProgress != null)
@@ -315,18 +315,18 @@ namespace GalriVo.RW.Ply
                                 }
                             }
 
-                            var num = reader.ReadByte();
-                            if (num > temp.Length)
+                            var indexCount = reader.ReadByte();
+                            if (indexCount > indices.Length)
                             {
-                                temp = new int[num];
+                                indices = new int[indexCount];
                             }
-                            for (int n = 0; n < num; n++)
+                            for (int n = 0; n < indexCount; n++)
                             {
-                                temp[n] = reader.ReadInt32();
+                                indices[n] = reader.ReadInt32();
 
                             }
 
-                            inMapper.SetFace(file, i, num, temp);
+                            inMapper.SetFace(file, i, indexCount, indices);
                             inCancellationToken.ThrowIfCancellationRequested();
                         }
 
