@@ -64,15 +64,15 @@ namespace GalriVo.Base.Actions
 			// The item is taken out first, so afterShiftIndix counts positions in the list that is
 			// one shorter. Example: in [a,b,c], moving 0 to 2 removes a, giving [b,c], then
 			// appends a, giving [b,c,a].
-			T obj = this.list[this.beforeShiftIndix];
+			T item = this.list[this.beforeShiftIndix];
 			this.list.RemoveAt(this.beforeShiftIndix);
 
 			// At the end of the shortened list Add is used, which puts the item in the same place
 			// Insert would.
 			if (this.afterShiftIndix == this.list.Count)
-				this.list.Add(obj);
+				this.list.Add(item);
 			else
-				this.list.Insert(this.afterShiftIndix, obj);
+				this.list.Insert(this.afterShiftIndix, item);
 
 			this.afterModifyListDelegate?.Invoke(this.list, ListModificationType.Shift);
 			return base.ExecuteAction(inSequence, inParameter);
@@ -81,13 +81,13 @@ namespace GalriVo.Base.Actions
 		protected override bool UnexecuteAction(ISequence inSequence, object inParameter)
 		{
 			// The reverse move is exact because after Execute the item sits at afterShiftIndix.
-			T obj = this.list[this.afterShiftIndix];
+			T item = this.list[this.afterShiftIndix];
 			this.list.RemoveAt(this.afterShiftIndix);
 
 			if (this.beforeShiftIndix == this.list.Count)
-				this.list.Add(obj);
+				this.list.Add(item);
 			else
-				this.list.Insert(this.beforeShiftIndix, obj);
+				this.list.Insert(this.beforeShiftIndix, item);
 
 			this.afterModifyListDelegate?.Invoke(this.list, ListModificationType.Shift);
 			return base.UnexecuteAction(inSequence, inParameter);
@@ -95,13 +95,13 @@ namespace GalriVo.Base.Actions
 
 		public override bool RejectSequence(ISequence inSequence)
 		{
-			T obj = this.list[this.afterShiftIndix];
+			T item = this.list[this.afterShiftIndix];
 			this.list.RemoveAt(this.afterShiftIndix);
 
 			if (this.beforeShiftIndix == this.list.Count)
-				this.list.Add(obj);
+				this.list.Add(item);
 			else
-				this.list.Insert(this.beforeShiftIndix, obj);
+				this.list.Insert(this.beforeShiftIndix, item);
 
 			this.afterModifyListDelegate?.Invoke(this.list, ListModificationType.Shift);
 			return base.RejectSequence(inSequence);

@@ -524,15 +524,15 @@ namespace GalriVo.Base.Assets
 		{
 			FolderAsset other = inOther as FolderAsset;
 			if (other == null) return false;
-			bool b = false;
+			bool changed = false;
 			// Setting through the properties records undo entries and raises notifications; the
 			// identifier and parent are left untouched.
 			if (!string.Equals(this.assetName, other.assetName, StringComparison.CurrentCulture))
-			{ this.AssetName = other.assetName; b = true; }
+			{ this.AssetName = other.assetName; changed = true; }
 			if (!string.Equals(this.assetDescription, other.assetDescription, StringComparison.CurrentCulture))
-			{ this.AssetDescription = other.assetDescription; b = true; }
+			{ this.AssetDescription = other.assetDescription; changed = true; }
 			// The "|" ensures the base equalise always runs.
-			return b | base.Equalise(inOther);
+			return changed | base.Equalise(inOther);
 		}
 		#endregion
 

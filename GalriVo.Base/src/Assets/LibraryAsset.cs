@@ -632,20 +632,20 @@ namespace GalriVo.Base.Assets
 		{
 			LibraryAsset other = inOther as LibraryAsset;
 			if (other == null) return false;
-			bool b = false;
+			bool changed = false;
 			// Assignments go through the public properties, so each differing value is recorded
 			// for undo and raises its notification; the identifier is never changed by equalising.
 			if (!string.Equals(this.assetName, other.assetName, StringComparison.CurrentCulture))
-			{ this.AssetName = other.assetName; b = true; }
+			{ this.AssetName = other.assetName; changed = true; }
 			if (!string.Equals(this.assetDescription, other.assetDescription, StringComparison.CurrentCulture))
-			{ this.AssetDescription = other.assetDescription; b = true; }
+			{ this.AssetDescription = other.assetDescription; changed = true; }
 			if (this.contentType != other.contentType)
-			{ this.ContentType = other.contentType; b = true; }
+			{ this.ContentType = other.contentType; changed = true; }
 			if (this.isSystem != other.isSystem)
-			{ this.IsSystem = other.isSystem; b = true; }
+			{ this.IsSystem = other.isSystem; changed = true; }
 			// The non-short-circuit "|" ensures the base equalise always runs, even when a field
 			// here already changed.
-			return b | base.Equalise(inOther);
+			return changed | base.Equalise(inOther);
 		}
 		#endregion
 

@@ -38,10 +38,10 @@ namespace GalriVo.Base.Commands
 
         public virtual TCommandDecorator GetCommandDecorator<TCommandDecorator>(Type inType) where TCommandDecorator : ICommand
         {
-            var c = Get(inType);
+            var command = Get(inType);
             // Yields default (null for reference types) when the instance is not of the requested
             // decorator type, instead of throwing.
-            var r = c is TCommandDecorator ? (TCommandDecorator)c : default(TCommandDecorator);
+            var r = command is TCommandDecorator ? (TCommandDecorator)command : default(TCommandDecorator);
             return r;
         }
         #endregion

@@ -476,12 +476,12 @@ namespace GalriVo.Base.Commands
             // command.
             if (!inCommand.Options.Contains(CommandOptions.Terminating))
             {
-                var tmp = PopCurrentCommand();
+                var poppedCommand = PopCurrentCommand();
                 // Popping first and checking afterward means the mismatched command has already
                 // been moved into history when this throws.
-                if (tmp != null && !ReferenceEquals(tmp, inCommand))
+                if (poppedCommand != null && !ReferenceEquals(poppedCommand, inCommand))
                 {
-                    throw new NotSupportedException("You can not terminate a command which is not the current command! CurrentCommand : " + tmp.Identifier + " ; inCommand : " + inCommand.Identifier);
+                    throw new NotSupportedException("You can not terminate a command which is not the current command! CurrentCommand : " + poppedCommand.Identifier + " ; inCommand : " + inCommand.Identifier);
                 }
             }
             if (inCommand.Options.Contains(CommandOptions.DoNotNavigateAfterExecute))

@@ -123,16 +123,16 @@ namespace GalriVo.Base.Connections
                 return false;
             }
 
-            Connection a = objA as Connection;
+            Connection connection = objA as Connection;
 
             // objA must be a Connection; its virtual IsSameAs then decides, so the override of
             // objA's type applies.
-            if (a == null)
+            if (connection == null)
             {
                 return false;
             }
 
-            return a.IsSameAs(objB);
+            return connection.IsSameAs(objB);
         }
 
         /// <inheritdoc />

@@ -646,8 +646,8 @@ namespace GalriVo.Base.Geometry
             // This is the dot product of the axis direction with the frame normal. Near zero, the
             // axis is parallel to the Pxy plane, and the method reports no hit while outPoint is
             // set to P0.
-            Double num1 = inAxis.Vx * this.Vz;
-            if (Math.Abs(num1) < 1.7453292519943296e-05)
+            Double denominator = inAxis.Vx * this.Vz;
+            if (Math.Abs(denominator) < 1.7453292519943296e-05)
             {
                 outPoint = Point.P0;
                 return false;
@@ -655,8 +655,8 @@ namespace GalriVo.Base.Geometry
             // The parameter along the axis is (Po−axis origin)·Vz divided by the direction·Vz. For
             // example, Po=(0,0,5) with Vz=Z and an axis from the origin along Z give t=5 and the
             // point (0,0,5).
-            Double num2 = new Vector(inAxis.Po, this.Po) * this.Vz;
-            outPoint = inAxis.Po + num2 / num1 * inAxis.Vx;
+            Double numerator = new Vector(inAxis.Po, this.Po) * this.Vz;
+            outPoint = inAxis.Po + numerator / denominator * inAxis.Vx;
             return true;
         }
 

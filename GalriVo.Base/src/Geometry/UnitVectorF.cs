@@ -105,8 +105,8 @@ namespace GalriVo.Base.Geometry
 		/// \details If the given vector is not normalized (vector.SquareNorm() is not 1), the unit vector is computed as above. 
 		public UnitVectorF(VectorF inV)
 		{
-            float val = inV.SqrNorm;
-            float deviation = System.Math.Abs(val - 1.0f);
+            float sqrNorm = inV.SqrNorm;
+            float deviation = System.Math.Abs(sqrNorm - 1.0f);
 
             // Components are copied unchanged only when the square norm is already within 2e-10 of
             // 1, so unit input keeps its exact bits.
@@ -120,7 +120,7 @@ namespace GalriVo.Base.Geometry
             {
                 // Near-unit input avoids the square root: 1/sqrt(1+x) is about 1 - x/2 + 3x²/8.
                 // With a square norm of 1.000004, x = 4e-6 and the scale is about 0.999998.
-                float sqnn = val - 1.0f;
+                float sqnn = sqrNorm - 1.0f;
                 float a = 1.0f + sqnn * (-0.5f + (3.0f / 8.0f) * sqnn);
                 X = inV.X * a;
                 Y = inV.Y * a;
@@ -130,12 +130,12 @@ namespace GalriVo.Base.Geometry
             {
                 // Only an exact zero square norm throws here; a tiny non-zero vector is still
                 // scaled up to unit length.
-                if (val == 0)
+                if (sqrNorm == 0)
                 {
                     throw new System.DivideByZeroException();
                 }
 
-                float norm = 1.0f / (float)System.Math.Sqrt(val);
+                float norm = 1.0f / (float)System.Math.Sqrt(sqrNorm);
                 X = inV.X * norm;
                 Y = inV.Y * norm;
                 Z = inV.Z * norm;
@@ -382,8 +382,8 @@ namespace GalriVo.Base.Geometry
 			// On failure the out value stays (0, 0, 0), which is not a unit vector.
 			outUnitVector = new UnitVectorF();
 
-            float val = inVector.SqrNorm;
-            float deviation = System.Math.Abs(val - 1.0f);
+            float sqrNorm = inVector.SqrNorm;
+            float deviation = System.Math.Abs(sqrNorm - 1.0f);
 
             if (deviation < 2.0E-10f)
             {
@@ -393,7 +393,7 @@ namespace GalriVo.Base.Geometry
             }
             else if (deviation < 1.0E-5f)  // use efficient second degree approximation of 1.0f / Math.Sqrt(1.0f + x);
             {
-                float sqnn = val - 1.0f;
+                float sqnn = sqrNorm - 1.0f;
 				float a = 1.0f + sqnn * (-0.5f + (3.0f / 8.0f) * sqnn);
                 outUnitVector.X = inVector.X * a;
                 outUnitVector.Y = inVector.Y * a;
@@ -403,10 +403,10 @@ namespace GalriVo.Base.Geometry
             {
                 // Only an exact zero is rejected. Any non-zero square norm, however small, is
                 // normalized.
-                if (val == 0d) return false;
+                if (sqrNorm == 0d) return false;
 
 				// The reciprocal square root is taken in double and then narrowed to float.
-				float norm = (float)(1.0d / System.Math.Sqrt(val));
+				float norm = (float)(1.0d / System.Math.Sqrt(sqrNorm));
 
                 outUnitVector.X = (inVector.X * norm);
                 outUnitVector.Y = (inVector.Y * norm);

@@ -690,10 +690,10 @@ namespace GalriVo.Base.Geometry
         {
             // Normalises in place and throws when the norm is within tolerance of zero, leaving
             // the vector unchanged in that case.
-            double val = this.TryMakeUnit();
-            if (val.EqualsWithTol(0.0))
+            double norm = this.TryMakeUnit();
+            if (norm.EqualsWithTol(0.0))
                 throw new DivideByZeroException();
-            return val;
+            return norm;
         }
 
         /// <summary>

@@ -229,33 +229,33 @@ namespace GalriVo.Base.Parameters.Units
         /// </summary>
         public static bool TryParseUnit(this string inString, out Length outLength, out string outString)
         {
-            string str = "";
-            bool flag = false;
+            string suffix = "";
+            bool found = false;
             // "mm" must be tested before "m", because every text ending in "mm" also ends in "m"
             // and would otherwise be read as metres.
             if (inString.EndsWith("mm", System.StringComparison.Ordinal))
             {
                 outLength = Length.Millimeter;
-                str = "mm";
-                flag = true;
+                suffix = "mm";
+                found = true;
             }
             else if (inString.EndsWith("m", System.StringComparison.Ordinal))
             {
                 outLength = Length.Meter;
-                str = "m";
-                flag = true;
+                suffix = "m";
+                found = true;
             }
             else if (inString.EndsWith("in", System.StringComparison.Ordinal))
             {
                 outLength = Length.Inch;
-                str = "in";
-                flag = true;
+                suffix = "in";
+                found = true;
             }
             else if (inString.EndsWith("ft", System.StringComparison.Ordinal))
             {
                 outLength = Length.Foot;
-                str = "ft";
-                flag = true;
+                suffix = "ft";
+                found = true;
             }
             else
             {
@@ -266,9 +266,9 @@ namespace GalriVo.Base.Parameters.Units
 
             // Replace removes every occurrence of the suffix, not just the trailing one. For
             // example, "1m2m" becomes "12".
-            outString = flag ? inString.Replace(str, "") : inString;
+            outString = found ? inString.Replace(suffix, "") : inString;
 
-            return flag;
+            return found;
         }
 
         /// <summary>
@@ -276,69 +276,69 @@ namespace GalriVo.Base.Parameters.Units
         /// </summary>
         public static bool TryParseLinearSpeedUnit(this string inString, out Length outLength, out string outString)
         {
-            string str = "";
-            bool flag = false;
+            string suffix = "";
+            bool found = false;
             // "mm/s" is tested before "m/s" for the same reason as "mm" before "m".
             if (inString.EndsWith("mm/s", System.StringComparison.Ordinal))
             {
                 outLength = Length.Millimeter;
-                str = "mm/s";
-                flag = true;
+                suffix = "mm/s";
+                found = true;
             }
             else if (inString.EndsWith("m/s", System.StringComparison.Ordinal))
             {
                 outLength = Length.Meter;
-                str = "m/s";
-                flag = true;
+                suffix = "m/s";
+                found = true;
             }
             else if (inString.EndsWith("in/s", System.StringComparison.Ordinal))
             {
                 outLength = Length.Inch;
-                str = "in/s";
-                flag = true;
+                suffix = "in/s";
+                found = true;
             }
             else if (inString.EndsWith("ft/s", System.StringComparison.Ordinal))
             {
                 outLength = Length.Foot;
-                str = "ft/s";
-                flag = true;
+                suffix = "ft/s";
+                found = true;
             }
             else
             {
                 outLength = ApplicationContext.Current.OptionsManager.Get<ApplicationUnitsOptions>().Length;
             }
 
-            outString = flag ? inString.Replace(str, "") : inString;
+            outString = found ? inString.Replace(suffix, "") : inString;
 
-            return flag;
+            return found;
         }
 
         public static bool TryParseUnit(this string inString, out Volume outVolume, out string outString)
         {
-            string str = "";
-            bool flag = false;
+            string suffix = "";
+            bool found = false;
             // "m³" is tested before "l". The two suffixes share no ending, so the order only
             // matters if more units are added.
             if (inString.EndsWith("m³", System.StringComparison.Ordinal))
             {
                 outVolume = Volume.CubicMeter;
-                str = "m³";
-                flag = true;
+                suffix = "m³";
+                found = true;
             }
             else if (inString.EndsWith("l", System.StringComparison.Ordinal))
             {
                 outVolume = Volume.Liter;
-                str = "l";
-                flag = true;
+                suffix = "l";
+                found = true;
             }
             else
             {
                 outVolume = ApplicationContext.Current.OptionsManager.Get<ApplicationUnitsOptions>().Volume;
             }
 
-            outString = flag ? inString.Replace(str, "") : inString;
+            outString = found ? inString.Replace(suffix, "") : inString;
 
-            return flag;
+            return found;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -478,28 +478,28 @@ namespace GalriVo.Base.Parameters.Units
         /// </summary>
         public static bool TryParseUnit(this string inString, out Angle outAngle, out string outString)
         {
-            string str = "";
-            bool flag = false;
+            string suffix = "";
+            bool found = false;
             if (inString.EndsWith("°", System.StringComparison.Ordinal))
             {
                 outAngle = Angle.Degree;
-                str = "°";
-                flag = true;
+                suffix = "°";
+                found = true;
             }
             else if (inString.EndsWith("rad", System.StringComparison.Ordinal))
             {
                 outAngle = Angle.Radian;
-                str = "rad";
-                flag = true;
+                suffix = "rad";
+                found = true;
             }
             else
             {
                 outAngle = ApplicationContext.Current.OptionsManager.Get<ApplicationUnitsOptions>().Angle;
             }
 
-            outString = flag ? inString.Replace(str, "") : inString;
+            outString = found ? inString.Replace(suffix, "") : inString;
 
-            return flag;
+            return found;
         }
 
         /// <summary>
@@ -507,30 +507,30 @@ namespace GalriVo.Base.Parameters.Units
         /// </summary>
         public static bool TryParseAngularSpeedUnit(this string inString, out Angle outAngle, out string outString)
         {
-            string str = "";
-            bool flag = false;
+            string suffix = "";
+            bool found = false;
             // The "/s" forms need their own method, because the plain parser would not find "°" or
             // "rad" at the end of "°/s".
             if (inString.EndsWith("°/s", System.StringComparison.Ordinal))
             {
                 outAngle = Angle.Degree;
-                str = "°/s";
-                flag = true;
+                suffix = "°/s";
+                found = true;
             }
             else if (inString.EndsWith("rad/s", System.StringComparison.Ordinal))
             {
                 outAngle = Angle.Radian;
-                str = "rad/s";
-                flag = true;
+                suffix = "rad/s";
+                found = true;
             }
             else
             {
                 outAngle = ApplicationContext.Current.OptionsManager.Get<ApplicationUnitsOptions>().Angle;
             }
 
-            outString = flag ? inString.Replace(str, "") : inString;
+            outString = found ? inString.Replace(suffix, "") : inString;
 
-            return flag;
+            return found;
         }
 
         /// <summary>

@@ -120,12 +120,12 @@ namespace GalriVo.Base.UI.Appearances
         /// </summary>
         public override bool Equals(object obj)
         {
-            var tmp = obj as ApplicationAppearance;
-            if (tmp == null)
+            var other = obj as ApplicationAppearance;
+            if (other == null)
             {
                 return false;
             }
-            return Equals(tmp);
+            return Equals(other);
         }
 
         public override int GetHashCode()

@@ -98,12 +98,12 @@ namespace GalriVo.Base.UI.Appearances
 
         public override bool Equals(object obj)
         {
-            var tmp = obj as DashboardAppearance;
-            if (tmp == null)
+            var other = obj as DashboardAppearance;
+            if (other == null)
             {
                 return false;
             }
-            return Equals(tmp);
+            return Equals(other);
         }
 
         public override int GetHashCode()

@@ -90,12 +90,12 @@ namespace GalriVo.Base.UI.Appearances
 
         public override bool Equals(object obj)
         {
-            var tmp = obj as PanelAppearance;
-            if (tmp == null)
+            var other = obj as PanelAppearance;
+            if (other == null)
             {
                 return false;
             }
-            return Equals(tmp);
+            return Equals(other);
         }
 
         public override int GetHashCode()

@@ -58,12 +58,12 @@ namespace GalriVo.Base.UI.Appearances
 
         public override bool Equals(Object obj)
         {
-            var tmp = obj as RecentDocuments;
-            if (tmp == null)
+            var other = obj as RecentDocuments;
+            if (other == null)
             {
                 return false;
             }
-            return Equals(tmp);
+            return Equals(other);
         }
 
         public override int GetHashCode()

@@ -84,12 +84,12 @@ namespace GalriVo.Base.UI.Appearances
 
         public override bool Equals(object obj)
         {
-            var tmp = obj as WindowAppearance;
-            if (tmp == null)
+            var other = obj as WindowAppearance;
+            if (other == null)
             {
                 return false;
             }
-            return Equals(tmp);
+            return Equals(other);
         }
 
         public override int GetHashCode()
