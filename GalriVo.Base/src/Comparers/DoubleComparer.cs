@@ -13,27 +13,27 @@ namespace GalriVo.Base.Comparers
         /// <summary>
         /// Gets the default comparer with a tolerance of 1E-9
         /// </summary>
-        public static readonly DoubleComparer Default = new DoubleComparer(1E-09);
+        public static readonly DoubleComparer Default = new DoubleComparer(Maths.Tolerances.MinPrecision);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleComparer"/> with a tolerance suitable for angles, having radians as unit of measure.
         /// </summary>
-        public static readonly DoubleComparer AngleRadian = new DoubleComparer(1.7453292519943296E-05);
+        public static readonly DoubleComparer AngleRadian = new DoubleComparer(Maths.Tolerances.AngleRadian);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleComparer"/> with a tolerance suitable for angles, having degrees as unit of measure.
         /// </summary>
-        public static readonly DoubleComparer AngleDegree = new DoubleComparer(0.001);
+        public static readonly DoubleComparer AngleDegree = new DoubleComparer(Maths.Tolerances.AngleDegree);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleComparer"/> with a tolerance suitable for length.
         /// </summary>
-        public static readonly DoubleComparer Length = new DoubleComparer(1E-09);
+        public static readonly DoubleComparer Length = new DoubleComparer(Maths.Tolerances.Length);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleComparer"/> with a tolerance suitable for temperature.
         /// </summary>
-        public static readonly DoubleComparer Temperature = new DoubleComparer(0.0001);
+        public static readonly DoubleComparer Temperature = new DoubleComparer(Maths.Tolerances.Temperature);
 
         /// <summary>
         /// Gets the allowed tolerance.

@@ -14,47 +14,47 @@ namespace GalriVo.Base.Comparers
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for doubles.
         /// </summary>
-        public static readonly DoubleEqualityComparer Double = new DoubleEqualityComparer(1E-09);
+        public static readonly DoubleEqualityComparer Double = new DoubleEqualityComparer(Maths.Tolerances.MinPrecision);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angles, having radians as unit of measure.
         /// </summary>
-        public static readonly DoubleEqualityComparer AngleRadian = new DoubleEqualityComparer(1.7453292519943296E-05);
+        public static readonly DoubleEqualityComparer AngleRadian = new DoubleEqualityComparer(Maths.Tolerances.AngleRadian);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angles, having degrees as unit of measure.
         /// </summary>
-        public static readonly DoubleEqualityComparer AngleDegree = new DoubleEqualityComparer(0.001);
+        public static readonly DoubleEqualityComparer AngleDegree = new DoubleEqualityComparer(Maths.Tolerances.AngleDegree);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angular speed, having radians per second as unit of measure.
         /// </summary>
-        public static readonly DoubleEqualityComparer AngularSpeedRadiansPerSecond = new DoubleEqualityComparer(1.7453292519943296E-05);
+        public static readonly DoubleEqualityComparer AngularSpeedRadiansPerSecond = new DoubleEqualityComparer(Maths.Tolerances.AngularSpeedRadiansPerSecond);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for angular speed, having degrees per second as unit of measure.
         /// </summary>
-        public static readonly DoubleEqualityComparer AngularSpeedDegressPerSecond = new DoubleEqualityComparer(0.001);
+        public static readonly DoubleEqualityComparer AngularSpeedDegressPerSecond = new DoubleEqualityComparer(Maths.Tolerances.AngularSpeedDegressPerSecond);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for length.
         /// </summary>
-        public static readonly DoubleEqualityComparer Length = new DoubleEqualityComparer(1E-09);
+        public static readonly DoubleEqualityComparer Length = new DoubleEqualityComparer(Maths.Tolerances.Length);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for linear speed.
         /// </summary>
-        public static readonly DoubleEqualityComparer LinearSpeed = new DoubleEqualityComparer(1E-09);
+        public static readonly DoubleEqualityComparer LinearSpeed = new DoubleEqualityComparer(Maths.Tolerances.LinearSpeed);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for volumes.
         /// </summary>
-        public static readonly DoubleEqualityComparer Volume = new DoubleEqualityComparer(1E-09);
+        public static readonly DoubleEqualityComparer Volume = new DoubleEqualityComparer(Maths.Tolerances.Volume);
 
         /// <summary>
         /// Gets a statically initialized instance of the <see cref="DoubleEqualityComparer"/> with a tolerance suitable for temperature.
         /// </summary>
-        public static readonly DoubleEqualityComparer Temperature = new DoubleEqualityComparer(0.0001);
+        public static readonly DoubleEqualityComparer Temperature = new DoubleEqualityComparer(Maths.Tolerances.Temperature);
 
         /// <summary>
         /// Gets the allowed tolerance.

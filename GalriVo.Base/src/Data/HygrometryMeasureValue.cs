@@ -50,7 +50,7 @@ namespace GalriVo.Base.Data
                 return false;
             }
             // Humidities count as equal within the 0.001 tolerance of EqualsWithTol.
-            if (!Value.EqualsWithTol(other.Value, 0.001))
+            if (!Value.EqualsWithTol(other.Value, Maths.Tolerances.HygrometryRelative))
             {
                 return false;
             }
@@ -67,7 +67,7 @@ namespace GalriVo.Base.Data
             var result = false;
             // Same tolerance as Equals, so Equalise copies exactly when Equals would report a
             // difference.
-            if (!Value.EqualsWithTol(hygrometryMeasureValue.Value, 0.001))
+            if (!Value.EqualsWithTol(hygrometryMeasureValue.Value, Maths.Tolerances.HygrometryRelative))
             {
                 Value = hygrometryMeasureValue.Value;
                 result = true;

@@ -44,7 +44,7 @@ namespace GalriVo.Base.Data
                 return false;
             }
             // Pressures count as equal within the 0.001 tolerance of EqualsWithTol.
-            if (!Value.EqualsWithTol(other.Value, 0.001))
+            if (!Value.EqualsWithTol(other.Value, Maths.Tolerances.Pressure))
             {
                 return false;
             }
@@ -61,7 +61,7 @@ namespace GalriVo.Base.Data
             var result = false;
             // Same tolerance as Equals, so Equalise copies exactly when Equals would report a
             // difference.
-            if (!Value.EqualsWithTol(pressureMeasureValue.Value, 0.001))
+            if (!Value.EqualsWithTol(pressureMeasureValue.Value, Maths.Tolerances.Pressure))
             {
                 Value = pressureMeasureValue.Value;
                 result = true;

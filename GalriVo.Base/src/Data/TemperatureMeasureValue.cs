@@ -108,7 +108,7 @@ namespace GalriVo.Base.Data
 
       // Temperatures within 0.0001 of each other, for example 20.00005 and 20.0001, count as
       // equal, so tiny floating point differences do not break equality.
-      if (!Value.EqualsWithTol(other.Value, 0.0001))
+      if (!Value.EqualsWithTol(other.Value, Maths.Tolerances.Temperature))
       {
         return false;
       }
@@ -137,7 +137,7 @@ namespace GalriVo.Base.Data
 
       // Uses the same 0.0001 tolerance as Equals, so a difference below it is not copied and
       // Equalise returns false.
-      if (!Value.EqualsWithTol(otherValue.Value, 0.0001))
+      if (!Value.EqualsWithTol(otherValue.Value, Maths.Tolerances.Temperature))
       {
         // Only Value is taken over; base class state is not merged here.
         Value = otherValue.Value;

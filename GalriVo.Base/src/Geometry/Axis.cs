@@ -186,7 +186,7 @@ namespace GalriVo.Base.Geometry
             {
                 return false;
             }
-            return this.Vx.IsParallelTo(inAx.Vx, inSense, 1.7453292519943296e-05);
+            return this.Vx.IsParallelTo(inAx.Vx, inSense, Maths.Tolerances.AngleRadian);
         }
 
         public bool Contains(Point inPt)
@@ -386,14 +386,14 @@ namespace GalriVo.Base.Geometry
         public bool SearchIntersection(Axis inAxis, out Point outP, out double outD1, out double outD2)
         {
             // The defaults are 1e-9 in length and about 1e-3 degree in angle.
-            return this.SearchIntersection(inAxis, out outP, out outD1, out outD2, 1e-09, 1.7453292519943296e-05);
+            return this.SearchIntersection(inAxis, out outP, out outD1, out outD2, 1e-09, Maths.Tolerances.AngleRadian);
         }
 
         public bool SearchIntersection(Axis inAxis, out Point outP)
         {
             double d1;
             double d2;
-            return this.SearchIntersection(inAxis, out outP, out d1, out d2, 1e-09, 1.7453292519943296e-05);
+            return this.SearchIntersection(inAxis, out outP, out d1, out d2, 1e-09, Maths.Tolerances.AngleRadian);
         }
 
         public bool SearchIntersection(Axis inAxis, out Point outP, double inLinTol, double inAngTol)

@@ -578,7 +578,7 @@ namespace GalriVo.Base.Geometry
         {
             // Angles within this tolerance of zero leave the frame untouched, so repeated tiny
             // rotations are not accumulated.
-            if (inAngle.EqualsWithTol(0.0, 1.7453292519943296e-05))
+            if (inAngle.EqualsWithTol(0.0, Maths.Tolerances.AngleRadian))
             {
                 return;
             }
@@ -591,7 +591,7 @@ namespace GalriVo.Base.Geometry
 
         public void RotateY(double inAngle)
         {
-            if (inAngle.EqualsWithTol(0.0, 1.7453292519943296e-05))
+            if (inAngle.EqualsWithTol(0.0, Maths.Tolerances.AngleRadian))
             {
                 return;
             }
@@ -604,7 +604,7 @@ namespace GalriVo.Base.Geometry
 
         public void RotateZ(double inAngle)
         {
-            if (inAngle.EqualsWithTol(0.0, 1.7453292519943296e-05))
+            if (inAngle.EqualsWithTol(0.0, Maths.Tolerances.AngleRadian))
             {
                 return;
             }
@@ -647,7 +647,7 @@ namespace GalriVo.Base.Geometry
             // axis is parallel to the Pxy plane, and the method reports no hit while outPoint is
             // set to P0.
             Double denominator = inAxis.Vx * this.Vz;
-            if (Math.Abs(denominator) < 1.7453292519943296e-05)
+            if (Math.Abs(denominator) < Maths.Tolerances.AngleRadian)
             {
                 outPoint = Point.P0;
                 return false;

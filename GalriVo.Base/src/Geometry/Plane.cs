@@ -274,7 +274,7 @@ namespace GalriVo.Base.Geometry {
     public bool CoincidesWith(Plane inPlane) {
       // The defaults are a linear tolerance of 1e-09, an angular tolerance of
       // 1.7453292519943296e-05, and either normal direction accepted.
-      return CoincidesWith(inPlane, false, 1e-09, 1.7453292519943296e-05);
+      return CoincidesWith(inPlane, false, 1e-09, Maths.Tolerances.AngleRadian);
     }
 
     /// <summary>
@@ -286,7 +286,7 @@ namespace GalriVo.Base.Geometry {
     public bool CoincidesWith(Plane inPlane, bool inSense) {
       // This overload uses the same default tolerances as the one above but lets the caller
       // require same-sense normals.
-      return CoincidesWith(inPlane, inSense, 1e-09, 1.7453292519943296e-05);
+      return CoincidesWith(inPlane, inSense, 1e-09, Maths.Tolerances.AngleRadian);
     }
 
     /// <summary>
@@ -652,7 +652,7 @@ namespace GalriVo.Base.Geometry {
       // the axis runs parallel to the plane.
       var denom = (inAxis.Vx * Vz);
 
-      if(Math.Abs(denom) < 1.7453292519943296e-05) {
+      if(Math.Abs(denom) < Maths.Tolerances.AngleRadian) {
         // On failure the out point is P0 only so that it is assigned. Callers must check the
         // return value.
         outPoint = Point.P0;

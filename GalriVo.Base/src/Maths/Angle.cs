@@ -46,7 +46,7 @@ namespace GalriVo.Base.Maths
 		/// </summary>
 		public static double GetDeltaWithSensDegree( double inPreviousAngle, double inCurrentAngle, int inSens )
 		{
-			if( inPreviousAngle.EqualsWithTol( inCurrentAngle, 1e-3 ) )
+			if( inPreviousAngle.EqualsWithTol( inCurrentAngle, Tolerances.AngleDegree ) )
 			{
 				return 0.0;
 			}
@@ -55,7 +55,7 @@ namespace GalriVo.Base.Maths
 			if( inPreviousAngle < inCurrentAngle )
 			{
 				// A delta of a full turn is kept as is rather than reversed to zero.
-				if( !delta.EqualsWithTol( 360.0, 1e-3 ) && inSens == -1 )
+				if( !delta.EqualsWithTol( 360.0, Tolerances.AngleDegree ) && inSens == -1 )
 				{
 					return 360.0 - delta;
 				}
@@ -63,7 +63,7 @@ namespace GalriVo.Base.Maths
 			}
 			else
 			{
-				if( !delta.EqualsWithTol( -360.0, 1e-3 ) && inSens == 1 )
+				if( !delta.EqualsWithTol( -360.0, Tolerances.AngleDegree ) && inSens == 1 )
 				{
 					return 360.0 + delta;
 				}
@@ -76,7 +76,7 @@ namespace GalriVo.Base.Maths
 		/// </summary>
 		public static double GetDeltaWithSensRadian( double inPreviousAngle, double inCurrentAngle, int inSens )
 		{
-			if( inPreviousAngle.EqualsWithTol( inCurrentAngle, 1.7453292519943296e-05 ) )
+			if( inPreviousAngle.EqualsWithTol( inCurrentAngle, Tolerances.AngleRadian ) )
 			{
 				return 0.0;
 			}
@@ -84,7 +84,7 @@ namespace GalriVo.Base.Maths
 			double delta = inCurrentAngle - inPreviousAngle;
 			if( inPreviousAngle < inCurrentAngle )
 			{
-				if( !delta.EqualsWithTol( TwoPi, 1.7453292519943296e-05 ) && inSens == -1 )
+				if( !delta.EqualsWithTol( TwoPi, Tolerances.AngleRadian ) && inSens == -1 )
 				{
 					return TwoPi - delta;
 				}
@@ -92,7 +92,7 @@ namespace GalriVo.Base.Maths
 			}
 			else
 			{
-				if( !delta.EqualsWithTol( -TwoPi, 1.7453292519943296e-05 ) && inSens == 1 )
+				if( !delta.EqualsWithTol( -TwoPi, Tolerances.AngleRadian ) && inSens == 1 )
 				{
 					return TwoPi + delta;
 				}

@@ -436,7 +436,7 @@ namespace GalriVo.Base.Options {
                 return false;
             }
             // Lengths within 1e-9 count as equal. For example, 0.001 and 0.0010000000001 match.
-            if (!lengthIncrement.EqualsWithTol(other.lengthIncrement, 1e-09)) {
+            if (!lengthIncrement.EqualsWithTol(other.lengthIncrement, Maths.Tolerances.Length)) {
                 return false;
             }
             if(angle != other.angle) {
@@ -446,7 +446,7 @@ namespace GalriVo.Base.Options {
                 return false;
             }
             // The angle tolerance is one thousandth of a degree in radians, π/180/1000 ≈ 1.745e-5.
-            if (!angleIncrement.EqualsWithTol(other.angleIncrement, 1.7453292519943296e-05)) {
+            if (!angleIncrement.EqualsWithTol(other.angleIncrement, Maths.Tolerances.AngleRadian)) {
                 return false;
             }
             if(time != other.time) {
@@ -496,7 +496,7 @@ namespace GalriVo.Base.Options {
             }
             // The same tolerances as Equals are used, so a difference Equals ignores is not copied
             // either.
-            if (!lengthIncrement.EqualsWithTol(aOther.lengthIncrement, 1e-09)) {
+            if (!lengthIncrement.EqualsWithTol(aOther.lengthIncrement, Maths.Tolerances.Length)) {
                 LengthIncrement = aOther.lengthIncrement;
                 aModified = true;
             }
@@ -509,7 +509,7 @@ namespace GalriVo.Base.Options {
                 aModified = true;
             }
             // Angle steps within π/180/1000 of each other are treated as equal and left alone.
-            if (!angleIncrement.EqualsWithTol(aOther.angleIncrement, 1.7453292519943296e-05)) {
+            if (!angleIncrement.EqualsWithTol(aOther.angleIncrement, Maths.Tolerances.AngleRadian)) {
                 AngleIncrement = aOther.angleIncrement;
                 aModified = true;
             }

@@ -399,13 +399,13 @@ namespace GalriVo.Base.Options
 			}
 
 			// The angular tolerance 1.7453292519943296e-05 rad is 0.001 degree (pi / 180 * 0.001).
-			if (!this.angularSpeed.EqualsWithTol(other.angularSpeed, 1.7453292519943296e-05))
+			if (!this.angularSpeed.EqualsWithTol(other.angularSpeed, Maths.Tolerances.AngularSpeedRadiansPerSecond))
 			{
 				return false;
 			}
 
 			// Lengths and linear speeds count as equal within 1e-09.
-			if (!this.linearSpeed.EqualsWithTol(other.linearSpeed, 1e-09))
+			if (!this.linearSpeed.EqualsWithTol(other.linearSpeed, Maths.Tolerances.LinearSpeed))
 			{
 				return false;
 			}
@@ -415,12 +415,12 @@ namespace GalriVo.Base.Options
 				return false;
 			}
 
-			if (!this.angularIncrement.EqualsWithTol(other.angularIncrement, 1.7453292519943296e-05))
+			if (!this.angularIncrement.EqualsWithTol(other.angularIncrement, Maths.Tolerances.AngleRadian))
 			{
 				return false;
 			}
 
-			if (!this.linearIncrement.EqualsWithTol(other.linearIncrement, 1e-09))
+			if (!this.linearIncrement.EqualsWithTol(other.linearIncrement, Maths.Tolerances.Length))
 			{
 				return false;
 			}
@@ -452,13 +452,13 @@ namespace GalriVo.Base.Options
 				ret = true;
 			}
 
-			if (!this.angularSpeed.EqualsWithTol(item.angularSpeed, 1.7453292519943296e-05))
+			if (!this.angularSpeed.EqualsWithTol(item.angularSpeed, Maths.Tolerances.AngularSpeedRadiansPerSecond))
 			{
 				this.AngularSpeed = item.angularSpeed;
 				ret = true;
 			}
 
-			if (!this.linearSpeed.EqualsWithTol(item.linearSpeed, 1e-09))
+			if (!this.linearSpeed.EqualsWithTol(item.linearSpeed, Maths.Tolerances.LinearSpeed))
 			{
 				this.LinearSpeed = item.linearSpeed;
 				ret = true;
@@ -470,14 +470,14 @@ namespace GalriVo.Base.Options
 				ret = true;
 			}
 
-			if (!this.angularIncrement.EqualsWithTol(item.angularIncrement, 1.7453292519943296e-05))
+			if (!this.angularIncrement.EqualsWithTol(item.angularIncrement, Maths.Tolerances.AngleRadian))
 			{
 				// Goes through SetAngularIncrement with undo managed, as the property setter does.
 				this.AngularIncrement = item.angularIncrement;
 				ret = true;
 			}
 
-			if (!this.linearIncrement.EqualsWithTol(item.linearIncrement, 1e-09))
+			if (!this.linearIncrement.EqualsWithTol(item.linearIncrement, Maths.Tolerances.Length))
 			{
 				this.LinearIncrement = item.linearIncrement;
 				ret = true;

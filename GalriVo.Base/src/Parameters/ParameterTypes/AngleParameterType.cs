@@ -55,12 +55,12 @@ namespace GalriVo.Base.Parameters.ParameterTypes
         {
             // The tolerance is picked by Unit, so the query filters and AreEqualTyped must use the
             // same pair of constants. If one is changed, change the other as well.
-            return GetQueryExpressionNumericValue(inConditionOperator, Unit == Angle.Degree ? 0.001 : 1.7453292519943296e-05);
+            return GetQueryExpressionNumericValue(inConditionOperator, Unit == Angle.Degree ? Maths.Tolerances.AngleDegree : Maths.Tolerances.AngleRadian);
         }
 
         public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
         {
-            return inFirstValue.EqualsWithTol(inSecondValue, Unit == Angle.Degree ? 0.001 : 1.7453292519943296e-05);
+            return inFirstValue.EqualsWithTol(inSecondValue, Unit == Angle.Degree ? Maths.Tolerances.AngleDegree : Maths.Tolerances.AngleRadian);
         }
     }
 

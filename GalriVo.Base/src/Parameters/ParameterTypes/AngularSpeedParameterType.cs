@@ -25,7 +25,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
     public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
     {
       // The tolerance is one thousandth of a degree in radians: pi / 180 / 1000.
-      return inFirstValue.EqualsWithTol(inSecondValue, 1.7453292519943296e-05);
+      return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.AngularSpeedRadiansPerSecond);
     }
   }
 }

@@ -57,7 +57,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
         /// </summary>
         public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
         {
-            return inFirstValue.EqualsWithTol(inSecondValue, 1e-09);
+            return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.Length);
         }
         #endregion
     }

@@ -24,7 +24,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
     public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
     {
-      return inFirstValue.EqualsWithTol(inSecondValue, 0.000000001);
+      return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.LinearSpeed);
     }
   }
 }

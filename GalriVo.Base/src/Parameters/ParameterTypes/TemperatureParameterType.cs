@@ -57,14 +57,14 @@ namespace GalriVo.Base.Parameters.ParameterTypes
         {
             // A looser tolerance than the numeric base: values within 0.0001 of each other count
             // as equal in queries.
-            return GetQueryExpressionNumericValue(inConditionOperator, 0.0001);
+            return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.Temperature);
         }
 
         public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
         {
             // Must use the same 0.0001 tolerance as the query filter so editing and querying agree
             // on equality.
-            return inFirstValue.EqualsWithTol(inSecondValue, 0.0001);
+            return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.Temperature);
         }
         #endregion
     }

@@ -36,7 +36,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
     public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
     {
       // Raw values are compared; Unit is not applied.
-      return inFirstValue.EqualsWithTol(inSecondValue, 0.000000001);
+      return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.Volume);
     }
   }
 }
