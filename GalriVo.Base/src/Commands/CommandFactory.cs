@@ -41,8 +41,7 @@ namespace GalriVo.Base.Commands
             var command = Get(inType);
             // Yields default (null for reference types) when the instance is not of the requested
             // decorator type, instead of throwing.
-            var r = command is TCommandDecorator ? (TCommandDecorator)command : default(TCommandDecorator);
-            return r;
+            return command is TCommandDecorator ? (TCommandDecorator)command : default(TCommandDecorator);
         }
         #endregion
     }

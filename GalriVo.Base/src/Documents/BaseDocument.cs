@@ -704,9 +704,7 @@ namespace GalriVo.Base.Documents
             // reading before that.
             using (Stream stream = ApplicationContext.Current.FileHelper.FileRead(inFilename))
             {
-                TDocument doc = Editable.Load<TDocument>(stream, inSerializerType, inCancellationToken, inProgress);
-
-                return doc;
+                return Editable.Load<TDocument>(stream, inSerializerType, inCancellationToken, inProgress);
             }
         }
 

@@ -49,9 +49,7 @@ namespace GalriVo.Base.Documents
         /// <inheritdoc/>
         public override IEnumerable<object> GetItems()
         {
-            var allItems = root.GetReferencedItemsRecursively();
-
-            return allItems;
+            return root.GetReferencedItemsRecursively();
         }
 
         /// <inheritdoc/>

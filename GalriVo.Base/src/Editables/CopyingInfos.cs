@@ -81,8 +81,7 @@ namespace GalriVo.Base.Editables
 
             // A cache miss delegates to the object's own Copy with this instance, so nested
             // references share the same map.
-            T copy = (T)inOriginal.Copy(this);
-            return copy;
+            return (T)inOriginal.Copy(this);
         }
         /// <summary>
         /// Return a list copy.

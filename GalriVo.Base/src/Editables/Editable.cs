@@ -132,14 +132,12 @@ namespace GalriVo.Base.Editables
         public virtual bool Save(Stream inStream, SerializerType inSerializerType, WriterOptions inOptions, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
 		{
 			SerializableEditable sfEditable = new SerializableEditable(this);
-            bool result = sfEditable.Save(inStream, inSerializerType, inOptions, inCancellationToken, inProgress);
-            return result;
+            return sfEditable.Save(inStream, inSerializerType, inOptions, inCancellationToken, inProgress);
 		}
         public virtual bool Save(Stream inStream, IBinaryWriterSocket inSocket, WriterOptions inOptions, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
         {
             SerializableEditable sfEditable = new SerializableEditable(this);
-            bool result = sfEditable.Save(inStream, inSocket, inOptions, inCancellationToken, inProgress);
-            return result;
+            return sfEditable.Save(inStream, inSocket, inOptions, inCancellationToken, inProgress);
         }
         /// <summary>
         /// The result is null when the loaded object is not a TEditable.

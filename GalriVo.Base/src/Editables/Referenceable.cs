@@ -60,8 +60,7 @@ namespace GalriVo.Base.Editables
 				// from a different numbering than the one its document will later use.
 				if (null == Document)
 				{
-					var store = ReferenceableStore.Current;
-					return store;
+					return ReferenceableStore.Current;
 				}
 
 				return ((IReferenceable)Document).RefStore;

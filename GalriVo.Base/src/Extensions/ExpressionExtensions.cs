@@ -176,8 +176,7 @@ namespace GalriVo.Base.Extensions
         public static Expression ReplaceExpression(Expression inBody, Expression inSource, Expression inDest)
         {
             ExpressionReplacer expressionReplacer = new ExpressionReplacer(inSource, inDest);
-            Expression replacedExpression = expressionReplacer.Visit(inBody);
-            return replacedExpression;
+            return expressionReplacer.Visit(inBody);
         }
 
 
@@ -256,8 +255,7 @@ namespace GalriVo.Base.Extensions
         public static Expression RemoveCast(Expression inBody, Type inType)
         {
             CastRemover castRemover = new CastRemover(inType);
-            Expression replacedExpression = castRemover.Visit(inBody);
-            return replacedExpression;
+            return castRemover.Visit(inBody);
         }
 
 

@@ -23,8 +23,7 @@ namespace GalriVo.Base.Extensions
         /// </summary>
         public static Stream ToStream(this string inString)
         {
-            var mem = new MemoryStream(Encoding.UTF8.GetBytes(inString));
-            return mem;
+            return new MemoryStream(Encoding.UTF8.GetBytes(inString));
         }
 
         public static string FromStream(this Stream inStream)

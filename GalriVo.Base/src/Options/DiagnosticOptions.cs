@@ -316,8 +316,7 @@ namespace GalriVo.Base.Options
 		/// </returns>
 		public override object Clone()
 		{
-			DiagnosticOptions ret = new DiagnosticOptions(this);
-			return ret;
+			return new DiagnosticOptions(this);
 		}
 
 		/// <summary>
@@ -327,8 +326,7 @@ namespace GalriVo.Base.Options
 		/// <returns>Returns the copy object.</returns>
 		public override object Copy(CopyingInfos inInfos)
 		{
-			DiagnosticOptions ret = new DiagnosticOptions(this, inInfos);
-			return ret;
+			return new DiagnosticOptions(this, inInfos);
 		}
 		#endregion
 

@@ -178,8 +178,7 @@ namespace GalriVo.Base.Options
 		{
 			// This is a shallow clone built by the copy constructor, so the headers stay shared
 			// with the original.
-			var clone = new OptionsHeaderList( this );
-			return clone;
+			return new OptionsHeaderList( this );
 		}
 
 		#endregion Implementations - ICloneable

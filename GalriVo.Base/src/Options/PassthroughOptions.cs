@@ -442,8 +442,7 @@ namespace GalriVo.Base.Options
 		/// </returns>
 		public override object Clone()
 		{
-			PassthroughOptions ret = new PassthroughOptions(this);
-			return ret;
+			return new PassthroughOptions(this);
 		}
 
 		/// <summary>
@@ -453,8 +452,7 @@ namespace GalriVo.Base.Options
 		/// <returns>Returns the copy object.</returns>
 		public override object Copy(CopyingInfos inInfos)
 		{
-			PassthroughOptions ret = new PassthroughOptions(this, inInfos);
-			return ret;
+			return new PassthroughOptions(this, inInfos);
 		}
 		#endregion
 

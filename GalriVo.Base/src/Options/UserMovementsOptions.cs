@@ -558,8 +558,7 @@ namespace GalriVo.Base.Options
 		/// </returns>
 		public override object Clone()
 		{
-			UserMovementsOptions ret = new UserMovementsOptions(this);
-			return ret;
+			return new UserMovementsOptions(this);
 		}
 
 		/// <summary>
@@ -569,8 +568,7 @@ namespace GalriVo.Base.Options
 		/// <returns>Returns the copy object.</returns>
 		public override object Copy(CopyingInfos inInfos)
 		{
-			UserMovementsOptions ret = new UserMovementsOptions(this, inInfos);
-			return ret;
+			return new UserMovementsOptions(this, inInfos);
 		}
 
 		#endregion

@@ -120,9 +120,7 @@ namespace GalriVo.Base.Rooms
     protected override IViewModel CreateViewModel(ICommandContext inContext)
     {
       // The view model has no state; the panel is driven by the view.
-      var vm = new ShowConnectedUsersViewModel();
-
-      return vm;
+      return new ShowConnectedUsersViewModel();
     }
 
     /// <summary>

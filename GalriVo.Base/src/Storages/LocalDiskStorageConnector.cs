@@ -777,9 +777,7 @@ namespace GalriVo.Base.Storages
                 }
             }
 
-            var storageFiles = storageItems.ToArray();
-
-            return storageFiles;
+            return storageItems.ToArray();
         }
 
         /// <summary>

@@ -215,9 +215,7 @@ namespace GalriVo.Base.UndoRedo
             {
                 if (this.currentSequences.IsEmpty)
                 {
-                        IEnumerable<IUndoRedoStepDescription> undoStepStack = this.undoSequencesStack;
-
-                        return undoStepStack;
+                        return this.undoSequencesStack;
                 }
                 return this.GetUndoStepStackCurrentSequence();
             } 

@@ -278,9 +278,7 @@ namespace GalriVo.Base.RW.Readers
 
       // The token and progress are only passed on to the reader; this method never checks them
       // itself.
-      var file = reader.TryReadFile(this, inFile, inCancellationToken, inProgress);
-
-      return file;
+      return reader.TryReadFile(this, inFile, inCancellationToken, inProgress);
     }
 
     /// <summary>
@@ -309,9 +307,7 @@ namespace GalriVo.Base.RW.Readers
       if (reader == null)
         return null;
 
-      var file = reader.TryReadFile(this, inStream, inCancellationToken, inProgress);
-
-      return file;
+      return reader.TryReadFile(this, inStream, inCancellationToken, inProgress);
     }
 
     /// <summary>
@@ -341,9 +337,7 @@ namespace GalriVo.Base.RW.Readers
         return null;
 
       // Only the header is read, through the same reader the full read would use.
-      var fileHeader = reader.TryReadFileHeader(this, inFile, inCancellationToken, inProgress);
-
-      return fileHeader;
+      return reader.TryReadFileHeader(this, inFile, inCancellationToken, inProgress);
     }
 
     /// <summary>
@@ -372,9 +366,7 @@ namespace GalriVo.Base.RW.Readers
         return null;
 
       // Stream variant of the header read; the caller keeps ownership of the stream.
-      var fileHeader = reader.TryReadFileHeader(this, inStream, inCancellationToken, inProgress);
-
-      return fileHeader;
+      return reader.TryReadFileHeader(this, inStream, inCancellationToken, inProgress);
     }
 
     #endregion

@@ -193,8 +193,7 @@ namespace GalriVo.Base.UI.Appearances
         protected virtual long WriteRaw(IWriter inWriter)
         {
             // Returns the writer's count, summed by subclasses into one total for the whole item.
-            var sum = inWriter.WriteString("UiItemIdentifier", ref uiItemIdentifier);
-            return sum;
+            return inWriter.WriteString("UiItemIdentifier", ref uiItemIdentifier);
         }
 
         #endregion

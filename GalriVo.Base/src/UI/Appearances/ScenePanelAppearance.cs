@@ -175,9 +175,7 @@ namespace GalriVo.Base.UI.Appearances
         protected override long WriteRaw(RW.Serializers.IWriter inWriter)
         {
             // No extra fields are written; the count is the base class's.
-            long iterationCount = base.WriteRaw(inWriter);
-
-            return iterationCount;
+            return base.WriteRaw(inWriter);
         }
 
         /// <summary>

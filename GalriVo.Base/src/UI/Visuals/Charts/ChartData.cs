@@ -183,8 +183,7 @@ namespace GalriVo.Base.UI.Visuals.Charts
 
         public override Object Clone()
         {
-            ChartData clone = new ChartData(this);
-            return clone;
+            return new ChartData(this);
         }
 
         #endregion // ICloneable

@@ -319,8 +319,7 @@ namespace GalriVo.Base.UI.Visuals.Charts
 
         public override Object Clone()
         {
-            ChartSeriesData clone = new ChartSeriesData(this);
-            return clone;
+            return new ChartSeriesData(this);
         }
 
         #endregion // ICloneable

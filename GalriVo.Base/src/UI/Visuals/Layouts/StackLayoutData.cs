@@ -219,8 +219,7 @@ namespace GalriVo.Base.UI.Visuals.Layouts
 
         public override Object Clone()
         {
-            StackLayoutData clone = new StackLayoutData(this);
-            return clone;
+            return new StackLayoutData(this);
         }
 
         #endregion // ICloneable
