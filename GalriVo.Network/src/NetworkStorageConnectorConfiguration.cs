@@ -206,11 +206,11 @@ namespace GalriVo.Network
         /// </summary>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long b = base.WriteRaw(inWriter);
-            b += inWriter.WriteString(nameof(Host), ref host);
-            b += inWriter.WriteInt(nameof(Port), port);
-            b += inWriter.WriteBool(nameof(UseHttps), useHttps);
-            return b;
+            long size = base.WriteRaw(inWriter);
+            size += inWriter.WriteString(nameof(Host), ref host);
+            size += inWriter.WriteInt(nameof(Port), port);
+            size += inWriter.WriteBool(nameof(UseHttps), useHttps);
+            return size;
         }
 
         protected override void ReadRaw(IReader inReader)

@@ -211,8 +211,8 @@ namespace GalriVo.Network.Ftp
             int res = 0;
             for (int i = 0; i < values.Length; i++)
             {
-                FtpListItem temp = values[i];
-                if (temp.Type == FtpFileSystemObjectType.Directory)
+                FtpListItem item = values[i];
+                if (item.Type == FtpFileSystemObjectType.Directory)
                     res++;
             }
 
@@ -241,8 +241,8 @@ namespace GalriVo.Network.Ftp
             int res = 0;
             for (int i = 0; i < values.Length; i++)
             {
-                FtpListItem temp = values[i];
-                if (temp.Type == FtpFileSystemObjectType.Directory)
+                FtpListItem item = values[i];
+                if (item.Type == FtpFileSystemObjectType.Directory)
                     res++;
             }
 

@@ -224,11 +224,11 @@ namespace GalriVo.Network.Ftp
         /// </summary>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long b = base.WriteRaw(inWriter);
-            b += inWriter.WriteString(nameof(Host), ref host);
-            b += inWriter.WriteString(nameof(Login), ref login);
-            b += inWriter.WriteString(nameof(EncryptedPwd), ref encryptedPwd);
-            return b;
+            long size = base.WriteRaw(inWriter);
+            size += inWriter.WriteString(nameof(Host), ref host);
+            size += inWriter.WriteString(nameof(Login), ref login);
+            size += inWriter.WriteString(nameof(EncryptedPwd), ref encryptedPwd);
+            return size;
         }
 
         protected override void ReadRaw(IReader inReader)

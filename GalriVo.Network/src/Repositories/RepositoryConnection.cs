@@ -226,11 +226,11 @@ namespace GalriVo.Network.Repositories
         /// </summary>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long b = base.WriteRaw(inWriter);
-            b += inWriter.WriteString(nameof(Host), ref host);
-            b += inWriter.WriteInt(nameof(Port), port);
-            b += inWriter.WriteBool(nameof(UseHttps), useHttps);
-            return b;
+            long size = base.WriteRaw(inWriter);
+            size += inWriter.WriteString(nameof(Host), ref host);
+            size += inWriter.WriteInt(nameof(Port), port);
+            size += inWriter.WriteBool(nameof(UseHttps), useHttps);
+            return size;
         }
 
         /// <summary>
@@ -446,11 +446,11 @@ namespace GalriVo.Network.Repositories
         /// </summary>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long b = base.WriteRaw(inWriter);
-            b += inWriter.WriteString(nameof(Host), ref host);
-            b += inWriter.WriteString(nameof(Login), ref login);
-            b += inWriter.WriteString(nameof(EncryptedPassword), ref encryptedPassword);
-            return b;
+            long size = base.WriteRaw(inWriter);
+            size += inWriter.WriteString(nameof(Host), ref host);
+            size += inWriter.WriteString(nameof(Login), ref login);
+            size += inWriter.WriteString(nameof(EncryptedPassword), ref encryptedPassword);
+            return size;
         }
 
         protected override void ReadRaw(IReader inReader)
