@@ -34,11 +34,11 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// <inheritdoc />
         protected override FaceBound Instanciate(string inSyntax)
         {
-            FaceBound g = base.Instanciate(inSyntax);
+            FaceBound bound = base.Instanciate(inSyntax);
             // The bound type comes from the keyword read, because both keywords share this mapper;
             // anything other than the outer keyword gives None.
-            g.SetBoundTypeRaw(inSyntax == syntaxes[1] ? FaceBound.FaceBoundType.Outer : FaceBound.FaceBoundType.Unknown);
-            return g;
+            bound.SetBoundTypeRaw(inSyntax == syntaxes[1] ? FaceBound.FaceBoundType.Outer : FaceBound.FaceBoundType.Unknown);
+            return bound;
         }
 
         /// <inheritdoc />

@@ -15,10 +15,10 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// <inheritdoc />
         protected override FaceBound Instanciate(string inSyntax)
         {
-            FaceBound g = base.Instanciate(inSyntax);
+            FaceBound bound = base.Instanciate(inSyntax);
             // This mapper always builds outer bounds, whatever keyword it was given.
-            g.SetBoundTypeRaw(FaceBound.FaceBoundType.Outer);
-            return g;
+            bound.SetBoundTypeRaw(FaceBound.FaceBoundType.Outer);
+            return bound;
         }
 
         /// <inheritdoc />

@@ -38,11 +38,11 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         /// <inheritdoc />
         protected override SurfaceFace Instanciate(string inSyntax)
         {
-            SurfaceFace g = base.Instanciate(inSyntax);
+            SurfaceFace face = base.Instanciate(inSyntax);
             // IsAdvanced is set from the keyword read, so a face written back keeps its original
             // keyword.
-            g.SetIsAdvancedRaw(inSyntax == syntaxes[1]);
-            return g;
+            face.SetIsAdvancedRaw(inSyntax == syntaxes[1]);
+            return face;
         }
 
         /// <inheritdoc />
