@@ -133,10 +133,10 @@ namespace GalriVo.RW.SketchUp
 			{
 				// The "as" cast accepts derived types and implemented interfaces, so one item can
 				// match several requested types.
-				TItem item2 = item as TItem;
-				if ( item2 != null )
+				TItem titem = item as TItem;
+				if ( titem != null )
 				{
-					yield return item2;
+					yield return titem;
 				}
 			}
 		}

@@ -326,7 +326,7 @@ namespace GalriVo.RW.SketchUp
             mb.AddTriangles(fs.Count - 1, triangleIndices);
             MeshHelperRelease(helper);
          }
-         var m = new RenderingMesh
+         var mesh = new RenderingMesh
          {
             VertexSize = RenderingVertexSize.Bytes40,
             Vertexes40 = vertexes,
@@ -335,14 +335,14 @@ namespace GalriVo.RW.SketchUp
             EdgeIndices = edgeIndexes
          };
 
-         var s = new ClosedShape();
+         var shape = new ClosedShape();
          var rendering = new Rendering
          {
-            Mesh = m,
+            Mesh = mesh,
             Brower = mb
          };
-         s.Renderings = new[] { rendering };
-         s.SetFaceListRaw(fs);
+         shape.Renderings = new[] { rendering };
+         shape.SetFaceListRaw(fs);
          var triangles = rendering.Mesh.TriangleIndices;
 
          // isUni becomes true as soon as fs has at least one face. colorIsInhomogeneous is set by
@@ -374,14 +374,14 @@ namespace GalriVo.RW.SketchUp
             {
                fs[i].SetColorRaw(null);
             }
-            s.SetColorRaw(firstColor);
+            shape.SetColorRaw(firstColor);
             uniColor = firstColor;
          }
          // A material passed in from an instance or a group overrides the shape's colour. A
          // textured material is added to the file items only once, and its Used flag tracks that.
          if (inMaterial != null)
          {
-            if (inMaterial.MaterialType == ColorMaterialTypeConstants.Color) { s.SetColorRaw(inMaterial.GetMaterialColor()); uniColor = s.Color; }
+            if (inMaterial.MaterialType == ColorMaterialTypeConstants.Color) { shape.SetColorRaw(inMaterial.GetMaterialColor()); uniColor = shape.Color; }
             else
             {
                var mat = inMaterial.GetMaterial();
@@ -390,7 +390,7 @@ namespace GalriVo.RW.SketchUp
                   inFile.Items.Add(mat);
                   inMaterial.Used = true;
                }
-               s.SetMaterialRaw(mat);
+               shape.SetMaterialRaw(mat);
             }
          }
          // Faces with no colour of their own take their texture coordinates from the shape colour,
@@ -425,13 +425,13 @@ namespace GalriVo.RW.SketchUp
 
          var msb = new ManifoldSolidBrep();
          inFile.Items.Add(msb);
-         msb.SetOuterRaw(s);
+         msb.SetOuterRaw(shape);
 
-         var a = new ShapesAssembly();
-         inFile.Items.Add(a);
-         a.AddShapeRaw(msb);
+         var assembly = new ShapesAssembly();
+         inFile.Items.Add(assembly);
+         assembly.AddShapeRaw(msb);
 
-         return a;
+         return assembly;
       }
 
       /// <summary>
