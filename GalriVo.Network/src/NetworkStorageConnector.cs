@@ -1788,19 +1788,17 @@ namespace GalriVo.Network
             AppContext.SetSwitch("System.Net.Http.SocketsHttpHandler.Http2Support", true);
             string resolvedAddress = ResolveAddress(host).ToString();
             string hostAddress = useHttps ? host : resolvedAddress;
-            var outChannel = GrpcChannel.ForAddress(String.Format("{0}://{1}:{2}", scheme, hostAddress, port), new GrpcChannelOptions
+            return GrpcChannel.ForAddress(String.Format("{0}://{1}:{2}", scheme, hostAddress, port), new GrpcChannelOptions
             {
                 // The server's Kestrel speaks HTTP/1.1 only: gRPC-Web over HTTP/2 is refused (HTTP_1_1_REQUIRED).
                 HttpHandler = new GrpcWebHandler(new HttpClientHandler()) { HttpVersion = HttpVersion.Version11 }
             });
-            return outChannel;
         }
 
         private ConnectedStorage.ConnectedStorageClient CreateClient(out GrpcChannel outChannel)
         {
             outChannel = CreateChannel();
-            ConnectedStorage.ConnectedStorageClient outClient = new ConnectedStorage.ConnectedStorageClient(outChannel);
-            return outClient;
+            return new ConnectedStorage.ConnectedStorageClient(outChannel);
         }
 
         private string[] FromReply(Google.Protobuf.Collections.RepeatedField<string> inRepeatedField)

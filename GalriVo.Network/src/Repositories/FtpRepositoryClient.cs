@@ -97,8 +97,7 @@ namespace GalriVo.Network.Repositories
         {
             progress = inProgress;
 
-            bool result = await client.DownloadAsync(inFileStream, inRemotePath, 0, this, inCancellationToken);
-            return result;
+            return await client.DownloadAsync(inFileStream, inRemotePath, 0, this, inCancellationToken);
         }
 
         public byte[] DownloadFile(string inRemotePath, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
@@ -116,8 +115,7 @@ namespace GalriVo.Network.Repositories
 
             // Returns whatever the library returns on failure. Unlike the synchronous overload, it
             // is not mapped to null here.
-            byte[] buffer = await client.DownloadAsync(inRemotePath, 0, this, inCancellationToken);
-            return buffer;
+            return await client.DownloadAsync(inRemotePath, 0, this, inCancellationToken);
         }
 
         private void Progress(FtpProgress ftpProgress)

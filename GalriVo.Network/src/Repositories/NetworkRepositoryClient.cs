@@ -619,19 +619,17 @@ namespace GalriVo.Network.Repositories
             // kept so the certificate is validated against it; otherwise the resolved IP is used.
             string resolvedStr = ResolveAddress(inHost).ToString();
             string hostStr = inUseHttps ? inHost : resolvedStr;
-            var channel = GrpcChannel.ForAddress($"{scheme}://{hostStr}:{inPort}", new GrpcChannelOptions
+            return GrpcChannel.ForAddress($"{scheme}://{hostStr}:{inPort}", new GrpcChannelOptions
             {
                 // The server's Kestrel speaks HTTP/1.1 only: gRPC-Web over HTTP/2 is refused (HTTP_1_1_REQUIRED).
                 HttpHandler = new GrpcWebHandler(new HttpClientHandler()) { HttpVersion = System.Net.HttpVersion.Version11 }
             });
-            return channel;
         }
 
         private ConnectedStorage.ConnectedStorageClient CreateClient(string inHost, int inPort, bool inUseHttps, out GrpcChannel outChannel)
         {
             outChannel = CreateChannel(inHost, inPort, inUseHttps);
-            ConnectedStorage.ConnectedStorageClient outClient = new ConnectedStorage.ConnectedStorageClient(outChannel);
-            return outClient;
+            return new ConnectedStorage.ConnectedStorageClient(outChannel);
         }
 
         public void Close()
