@@ -236,8 +236,7 @@ namespace GalriVo.RW.CoreTech
                 if (!started)
                     return null;
 
-                CoreTechFile file = LoadFile(inPath, inCancellationToken, inProgress);
-                return file;
+                return LoadFile(inPath, inCancellationToken, inProgress);
             }
             catch (Exception ex)
             {

@@ -58,8 +58,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
             // The marshaller copies the element from the computed address, so the result is
             // detached from native memory.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_COLOR_OVERRIDE);
-            CT_COLOR_OVERRIDE structure = Marshal.PtrToStructure<CT_COLOR_OVERRIDE>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<CT_COLOR_OVERRIDE>(ptr);
         }
 
         /// <summary>

@@ -56,8 +56,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
         {
             // Get copies the element out, so the returned value is independent of native memory.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_COORDINATE);
-            CT_COORDINATE structure = Marshal.PtrToStructure<CT_COORDINATE>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<CT_COORDINATE>(ptr);
         }
 
         /// <summary>

@@ -58,8 +58,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
             // The address is _begin plus index times the element size. The element is copied out,
             // and the index is not validated.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_COORDINATE_2D);
-            CT_COORDINATE_2D structure = Marshal.PtrToStructure<CT_COORDINATE_2D>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<CT_COORDINATE_2D>(ptr);
         }
 
         /// <summary>

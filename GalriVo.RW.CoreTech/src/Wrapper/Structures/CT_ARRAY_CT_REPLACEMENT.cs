@@ -58,8 +58,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
             // The marshaller copies the element at _begin plus index times the element size, and
             // the index is not checked.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_REPLACEMENT);
-            CT_REPLACEMENT structure = Marshal.PtrToStructure<CT_REPLACEMENT>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<CT_REPLACEMENT>(ptr);
         }
 
         /// <summary>

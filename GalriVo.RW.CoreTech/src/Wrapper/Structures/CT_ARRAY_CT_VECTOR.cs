@@ -57,8 +57,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
         {
             // Get returns a copy, so changing it does not alter native memory.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_VECTOR);
-            CT_VECTOR structure = Marshal.PtrToStructure<CT_VECTOR>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<CT_VECTOR>(ptr);
         }
 
         /// <summary>

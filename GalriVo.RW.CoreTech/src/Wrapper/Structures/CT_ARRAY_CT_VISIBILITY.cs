@@ -58,8 +58,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
             // Get copies the element, so later native changes are not reflected in the returned
             // value.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_CT_VISIBILITY);
-            CT_VISIBILITY structure = Marshal.PtrToStructure<CT_VISIBILITY>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<CT_VISIBILITY>(ptr);
         }
         
         /// <summary>

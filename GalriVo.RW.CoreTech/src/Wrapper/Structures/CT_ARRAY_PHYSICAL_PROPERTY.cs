@@ -58,8 +58,7 @@ namespace GalriVo.RW.CoreTech.Wrapper.Structures
             // Get copies the element out through the marshaller, so changes to the result do not
             // reach native memory.
             IntPtr ptr = System.IntPtr.Add(this._begin, inIndex * sizeOf_PHYSICAL_PROPERTY);
-            PHYSICAL_PROPERTY structure = Marshal.PtrToStructure<PHYSICAL_PROPERTY>(ptr);
-            return structure;
+            return Marshal.PtrToStructure<PHYSICAL_PROPERTY>(ptr);
         }
 
         /// <summary>
