@@ -595,8 +595,7 @@ namespace GalriVo.RW.SketchUp
          // decoded as UTF-8.
          var nameData = new byte[lengthUTF8];
          StringGetUTF8(stringRef, lengthUTF8, nameData, out lengthUTF8);
-         var name = Encoding.UTF8.GetString(nameData);
-         return name;
+         return Encoding.UTF8.GetString(nameData);
       }
 
       private static string GetUTF16String(StringRef stringRef)
