@@ -184,8 +184,7 @@ namespace TelmeTro
                                                               extensions).ConfigureAwait(false);
 
       // Create response
-      GetItemsNumberReply ret = new GetItemsNumberReply { Number = nitems };
-      return ret;
+      return new GetItemsNumberReply { Number = nitems };
     }
 
     public async override Task<GetItemsReply> GetItems(GetItemsRequest request, ServerCallContext context)
@@ -272,8 +271,7 @@ namespace TelmeTro
                                                                   context.CancellationToken).ConfigureAwait(false);
 
       // Create response
-      GetFoldersNumberReply ret = new GetFoldersNumberReply { Number = nfolders };
-      return ret;
+      return new GetFoldersNumberReply { Number = nfolders };
     }
 
 
