@@ -68,9 +68,9 @@ namespace GalriVo.RW.Fbx
         /// </summary>
         private static int ImportAll(FbxFile inFile, string inLastFilePath, CancellationToken inCancellationToken, IProgress<ProgressValue> inProgress)
         {
-            FbxManager fbxManager = (FbxManager)null;
-            FbxImporter fbxImporter = (FbxImporter)null;
-            FbxScene fbxScene = (FbxScene)null;
+            FbxManager fbxManager = null;
+            FbxImporter fbxImporter = null;
+            FbxScene fbxScene = null;
             try
             {
                 fbxManager = FbxManager.Create();
@@ -117,7 +117,7 @@ namespace GalriVo.RW.Fbx
                 bool imported = fbxImporter.Import(fbxScene);
                 // Cleared straight after Import so later callbacks from other imports do not
                 // report into this caller's progress.
-                FbxFileReader.currentProgressProvider = (FbxFileReader.ProgressProvider)null;
+                FbxFileReader.currentProgressProvider = null;
                 int result;
                 if (imported)
                 {
@@ -273,7 +273,7 @@ namespace GalriVo.RW.Fbx
                 if (directArray.GetCount() != vertexCount)
                 {
                     LogHelper.Log(nameof(FbxFileReader), string.Format("UVSet size ({0}) does not match vertex count {1}", (object)directArray.GetCount(), (object)vertexCount), LogType.Error);
-                    return (List<PointF2D>)null;
+                    return null;
                 }
                 for (int index = 0; index < polygonVertexIndices.Length; ++index)
                 {
@@ -328,8 +328,8 @@ namespace GalriVo.RW.Fbx
           int maxUVs = 4)
         {
             int uvSetCount = 0;
-            FbxLayerElementUV firstUVs = (FbxLayerElementUV)null;
-            FbxLayer firstLayer = (FbxLayer)null;
+            FbxLayerElementUV firstUVs = null;
+            FbxLayer firstLayer = null;
             int polygonVertexCount = fbxMesh.GetPolygonVertexCount();
             int controlPointsCount = fbxMesh.GetControlPointsCount();
             int[] polygonVertexIndices = new int[polygonVertexCount];
@@ -380,7 +380,7 @@ namespace GalriVo.RW.Fbx
             }
             if (uvSetCount != 1 || firstUVs == null)
                 return;
-            FbxLayerElementUV extraUVs = (FbxLayerElementUV)null;
+            FbxLayerElementUV extraUVs = null;
             for (int elementType = 16; elementType < 31; ++elementType)
             {
                 extraUVs = firstLayer.GetUVs((FbxLayerElement.EType)elementType);
@@ -629,11 +629,11 @@ namespace GalriVo.RW.Fbx
             bool hasNormals = FbxFileReader.TryToGetFbxLayerElementNormal(mesh, out layerElementNormal);
             if (layerElementNormal == null || layerElementNormal.GetMappingMode() == FbxLayerElement.EMappingMode.eNone)
                 hasNormals = false;
-            List<VectorF> normals = (List<VectorF>)null;
+            List<VectorF> normals = null;
             FbxLayerElement.EMappingMode eMappingMode = FbxLayerElement.EMappingMode.eNone;
             FbxLayerElement.EReferenceMode eReferenceMode = FbxLayerElement.EReferenceMode.eDirect;
-            FbxLayerElementArrayTemplateInt indexArray = (FbxLayerElementArrayTemplateInt)null;
-            FbxLayerElementArrayTemplateFbxVector4 directArray = (FbxLayerElementArrayTemplateFbxVector4)null;
+            FbxLayerElementArrayTemplateInt indexArray = null;
+            FbxLayerElementArrayTemplateFbxVector4 directArray = null;
             if (hasNormals)
             {
                 // Control points that no valid polygon reaches keep the default normal VZ and the
@@ -853,8 +853,8 @@ namespace GalriVo.RW.Fbx
                     hasNormals = false;
                 FbxLayerElement.EMappingMode eMappingMode = FbxLayerElement.EMappingMode.eNone;
                 FbxLayerElement.EReferenceMode eReferenceMode = FbxLayerElement.EReferenceMode.eDirect;
-                FbxLayerElementArrayTemplateInt indexArray = (FbxLayerElementArrayTemplateInt)null;
-                FbxLayerElementArrayTemplateFbxVector4 directArray = (FbxLayerElementArrayTemplateFbxVector4)null;
+                FbxLayerElementArrayTemplateInt indexArray = null;
+                FbxLayerElementArrayTemplateFbxVector4 directArray = null;
                 if (hasNormals)
                 {
                     eMappingMode = layerElementNormal.GetMappingMode();
@@ -1079,7 +1079,7 @@ namespace GalriVo.RW.Fbx
           FbxMesh inFbxMesh,
           out FbxLayerElementNormal outFbxLayerElementNormal)
         {
-            outFbxLayerElementNormal = (FbxLayerElementNormal)null;
+            outFbxLayerElementNormal = null;
             int layerCount = inFbxMesh.GetLayerCount();
             for (int index = 0; index < layerCount; ++index)
             {
@@ -1101,7 +1101,7 @@ namespace GalriVo.RW.Fbx
           FbxMesh inFbxMesh,
           out FbxLayerElementMaterial outFbxLayerElementMaterial)
         {
-            outFbxLayerElementMaterial = (FbxLayerElementMaterial)null;
+            outFbxLayerElementMaterial = null;
             int layerCount = inFbxMesh.GetLayerCount();
             for (int index = 0; index < layerCount; ++index)
             {
@@ -1149,7 +1149,7 @@ namespace GalriVo.RW.Fbx
           IProgress<ProgressValue> inProgress)
         {
             if (!GalriVo.Base.Context.ApplicationContext.Current.FileHelper.FileExists(inFile))
-                return (IFile)null;
+                return null;
             FbxFile file = new FbxFile();
             FbxFileReader.ImportAll(file, inFile, inCancellationToken, inProgress);
             return (IFile)file;
@@ -1175,7 +1175,7 @@ namespace GalriVo.RW.Fbx
           CancellationToken inCancellationToken,
           IProgress<ProgressValue> inProgress)
         {
-            return (IFileHeader)null;
+            return null;
         }
 
         private sealed class ProgressProvider
