@@ -94,7 +94,7 @@ namespace GalriVo.Network.Mettings
 						writer.Put(username);
 						writer.Put("test id");
 						// An int after the id; the client always sends -1 here.
-						writer.Put((int)-1);
+						writer.Put(-1);
 						Send(writer, NetClient);
 						break;
 
