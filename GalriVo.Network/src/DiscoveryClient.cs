@@ -11,7 +11,7 @@ public class DiscoveryClient
 
     public DiscoveryClient()
     {
-        discoveryPort = 15000;
+        discoveryPort = DiscoveryService.DiscoveryPort;
     }
 
     public DiscoveryClient(int inDiscoveryPort)
