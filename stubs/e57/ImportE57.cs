@@ -1,5 +1,5 @@
-// Stand-in for the E57 import library the first commit used (its ImportE57.Chunks entry point and
-// ParseConfig; the library's ValueBuffer, V3d, V3f and Utils helpers are in 004 src/E57). It reads
+// Stand-in for the E57 import library E57File uses (its ImportE57.Chunks entry point and
+// ParseConfig; the library's ValueBuffer, V3d, V3f and Utils helpers are in GalriVo.RW/src/E57). It reads
 // an ASTM E2807 (E57) file for real: the 48-byte file header, the paged physical layout (pages
 // ending with a CRC-32C checksum), the XML section, and for each data3D scan its pose and its
 // compressed vector section (data packets holding one bit-packed byte stream per prototype

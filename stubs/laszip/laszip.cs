@@ -1,5 +1,5 @@
-// Stand-in for the LASzip engine (the `laszip` reader class of the LASzip library, of which the
-// first commit embedded only a few internals under GalriVo.RW.Las). It holds only the members
+// Stand-in for the LASzip engine (the `laszip` reader class of the LASzip library, of which
+// GalriVo.RW.Las embeds only a few internals). It holds only the members
 // LasReader calls and reads uncompressed LAS 1.0 to 1.4 files (public header block, point data
 // record formats 0 to 10). Compressed (LAZ) data is refused: this stand-in has no decompressor.
 // Errors (not LAS, truncated, compressed) throw an InvalidDataException carrying the engine's
