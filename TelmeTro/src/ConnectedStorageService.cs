@@ -1174,13 +1174,13 @@ namespace TelmeTro
             // Network
             //--------------------------------
             case GrpcStorageConnectorConfiguration.Types.GrpcDerivedStorageConnectorConfiguration.ItemTypeOneofCase.Network:
-              string inHost = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Network.Host;
-              int inPort = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Network.Port;
-              bool inUseHttps = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Network.UseHttps;
+              string host = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Network.Host;
+              int port = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Network.Port;
+              bool useHttps = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Network.UseHttps;
               newItem = new NetworkStorageConnectorConfiguration(connectorIdentifier,
-                                                                inHost,
-                                                                inPort,
-                                                                inUseHttps,
+                                                                host,
+                                                                port,
+                                                                useHttps,
                                                                 subStorageConfigurations);
               break;
 
@@ -1188,13 +1188,13 @@ namespace TelmeTro
             // Ftp
             //--------------------------------
             case GrpcStorageConnectorConfiguration.Types.GrpcDerivedStorageConnectorConfiguration.ItemTypeOneofCase.Ftp:
-              string inHost2 = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Ftp.Host;
-              string inLogin = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Ftp.Login;
-              string inPwd = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Ftp.EncryptedPwd;
+              string ftpHost = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Ftp.Host;
+              string login = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Ftp.Login;
+              string encryptedPwd = grpcStorageConnectorConfiguration.DerivedStorageConnectorConfiguration.Ftp.EncryptedPwd;
               newItem = new FtpStorageConnectorConfiguration(connectorIdentifier,
-                                                            inHost2,
-                                                            inLogin,
-                                                            inPwd.Decrypt(),
+                                                            ftpHost,
+                                                            login,
+                                                            encryptedPwd.Decrypt(),
                                                             subStorageConfigurations);
               break;
 
