@@ -169,15 +169,15 @@ namespace GalriVo.RW.Fbx
             FbxGlobalSettings globalSettings = inScene.GetGlobalSettings();
             FbxSystemUnit systemUnit = globalSettings.GetSystemUnit();
             // Scaling is only applied when the file is not already in metres. A file in metres
-            // keeps inUnitFactor at 1.0.
+            // keeps unitFactor at 1.0.
             bool needsApplyUnitFactor = systemUnit != meterUnit;
-            double inUnitFactor = 1.0;
+            double unitFactor = 1.0;
             if (needsApplyUnitFactor)
             {
                 // The SDK gives the size of one file unit in metres; for example, centimetres give
                 // 0.01. That value is turned into the application's length factor.
                 UnitsConfiguration unitsConfiguration = new UnitsConfiguration() { Length = Length.Meter, LengthMultiple = UnitsHelper.FromDouble(systemUnit.GetConversionFactorTo(meterUnit)) };
-                inUnitFactor = unitsConfiguration.LengthFactorFromUnit();
+                unitFactor = unitsConfiguration.LengthFactorFromUnit();
             }
             FbxAxisSystem axisSystem = globalSettings.GetAxisSystem();
             // The axis system is only recorded on the file; vertices and frames are not rotated
@@ -186,17 +186,17 @@ namespace GalriVo.RW.Fbx
             inFile.CoordinateSystemFrontVector = FbxFileReader.GetFrontVector(axisSystem);
             inFile.CoordinateSystemType = FbxFileReader.GetType(axisSystem);
             int nodeCount = inScene.GetNodeCount();
-            int ioProgress = 0;
-            // Node progress covers 50 to 100. inProgressEnd is nodeCount / 50. For example, with
+            int processedNodes = 0;
+            // Node progress covers 50 to 100. progressEnd is nodeCount / 50. For example, with
             // 200 nodes it is 4, so after 100 nodes the report is 50 + 100 / 4 = 75, and after 200
             // nodes it is 100.
             int lastProgress = 50;
-            double inProgressEnd = (double)nodeCount / 50.0;
+            double progressEnd = (double)nodeCount / 50.0;
             // Passed down the whole walk but never filled by the shown mesh code, so each mesh
             // node gets its own shapes.
             Dictionary<IntPtr, ShapesAssembly> meshByPointer = new Dictionary<IntPtr, ShapesAssembly>();
-            FbxFileReader.ProcessNode(inFile, inScene.GetRootNode(), (AssembliesAssembly)null, needsApplyUnitFactor, inUnitFactor, meshByPointer, inCancellationToken, inProgress, inProgressEnd, ref lastProgress, ref ioProgress);
-            return ioProgress;
+            FbxFileReader.ProcessNode(inFile, inScene.GetRootNode(), (AssembliesAssembly)null, needsApplyUnitFactor, unitFactor, meshByPointer, inCancellationToken, inProgress, progressEnd, ref lastProgress, ref processedNodes);
+            return processedNodes;
         }
 
         /// <summary>
@@ -702,18 +702,18 @@ namespace GalriVo.RW.Fbx
                 }
                 polygonVertexOffset += polygonSize;
             }
-            FbxLayerElementMaterial inFbxLayerElementMaterial;
-            if (FbxFileReader.TryToGetFbxLayerElementMaterial(mesh, out inFbxLayerElementMaterial))
+            FbxLayerElementMaterial layerElementMaterial;
+            if (FbxFileReader.TryToGetFbxLayerElementMaterial(mesh, out layerElementMaterial))
             {
                 int key = -1;
-                FbxLayerElement.EReferenceMode referenceMode = inFbxLayerElementMaterial.GetReferenceMode();
-                FbxLayerElement.EMappingMode mappingMode = inFbxLayerElementMaterial.GetMappingMode();
+                FbxLayerElement.EReferenceMode referenceMode = layerElementMaterial.GetReferenceMode();
+                FbxLayerElement.EMappingMode mappingMode = layerElementMaterial.GetMappingMode();
                 // Only eIndexToDirect is read; other reference modes leave key at -1.
                 if (referenceMode == FbxLayerElement.EReferenceMode.eIndexToDirect)
                 {
                     if (mappingMode == FbxLayerElement.EMappingMode.eByPolygon)
                     {
-                        FbxLayerElementArrayTemplateInt materialIndexArray = inFbxLayerElementMaterial.GetIndexArray();
+                        FbxLayerElementArrayTemplateInt materialIndexArray = layerElementMaterial.GetIndexArray();
                         int count = materialIndexArray.GetCount();
                         if (count > 0)
                         {
@@ -730,7 +730,7 @@ namespace GalriVo.RW.Fbx
                     }
                     else if (mappingMode == FbxLayerElement.EMappingMode.eAllSame)
                     {
-                        FbxLayerElementArrayTemplateInt materialIndexArray = inFbxLayerElementMaterial.GetIndexArray();
+                        FbxLayerElementArrayTemplateInt materialIndexArray = layerElementMaterial.GetIndexArray();
                         if (materialIndexArray.GetCount() > 0)
                             key = materialIndexArray.GetAt(0);
                     }
@@ -1026,20 +1026,20 @@ namespace GalriVo.RW.Fbx
                     renderingMeshF.TriangleIndices = indices2.ToArray();
                     renderingMeshF.MeshBox = meshBox;
                 }
-                FbxLayerElementMaterial inFbxLayerElementMaterial;
+                FbxLayerElementMaterial layerElementMaterial;
                 // A colour is applied only when every polygon uses the same material index, or
                 // when the mapping is eAllSame. Mixed materials leave key at -1, and the shape
                 // keeps its default colour.
-                if (FbxFileReader.TryToGetFbxLayerElementMaterial(inFbxMesh, out inFbxLayerElementMaterial))
+                if (FbxFileReader.TryToGetFbxLayerElementMaterial(inFbxMesh, out layerElementMaterial))
                 {
                     int key = -1;
-                    FbxLayerElement.EReferenceMode referenceMode = inFbxLayerElementMaterial.GetReferenceMode();
-                    FbxLayerElement.EMappingMode mappingMode = inFbxLayerElementMaterial.GetMappingMode();
+                    FbxLayerElement.EReferenceMode referenceMode = layerElementMaterial.GetReferenceMode();
+                    FbxLayerElement.EMappingMode mappingMode = layerElementMaterial.GetMappingMode();
                     if (referenceMode == FbxLayerElement.EReferenceMode.eIndexToDirect)
                     {
                         if (mappingMode == FbxLayerElement.EMappingMode.eByPolygon)
                         {
-                            FbxLayerElementArrayTemplateInt materialIndexArray = inFbxLayerElementMaterial.GetIndexArray();
+                            FbxLayerElementArrayTemplateInt materialIndexArray = layerElementMaterial.GetIndexArray();
                             int count = materialIndexArray.GetCount();
                             if (count > 0)
                             {
@@ -1056,7 +1056,7 @@ namespace GalriVo.RW.Fbx
                         }
                         else if (mappingMode == FbxLayerElement.EMappingMode.eAllSame)
                         {
-                            FbxLayerElementArrayTemplateInt materialIndexArray = inFbxLayerElementMaterial.GetIndexArray();
+                            FbxLayerElementArrayTemplateInt materialIndexArray = layerElementMaterial.GetIndexArray();
                             if (materialIndexArray.GetCount() > 0)
                                 key = materialIndexArray.GetAt(0);
                         }
