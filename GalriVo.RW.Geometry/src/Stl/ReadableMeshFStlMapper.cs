@@ -59,7 +59,7 @@ namespace GalriVo.RW.Geometry.Stl
 			// Recup facette en 1er
 			meshes = new List<Tuple<IReadableMeshF, Frame>>(20);
 			bool onlyVisible = writeOptions != null && writeOptions.OnlyVisibleElements;
-			int outN = 0;
+			int facetCount = 0;
 			for (int i = 0; i < inStlFile.Solids.Count; i++)
 			{
 				ISceneObject child = inStlFile.Solids[i] as ISceneObject;
@@ -68,10 +68,10 @@ namespace GalriVo.RW.Geometry.Stl
 				Deep(child, meshes, onlyVisible);
 				for (int j = firstMesh; j < meshes.Count; j++)
 				{
-					outN += meshes[j].Item1.TriangleIndicesCount / 3;
+					facetCount += meshes[j].Item1.TriangleIndicesCount / 3;
 				}
 			}
-			return outN;
+			return facetCount;
 		}
 
 		/// <summary>

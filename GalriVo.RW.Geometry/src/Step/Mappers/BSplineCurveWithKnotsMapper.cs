@@ -241,18 +241,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         {
             // The list is sized to the expanded knot count, then trimmed to the distinct knots;
             // GetMulti must return at least 1 or the loop never ends.
-            int inOriginalKnotsCount = inItem.Bs.Knots.Count;
-            List<int> knotMultiplicities = new List<int>(inOriginalKnotsCount);
+            int originalKnotsCount = inItem.Bs.Knots.Count;
+            List<int> knotMultiplicities = new List<int>(originalKnotsCount);
 
             int i;
-            for (i = 0; i < inOriginalKnotsCount; i++)
+            for (i = 0; i < originalKnotsCount; i++)
             {
                 knotMultiplicities.Add(0);
             }
 
             i = 0;
             int j = 0;
-            while (i < inOriginalKnotsCount)
+            while (i < originalKnotsCount)
             {
                 int knot = inItem.Bs.GetMulti(i);
                 knotMultiplicities[j] = knot;
@@ -266,18 +266,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         protected override List<double> GetKnots(BSplineCurve inItem)
         {
             // Keeps one value per run of equal knots, in step with GetKnotMultiplicities.
-            int inOriginalKnotsCount = inItem.Bs.Knots.Count;
-            List<double> knots = new List<double>(inOriginalKnotsCount);
+            int originalKnotsCount = inItem.Bs.Knots.Count;
+            List<double> knots = new List<double>(originalKnotsCount);
 
             int i;
-            for (i = 0; i < inOriginalKnotsCount; i++)
+            for (i = 0; i < originalKnotsCount; i++)
             {
                 knots.Add(0);
             }
 
             i = 0;
             int j = 0;
-            while (i < inOriginalKnotsCount)
+            while (i < originalKnotsCount)
             {
                 int knot = inItem.Bs.GetMulti(i);
                 knots[j] = inItem.Bs.Knots[i];

@@ -329,11 +329,11 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         {
             // The list is sized to the expanded knot count and trimmed to the runs found after
             // the walk; GetMulti must return at least 1 or the loop never ends.
-            int inOriginalKnotsCount = inItem.UBs.Knots.Count;
-            List<int> knotMultiplicities = new List<int>(inOriginalKnotsCount);
+            int originalKnotsCount = inItem.UBs.Knots.Count;
+            List<int> knotMultiplicities = new List<int>(originalKnotsCount);
 
             int i;
-            for (i = 0; i < inOriginalKnotsCount; i++)
+            for (i = 0; i < originalKnotsCount; i++)
             {
                 // The zeros are placeholders so entries can be written by index below.
                 knotMultiplicities.Add(0);
@@ -341,7 +341,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
             i = 0;
             int j = 0;
-            while (i < inOriginalKnotsCount)
+            while (i < originalKnotsCount)
             {
                 // The walk jumps over each run of equal knots; for {0,0,0,0,1,1,1,1} it gives 4
                 // and 4 at indices 0 and 1.
@@ -361,18 +361,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         protected override List<int> GetVMultiplicities(BSplineSurface inItem)
         {
             // This mirrors GetUMultiplicities for the V knots.
-            int inOriginalKnotsCount = inItem.VBs.Knots.Count;
-            List<int> knotMultiplicities = new List<int>(inOriginalKnotsCount);
+            int originalKnotsCount = inItem.VBs.Knots.Count;
+            List<int> knotMultiplicities = new List<int>(originalKnotsCount);
 
             int i;
-            for (i = 0; i < inOriginalKnotsCount; i++)
+            for (i = 0; i < originalKnotsCount; i++)
             {
                 knotMultiplicities.Add(0);
             }
 
             i = 0;
             int j = 0;
-            while (i < inOriginalKnotsCount)
+            while (i < originalKnotsCount)
             {
 				int knot=inItem.VBs.GetMulti(i);
                 knotMultiplicities[j] = knot;
@@ -391,18 +391,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         {
             // Keeps one value per run of equal knots, in step with GetUMultiplicities; the unused
             // rest of the list is removed.
-            int inOriginalKnotsCount = inItem.UBs.Knots.Count;
-            List<double> knots = new List<double>(inOriginalKnotsCount);
+            int originalKnotsCount = inItem.UBs.Knots.Count;
+            List<double> knots = new List<double>(originalKnotsCount);
 
             int i;
-            for (i = 0; i < inOriginalKnotsCount; i++)
+            for (i = 0; i < originalKnotsCount; i++)
             {
                 knots.Add(0);
             }
 
             i = 0;
             int j = 0;
-            while (i < inOriginalKnotsCount)
+            while (i < originalKnotsCount)
             {
                 int knot = inItem.UBs.GetMulti(i);
                 knots[j] = inItem.UBs.Knots[i];
@@ -420,18 +420,18 @@ namespace GalriVo.RW.Geometry.Step.Mappers
         protected override List<double> GetVKnots(BSplineSurface inItem)
         {
             // This mirrors GetUKnots for the V knots.
-            int inOriginalKnotsCount = inItem.VBs.Knots.Count;
-            List<double> knots = new List<double>(inOriginalKnotsCount);
+            int originalKnotsCount = inItem.VBs.Knots.Count;
+            List<double> knots = new List<double>(originalKnotsCount);
 
             int i;
-            for (i = 0; i < inOriginalKnotsCount; i++)
+            for (i = 0; i < originalKnotsCount; i++)
             {
                 knots.Add(0);
             }
 
             i = 0;
             int j = 0;
-            while (i < inOriginalKnotsCount)
+            while (i < originalKnotsCount)
             {
                 int knot = inItem.VBs.GetMulti(i);
                 knots[j] = inItem.VBs.Knots[i];

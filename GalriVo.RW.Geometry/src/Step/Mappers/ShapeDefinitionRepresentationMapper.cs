@@ -26,10 +26,10 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 			// assembly as a ghost.
 			if (inBinder.HasParentItems(inId) == false)
 			{
-				var inStepShapeRepresentation = inItem.UsedRepresentation;
+				var usedRepresentation = inItem.UsedRepresentation;
 				// The used representation may be null, and only a base shape representation with a
 				// source assembly is affected.
-				if (inStepShapeRepresentation != null && inStepShapeRepresentation.IsBaseShapeRepresentation() && inStepShapeRepresentation.TryGetSourceAssembly(out IAssembly targetMechanismAssemblyCollection))
+				if (usedRepresentation != null && usedRepresentation.IsBaseShapeRepresentation() && usedRepresentation.TryGetSourceAssembly(out IAssembly targetMechanismAssemblyCollection))
 				{
 					targetMechanismAssemblyCollection.SetIsGhostRaw(true);
 				}
