@@ -863,11 +863,11 @@ namespace GalriVo.RW.Fbx
                     directArray = layerElementNormal.GetDirectArray();
                     // The capacity is only a guess based on the size of the first polygon, and the
                     // list grows as needed.
-                    List<int> indices1 = new List<int>(polygonCount * inFbxMesh.GetPolygonSize(0));
+                    List<int> indices = new List<int>(polygonCount * inFbxMesh.GetPolygonSize(0));
                     List<RenderingVertex24> list = new List<RenderingVertex24>(controlPointsCount);
                     RenderingVertex24 renderingVertex24 = default(RenderingVertex24);
                     RangeF3D meshBox = RangeF3D.Empty;
-                    Dictionary<RenderingVertex24, int> dictionary1 = new Dictionary<RenderingVertex24, int>();
+                    Dictionary<RenderingVertex24, int> vertexIndexes = new Dictionary<RenderingVertex24, int>();
                     int polygonVertexOffset = 0;
                     for (int polygonIndex = 0; polygonIndex < polygonCount; ++polygonIndex)
                     {
@@ -918,7 +918,7 @@ namespace GalriVo.RW.Fbx
                                 renderingVertex24.R = 0f;
                             }
                             int vertexIndex = 0;
-                            if (!dictionary1.TryGetValue(renderingVertex24, out vertexIndex))
+                            if (!vertexIndexes.TryGetValue(renderingVertex24, out vertexIndex))
                             {
                                 vertexIndex = list.Count;
                                 list.Add(renderingVertex24);
@@ -930,24 +930,24 @@ namespace GalriVo.RW.Fbx
                             {
                                 case 0:
                                     firstIndex = vertexIndex;
-                                    indices1.Add(vertexIndex);
+                                    indices.Add(vertexIndex);
                                     continue;
                                 case 1:
                                     secondIndex = vertexIndex;
-                                    indices1.Add(vertexIndex);
+                                    indices.Add(vertexIndex);
                                     continue;
                                 case 2:
                                     thirdIndex = vertexIndex;
-                                    indices1.Add(vertexIndex);
+                                    indices.Add(vertexIndex);
                                     continue;
                                 case 3:
                                     break;
                                 default:
                                     break;
                             }
-                            indices1.Add(firstIndex);
-                            indices1.Add(thirdIndex);
-                            indices1.Add(vertexIndex);
+                            indices.Add(firstIndex);
+                            indices.Add(thirdIndex);
+                            indices.Add(vertexIndex);
                             thirdIndex = vertexIndex;
                         }
                         polygonVertexOffset += polygonSize;
@@ -956,16 +956,16 @@ namespace GalriVo.RW.Fbx
                     // 24-byte layout, with position and normal.
                     renderingMeshF.VertexSize = RenderingVertexSize.Bytes24;
                     renderingMeshF.Vertexes24 = list.ToArray();
-                    renderingMeshF.TriangleIndices = indices1.ToArray();
+                    renderingMeshF.TriangleIndices = indices.ToArray();
                     renderingMeshF.MeshBox = meshBox;
                 }
                 else
                 {
-                    List<int> indices2 = new List<int>(polygonCount * inFbxMesh.GetPolygonSize(0));
+                    List<int> indices = new List<int>(polygonCount * inFbxMesh.GetPolygonSize(0));
                     List<RenderingVertex12> list = new List<RenderingVertex12>(controlPointsCount);
                     RenderingVertex12 renderingVertex12 = default(RenderingVertex12);
                     RangeF3D meshBox = RangeF3D.Empty;
-                    Dictionary<RenderingVertex12, int> dictionary2 = new Dictionary<RenderingVertex12, int>();
+                    Dictionary<RenderingVertex12, int> vertexIndexes = new Dictionary<RenderingVertex12, int>();
                     int polygonVertexOffset = 0;
                     for (int polygonIndex = 0; polygonIndex < polygonCount; ++polygonIndex)
                     {
@@ -990,7 +990,7 @@ namespace GalriVo.RW.Fbx
                             renderingVertex12.Y = y;
                             renderingVertex12.Z = z;
                             int vertexIndex = 0;
-                            if (!dictionary2.TryGetValue(renderingVertex12, out vertexIndex))
+                            if (!vertexIndexes.TryGetValue(renderingVertex12, out vertexIndex))
                             {
                                 vertexIndex = list.Count;
                                 list.Add(renderingVertex12);
@@ -999,31 +999,31 @@ namespace GalriVo.RW.Fbx
                             {
                                 case 0:
                                     firstIndex = vertexIndex;
-                                    indices2.Add(vertexIndex);
+                                    indices.Add(vertexIndex);
                                     continue;
                                 case 1:
                                     secondIndex = vertexIndex;
-                                    indices2.Add(vertexIndex);
+                                    indices.Add(vertexIndex);
                                     continue;
                                 case 2:
                                     thirdIndex = vertexIndex;
-                                    indices2.Add(vertexIndex);
+                                    indices.Add(vertexIndex);
                                     continue;
                                 case 3:
                                     break;
                                 default:
                                     break;
                             }
-                            indices2.Add(firstIndex);
-                            indices2.Add(thirdIndex);
-                            indices2.Add(vertexIndex);
+                            indices.Add(firstIndex);
+                            indices.Add(thirdIndex);
+                            indices.Add(vertexIndex);
                             thirdIndex = vertexIndex;
                         }
                         polygonVertexOffset += polygonSize;
                     }
                     renderingMeshF.VertexSize = RenderingVertexSize.Bytes12;
                     renderingMeshF.Vertexes12 = list.ToArray();
-                    renderingMeshF.TriangleIndices = indices2.ToArray();
+                    renderingMeshF.TriangleIndices = indices.ToArray();
                     renderingMeshF.MeshBox = meshBox;
                 }
                 FbxLayerElementMaterial layerElementMaterial;
