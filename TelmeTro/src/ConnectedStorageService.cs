@@ -365,8 +365,8 @@ namespace TelmeTro
           string.Equals(file.Ext, ".RctAsm", StringComparison.InvariantCultureIgnoreCase))
       {
         //Can read from cache only !
-        CanReadFileResult canReadFileResult2 = await storagesService.CanReadFileAsync(file, canReadFileContext, CancellationToken.None).ConfigureAwait(false);
-        return new CanReadFileReply { CanReadFile = canReadFileResult2.CanReadFile, Message = canReadFileResult2.Message ?? string.Empty };
+        CanReadFileResult canReadFileResult = await storagesService.CanReadFileAsync(file, canReadFileContext, CancellationToken.None).ConfigureAwait(false);
+        return new CanReadFileReply { CanReadFile = canReadFileResult.CanReadFile, Message = canReadFileResult.Message ?? string.Empty };
       }
       else
       {
