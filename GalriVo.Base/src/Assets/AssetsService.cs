@@ -153,7 +153,7 @@ namespace GalriVo.Base.Assets
 		/// initialize this instance.
 		/// </param>
 		protected AssetsService(AssetsService inAssets)
-			: this(inAssets, (CopyingInfos)null) { }
+			: this(inAssets, null) { }
 		/// <summary>
 		/// Initializes a new instance of the <see cref="AssetsService"/>.
 		/// </summary>
@@ -340,7 +340,7 @@ namespace GalriVo.Base.Assets
 		{
 			if (other == null) return false;
 			// Only the base service comparison applies; this class adds no fields to compare.
-			return base.Equals((Service)other);
+			return base.Equals(other);
 		}
 		#endregion
 		#region Dispose Overrides

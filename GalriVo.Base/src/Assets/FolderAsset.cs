@@ -274,7 +274,7 @@ namespace GalriVo.Base.Assets
 		/// from that copy information. Can not be null.
 		///	</param>
 		public FolderAsset(FolderAsset inFolderAsset)
-			: this(inFolderAsset, (CopyingInfos)null) { }
+			: this(inFolderAsset, null) { }
 		/// <summary>
 		/// Initializes a new instance of the <see cref="FolderAsset"/> class.
 		/// </summary>

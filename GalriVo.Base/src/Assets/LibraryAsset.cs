@@ -349,7 +349,7 @@ namespace GalriVo.Base.Assets
 		/// from that copy information. Can not be null.
 		///	</param>
 		public LibraryAsset(LibraryAsset inLibraryAsset)
-			: this(inLibraryAsset, (CopyingInfos)null) { }
+			: this(inLibraryAsset, null) { }
 		/// <summary>
 		/// Initializes a new instance of the <see cref="LibraryAsset"/> class.
 		/// </summary>

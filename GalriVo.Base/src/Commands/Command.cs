@@ -616,7 +616,7 @@ namespace GalriVo.Base.Commands
         }
 
         public virtual ICommandContext GetNewInstance(bool inIsExecutedAsync)
-            => new CommandContext(this.Decorator == null ? (ICommand)this : this.Decorator.DecoratedCommand) { IsExecutedAsync = inIsExecutedAsync };
+            => new CommandContext(this.Decorator == null ? this : this.Decorator.DecoratedCommand) { IsExecutedAsync = inIsExecutedAsync };
 
         public virtual ICommandParameters CreateParameters()
             => new CommandParameters();

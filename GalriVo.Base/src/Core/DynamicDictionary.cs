@@ -82,11 +82,11 @@ namespace GalriVo.Base.Core
 
     public IEnumerator<KeyValuePair<string, object>> GetEnumerator()
     {
-      return (IEnumerator<KeyValuePair<string, object>>)dictionary.GetEnumerator();
+      return dictionary.GetEnumerator();
     }
     IEnumerator IEnumerable.GetEnumerator()
     {
-      return (IEnumerator)GetEnumerator();
+      return GetEnumerator();
     }
   }
 }

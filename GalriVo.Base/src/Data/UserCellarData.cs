@@ -95,7 +95,7 @@ namespace GalriVo.Base.Data
 
     /// <summary>Name.</summary>
     [DataMember(EmitDefaultValue = false)]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     public string Name
     {
       get => name;
@@ -226,7 +226,7 @@ namespace GalriVo.Base.Data
 
     /// <summary>Shape name.</summary>
     [DataMember(EmitDefaultValue = false)]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     public string Shape3DName
     {
       get => shape3DName;

@@ -92,7 +92,7 @@ namespace GalriVo.Base.Data
 
     /// <summary>Name.</summary>
     [DataMember(EmitDefaultValue = false)]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     public string Name
     {
       get => name;
@@ -223,7 +223,7 @@ namespace GalriVo.Base.Data
 
     /// <summary>Shape name.</summary>
     [DataMember(EmitDefaultValue = false)]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     public string Shape3DName
     {
       get => shape3DName;

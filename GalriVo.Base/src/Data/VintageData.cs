@@ -48,7 +48,7 @@ namespace GalriVo.Base.Data
 
     /// <summary>Name.</summary>
     [DataMember(EmitDefaultValue = false)]
-    [DefaultValue((string)null)]
+    [DefaultValue(null)]
     public string Name
     {
       get => name;

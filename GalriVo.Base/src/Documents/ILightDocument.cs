@@ -157,7 +157,7 @@ namespace GalriVo.Base.Documents
             Document = inDocument;
             // A null document counts as read-only. A non-null document must implement IEditable,
             // or the cast throws InvalidCastException.
-            IsReadOnly = inDocument != null ? ((IEditable)inDocument).IsReadOnly : true;
+            IsReadOnly = inDocument != null ? inDocument.IsReadOnly : true;
         }
 
         #endregion

@@ -63,7 +63,7 @@ namespace GalriVo.Base.Editables
 					return ReferenceableStore.Current;
 				}
 
-				return ((IReferenceable)Document).RefStore;
+				return Document.RefStore;
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace GalriVo.Base.Extensions {
                     // A repeated option name throws ArgumentException, because Add rejects
                     // duplicate keys; the value may itself start with a dash.
                     retVal.Add(curKey, curStr);
-                    curKey = (String)null;
+                    curKey = null;
                 }
             }
 

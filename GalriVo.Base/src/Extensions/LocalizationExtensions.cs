@@ -40,8 +40,8 @@ public static class LocalizationExtensions
     {
         string localisedValue = inFieldOrPropertyName;
         
-        MemberInfo? info = inType.GetTypeInfo().GetDeclaredProperty(inFieldOrPropertyName) as MemberInfo;
-        info ??= inType.GetTypeInfo().GetDeclaredField(inFieldOrPropertyName) as MemberInfo;
+        MemberInfo? info = inType.GetTypeInfo().GetDeclaredProperty(inFieldOrPropertyName);
+        info ??= inType.GetTypeInfo().GetDeclaredField(inFieldOrPropertyName);
         if (info != null)
         {
             LocalisableDescriptionAttribute[] descriptionAttributes = (LocalisableDescriptionAttribute[])info.GetCustomAttributes(typeof(LocalisableDescriptionAttribute), true);
@@ -96,8 +96,8 @@ public static class LocalizationExtensions
     {
         string localisedValue = inFieldOrPropertyName;
         
-        MemberInfo? memberInfo = inType.GetTypeInfo().GetDeclaredProperty(inFieldOrPropertyName) as MemberInfo;
-        memberInfo ??= inType.GetTypeInfo().GetDeclaredField(inFieldOrPropertyName) as MemberInfo;
+        MemberInfo? memberInfo = inType.GetTypeInfo().GetDeclaredProperty(inFieldOrPropertyName);
+        memberInfo ??= inType.GetTypeInfo().GetDeclaredField(inFieldOrPropertyName);
         if (memberInfo != null)
         {
             Attribute[] attributes = (Attribute[])memberInfo.GetCustomAttributes(typeof(Attribute), true);

@@ -115,16 +115,16 @@ public static class QueryExtensions
     }
 
     public static IEnumerable Select<TSource>(this IQueryable<TSource> inSource, IParameterTypePath inParameterTypePath)
-        => ((IParameterType)inParameterTypePath).Select(inSource, inParameterTypePath);
+        => inParameterTypePath.Select(inSource, inParameterTypePath);
 
     public static IQueryable<TSource> Where<TSource>(this IQueryable<TSource> inSource, IList<IQueryConditionData> inConditionDatas)
         => inSource.Where(inConditionDatas.WhereExpression<TSource>());
 
     public static IQueryable<IEnumerable<TSource>> GroupBy<TSource>(this IQueryable<TSource> inSource, IParameterTypePath inParameterTypePath)
-        => ((IParameterType)inParameterTypePath).GroupBy(inSource, inParameterTypePath);
+        => inParameterTypePath.GroupBy(inSource, inParameterTypePath);
 
     public static double Function<TSource>(this IQueryable<TSource> inSource, IParameterTypePath inParameterTypePath, QueryFunction inFunction)
-        => ((IParameterType)inParameterTypePath).Function(inSource, inParameterTypePath, inFunction);
+        => inParameterTypePath.Function(inSource, inParameterTypePath, inFunction);
 
     /// <summary>
     /// Rebinds the combined condition lambda to a parameter of TSource so it can be used in a typed

@@ -141,7 +141,7 @@ namespace GalriVo.Base.Geometry
 
         public override string ToString()
         {
-            return "Frame" + ToString(this, "0.000", (IFormatProvider)CultureInfo.CurrentCulture);
+            return "Frame" + ToString(this, "0.000", CultureInfo.CurrentCulture);
         }
 
         public string ToString(string inFormat, IFormatProvider inFormatProvider)

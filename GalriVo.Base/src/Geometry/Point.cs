@@ -135,8 +135,8 @@ namespace GalriVo.Base.Geometry
 
         public static implicit operator Point(PointF inPoint)
         {
-            return new Point((double)inPoint.X,
-                (double)inPoint.Y,
+            return new Point(inPoint.X,
+                inPoint.Y,
                 (double)inPoint.Z);
         }
 

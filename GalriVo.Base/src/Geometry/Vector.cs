@@ -437,7 +437,7 @@ namespace GalriVo.Base.Geometry
             outNormal = Vector.VZ;
             // On définit la direction de référence 0 - 1
             // Si P0 et P1 sont trop proches pour définir une référence.
-            Vector v1 = (Vector)(inPoint0 | inPoint1);
+            Vector v1 = inPoint0 | inPoint1;
             // 1e-18 on the squared norm means points closer than 1e-9 in length units are treated
             // as coincident.
             if (v1.SqrNorm < 1e-18)
@@ -446,7 +446,7 @@ namespace GalriVo.Base.Geometry
             v1 = (Vector)new UnitVector(v1);
             // On définit la direction 0 - 2
             // Si P0 et P2 sont trop proches pour définir une direction.
-            Vector v2 = (Vector)(inPoint0 | inPoint2);
+            Vector v2 = inPoint0 | inPoint2;
             if (v2.SqrNorm < 1e-18)
                 return false;
             // Définition vecteur unitaire
@@ -455,7 +455,7 @@ namespace GalriVo.Base.Geometry
             if (v1.Equals(v2))
                 return false;
             // Si P1 et P2 sont trop proches pour permettre le calcul du produit vectoriel.
-            Vector v3 = (Vector)(inPoint1 | inPoint2);
+            Vector v3 = inPoint1 | inPoint2;
             if (v3.SqrNorm < 1e-18)
                 return false;
             // Calcul de la normale au plan

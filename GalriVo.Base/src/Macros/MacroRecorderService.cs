@@ -102,7 +102,7 @@ namespace GalriVo.Base.Macros
                 return false;
             if (!this.macros.QueueEquals(other.macros))
                 return false;
-            return base.Equals((Service)other);
+            return base.Equals(other);
         }
 
         #endregion

@@ -56,7 +56,7 @@ namespace GalriVo.Base.Nfc
             // If parameter cannot be cast to MifareNfcTag return false.
             MifareNfcTag other = obj as MifareNfcTag;
             // Casts to object so the null test uses reference comparison.
-            if ((object) other == null)
+            if (other == null)
             {
                 return false;
             }

@@ -500,7 +500,7 @@ namespace GalriVo.Base.Options
             OptionsHeaderList loaded;
             // Load errors are logged and treated as "nothing stored", so a corrupt file falls back
             // to defaults.
-            try { loaded = (this as ISerializableToFile<OptionsHeaderList>).LoadFromFile(); }
+            try { loaded = this.LoadFromFile(); }
             catch (System.Exception e) { loaded = null; LogHelper.Exception(nameof(OptionsManager) + "." + nameof(this.Load), e); }
             // Set before ItemList is read below, so that access cannot recurse into Load through
             // OptionsHeaderList.
@@ -515,7 +515,7 @@ namespace GalriVo.Base.Options
             var list = this.ItemList;
             if (abort) { return list != null && list.Count > 0; }
             bool ok;
-            try { ok = (this as ISerializableToFile<OptionsHeaderList>).SaveToFile(); }
+            try { ok = this.SaveToFile(); }
             catch (System.Exception) { ok = false;}
             // Cleared after the save, so a reset requested in the file is applied once. The
             // in-memory flag is false, but the file keeps the old value until the next save.
@@ -525,13 +525,13 @@ namespace GalriVo.Base.Options
 
         public bool Save()
         {
-            try { return (this as ISerializableToFile<OptionsHeaderList>).SaveToFile(); }
+            try { return this.SaveToFile(); }
             catch (System.Exception) { return false; }
         }
 
         public async Task<bool> SaveAsync()
         {
-            try { return await (this as ISerializableToFile<OptionsHeaderList>).SaveToFileAsync().ConfigureAwait(false); }
+            try { return await this.SaveToFileAsync().ConfigureAwait(false); }
             catch (System.Exception) { return false; }
         }
         #endregion ISerializableToFile

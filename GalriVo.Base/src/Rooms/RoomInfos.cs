@@ -98,7 +98,7 @@ namespace GalriVo.Base.Rooms
 		{
 			// Overwrites both fields without raising property change notifications.
 			this.fileVersion = new SemVersion(CurrentVersions.FileVersion);
-			StoragesServiceOptions storageOptions = ((IInstancesFactory<IOptions>)ApplicationContext.Current.OptionsManager).Get<StoragesServiceOptions>();
+			StoragesServiceOptions storageOptions = ApplicationContext.Current.OptionsManager.Get<StoragesServiceOptions>();
 			if (storageOptions != null)
 			{
 				// Takes the options' list itself, not a copy, so later changes to either are seen

@@ -70,7 +70,7 @@ namespace GalriVo.Base.Storages
                 return false;
             if (!string.Equals(Ext, other.Ext, StringComparison.OrdinalIgnoreCase))
                 return false;
-            return base.Equals((LocalDiskStorageItem)other);
+            return base.Equals(other);
         }
         public IMacroAction CreateMacroAction()
         {

@@ -118,7 +118,7 @@ namespace GalriVo.Base.Storages
                 return false;
             if (!string.Equals(rootFolder, other.rootFolder))
                 return false;
-            return base.Equals((LocalDiskStorageItem)other);
+            return base.Equals(other);
         }
     }
 }

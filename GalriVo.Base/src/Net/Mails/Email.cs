@@ -547,7 +547,7 @@ namespace GalriVo.Base.Net.Mails
             this.bodyEncoding = inEmail.bodyEncoding;
             // The calendar event is cloned with this email passed as the new owner, so the copy
             // never shares the event object with its source.
-            this.calendarEvent = inEmail.calendarEvent != null ? (ICalendarEventData)(object)((IInEditable)inEmail.calendarEvent).Clone(this) : null;
+            this.calendarEvent = inEmail.calendarEvent != null ? (ICalendarEventData)(object)inEmail.calendarEvent.Clone(this) : null;
             this.compressAttachedFiles = inEmail.compressAttachedFiles;
             this.compressFilename = inEmail.compressFilename;
             this.compressionLevel = inEmail.compressionLevel;
@@ -676,7 +676,7 @@ namespace GalriVo.Base.Net.Mails
             }
 
             // All fields of this class must match before the base class's state is compared.
-            return base.Equals((Editable)other);
+            return base.Equals(other);
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
             get
             {
                 return Increment == 0
-                    ? (int?) null
+                    ? null
                     : Increment;
             }
         }
@@ -161,7 +161,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
         {
             return string.IsNullOrEmpty(inString)
                        ? null
-                       : (int?)int.Parse(inString, CultureInfo.InvariantCulture);
+                       : int.Parse(inString, CultureInfo.InvariantCulture);
         }
 
         public override int? DefaultTypedValue

@@ -638,7 +638,7 @@ namespace GalriVo.Base.RW.Serializers {
             public override long WriteWritable<TWritable>(string inPropertyName, TWritable inValue) {
                 // The Guid is counted for null values too, since the writer always writes a type
                 // id, using an empty Guid for null.
-                return BinaryUtil.GuidSize + ((object)inValue != null ? inValue.Write(this) : 0);
+                return BinaryUtil.GuidSize + (inValue != null ? inValue.Write(this) : 0);
             }
 
             [Unity.IL2CPP.CompilerServices.Il2CppSetOption(Unity.IL2CPP.CompilerServices.Option.NullChecks, false)]

@@ -183,7 +183,7 @@ namespace GalriVo.Base.RW.Serializers
 
 		public int? ReadNullableInt(string inPropertyName)
 		{
-			return TryTake(inPropertyName, out object value) && value != null ? ToInt(value) : (int?)null;
+			return TryTake(inPropertyName, out object value) && value != null ? ToInt(value) : null;
 		}
 
 		public List<int> ReadIntList(string inPropertyName)
