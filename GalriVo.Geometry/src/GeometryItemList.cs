@@ -57,7 +57,7 @@ using GalriVo.Geometry.Meshes.Writers;
         protected GeometryItemList(IReader inReader)
             : base(inReader)
         {
-            inReader.ReadAddresses<IGeometryItem>("Items", this, l => this.items = l, (i, r) => this.items[i] = (IGeometryItem)r);
+            inReader.ReadAddresses<IGeometryItem>("Items", this, l => this.items = l, (i, r) => this.items[i] = r);
 
             this.color = inReader.ReadReadable<Color>("Color");
             // Files before 1.0.13 are forced to an opaque alpha of 255 when loaded.
@@ -282,7 +282,7 @@ using GalriVo.Geometry.Meshes.Writers;
         {
             base.ReadRaw(inReader);
 
-            inReader.ReadAddresses<IGeometryItem>("Items", this, l => this.items = l, (i, r) => this.items[i] = (IGeometryItem)r);
+            inReader.ReadAddresses<IGeometryItem>("Items", this, l => this.items = l, (i, r) => this.items[i] = r);
 
             this.color = inReader.ReadReadable<Color>("Color");
             // Same pre-1.0.13 alpha upgrade as the reader constructor; keep the two in step.

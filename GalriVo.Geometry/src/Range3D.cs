@@ -678,12 +678,12 @@ namespace GalriVo.Geometry
 
         public InstanciateKnownObjectDelegate GetInstanciateKnownObjectDelegate()
         {
-            return delegate () { return (IKnownObject)new Range3D(); };
+            return delegate () { return new Range3D(); };
         }
 
         public InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
         {
-            return delegate (GalriVo.Base.RW.Serializers.IReader reader) { return (IKnownObject)new Range3D(reader); };
+            return delegate (GalriVo.Base.RW.Serializers.IReader reader) { return new Range3D(reader); };
         }
 
         public Type[] GetKnownTypes()

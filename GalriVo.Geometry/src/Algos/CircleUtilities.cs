@@ -181,8 +181,8 @@ namespace GalriVo.Geometry.Algos
             Frame lCircleFrame = outCircle.Frame.Fr;
             Point lOrigin = lCircleFrame.Po;
 
-            UnitVector lVectorX = (UnitVector)lCircleFrame.Vx;
-            UnitVector lVectorY = (UnitVector)lCircleFrame.Vy;
+            UnitVector lVectorX = lCircleFrame.Vx;
+            UnitVector lVectorY = lCircleFrame.Vy;
 
             // Starts at 1; the first point defines the circle and is not checked. Points are
             // projected onto the circle plane, so their offset out of that plane is ignored.
@@ -285,8 +285,8 @@ namespace GalriVo.Geometry.Algos
             Frame lCircleFrame = outCircle.Frame.Fr;
             Point lOrigin = lCircleFrame.Po;
 
-            UnitVector lVectorX = (UnitVector)lCircleFrame.Vx;
-            UnitVector lVectorY = (UnitVector)lCircleFrame.Vy;
+            UnitVector lVectorX = lCircleFrame.Vx;
+            UnitVector lVectorY = lCircleFrame.Vy;
             
             for (int i = 1; i < inPoints.Count; i++)
             {

@@ -325,7 +325,7 @@ namespace GalriVo.Geometry.Animations
 		protected Animation(IReader inReader) : base(inReader)
 		{
 			displaySize.Read(inReader);
-			inReader.ReadByReferences<IClip>("ClipList", this, l => { clipList = l; }, (i, r) => { clipList[i] = (IClip)r; }, ClipListPM);
+			inReader.ReadByReferences<IClip>("ClipList", this, l => { clipList = l; }, (i, r) => { clipList[i] = r; }, ClipListPM);
 			// Speed is stored only after version 1.0.54. Older files get the neutral value of 1.
 			if (inReader.FileVersion.IsAfter(1, 0, 54)) {
 				speed = inReader.ReadFloat("Speed");
@@ -709,7 +709,7 @@ namespace GalriVo.Geometry.Animations
 			displaySize.Read(inReader);
 			// Clips are resolved by reference, so each slot is filled in through the index
 			// callback once its target has been read.
-			inReader.ReadByReferences<IClip>("ClipList", this, l => { clipList = l; }, (i, r) => { clipList[i] = (IClip)r; }, ClipListPM);
+			inReader.ReadByReferences<IClip>("ClipList", this, l => { clipList = l; }, (i, r) => { clipList[i] = r; }, ClipListPM);
 			if (inReader.FileVersion.IsAfter(1, 0, 54)) {
 				speed = inReader.ReadFloat("Speed");
 			}

@@ -318,7 +318,7 @@ namespace GalriVo.Geometry.Annotations
             {
                 return false;
             }
-            return base.Equals((PositionableSceneObject)other);
+            return base.Equals(other);
         }
 
         public override Boolean Equalise(Object inOther)

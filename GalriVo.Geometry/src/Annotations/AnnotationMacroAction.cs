@@ -101,7 +101,7 @@ namespace GalriVo.Geometry.Annotations
             noteList = inSceneObject.NoteList != null ? new List<Note>(inSceneObject.NoteList) : null;
             // The anchor is stored as an identifier rather than the object, so the action can be
             // written out and resolved again later; a missing anchor is kept as null.
-            anchorPointIdentifier = inSceneObject.Anchor != null ? ((IReference)inSceneObject.Anchor).CreateIdentifier() : null;
+            anchorPointIdentifier = inSceneObject.Anchor != null ? inSceneObject.Anchor.CreateIdentifier() : null;
             anchorPointType = inSceneObject.AnchorPointType;
             size = inSceneObject.Size;
         }

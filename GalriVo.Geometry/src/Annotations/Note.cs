@@ -195,7 +195,7 @@ namespace GalriVo.Geometry.Annotations
             {
                 return false;
             }
-            return base.Equals((Editable)other);
+            return base.Equals(other);
         }
 
         public override Boolean Equalise(Object inOther)

@@ -127,7 +127,7 @@ namespace GalriVo.Geometry.ArFeatures
     }
 
     public ArFeaturesService(ArFeaturesService inArFeaturesService)
-      : this(inArFeaturesService, (CopyingInfos)null)
+      : this(inArFeaturesService, null)
     { }
 
     /// <summary>

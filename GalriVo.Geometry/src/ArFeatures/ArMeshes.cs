@@ -359,7 +359,7 @@ namespace GalriVo.Geometry.ArFeatures
                     // The registration action is pushed after the insert so that undoing the list
                     // unregisters the mesh before removing it from the list. The grandparent is
                     // taken as the scene; if it is not an IScene, null is passed.
-                    undoRedoManager.PushAction(new RegistrationAction((ISceneObject)inArMesh, this.Parent.Parent as IScene, true));
+                    undoRedoManager.PushAction(new RegistrationAction(inArMesh, this.Parent.Parent as IScene, true));
                     if (openList)
                     {
                         undoRedoManager.CloseListAction();
@@ -630,7 +630,7 @@ namespace GalriVo.Geometry.ArFeatures
             bool hasModified = false;
             // Any occurrence of the old reference in the list is swapped for the new one through
             // SetArMeshList, so undo/redo is honoured with the flag the infos pass in.
-            hasModified |= inInfos.Replace(this, this.arMeshList, (IEditable)inOld, (IEditable)inNew, (v, b) => this.SetArMeshList(v, b));
+            hasModified |= inInfos.Replace(this, this.arMeshList, inOld, inNew, (v, b) => this.SetArMeshList(v, b));
             return hasModified | base.ReplaceReference(inOld, inNew, inInfos);
         }
         #endregion

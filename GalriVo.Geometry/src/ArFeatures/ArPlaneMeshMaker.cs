@@ -169,15 +169,15 @@ namespace GalriVo.Geometry.ArFeatures
                 inWriter.GrowAndFillTriangleIndicesList(0, bothSides ? 12 : 6);
                 // Each triangle takes three index slots, so the front quad uses start offsets 0
                 // and 3 and the back quad 6 and 9.
-                inWriter.SetTriangleIndices(0, 0, (UInt16)0, (UInt16)1, (UInt16)2);
-                inWriter.SetTriangleIndices(0, 3, (UInt16)2, (UInt16)3, (UInt16)0);
+                inWriter.SetTriangleIndices(0, 0, 0, 1, 2);
+                inWriter.SetTriangleIndices(0, 3, 2, 3, 0);
 
                 if (bothSides)
                 {
                     // The back triangles list their corners in the opposite winding (4, 6, 5 and
                     // 6, 4, 7) so they face along the flipped normal.
-                    inWriter.SetTriangleIndices(0, 6, (UInt16)4, (UInt16)6, (UInt16)5);
-                    inWriter.SetTriangleIndices(0, 9, (UInt16)6, (UInt16)4, (UInt16)7);
+                    inWriter.SetTriangleIndices(0, 6, 4, 6, 5);
+                    inWriter.SetTriangleIndices(0, 9, 6, 4, 7);
                 }
 
                 MeshBrowser browser = new MeshBrowser();
@@ -206,10 +206,10 @@ namespace GalriVo.Geometry.ArFeatures
                     edgeVertex.Z = (Single)p.Z;
                     inWriter.SetEdgeVertex(0, i, ref edgeVertex);
                 }
-                inWriter.SetEdgeIndices(0, 0, (UInt16)0, (UInt16)1);
-                inWriter.SetEdgeIndices(0, 2, (UInt16)1, (UInt16)2);
-                inWriter.SetEdgeIndices(0, 4, (UInt16)2, (UInt16)3);
-                inWriter.SetEdgeIndices(0, 6, (UInt16)3, (UInt16)0);
+                inWriter.SetEdgeIndices(0, 0, 0, 1);
+                inWriter.SetEdgeIndices(0, 2, 1, 2);
+                inWriter.SetEdgeIndices(0, 4, 2, 3);
+                inWriter.SetEdgeIndices(0, 6, 3, 0);
                 return true;
             }
             catch (Exception ex)

@@ -446,7 +446,7 @@ namespace GalriVo.Geometry.ArFeatures
             // Equality compares the planes by reference and order, not by content; IsSimilar
             // compares by content.
             if (!arPlaneList.ListReferenceEquals(other.arPlaneList)) return false;
-            return base.Equals((BaseAssembly)other);
+            return base.Equals(other);
         }
 
         public override bool Equalise(object inOther)

@@ -350,7 +350,7 @@ namespace GalriVo.Geometry.Assemblies
         public override bool IsSimilar(object inOther)
         {
             var otherAssembliesAssembly = inOther as AssembliesAssembly;
-            if ((object)otherAssembliesAssembly == null) return false;
+            if (otherAssembliesAssembly == null) return false;
 
             if (!Editable.AreSimilar(assemblyList, otherAssembliesAssembly.assemblyList)) return false;
 
@@ -363,7 +363,7 @@ namespace GalriVo.Geometry.Assemblies
         //----------------------------------------------------------------------------
         public bool Equals(AssembliesAssembly other)
         {
-            if ((object)other == null) return false;
+            if (other == null) return false;
 
             // Compared entry by entry by reference; a null list on this instance is passed on as
             // it is to ListReferenceEquals.
@@ -378,7 +378,7 @@ namespace GalriVo.Geometry.Assemblies
         public override bool Equalise(object inOther)
         {
             var otherAssembliesAssembly = inOther as AssembliesAssembly;
-            if ((object)otherAssembliesAssembly == null) return false;
+            if (otherAssembliesAssembly == null) return false;
 
             bool isChanged = false;
             if (!assemblyList.ListReferenceEquals(otherAssembliesAssembly.assemblyList))
@@ -402,7 +402,7 @@ namespace GalriVo.Geometry.Assemblies
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
             var otherAssembliesAssembly = inOther as AssembliesAssembly;
-            if ((object)otherAssembliesAssembly == null) return false;
+            if (otherAssembliesAssembly == null) return false;
 
             return base.Replace(otherAssembliesAssembly, inInfos);
         }
@@ -517,7 +517,7 @@ namespace GalriVo.Geometry.Assemblies
             var size = base.WriteRaw(inWriter);
 
             // Written by reference, so only references to the entries are stored here.
-            size += inWriter.WriteByReferences(nameof(AssemblyList), assemblyList as IList<IAssembly>);
+            size += inWriter.WriteByReferences(nameof(AssemblyList), assemblyList);
 
             return size;
         }

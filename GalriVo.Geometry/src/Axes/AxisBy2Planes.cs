@@ -732,12 +732,12 @@ namespace GalriVo.Geometry.Axes
 			{
 				// Replacement is delegated to the reference itself, which must implement
 				// IReplaceable or the cast throws.
-				replace |= ( (IReplaceable) this.firstPlane ).Replace( other.firstPlane,
+				replace |= firstPlane.Replace( other.firstPlane,
 					inInfos );
 			}
 			if( this.secondPlane != null )
 			{
-				replace |= ( (IReplaceable) this.secondPlane ).Replace( other.secondPlane,
+				replace |= secondPlane.Replace( other.secondPlane,
 					inInfos );
 			}
 			// The non-short-circuit | makes the base replacement always run.

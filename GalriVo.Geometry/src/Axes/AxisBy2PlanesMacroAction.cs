@@ -146,7 +146,7 @@ namespace GalriVo.Geometry.Axes {
 		
 		public bool Equals(AxisBy2PlanesMacroAction other) {
 
-			if ((object)other == null)
+			if (other == null)
 				return false;
 
 			if (!Object.Equals(this.firstPlaneIdentifier, other.firstPlaneIdentifier))

@@ -321,7 +321,7 @@ namespace GalriVo.Geometry.Axes {
 		/// </summary>
 		public bool Equals(AxisBy2Points other) {
 
-			if ((object)other == null)
+			if (other == null)
 				return false;
 
 			if (!Object.Equals(this.firstPoint, other.firstPoint))

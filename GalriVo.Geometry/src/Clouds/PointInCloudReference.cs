@@ -308,7 +308,7 @@ namespace GalriVo.Geometry.Clouds
         {
             // Swaps the shape only when it is the old item, with undo handled through the
             // replacing information.
-            bool rEdited = inInfos.Replace((IReplaceable)this, this.pointsCloudShape, inOld, inNew, (v, b) => SetPointsCloudShape(v, b));
+            bool rEdited = inInfos.Replace(this, this.pointsCloudShape, inOld, inNew, (v, b) => SetPointsCloudShape(v, b));
 
             return rEdited | base.ReplaceReference(inOld, inNew, inInfos);
         }
@@ -367,7 +367,7 @@ namespace GalriVo.Geometry.Clouds
             Geom.Point rPoint = GetRelativePoint(inPointType);
             // The relative point is converted with the owner's display positioning frame; the
             // owner must also be a positioning frame provider, or the cast throws.
-            return ((IPositioningFrameProvider)tSceneObject).AbsoluteDisplayPositioningFrame.ToAbsolute(rPoint);
+            return tSceneObject.AbsoluteDisplayPositioningFrame.ToAbsolute(rPoint);
         }
 
         public Geom.Point GetRelativePoint(ProvidedPointType inPointType)
@@ -399,7 +399,7 @@ namespace GalriVo.Geometry.Clouds
         {
             // Unlike GetRelativeFrame, this throws when the shape is null or is not a positioning
             // frame provider.
-            Geom.Frame tOwnerFrame = ((IPositioningFrameProvider)this.PointsCloudShape).AbsoluteDisplayPositioningFrame;
+            Geom.Frame tOwnerFrame = PointsCloudShape.AbsoluteDisplayPositioningFrame;
             Geom.Frame rFrame = this.GetRelativeFrame(inFrameType);
             rFrame = tOwnerFrame.ToAbsolute(rFrame);
             return rFrame;

@@ -127,7 +127,7 @@ public sealed class PointsCloud : Shape, IPointsCloudShape
 
     public override bool Equals(object obj)
     {
-        return this.Equals((Shape)(obj as PointsCloud));
+        return this.Equals(obj as PointsCloud);
     }
 
     public override Range3D ComputeBox()
@@ -428,7 +428,7 @@ public sealed class PointsCloud : Shape, IPointsCloudShape
 
                     if (inProgress != null)
                     {
-                        int currentProgress = (int)((double)progress / progressEnd);
+                        int currentProgress = (int)(progress / progressEnd);
                         if (currentProgress > lastProgress)
                         {
                             lastProgress = currentProgress;

@@ -179,11 +179,11 @@ namespace GalriVo.Geometry.Commands
 			// Listening moves from the previous scene to the current one, so only one scene is
 			// ever observed by this command.
 			if (previousDocument != null && previousDocument.Scene != null)
-				((INotifyPropertyChanged)previousDocument.Scene).PropertyChanged -= OnScenePropertyChanged;
+                previousDocument.Scene.PropertyChanged -= OnScenePropertyChanged;
 
 			ISceneDocument currentDocument = inE.CurrentDocument as ISceneDocument;
 			if (currentDocument != null && currentDocument.Scene != null)
-				((INotifyPropertyChanged)currentDocument.Scene).PropertyChanged += OnScenePropertyChanged;
+                currentDocument.Scene.PropertyChanged += OnScenePropertyChanged;
 
 			Evaluate();
 		}

@@ -201,7 +201,7 @@ namespace GalriVo.Geometry.Configurations
 		protected Configuration(IReader inReader) : base(inReader)
 		{
 			creationDateTime = inReader.ReadDateTime(nameof(CreationDateTime));
-			inReader.ReadByReferences<IStateList>(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = (IStateList)r, StateListPM);
+			inReader.ReadByReferences<IStateList>(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = r, StateListPM);
 			applyFilter = (ApplyConfigurationStatesFilters)inReader.ReadEnumAsInt(nameof(ApplyFilter));
 		}
 
@@ -733,7 +733,7 @@ namespace GalriVo.Geometry.Configurations
 		{
 			base.ReadRaw(inReader);
 			creationDateTime = inReader.ReadDateTime(nameof(CreationDateTime));
-			inReader.ReadByReferences<IStateList>(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = (IStateList)r, StateListPM);
+			inReader.ReadByReferences<IStateList>(nameof(StateList), this, l => stateList = l, (i, r) => stateList[i] = r, StateListPM);
 			applyFilter = (ApplyConfigurationStatesFilters)inReader.ReadEnumAsInt(nameof(ApplyFilter));
 		}
 

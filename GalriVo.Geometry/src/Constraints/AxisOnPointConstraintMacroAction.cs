@@ -158,7 +158,7 @@ namespace GalriVo.Geometry.Constraints
 		/// </summary>
 		public bool Equals(AxisOnPointConstraintMacroAction other)
 		{
-			if ((object)other == null) return false;
+			if (other == null) return false;
 			if (sourceAxisType != other.sourceAxisType) return false;
 			if (destinationPointType != other.destinationPointType) return false;
 			return true;

@@ -332,7 +332,7 @@ namespace GalriVo.Geometry.Constraints
         {
             // The cast requires Source to implement IDirectionProvider; the property is false when
             // Source is null or the provider lacks the chosen direction type.
-            get { return (Source != null) && ((IDirectionProvider)Source).HasDirection(sourceDirectionType); }
+            get { return (Source != null) && Source.HasDirection(sourceDirectionType); }
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace GalriVo.Geometry.Constraints
         /// <value>La valeur.</value>
         public override bool HasDestinationValid
         {
-            get { return (Destination != null) && ((IDirectionProvider)Destination).HasDirection(destinationDirectionType); }
+            get { return (Destination != null) && Destination.HasDirection(destinationDirectionType); }
         }
 
         /// <summary>
@@ -361,7 +361,7 @@ namespace GalriVo.Geometry.Constraints
 
             // Both ends must supply the direction types the constraint selects, otherwise no joint
             // is added.
-            if (!((IDirectionProvider)Source).HasDirection(SourceDirectionType) || !((IDirectionProvider)Destination).HasDirection(DestinationDirectionType))
+            if (!Source.HasDirection(SourceDirectionType) || !Destination.HasDirection(DestinationDirectionType))
             {
                 return false;
             }

@@ -269,7 +269,7 @@ namespace GalriVo.Geometry.Constraints
 		{
 			// The cast to object avoids calling any overloaded == and tests only for a null
 			// reference.
-			if ((object)other == null) return false;
+			if (other == null) return false;
 			if (sourceFrameType != other.sourceFrameType) return false;
 			if (destinationFrameType != other.destinationFrameType) return false;
 			// Each offset and rotation is compared within the same fixed tolerance, so tiny

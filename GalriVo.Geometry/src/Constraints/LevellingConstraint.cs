@@ -234,7 +234,7 @@ namespace GalriVo.Geometry.Constraints
             // Without copying infos, or when there is no source, the copy shares the same
             // reference instance. Otherwise the reference is copied through the infos so it can be
             // remapped.
-            this.sourceRef = (inInfos == null) || inLevellingConstraint.sourceRef == null ? inLevellingConstraint.sourceRef : (IDirectionProviderReference)((ICopyable)inLevellingConstraint.sourceRef).Copy(inInfos);
+            this.sourceRef = (inInfos == null) || inLevellingConstraint.sourceRef == null ? inLevellingConstraint.sourceRef : (IDirectionProviderReference)inLevellingConstraint.sourceRef.Copy(inInfos);
             this.sourceDirectionType = inLevellingConstraint.sourceDirectionType;
 
             this.levellingType = inLevellingConstraint.levellingType;
@@ -419,7 +419,7 @@ namespace GalriVo.Geometry.Constraints
         /// Assumes sourceRef also implements IProviderReference. Reading this while the source is
         /// null throws.
         /// </summary>
-        public override IReferenceable SourceConstraint => ((IProviderReference)sourceRef).Owner;
+        public override IReferenceable SourceConstraint => sourceRef.Owner;
 
         #endregion
 
@@ -672,7 +672,7 @@ namespace GalriVo.Geometry.Constraints
 
             // The source reference is given the chance to replace first, with the whole other
             // constraint as argument.
-            if (this.sourceRef != null) ret |= ((IReplaceable)this.sourceRef).Replace(inOther, inInfos);
+            if (this.sourceRef != null) ret |= sourceRef.Replace(inOther, inInfos);
 
             return ret | base.Replace(other,
                                        inInfos);

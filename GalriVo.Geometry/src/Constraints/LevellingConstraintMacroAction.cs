@@ -101,7 +101,7 @@ namespace GalriVo.Geometry.Constraints
         {
             // A constraint with no source records a null identifier. Replaying it then gives a
             // constraint whose source stays null.
-            this.sourceIdentifier = inLevellingConstraint.Source == null ? null : ((IReference)inLevellingConstraint.Source).CreateIdentifier();
+            this.sourceIdentifier = inLevellingConstraint.Source == null ? null : inLevellingConstraint.Source.CreateIdentifier();
             this.sourceDirectionType = inLevellingConstraint.SourceDirectionType;
             this.levellingType = inLevellingConstraint.LevellingType;
             this.angle = inLevellingConstraint.Angle;

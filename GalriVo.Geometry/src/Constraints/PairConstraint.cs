@@ -342,9 +342,9 @@ namespace GalriVo.Geometry.Constraints
             if (inInfos != null)
             {
                 this.sourceRef = inConstraint.sourceRef == null ?
-                    default(TSource) : (TSource)((GalriVo.Base.Editables.IInEditable)inConstraint.sourceRef).Clone(this);
+                    default(TSource) : (TSource)inConstraint.sourceRef.Clone(this);
                 this.destinationRef = inConstraint.destinationRef == null ?
-                    default(TDestination) : (TDestination)((GalriVo.Base.Editables.IInEditable)inConstraint.destinationRef).Clone(this);
+                    default(TDestination) : (TDestination)inConstraint.destinationRef.Clone(this);
             }
             else
             {
@@ -614,13 +614,13 @@ namespace GalriVo.Geometry.Constraints
             }
 
             // The source reference
-            if (!GalriVo.Base.Editables.Editable.AreSimilar((GalriVo.Base.Editables.ISimilar)this.sourceRef, (GalriVo.Base.Editables.ISimilar)other.sourceRef))
+            if (!GalriVo.Base.Editables.Editable.AreSimilar(sourceRef, other.sourceRef))
             {
                 return false;
             }
 
             // The destinatino reference
-            if (!GalriVo.Base.Editables.Editable.AreSimilar((GalriVo.Base.Editables.ISimilar)this.destinationRef, (GalriVo.Base.Editables.ISimilar)other.destinationRef))
+            if (!GalriVo.Base.Editables.Editable.AreSimilar(destinationRef, other.destinationRef))
             {
                 return false;
             }
@@ -771,12 +771,12 @@ namespace GalriVo.Geometry.Constraints
 
             if (this.sourceRef != null)
             {
-                hasSomethingChanged |= ((GalriVo.Base.Editables.IReplaceable)this.sourceRef).Replace(other.sourceRef, inInfos);
+                hasSomethingChanged |= sourceRef.Replace(other.sourceRef, inInfos);
             }
 
             if (this.destinationRef != null)
             {
-                hasSomethingChanged |= ((GalriVo.Base.Editables.IReplaceable)this.destinationRef).Replace(other.destinationRef, inInfos);
+                hasSomethingChanged |= destinationRef.Replace(other.destinationRef, inInfos);
             }
 
             return hasSomethingChanged | base.Replace(other, inInfos);

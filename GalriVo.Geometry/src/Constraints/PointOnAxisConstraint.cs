@@ -257,7 +257,7 @@ namespace GalriVo.Geometry.Constraints
             {
                 // Source must implement IPointProvider, otherwise the cast throws
                 // InvalidCastException instead of returning false.
-                return (Source != null) && ((IPointProvider)Source).HasPoint(sourcePointType);
+                return (Source != null) && Source.HasPoint(sourcePointType);
             }
         }
 
@@ -270,7 +270,7 @@ namespace GalriVo.Geometry.Constraints
             get
             {
                 // Destination must implement IAxisProvider, otherwise the cast throws.
-                return (Destination != null) && ((IAxisProvider)Destination).HasAxis(destinationAxisType);
+                return (Destination != null) && Destination.HasAxis(destinationAxisType);
             }
         }
 
@@ -293,7 +293,7 @@ namespace GalriVo.Geometry.Constraints
             // The sides exist but may not offer the requested point or axis type. This check
             // repeats HasSourceValid and HasDestinationValid so GetAbsolutePoint and
             // GetAbsoluteAxis are only reached with types that are present.
-            if (!((IPointProvider)Source).HasPoint(sourcePointType) || !((IAxisProvider)Destination).HasAxis(destinationAxisType))
+            if (!Source.HasPoint(sourcePointType) || !Destination.HasAxis(destinationAxisType))
             {
                 return false;
             }

@@ -154,7 +154,7 @@ namespace GalriVo.Geometry.Constraints
 		/// </summary>
 		public bool Equals(PointOnAxisConstraintMacroAction other)
 		{
-			if ((object)other == null) return false;
+			if (other == null) return false;
 			if (sourcePointType != other.sourcePointType) return false;
 			if (destinationAxisType != other.destinationAxisType) return false;
 			return true;

@@ -293,7 +293,7 @@ namespace GalriVo.Geometry.Constraints
             get
             {
                 // Source must implement IPointProvider or the cast throws.
-                return (Source != null) && ((IPointProvider)Source).HasPoint(sourcePointType);
+                return (Source != null) && Source.HasPoint(sourcePointType);
             }
         }
 
@@ -306,7 +306,7 @@ namespace GalriVo.Geometry.Constraints
             get
             {
                 // Destination must implement IPlaneProvider or the cast throws.
-                return (Destination != null) && ((IPlaneProvider)Destination).HasPlane(destinationPlaneType);
+                return (Destination != null) && Destination.HasPlane(destinationPlaneType);
             }
         }
 
@@ -327,7 +327,7 @@ namespace GalriVo.Geometry.Constraints
 
             // Guards GetAbsolutePoint and GetAbsolutePlane against types the providers do not
             // offer.
-            if (!((IPointProvider)Source).HasPoint(sourcePointType) || !((IPlaneProvider)Destination).HasPlane(destinationPlaneType))
+            if (!Source.HasPoint(sourcePointType) || !Destination.HasPlane(destinationPlaneType))
             {
                 return false;
             }

@@ -2196,7 +2196,7 @@ namespace GalriVo.Geometry.Curves
                     bx.Knots.Add(_i);
                 }
 
-                bx.Knots.Add((double)(inNFuncs - 1));
+                bx.Knots.Add(inNFuncs - 1);
             }
 
             return bx;

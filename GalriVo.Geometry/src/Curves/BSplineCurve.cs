@@ -1149,7 +1149,7 @@ namespace GalriVo.Geometry.Curves {
     /// Initializes a new instance of the <see cref="BSplineCurve" /> class.
     /// </summary>
     /// <param name="inBSplineCurve">The in b spline curve.</param>
-    public BSplineCurve([NotNull] BSplineCurve inBSplineCurve) : this(inBSplineCurve, (CopyingInfos) null) {}
+    public BSplineCurve([NotNull] BSplineCurve inBSplineCurve) : this(inBSplineCurve, null) {}
 
     /// <summary>
     /// Initializes a new instance of the <see cref="BSplineCurve" /> class.
@@ -1174,7 +1174,7 @@ namespace GalriVo.Geometry.Curves {
     /// </summary>
     /// <param name="inBSplineCurve">The in b spline curve.</param>
     /// <param name="inFrame">The in frame.</param>
-    private BSplineCurve(BSplineCurve inBSplineCurve, Frame inFrame) : base(inBSplineCurve, (CopyingInfos) null) {
+    private BSplineCurve(BSplineCurve inBSplineCurve, Frame inFrame) : base(inBSplineCurve, null) {
       Bs = new BSpline(inBSplineCurve.Bs);
       ctrlPointList = new List<PointRef>(inBSplineCurve.ctrlPointList.Count);
       for (int i = 0; i < inBSplineCurve.ctrlPointList.Count; i++) {

@@ -155,7 +155,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inBasicLineCurve"></param>
         public BasicLineCurve(BasicLineCurve inBasicLineCurve)
-            : this(inBasicLineCurve, (CopyingInfos)null)
+            : this(inBasicLineCurve, null)
         {
         }
         /// <summary>

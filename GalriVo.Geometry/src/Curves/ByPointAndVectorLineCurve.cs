@@ -221,7 +221,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inByPointAndVectorLineCurve"></param>
         public ByPointAndVectorLineCurve(ByPointAndVectorLineCurve inByPointAndVectorLineCurve)
-            : this(inByPointAndVectorLineCurve, (CopyingInfos)null)
+            : this(inByPointAndVectorLineCurve, null)
         {
         }
         /// <summary>
@@ -245,7 +245,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inByPointAndVectorLineCurve"></param>
         private ByPointAndVectorLineCurve(ByPointAndVectorLineCurve inByPointAndVectorLineCurve, Frame inFrame)
-            : base(inByPointAndVectorLineCurve, (CopyingInfos)null)
+            : base(inByPointAndVectorLineCurve, null)
         {
             // Used by CopyAbsolute. Both values are converted into the frame and wrapped in new
             // refs, so the copy no longer follows the source's refs. Both origin and direction

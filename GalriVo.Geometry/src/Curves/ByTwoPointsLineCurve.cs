@@ -261,7 +261,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inByTwoPointsLineCurve">The line curve to copy.</param>
         public ByTwoPointsLineCurve(ByTwoPointsLineCurve inByTwoPointsLineCurve)
-            : this(inByTwoPointsLineCurve, (CopyingInfos)null)
+            : this(inByTwoPointsLineCurve, null)
         {
         }
 

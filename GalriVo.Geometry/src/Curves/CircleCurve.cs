@@ -42,13 +42,13 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inValue">The value.</param>
         /// <param name="inManageUndoRedo">if set to <c>true</c> undos evantually previous action and saves this one.</param>
         public void SetFrame(FrameRef inValue, bool inManageUndoRedo)
-            => this.SetAddress(frame, inValue, (SetPropertyValueDelegate<FrameRef>)(v =>
+            => this.SetAddress(frame, inValue, v =>
             {
                 // The assignment and the notification run inside the delegate, so that undo and
                 // redo replay them through SetAddress with the same notification.
                 frame = v;
                 this.OnPropertyChanged("Frame", FramePM);
-            }), "Frame", inManageUndoRedo);
+            }, "Frame", inManageUndoRedo);
         /// <summary>
         /// Set the frame without additional info, undo managament and OnPropertyChange thrown.
         /// </summary>
@@ -69,10 +69,10 @@ namespace GalriVo.Geometry.Curves
             get => frame?.RefId ?? -1;
             // The id is resolved through ResolveAddress, and the field is set in the callback. The
             // frame may therefore be assigned only once the referenced item is known.
-            set => ResolveAddress(value, frame, (Action<IReferenceable>)(r =>
+            set => ResolveAddress(value, frame, r =>
             {
                 frame = (FrameRef)r;
-            }), "Frame");
+            }, "Frame");
         }
 
         private double radius;
@@ -88,11 +88,11 @@ namespace GalriVo.Geometry.Curves
         /// <param name="inValue">The value.</param>
         /// <param name="inManageUndoRedo">if set to <c>true</c> undos evantually previous action and saves this one.</param>
         public void SetRadius(double inValue, bool inManageUndoRedo)
-            => this.SetLength(radius, inValue, (SetPropertyValueDelegate<double>)(v =>
+            => this.SetLength(radius, inValue, v =>
             {
                 radius = v;
                 this.OnPropertyChanged("Radius", RadiusPM);
-            }), "Radius", inManageUndoRedo);
+            }, "Radius", inManageUndoRedo);
         /// <summary>
         /// Set the radius length without additional info, undo managament and OnPropertyChange thrown.
         /// </summary>
@@ -171,7 +171,7 @@ namespace GalriVo.Geometry.Curves
         /// Initializes a new instance of the <see cref="CircleCurve"/> class.
         /// </summary>
         /// <param name="inCircleCurve">The in circle curve.</param>
-        public CircleCurve(CircleCurve inCircleCurve) : this(inCircleCurve, (CopyingInfos)null)
+        public CircleCurve(CircleCurve inCircleCurve) : this(inCircleCurve, null)
         {
         }
 
@@ -192,7 +192,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inCircleCurve"></param>
         /// <param name="inFrame"></param>
-        private CircleCurve(CircleCurve inCircleCurve, Frame inFrame) : base(inCircleCurve, (CopyingInfos)null)
+        private CircleCurve(CircleCurve inCircleCurve, Frame inFrame) : base(inCircleCurve, null)
         {
             // The curve's own frame is expressed in inFrame to build an absolute frame. It is
             // wrapped in a new BasicFrameRef, so the copy holds no reference to the source's
@@ -853,7 +853,7 @@ namespace GalriVo.Geometry.Curves
         {
             // SetFrame is passed as the setter, so the replacement follows the undo rule carried
             // by inInfos.
-            var modified = inInfos.Replace(this, frame, inOld, inNew, (Action<FrameRef, bool>)((v, b) => SetFrame(v, b)));
+            var modified = inInfos.Replace(this, frame, inOld, inNew, (v, b) => SetFrame(v, b));
 
             // The | operator again makes the base replacement always run.
             return modified | base.ReplaceReference(inOld, inNew, inInfos);

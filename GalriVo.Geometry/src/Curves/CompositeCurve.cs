@@ -104,7 +104,7 @@ namespace GalriVo.Geometry.Curves
 		}
 
 		public CompositeCurve(CompositeCurve inCompositeCurve)
-			: this(inCompositeCurve, (CopyingInfos)null)
+			: this(inCompositeCurve, null)
 		{ }
 
 		public CompositeCurve(CompositeCurve inCompositeCurve, CopyingInfos inInfos)
@@ -123,7 +123,7 @@ namespace GalriVo.Geometry.Curves
 		/// inFrame.
 		/// </summary>
 		private CompositeCurve(CompositeCurve inCompositeCurve, Frame inFrame)
-			: this(inCompositeCurve, (CopyingInfos)null)
+			: this(inCompositeCurve, null)
 		{
 			// Throws if the source has no segment list.
 			this.segments = new List<CompositeCurveSegment>(inCompositeCurve.segments.Count);

@@ -166,7 +166,7 @@ namespace GalriVo.Geometry.Curves
 		}
 
 		public CompositeCurveSegment(CompositeCurveSegment inCompositeCurveSegment)
-			: this(inCompositeCurveSegment, (CopyingInfos)null)
+			: this(inCompositeCurveSegment, null)
 		{ }
 
 		public CompositeCurveSegment(CompositeCurveSegment inCompositeCurveSegment, CopyingInfos inInfos)

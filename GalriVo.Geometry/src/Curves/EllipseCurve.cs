@@ -217,7 +217,7 @@ namespace GalriVo.Geometry.Curves
         /// <summary>
         /// Constructeur pour l'utilisation de CopyAbsolute
         /// </summary>
-        EllipseCurve(EllipseCurve inEllipseCurve, Base.Geometry.Frame inFrame) : base(inEllipseCurve, (CopyingInfos)null)
+        EllipseCurve(EllipseCurve inEllipseCurve, Base.Geometry.Frame inFrame) : base(inEllipseCurve, null)
         {
             // The local frame is expressed in absolute coordinates and wrapped in a new basic
             // reference, so the copy no longer shares the source frame.

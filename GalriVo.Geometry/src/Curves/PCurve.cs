@@ -384,7 +384,7 @@ namespace GalriVo.Geometry.Curves
       {
         return false;
       }
-      return base.Equals((Curve)other);
+      return base.Equals(other);
     }
 
     public override bool Equalise(object inOther)

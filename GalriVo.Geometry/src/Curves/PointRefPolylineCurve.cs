@@ -171,7 +171,7 @@ namespace GalriVo.Geometry.Curves
             : base(inReader)
         {
             isPeriodic = inReader.ReadBool(nameof(IsPeriodic));
-            inReader.ReadAddresses<PointRef>(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = (PointRef)r;});
+            inReader.ReadAddresses<PointRef>(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = r; });
         }
 
         /// <summary>
@@ -771,7 +771,7 @@ namespace GalriVo.Geometry.Curves
         {
             base.ReadRaw(inReader);
             isPeriodic = inReader.ReadBool(nameof(IsPeriodic));
-            inReader.ReadAddresses<PointRef>(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = (PointRef)r; });
+            inReader.ReadAddresses<PointRef>(nameof(PointList), this, l => { pointList = l; }, (i, r) => { pointList[i] = r; });
         }
         
         /// <summary>

@@ -211,7 +211,7 @@ namespace GalriVo.Geometry.Curves
 		/// </summary>
 		/// <param name="inPolygon">The polyline to copy.</param>
 		public PolylineCurve(PolylineCurve inPolygon)
-			: this(inPolygon, (CopyingInfos)null)
+			: this(inPolygon, null)
 		{
 		}
 
@@ -234,7 +234,7 @@ namespace GalriVo.Geometry.Curves
 		/// <param name="inPolygon">The polyline to copy.</param>
 		/// <param name="inFrame">The frame the points are relative to.</param>
 		private PolylineCurve(PolylineCurve inPolygon, Frame inFrame)
-			: base(inPolygon, (CopyingInfos)null)
+			: base(inPolygon, null)
 		{
 			isPeriodic = inPolygon.isPeriodic;
 			// Allocated at the source count because exactly one converted point is added for each
@@ -753,7 +753,7 @@ namespace GalriVo.Geometry.Curves
 		{
 			// The cast to object forces a reference null check and avoids any user-defined
 			// equality operator.
-			if ((object)other == null)
+			if (other == null)
 			{
 				return false;
 			}
@@ -765,7 +765,7 @@ namespace GalriVo.Geometry.Curves
 			{
 				return false;
 			}
-			return base.Equals((Curve)other);
+			return base.Equals(other);
 		}
 
 		/// <summary>

@@ -106,7 +106,7 @@ namespace GalriVo.Geometry.Curves
         /// Initializes a new instance of the <see cref="TrigonometricCurve"/> class.
         /// </summary>
         protected TrigonometricCurve(TrigonometricCurve inTrigonometricCurve)
-            : this(inTrigonometricCurve, (CopyingInfos)null)
+            : this(inTrigonometricCurve, null)
         {
         }
         /// <summary>

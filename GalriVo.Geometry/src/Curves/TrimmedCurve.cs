@@ -362,7 +362,7 @@ namespace GalriVo.Geometry.Curves
         /// Initializes a new instance of the <see cref="TrimmedCurve"/> class from another.
         /// </summary>
         /// <param name="inTrimmedCurve">The trimmedCurve.</param>
-        public TrimmedCurve(TrimmedCurve inTrimmedCurve) : this(inTrimmedCurve, (CopyingInfos)null)
+        public TrimmedCurve(TrimmedCurve inTrimmedCurve) : this(inTrimmedCurve, null)
         {
         }
 
@@ -398,7 +398,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         /// <param name="inTrimmedCurve">The in trimmedCurve.</param>
         /// <param name="inFrame">The in frame.</param>
-        private TrimmedCurve(TrimmedCurve inTrimmedCurve, Frame inFrame) : base(inTrimmedCurve, (CopyingInfos)null)
+        private TrimmedCurve(TrimmedCurve inTrimmedCurve, Frame inFrame) : base(inTrimmedCurve, null)
         {
             // This copy requires Curve, Trim1 and Trim2 all to be set; a null one throws.
             curve = inTrimmedCurve.curve.CopyAbsolute(inFrame);

@@ -297,7 +297,7 @@ namespace GalriVo.Geometry.Documents
             // when its source list was null.
             if (!this.outputTextures.ListEquals(other.outputTextures))
                 return false;
-            if (!base.Equals((BaseDocument)other)) { return false; }
+            if (!base.Equals(other)) { return false; }
             return true;
         }
         #endregion

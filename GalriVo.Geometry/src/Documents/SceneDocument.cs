@@ -788,14 +788,14 @@ namespace GalriVo.Geometry.Documents
         /// </summary>
         public static void FixAssemblyPosition(IAssembly inAssembly)
         {
-            if (!((IPositionableSceneObject)inAssembly).Frame.CanSetPo) return;
+            if (!inAssembly.Frame.CanSetPo) return;
             PositioningOptions positioningOptions = ApplicationContext.Current.OptionsManager.GetOptions<PositioningOptions>();
             if (positioningOptions == null) return;
             if (!positioningOptions.FixPositionDuringImport) return;
-            Point? position = FixAssemblyPosition(inAssembly, ((IPositionableSceneObject)inAssembly).Frame.Fr, positioningOptions.InFrontOfYou, positioningOptions.InFrontOfYouPartMaxDimension, positioningOptions.InFrontOfYouDistance, positioningOptions.NeverInTheGround);
+            Point? position = FixAssemblyPosition(inAssembly, inAssembly.Frame.Fr, positioningOptions.InFrontOfYou, positioningOptions.InFrontOfYouPartMaxDimension, positioningOptions.InFrontOfYouDistance, positioningOptions.NeverInTheGround);
             if (position == null)
                 return;
-            ((IPositionableSceneObject)inAssembly).Frame.SetPo(position.Value);
+            inAssembly.Frame.SetPo(position.Value);
         }
 
         /// <summary>
@@ -809,7 +809,7 @@ namespace GalriVo.Geometry.Documents
         /// </summary>
         public static Point? FixAssemblyPosition(IAssembly inAssembly, Frame inFrame, bool inInFrontOfYou, double inInFrontOfYouPartMaxDimension, double inInFrontOfYouDistance, bool inNeverInTheGround)
         {
-            Range3D boundingBox = ((IPositionableSceneObject)inAssembly).GetAbsoluteBox();
+            Range3D boundingBox = inAssembly.GetAbsoluteBox();
             if (boundingBox.IsEmpty)
                 return null;
             bool modified = false;
@@ -1064,7 +1064,7 @@ namespace GalriVo.Geometry.Documents
                 }
                 foreach (var assembly in assemblies)
                 {
-                    ((IAssembliesAssembly)inPOI).AddAssembly(assembly, false);
+                    inPOI.AddAssembly(assembly, false);
                 }
             }
             else
@@ -1083,14 +1083,14 @@ namespace GalriVo.Geometry.Documents
                         if (assembly.Parent == null)
                         {
                             assembly.SetLayerRaw(inLayer);
-                            ((IAssembliesAssembly)inPOI).AddAssemblyRaw(assembly);
+                            inPOI.AddAssemblyRaw(assembly);
                         }
                     }
                 }
                 else
                 {
                     ShapesAssembly shapesAssembly = new ShapesAssembly();
-                    shapesAssembly.SetUserNameRaw(((IEditable)inPOI).UserName);
+                    shapesAssembly.SetUserNameRaw(inPOI.UserName);
                     shapesAssembly.SetLayerRaw(inLayer);
                     foreach (var shape in shapes)
                     {
@@ -1100,7 +1100,7 @@ namespace GalriVo.Geometry.Documents
                             shapesAssembly.AddShapeRaw(shape);
                         }
                     }
-                    ((IAssembliesAssembly)inPOI).AddAssemblyRaw(shapesAssembly);
+                    inPOI.AddAssemblyRaw(shapesAssembly);
                 }
                 foreach (var representation in representations)
                     representation.Unreference(false);
@@ -1114,7 +1114,7 @@ namespace GalriVo.Geometry.Documents
             inPOI.SetDocumentRecursivelyRaw(this);
             if (inFixAssemblyPosition)
             {
-                FixAssemblyPosition((IAssembly)inPOI);
+                FixAssemblyPosition(inPOI);
             }
             bool done = await scene.AddPOIAsync(inPOI, inRegister, inContext).ConfigureAwait(false);
             if (done)

@@ -182,7 +182,7 @@ namespace GalriVo.Geometry.Edges
 			{
 				// With no vertices, the whole range of the curve is copied, so reversing it never
 				// changes the shared curve.
-				baseEdgeCurve = (Curve)this.curve.MakeBasicCopy(this.curve.Range);
+				baseEdgeCurve = this.curve.MakeBasicCopy(this.curve.Range);
 				if (this.isReversed)
 				{
 					baseEdgeCurve.ReverseOrientationRaw();

@@ -167,7 +167,7 @@ namespace GalriVo.Geometry.Edges
 			// own curve object is cached and returned.
 			if (this.IsReversed)
 			{
-				baseEdgeCurve = (Curve)baseEdgeCurve.MakeBasicCopy(baseEdgeCurve.Range);
+				baseEdgeCurve = baseEdgeCurve.MakeBasicCopy(baseEdgeCurve.Range);
 				// This uses ReverseDirectionRaw, whereas CurveEdge uses ReverseOrientationRaw. The
 				// two calls are not interchangeable.
 				baseEdgeCurve.ReverseDirectionRaw();

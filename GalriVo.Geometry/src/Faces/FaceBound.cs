@@ -325,7 +325,7 @@ namespace GalriVo.Geometry.Faces
             if (this.bound != other.bound) { return false; }
             if (this.boundType != other.boundType) { return false; }
             if (this.isReversed != other.isReversed) { return false; }
-            return (base.Equals((Referenceable)other));
+            return (base.Equals(other));
         }
         /// <inheritdoc/>
         public override bool Equalise(object inOther)

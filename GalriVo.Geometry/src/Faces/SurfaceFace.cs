@@ -269,7 +269,7 @@ namespace GalriVo.Geometry.Faces
             if (this.surface != other.surface) { return false; }
             if (this.isReversed != other.isReversed) { return false; }
             if (this.isAdvanced != other.isAdvanced) { return false; }
-            return (base.Equals((Face)other));
+            return (base.Equals(other));
         }
         /// <inheritdoc/>
         public override bool Equalise(object inOther)

@@ -129,7 +129,7 @@ namespace GalriVo.Geometry.Logos
             // infinite scale.
             ratio.X = 1.0f / (float)size.X;
             ratio.Y = 1.0f / (float)size.Y;
-            outScale = new VectorF2D((float)ratio.X, (float)ratio.Y);
+            outScale = new VectorF2D(ratio.X, ratio.Y);
 
             bool faceIsReversed = FaceIsReversed;
             double xOffset = 0;
@@ -693,7 +693,7 @@ namespace GalriVo.Geometry.Logos
             if (faceReferences != null)
             {
                 foreach (IFaceProviderReference reference in faceReferences)
-                    foreach (IEditable item in ((IReference)reference).ReferencedItems)
+                    foreach (IEditable item in reference.ReferencedItems)
                         yield return item;
             }
         }
@@ -705,7 +705,7 @@ namespace GalriVo.Geometry.Logos
             if (faceReferences != null)
             {
                 foreach (IAssemblyReference reference in faceReferences)
-                    foreach (IEditable item in ((IReference)reference).ReferencedItems)
+                    foreach (IEditable item in reference.ReferencedItems)
                         yield return new ByReference(item, "FaceReferences", FaceReferencesPM);
             }
         }
@@ -820,7 +820,7 @@ namespace GalriVo.Geometry.Logos
             {
                 IMaterial material = shape.Material;
                 if (material != null)
-                    ((IExternalPathProvider)material).GetExternalFiles(ioExternalFiles);
+                    material.GetExternalFiles(ioExternalFiles);
             }
         }
 
@@ -834,7 +834,7 @@ namespace GalriVo.Geometry.Logos
             {
                 IMaterial material = shape.Material;
                 if (material != null)
-                    ((IExternalPathProvider)material).UpdateRelativeLink(inRootFolderBefore, inRootFolderAfter, inManageUndoRedo);
+                    material.UpdateRelativeLink(inRootFolderBefore, inRootFolderAfter, inManageUndoRedo);
             }
         }
 

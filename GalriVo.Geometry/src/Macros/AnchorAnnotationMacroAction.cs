@@ -74,7 +74,7 @@ namespace GalriVo.Geometry.Macros
         {
             // Only an identifier of the anchor is kept so the action can be stored and resolved
             // again; an annotation without an anchor gives null.
-            anchorPointIdentifier = inAnnotation.Anchor != null ? ((IReference)inAnnotation.Anchor).CreateIdentifier() : null;
+            anchorPointIdentifier = inAnnotation.Anchor != null ? inAnnotation.Anchor.CreateIdentifier() : null;
             anchorPointType = inAnnotation.AnchorPointType;
         }
 

@@ -49,7 +49,7 @@ namespace GalriVo.Geometry.Macros
         {
             // Clones the frame step so the copy and the source never share one frame step
             // instance.
-            frameMacroAction = inChangePositioningFrameMacroAction.frameMacroAction != null ? (PositioningFrameMacroAction)((GalriVo.Base.Types.ICloneable)inChangePositioningFrameMacroAction.frameMacroAction).Clone() : null;
+            frameMacroAction = inChangePositioningFrameMacroAction.frameMacroAction != null ? (PositioningFrameMacroAction)inChangePositioningFrameMacroAction.frameMacroAction.Clone() : null;
         }
         private ChangePositionableSceneObjectFrameMacroAction(IReader inReader) : base(inReader)
         {

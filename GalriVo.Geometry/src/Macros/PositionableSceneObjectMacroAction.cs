@@ -43,7 +43,7 @@ namespace GalriVo.Geometry.Macros
         {
             // The frame step is cloned rather than shared, so editing the copy's frame never
             // changes the source step's frame.
-            frameMacroAction = inPositionableSceneObjectMacroAction.frameMacroAction != null ? (PositioningFrameMacroAction)((GalriVo.Base.Types.ICloneable)inPositionableSceneObjectMacroAction.frameMacroAction).Clone() : null;
+            frameMacroAction = inPositionableSceneObjectMacroAction.frameMacroAction != null ? (PositioningFrameMacroAction)inPositionableSceneObjectMacroAction.frameMacroAction.Clone() : null;
         }
         protected PositionableSceneObjectMacroAction(IReader inReader) : base(inReader)
         {

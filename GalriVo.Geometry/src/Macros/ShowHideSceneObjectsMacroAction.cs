@@ -53,7 +53,7 @@ namespace GalriVo.Geometry.Macros
                 {
                     // A null entry in the list is stored as Guid.Empty, so the array length always
                     // equals the list count.
-                    sceneObjectToHideIdentifiers[i] = ((Scenes.ISceneObject)inShowHideSceneObjectsCommandParameter.SceneObjectsToHide[i])?.Identifier ?? Guid.Empty;
+                    sceneObjectToHideIdentifiers[i] = inShowHideSceneObjectsCommandParameter.SceneObjectsToHide[i]?.Identifier ?? Guid.Empty;
                 }
             }
 
@@ -66,7 +66,7 @@ namespace GalriVo.Geometry.Macros
                 {
                     // Same rule as for hidden objects: null entries become Guid.Empty and keep
                     // their place.
-                    sceneObjectToShowIdentifiers[i] = ((Scenes.ISceneObject)inShowHideSceneObjectsCommandParameter.SceneObjectsToShow[i])?.Identifier ?? Guid.Empty;
+                    sceneObjectToShowIdentifiers[i] = inShowHideSceneObjectsCommandParameter.SceneObjectsToShow[i]?.Identifier ?? Guid.Empty;
                 }
             }
         }

@@ -651,7 +651,7 @@ namespace GalriVo.Geometry.Materials
         /// </summary>
         public bool Equals(Material other)
         {
-            if ((object)other == null)
+            if (other == null)
                 return false;
 
             if (!Object.Equals(this.color, other.color))

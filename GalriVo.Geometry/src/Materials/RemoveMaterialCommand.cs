@@ -148,7 +148,7 @@ namespace GalriVo.Geometry.Materials
 
             // Start the operation at this stage.
             // We need to replace the material on all its back references.
-            IUndoRedoManager lUndoRedoManager = ((IUndoable)inScene).UndoRedoManager;
+            IUndoRedoManager lUndoRedoManager = inScene.UndoRedoManager;
             // Only the caller that opened the list action closes it, so nested grouping is left
             // alone.
             bool lManageUndoRedoOwned = false;
@@ -156,7 +156,7 @@ namespace GalriVo.Geometry.Materials
             try
             {
                 // lPushAction is computed but not used below.
-                bool lPushAction = ((IUndoable)inScene).UndoRedoRecording && lUndoRedoManager != null && lUndoRedoManager.CanPushAction();
+                bool lPushAction = inScene.UndoRedoRecording && lUndoRedoManager != null && lUndoRedoManager.CanPushAction();
 
                 // We manage undo redo.
                 if (inManageUndoRedo)

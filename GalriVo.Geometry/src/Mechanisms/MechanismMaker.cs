@@ -260,13 +260,13 @@ namespace GalriVo.Geometry.Mechanisms
                     {
                         // To avoid incremental rounding errors, we work with the absolute frame,
                         // we do not build it.
-                        vBody = new Body(mechanism, ((IPositioningFrameProvider)vConstrainable).AbsoluteDisplayPositioningFrame);
+                        vBody = new Body(mechanism, vConstrainable.AbsoluteDisplayPositioningFrame);
                     }
                     else
                     {
                         // While a group is being dragged, every other group is fixed so only the
                         // dragged group can move.
-                        vBody = new Body(mechanism, ((IPositioningFrameProvider)vConstrainable).AbsoluteDisplayPositioningFrame);
+                        vBody = new Body(mechanism, vConstrainable.AbsoluteDisplayPositioningFrame);
                         if (rigidGroupIx != -1)
                             vBody.IsFixed = true;
                     }
@@ -426,7 +426,7 @@ namespace GalriVo.Geometry.Mechanisms
             if (constrainable != null)
             {
                 rigidGroups.Add(constrainable);
-                constrainableAbsoluteFrame = ((IPositioningFrameProvider)((ISceneObject)constrainable).Parent).AbsoluteDisplayPositioningFrame;
+                constrainableAbsoluteFrame = constrainable.Parent.AbsoluteDisplayPositioningFrame;
             }
         }
 

@@ -607,7 +607,7 @@ namespace GalriVo.Geometry.Meshes
 
       // One bucket per inPositionsMax positions plus one, as a capacity hint only; e.g. 2500
       // positions with a max of 1000 gives 3 buckets to start, and more are added as needed.
-      var lTrianglesValuesList = new List<List<int>>((int)(((double)positions.Count / ((double)inPositionsMax))) + 1);
+      var lTrianglesValuesList = new List<List<int>>((int)((positions.Count / ((double)inPositionsMax))) + 1);
       var lTriangleIndices = new List<int>(inPositionsMax * 3);
       lTrianglesValuesList.Add(lTriangleIndices);
       HashSet<int> lChecked = new HashSet<int>();

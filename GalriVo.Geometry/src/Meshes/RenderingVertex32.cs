@@ -117,8 +117,8 @@ namespace GalriVo.Geometry.Meshes
             P = (float)inNormal.X;
             Q = (float)inNormal.Y;
             R = (float)inNormal.Z;
-            U = (float)0;
-            V = (float)0;
+            U = 0;
+            V = 0;
         }
 
         public RenderingVertex32(Point inPosition, Vector inNormal, Point2D inTextureCoordinates)
@@ -151,11 +151,11 @@ namespace GalriVo.Geometry.Meshes
             hash = unchecked(hash * 9176 + (X * 1000f).GetFastHashCode());
             hash = unchecked(hash * 9176 + (Y * 1000f).GetFastHashCode());
             hash = unchecked(hash * 9176 + (Z * 1000f).GetFastHashCode());
-            hash = unchecked(hash * 9176 + ((float)(P)).GetFastHashCode());
-            hash = unchecked(hash * 9176 + ((float)(Q)).GetFastHashCode());
-            hash = unchecked(hash * 9176 + ((float)(R)).GetFastHashCode());
-            hash = unchecked(hash * 9176 + ((float)(U)).GetFastHashCode());
-            hash = unchecked(hash * 9176 + ((float)(V)).GetFastHashCode());
+            hash = unchecked(hash * 9176 + P.GetFastHashCode());
+            hash = unchecked(hash * 9176 + Q.GetFastHashCode());
+            hash = unchecked(hash * 9176 + R.GetFastHashCode());
+            hash = unchecked(hash * 9176 + U.GetFastHashCode());
+            hash = unchecked(hash * 9176 + V.GetFastHashCode());
 
             return hash;
         }

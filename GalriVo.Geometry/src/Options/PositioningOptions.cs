@@ -231,7 +231,7 @@ namespace GalriVo.Geometry.Options
         /// </summary>
         public bool Equals(PositioningOptions other)
         {
-            if ((object)other == null)
+            if (other == null)
             {
                 return false;
             }

@@ -341,7 +341,7 @@ namespace GalriVo.Geometry.Options
 
         public bool Equals(VisualizationOptions other)
         {
-            if ((object)other == null)
+            if (other == null)
             {
                 return false;
             }

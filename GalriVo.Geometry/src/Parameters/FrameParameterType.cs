@@ -20,7 +20,7 @@ namespace GalriVo.Geometry.Parameters
 
         public override bool Equals(object obj)
         {
-            return base.Equals((object)(obj as FrameParameterType));
+            return base.Equals(obj as FrameParameterType);
         }
 
         public override int GetHashCode()

@@ -19,7 +19,7 @@ namespace GalriVo.Geometry.Parameters
 
         public override bool Equals(object obj)
         {
-            return base.Equals((object)(obj as Range1DParameterType));
+            return base.Equals(obj as Range1DParameterType);
         }
 
         public override int GetHashCode()

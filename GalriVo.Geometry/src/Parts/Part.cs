@@ -368,7 +368,7 @@ namespace GalriVo.Geometry.Parts
             // Any shape slot that holds inOld is swapped for inNew, and the whole list is set
             // through SetShapeList.
             modified |= inInfos.Replace<IShape>(this,
-                shapeList, (IEditable)inOld, (IEditable)inNew,
+                shapeList, inOld, inNew,
                 (v, b) => SetShapeList(v, b));
 
             // A plain | is used so the base replacement always runs even when the list has already

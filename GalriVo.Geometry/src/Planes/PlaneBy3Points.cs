@@ -77,9 +77,9 @@ namespace GalriVo.Geometry.Planes
 			// its new owner.
 			if (inInfos != null)
 			{
-				firstPoint = inPlaneBy3Points.firstPoint != null ? (IPointProviderReference) ((ICopyable) inPlaneBy3Points.firstPoint).Copy(inInfos) : null;
-				secondPoint = inPlaneBy3Points.secondPoint != null ? (IPointProviderReference) ((ICopyable) inPlaneBy3Points.secondPoint).Copy(inInfos) : null;
-				thirdPoint = inPlaneBy3Points.thirdPoint != null ? (IPointProviderReference) ((ICopyable) inPlaneBy3Points.thirdPoint).Copy(inInfos) : null;
+				firstPoint = inPlaneBy3Points.firstPoint != null ? (IPointProviderReference)inPlaneBy3Points.firstPoint.Copy(inInfos) : null;
+				secondPoint = inPlaneBy3Points.secondPoint != null ? (IPointProviderReference)inPlaneBy3Points.secondPoint.Copy(inInfos) : null;
+				thirdPoint = inPlaneBy3Points.thirdPoint != null ? (IPointProviderReference)inPlaneBy3Points.thirdPoint.Copy(inInfos) : null;
 			}
 			else
 			{

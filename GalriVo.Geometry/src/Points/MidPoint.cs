@@ -195,8 +195,8 @@ namespace GalriVo.Geometry.Points
             {
                 // This cast assumes every IPointProviderReference also implements ICopyable.
                 // Otherwise the copy throws InvalidCastException.
-                firstPoint = inMidPoint.firstPoint != null ? (IPointProviderReference)((ICopyable)inMidPoint.firstPoint).Copy(inInfos) : null;
-                secondPoint = inMidPoint.secondPoint != null ? (IPointProviderReference)((ICopyable)inMidPoint.secondPoint).Copy(inInfos) : null;
+                firstPoint = inMidPoint.firstPoint != null ? (IPointProviderReference)inMidPoint.firstPoint.Copy(inInfos) : null;
+                secondPoint = inMidPoint.secondPoint != null ? (IPointProviderReference)inMidPoint.secondPoint.Copy(inInfos) : null;
             }
             else
             {
@@ -410,7 +410,7 @@ namespace GalriVo.Geometry.Points
             if (secondPointType != other.secondPointType)
                 return false;
 
-            return base.Equals((SceneObject)other);
+            return base.Equals(other);
         }
 
         #endregion

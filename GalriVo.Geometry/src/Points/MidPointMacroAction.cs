@@ -221,7 +221,7 @@ namespace GalriVo.Geometry.Points
             if (secondPointType != other.secondPointType)
                 return false;
 
-            return base.Equals((SceneObjectMacroAction<IPointReferenceable>)other);
+            return base.Equals(other);
         }
 
         #endregion

@@ -177,13 +177,13 @@ namespace GalriVo.Geometry.Points
             // reference objects with the source.
             if (inInfos != null)
             {
-                originalPoint = inOffsetPoint.originalPoint != null ? (IPointProviderReference)((ICopyable)inOffsetPoint.originalPoint).Copy(inInfos) : null;
-                offsetDirection = inOffsetPoint.offsetDirection != null ? (IDirectionProviderReference)((ICopyable)inOffsetPoint.offsetDirection).Copy(inInfos) : null;
+                originalPoint = inOffsetPoint.originalPoint != null ? (IPointProviderReference)inOffsetPoint.originalPoint.Copy(inInfos) : null;
+                offsetDirection = inOffsetPoint.offsetDirection != null ? (IDirectionProviderReference)inOffsetPoint.offsetDirection.Copy(inInfos) : null;
             }
             else
             {
-                originalPoint = inOffsetPoint.originalPoint != null ? (IPointProviderReference)((IInEditable)inOffsetPoint.originalPoint).Clone(this) : null;
-                offsetDirection = inOffsetPoint.offsetDirection != null ? (IDirectionProviderReference)((IInEditable)inOffsetPoint.offsetDirection).Clone(this) : null;
+                originalPoint = inOffsetPoint.originalPoint != null ? (IPointProviderReference)inOffsetPoint.originalPoint.Clone(this) : null;
+                offsetDirection = inOffsetPoint.offsetDirection != null ? (IDirectionProviderReference)inOffsetPoint.offsetDirection.Clone(this) : null;
             }
 
             originalPointType = inOffsetPoint.originalPointType;

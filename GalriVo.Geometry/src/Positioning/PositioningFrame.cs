@@ -645,7 +645,7 @@ namespace GalriVo.Geometry.Positioning
 
         public Boolean Equals(PositioningFrame other)
         {
-            if ((Object)other == (Object)null)
+            if (other == null)
                 return false;
 
             if (!originalFrame.Equals(other.originalFrame))

@@ -358,7 +358,7 @@ namespace GalriVo.Geometry.ReflectionProbes
         public bool Equals(ReflectionProbe? other)
         {
             // The cast to object keeps any user-defined == operator out of the null test.
-            if ((object?)other == null) return false;
+            if (other == null) return false;
             // Intensity uses a tolerance, while the other fields must match exactly.
             if (!intensity.EqualsWithTol(other.intensity)) return false;
             if (!probeBox.Equals(other.probeBox)) return false;

@@ -304,7 +304,7 @@ namespace GalriVo.Geometry.Scenes
         public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)
         {
             // A non-short-circuit OR, so the base replacement always runs as well.
-            bool replaced = inInfos.Replace((IReplaceable)this, target, inOld, inNew, (v, b) => SetTarget(v, b));
+            bool replaced = inInfos.Replace(this, target, inOld, inNew, (v, b) => SetTarget(v, b));
             return replaced | base.ReplaceReference(inOld, inNew, inInfos);
         }
 

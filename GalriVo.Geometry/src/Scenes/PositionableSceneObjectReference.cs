@@ -183,7 +183,7 @@ namespace GalriVo.Geometry.Scenes
         }
         public bool Equals(PositionableSceneObjectReference other)
         {
-            if ((object)other == null) { return false; }
+            if (other == null) { return false; }
             // Checked before the base comparison so a flag difference returns false without
             // comparing targets.
             if (isReversed != other.isReversed) { return false; }

@@ -143,8 +143,8 @@ namespace GalriVo.Geometry.Scenes
             // nesting paths is collected only once.
             HashSet<IAssembly> lAssemblies = new HashSet<IAssembly>(new SceneObjectReferenceEqualityComparer<IAssembly>());
             HashSet<IShape> lShapes = new HashSet<IShape>(new SceneObjectReferenceEqualityComparer<IShape>());
-            ((IShapesContainer)inAssembly).GetRecursively(lAssemblies, lShapes);
-            ((ISceneObject)inAssembly).SetParent(this, lManageHistory);
+            inAssembly.GetRecursively(lAssemblies, lShapes);
+            inAssembly.SetParent(this, lManageHistory);
 
             // Only the assembly set is written under the cache write lock. The shape, material and
             // texture sets below are changed outside it.
@@ -306,8 +306,8 @@ namespace GalriVo.Geometry.Scenes
             }
             HashSet<IAssembly> lAssemblies = new HashSet<IAssembly>(new SceneObjectReferenceEqualityComparer<IAssembly>());
             HashSet<IShape> lShapes = new HashSet<IShape>(new SceneObjectReferenceEqualityComparer<IShape>());
-            ((IShapesContainer)inAssembly).GetRecursively(lAssemblies, lShapes);
-            ((ISceneObject)inAssembly).SetParent(this, lManageHistory);
+            inAssembly.GetRecursively(lAssemblies, lShapes);
+            inAssembly.SetParent(this, lManageHistory);
 
             cacheLock.EnterWriteLock();
             try
@@ -446,7 +446,7 @@ namespace GalriVo.Geometry.Scenes
 
             HashSet<IAssembly> lAssemblies = new HashSet<IAssembly>(new SceneObjectReferenceEqualityComparer<IAssembly>());
             HashSet<IShape> lShapes = new HashSet<IShape>(new SceneObjectReferenceEqualityComparer<IShape>());
-            ((IShapesContainer)inAssembly).GetRecursively(lAssemblies, lShapes);
+            inAssembly.GetRecursively(lAssemblies, lShapes);
 
             if (lManageHistory)
             {

@@ -181,7 +181,7 @@ namespace GalriVo.Geometry.Scenes
                 // keep waiting for that member separately.
                 if (inSceneObject is ManifoldSolidBrep msb)
                 {
-                    sceneObjects.Remove((ISceneObject)msb.Outer);
+                    sceneObjects.Remove(msb.Outer);
                 }
 
                 // With three watched objects, the first two calls return false and the third runs

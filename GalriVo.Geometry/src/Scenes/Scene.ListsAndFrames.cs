@@ -81,7 +81,7 @@ namespace GalriVo.Geometry.Scenes
         /// </summary>
         public void SetLogoList(HashSet<ILogo> inValue, bool inManageUndoRedo)
         {
-            SetByReferences(logoList, inValue, v => { logoList = (HashSet<ILogo>)v; OnPropertyChanged(nameof(LogoList), PropertyModifications.Value); }, nameof(LogoList), PropertyModifications.Value, inManageUndoRedo);
+            SetByReferences(logoList, inValue, v => { logoList = v; OnPropertyChanged(nameof(LogoList), PropertyModifications.Value); }, nameof(LogoList), PropertyModifications.Value, inManageUndoRedo);
         }
         /// <summary>
         /// Back references are reconciled against the old set before the field is overwritten.
@@ -117,7 +117,7 @@ namespace GalriVo.Geometry.Scenes
         {
             // Texture changes are reported as PropertyModifications.Texture rather than Value, so
             // listeners can react to texture edits specifically.
-            SetByReferences(textureList, inValue, v => { textureList = (HashSet<ITexture>)v; OnPropertyChanged(nameof(TextureList), PropertyModifications.Texture); }, nameof(TextureList), PropertyModifications.Texture, inManageUndoRedo);
+            SetByReferences(textureList, inValue, v => { textureList = v; OnPropertyChanged(nameof(TextureList), PropertyModifications.Texture); }, nameof(TextureList), PropertyModifications.Texture, inManageUndoRedo);
         }
         /// <summary>
         /// The old set is passed to ModifyBackReferencesRaw before assignment, so its members can
@@ -147,7 +147,7 @@ namespace GalriVo.Geometry.Scenes
         public HashSet<ISpatialMappingResult> SpatialMappingResultList { get => spatialMappingResultList; set => SetSpatialMappingResultList(value, inManageUndoRedo: true); }
         public void SetSpatialMappingResultList(HashSet<ISpatialMappingResult> inValue, bool inManageUndoRedo)
         {
-            SetByReferences(spatialMappingResultList, inValue, v => { spatialMappingResultList = (HashSet<ISpatialMappingResult>)v; OnPropertyChanged(nameof(SpatialMappingResultList), PropertyModifications.Value); }, nameof(SpatialMappingResultList), PropertyModifications.Value, inManageUndoRedo);
+            SetByReferences(spatialMappingResultList, inValue, v => { spatialMappingResultList = v; OnPropertyChanged(nameof(SpatialMappingResultList), PropertyModifications.Value); }, nameof(SpatialMappingResultList), PropertyModifications.Value, inManageUndoRedo);
         }
         public void SetSpatialMappingResultListRaw(HashSet<ISpatialMappingResult> inValue) { this.ModifyBackReferencesRaw(spatialMappingResultList, inValue, nameof(SpatialMappingResultList), PropertyModifications.Value); spatialMappingResultList = inValue; }
 
@@ -175,7 +175,7 @@ namespace GalriVo.Geometry.Scenes
         {
             // A single reference uses SetByReference, the counterpart of SetByReferences for sets.
             // A null value removes the anchor.
-            SetByReference(anchor, inValue, v => { anchor = (WorldAnchor)v; OnPropertyChanged(nameof(Anchor), PropertyModifications.Value); }, nameof(Anchor), PropertyModifications.Value, inManageUndoRedo);
+            SetByReference(anchor, inValue, v => { anchor = v; OnPropertyChanged(nameof(Anchor), PropertyModifications.Value); }, nameof(Anchor), PropertyModifications.Value, inManageUndoRedo);
         }
         /// <summary>
         /// Back references are moved from the old anchor to the new one before the field changes.
@@ -205,7 +205,7 @@ namespace GalriVo.Geometry.Scenes
         public HashSet<IPOI> POIList { get => poiList; set => SetPOIList(value, inManageUndoRedo: true); }
         public void SetPOIList(HashSet<IPOI> inValue, bool inManageUndoRedo)
         {
-            SetByReferences(poiList, inValue, v => { poiList = (HashSet<IPOI>)v; OnPropertyChanged(nameof(POIList), PropertyModifications.Value); }, nameof(POIList), PropertyModifications.Value, inManageUndoRedo);
+            SetByReferences(poiList, inValue, v => { poiList = v; OnPropertyChanged(nameof(POIList), PropertyModifications.Value); }, nameof(POIList), PropertyModifications.Value, inManageUndoRedo);
         }
         public void SetPOIListRaw(HashSet<IPOI> inValue) { this.ModifyBackReferencesRaw(poiList, inValue, nameof(POIList), PropertyModifications.Value); poiList = inValue; }
 
@@ -231,7 +231,7 @@ namespace GalriVo.Geometry.Scenes
         public HashSet<IArEnvironment> ArEnvironmentList { get => arEnvironmentList; set => SetArEnvironmentList(value, inManageUndoRedo: true); }
         public void SetArEnvironmentList(HashSet<IArEnvironment> inValue, bool inManageUndoRedo)
         {
-            SetByReferences(arEnvironmentList, inValue, v => { arEnvironmentList = (HashSet<IArEnvironment>)v; OnPropertyChanged(nameof(ArEnvironmentList), PropertyModifications.Value); }, nameof(ArEnvironmentList), PropertyModifications.Value, inManageUndoRedo);
+            SetByReferences(arEnvironmentList, inValue, v => { arEnvironmentList = v; OnPropertyChanged(nameof(ArEnvironmentList), PropertyModifications.Value); }, nameof(ArEnvironmentList), PropertyModifications.Value, inManageUndoRedo);
         }
         /// <summary>
         /// Reconciles the AR environment back references before assigning. This overload is chosen
@@ -289,7 +289,7 @@ namespace GalriVo.Geometry.Scenes
         {
             // Frames are values, not scene objects, so they go through SetNullableFrame and have
             // no back references. Changes are reported as PropertyModifications.Frame.
-            SetNullableFrame(mainCameraFrame, inValue, v => { mainCameraFrame = (Frame?)v; OnPropertyChanged(nameof(MainCameraFrame), PropertyModifications.Frame); }, nameof(MainCameraFrame), inManageUndoRedo);
+            SetNullableFrame(mainCameraFrame, inValue, v => { mainCameraFrame = v; OnPropertyChanged(nameof(MainCameraFrame), PropertyModifications.Frame); }, nameof(MainCameraFrame), inManageUndoRedo);
         }
         /// <summary>
         /// Assigns the frame only. No undo step is recorded and no notification is raised.
@@ -330,7 +330,7 @@ namespace GalriVo.Geometry.Scenes
         public void SetWorkspaceFrame(Frame? inValue, bool inManageUndoRedo)
         {
             // Workspace frame changes share the Frame modification kind with the camera frame.
-            SetNullableFrame(workspaceFrame, inValue, v => { workspaceFrame = (Frame?)v; OnPropertyChanged(nameof(WorkspaceFrame), PropertyModifications.Frame); }, nameof(WorkspaceFrame), inManageUndoRedo);
+            SetNullableFrame(workspaceFrame, inValue, v => { workspaceFrame = v; OnPropertyChanged(nameof(WorkspaceFrame), PropertyModifications.Frame); }, nameof(WorkspaceFrame), inManageUndoRedo);
         }
         /// <summary>
         /// Assigns the frame only. No undo step is recorded and no notification is raised.

@@ -48,7 +48,7 @@ namespace GalriVo.Geometry.Scenes
     /// </summary>
     public partial class Scene
     {
-        public Scene(Scene inScene) : this(inScene, (CopyingInfos)null)
+        public Scene(Scene inScene) : this(inScene, null)
         {
         }
 
@@ -82,8 +82,8 @@ namespace GalriVo.Geometry.Scenes
                 anchor = inScene.anchor != null ? inInfos.Copy<WorldAnchor>(inScene.anchor) : null;
                 // The camera and workspace frames are copied in both branches. A missing frame
                 // stays null.
-                mainCameraFrame = inScene.mainCameraFrame.HasValue ? new Frame(inScene.mainCameraFrame.Value) : (Frame?)null;
-                workspaceFrame = inScene.workspaceFrame.HasValue ? new Frame(inScene.workspaceFrame.Value) : (Frame?)null;
+                mainCameraFrame = inScene.mainCameraFrame.HasValue ? new Frame(inScene.mainCameraFrame.Value) : null;
+                workspaceFrame = inScene.workspaceFrame.HasValue ? new Frame(inScene.workspaceFrame.Value) : null;
                 return;
             }
 
@@ -115,8 +115,8 @@ namespace GalriVo.Geometry.Scenes
             frameList = inScene.frameList != null ? new HashSet<IFrameReferenceable>(inScene.frameList, new SceneObjectReferenceEqualityComparer<IFrameReferenceable>()) : null;
             // The anchor is still copied here even though the object sets are shared.
             anchor = inScene.anchor != null ? new WorldAnchor(inScene.anchor) : null;
-            mainCameraFrame = inScene.mainCameraFrame.HasValue ? new Frame(inScene.mainCameraFrame.Value) : (Frame?)null;
-            workspaceFrame = inScene.workspaceFrame.HasValue ? new Frame(inScene.workspaceFrame.Value) : (Frame?)null;
+            mainCameraFrame = inScene.mainCameraFrame.HasValue ? new Frame(inScene.mainCameraFrame.Value) : null;
+            workspaceFrame = inScene.workspaceFrame.HasValue ? new Frame(inScene.workspaceFrame.Value) : null;
         }
 
         public async Task<bool> UnionWith(IScene inScene, bool inRegister, HandleContext inContext, bool inFixAssemblyPosition)

@@ -190,7 +190,7 @@ namespace GalriVo.Geometry.Scenes
             // was read from the file or just created.
             if (inReader.FileVersion.IsBefore(1, 0, 52))
             {
-                ((Editable)anchor).SetUserNameRaw(null);
+                anchor.SetUserNameRaw(null);
                 anchor.SetIsVisibleRaw(false);
             }
 

@@ -404,7 +404,7 @@ namespace GalriVo.Geometry.Scenes
             SetPOIList(null, inManageUndoRedo);
             SetArEnvironmentList(null, inManageUndoRedo);
             // The cast selects the WorldAnchor overload of SetAnchor for the null argument.
-            SetAnchor((WorldAnchor)null, inManageUndoRedo);
+            SetAnchor(null, inManageUndoRedo);
             SetAnnotationList(null, inManageUndoRedo);
             SetGatheringPlaceList(null, inManageUndoRedo);
             SetLogoList(null, inManageUndoRedo);
@@ -494,7 +494,7 @@ namespace GalriVo.Geometry.Scenes
             {
                 // Occurrences are skipped, and so are shapes whose handle is not an IHandleTo, for
                 // example shapes that are not registered.
-                if (!shape.IsOccurrence && ((ISceneObject)shape).Handle is IHandleTo handle)
+                if (!shape.IsOccurrence && shape.Handle is IHandleTo handle)
                 {
                     // Clearing happens before the update, so a deferred update still works from a
                     // cleared rendering.

@@ -1253,7 +1253,7 @@ namespace GalriVo.Geometry.Scenes {
         {
             // True only when every bit of inToCheck is set; a combined mask with one bit missing
             // gives false, and checking None always gives true.
-            return ((SceneObjectAttributes)(inSceneObjectAttributes & inToCheck) == inToCheck);
+            return ((inSceneObjectAttributes & inToCheck) == inToCheck);
         }
     }
 }

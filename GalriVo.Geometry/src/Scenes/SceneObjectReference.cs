@@ -56,7 +56,7 @@ namespace GalriVo.Geometry.Scenes
         /// </summary>
         public bool Equals(SceneObjectReference other)
         {
-            if ((object)other == null) { return false; }
+            if (other == null) { return false; }
             return base.Equals(other);
         }
         /// <summary>

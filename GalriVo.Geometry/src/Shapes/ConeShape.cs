@@ -228,7 +228,7 @@ namespace GalriVo.Geometry.Shapes
 		public bool Equals(ConeShape other)
 		{
 			if (other == null) return false;
-			return base.Equals(other as ExactShape);
+			return base.Equals(other);
 		}
 
 		#endregion IEquatable

@@ -228,7 +228,7 @@ namespace GalriVo.Geometry.Shapes
 				// instead, so a frame can still be found for a face without one.
 				if (HasFrame(ProvidedFrameType.Unknown))
 				{
-					outReference = new ShapeReference((IShape)inOwner);
+					outReference = new ShapeReference(inOwner);
 					return true;
 				}
 			}
@@ -484,7 +484,7 @@ namespace GalriVo.Geometry.Shapes
 		{
 			// Swaps the face list through SetItems when it is the old reference. The base class is
 			// still always asked to replace its own references.
-			bool aResult = inInfos.Replace(this, items, (IEditable)inOld, (IEditable)inNew, (v, b) => SetItems(v, b));
+			bool aResult = inInfos.Replace(this, items, inOld, inNew, (v, b) => SetItems(v, b));
 
 			return aResult | base.ReplaceReference(inOld, inNew, inInfos);
 		}

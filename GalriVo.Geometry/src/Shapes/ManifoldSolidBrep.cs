@@ -384,8 +384,8 @@ namespace GalriVo.Geometry.Shapes
         public override ISelection3D GenerateDefaultSelection()
         {
             return new ShapeSelection3D(
-                (IShape)this,
-                new ShapeReference((IShape)this));
+                this,
+                new ShapeReference(this));
         }
 
         #endregion

@@ -117,7 +117,7 @@ namespace GalriVo.Geometry.Shapes
       // The list is first created through the first callback, and the second callback fills its
       // slots by index as references resolve. They must stay in this order, because the index
       // setter needs the list to exist.
-      inReader.ReadByReferences<OrientedClosedShape>("VoidList", this, l => this.voidList = l, (i, r) => this.voidList[i] = (OrientedClosedShape)r, VoidListPM);
+      inReader.ReadByReferences<OrientedClosedShape>("VoidList", this, l => this.voidList = l, (i, r) => this.voidList[i] = r, VoidListPM);
     }
 
     public ManifoldSolidBrepWithVoids(ManifoldSolidBrepWithVoids inManifoldSolidBrepWithVoids)
@@ -375,7 +375,7 @@ namespace GalriVo.Geometry.Shapes
     {
       base.ReadRaw(inReader);
 
-      inReader.ReadByReferences<OrientedClosedShape>("VoidList", this, l => this.voidList = l, (i, r) => this.voidList[i] = (OrientedClosedShape)r, VoidListPM);
+      inReader.ReadByReferences<OrientedClosedShape>("VoidList", this, l => this.voidList = l, (i, r) => this.voidList[i] = r, VoidListPM);
     }
     #endregion
   }

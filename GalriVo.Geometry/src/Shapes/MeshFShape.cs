@@ -93,7 +93,7 @@ namespace GalriVo.Geometry.Shapes
 		private MeshFShape(IReader inReader)
 			: base(inReader)
 		{
-			inReader.ReadAddress<MeshF>("Mesh", this, r => { mesh = (MeshF)r; });
+			inReader.ReadAddress<MeshF>("Mesh", this, r => { mesh = r; });
 		}
 
 		public MeshFShape(MeshFShape inMeshFShape)
@@ -232,7 +232,7 @@ namespace GalriVo.Geometry.Shapes
 			if (other == null) return false;
 			// Equality requires the very same mesh instance, unlike IsSimilar.
 			if (mesh != other.mesh) return false;
-			return base.Equals(other as Shape);
+			return base.Equals(other);
 		}
 
 		#endregion IEquatable
@@ -332,7 +332,7 @@ namespace GalriVo.Geometry.Shapes
 		protected override void ReadRaw(IReader inReader)
 		{
 			base.ReadRaw(inReader);
-			inReader.ReadAddress<MeshF>("Mesh", this, r => { mesh = (MeshF)r; });
+			inReader.ReadAddress<MeshF>("Mesh", this, r => { mesh = r; });
 		}
 
 		#endregion Serializable

@@ -238,7 +238,7 @@ namespace GalriVo.Geometry.Shapes
       // unequal.
       if (this.shape != other.shape) return false;
       if (this.isReversed != other.isReversed) return false;
-      return base.Equals(other as ClosedShape);
+      return base.Equals(other);
     }
 
     public override bool Equalise(object inOther)

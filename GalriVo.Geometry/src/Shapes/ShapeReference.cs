@@ -271,7 +271,7 @@ namespace GalriVo.Geometry.Shapes
 			}
 			// The cast picks the base class's typed Equals overload, which avoids calling back
 			// into Equals(object) and recursing.
-			return base.Equals((BaseSceneObjectReference<IShape>)other);
+			return base.Equals(other);
 		}
 
 		/// <summary>

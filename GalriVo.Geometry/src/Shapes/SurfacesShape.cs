@@ -237,7 +237,7 @@ namespace GalriVo.Geometry.Shapes
 
 			// Only the first shape's frame is used. It must implement IRepresentationItem,
 			// otherwise the cast yields null and the call throws.
-			return (shapes[0] as IRepresentationItem).GetItemDefinedTransformationFrame();
+			return shapes[0].GetItemDefinedTransformationFrame();
 		}
 
 		#endregion
@@ -343,7 +343,7 @@ namespace GalriVo.Geometry.Shapes
 
 		public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)
 		{
-			bool aResult = inInfos.Replace<IShape>(this, shapes, (IEditable)inOld, (IEditable)inNew, (v, b) => SetShapes(v, b));
+			bool aResult = inInfos.Replace<IShape>(this, shapes, inOld, inNew, (v, b) => SetShapes(v, b));
 
 			return aResult | base.ReplaceReference(inOld, inNew, inInfos);
 		}

@@ -116,7 +116,7 @@ namespace GalriVo.Geometry.Shapes
     public override IShape CreateOccurrenceItem(FrameRef inFrame, string inUserName, int inId, int inNb)
     {
       ShapeOccurrence occurrence = new ShapeOccurrence();
-      ((Editable)occurrence).SetDocumentRaw(Document);
+            occurrence.SetDocumentRaw(Document);
       occurrence.SetIsGhostRaw(false);
 
       string userName = inUserName;
@@ -124,7 +124,7 @@ namespace GalriVo.Geometry.Shapes
       // unchanged.
       if (string.IsNullOrEmpty(userName))
         userName = inId != -1 ? UserName + string.Format(" ({0}/{1})", inId, inNb) : UserName;
-      ((Editable)occurrence).SetUserNameRaw(userName);
+            occurrence.SetUserNameRaw(userName);
 
       occurrence.SetColorRaw(Color);
       occurrence.SetMaterialRaw(Material);

@@ -164,7 +164,7 @@ namespace GalriVo.Geometry.SpatialMappingResult
             // parent applies OXYZ and then ends the loop.
             while (true)
             {
-                res = (parent == null ? GalriVo.Base.Geometry.Frame.OXYZ : ((IPositioningFrameProvider)parent).DisplayPositioningFrame).ToAbsolute(res);
+                res = (parent == null ? GalriVo.Base.Geometry.Frame.OXYZ : parent.DisplayPositioningFrame).ToAbsolute(res);
                 if (parent == null)
                     break;
                 parent = parent.Parent;

@@ -148,7 +148,7 @@ namespace GalriVo.Geometry.Surfaces
             }
             // Frames are compared by identity, so two equal frames held in different objects make
             // the surfaces unequal.
-            if ((object)this.frame != other.frame)  // references. Les autres membres font parties de referenceable
+            if (frame != other.frame)  // references. Les autres membres font parties de referenceable
             {
                 return false;
             }

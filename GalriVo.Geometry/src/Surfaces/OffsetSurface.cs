@@ -215,7 +215,7 @@ namespace GalriVo.Geometry.Surfaces
             // Fallback: move the basis point along its normal by the distance. A negative distance
             // moves against the normal.
             Point point = basisSurface.GetPoint(inU, inV);
-            Vector normal = (Vector)basisSurface.GetNormal(inU, inV);
+            Vector normal = basisSurface.GetNormal(inU, inV);
             return point + (normal * distance);
         }
         public override bool GetParameters(Point inPoint, out double outU, out double outV)

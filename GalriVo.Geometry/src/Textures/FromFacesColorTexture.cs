@@ -140,7 +140,7 @@ namespace GalriVo.Geometry.Textures
 			
 			// The casts assume the shape implements ISimilar; two null shapes are passed as they
 			// are to AreSimilar.
-			if(!Editable.AreSimilar((ISimilar)shape, (ISimilar)imgText.shape)) return false;
+			if(!Editable.AreSimilar(shape, imgText.shape)) return false;
 
 			return base.IsSimilar(imgText);
 		}

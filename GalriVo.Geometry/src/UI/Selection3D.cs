@@ -98,8 +98,8 @@ namespace GalriVo.Geometry.UI
 
 			// The casts assume Item and Reference implement ISimilar; AreSimilar then decides how
 			// two such values, or nulls, compare.
-			if(!Editable.AreSimilar((ISimilar)Item, (ISimilar)other.Item)) return false;
-			if(!Editable.AreSimilar((ISimilar)Reference, (ISimilar)other.Reference)) return false;
+			if(!Editable.AreSimilar(Item, other.Item)) return false;
+			if(!Editable.AreSimilar(Reference, other.Reference)) return false;
 
 			// Two selections of the same element in different colours are not similar, so both can
 			// be kept in a manager at once.

@@ -176,7 +176,7 @@ namespace GalriVo.Geometry.Algos.Fitting
       cylinder.height = tmax - tmin;
 
       // Only the origin, direction and radius go into the surface. The height does not.
-      outCylindricalSurface = new CylindricalSurface(false, (FrameRef)new BasicFrameRef(new Frame(cylinder.axis.Po, cylinder.axis.Vx)), cylinder.radius);
+      outCylindricalSurface = new CylindricalSurface(false, new BasicFrameRef(new Frame(cylinder.axis.Po, cylinder.axis.Vx)), cylinder.radius);
       return error;
     }
     #endregion
@@ -346,7 +346,7 @@ static double[,] MultiplyMatrix33(double[,] A, double[,] B)
     private void Preprocess(int numPoints, List<Point> points, out Point average)
     {
       mX = new List<Point>(numPoints);
-      double inum = (double)numPoints;
+      double inum = numPoints;
       average = Point.P0;
 
       for (int i = 0; i < numPoints; ++i)

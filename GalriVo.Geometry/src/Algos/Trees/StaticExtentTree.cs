@@ -178,13 +178,13 @@ namespace GalriVo.Geometry.Algos.Trees
             if (tmpExtent.XSpan > tmpExtent.YSpan)
             {
                 tmpComp = inSplitZ && tmpExtent.ZSpan > tmpExtent.XSpan
-                              ? (IComparer<Leaf>)zComp
+                              ? zComp
                               : xComp;
             }
             else
             {
                 tmpComp = inSplitZ && tmpExtent.ZSpan > tmpExtent.YSpan
-                              ? (IComparer<Leaf>)zComp
+                              ? zComp
                               : yComp;
             }
             int tmpMin = inMin;

@@ -786,7 +786,7 @@ namespace GalriVo.Geometry.Animations.Clips
 		/// </returns>
 		public bool Equals(Clip<TKeyFrame> other)
 		{
-			if ((object)other == null)
+			if (other == null)
 				return false;
 
 			// This compares the keyframe lists element by element, so the order of the frames

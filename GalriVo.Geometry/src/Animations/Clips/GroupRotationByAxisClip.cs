@@ -179,7 +179,7 @@ namespace GalriVo.Geometry.Animations.Clips
 			}
 			else
 			{
-				axisRef = inGroupRotationByAxisClip.axisRef != null ? (IAxisProviderReference)((ICopyable)inGroupRotationByAxisClip.axisRef).Copy(inInfos) : null;
+				axisRef = inGroupRotationByAxisClip.axisRef != null ? (IAxisProviderReference)inGroupRotationByAxisClip.axisRef.Copy(inInfos) : null;
 			}
 		}
 
@@ -450,7 +450,7 @@ namespace GalriVo.Geometry.Animations.Clips
 		/// </returns>
 		public bool Equals(GroupRotationByAxisClip other)
 		{
-			if ((object)other == null)
+			if (other == null)
 				return false;
 
 			// The axis is compared with object.Equals, so two axis references count as equal only

@@ -166,7 +166,7 @@ namespace GalriVo.Geometry.Configurations.States
             // Compares the two lists item by item, by reference and in order.
             if (!sceneObjectList.ListReferenceEquals(other.sceneObjectList))
             { return false; }
-            return base.Equals((State)other);
+            return base.Equals(other);
         }
         public override bool Equalise(Object inOther)
         {

@@ -173,7 +173,7 @@ namespace GalriVo.Geometry.Configurations.States
             // A null set equals only another null set.
             if (!SetsEqual(sceneObjectSet, other.sceneObjectSet))
             { return false; }
-            return base.Equals((State)other);
+            return base.Equals(other);
         }
         public override bool Equalise(Object inOther)
         {

@@ -171,7 +171,7 @@ namespace GalriVo.Geometry.Configurations.States
             // Compares the states item by item and in order.
             if (!states.ListEquals(other.states))
             { return false; }
-            return base.Equals((Referenceable)other);
+            return base.Equals(other);
         }
         public override bool Equalise(Object inOther)
         {

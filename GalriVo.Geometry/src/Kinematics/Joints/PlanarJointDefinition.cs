@@ -132,11 +132,11 @@ namespace GalriVo.Geometry.Kinematics.Joints
             // null on both paths.
             if (inInfos == null)
             {
-                this.planeRef = inPlanarJointDefinition.planeRef != null ? (IPlaneProviderReference)((IInEditable)inPlanarJointDefinition.planeRef).Clone(this) : null;
+                this.planeRef = inPlanarJointDefinition.planeRef != null ? (IPlaneProviderReference)inPlanarJointDefinition.planeRef.Clone(this) : null;
             }
             else
             {
-                this.planeRef = inPlanarJointDefinition.planeRef != null ? (IPlaneProviderReference)((ICopyable)inPlanarJointDefinition.planeRef).Copy(inInfos) : null;
+                this.planeRef = inPlanarJointDefinition.planeRef != null ? (IPlaneProviderReference)inPlanarJointDefinition.planeRef.Copy(inInfos) : null;
             }
         }
 

@@ -682,7 +682,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
       if (!this.minimumAngleZ.EqualsWithTol(other.minimumAngleZ, 1e-09)) return false;
       if (!this.maximumAngleZ.EqualsWithTol(other.maximumAngleZ, 1e-09)) return false;
       // The cast picks the base class's typed Equals, so the base properties are compared too.
-      return base.Equals((PairJointDefinition)other);
+      return base.Equals(other);
     }
 
     #endregion IEquatable<SphericalJointDefinition> Members

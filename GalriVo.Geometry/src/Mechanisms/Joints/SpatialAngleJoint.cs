@@ -107,7 +107,7 @@ namespace GalriVo.Geometry.Mechanisms.Joints
             else
             {
                 // Yes, take a rotation ortho to both directions.
-                lFirstRotation = (UnitVector)lAbsoluteDirection1.GetOrtho();
+                lFirstRotation = lAbsoluteDirection1.GetOrtho();
 
                 // Ensure that the rotation is actually possible by checking all joints,
                 // otherwise reverse its direction.

@@ -598,7 +598,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 								}
 							}
 						}
-						var tColor = ((IColorable)tFace).Color;
+						var tColor = tFace.Color;
 						var tTextureCoordinates = WithFacesShape.GetTextureCoordinates(tColor != null ? tColor : tAlternateColor);
 						bool tIsRev = tFace.GetIsReversed();
 
@@ -794,7 +794,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 								}
 							}
 						}
-						var tColor = ((IColorable)tFace).Color;
+						var tColor = tFace.Color;
 						var tTextureCoordinates = WithFacesShape.GetTextureCoordinates(tColor != null ? tColor : tAlternateColor);
 						bool tIsRev = tFace.GetIsReversed();
 
@@ -1026,7 +1026,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 							}
 						}
 					}
-					var tColor = ((IColorable)tFace).Color;
+					var tColor = tFace.Color;
 					var tTextureCoordinates = WithFacesShape.GetTextureCoordinates(tColor != null ? tColor : tAlternateColor);
 					bool tIsRev = tFace.GetIsReversed();
 

@@ -41,7 +41,7 @@ namespace GalriVo.Geometry.Meshes.Makers
         {
             // A hybrid shape can be tessellated if it has faces or a mesh with positions already
             // in it.
-            return ((IFacesContainer)FacesContainer).FacesCount > 0 || FacesContainer.Mesh.PositionsCount > 0;
+            return FacesContainer.FacesCount > 0 || FacesContainer.Mesh.PositionsCount > 0;
         }
 
         /// <summary>

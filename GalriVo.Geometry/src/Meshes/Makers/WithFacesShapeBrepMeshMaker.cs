@@ -34,7 +34,7 @@ namespace GalriVo.Geometry.Meshes.Makers
         protected override bool CanTesselate()
         {
             // A shape with no faces gives no tessellation.
-            return ((IFacesContainer)FacesContainer).FacesCount > 0;
+            return FacesContainer.FacesCount > 0;
         }
 
         /// <summary>

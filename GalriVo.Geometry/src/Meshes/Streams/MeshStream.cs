@@ -21,7 +21,7 @@ namespace GalriVo.Geometry.Meshes.Streams {
             if (position == 0) {
                 int size = ReadCount(buffer, i + offset, 32, 24);
                 meshProvider.SetPositionsCount(size);
-                triangleIndicesPosition = (int)(32 + size * 24);
+                triangleIndicesPosition = 32 + size * 24;
                 Increment();
                 if (i >= count || i + offset >= buffer.Length) return;
             }
@@ -29,7 +29,7 @@ namespace GalriVo.Geometry.Meshes.Streams {
             if (position == 8) {
                 int size = ReadCount(buffer, i + offset, triangleIndicesPosition, 8);
                 meshProvider.SetTriangleIndicesCount(size);
-                normalPosition = (int)(triangleIndicesPosition + size * 8);
+                normalPosition = triangleIndicesPosition + size * 8;
                 Increment();
                 if (i >= count || i + offset >= buffer.Length) return;
             }
@@ -37,7 +37,7 @@ namespace GalriVo.Geometry.Meshes.Streams {
             if (position == 16) {
                 int size = ReadCount(buffer, i + offset, normalPosition, 24);
                 meshProvider.SetNormalsCount(size);
-                textureCoordinatePosition = (int)(normalPosition + size * 24);
+                textureCoordinatePosition = normalPosition + size * 24;
                 Increment();
                 if (i >= count || i + offset >= buffer.Length) return;
             }
@@ -45,7 +45,7 @@ namespace GalriVo.Geometry.Meshes.Streams {
             if (position == 24) {
                 int size = ReadCount(buffer, i + offset, textureCoordinatePosition, 16);
                 meshProvider.SetTextureCoordinatesCount(size);
-                length = (int)(textureCoordinatePosition + size * 16);
+                length = textureCoordinatePosition + size * 16;
                 Increment();
                 if (i >= count || i + offset >= buffer.Length) return;
             }
