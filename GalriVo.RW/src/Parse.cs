@@ -341,7 +341,7 @@ namespace GalriVo.RW
             // with those trailing digits. The trailing digits are one fewer when the dot falls
             // among them.
             return (new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, scale) *
-                (decimal)powof10[len - ((!dotInTail) ? 19 : 20)]) +
+                powof10[len - ((!dotInTail) ? 19 : 20)]) +
                 new decimal(tailValue, 0, 0, bIsNeg, scale);
         }
 
@@ -725,7 +725,7 @@ namespace GalriVo.RW
             }
             byte scale = (byte)(len - fractionStart);
             return (float)((new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, scale) *
-                (decimal)powof10[len - ((!dotInTail) ? 19 : 20)]) +
+                powof10[len - ((!dotInTail) ? 19 : 20)]) +
                 new decimal(tailValue, 0, 0, bIsNeg, scale));
         }
 

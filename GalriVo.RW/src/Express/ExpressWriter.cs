@@ -319,7 +319,7 @@ namespace GalriVo.RW.Express {
       }
       // The cast to Object selects the generic overload, which returns a reference or an inline
       // copy depending on the writer setting.
-      return this.GetReferenceSyntax( (Object)inItem );
+      return this.GetReferenceSyntax(inItem);
     }
   }
 }

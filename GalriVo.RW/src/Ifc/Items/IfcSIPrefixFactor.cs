@@ -30,7 +30,7 @@ namespace GalriVo.RW.Ifc.Items
                 var x when x == IfcSIPrefix.PICO => 1E-12,
                 var x when x == IfcSIPrefix.FEMTO => 1E-15,
                 var x when x == IfcSIPrefix.ATTO => 1E-18,
-                _ => (double)1
+                _ => 1
             };
 
         /// <summary>

@@ -60,7 +60,7 @@ namespace GalriVo.RW.Step.ItemMappers
 
             // A null list is written back as an Auto value, matching how Read treats it; an empty
             // list is written as an empty reference list.
-            yield return GetFaceList(inItem) == null ? (Syntax)new AutoSyntax() : writer.GetReferenceListSyntax(GetFaceList(inItem));
+            yield return GetFaceList(inItem) == null ? new AutoSyntax() : writer.GetReferenceListSyntax(GetFaceList(inItem));
         }
     }
 }
