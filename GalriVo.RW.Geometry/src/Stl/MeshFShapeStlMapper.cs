@@ -104,7 +104,7 @@ namespace GalriVo.RW.Geometry.Stl
 
 		public void SetSolidName(StlFile inStlFile, string inName)
 		{
-			((Editable)((MeshFShape)inStlFile.Solid)).UserName = inName;
+			((MeshFShape)inStlFile.Solid).UserName = inName;
 		}
 
 		public void FacetBegin(StlFile inStlFile)

@@ -57,7 +57,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
         protected override System.Collections.Generic.List<CompositeCurveSegment> GetSegments(GalriVo.Geometry.Curves.BoundaryCurve inItem)
         {
-            return ((GalriVo.Geometry.Curves.CompositeCurve)inItem).Segments;
+            return inItem.Segments;
         }
 
         protected override bool? GetSelfIntersect(GalriVo.Geometry.Curves.BoundaryCurve inItem)

@@ -14,7 +14,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
         protected override void SetSegments(CompositeCurveOnSurface inItem, System.Collections.Generic.List<CompositeCurveSegment> inSegments)
         {
-            ((CompositeCurve)inItem).SetSegmentsRaw(inSegments);
+            inItem.SetSegmentsRaw(inSegments);
         }
 
         protected override void SetSegment(CompositeCurveOnSurface inItem, int inIndix, CompositeCurveSegment inSegment)
@@ -36,7 +36,7 @@ namespace GalriVo.RW.Geometry.Step.Mappers
 
         protected override System.Collections.Generic.List<CompositeCurveSegment> GetSegments(CompositeCurveOnSurface inItem)
         {
-            return ((CompositeCurve)inItem).Segments;
+            return inItem.Segments;
         }
 
         protected override bool? GetSelfIntersect(CompositeCurveOnSurface inItem)

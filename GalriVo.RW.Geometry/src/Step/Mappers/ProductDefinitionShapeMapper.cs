@@ -216,8 +216,8 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                                 if (!fileRepIsRep1)
                                     transfo.ReverseRaw();
 
-                                ((IEditable)transfo).SetUserNameRaw(inItem.GetUserName());
-                                ((IEditable)transfo).SetUserDescrRaw(inItem.GetUserDescr());
+                                transfo.SetUserNameRaw(inItem.GetUserName());
+                                transfo.SetUserDescrRaw(inItem.GetUserDescr());
 
                                 AssemblyOccurrence occur = null;
                                 // Reuses an existing occurrence of the same child under this
