@@ -96,7 +96,7 @@ namespace GalriVo.RW.Fbx
                 {
                     LogHelper.Log(nameof(FbxFileReader), "failed to initialize FbxImporter with this file '" + inLastFilePath + "', error returned " + status.GetErrorString(), LogType.Error);
                     if (status.GetCode() == FbxStatus.EStatusCode.eInvalidFileVersion)
-                        LogHelper.Log(nameof(FbxFileReader), string.Format("Invalid file version detected\nSDK version: {0}.{1}.{2}\nFile version: {3}.{4}.{5}", (object)sdkMajor, (object)sdkMinor, (object)sdkRevision, (object)fileMajor, (object)fileMinor, (object)fileRevision), LogType.Error);
+                        LogHelper.Log(nameof(FbxFileReader), string.Format("Invalid file version detected\nSDK version: {0}.{1}.{2}\nFile version: {3}.{4}.{5}", sdkMajor, sdkMinor, sdkRevision, fileMajor, fileMinor, fileRevision), LogType.Error);
                     return 0;
                 }
                 // These settings are applied after Initialize but before Import, which is when the
@@ -125,7 +125,7 @@ namespace GalriVo.RW.Fbx
                 }
                 else
                 {
-                    LogHelper.Log(nameof(FbxFileReader), string.Format("failed to import file ({0})", (object)fbxImporter.GetStatus().GetErrorString()), LogType.Error);
+                    LogHelper.Log(nameof(FbxFileReader), string.Format("failed to import file ({0})", fbxImporter.GetStatus().GetErrorString()), LogType.Error);
                     result = 0;
                 }
                 // A failed Import always yields 0, whatever result holds.
@@ -133,7 +133,7 @@ namespace GalriVo.RW.Fbx
             }
             catch (AccessViolationException ex)
             {
-                LogHelper.Exception(nameof(FbxFileReader), (Exception)ex);
+                LogHelper.Exception(nameof(FbxFileReader), ex);
                 return 0;
             }
             catch (Exception ex)
@@ -191,11 +191,11 @@ namespace GalriVo.RW.Fbx
             // 200 nodes it is 4, so after 100 nodes the report is 50 + 100 / 4 = 75, and after 200
             // nodes it is 100.
             int lastProgress = 50;
-            double progressEnd = (double)nodeCount / 50.0;
+            double progressEnd = nodeCount / 50.0;
             // Passed down the whole walk but never filled by the shown mesh code, so each mesh
             // node gets its own shapes.
             Dictionary<IntPtr, ShapesAssembly> meshByPointer = new Dictionary<IntPtr, ShapesAssembly>();
-            FbxFileReader.ProcessNode(inFile, inScene.GetRootNode(), (AssembliesAssembly)null, needsApplyUnitFactor, unitFactor, meshByPointer, inCancellationToken, inProgress, progressEnd, ref lastProgress, ref processedNodes);
+            FbxFileReader.ProcessNode(inFile, inScene.GetRootNode(), null, needsApplyUnitFactor, unitFactor, meshByPointer, inCancellationToken, inProgress, progressEnd, ref lastProgress, ref processedNodes);
             return processedNodes;
         }
 
@@ -223,16 +223,16 @@ namespace GalriVo.RW.Fbx
         {
             string name = inNode.GetName();
             AssembliesAssembly assembliesAssembly = new AssembliesAssembly();
-            ((Editable)assembliesAssembly).SetUserNameRaw(name);
+            assembliesAssembly.SetUserNameRaw(name);
             // Every assembly goes into the file's flat item list, and also into its parent's
             // children below.
-            inFile.Items.Add((object)assembliesAssembly);
+            inFile.Items.Add(assembliesAssembly);
             if (inProgress != null)
             {
                 ++ioProgress;
                 // Integer truncation means several nodes can map to the same percentage. Only a
                 // rise is reported, so progress never repeats or goes backwards.
-                int progress = 50 + (int)((double)ioProgress / inProgressEnd);
+                int progress = 50 + (int)(ioProgress / inProgressEnd);
                 if (progress > ioLastProgress)
                 {
                     ioLastProgress = progress;
@@ -240,8 +240,8 @@ namespace GalriVo.RW.Fbx
                 }
             }
 
-            if ((object)inParentAssembly != null)
-                inParentAssembly.AddAssemblyRaw((IAssembly)assembliesAssembly);
+            if (inParentAssembly != null)
+                inParentAssembly.AddAssemblyRaw(assembliesAssembly);
             FbxVector4 scale;
             // The transform has to be read before the mesh because the node's scale is not kept in
             // the frame. It is returned here and applied to the vertex positions instead.
@@ -267,12 +267,12 @@ namespace GalriVo.RW.Fbx
             FbxLayerElement.EMappingMode mappingMode = element.GetMappingMode();
             bool isDirect = referenceMode == FbxLayerElement.EReferenceMode.eDirect;
             FbxLayerElementArrayTemplateFbxVector2 directArray = element.GetDirectArray();
-            FbxLayerElementArrayTemplateInt indexArray = isDirect ? (FbxLayerElementArrayTemplateInt)null : element.GetIndexArray();
+            FbxLayerElementArrayTemplateInt indexArray = isDirect ? null : element.GetIndexArray();
             if (mappingMode == FbxLayerElement.EMappingMode.eByControlPoint)
             {
                 if (directArray.GetCount() != vertexCount)
                 {
-                    LogHelper.Log(nameof(FbxFileReader), string.Format("UVSet size ({0}) does not match vertex count {1}", (object)directArray.GetCount(), (object)vertexCount), LogType.Error);
+                    LogHelper.Log(nameof(FbxFileReader), string.Format("UVSet size ({0}) does not match vertex count {1}", directArray.GetCount(), vertexCount), LogType.Error);
                     return null;
                 }
                 for (int index = 0; index < polygonVertexIndices.Length; ++index)
@@ -285,7 +285,7 @@ namespace GalriVo.RW.Fbx
                     // A bad index yields P0 and a warning rather than aborting the layer.
                     if (!FbxFileReader.IsInRange(uvIndex, polygonVertexIndices.Length) || !FbxFileReader.IsInRange(polygonVertexIndices[uvIndex], vertexCount))
                     {
-                        LogHelper.Log(nameof(FbxFileReader), string.Format("invalid UV detected at {0}", (object)index), LogType.Warning);
+                        LogHelper.Log(nameof(FbxFileReader), string.Format("invalid UV detected at {0}", index), LogType.Warning);
                         pointF2DArray[index] = PointF2D.P0;
                         continue;
                     }
@@ -297,7 +297,7 @@ namespace GalriVo.RW.Fbx
                     // numbers. Any NaN component is reset to P0.
                     if (float.IsNaN(pointF2DArray[index][0]) || float.IsNaN(pointF2DArray[index][1]))
                     {
-                        LogHelper.Log(nameof(FbxFileReader), string.Format("invalid UV detected at {0}", (object)index), LogType.Warning);
+                        LogHelper.Log(nameof(FbxFileReader), string.Format("invalid UV detected at {0}", index), LogType.Warning);
                         pointF2DArray[index] = PointF2D.P0;
                     }
                 }
@@ -315,7 +315,7 @@ namespace GalriVo.RW.Fbx
                 LogHelper.Log(nameof(FbxFileReader), "unsupported UV-to-Component mapping mode", LogType.Error);
             // For unsupported mapping modes, the list is still returned filled with default
             // points.
-            return ((IEnumerable<PointF2D>)pointF2DArray).ToList<PointF2D>();
+            return pointF2DArray.ToList<PointF2D>();
         }
 
         /// <summary>
@@ -513,7 +513,7 @@ namespace GalriVo.RW.Fbx
             }
 
             BasicFrameRef frameRef = new BasicFrameRef(FbxFileReader.GetFrame(position, orientation));
-            ((PositionableSceneObject)inAssembly).SetFrameRaw((FrameRef)frameRef);
+            inAssembly.SetFrameRaw(frameRef);
         }
 
         /// <summary>
@@ -563,13 +563,13 @@ namespace GalriVo.RW.Fbx
           Dictionary<IntPtr, ShapesAssembly> meshByPointer)
         {
             FbxMesh mesh = inNode.GetMesh();
-            if (mesh == (FbxMesh)null)
+            if (mesh == null)
                 return;
             Dictionary<int, Color> dictionary = new Dictionary<int, Color>();
             for (int index = 0; index < inNode.GetMaterialCount(); ++index)
             {
                 FbxSurfaceMaterial material = inNode.GetMaterial(index);
-                if (!(material == (FbxSurfaceMaterial)null))
+                if (!(material == null))
                 {
                     HandleRef cPtr;
                     IntPtr base_;
@@ -601,11 +601,11 @@ namespace GalriVo.RW.Fbx
                 }
             }
             HybridShape hybridShape = new HybridShape();
-            ((Editable)hybridShape).SetUserNameRaw(((Editable)inAssembly).UserName);
-            inFile.Items.Add((object)hybridShape);
+            hybridShape.SetUserNameRaw(inAssembly.UserName);
+            inFile.Items.Add(hybridShape);
             MeshF meshF = new MeshF();
-            ((Editable)meshF).SetUserNameRaw(((Editable)inAssembly).UserName);
-            inFile.Items.Add((object)meshF);
+            meshF.SetUserNameRaw(inAssembly.UserName);
+            inFile.Items.Add(meshF);
             int controlPointsCount = mesh.GetControlPointsCount();
             int polygonCount = mesh.GetPolygonCount();
             List<PointF> positions = ListExtensions.NewList<PointF>(controlPointsCount, PointF.P0);
@@ -736,7 +736,7 @@ namespace GalriVo.RW.Fbx
                     }
                 }
                 if (key != -1 && dictionary.TryGetValue(key, out Color color))
-                    ((Shape)hybridShape).SetColorRaw(color);
+                    hybridShape.SetColorRaw(color);
             }
             meshF.Positions = positions;
             meshF.TriangleIndices = vertexIndices;
@@ -744,10 +744,10 @@ namespace GalriVo.RW.Fbx
                 meshF.Normals = normals;
             hybridShape.SetMeshRaw(meshF);
             ShapesAssembly shapesAssembly = new ShapesAssembly();
-            ((Editable)shapesAssembly).SetUserNameRaw(((Editable)inAssembly).UserName);
-            shapesAssembly.AddShapeRaw((IShape)hybridShape);
-            inFile.Items.Add((object)shapesAssembly);
-            inAssembly.AddAssemblyRaw((IAssembly)shapesAssembly);
+            shapesAssembly.SetUserNameRaw(inAssembly.UserName);
+            shapesAssembly.AddShapeRaw(hybridShape);
+            inFile.Items.Add(shapesAssembly);
+            inAssembly.AddAssemblyRaw(shapesAssembly);
         }
 
         /// <summary>
@@ -767,7 +767,7 @@ namespace GalriVo.RW.Fbx
             // The using block disposes the managed wrapper for the mesh when conversion ends.
             using (FbxMesh inFbxMesh = inNode.GetMesh())
             {
-                if (inFbxMesh == (FbxMesh)null)
+                if (inFbxMesh == null)
                     return;
                 int controlPointsCount = inFbxMesh.GetControlPointsCount();
                 if (controlPointsCount == 0)
@@ -782,7 +782,7 @@ namespace GalriVo.RW.Fbx
                 for (int index = 0; index < inNode.GetMaterialCount(); ++index)
                 {
                     FbxSurfaceMaterial material = inNode.GetMaterial(index);
-                    if (!(material == (FbxSurfaceMaterial)null))
+                    if (!(material == null))
                     {
                         IntPtr base_;
                         try
@@ -822,8 +822,8 @@ namespace GalriVo.RW.Fbx
                     }
                 }
                 RenderingHybridShape hybridShape = new RenderingHybridShape();
-                ((Editable)hybridShape).SetUserNameRaw(((Editable)inAssembly).UserName);
-                inFile.Items.Add((object)hybridShape);
+                hybridShape.SetUserNameRaw(inAssembly.UserName);
+                inFile.Items.Add(hybridShape);
                 RenderingMesh renderingMeshF = new RenderingMesh();
                 Rendering rendering = new Rendering() { Mesh = renderingMeshF };
                 hybridShape.SetRenderings(new Rendering[] { rendering });
@@ -1062,13 +1062,13 @@ namespace GalriVo.RW.Fbx
                         }
                     }
                     if (key != -1 && dictionary.TryGetValue(key, out Color color))
-                        ((Shape)hybridShape).SetColorRaw(color);
+                        hybridShape.SetColorRaw(color);
                 }
                 ShapesAssembly shapesAssembly = new ShapesAssembly();
-                ((Editable)shapesAssembly).SetUserNameRaw(((Editable)inAssembly).UserName);
-                shapesAssembly.AddShapeRaw((IShape)hybridShape);
-                inFile.Items.Add((object)shapesAssembly);
-                inAssembly.AddAssemblyRaw((IAssembly)shapesAssembly);
+                shapesAssembly.SetUserNameRaw(inAssembly.UserName);
+                shapesAssembly.AddShapeRaw(hybridShape);
+                inFile.Items.Add(shapesAssembly);
+                inAssembly.AddAssemblyRaw(shapesAssembly);
             }
         }
 
@@ -1152,7 +1152,7 @@ namespace GalriVo.RW.Fbx
                 return null;
             FbxFile file = new FbxFile();
             FbxFileReader.ImportAll(file, inFile, inCancellationToken, inProgress);
-            return (IFile)file;
+            return file;
         }
 
         /// <summary>
