@@ -92,8 +92,8 @@ namespace GalriVo.RW.CoreTech
                         if (!inLayerById.TryGetValue(id, out Layer layer))
                         {
                             ///Importation d'un nouveau calque.
-                            NativeMethods.kio_current_attrib_ask_str_field((ushort)1, out string name);
-                            NativeMethods.kio_current_attrib_ask_str_field((ushort)3, out string description);
+                            NativeMethods.kio_current_attrib_ask_str_field(1, out string name);
+                            NativeMethods.kio_current_attrib_ask_str_field(3, out string description);
 
                             layer = new Layer();
                             layer.SetUserNameRaw(name);
