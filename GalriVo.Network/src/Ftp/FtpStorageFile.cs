@@ -59,7 +59,7 @@ namespace GalriVo.Network.Ftp
                 return false;
             if (!string.Equals(Ext, other.Ext, StringComparison.OrdinalIgnoreCase))
                 return false;
-            return base.Equals((FtpStorageItem)other);
+            return base.Equals(other);
         }
 
         /// <summary>

@@ -81,7 +81,7 @@ namespace GalriVo.Network.Ftp
                 return false;
             if (!string.Equals(rootFolder, other.rootFolder))
                 return false;
-            return base.Equals((FtpStorageItem)other);
+            return base.Equals(other);
         }
         #endregion
     }
