@@ -1424,7 +1424,7 @@ namespace TelmeTro
       return new GrpcStorage
       {
         GrpcConnectorId = inStorage.ConnectorId.ToString(),
-        GrpcRootFolder = ToReply((GrpcStorageFolder)null, inStorage.RootFolder)
+        GrpcRootFolder = ToReply(null, inStorage.RootFolder)
       };
     }
 

@@ -70,7 +70,7 @@ namespace TelmeTro
             }
         }
 
-        private static readonly byte[] ConnectionOkMessage = new byte[] { (byte)1 };
+        private static readonly byte[] ConnectionOkMessage = new byte[] { 1 };
 
         public MettingServer()
             : this(IPAddress.Any, IPAddress.IPv6Any, 9050, 10)
