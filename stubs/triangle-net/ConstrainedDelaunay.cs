@@ -88,7 +88,7 @@ namespace GalriVo.Geometry.Algos.TriangleNet
         /// <summary>
         /// The segment label of edge (inP, inQ), or null if the edge is no segment.
         /// </summary>
-        public int? SegmentLabel(int inP, int inQ) => segments.TryGetValue(Key(inP, inQ), out int tLabel) ? tLabel : (int?)null;
+        public int? SegmentLabel(int inP, int inQ) => segments.TryGetValue(Key(inP, inQ), out int tLabel) ? tLabel : null;
 
         public double Area(int inTriangle) => 0.5 * Orient(Corner(inTriangle, 0), Corner(inTriangle, 1), Corner(inTriangle, 2));
 
