@@ -64,18 +64,18 @@ namespace GalriVo.Base.Geometry
 		private static string ToString(GpsCoordinates inGpsCoordinates, string inFormat,
 			IFormatProvider inFormatProvider)
 		{
-			var furLeStringBuilderLocal = new System.Text.StringBuilder();
+			var stringBuilder = new System.Text.StringBuilder();
 
-			furLeStringBuilderLocal.Append("(");
-			furLeStringBuilderLocal.Append(inGpsCoordinates.Latitude.ToString(inFormat, inFormatProvider));
+			stringBuilder.Append("(");
+			stringBuilder.Append(inGpsCoordinates.Latitude.ToString(inFormat, inFormatProvider));
 
-			furLeStringBuilderLocal.Append(Separator);
-			furLeStringBuilderLocal.Append(" ");
+			stringBuilder.Append(Separator);
+			stringBuilder.Append(" ");
 
-			furLeStringBuilderLocal.Append(inGpsCoordinates.Longitude.ToString(inFormat, inFormatProvider));
-			furLeStringBuilderLocal.Append(")");
+			stringBuilder.Append(inGpsCoordinates.Longitude.ToString(inFormat, inFormatProvider));
+			stringBuilder.Append(")");
 
-			return furLeStringBuilderLocal.ToString();
+			return stringBuilder.ToString();
 		}
 
 		#endregion
@@ -97,28 +97,28 @@ namespace GalriVo.Base.Geometry
 
 		public static GpsCoordinates Parse(string inString)
 		{
-            var furLeLatitude =  double.NegativeInfinity;
-            var furLeLongitude= double.NegativeInfinity;
+            var latitude =  double.NegativeInfinity;
+            var longitude= double.NegativeInfinity;
 
-            var furLeString1 = inString;
-            furLeString1 = furLeString1.Replace("GpsCoordinates", "");
-            furLeString1 = furLeString1.Replace("(", "");
-            furLeString1 = furLeString1.Replace(")", "");
-            furLeString1 = furLeString1.Replace(" ", "");
+            var sanitized = inString;
+            sanitized = sanitized.Replace("GpsCoordinates", "");
+            sanitized = sanitized.Replace("(", "");
+            sanitized = sanitized.Replace(")", "");
+            sanitized = sanitized.Replace(" ", "");
 
             // Parse accepts the ToString output only when that output was written with a culture
             // whose decimal mark is a period; the invariant culture is used here, while ToString()
             // uses the current culture.
-            var furLeStringArrayLocal = furLeString1.Split(Separator);
+            var values = sanitized.Split(Separator);
             // Any other field count leaves both values at negative infinity rather than throwing;
             // a field that is not a number still makes double.Parse throw.
-            if (furLeStringArrayLocal != null && furLeStringArrayLocal.Length == 2)
+            if (values != null && values.Length == 2)
             {
-                furLeLatitude = double.Parse(furLeStringArrayLocal[0], CultureInfo.InvariantCulture);
-                furLeLongitude = double.Parse(furLeStringArrayLocal[1], CultureInfo.InvariantCulture);
+                latitude = double.Parse(values[0], CultureInfo.InvariantCulture);
+                longitude = double.Parse(values[1], CultureInfo.InvariantCulture);
             }
 
-            return new GpsCoordinates( furLeLatitude, furLeLongitude);
+            return new GpsCoordinates( latitude, longitude);
         }
 
         public bool Equals(GpsCoordinates other)

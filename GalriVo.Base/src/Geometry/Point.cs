@@ -159,24 +159,24 @@ namespace GalriVo.Base.Geometry
 
         private static string ToString(Point inPoint, string inFormat, IFormatProvider inFormatProvider)
         {
-            var furLeStringBuilderLocal = new StringBuilder();
+            var stringBuilder = new StringBuilder();
 
-            furLeStringBuilderLocal.Append("(");
-            furLeStringBuilderLocal.Append(inPoint.X.ToString(inFormat, inFormatProvider));
+            stringBuilder.Append("(");
+            stringBuilder.Append(inPoint.X.ToString(inFormat, inFormatProvider));
 
-            furLeStringBuilderLocal.Append(Separator);
-            furLeStringBuilderLocal.Append(" ");
+            stringBuilder.Append(Separator);
+            stringBuilder.Append(" ");
 
-            furLeStringBuilderLocal.Append(inPoint.Y.ToString(inFormat, inFormatProvider));
+            stringBuilder.Append(inPoint.Y.ToString(inFormat, inFormatProvider));
 
-            furLeStringBuilderLocal.Append(Separator);
-            furLeStringBuilderLocal.Append(" ");
+            stringBuilder.Append(Separator);
+            stringBuilder.Append(" ");
 
-            furLeStringBuilderLocal.Append(inPoint.Z.ToString(inFormat, inFormatProvider));
+            stringBuilder.Append(inPoint.Z.ToString(inFormat, inFormatProvider));
 
-            furLeStringBuilderLocal.Append(")");
+            stringBuilder.Append(")");
 
-            return furLeStringBuilderLocal.ToString();
+            return stringBuilder.ToString();
         }
 
         /// <summary>
@@ -217,13 +217,13 @@ namespace GalriVo.Base.Geometry
 		/// </summary>
 		public override int GetHashCode()
 		{
-			int fuLeHashLocal = seed;
+			int hashCode = seed;
 			// Integer overflow wraps here in an unchecked context, which is fine for mixing a
 			// hash.
-			fuLeHashLocal = fuLeHashLocal * factor + (X * resolution).GetHashCode();
-			fuLeHashLocal = fuLeHashLocal * factor + (Y * resolution).GetHashCode();
-			fuLeHashLocal = fuLeHashLocal * factor + (Z * resolution).GetHashCode();
-			return fuLeHashLocal;
+			hashCode = hashCode * factor + (X * resolution).GetHashCode();
+			hashCode = hashCode * factor + (Y * resolution).GetHashCode();
+			hashCode = hashCode * factor + (Z * resolution).GetHashCode();
+			return hashCode;
 		}
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -277,8 +277,8 @@ namespace GalriVo.Base.Geometry
             }
             // One reciprocal and three multiplies are used instead of three divisions, so results
             // can differ from true division in the last bit.
-            var furLeValue = 1.0/inValue;
-            return new Point(inPoint.X*furLeValue, inPoint.Y*furLeValue, inPoint.Z*furLeValue);
+            var reciprocal = 1.0/inValue;
+            return new Point(inPoint.X*reciprocal, inPoint.Y*reciprocal, inPoint.Z*reciprocal);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -374,10 +374,10 @@ namespace GalriVo.Base.Geometry
         /// </summary>
         public bool ApplyUnits(UnitsConfiguration inConfiguration)
         {
-            double valueLocal = inConfiguration.LengthFactorFromUnit();
-            X = X * valueLocal;
-            Y = Y * valueLocal;
-            Z = Z * valueLocal;
+            double lengthFactor = inConfiguration.LengthFactorFromUnit();
+            X = X * lengthFactor;
+            Y = Y * lengthFactor;
+            Z = Z * lengthFactor;
             return true;
         }
 
@@ -391,24 +391,24 @@ namespace GalriVo.Base.Geometry
         /// </summary>
         public static Point Parse(string inString)
         {
-            var furLeX =  double.NegativeInfinity;
-            var furLeY = double.NegativeInfinity;
-            var furLeZ = double.NegativeInfinity;
+            var x =  double.NegativeInfinity;
+            var y = double.NegativeInfinity;
+            var z = double.NegativeInfinity;
 
-            var furLeString1 = inString;
-            furLeString1 = furLeString1.Replace("(", "");
-            furLeString1 = furLeString1.Replace(")", "");
-            furLeString1 = furLeString1.Replace(" ", "");
+            var sanitized = inString;
+            sanitized = sanitized.Replace("(", "");
+            sanitized = sanitized.Replace(")", "");
+            sanitized = sanitized.Replace(" ", "");
 
-            var furLeStringArrayLocal = furLeString1.Split(Separator);
-            if (furLeStringArrayLocal != null && furLeStringArrayLocal.Length == 3)
+            var values = sanitized.Split(Separator);
+            if (values != null && values.Length == 3)
             {
-                furLeX = double.Parse(furLeStringArrayLocal[0], CultureInfo.InvariantCulture);
-                furLeY = double.Parse(furLeStringArrayLocal[1], CultureInfo.InvariantCulture);
-                furLeZ = double.Parse(furLeStringArrayLocal[2], CultureInfo.InvariantCulture);
+                x = double.Parse(values[0], CultureInfo.InvariantCulture);
+                y = double.Parse(values[1], CultureInfo.InvariantCulture);
+                z = double.Parse(values[2], CultureInfo.InvariantCulture);
             }
 
-            return new Point( furLeX, furLeY, furLeZ);
+            return new Point( x, y, z);
         }
 
         #endregion
@@ -437,23 +437,23 @@ namespace GalriVo.Base.Geometry
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool CoincidesWith(Point inPoint)
         {
-            var furLeX = X - inPoint.X;
-            var furLeY = Y - inPoint.Y;
-            var furLeZ = Z - inPoint.Z;
+            var dx = X - inPoint.X;
+            var dy = Y - inPoint.Y;
+            var dz = Z - inPoint.Z;
             // The threshold is about 1e-7 squared, so points closer than roughly 1e-7 apart count
             // as coinciding.
-            return (furLeX * furLeX + furLeY * furLeY + furLeZ * furLeZ) < 9.999999999999998e-15;
+            return (dx * dx + dy * dy + dz * dz) < 9.999999999999998e-15;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public bool CoincidesWith(Point inPoint, double inTolerance)
         {
-            var furLeX = X - inPoint.X;
-            var furLeY = Y - inPoint.Y;
-            var furLeZ = Z - inPoint.Z;
+            var dx = X - inPoint.X;
+            var dy = Y - inPoint.Y;
+            var dz = Z - inPoint.Z;
             // Squared distance is compared with the squared tolerance, so no square root is taken;
             // a negative tolerance acts like its absolute value.
-            return (furLeX * furLeX + furLeY * furLeY + furLeZ * furLeZ) < inTolerance * inTolerance;
+            return (dx * dx + dy * dy + dz * dz) < inTolerance * inTolerance;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -471,10 +471,10 @@ namespace GalriVo.Base.Geometry
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public double GetSqrDistance(Point inPoint)
         {
-            var furLeX = X - inPoint.X;
-            var furLeY = Y - inPoint.Y;
-            var furLeZ = Z - inPoint.Z;
-            return furLeX * furLeX + furLeY * furLeY + furLeZ * furLeZ;
+            var dx = X - inPoint.X;
+            var dy = Y - inPoint.Y;
+            var dz = Z - inPoint.Z;
+            return dx * dx + dy * dy + dz * dz;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -486,16 +486,16 @@ namespace GalriVo.Base.Geometry
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public double GetOrientedDistance(Point inPoint, UnitVector inVector)
         {
-            var furLeDistance = GetDistance(inPoint);
+            var distance = GetDistance(inPoint);
 
             // The sign follows the projection of the vector from this point to the other onto the
             // given direction; zero projection keeps the distance positive.
             if((this | inPoint) * inVector < 0)
             {
-                furLeDistance = -furLeDistance;
+                distance = -distance;
             }
 
-            return furLeDistance;
+            return distance;
         }
         #region Conversions
 
@@ -536,17 +536,17 @@ namespace GalriVo.Base.Geometry
 
             // The divisor is the homogeneous coordinate; for affine matrices it is 1. If it is 0
             // the result is infinite or NaN rather than an exception.
-            double furLeW = 1/(X*inMatrix.M41 + Y*inMatrix.M42 + Z*inMatrix.M43 + inMatrix.M44);
+            double w = 1/(X*inMatrix.M41 + Y*inMatrix.M42 + Z*inMatrix.M43 + inMatrix.M44);
 
             // The translation is read from M14, M24 and M34, while the linear part is read with
             // the row index taken from the input component.
-            var furLeX = X*inMatrix.M11 + Y*inMatrix.M21 + Z*inMatrix.M31 + inMatrix.M14;
-            var furLeY = X*inMatrix.M12 + Y*inMatrix.M22 + Z*inMatrix.M32 + inMatrix.M24;
-            var furLeZ = X*inMatrix.M13 + Y*inMatrix.M23 + Z*inMatrix.M33 + inMatrix.M34;
+            var x = X*inMatrix.M11 + Y*inMatrix.M21 + Z*inMatrix.M31 + inMatrix.M14;
+            var y = X*inMatrix.M12 + Y*inMatrix.M22 + Z*inMatrix.M32 + inMatrix.M24;
+            var z = X*inMatrix.M13 + Y*inMatrix.M23 + Z*inMatrix.M33 + inMatrix.M34;
 
-            X = furLeW*furLeX;
-            Y = furLeW*furLeY;
-            Z = furLeW*furLeZ;
+            X = w*x;
+            Y = w*y;
+            Z = w*z;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -573,19 +573,19 @@ namespace GalriVo.Base.Geometry
         /// </summary>
         public void Rotate(Point inCenter, double inAngle)
         {
-            var furLeSin = Math.Sin(inAngle);
-            var furLeCos = Math.Cos(inAngle);
+            var sin = Math.Sin(inAngle);
+            var cos = Math.Cos(inAngle);
 
-            var furLeX = X - inCenter.X;
-            var furLeY = Y - inCenter.Y;
+            var x = X - inCenter.X;
+            var y = Y - inCenter.Y;
 
             // The rotated X goes into a temporary so the Y update below still uses the unrotated
             // X.
-            var furLeRotatedX = furLeX*furLeCos - furLeY*furLeSin;
-            furLeY = furLeX*furLeSin + furLeY*furLeCos;
+            var rotatedX = x*cos - y*sin;
+            y = x*sin + y*cos;
 
-            X = furLeRotatedX + inCenter.X;
-            Y = furLeY + inCenter.Y;
+            X = rotatedX + inCenter.X;
+            Y = y + inCenter.Y;
         }
 
         [Preserve]
