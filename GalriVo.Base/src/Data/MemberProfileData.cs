@@ -318,52 +318,52 @@ namespace GalriVo.Base.Data
 		{
 			// A null argument or a different type is treated as "no change", and the method
 			// returns false.
-			var o = inOther as MemberProfileData;
-			if (o == null)
+			var other = inOther as MemberProfileData;
+			if (other == null)
 				return false;
 
 			bool changed = false;
 
-			if (level != o.level)
+			if (level != other.level)
 			{
 				// Each field is applied through its public setter, so it goes through SetValue and
 				// raises change notifications like a user edit would.
-				Level = o.level;
+				Level = other.level;
 				changed = true;
 			}
 
 			if (!string.Equals(
 				mobilePin,
-				o.mobilePin,
+				other.mobilePin,
 				StringComparison.CurrentCulture
 			))
 			{
-				MobilePin = o.mobilePin;
+				MobilePin = other.mobilePin;
 				changed = true;
 			}
 
 			if (!string.Equals(
 				comment,
-				o.comment,
+				other.comment,
 				StringComparison.CurrentCulture
 			))
 			{
-				Comment = o.comment;
+				Comment = other.comment;
 				changed = true;
 			}
 
-			if (avatar != o.avatar)
+			if (avatar != other.avatar)
 			{
-				Avatar = o.avatar;
+				Avatar = other.avatar;
 				changed = true;
 			}
 
             var comparer = StructuralComparisons.StructuralEqualityComparer;
-            if (!comparer.Equals(customAvatar, o.customAvatar))
+            if (!comparer.Equals(customAvatar, other.customAvatar))
             {
                 // The source array is assigned by reference rather than cloned, so after this call
                 // both objects share the same byte array.
-                CustomAvatar = o.customAvatar;
+                CustomAvatar = other.customAvatar;
                 changed = true;
             }
 

@@ -384,56 +384,56 @@ namespace GalriVo.Base.Data
         /// </summary>
 		public override bool Equalise(object inOther)
 		{
-			var o = inOther as NotificationData;
-			if (o == null)
+			var other = inOther as NotificationData;
+			if (other == null)
 				return false;
 
 			bool changed = false;
 
 			if (!string.Equals(
 				title,
-				o.title,
+				other.title,
 				StringComparison.CurrentCulture
 			))
 			{
-				Title = o.title;
+				Title = other.title;
 				changed = true;
 			}
 
 			if (!string.Equals(
 				description,
-				o.description,
+				other.description,
 				StringComparison.CurrentCulture
 			))
 			{
-				Description = o.description;
+				Description = other.description;
 				changed = true;
 			}
 
 			// The same tolerance is used here, so a date that differs by less than it is left
 			// unchanged and not reported as a change.
-			if (!date.EqualsWithTol(o.date, 1d))
+			if (!date.EqualsWithTol(other.date, 1d))
 			{
 				// The date is applied through its setter, so it goes through SetDateTime.
-				Date = o.date;
+				Date = other.date;
 				changed = true;
 			}
 
-			if (level != o.level)
+			if (level != other.level)
 			{
-				Level = o.level;
+				Level = other.level;
 				changed = true;
 			}
 
-			if (retention != o.retention)
+			if (retention != other.retention)
 			{
-				Retention = o.retention;
+				Retention = other.retention;
 				changed = true;
 			}
 
-			if (identifier != o.identifier)
+			if (identifier != other.identifier)
 			{
-				Identifier = o.identifier;
+				Identifier = other.identifier;
 				changed = true;
 			}
 

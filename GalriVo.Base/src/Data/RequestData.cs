@@ -266,52 +266,52 @@ namespace GalriVo.Base.Data
         /// </summary>
 		public override bool Equalise(object inOther)
 		{
-			var o = inOther as RequestData;
+			var other = inOther as RequestData;
 			// A mismatched or null argument returns false and changes nothing.
-			if (o == null)
+			if (other == null)
 				return false;
 
 			bool changed = false;
 
 			if (!string.Equals(
 				title,
-				o.title,
+				other.title,
 				StringComparison.CurrentCulture
 			))
 			{
 				// The setters are used so that each update passes through SetValue and raises a
 				// notification.
-				Title = o.title;
+				Title = other.title;
 				changed = true;
 			}
 
 			if (!string.Equals(
 				description,
-				o.description,
+				other.description,
 				StringComparison.CurrentCulture
 			))
 			{
-				Description = o.description;
+				Description = other.description;
 				changed = true;
 			}
 
 			if (!string.Equals(
 				attachments,
-				o.attachments,
+				other.attachments,
 				StringComparison.CurrentCulture
 			))
 			{
-				Attachments = o.attachments;
+				Attachments = other.attachments;
 				changed = true;
 			}
 
 			if (!string.Equals(
 				email,
-				o.email,
+				other.email,
 				StringComparison.CurrentCulture
 			))
 			{
-				Email = o.email;
+				Email = other.email;
 				changed = true;
 			}
 

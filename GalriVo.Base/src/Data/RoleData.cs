@@ -156,23 +156,23 @@ namespace GalriVo.Base.Data
         /// </summary>
 		public override bool Equalise(object inOther)
 		{
-			var o = inOther as RoleData;
+			var other = inOther as RoleData;
 			// A null argument or a non-role argument leaves the object untouched and returns
 			// false.
-			if (o == null)
+			if (other == null)
 				return false;
 
 			bool changed = false;
 
 			if (!string.Equals(
 				name,
-				o.name,
+				other.name,
 				StringComparison.CurrentCulture
 			))
 			{
 				// The setter is used so the update passes through SetValue and raises a change
 				// notification.
-				Name = o.name;
+				Name = other.name;
 				changed = true;
 			}
 

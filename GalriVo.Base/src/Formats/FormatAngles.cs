@@ -73,7 +73,7 @@ namespace GalriVo.Base.Formats
             // Strips any unit suffix; when a degree suffix is found the number is converted to
             // radians, otherwise it is used as radians as is.
             sanitized.TryParseUnit(out unit, out sanitized);
-            var val = double.TryParse(sanitized, NumberStyles.Float,
+            var parsed = double.TryParse(sanitized, NumberStyles.Float,
                                                CultureInfo.InvariantCulture, out outAngle);
             // The conversion runs even when parsing failed, in which case the output is zero
             // anyway.
@@ -81,7 +81,7 @@ namespace GalriVo.Base.Formats
             {
                 outAngle = Maths.Angle.DegreesToRadians(outAngle);
             }
-            return val;
+            return parsed;
         }
 
         #endregion
@@ -126,13 +126,13 @@ namespace GalriVo.Base.Formats
             // Values are stored in radians per second; the degree suffix converts from degrees per
             // second.
             sanitized.TryParseAngularSpeedUnit(out unit, out sanitized);
-            bool val = double.TryParse(sanitized, NumberStyles.Float,
+            bool parsed = double.TryParse(sanitized, NumberStyles.Float,
                                                CultureInfo.InvariantCulture, out outAngularSpeed);
             if (unit == Angle.Degree)
             {
                 outAngularSpeed = Maths.Angle.DegreesToRadians(outAngularSpeed);
             }
-            return val;
+            return parsed;
         }
         #endregion
     }

@@ -36,7 +36,7 @@ namespace GalriVo.Base.Formats
             sanitized = sanitized.Replace(" ", string.Empty);
             Length unit;
             sanitized.TryParseLinearSpeedUnit(out unit, out sanitized);
-            var val = double.TryParse(sanitized, NumberStyles.Float,
+            var parsed = double.TryParse(sanitized, NumberStyles.Float,
                                                CultureInfo.InvariantCulture, out outLinearSpeed);
             // Any unit not listed, including meters, leaves the number unchanged, so stored values
             // are in meters per second.
@@ -52,7 +52,7 @@ namespace GalriVo.Base.Formats
                     outLinearSpeed = Lengths.InchToMeter(outLinearSpeed);
                     break;
             }
-            return val;
+            return parsed;
         }
     }
 }

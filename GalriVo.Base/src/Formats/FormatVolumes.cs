@@ -49,13 +49,13 @@ namespace GalriVo.Base.Formats
             Volume unit;
             // Without a litre suffix the number is taken as cubic meters.
             sanitized.TryParseUnit(out unit, out sanitized);
-            var val = double.TryParse(sanitized, NumberStyles.Float,
+            var parsed = double.TryParse(sanitized, NumberStyles.Float,
                                                CultureInfo.InvariantCulture, out outVolume);
             if (unit == Volume.Liter)
             {
                 outVolume = outVolume.LiterToCubicMeter();
             }
-            return val;
+            return parsed;
         }
     }
 }

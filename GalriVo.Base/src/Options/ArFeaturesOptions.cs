@@ -172,11 +172,11 @@ namespace GalriVo.Base.Options
 		/// <returns><c>true</c> if the specified <see cref="System.Object" /> is equal to this instance; otherwise, <c>false</c>.</returns>
 		public override bool Equals(object obj)
 		{
-			ArFeaturesOptions f = obj as ArFeaturesOptions;
-			if (f == null)
+			ArFeaturesOptions other = obj as ArFeaturesOptions;
+			if (other == null)
 				return false;
 
-			return Equals(f);
+			return Equals(other);
 		}
 
 		/// <summary>
@@ -253,40 +253,40 @@ namespace GalriVo.Base.Options
 			// Equalise copies every differing value from the other object and returns true if
 			// anything changed. A null argument or one of another type changes nothing and returns
 			// false.
-			ArFeaturesOptions o = inOther as ArFeaturesOptions;
-			if (o == null)
+			ArFeaturesOptions other = inOther as ArFeaturesOptions;
+			if (other == null)
 				return false;
 
-			bool hasEquals = false;
+			bool changed = false;
 
-			if (createArPlanes != o.createArPlanes)
+			if (createArPlanes != other.createArPlanes)
 			{
 				// Values go through the property setters rather than the fields, so each change
 				// raises its property-changed notification.
-				CreateArPlanes = o.createArPlanes;
-				hasEquals = true;
+				CreateArPlanes = other.createArPlanes;
+				changed = true;
 			}
-			if (createArMeshes != o.createArMeshes)
+			if (createArMeshes != other.createArMeshes)
 			{
-				CreateArMeshes = o.createArMeshes;
-				hasEquals = true;
+				CreateArMeshes = other.createArMeshes;
+				changed = true;
 			}
-			if (!meshDensity.EqualsWithTol(o.meshDensity))
+			if (!meshDensity.EqualsWithTol(other.meshDensity))
 			{
-				MeshDensity = o.meshDensity;
-				hasEquals = true;
+				MeshDensity = other.meshDensity;
+				changed = true;
 			}
-			if (createArAnchors != o.createArAnchors)
+			if (createArAnchors != other.createArAnchors)
 			{
-				CreateArAnchors = o.createArAnchors;
-				hasEquals = true;
+				CreateArAnchors = other.createArAnchors;
+				changed = true;
 			}
 
 			// Non-short-circuit |= makes sure the base class always equalises its own state, even
 			// when a field here already changed.
-			hasEquals |= base.Equalise(o);
+			changed |= base.Equalise(other);
 
-			return hasEquals;
+			return changed;
 		}
 
 		/// <summary>

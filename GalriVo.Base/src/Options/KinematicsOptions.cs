@@ -102,9 +102,9 @@ namespace GalriVo.Base.Options
 
         public override bool Equals(object obj)
         {
-            var o = obj as KinematicsOptions;
-            if (o == null) return false;
-            return this.Equals(o);
+            var other = obj as KinematicsOptions;
+            if (other == null) return false;
+            return this.Equals(other);
         }
 
         public override int GetHashCode()
@@ -129,17 +129,17 @@ namespace GalriVo.Base.Options
 
         public override bool Equalise(object inOther)
         {
-            var o = inOther as KinematicsOptions;
-            if (o == null) return false;
+            var other = inOther as KinematicsOptions;
+            if (other == null) return false;
             bool modified = false;
-            if (this.driveKinematicMode != o.driveKinematicMode)
+            if (this.driveKinematicMode != other.driveKinematicMode)
             {
                 // Uses the setter so change notification fires.
-                this.DriveKinematicMode = o.driveKinematicMode;
+                this.DriveKinematicMode = other.driveKinematicMode;
                 modified = true;
             }
             // True if this mode or any base field changed.
-            modified |= base.Equalise(o);
+            modified |= base.Equalise(other);
             return modified;
         }
         #endregion

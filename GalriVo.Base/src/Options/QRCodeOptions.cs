@@ -134,10 +134,10 @@ namespace GalriVo.Base.Options
 
         public override bool Equals(object obj)
         {
-            var o = obj as QRCodeOptions;
-            if (o == null) return false;
+            var other = obj as QRCodeOptions;
+            if (other == null) return false;
             // Goes to the typed overload, which also compares the base fields.
-            return Equals(o);
+            return Equals(other);
         }
 
         public override int GetHashCode()
@@ -181,24 +181,24 @@ namespace GalriVo.Base.Options
 
         public override bool Equalise(object inOther)
         {
-            var o = inOther as QRCodeOptions;
-            if (o == null) return false;
+            var other = inOther as QRCodeOptions;
+            if (other == null) return false;
             var modified = false;
-            if (loadAssociatedFile != o.loadAssociatedFile)
+            if (loadAssociatedFile != other.loadAssociatedFile)
             {
                 // Goes through the property setters so change notification fires for each changed
                 // value.
-                LoadAssociatedFile = o.loadAssociatedFile;
+                LoadAssociatedFile = other.loadAssociatedFile;
                 modified = true;
             }
-            if (createQRCodeWhenSaveFile != o.createQRCodeWhenSaveFile)
+            if (createQRCodeWhenSaveFile != other.createQRCodeWhenSaveFile)
             {
-                CreateQRCodeWhenSaveFile = o.createQRCodeWhenSaveFile;
+                CreateQRCodeWhenSaveFile = other.createQRCodeWhenSaveFile;
                 modified = true;
             }
             // Base fields are synchronised too; the result is true if anything at either level
             // changed.
-            modified |= base.Equalise(o);
+            modified |= base.Equalise(other);
             return modified;
         }
         #endregion

@@ -407,13 +407,13 @@ namespace GalriVo.Base.Options
         /// </summary>
         public override bool Equals(object obj)
         {
-            SelectionsOptions cDesignGroup = obj as SelectionsOptions;
-            if (cDesignGroup == null)
+            SelectionsOptions other = obj as SelectionsOptions;
+            if (other == null)
             {
                 return false;
             }
 
-            return this.Equals(cDesignGroup);
+            return this.Equals(other);
         }
 
         /// <summary>

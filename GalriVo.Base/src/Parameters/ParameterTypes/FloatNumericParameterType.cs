@@ -93,21 +93,21 @@ namespace GalriVo.Base.Parameters.ParameterTypes
     /// </summary>
     public override bool Equals(object obj)
     {
-      var t = obj as FloatNumericParameterType;
-      if (t == null)
+      var other = obj as FloatNumericParameterType;
+      if (other == null)
         return false;
 
-      if (Max != t.Max)
+      if (Max != other.Max)
         return false;
-      if (!MaxValue.EqualsWithTol(t.MaxValue))
-        return false;
-
-      if (Min != t.Min)
-        return false;
-      if (!MinValue.EqualsWithTol(t.MinValue))
+      if (!MaxValue.EqualsWithTol(other.MaxValue))
         return false;
 
-      return base.Equals(t);
+      if (Min != other.Min)
+        return false;
+      if (!MinValue.EqualsWithTol(other.MinValue))
+        return false;
+
+      return base.Equals(other);
     }
 
     public override int GetHashCode()

@@ -37,10 +37,10 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override bool Equals(object obj)
         {
-            var o = obj as LengthParameterType;
-            if (o == null) return false;
-            if (Unit != o.Unit) return false;
-            return base.Equals(o);
+            var other = obj as LengthParameterType;
+            if (other == null) return false;
+            if (Unit != other.Unit) return false;
+            return base.Equals(other);
         }
 
         public override int GetHashCode()

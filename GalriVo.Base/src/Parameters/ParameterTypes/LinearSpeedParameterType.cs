@@ -9,8 +9,8 @@ namespace GalriVo.Base.Parameters.ParameterTypes
   {
     public override bool Equals(object obj)
     {
-      var t = obj as LinearSpeedParameterType;
-      return t != null && base.Equals(t);
+      var other = obj as LinearSpeedParameterType;
+      return other != null && base.Equals(other);
     }
 
     public LinearSpeedParameterType()

@@ -66,14 +66,14 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override bool Equals(object obj)
         {
-            var o = obj as NumericParameterType;
-            if (o == null) return false;
-            if (Max != o.Max) return false;
+            var other = obj as NumericParameterType;
+            if (other == null) return false;
+            if (Max != other.Max) return false;
             // Limit values are compared with the default EqualsWithTol tolerance, not exactly.
-            if (!MaxValue.EqualsWithTol(o.MaxValue)) return false;
-            if (Min != o.Min) return false;
-            if (!MinValue.EqualsWithTol(o.MinValue)) return false;
-            return base.Equals(o);
+            if (!MaxValue.EqualsWithTol(other.MaxValue)) return false;
+            if (Min != other.Min) return false;
+            if (!MinValue.EqualsWithTol(other.MinValue)) return false;
+            return base.Equals(other);
         }
 
         public override int GetHashCode()

@@ -38,10 +38,10 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override bool Equals(object obj)
         {
-            var o = obj as StringParameterType;
-            if (o == null) return false;
-            if (MultiLines != o.MultiLines) return false;
-            return base.Equals(o);
+            var other = obj as StringParameterType;
+            if (other == null) return false;
+            if (MultiLines != other.MultiLines) return false;
+            return base.Equals(other);
         }
 
         public override int GetHashCode()

@@ -17,15 +17,15 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
     public override bool Equals(object obj)
     {
-      var t = obj as VolumeParameterType;
-      if (t == null)
+      var other = obj as VolumeParameterType;
+      if (other == null)
         return false;
 
       // Types with different units are never equal.
-      if (Unit != t.Unit)
+      if (Unit != other.Unit)
         return false;
 
-      return base.Equals(t);
+      return base.Equals(other);
     }
 
     public override int GetHashCode()
