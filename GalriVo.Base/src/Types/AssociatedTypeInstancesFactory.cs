@@ -57,12 +57,12 @@ namespace GalriVo.Base.Types
                 return null;
             }
             var list = new List<T>(count);
-            foreach (var instwerType in TypeList)
+            foreach (var type in TypeList)
             {
-                var instwer = GetOrCreateInstance(instwerType);
-                if (!Equals(instwer, default(T)))
+                var instance = GetOrCreateInstance(type);
+                if (!Equals(instance, default(T)))
                 {
-                    list.Add(instwer);
+                    list.Add(instance);
                 }
             }
             return list;
@@ -94,11 +94,11 @@ namespace GalriVo.Base.Types
         /// </summary>
         public virtual bool TryFind(Type inType, out T outItem)
         {
-            foreach (var wer in ItemList)
+            foreach (var item in ItemList)
             {
-                if (wer.GetType().ImplementsOrIsSubclassOf(inType))
+                if (item.GetType().ImplementsOrIsSubclassOf(inType))
                 {
-                    outItem = wer;
+                    outItem = item;
                     return true;
                 }
             }
