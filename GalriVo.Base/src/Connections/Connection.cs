@@ -43,8 +43,8 @@ namespace GalriVo.Base.Connections
             {
                 // When no member is set, the current application member is converted on every read
                 // and not stored, so the value follows later changes of the current member.
-                var outMember = this.member;
-                if (outMember == null)
+                var member = this.member;
+                if (member == null)
                 {
                     if(Context.ApplicationContext.Current.CurrentMember == null)
                     {
@@ -52,10 +52,10 @@ namespace GalriVo.Base.Connections
                         return null;
                     }
 
-                    outMember = Context.ApplicationContext.Current.CurrentMember.Convert();
+                    member = Context.ApplicationContext.Current.CurrentMember.Convert();
                 }
 
-                return outMember;
+                return member;
             }
             set
             {

@@ -304,15 +304,15 @@ namespace GalriVo.Base.Documents
         /// <inheritdoc />
         public override bool IsSimilar(object inOther)
         {
-            RootedDocument<TRoot> srdo = inOther as RootedDocument<TRoot>;
-            if (srdo == null)
+            RootedDocument<TRoot> other = inOther as RootedDocument<TRoot>;
+            if (other == null)
                 return false;
 
             // Test Root
-            if (!Editable.AreSimilar(root, srdo.root))
+            if (!Editable.AreSimilar(root, other.root))
                 return false;
 
-            return base.IsSimilar(srdo);
+            return base.IsSimilar(other);
         }
         #endregion
 
@@ -335,18 +335,18 @@ namespace GalriVo.Base.Documents
         /// <inheritdoc />
         public override bool Equalise(object inOther)
         {
-            RootedDocument<TRoot> rdo = inOther as RootedDocument<TRoot>;
-            if (rdo == null)
+            RootedDocument<TRoot> other = inOther as RootedDocument<TRoot>;
+            if (other == null)
                 return false;
 
             bool anyChanges = false;
 
             // Root
-            if (root != rdo.root)
+            if (root != other.root)
             {
                 // Assigning through the property makes the change undoable and keeps back
                 // references consistent.
-                Root = rdo.root;
+                Root = other.root;
                 anyChanges = true;
             }
 

@@ -47,9 +47,9 @@ namespace GalriVo.Base.Editables
         /// <returns>Copy if found, null otherwise.</returns>
         public T TryGetCopy<T>(T inOriginal) where T : class, IReferenceable
         {
-            IReferenceable local;
-            if (copyByOriginalReference.TryGetValue(inOriginal, out local))
-                return (T)local;
+            IReferenceable copy;
+            if (copyByOriginalReference.TryGetValue(inOriginal, out copy))
+                return (T)copy;
 
             return default(T);
         }

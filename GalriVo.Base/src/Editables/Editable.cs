@@ -1425,51 +1425,51 @@ namespace GalriVo.Base.Editables
             {
                 return false;
             }
-            // bIsEqual ends true when at least one value was copied from the other object.
-            bool bIsEqual = false;
+            // changed ends true when at least one value was copied from the other object.
+            bool changed = false;
             if (!String.Equals(userName, other.userName, StringComparison.CurrentCulture))
             {
                 // Values are copied through the property setters, so the changes follow each
                 // property's own undo and notification rules.
                 UserName = other.userName;
-                bIsEqual = true;
+                changed = true;
             }
             if (!String.Equals(userDescr, other.userDescr, StringComparison.CurrentCulture))
             {
                 UserDescr = other.userDescr;
-                bIsEqual = true;
+                changed = true;
             }
             if (isSelected != other.isSelected)
             {
                 IsSelected = other.isSelected;
-                bIsEqual = true;
+                changed = true;
             }
             if (isExpanded != other.isExpanded)
             {
                 IsExpanded = other.isExpanded;
-                bIsEqual = true;
+                changed = true;
             }
             if (isEditable != other.isEditable)
             {
                 IsEditable = other.isEditable;
-                bIsEqual = true;
+                changed = true;
             }
             if (isEdited != other.isEdited)
             {
                 IsEdited = other.isEdited;
-                bIsEqual = true;
+                changed = true;
             }
             if (isValid != other.isValid)
             {
                 IsValid = other.isValid;
-                bIsEqual = true;
+                changed = true;
             }
             if (isReadOnly != other.isReadOnly)
             {
                 IsReadOnly = other.isReadOnly;
-                bIsEqual = true;
+                changed = true;
             }
-            return bIsEqual;
+            return changed;
         }
 
         #endregion
@@ -1648,10 +1648,10 @@ namespace GalriVo.Base.Editables
             // Subscribers are told first. Then a property notice is raised under the generated
             // name.
             OnParameterValueChanged(inSender, inE);
-            IParameterTypePath inParameterTypePath = inE.Parameter.Path;
-            String sGeneratedPropertyName = inParameterTypePath.GeneratedPropertyName;
+            IParameterTypePath parameterTypePath = inE.Parameter.Path;
+            String sGeneratedPropertyName = parameterTypePath.GeneratedPropertyName;
             // No extra notice is raised when the generated name equals the real property name.
-            if (sGeneratedPropertyName == inParameterTypePath.Property.Name)
+            if (sGeneratedPropertyName == parameterTypePath.Property.Name)
             {
                 return;
             }

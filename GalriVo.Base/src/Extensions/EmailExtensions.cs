@@ -30,35 +30,35 @@ namespace GalriVo.Base.Extensions
                 string item = items[i];
 
                 // split XXX <YYY> => XXX / YYY
-                string[] items2 = item.Split(new char[] { '<', '>' });
+                string[] subItems = item.Split(new char[] { '<', '>' });
 
                 // email/label
                 string label = "";
                 string email = "";
 
                 // for each sub items
-                for (int j = 0; j < items2.Length; j++) {
+                for (int j = 0; j < subItems.Length; j++) {
                     // get sub item
-                    string item2 = items2[j];
-                    if (String.IsNullOrEmpty(item2)) {
+                    string subItem = subItems[j];
+                    if (String.IsNullOrEmpty(subItem)) {
                         continue;
                     }
 
                     // trim
-                    item2 = item2.TrimStart();
-                    item2 = item2.TrimEnd();
+                    subItem = subItem.TrimStart();
+                    subItem = subItem.TrimEnd();
                     // Whitespace-only pieces, such as the gap between '>' and the next '<', are
                     // skipped.
-                    if (String.IsNullOrEmpty(item2)) {
+                    if (String.IsNullOrEmpty(subItem)) {
                         continue;
                     }
 
                     // match an email?
-                    if (item2.IsValid(PatternType.EmailAddress)) {
-                        email = item2;
+                    if (subItem.IsValid(PatternType.EmailAddress)) {
+                        email = subItem;
 
                     } else {
-                        label = item2;
+                        label = subItem;
                     }
 
                     // break if email and label identified

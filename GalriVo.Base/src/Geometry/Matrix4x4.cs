@@ -320,22 +320,22 @@ namespace GalriVo.Base.Geometry
         {
             // Each step multiplies by the odd prime 397 and XORs in the next field, so field order
             // affects the hash. Overflow wraps around unless the code runs in a checked context.
-            int num = this.M11.GetHashCode();
-            num = (num * 397 ^ this.M12.GetHashCode());
-            num = (num * 397 ^ this.M13.GetHashCode());
-            num = (num * 397 ^ this.M14.GetHashCode());
-            num = (num * 397 ^ this.M21.GetHashCode());
-            num = (num * 397 ^ this.M22.GetHashCode());
-            num = (num * 397 ^ this.M23.GetHashCode());
-            num = (num * 397 ^ this.M24.GetHashCode());
-            num = (num * 397 ^ this.M31.GetHashCode());
-            num = (num * 397 ^ this.M32.GetHashCode());
-            num = (num * 397 ^ this.M33.GetHashCode());
-            num = (num * 397 ^ this.M34.GetHashCode());
-            num = (num * 397 ^ this.M41.GetHashCode());
-            num = (num * 397 ^ this.M42.GetHashCode());
-            num = (num * 397 ^ this.M43.GetHashCode());
-            return num * 397 ^ this.M44.GetHashCode();
+            int hashCode = this.M11.GetHashCode();
+            hashCode = (hashCode * 397 ^ this.M12.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M13.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M14.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M21.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M22.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M23.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M24.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M31.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M32.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M33.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M34.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M41.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M42.GetHashCode());
+            hashCode = (hashCode * 397 ^ this.M43.GetHashCode());
+            return hashCode * 397 ^ this.M44.GetHashCode();
         }
 
         /// <summary>

@@ -454,12 +454,12 @@ namespace GalriVo.Base.Geometry
             Single lY = Single.NegativeInfinity;
             Single lZ = Single.NegativeInfinity;
 
-            var lTmpString = inString;
-            lTmpString = lTmpString.Replace("(", "");
-            lTmpString = lTmpString.Replace(")", "");
-            lTmpString = lTmpString.Replace(" ", "");
+            var sanitized = inString;
+            sanitized = sanitized.Replace("(", "");
+            sanitized = sanitized.Replace(")", "");
+            sanitized = sanitized.Replace(" ", "");
 
-            var lStrItems = lTmpString.Split(new[] { PointF.Separator });
+            var lStrItems = sanitized.Split(new[] { PointF.Separator });
 
             // Two-dimensional text such as "(1; 2)" gives two parts and falls through to
             // NegativeInfinity.

@@ -432,13 +432,13 @@ namespace GalriVo.Base.Geometry
             Single lX = Single.NegativeInfinity;
             Single lY = Single.NegativeInfinity;
 
-            var lTmpString = inString;
-            lTmpString = lTmpString.Replace("(", "");
-            lTmpString = lTmpString.Replace(")", "");
+            var sanitized = inString;
+            sanitized = sanitized.Replace("(", "");
+            sanitized = sanitized.Replace(")", "");
             // Spaces are removed before splitting, so "( 1.5 ; 2 )" parses the same as "1.5;2".
-            lTmpString = lTmpString.Replace(" ", "");
+            sanitized = sanitized.Replace(" ", "");
 
-            var lStrItems = lTmpString.Split(new[] { PointF2D.Separator });
+            var lStrItems = sanitized.Split(new[] { PointF2D.Separator });
 
             if (lStrItems != null && lStrItems.Length == 2)
             {

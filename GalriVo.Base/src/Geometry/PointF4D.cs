@@ -358,16 +358,16 @@ namespace GalriVo.Base.Geometry {
       float y = float.NegativeInfinity;
       float z = float.NegativeInfinity;
       float w = float.NegativeInfinity;
-      var temp = inString;
+      var sanitized = inString;
       // Brackets and all spaces are removed, so both the ToString layout and a bare "x;y;z;w" are
       // accepted.
-      if (temp.StartsWith(nameof(PointF4D), StringComparison.Ordinal)) {
-        temp = temp.Substring(nameof(PointF4D).Length);
+      if (sanitized.StartsWith(nameof(PointF4D), StringComparison.Ordinal)) {
+        sanitized = sanitized.Substring(nameof(PointF4D).Length);
       }
-      temp = temp.Replace("(", "");
-      temp = temp.Replace(")", "");
-      temp = temp.Replace(" ", "");
-      var strings = temp.Split(Separator);
+      sanitized = sanitized.Replace("(", "");
+      sanitized = sanitized.Replace(")", "");
+      sanitized = sanitized.Replace(" ", "");
+      var strings = sanitized.Split(Separator);
       if (strings != null && strings.Length == 4) {
         // A field that is not a number still throws FormatException from float.Parse. A null input
         // string throws before this, at Replace.

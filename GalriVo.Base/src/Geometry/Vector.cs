@@ -567,13 +567,13 @@ namespace GalriVo.Base.Geometry
             if (inVector.IsNull()) return 0;
 
             //On récupère l'angle naturel
-            double oNat = GetAngle(inVector);
+            double angle = GetAngle(inVector);
 
             //On réalise le produit vectoriel. Ce vecteur doit être parallele au vecteur normal
             //Si le produit scalaire est négatif, l'angle sera négatif.
-            if ((this ^ inVector) * inVn < 0.0) oNat = -oNat;
+            if ((this ^ inVector) * inVn < 0.0) angle = -angle;
 
-            return oNat;
+            return angle;
         }
 
         /// <summary>

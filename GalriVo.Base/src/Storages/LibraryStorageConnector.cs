@@ -267,23 +267,23 @@ namespace GalriVo.Base.Storages
             {
                 // Without a filter, only File and Material assets are counted, matching the
                 // unfiltered listing.
-                count += asset.Assets.Count(tmpAsset => tmpAsset.AssetType == AssetType.File || tmpAsset.AssetType == AssetType.Material);
+                count += asset.Assets.Count(childAsset => childAsset.AssetType == AssetType.File || childAsset.AssetType == AssetType.Material);
             }
             else
             {
-                foreach (IAsset tmpAsset in asset.Assets)
+                foreach (IAsset childAsset in asset.Assets)
                 {
                     // Assets other than File and Material are skipped, and a Material counts as
                     // ".mat" here, the same rule the paged GetItems uses.
-                    if (tmpAsset.AssetType != AssetType.File && tmpAsset.AssetType != AssetType.Material)
+                    if (childAsset.AssetType != AssetType.File && childAsset.AssetType != AssetType.Material)
                     {
                         continue;
                     }
-                    string tmpAssetExt = tmpAsset.AssetType == AssetType.File ? ((IFileAsset) tmpAsset).AssetExt : ".mat";
+                    string childAssetExt = childAsset.AssetType == AssetType.File ? ((IFileAsset) childAsset).AssetExt : ".mat";
                     bool contained = false;
                     for (int i = 0; i < inExtensions.Length; ++i)
                     {
-                        if (string.Equals(tmpAssetExt, inExtensions[i], StringComparison.OrdinalIgnoreCase))
+                        if (string.Equals(childAssetExt, inExtensions[i], StringComparison.OrdinalIgnoreCase))
                         {
                             contained = true;
                             break;
@@ -334,21 +334,21 @@ namespace GalriVo.Base.Storages
             // Folders come first, then File and Material assets in service order. This listing is
             // not sorted or filtered.
             List<IStorageItem> items = new List<IStorageItem>(asset.SubFolders.Count + asset.Assets.Count);
-            foreach (IFolderAsset tmpFolder in asset.SubFolders)
+            foreach (IFolderAsset subFolder in asset.SubFolders)
             {
-                items.Add(new LibraryStorageFolder(Id, tmpFolder));
+                items.Add(new LibraryStorageFolder(Id, subFolder));
             }
-            foreach (IAsset tmpAsset in asset.Assets)
+            foreach (IAsset childAsset in asset.Assets)
             {
-                switch (tmpAsset.AssetType)
+                switch (childAsset.AssetType)
                 {
                     // Asset types other than File and Material are skipped, so the array may be
                     // shorter than the reserved capacity.
                     case AssetType.File:
-                        items.Add(new LibraryStorageFile(Id, (IFileAsset)tmpAsset));
+                        items.Add(new LibraryStorageFile(Id, (IFileAsset)childAsset));
                         break;
                     case AssetType.Material:
-                        items.Add(new LibraryMaterialStorageFile(Id, (IMaterialAsset)tmpAsset));
+                        items.Add(new LibraryMaterialStorageFile(Id, (IMaterialAsset)childAsset));
                         break;
                 }
             }
@@ -403,34 +403,34 @@ namespace GalriVo.Base.Storages
             // kept, and other asset types are dropped.
             if (inExtensions == null || inExtensions.Length == 0)
             {
-                foreach (IAsset tmpAsset in asset.Assets)
+                foreach (IAsset childAsset in asset.Assets)
                 {
-                    if (tmpAsset.AssetType == AssetType.File || tmpAsset.AssetType == AssetType.Material)
+                    if (childAsset.AssetType == AssetType.File || childAsset.AssetType == AssetType.Material)
                     {
-                        items.Add(tmpAsset);
+                        items.Add(childAsset);
                     }
                 }
             }
             else
             {
-                foreach (IAsset tmpAsset in asset.Assets)
+                foreach (IAsset childAsset in asset.Assets)
                 {
                     // Assets other than File and Material are skipped, and a Material is compared
                     // under the extension ".mat". Only
                     // Files carry their own extension. This rule is repeated in GetItemsNumber and
                     // in the filtered GetFiles, and all three must stay in step so that counts
                     // match listings.
-                    if (tmpAsset.AssetType != AssetType.File && tmpAsset.AssetType != AssetType.Material)
+                    if (childAsset.AssetType != AssetType.File && childAsset.AssetType != AssetType.Material)
                     {
                         continue;
                     }
-                    string tmpAssetExt = tmpAsset.AssetType == AssetType.File ? ((IFileAsset) tmpAsset).AssetExt : ".mat";
+                    string childAssetExt = childAsset.AssetType == AssetType.File ? ((IFileAsset) childAsset).AssetExt : ".mat";
                     bool contained = false;
                     for (int i = 0; i < inExtensions.Length; ++i)
                     {
                         // Extensions are matched ordinally and ignoring case, so ".PNG" matches
                         // ".png". Each filter entry must include the leading dot to match.
-                        if (string.Equals(tmpAssetExt, inExtensions[i], StringComparison.OrdinalIgnoreCase))
+                        if (string.Equals(childAssetExt, inExtensions[i], StringComparison.OrdinalIgnoreCase))
                         {
                             contained = true;
                             break;
@@ -438,7 +438,7 @@ namespace GalriVo.Base.Storages
                     }
                     if (contained)
                     {
-                        items.Add(tmpAsset);
+                        items.Add(childAsset);
                     }
                 }
             }
@@ -715,11 +715,11 @@ namespace GalriVo.Base.Storages
             // Only File and Material assets become files here; folders and other asset types are
             // left out.
             List<IAsset> files = new List<IAsset>(asset.Assets.Count);
-            foreach (IAsset tmpAsset in asset.Assets)
+            foreach (IAsset childAsset in asset.Assets)
             {
-                if (tmpAsset.AssetType == AssetType.File || tmpAsset.AssetType == AssetType.Material)
+                if (childAsset.AssetType == AssetType.File || childAsset.AssetType == AssetType.Material)
                 {
-                    files.Add(tmpAsset);
+                    files.Add(childAsset);
                 }
             }
             // A folder with no File or Material assets returns null, not an empty array.
@@ -776,11 +776,11 @@ namespace GalriVo.Base.Storages
                 return null;
             }
             List<IAsset> files = new List<IAsset>(asset.Assets.Count);
-            foreach (IAsset tmpAsset in asset.Assets)
+            foreach (IAsset childAsset in asset.Assets)
             {
-                if (tmpAsset.AssetType == AssetType.File || tmpAsset.AssetType == AssetType.Material)
+                if (childAsset.AssetType == AssetType.File || childAsset.AssetType == AssetType.Material)
                 {
-                    files.Add(tmpAsset);
+                    files.Add(childAsset);
                 }
             }
             // The null return happens before extension filtering. When files exist but none match
@@ -1030,15 +1030,15 @@ namespace GalriVo.Base.Storages
         {
             // Only LibraryStorageFile carries size and modification data. Materials, other file
             // types and files without an asset get FileProperties.Empty.
-            if (!(inFile is LibraryStorageFile tmpFile) || tmpFile.Asset == null)
+            if (!(inFile is LibraryStorageFile libraryFile) || libraryFile.Asset == null)
             {
                 return FileProperties.Empty;
             }
 
             return new FileProperties
             {
-                Size = tmpFile.Asset.AssetSize,
-                LastModification = tmpFile.Asset.AssetLastModification,
+                Size = libraryFile.Asset.AssetSize,
+                LastModification = libraryFile.Asset.AssetLastModification,
             };
         }
 
@@ -1050,15 +1050,15 @@ namespace GalriVo.Base.Storages
         /// <returns>File properties.</returns>
         public Task<FileProperties> GetPropertiesAsync(IStorageFile inFile, CancellationToken inCancellationToken)
         {
-            if (!(inFile is LibraryStorageFile tmpFile) || tmpFile.Asset == null)
+            if (!(inFile is LibraryStorageFile libraryFile) || libraryFile.Asset == null)
             {
                 return Task.FromResult(FileProperties.Empty);
             }
 
             return Task.FromResult(new FileProperties
             {
-                Size = tmpFile.Asset.AssetSize,
-                LastModification = tmpFile.Asset.AssetLastModification,
+                Size = libraryFile.Asset.AssetSize,
+                LastModification = libraryFile.Asset.AssetLastModification,
             });
         }
 

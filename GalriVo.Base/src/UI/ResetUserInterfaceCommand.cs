@@ -64,13 +64,13 @@ namespace GalriVo.Base.UI
         public override bool CanExecute(object inParameter)
         {
             var ui = ApplicationContext.Current.UserInterfaceManager;
-            var aa = ApplicationContext.Current.ApplicationAppearanceManager;
+            var appearanceManager = ApplicationContext.Current.ApplicationAppearanceManager;
             
             // Without both managers, the command is disabled.
-            if (null == ui || null == aa) return false;
+            if (null == ui || null == appearanceManager) return false;
 
             IsChecked = ui.Reset;
-            IsChecked = aa.Reset;
+            IsChecked = appearanceManager.Reset;
 
             return base.CanExecute(inParameter);
         }

@@ -1166,22 +1166,22 @@ namespace GalriVo.Base.RW.Serializers
             for (int i = 0; i < length; i++)
             {
                 this.ReadBufferFromStream(BinaryUtil.Int32Size);
-                int length2 = BinaryUtil.ReadInt32(ref this.buffer, this.offset);
+                int lengthInner = BinaryUtil.ReadInt32(ref this.buffer, this.offset);
                 this.offset += BinaryUtil.Int32Size;
-                List<double> result2 = null;
+                List<double> resultInner = null;
                 // A negative inner count other than -1 is rejected by InitialCapacity as invalid
                 // data.
-                if (length2 != -1)
+                if (lengthInner != -1)
                 {
-                    result2 = new List<double>(InitialCapacity(length2));
-                    for (int j = 0; j < length2; j++)
+                    resultInner = new List<double>(InitialCapacity(lengthInner));
+                    for (int j = 0; j < lengthInner; j++)
                     {
                         this.ReadBufferFromStream(BinaryUtil.DoubleSize);
-                        result2.Add(BinaryUtil.ReadDouble(ref this.buffer, this.offset));
+                        resultInner.Add(BinaryUtil.ReadDouble(ref this.buffer, this.offset));
                         this.offset += BinaryUtil.DoubleSize;
                     }
                 }
-                result.Add(result2);
+                result.Add(resultInner);
             }
             return result;
         }

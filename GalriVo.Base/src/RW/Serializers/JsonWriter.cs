@@ -138,9 +138,9 @@ namespace GalriVo.Base.RW.Serializers
 		private int AppendProperty(string inText)
 		{
 			string separator = humanReadable ? ",\n" : ",";
-			int apped = Append(property ? separator + inText : inText);
+			int appended = Append(property ? separator + inText : inText);
 			property = true;
-			return apped;
+			return appended;
 		}
 
 		#endregion
