@@ -17,8 +17,7 @@ namespace GalriVo.Base.Maths
 			double scaled = inValue*factor;
 			double rounded = Math.Round( scaled );
 			double stepped = rounded + 1.0;
-			double result = stepped/factor;
-			return result;
+			return stepped/factor;
 		}
 
 		/// <summary>
@@ -30,8 +29,7 @@ namespace GalriVo.Base.Maths
 			double scaled = inValue*factor;
 			double rounded = Math.Round( scaled );
 			double stepped = rounded - 1.0;
-			double result = stepped/factor;
-			return result;
+			return stepped/factor;
 		}
 
 		/// <summary>

@@ -51,12 +51,11 @@ namespace GalriVo.Base.RW
             /// </summary>
             public GalriVo.Core.RW.FileProperties GetFileProperties()
             {
-                GalriVo.Core.RW.FileProperties properties = new GalriVo.Core.RW.FileProperties()
+                return new GalriVo.Core.RW.FileProperties()
                 {
                     Size = Size,
                     LastModification = LastModification,
                 };
-                return properties;
             }
 
             /// <summary>
