@@ -69,7 +69,7 @@ namespace GalriVo.Base.Extensions
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool EqualsWithTol(this double x, double y)
         {
-            return EqualsWithTol(x, y, 1e-9);
+            return EqualsWithTol(x, y, Maths.Tolerances.MinPrecision);
         }
 
 
@@ -95,7 +95,7 @@ namespace GalriVo.Base.Extensions
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         public static bool EqualsWithTolFast(this double x, double y)
         {
-            return EqualsWithTolFast(x, y, 1e-9);
+            return EqualsWithTolFast(x, y, Maths.Tolerances.MinPrecision);
         }
 
 
@@ -201,7 +201,7 @@ namespace GalriVo.Base.Extensions
 
         public static bool ListEqualsWithTol(this IList<double> x, IList<double> y)
         {
-            return ListEqualsWithTol(x, y, 1e-9);
+            return ListEqualsWithTol(x, y, Maths.Tolerances.MinPrecision);
         }
 
 
@@ -237,7 +237,7 @@ namespace GalriVo.Base.Extensions
 
         public static bool ListListEqualsWithTol(this IList<List<double>> x, IList<List<double>> y)
         {
-            return ListListEqualsWithTol(x, y, 1e-9);
+            return ListListEqualsWithTol(x, y, Maths.Tolerances.MinPrecision);
         }
 
 

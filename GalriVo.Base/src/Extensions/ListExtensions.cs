@@ -422,7 +422,7 @@ namespace GalriVo.Base.Extensions
         /// </summary>
         public static int InsertSortedIfNew(this IList<double> inList, double inValue)
         {
-            var tolerance = 1e-9;
+            var tolerance = Maths.Tolerances.MinPrecision;
             bool added;
 
             return InsertSortedIfNew(inList, inValue, tolerance, out added);

@@ -178,11 +178,11 @@ namespace GalriVo.Base.Geometry
         /// </summary>
         public bool CoincidesWith(Axis inAx, bool inSense)
         {
-            if (!inAx.Contains(this.Po, 1e-9))
+            if (!inAx.Contains(this.Po, Maths.Tolerances.Length))
             {
                 return false;
             }
-            if (!this.Contains(inAx.Po, 1e-9))
+            if (!this.Contains(inAx.Po, Maths.Tolerances.Length))
             {
                 return false;
             }
@@ -192,7 +192,7 @@ namespace GalriVo.Base.Geometry
         public bool Contains(Point inPt)
         {
             // Squared distance compared with 1e-18, which is a distance tolerance of 1e-9.
-            return this.GetSqrDistance(inPt) < 1e-18;
+            return this.GetSqrDistance(inPt) < Maths.Tolerances.Length2;
         }
 
         public bool Contains(Point inPt, double inTol)

@@ -767,20 +767,20 @@ namespace GalriVo.Base.Geometry {
       var ax = inP0 | inP1;
       // Coincident points are rejected before normalising. A squared length below 1e-18 means the
       // points are less than 1e-09 apart, which matches the default linear tolerance.
-      if(ax.SqrNorm < 1e-18) {
+      if(ax.SqrNorm < Maths.Tolerances.Length2) {
         outErrorMessage = "The points are aligned.";
         return false;
       }
 
       var v = inP0 | inP2;
-      if(v.SqrNorm < 1e-18) {
+      if(v.SqrNorm < Maths.Tolerances.Length2) {
         outErrorMessage = "The points are aligned.";
         return false;
       }
 
       // This third pair check catches p1 equal to p2, which the two checks from p0 do not cover.
       var temp = inP1 | inP2;
-      if(temp.SqrNorm < 1e-18) {
+      if(temp.SqrNorm < Maths.Tolerances.Length2) {
         outErrorMessage = "The points are aligned.";
         return false;
       }

@@ -442,7 +442,7 @@ namespace GalriVo.Base.Geometry
             var dz = Z - inPoint.Z;
             // The threshold is about 1e-7 squared, so points closer than roughly 1e-7 apart count
             // as coinciding.
-            return (dx * dx + dy * dy + dz * dz) < 9.999999999999998e-15;
+            return (dx * dx + dy * dy + dz * dz) < Maths.Tolerances.Distance2;
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -472,7 +472,7 @@ namespace GalriVo.Base.Geometry
             double lY = this.Y - inPoint.Y;
             // The threshold is about (1e-7)², so points within roughly 1e-7 of each other count as
             // coinciding. The test is strict, so a distance of exactly 1e-7 does not.
-            return (lX * lX) + (lY * lY) < 9.999999999999998e-15;
+            return (lX * lX) + (lY * lY) < Maths.Tolerances.Distance2;
         }
 
         /// <summary>

@@ -509,7 +509,7 @@ namespace GalriVo.Base.Geometry
             // The threshold 1e-18 is squared, which corresponds to a distance of 1e-9. This is far
             // below single-precision resolution, so in practice this test behaves almost like
             // exact equality, unlike the looser 2D version.
-            return (lDx * lDx) + (lDy * lDy) + (lDz * lDz) < (Double)(1e-18);
+            return (lDx * lDx) + (lDy * lDy) + (lDz * lDz) < Maths.Tolerances.Length2;
         }
 
         /// <summary>

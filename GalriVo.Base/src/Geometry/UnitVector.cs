@@ -1035,7 +1035,7 @@ namespace GalriVo.Base.Geometry
                     // Only squared norms below 1e-18 are rejected, so a vector with a length of
                     // about 1e-9 still gets normalized. Tiny but non-zero input can therefore
                     // produce a unit vector with poor precision.
-                    if (Math.Abs(lSqrNorm) < 1E-18)     // 1.0E-18
+                    if (Math.Abs(lSqrNorm) < Maths.Tolerances.Length2)     // 1.0E-18
                         throw new DivideByZeroException();
 
                     var lMult2 = 1.0 / Math.Sqrt(lSqrNorm);

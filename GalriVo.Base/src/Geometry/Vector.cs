@@ -440,14 +440,14 @@ namespace GalriVo.Base.Geometry
             Vector v1 = inPoint0 | inPoint1;
             // 1e-18 on the squared norm means points closer than 1e-9 in length units are treated
             // as coincident.
-            if (v1.SqrNorm < 1e-18)
+            if (v1.SqrNorm < Maths.Tolerances.Length2)
                 return false;
             // Définition vecteur unitaire.
             v1 = (Vector)new UnitVector(v1);
             // On définit la direction 0 - 2
             // Si P0 et P2 sont trop proches pour définir une direction.
             Vector v2 = inPoint0 | inPoint2;
-            if (v2.SqrNorm < 1e-18)
+            if (v2.SqrNorm < Maths.Tolerances.Length2)
                 return false;
             // Définition vecteur unitaire
             v2 = (Vector)new UnitVector(v2);
@@ -456,7 +456,7 @@ namespace GalriVo.Base.Geometry
                 return false;
             // Si P1 et P2 sont trop proches pour permettre le calcul du produit vectoriel.
             Vector v3 = inPoint1 | inPoint2;
-            if (v3.SqrNorm < 1e-18)
+            if (v3.SqrNorm < Maths.Tolerances.Length2)
                 return false;
             // Calcul de la normale au plan
             UnitVector u;

@@ -466,12 +466,12 @@ namespace GalriVo.Base.Geometry
 			VectorF lV01 = inPoint0 | inPoint1;
 
 			// 1e-18 on the squared norm rejects coincident points closer than about 1e-9.
-			if (lV01.SqrNorm < 1e-18)
+			if (lV01.SqrNorm < Maths.Tolerances.Length2)
 				return false;
 			lV01 = (VectorF)new UnitVectorF(lV01);
 			VectorF lV12 = inPoint0 | inPoint2;
 
-			if (lV12.SqrNorm < 1e-18)
+			if (lV12.SqrNorm < Maths.Tolerances.Length2)
 				return false;
 			lV12 = (VectorF)new UnitVectorF(lV12);
 
@@ -483,7 +483,7 @@ namespace GalriVo.Base.Geometry
 			// checks do not catch.
 			VectorF lV23 = inPoint1 | inPoint2;
 
-			if (lV23.SqrNorm < 1e-18)
+			if (lV23.SqrNorm < Maths.Tolerances.Length2)
 				return false;
 
 			UnitVectorF lNormalUV;

@@ -330,11 +330,11 @@ namespace GalriVo.Base.RW
                 }
 
                 // test tolerance
-                if (!inLinearTolerance.EqualsWithTol(tCacheFileInfos.LinearTolerance, 1e-9))
+                if (!inLinearTolerance.EqualsWithTol(tCacheFileInfos.LinearTolerance, Maths.Tolerances.Length))
                     return false;
                 // The angular window is 0.001 degree expressed in radians: 0.001 × π / 180 ≈
                 // 1.745e-5.
-                if (!inAngularTolerance.EqualsWithTol(tCacheFileInfos.AngularTolerance, 0.001 * Math.PI / 180.0))
+                if (!inAngularTolerance.EqualsWithTol(tCacheFileInfos.AngularTolerance, Maths.Tolerances.AngleRadian))
                     return false;
 
                 // test cache file vs. storage file

@@ -23,12 +23,12 @@ namespace GalriVo.Base.Parameters.ParameterTypes
         public override Expression<Func<double, double, bool>> GetWhereExpressionTypedValue(
             ConditionOperator inConditionOperator)
         {
-            return GetQueryExpressionNumericValue(inConditionOperator, 1e-09);
+            return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.MinPrecision);
         }
 
         public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
         {
-            return inFirstValue.EqualsWithTol(inSecondValue, 1e-09);
+            return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.MinPrecision);
         }
 
         #endregion ParameterType

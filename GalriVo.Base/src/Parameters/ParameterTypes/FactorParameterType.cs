@@ -23,13 +23,13 @@ namespace GalriVo.Base.Parameters.ParameterTypes
     {
       // Query filter and AreEqualTyped use the same 1e-9 tolerance, so a database filter and an
       // in-memory check agree.
-      return GetQueryExpressionNumericValue(inConditionOperator, 0.000000001);
+      return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.MinPrecision);
     }
 
     public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
     {
       // Must stay equal to the query tolerance above.
-      return inFirstValue.EqualsWithTol(inSecondValue, 0.000000001);
+      return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.MinPrecision);
     }
   }
 }

@@ -22,14 +22,14 @@ namespace GalriVo.Base.Parameters.ParameterTypes
     public override Expression<Func<float, float, bool>> GetWhereExpressionTypedValue(ConditionOperator inConditionOperator)
     {
       // Query and in-memory equality share one tolerance so both agree.
-      return GetQueryExpressionNumericValue(inConditionOperator, 0.000000001f);
+      return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.Float.MinPrecision);
     }
 
     public override bool AreEqualTyped(float inFirstValue, float inSecondValue)
     {
       // This tolerance is far below float precision near 1, so in practice only equal or adjacent
       // floats match.
-      return inFirstValue.EqualsWithTol(inSecondValue, 0.000000001f);
+      return inFirstValue.EqualsWithTol(inSecondValue, Maths.Tolerances.Float.MinPrecision);
     }
   }
 }

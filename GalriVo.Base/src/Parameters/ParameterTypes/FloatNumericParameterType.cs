@@ -154,7 +154,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
     public override Expression<Func<float, float, bool>> GetWhereExpressionTypedValue(ConditionOperator inConditionOperator)
     {
-      return GetQueryExpressionNumericValue(inConditionOperator, 0.000000001f);
+      return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.Float.MinPrecision);
     }
 
     /// <summary>

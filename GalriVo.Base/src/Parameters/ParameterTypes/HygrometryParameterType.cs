@@ -35,12 +35,12 @@ namespace GalriVo.Base.Parameters.ParameterTypes
         {
             // Same tolerance as AreEqualTyped, so queries and equality agree, for example 50.0004
             // matches 50.0.
-            return GetQueryExpressionNumericValue(inConditionOperator, 0.001);
+            return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.HygrometryRelative);
         }
 
         public override bool AreEqualTyped(double inFirstValue, double inSecondValue)
         {
-            const double epsilon = 0.001;
+            const double epsilon = Maths.Tolerances.HygrometryRelative;
             return inFirstValue.EqualsWithTol(inSecondValue, epsilon);
         }
     }

@@ -120,7 +120,7 @@ namespace GalriVo.Base.Parameters.ParameterTypes
 
         public override Expression<Func<double, double, bool>> GetWhereExpressionTypedValue(ConditionOperator inConditionOperator)
         {
-            return GetQueryExpressionNumericValue(inConditionOperator, 1e-09);
+            return GetQueryExpressionNumericValue(inConditionOperator, Maths.Tolerances.MinPrecision);
         }
 
         protected virtual Expression<Func<double, double, bool>> GetQueryExpressionNumericValue(ConditionOperator inConditionOperator, double inTolerance)
