@@ -808,7 +808,7 @@ namespace GalriVo.Base.Geometry
             // The bound 3.046e-10 is the square of 1e-3 degrees in radians, since (1.745e-5)² ≈
             // 3.046e-10. The sine of the angle is compared without a square root. This overload
             // accepts both same-direction and opposite-direction vectors.
-            return (this ^ inV).SqrNorm <= 3.0461741978670858E-10;
+            return (this ^ inV).SqrNorm <= Maths.Tolerances.AngleRadian2;
         }
 
         /// <summary>
@@ -823,7 +823,7 @@ namespace GalriVo.Base.Geometry
             if (this * inV > 0)
                 return false;
 
-            return (this ^ inV).SqrNorm <= 3.0461741978670858E-10;
+            return (this ^ inV).SqrNorm <= Maths.Tolerances.AngleRadian2;
         }
 
         /// <summary>
@@ -843,7 +843,7 @@ namespace GalriVo.Base.Geometry
                     return false;
             }
 
-            return (this ^ inV).SqrNorm <= 3.0461741978670858E-10;
+            return (this ^ inV).SqrNorm <= Maths.Tolerances.AngleRadian2;
         }
 
         /// <summary>
@@ -903,7 +903,7 @@ namespace GalriVo.Base.Geometry
             // For perpendicular vectors the dot product is the cosine of the angle, which equals
             // the sine of the deviation from 90 degrees. The bound is the same 1e-3 degree value
             // used for the parallel tests.
-            return lV * lV <= 3.0461741978670858E-10;
+            return lV * lV <= Maths.Tolerances.AngleRadian2;
         }
 
         /// <summary>

@@ -612,7 +612,7 @@ namespace GalriVo.Base.Geometry
 		{
 			// For unit vectors the squared cross norm is sin² of the angle, so no square root is
 			// needed. Anti-parallel vectors also pass.
-			return (this ^ inV).SqrNorm <= 3.046174197867086e-10;
+			return (this ^ inV).SqrNorm <= Maths.Tolerances.AngleRadian2;
 		}
 
 		//! Test if two vectors are anti-parallel with the default angular tolerance set to 1e-5 rad.
@@ -625,7 +625,7 @@ namespace GalriVo.Base.Geometry
 				return false;
 			}
 
-			return (this ^ inV).SqrNorm <= 3.046174197867086e-10;
+			return (this ^ inV).SqrNorm <= Maths.Tolerances.AngleRadian2;
 		}
 
         //! Test if two vectors are parallel with the default angular tolerance set to 1e-5 rad.
@@ -637,7 +637,7 @@ namespace GalriVo.Base.Geometry
                 return false;
             }
 
-            return (this ^ inV).SqrNorm <= 3.046174197867086e-10;
+            return (this ^ inV).SqrNorm <= Maths.Tolerances.AngleRadian2;
         }
 
         //! Test if two vectors are parallel with the provided angular tolerance.
@@ -677,7 +677,7 @@ namespace GalriVo.Base.Geometry
 			float lfExp = this * inV;
 			// The dot product equals cos(angle), and it is near zero when the vectors are
 			// perpendicular, so its square is tested.
-			return lfExp * lfExp <= 3.046174197867086e-10;
+			return lfExp * lfExp <= Maths.Tolerances.AngleRadian2;
 		}
 
 		/// Test perpendicularity of two vectors with the provided angular tolerance.

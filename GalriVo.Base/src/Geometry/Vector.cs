@@ -585,7 +585,7 @@ namespace GalriVo.Base.Geometry
         {
             // This value equals (1e-3 degrees in radians) squared, about 1.745e-5 rad, so vectors
             // within that angle count as parallel in either direction.
-            double tol = 3.046174197867086e-10;
+            double tol = Maths.Tolerances.AngleRadian2;
 
             //Attention les angles sont compris entre 0 PI. Le test doit tenir compte de cet intervalle. On teste alors le sinus au lieu du cosinus.
             return (this ^ inV).SqrNorm <= this.SqrNorm * inV.SqrNorm * tol;
@@ -603,7 +603,7 @@ namespace GalriVo.Base.Geometry
                 if (this * inV < 0.0)
                     return false;
 
-            double tol = 3.046174197867086e-10;
+            double tol = Maths.Tolerances.AngleRadian2;
 
             //Attention les angles sont compris entre 0 PI. Le test doit tenir compte de cet intervalle. On teste alors le sinus au lieu du cosinus.
             return (this ^ inV).SqrNorm <= this.SqrNorm * inV.SqrNorm * tol;
@@ -654,7 +654,7 @@ namespace GalriVo.Base.Geometry
         public bool IsOrthoTo(Vector inV)
         {
             double d = this * inV;
-            double p = 3.046174197867086e-10;
+            double p = Maths.Tolerances.AngleRadian2;
 
             // Tests |a·b|² ≤ |a|²|b|²·tol, i.e. the cosine is within about 1e-3 degrees of zero; a
             // zero vector is orthogonal to everything.

@@ -509,7 +509,7 @@ namespace GalriVo.Base.Geometry
 			// Compares the squared cross product with the product of the squared norms times a
 			// fixed factor, which avoids square roots. A zero vector gives 0 <= 0, so it counts as
 			// parallel to everything.
-			return (lSine * lSine <= this.SqrNorm * inV.SqrNorm * 3.046174197867086E-10);
+			return (lSine * lSine <= this.SqrNorm * inV.SqrNorm * Maths.Tolerances.AngleRadian2);
 		}
 
 		/// <summary>
@@ -538,7 +538,7 @@ namespace GalriVo.Base.Geometry
 			// make computations ...
 			double lSine = this ^ inV;
 
-			return (lSine * lSine <= this.SqrNorm * inV.SqrNorm * 3.046174197867086E-10);
+			return (lSine * lSine <= this.SqrNorm * inV.SqrNorm * Maths.Tolerances.AngleRadian2);
 		}
 
 		/// <summary>
@@ -602,7 +602,7 @@ namespace GalriVo.Base.Geometry
 
 			// Same form as the parallel test but with the dot product. A zero vector is therefore
 			// orthogonal to every vector.
-			return (lCosine * lCosine <= this.SqrNorm * inV.SqrNorm * 3.046174197867086E-10);
+			return (lCosine * lCosine <= this.SqrNorm * inV.SqrNorm * Maths.Tolerances.AngleRadian2);
 		}
 
 		/// <summary>

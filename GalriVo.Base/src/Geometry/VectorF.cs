@@ -622,7 +622,7 @@ namespace GalriVo.Base.Geometry
 		{
 			// The squared cross product norm is compared with the product of squared norms times a
 			// fixed factor. A zero vector counts as parallel to everything.
-			return (this ^ inV).SqrNorm <= this.SqrNorm * inV.SqrNorm * 0.00000000030461741978670859;
+			return (this ^ inV).SqrNorm <= this.SqrNorm * inV.SqrNorm * Maths.Tolerances.AngleRadian2;
 		}
 
 		/// <summary>
@@ -643,7 +643,7 @@ namespace GalriVo.Base.Geometry
 			if (inSense && this * inV < 0) return false;
 
 			// A negative dot product rejects opposite senses before the parallel test.
-			return (this ^ inV).SqrNorm <= this.SqrNorm * inV.SqrNorm * 0.00000000030461741978670859;
+			return (this ^ inV).SqrNorm <= this.SqrNorm * inV.SqrNorm * Maths.Tolerances.AngleRadian2;
 		}
 
 		/// <summary>
@@ -698,7 +698,7 @@ namespace GalriVo.Base.Geometry
 			float lCosine = this * inV;
 
 			// A zero vector satisfies 0 <= 0 and so counts as orthogonal to every vector.
-			return (lCosine * lCosine <= this.SqrNorm * inV.SqrNorm * 0.00000000030461741978670859);
+			return (lCosine * lCosine <= this.SqrNorm * inV.SqrNorm * Maths.Tolerances.AngleRadian2);
 		}
 
 		/// <summary>
