@@ -409,9 +409,7 @@ namespace GalriVo.Geometry
 		public List<Tuple<ProvidedPlaneType, ProvidedPointType>> IsOnn(Point inPoint)
 		{
 			//We have max 3 sides
-			List<Tuple<ProvidedPlaneType, ProvidedPointType>> pts = new List<Tuple<ProvidedPlaneType, ProvidedPointType>>(3);
-
-			return pts;
+			return new List<Tuple<ProvidedPlaneType, ProvidedPointType>>(3);
 		}
 
 		/// <summary>

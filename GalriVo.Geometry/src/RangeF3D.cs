@@ -412,9 +412,7 @@ namespace GalriVo.Geometry
             {
                 corners[i] = inFrame.ToAbsolute(corners[i]);
             }
-            RangeF3D boundingBox = new RangeF3D(corners);
-
-            return boundingBox;
+            return new RangeF3D(corners);
         }
 
         /// <summary>
@@ -430,9 +428,7 @@ namespace GalriVo.Geometry
             {
                 corners[i] = inFrame.ToRelative(corners[i]);
             }
-            RangeF3D boundingBox = new RangeF3D(corners);
-
-            return boundingBox;
+            return new RangeF3D(corners);
         }
 
         public bool ApplyUnits(UnitsConfiguration inConfiguration)

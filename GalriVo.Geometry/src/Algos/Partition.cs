@@ -1842,9 +1842,7 @@ namespace GalriVo.Geometry.Algos
                 double x = v[prev].Po2D.X - inMin;
                 // Same even-slot mapping as ToSectors: twice the strip number holding the loop
                 // vertex just before the cut.
-                int sector = (x / inDelta).ToInt32() * 2;
-
-                return sector;
+                return (x / inDelta).ToInt32() * 2;
             }
 
             public int GetNextSector(MeshMakerPointList inOuterLoop, List<MeshMakerPointList> inInnerLoops,
@@ -1860,9 +1858,7 @@ namespace GalriVo.Geometry.Algos
                 }
 
                 double x = v[next].Po2D.X - inMin;
-                int sector = (x / inDelta).ToInt32() * 2;
-
-                return sector;
+                return (x / inDelta).ToInt32() * 2;
             }
 
             #endregion

@@ -186,9 +186,7 @@ namespace GalriVo.Geometry.Frames {
 		}
 
 		protected override Int64 WriteRaw(IWriter inWriter) {
-			Int64 count = base.WriteRaw(inWriter);
-
-			return count;
+			return base.WriteRaw(inWriter);
 		}
 
 		protected override void ReadRaw(IReader inReader) {

@@ -100,9 +100,7 @@ namespace GalriVo.Geometry.Mechanisms
 			}
 			
 			// 2) Add joint equations
-			var isSatisfied = this.AddJointsEquations(out outLinearStep,out outAngularStep);
-
-			return isSatisfied;
+			return this.AddJointsEquations(out outLinearStep,out outAngularStep);
 		}
 
 		internal void UpdateJoints(bool inUsesSolverFrame)

@@ -104,7 +104,7 @@ namespace GalriVo.Geometry.POI
 			}
 
 			// ViewModel containing the parameters
-            var retVal = new POIViewModel(Title)
+            return new POIViewModel(Title)
 			{
 				Edit = true,
 				UserName = tPoi.UserName,
@@ -125,7 +125,6 @@ namespace GalriVo.Geometry.POI
 				AudioFile = (tPoi.Action == POIActions.OpenAudioFile ? tLinkFile : null),
 				CloseAllOpenWindows = tPoi.CloseAllOpenWindows,
 			};
-			return retVal;
 		}
 
 		protected override CommandReturns Invoke(ICommandContext inContext)

@@ -175,9 +175,7 @@ namespace GalriVo.Geometry.Animations.Clips
 
         protected override long WriteRaw(IWriter inWriter)
         {
-            long streamSize = base.WriteRaw(inWriter);
-
-            return streamSize;
+            return base.WriteRaw(inWriter);
         }
         protected override void ReadRaw(IReader inReader)
         {

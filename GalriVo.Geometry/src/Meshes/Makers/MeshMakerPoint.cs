@@ -130,14 +130,13 @@ namespace GalriVo.Geometry.Meshes.Makers
         {
             // The copy takes the current value of inShift as its id and moves the counter on, so
             // copying many points one after another gives ids that follow each other.
-            MeshMakerPoint retval = new MeshMakerPoint(inShift++)
+            return new MeshMakerPoint(inShift++)
             {
                 Po2D = this.Po2D,
                 Po3D = this.Po3D,
                 U = this.U,
                 V = this.V
             };
-            return retval;
         }
 
         /// <summary>
