@@ -228,24 +228,24 @@ namespace GalriVo.Geometry.Edges
 
 		public override bool IsSimilar(object inOther)
 		{
-			if (!(inOther is CurveEdge tempOther))
+			if (!(inOther is CurveEdge other))
 			{
 				return false;
 			}
 
 			// Similarity compares curves by shape through AreSimilar, whereas Equals below needs
 			// the very same Curve instance.
-			if (!Editable.AreSimilar(this.curve, tempOther.curve))
+			if (!Editable.AreSimilar(this.curve, other.curve))
 			{
 				return false;
 			}
 
-			if (this.isReversed != tempOther.isReversed)
+			if (this.isReversed != other.isReversed)
 			{
 				return false;
 			}
 
-			return base.IsSimilar(tempOther);
+			return base.IsSimilar(other);
 		}
 
 		#region "IEquatable<CurveEdge> Members"
@@ -273,19 +273,19 @@ namespace GalriVo.Geometry.Edges
 
 		public override bool Equalise(object inOther)
 		{
-			if (!(inOther is CurveEdge tempOther))
+			if (!(inOther is CurveEdge other))
 				return false;
 
 			bool modified = false;
 
-			if (!ReferenceEquals(this.curve, tempOther.curve))
+			if (!ReferenceEquals(this.curve, other.curve))
 			{
-				this.Curve = tempOther.curve;
+				this.Curve = other.curve;
 				modified = true;
 			}
-			if (this.isReversed != tempOther.isReversed)
+			if (this.isReversed != other.isReversed)
 			{
-				this.IsReversed = tempOther.isReversed;
+				this.IsReversed = other.isReversed;
 				modified = true;
 			}
 			// A non-short-circuit OR is used so that base.Equalise always runs, even after a
@@ -354,10 +354,10 @@ namespace GalriVo.Geometry.Edges
 		/// <inheritdoc/>
 		public override bool Replace(object inOther, ReplacingInfos inInfos)
 		{
-			if (!(inOther is CurveEdge tempOther))
+			if (!(inOther is CurveEdge other))
 				return false;
 
-			return base.Replace(tempOther, inInfos);
+			return base.Replace(other, inInfos);
 		}
 
 		/// <inheritdoc/>

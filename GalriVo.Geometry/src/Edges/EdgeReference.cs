@@ -393,32 +393,32 @@ namespace GalriVo.Geometry.Edges
         /// </summary>
         public override bool IsSimilar(object inOther)
         {
-            EdgeReference between = inOther as EdgeReference;
-            if (between == null)
+            EdgeReference other = inOther as EdgeReference;
+            if (other == null)
             {
                 return false;
             }
-            if (!withFacesShape.ReferenceSimilar(between.withFacesShape))
+            if (!withFacesShape.ReferenceSimilar(other.withFacesShape))
             {
                 return false;
             }
-            if (!face.ReferenceSimilar(between.face, withFacesShape, between.withFacesShape))
+            if (!face.ReferenceSimilar(other.face, withFacesShape, other.withFacesShape))
             {
                 return false;
             }
-            if (!faceBound.ReferenceSimilar(between.faceBound, face, between.face))
+            if (!faceBound.ReferenceSimilar(other.faceBound, face, other.face))
             {
                 return false;
             }
-            if (!edge.ReferenceSimilar(between.edge, faceBound, between.faceBound))
+            if (!edge.ReferenceSimilar(other.edge, faceBound, other.faceBound))
             {
                 return false;
             }
-            if (this.isReversed != between.isReversed)
+            if (this.isReversed != other.isReversed)
             {
                 return false;
             }
-            return base.IsSimilar(between);
+            return base.IsSimilar(other);
         }
 
         #endregion
@@ -465,41 +465,41 @@ namespace GalriVo.Geometry.Edges
         /// </summary>
         public override bool Equalise(object inOther)
         {
-            EdgeReference between = inOther as EdgeReference;
-            if (between == null)
+            EdgeReference other = inOther as EdgeReference;
+            if (other == null)
             {
                 return false;
             }
 
             bool modified = false;
 
-            if (this.withFacesShape != between.withFacesShape)
+            if (this.withFacesShape != other.withFacesShape)
             {
-                this.WithFacesShape = between.withFacesShape;
+                this.WithFacesShape = other.withFacesShape;
                 modified = true;
             }
 
-            if (this.face != between.face)
+            if (this.face != other.face)
             {
-                this.Face = between.face;
+                this.Face = other.face;
                 modified = true;
             }
 
-            if (this.faceBound != between.faceBound)
+            if (this.faceBound != other.faceBound)
             {
-                this.FaceBound = between.faceBound;
+                this.FaceBound = other.faceBound;
                 modified = true;
             }
 
-            if (this.edge != between.edge)
+            if (this.edge != other.edge)
             {
-                this.Edge = between.edge;
+                this.Edge = other.edge;
                 modified = true;
             }
 
-            if (this.isReversed != between.isReversed)
+            if (this.isReversed != other.isReversed)
             {
-                this.IsReversed = between.isReversed;
+                this.IsReversed = other.isReversed;
                 modified = true;
             }
 
@@ -557,13 +557,13 @@ namespace GalriVo.Geometry.Edges
         #region IReplaceable
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
-            EdgeReference between = inOther as EdgeReference;
-            if (between == null)
+            EdgeReference other = inOther as EdgeReference;
+            if (other == null)
             {
                 return false;
             }
 
-            return base.Replace(between, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)

@@ -233,22 +233,22 @@ namespace GalriVo.Geometry.Edges
 		/// </summary>
 		public override bool IsSimilar(object inOther)
 		{
-			if (!(inOther is OrientedEdge tempOther))
+			if (!(inOther is OrientedEdge other))
 			{
 				return false;
 			}
 
-			if (!Editable.AreSimilar(this.edge, tempOther.edge))
+			if (!Editable.AreSimilar(this.edge, other.edge))
 			{
 				return false;
 			}
 
-			if (this.isReversed != tempOther.isReversed)
+			if (this.isReversed != other.isReversed)
 			{
 				return false;
 			}
 
-			return base.IsSimilar(tempOther);
+			return base.IsSimilar(other);
 		}
 
 		#region "IEquatable<OrientedEdge> Members"
@@ -276,19 +276,19 @@ namespace GalriVo.Geometry.Edges
 
 		public override bool Equalise(object inOther)
 		{
-			if (!(inOther is OrientedEdge tempOther))
+			if (!(inOther is OrientedEdge other))
 				return false;
 
 			bool modified = false;
 
-			if (!ReferenceEquals(this.edge, tempOther.edge))
+			if (!ReferenceEquals(this.edge, other.edge))
 			{
-				this.Edge = tempOther.edge;
+				this.Edge = other.edge;
 				modified = true;
 			}
-			if (this.isReversed != tempOther.isReversed)
+			if (this.isReversed != other.isReversed)
 			{
-				this.IsReversed = tempOther.isReversed;
+				this.IsReversed = other.isReversed;
 				modified = true;
 			}
 			// A non-short-circuit OR is used so that base.Equalise always runs, even after a
@@ -361,10 +361,10 @@ namespace GalriVo.Geometry.Edges
 		/// <inheritdoc/>
 		public override bool Replace(object inOther, ReplacingInfos inInfos)
 		{
-			if (!(inOther is OrientedEdge tempOther))
+			if (!(inOther is OrientedEdge other))
 				return false;
 
-			return base.Replace(tempOther, inInfos);
+			return base.Replace(other, inInfos);
 		}
 
 		/// <inheritdoc/>

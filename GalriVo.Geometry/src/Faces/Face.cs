@@ -445,16 +445,16 @@ namespace GalriVo.Geometry.Faces
         /// <returns></returns>
         public override bool IsSimilar(object inOther)
         {
-            var t = inOther as Face;
-            if(t == null)
+            var other = inOther as Face;
+            if(other == null)
                 return false;
             // Colours are compared with static Equals, so two null colours count as equal and null
             // against non-null does not.
-            if(!Equals(color, t.color))
+            if(!Equals(color, other.color))
                 return false;
-            if(!AreSimilar(boundList, t.boundList))
+            if(!AreSimilar(boundList, other.boundList))
                 return false;
-            return base.IsSimilar(t);
+            return base.IsSimilar(other);
         }
 
         /// <summary>
@@ -483,19 +483,19 @@ namespace GalriVo.Geometry.Faces
         /// <returns></returns>
         public override bool Equalise(object inOther)
         {
-            var t = inOther as Face;
-            if(t == null)
+            var other = inOther as Face;
+            if(other == null)
                 return false;
             var b = false;
-            if(!Equals(color, t.color)) {
-                Color = t.color;
+            if(!Equals(color, other.color)) {
+                Color = other.color;
                 b = true;
             }
             // Reference comparison of the lists is used here too, so a bound list that matches by
             // content but holds other instances is still reassigned. The assignment goes through
             // BoundList and so takes part in undo/redo.
-            if(!boundList.ListReferenceEquals(t.boundList)) {
-                BoundList = t.boundList;
+            if(!boundList.ListReferenceEquals(other.boundList)) {
+                BoundList = other.boundList;
                 b = true;
             }
             // The non-short-circuit | makes sure the base class always gets its Equalise call,

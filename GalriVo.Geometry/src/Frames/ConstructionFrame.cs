@@ -63,12 +63,12 @@ namespace GalriVo.Geometry.Frames {
 
 		//----------------------------------------------------------------------
 		public override Boolean IsSimilar(Object inOther) {
-			ConstructionFrame temp = inOther as ConstructionFrame;
-			if (temp == null) {
+			ConstructionFrame other = inOther as ConstructionFrame;
+			if (other == null) {
 				return false;
 			}
 
-			return base.IsSimilar(temp);
+			return base.IsSimilar(other);
 		}
 
 		//----------------------------------------------------------------------
@@ -82,8 +82,8 @@ namespace GalriVo.Geometry.Frames {
 
 		//----------------------------------------------------------------------
 		public override Boolean Equalise(Object inOther) {
-			ConstructionFrame temp = inOther as ConstructionFrame;
-			if (temp == null) {
+			ConstructionFrame other = inOther as ConstructionFrame;
+			if (other == null) {
 				return false;
 			}
 			Boolean equalised = false;

@@ -64,12 +64,12 @@ namespace GalriVo.Geometry.Frames {
 
 		//----------------------------------------------------------------------
 		public override Boolean IsSimilar(Object inOther) {
-			FrameReference temp = inOther as FrameReference;
-			if (temp == null) {
+			FrameReference other = inOther as FrameReference;
+			if (other == null) {
 				return false;
 			}
 
-			return base.IsSimilar(temp);
+			return base.IsSimilar(other);
 		}
 
 		//----------------------------------------------------------------------
@@ -83,8 +83,8 @@ namespace GalriVo.Geometry.Frames {
 
 		//----------------------------------------------------------------------
 		public override Boolean Equalise(Object inOther) {
-			FrameReference temp = inOther as FrameReference;
-			if (temp == null) {
+			FrameReference other = inOther as FrameReference;
+			if (other == null) {
 				return false;
 			}
 
@@ -131,12 +131,12 @@ namespace GalriVo.Geometry.Frames {
 		}
 
 		public override Boolean Replace(Object inOther, ReplacingInfos inInfos) {
-			FrameReference temp = inOther as FrameReference;
-			if (temp == null) {
+			FrameReference other = inOther as FrameReference;
+			if (other == null) {
 				return false;
 			}
 
-			return base.Replace(temp, inInfos);
+			return base.Replace(other, inInfos);
 		}
 
 		public GeometryProviderTypes GeometryTypes {

@@ -118,11 +118,11 @@ namespace GalriVo.Geometry.Layers
 		/// <param name="inOther">Other.</param>
 		public override bool IsSimilar(object inOther)
 		{
-			var op = inOther as LayerReference;
+			var other = inOther as LayerReference;
 			// A reference of any other type is never similar.
-			if (op == null) return false;
+			if (other == null) return false;
 
-			return base.IsSimilar(op);
+			return base.IsSimilar(other);
 		}
 
 		/// <summary>
@@ -143,10 +143,10 @@ namespace GalriVo.Geometry.Layers
 		/// <param name="inOther">Other.</param>
 		public override bool Equalise(object inOther)
 		{
-			var op = inOther as LayerReference;
+			var other = inOther as LayerReference;
 			// Only another LayerReference can be equalised from, otherwise the result is false
 			// with no change.
-			if (op == null) return false;
+			if (other == null) return false;
 
 			return base.Equalise(inOther);
 		}
@@ -228,11 +228,11 @@ namespace GalriVo.Geometry.Layers
 		/// </returns>
 		public override bool Replace(object inOther, ReplacingInfos inInfos)
 		{
-			var op = inOther as LayerReference;
+			var other = inOther as LayerReference;
 			// Replacing with any other type leaves this reference unchanged and returns false.
-			if (op == null) return false;
+			if (other == null) return false;
 
-			return base.Replace(op, inInfos);
+			return base.Replace(other, inInfos);
 		}
 	}
 }

@@ -103,11 +103,11 @@ namespace GalriVo.Geometry.Lights
 		public override bool IsSimilar(object inOther)
 		{
 			// A light of any other type is never similar, even when the base light state matches.
-			var op = inOther as DirectionalLight;
-			if (op == null) return false;
+			var other = inOther as DirectionalLight;
+			if (other == null) return false;
 
 			// This class holds no state of its own, so the base light decides similarity.
-			return base.IsSimilar(op);
+			return base.IsSimilar(other);
 		}
 
 		/// <summary>
@@ -129,8 +129,8 @@ namespace GalriVo.Geometry.Lights
 		public override bool Equalise(object inOther)
 		{
 			// Equalise does nothing and reports no change unless the source is a DirectionalLight.
-			var op = inOther as DirectionalLight;
-			if (op == null) return false;
+			var other = inOther as DirectionalLight;
+			if (other == null) return false;
 
 			// Returns whether the base changed anything, since there is nothing local to copy.
 			return base.Equalise(inOther);

@@ -203,17 +203,17 @@ namespace GalriVo.Geometry.Lights
 		/// <param name="inOther">Other.</param>
 		public override bool IsSimilar(object inOther)
 		{
-			var op = inOther as PointLight;
-			if (op == null) return false;
+			var other = inOther as PointLight;
+			if (other == null) return false;
 
 			// Each value is compared with EqualsWithTol, so tiny floating-point drift does not
 			// count as a difference.
-			if (!range.EqualsWithTol(op.range)) return false;
-			if (!constantAttenuation.EqualsWithTol(op.constantAttenuation)) return false;
-			if (!linearAttenuation.EqualsWithTol(op.linearAttenuation)) return false;
-			if (!quadraticAttenuation.EqualsWithTol(op.quadraticAttenuation)) return false;
+			if (!range.EqualsWithTol(other.range)) return false;
+			if (!constantAttenuation.EqualsWithTol(other.constantAttenuation)) return false;
+			if (!linearAttenuation.EqualsWithTol(other.linearAttenuation)) return false;
+			if (!quadraticAttenuation.EqualsWithTol(other.quadraticAttenuation)) return false;
 
-			return base.IsSimilar(op);
+			return base.IsSimilar(other);
 		}
 
 		/// <summary>
@@ -239,32 +239,32 @@ namespace GalriVo.Geometry.Lights
 		/// <param name="inOther">Other.</param>
 		public override bool Equalise(object inOther)
 		{
-			var op = inOther as PointLight;
-			if (op == null) return false;
+			var other = inOther as PointLight;
+			if (other == null) return false;
 
 			// Tracks whether any local value was changed. Values that already match within
 			// tolerance are left untouched.
 			var b = false;
-			if (!range.EqualsWithTol(op.range))
+			if (!range.EqualsWithTol(other.range))
 			{
 				// Assigns through the property so the change goes through SetValue and raises its
 				// notification.
-				Range = op.range;
+				Range = other.range;
 				b = true;
 			}
-			if (!constantAttenuation.EqualsWithTol(op.constantAttenuation))
+			if (!constantAttenuation.EqualsWithTol(other.constantAttenuation))
 			{
-				ConstantAttenuation = op.constantAttenuation;
+				ConstantAttenuation = other.constantAttenuation;
 				b = true;
 			}
-			if (!linearAttenuation.EqualsWithTol(op.linearAttenuation))
+			if (!linearAttenuation.EqualsWithTol(other.linearAttenuation))
 			{
-				LinearAttenuation = op.linearAttenuation;
+				LinearAttenuation = other.linearAttenuation;
 				b = true;
 			}
-			if (!quadraticAttenuation.EqualsWithTol(op.quadraticAttenuation))
+			if (!quadraticAttenuation.EqualsWithTol(other.quadraticAttenuation))
 			{
-				QuadraticAttenuation = op.quadraticAttenuation;
+				QuadraticAttenuation = other.quadraticAttenuation;
 				b = true;
 			}
 			// The non-short-circuit | ensures the base equalise always runs, even after a local

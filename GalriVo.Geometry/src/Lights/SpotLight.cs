@@ -160,15 +160,15 @@ namespace GalriVo.Geometry.Lights
 		/// <param name="inOther">Other.</param>
 		public override bool IsSimilar(object inOther)
 		{
-			var op = inOther as SpotLight;
-			if (op == null) return false;
+			var other = inOther as SpotLight;
+			if (other == null) return false;
 
 			// Angles are compared with an explicit fixed radian tolerance rather than the default
 			// one. Keep it identical in IsSimilar, Equals and Equalise.
-			if (!outerConeAngle.EqualsWithTol(op.outerConeAngle, 1.7453292519943296e-05)) return false;
-			if (!innerConeAngle.EqualsWithTol(op.innerConeAngle, 1.7453292519943296e-05)) return false;
+			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, 1.7453292519943296e-05)) return false;
+			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, 1.7453292519943296e-05)) return false;
 
-			return base.IsSimilar(op);
+			return base.IsSimilar(other);
 		}
 
 		/// <summary>
@@ -192,19 +192,19 @@ namespace GalriVo.Geometry.Lights
 		/// <param name="inOther">Other.</param>
 		public override bool Equalise(object inOther)
 		{
-			var op = inOther as SpotLight;
-			if (op == null) return false;
+			var other = inOther as SpotLight;
+			if (other == null) return false;
 
 			// Tracks local changes. The base equalise then handles range and attenuations.
 			var b = false;
-			if (!outerConeAngle.EqualsWithTol(op.outerConeAngle, 1.7453292519943296e-05))
+			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, 1.7453292519943296e-05))
 			{
-				OuterConeAngle = op.outerConeAngle;
+				OuterConeAngle = other.outerConeAngle;
 				b = true;
 			}
-			if (!innerConeAngle.EqualsWithTol(op.innerConeAngle, 1.7453292519943296e-05))
+			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, 1.7453292519943296e-05))
 			{
-				InnerConeAngle = op.innerConeAngle;
+				InnerConeAngle = other.innerConeAngle;
 				b = true;
 			}
 			// The non-short-circuit | always lets the PointLight equalise run too.

@@ -319,17 +319,17 @@ namespace GalriVo.Geometry.Parts
         /// <returns>true if the object has been modified, false otherwise.</returns>
         public override bool Equalise(object inOther)
         {
-            Part thr = inOther as Part;
-            if(ReferenceEquals(thr, null))
+            Part other = inOther as Part;
+            if(ReferenceEquals(other, null))
                 return false;
 
             bool modified = false;
 
-            if(!shapeList.ListReferenceEquals(thr.shapeList))
+            if(!shapeList.ListReferenceEquals(other.shapeList))
             {
                 // Adopts the other part's list object itself, through the property, so undo/redo
                 // applies.
-                this.ShapeList = thr.shapeList;
+                this.ShapeList = other.shapeList;
                 modified = true;
             }
 

@@ -101,13 +101,13 @@ namespace GalriVo.Geometry.Shapes
         {
             // Shapes outside the ExactShape family, such as mesh shapes, are never similar to an
             // exact shape.
-            ExactShape inOtherExactShape = inOther as ExactShape;
-            if (inOtherExactShape == null)
+            ExactShape other = inOther as ExactShape;
+            if (other == null)
             {
                 return false;
             }
 
-            return base.IsSimilar(inOtherExactShape);
+            return base.IsSimilar(other);
         }
 
         #endregion Methods
@@ -142,8 +142,8 @@ namespace GalriVo.Geometry.Shapes
         {
             // Mismatched types are rejected before any state is copied, and false signals nothing
             // changed.
-            ExactShape inOtherExactShape = inOther as ExactShape;
-            if (inOtherExactShape == null)
+            ExactShape other = inOther as ExactShape;
+            if (other == null)
             {
                 return false;
             }
@@ -161,13 +161,13 @@ namespace GalriVo.Geometry.Shapes
         {
             // Replacement is only accepted from another ExactShape; otherwise this shape stays as
             // it is.
-            ExactShape inOtherExactShape = inOther as ExactShape;
-            if (inOtherExactShape == null)
+            ExactShape other = inOther as ExactShape;
+            if (other == null)
             {
                 return false;
             }
 
-            return base.Replace(inOtherExactShape, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         #endregion Methods

@@ -400,16 +400,16 @@ namespace GalriVo.Geometry.Shapes
         /// </summary>
         public override bool IsSimilar(object inOther)
         {
-            HybridShape s = inOther as HybridShape;
+            HybridShape other = inOther as HybridShape;
 
-            if (s == null)
+            if (other == null)
                 return false;
 
             // Unlike Equals, this compares the meshes by similarity rather than by reference.
-            if (!Editable.AreSimilar(mesh, s.mesh))
+            if (!Editable.AreSimilar(mesh, other.mesh))
                 return false;
 
-            return base.IsSimilar(s);
+            return base.IsSimilar(other);
         }
 
         #region IEquatable<Hybrid> Members
@@ -522,11 +522,11 @@ namespace GalriVo.Geometry.Shapes
         /// </summary>
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
-            HybridShape o = inOther as HybridShape;
+            HybridShape other = inOther as HybridShape;
 
-            if (null == o) return false;
+            if (null == other) return false;
 
-            return base.Replace(o, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         /// <summary>

@@ -252,20 +252,20 @@ namespace GalriVo.Geometry.Shapes
         /// <returns></returns>
         public override bool IsSimilar(Object inOther)
         {
-            MeshReaderShape inOtherMeshShape = inOther as MeshReaderShape;
-            if (inOtherMeshShape == null)
+            MeshReaderShape other = inOther as MeshReaderShape;
+            if (other == null)
             {
                 return false;
             }
 
             // Mesh similarity is checked first, so a mismatch returns early without the base
             // comparison.
-            if (!Editable.AreSimilar(mesh, inOtherMeshShape.mesh))
+            if (!Editable.AreSimilar(mesh, other.mesh))
             {
                 return false;
             }
 
-            return base.IsSimilar(inOtherMeshShape);
+            return base.IsSimilar(other);
         }
 
         #endregion Methods
@@ -304,17 +304,17 @@ namespace GalriVo.Geometry.Shapes
         /// <returns></returns>
         public override bool Equalise(Object inOther)
         {
-            MeshReaderShape inOtherMeshShape = inOther as MeshReaderShape;
-            if (inOtherMeshShape == null)
+            MeshReaderShape other = inOther as MeshReaderShape;
+            if (other == null)
             {
                 return false;
             }
 
             bool result = false;
-            if (mesh != inOtherMeshShape.mesh)
+            if (mesh != other.mesh)
             {
                 // The property setter is used so a change notification is raised.
-                Mesh = inOtherMeshShape.mesh;
+                Mesh = other.mesh;
                 result = true;
             }
 

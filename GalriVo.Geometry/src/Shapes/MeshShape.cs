@@ -345,18 +345,18 @@ namespace GalriVo.Geometry.Shapes
         /// <returns></returns>
         public override bool IsSimilar(Object inOther)
         {
-            MeshShape inOtherMeshShape = inOther as MeshShape;
-            if (inOtherMeshShape == null)
+            MeshShape other = inOther as MeshShape;
+            if (other == null)
             {
                 return false;
             }
 
-            if (!Editable.AreSimilar(mesh, inOtherMeshShape.mesh))
+            if (!Editable.AreSimilar(mesh, other.mesh))
             {
                 return false;
             }
 
-            return base.IsSimilar(inOtherMeshShape);
+            return base.IsSimilar(other);
         }
 
         #endregion Methods
@@ -395,8 +395,8 @@ namespace GalriVo.Geometry.Shapes
         /// <returns></returns>
         public override bool Equalise(Object inOther)
         {
-            MeshShape inOtherMeshShape = inOther as MeshShape;
-            if (inOtherMeshShape == null)
+            MeshShape other = inOther as MeshShape;
+            if (other == null)
             {
                 return false;
             }
@@ -404,9 +404,9 @@ namespace GalriVo.Geometry.Shapes
             bool result = false;
             // Only a different mesh reference is assigned; assigning through the property records
             // undo/redo and notifies.
-            if (mesh != inOtherMeshShape.mesh)
+            if (mesh != other.mesh)
             {
-                Mesh = inOtherMeshShape.mesh;
+                Mesh = other.mesh;
                 result = true;
             }
 
@@ -485,13 +485,13 @@ namespace GalriVo.Geometry.Shapes
         /// <returns></returns>
         public override bool Replace(Object inOther, ReplacingInfos inInfos)
         {
-            MeshShape inOtherMeshShape = inOther as MeshShape;
-            if (inOtherMeshShape == null)
+            MeshShape other = inOther as MeshShape;
+            if (other == null)
             {
                 return false;
             }
 
-            return base.Replace(inOtherMeshShape, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         /// <summary>

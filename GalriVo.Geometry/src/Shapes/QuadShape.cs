@@ -386,8 +386,8 @@ namespace GalriVo.Geometry.Shapes
 		/// </summary>
 		public override bool IsSimilar(object inOther)
 		{
-			QuadShape o = inOther as QuadShape;
-			if (o == null)
+			QuadShape other = inOther as QuadShape;
+			if (other == null)
 			{
 				return false;
 			}
@@ -395,24 +395,24 @@ namespace GalriVo.Geometry.Shapes
 			{
 				// Frames are compared by similarity, not by identity, which lets copies holding
 				// copied frames still count as similar.
-				if (!Editable.AreSimilar(this.quadFrame, o.quadFrame))
+				if (!Editable.AreSimilar(this.quadFrame, other.quadFrame))
 				{
 					return false;
 				}
 
 				// Lengths match within an absolute tolerance of 1e-9, so 1.0 and 1.0000000005 are
 				// treated as equal.
-				if (!this.lengthX.EqualsWithTol(o.lengthX, 1e-09))
+				if (!this.lengthX.EqualsWithTol(other.lengthX, 1e-09))
 				{
 					return false;
 				}
 
-				if (!this.lengthY.EqualsWithTol(o.lengthY, 1e-09))
+				if (!this.lengthY.EqualsWithTol(other.lengthY, 1e-09))
 				{
 					return false;
 				}
 
-				return base.IsSimilar(o);
+				return base.IsSimilar(other);
 			}
 		}
 
@@ -478,8 +478,8 @@ namespace GalriVo.Geometry.Shapes
 		/// <returns>True if the current object was changed.</returns>
 		public override bool Equalise(object inOther)
 		{
-			QuadShape o = inOther as QuadShape;
-			if (o == null)
+			QuadShape other = inOther as QuadShape;
+			if (other == null)
 			{
 				return false;
 			}
@@ -487,21 +487,21 @@ namespace GalriVo.Geometry.Shapes
 			{
 				bool changed = false;
 
-				if (this.quadFrame != o.quadFrame)
+				if (this.quadFrame != other.quadFrame)
 				{
 					// The public setters are used here, so every change is undoable and raises
 					// PropertyChanged.
-					QuadFrame = o.quadFrame; changed = true;
+					QuadFrame = other.quadFrame; changed = true;
 				}
 
-				if (!this.lengthX.EqualsWithTol(o.lengthX, 1e-09))
+				if (!this.lengthX.EqualsWithTol(other.lengthX, 1e-09))
 				{
-					LengthX = o.lengthX; changed = true;
+					LengthX = other.lengthX; changed = true;
 				}
 
-				if (!this.lengthY.EqualsWithTol(o.lengthY, 1e-09))
+				if (!this.lengthY.EqualsWithTol(other.lengthY, 1e-09))
 				{
-					LengthY = o.lengthY; changed = true;
+					LengthY = other.lengthY; changed = true;
 				}
 
 				// Non-short-circuit | makes sure the base equalisation always runs, even when a

@@ -483,16 +483,16 @@ namespace GalriVo.Geometry.Shapes
 
     public override bool IsSimilar(object inOther)
     {
-      var s = inOther as ShapeOccurrence;
-      if (s == null)
+      var other = inOther as ShapeOccurrence;
+      if (other == null)
         return false;
 
       // Similarity compares Source by content, while Equals below compares it by identity.
-      if (!Editable.AreSimilar(source, s.source))
+      if (!Editable.AreSimilar(source, other.source))
         return false;
-      if (sharesMaterialAndColorWithSource != s.sharesMaterialAndColorWithSource)
+      if (sharesMaterialAndColorWithSource != other.sharesMaterialAndColorWithSource)
         return false;
-      return base.IsSimilar(s);
+      return base.IsSimilar(other);
     }
 
     public bool Equals(ShapeOccurrence other)
@@ -509,21 +509,21 @@ namespace GalriVo.Geometry.Shapes
 
     public override bool Equalise(object inOther)
     {
-      var s = inOther as ShapeOccurrence;
-      if (s == null)
+      var other = inOther as ShapeOccurrence;
+      if (other == null)
         return false;
 
       bool modified = false;
 
-      if (source != s.source)
+      if (source != other.source)
       {
         // Set through the properties so each change takes part in undo.
-        Source = s.source;
+        Source = other.source;
         modified = true;
       }
-      if (sharesMaterialAndColorWithSource != s.sharesMaterialAndColorWithSource)
+      if (sharesMaterialAndColorWithSource != other.sharesMaterialAndColorWithSource)
       {
-        SharesMaterialAndColorWithSource = s.sharesMaterialAndColorWithSource;
+        SharesMaterialAndColorWithSource = other.sharesMaterialAndColorWithSource;
         modified = true;
       }
 
@@ -585,11 +585,11 @@ namespace GalriVo.Geometry.Shapes
 
     public override bool Replace(object inOther, ReplacingInfos inInfos)
     {
-      var s = inOther as ShapeOccurrence;
-      if (s == null)
+      var other = inOther as ShapeOccurrence;
+      if (other == null)
         return false;
 
-      return base.Replace(s, inInfos);
+      return base.Replace(other, inInfos);
     }
 
     public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)

@@ -313,14 +313,14 @@ namespace GalriVo.Geometry.Shapes
 		/// </summary>
 		public override bool IsSimilar(object inOther)
 		{
-			ShapeReference o = inOther as ShapeReference;
-			if (o == null)
+			ShapeReference other = inOther as ShapeReference;
+			if (other == null)
 			{
 				return false;
 			}
 			else
 			{
-				return base.IsSimilar(o);
+				return base.IsSimilar(other);
 			}
 		}
 
@@ -335,8 +335,8 @@ namespace GalriVo.Geometry.Shapes
 		/// <returns>True if the current object was changed.</returns>
 		public override bool Equalise(object inOther)
 		{
-			ShapeReference o = inOther as ShapeReference;
-			if (o == null)
+			ShapeReference other = inOther as ShapeReference;
+			if (other == null)
 			{
 				return false;
 			}
@@ -449,14 +449,14 @@ namespace GalriVo.Geometry.Shapes
 		{
 			// Replacement with any other type is rejected, and this returns false without changing
 			// anything.
-			ShapeReference o = inOther as ShapeReference;
-			if (o == null)
+			ShapeReference other = inOther as ShapeReference;
+			if (other == null)
 			{
 				return false;
 			}
 			else
 			{
-				return base.Replace(o, inInfos);
+				return base.Replace(other, inInfos);
 			}
 		}
 

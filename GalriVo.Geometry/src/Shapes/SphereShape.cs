@@ -297,8 +297,8 @@ namespace GalriVo.Geometry.Shapes
         public override bool Equalise(object inOther)
         {
             // Returns false, meaning not modified, when the other object is not a sphere.
-            SphereShape thr = inOther as SphereShape;
-            if(ReferenceEquals(thr, null))
+            SphereShape other = inOther as SphereShape;
+            if(ReferenceEquals(other, null))
                 return false;
 
             bool modified = false;

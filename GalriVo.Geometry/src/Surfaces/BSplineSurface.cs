@@ -1416,15 +1416,15 @@ namespace GalriVo.Geometry.Surfaces {
             public override Point GetRelativePoint(ProvidedPointType inPointType) => this.point + this.projHelper.CurrentShift;
 
             public override bool IsSimilar(object inOther) {
-                if (inOther is not ProjHelperPointRef p) {
+                if (inOther is not ProjHelperPointRef other) {
                     return false;
                 }
 
-                if (!this.point.Equals(p.point)) {
+                if (!this.point.Equals(other.point)) {
                     return false;
                 }
 
-                return base.IsSimilar(p);
+                return base.IsSimilar(other);
             }
 
             [PreserveAttribute]
@@ -1443,13 +1443,13 @@ namespace GalriVo.Geometry.Surfaces {
             }
 
             public override bool Equalise(object inOther) {
-                if (inOther is not ProjHelperPointRef p) {
+                if (inOther is not ProjHelperPointRef other) {
                     return false;
                 }
                 bool b = false;
 
-                if (!this.point.Equals(p.point)) {
-                    this.Point = p.point;
+                if (!this.point.Equals(other.point)) {
+                    this.Point = other.point;
                     b = true;
                 }
 
@@ -2241,27 +2241,27 @@ namespace GalriVo.Geometry.Surfaces {
         }
 
         public override bool IsSimilar(object inOther) {
-            if (inOther is not BSplineSurface s) {
+            if (inOther is not BSplineSurface other) {
                 return false;
             }
 
-            if (!this.UBs.Equals(s.UBs)) {
+            if (!this.UBs.Equals(other.UBs)) {
                 return false;
             }
 
-            if (!this.VBs.Equals(s.VBs)) {
+            if (!this.VBs.Equals(other.VBs)) {
                 return false;
             }
 
-            if (!Editable.AreSimilar(this.ctrlPointList, s.ctrlPointList)) {
+            if (!Editable.AreSimilar(this.ctrlPointList, other.ctrlPointList)) {
                 return false;
             }
 
-            if (!this.CtrlWeightList.ListListEqualsWithTol(s.CtrlWeightList)) {
+            if (!this.CtrlWeightList.ListListEqualsWithTol(other.CtrlWeightList)) {
                 return false;
             }
 
-            return base.IsSimilar(s);
+            return base.IsSimilar(other);
         }
 
         public override bool Equals(object obj) => this.Equals(obj as BSplineSurface);
@@ -2298,31 +2298,31 @@ namespace GalriVo.Geometry.Surfaces {
         }
 
         public override bool Equalise(object inOther) {
-            if (inOther is not BSplineSurface s) {
+            if (inOther is not BSplineSurface other) {
                 return false;
             }
 
             bool b = false;
 
-            if (!this.UBs.Equals(s.UBs)) {
-                this.UBs = new BSpline(s.UBs);
+            if (!this.UBs.Equals(other.UBs)) {
+                this.UBs = new BSpline(other.UBs);
                 b = true;
             }
 
-            if (!this.VBs.Equals(s.VBs)) {
-                this.VBs = new BSpline(s.VBs);
+            if (!this.VBs.Equals(other.VBs)) {
+                this.VBs = new BSpline(other.VBs);
                 b = true;
             }
 
             // Adopts the other surface's list object itself through the undoable setter, so both
             // surfaces then share one control-point list.
-            if (!this.ctrlPointList.ListListReferenceEquals(s.ctrlPointList)) {
-                this.CtrlPointList = s.ctrlPointList;
+            if (!this.ctrlPointList.ListListReferenceEquals(other.ctrlPointList)) {
+                this.CtrlPointList = other.ctrlPointList;
                 b = true;
             }
 
-            if (!this.CtrlWeightList.ListListEqualsWithTol(s.CtrlWeightList)) {
-                this.CtrlWeightList = new List<List<double>>(s.CtrlWeightList);
+            if (!this.CtrlWeightList.ListListEqualsWithTol(other.CtrlWeightList)) {
+                this.CtrlWeightList = new List<List<double>>(other.CtrlWeightList);
                 b = true;
             }
 

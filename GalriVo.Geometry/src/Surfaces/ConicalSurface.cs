@@ -658,23 +658,23 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns>True if similar, false otherwise</returns>
         public override bool IsSimilar(object inOther)
         {
-            ConicalSurface o = inOther as ConicalSurface;
-            if (null == o)
+            ConicalSurface other = inOther as ConicalSurface;
+            if (null == other)
             {
                 return false;
             }
             // The radius uses an absolute tolerance of 1e-09. The angle uses its own, looser
             // tolerance.
-            if (!radius.EqualsWithTol(o.radius, 1e-09))
+            if (!radius.EqualsWithTol(other.radius, 1e-09))
             {
                 return false;
             }
-            if (!semiAngle.EqualsWithTol(o.semiAngle, 1.7453292519943296e-05))
+            if (!semiAngle.EqualsWithTol(other.semiAngle, 1.7453292519943296e-05))
             {
                 return false;
             }
 
-            return base.IsSimilar(o);
+            return base.IsSimilar(other);
         }
         #endregion ISimilar Members
 
@@ -713,8 +713,8 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns><c>true</c> if the instance was modified by its equalisation to <see cref="other" />, <c>false</c> otherwise.</returns>
         public override bool Equalise(object inOther)
         {
-            ConicalSurface o = inOther as ConicalSurface;
-            if (null == o)
+            ConicalSurface other = inOther as ConicalSurface;
+            if (null == other)
             {
                 return false;
             }
@@ -722,15 +722,15 @@ namespace GalriVo.Geometry.Surfaces
 
             // Only values outside the tolerance are copied, so near-equal values are left as they
             // are and do not mark the instance dirty.
-            if (!radius.EqualsWithTol(o.radius, 1e-09))
+            if (!radius.EqualsWithTol(other.radius, 1e-09))
             {
                 // The public setters are used so that the changes are undoable.
-                Radius = o.radius;
+                Radius = other.radius;
                 isDirty = true;
             }
-            if (!semiAngle.EqualsWithTol(o.semiAngle, 1.7453292519943296e-05))
+            if (!semiAngle.EqualsWithTol(other.semiAngle, 1.7453292519943296e-05))
             {
-                SemiAngle = o.semiAngle;
+                SemiAngle = other.semiAngle;
                 isDirty = true;
             }
 

@@ -746,20 +746,20 @@ namespace GalriVo.Geometry.Surfaces
         /// <inheritdoc />
         public override bool IsSimilar(object inOther)
         {
-            CurveBoundedSurface o = inOther as CurveBoundedSurface;
-            if (o == null)
+            CurveBoundedSurface other = inOther as CurveBoundedSurface;
+            if (other == null)
                 return false;
             // Colour is compared by value. The basis surface and boundaries use similarity rather
             // than identity here, unlike Equals.
-            if (!Equals(color, o.color))
+            if (!Equals(color, other.color))
                 return false;
-            if (!Editable.AreSimilar(basisSurface, o.basisSurface))
+            if (!Editable.AreSimilar(basisSurface, other.basisSurface))
                 return false;
-            if (!Editable.AreSimilar(boundaries, o.boundaries))
+            if (!Editable.AreSimilar(boundaries, other.boundaries))
                 return false;
-            if (implicitOuter != o.implicitOuter)
+            if (implicitOuter != other.implicitOuter)
                 return false;
-            return base.IsSimilar(o);
+            return base.IsSimilar(other);
         }
 
         /// <inheritdoc />
@@ -784,28 +784,28 @@ namespace GalriVo.Geometry.Surfaces
         {
             // Each differing field is assigned through its public property. The change is
             // therefore undoable and notified, and only the fields that differ are touched.
-            CurveBoundedSurface o = inOther as CurveBoundedSurface;
-            if (o == null)
+            CurveBoundedSurface other = inOther as CurveBoundedSurface;
+            if (other == null)
                 return false;
             var modified = false;
-            if (!Equals(color, o.color))
+            if (!Equals(color, other.color))
             {
-                Color = o.color;
+                Color = other.color;
                 modified = true;
             }
-            if (!ReferenceEquals(basisSurface, o.basisSurface))
+            if (!ReferenceEquals(basisSurface, other.basisSurface))
             {
-                BasisSurface = o.basisSurface;
+                BasisSurface = other.basisSurface;
                 modified = true;
             }
-            if (!boundaries.ListReferenceEquals(o.boundaries))
+            if (!boundaries.ListReferenceEquals(other.boundaries))
             {
-                Boundaries = o.boundaries;
+                Boundaries = other.boundaries;
                 modified = true;
             }
-            if (implicitOuter != o.implicitOuter)
+            if (implicitOuter != other.implicitOuter)
             {
-                ImplicitOuter = o.implicitOuter;
+                ImplicitOuter = other.implicitOuter;
                 modified = true;
             }
 
@@ -827,11 +827,11 @@ namespace GalriVo.Geometry.Surfaces
         /// <inheritdoc />
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
-            CurveBoundedSurface o = inOther as CurveBoundedSurface;
-            if (o == null)
+            CurveBoundedSurface other = inOther as CurveBoundedSurface;
+            if (other == null)
                 return false;
 
-            return base.Replace(o, inInfos);
+            return base.Replace(other, inInfos);
         }
         /// <inheritdoc />
         public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)

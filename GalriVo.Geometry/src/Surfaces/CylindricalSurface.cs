@@ -330,13 +330,13 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool IsSimilar(object inOther)
         {
-            CylindricalSurface c = inOther as CylindricalSurface;
+            CylindricalSurface other = inOther as CylindricalSurface;
             // Radii must agree within 1e-9 before the frame and base state are compared.
-            if (c == null || !this.radius.EqualsWithTol(c.radius, 1e-9))
+            if (other == null || !this.radius.EqualsWithTol(other.radius, 1e-9))
             {
                 return false;
             }
-            return base.IsSimilar(c);
+            return base.IsSimilar(other);
         }
 
         public bool Equals(CylindricalSurface other)
@@ -350,16 +350,16 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool Equalise(object inOther)
         {
-            CylindricalSurface c = inOther as CylindricalSurface;
-            if (c == null)
+            CylindricalSurface other = inOther as CylindricalSurface;
+            if (other == null)
             {
                 return false;
             }
             bool modify = false;
-            if (!this.radius.EqualsWithTol(c.radius, 1e-9))
+            if (!this.radius.EqualsWithTol(other.radius, 1e-9))
             {
                 // Goes through the property, so an equalised radius is recorded for undo.
-                this.Radius = c.radius;
+                this.Radius = other.radius;
                 modify = true;
             }
             // Non-short-circuit OR so the base Equalise always runs even when the radius already

@@ -188,18 +188,18 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns>True if similar, false otherwise</returns>
         public override bool IsSimilar(object inOther)
         {
-            DegenerateToroidalSurface o = inOther as DegenerateToroidalSurface;
-            if (null == o)
+            DegenerateToroidalSurface other = inOther as DegenerateToroidalSurface;
+            if (null == other)
             {
                 return false;
             }
             // The sheet flag is compared before the base torus values. Surfaces on different
             // sheets are never similar.
-            if (selectOuter != o.selectOuter)
+            if (selectOuter != other.selectOuter)
             {
                 return false;
             }
-            return base.IsSimilar(o);
+            return base.IsSimilar(other);
         }
         #endregion ISimilar Members
 
@@ -234,17 +234,17 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns><c>true</c> if the instance was modified by its equalisation to <see cref="other" />, <c>false</c> otherwise.</returns>
         public override bool Equalise(object inOther)
         {
-            DegenerateToroidalSurface o = inOther as DegenerateToroidalSurface;
-            if (null == o)
+            DegenerateToroidalSurface other = inOther as DegenerateToroidalSurface;
+            if (null == other)
             {
                 return false;
             }
             bool isDirty = false;
 
-            if (selectOuter != o.selectOuter)
+            if (selectOuter != other.selectOuter)
             {
                 // The property setter is used so that the change is undoable.
-                SelectOuter = o.selectOuter;
+                SelectOuter = other.selectOuter;
                 isDirty = true;
             }
 

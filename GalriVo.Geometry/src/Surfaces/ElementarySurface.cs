@@ -128,16 +128,16 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool IsSimilar(object inOther)
         {
-            ElementarySurface v = inOther as ElementarySurface;
-            if (v == null)
+            ElementarySurface other = inOther as ElementarySurface;
+            if (other == null)
             {
                 return false;
             }
-            if (!GalriVo.Base.Editables.Editable.AreSimilar(this.frame, v.frame))
+            if (!GalriVo.Base.Editables.Editable.AreSimilar(this.frame, other.frame))
             {
                 return false;
             }
-            return base.IsSimilar(v);
+            return base.IsSimilar(other);
         }
 
         public bool Equals(ElementarySurface other)
@@ -157,17 +157,17 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool Equalise(object inOther)
         {
-            ElementarySurface v = inOther as ElementarySurface;
-            if (v == null)
+            ElementarySurface other = inOther as ElementarySurface;
+            if (other == null)
             {
                 return false;
             }
             bool modify = false;
             // Reference comparison here too; assigning through the property records the change for
             // undo.
-            if (this.frame != v.frame)
+            if (this.frame != other.frame)
             {
-                this.Frame = v.frame;
+                this.Frame = other.frame;
                 modify = true;
             }
             return modify | base.Equalise(inOther);
@@ -175,12 +175,12 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
-            ElementarySurface v = inOther as ElementarySurface;
-            if (v == null)
+            ElementarySurface other = inOther as ElementarySurface;
+            if (other == null)
             {
                 return false;
             }
-            return base.Replace(v, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)

@@ -216,12 +216,12 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool IsSimilar(object inOther)
         {
-            PlanarSurface v = inOther as PlanarSurface;
-            if (v == null)
+            PlanarSurface other = inOther as PlanarSurface;
+            if (other == null)
             {
                 return false;
             }
-            return base.IsSimilar(v);
+            return base.IsSimilar(other);
         }
 
         public bool Equals(PlanarSurface other)
@@ -235,8 +235,8 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool Equalise(object inOther)
         {
-            PlanarSurface v = inOther as PlanarSurface;
-            if (v == null)
+            PlanarSurface other = inOther as PlanarSurface;
+            if (other == null)
             {
                 return false;
             }

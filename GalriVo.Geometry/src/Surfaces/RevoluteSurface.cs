@@ -358,12 +358,12 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool IsSimilar(object inOther)
         {
-            var v = inOther as RevoluteSurface;
-            if (v == null)
+            var other = inOther as RevoluteSurface;
+            if (other == null)
                 return false;
-            if (!AreSimilar(axisPosition, v.axisPosition))
+            if (!AreSimilar(axisPosition, other.axisPosition))
                 return false;
-            return base.IsSimilar(v);
+            return base.IsSimilar(other);
         }
 
         public bool Equals(RevoluteSurface other)
@@ -379,14 +379,14 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool Equalise(object inOther)
         {
-            var v = inOther as RevoluteSurface;
-            if (v == null)
+            var other = inOther as RevoluteSurface;
+            if (other == null)
                 return false;
             var result = false;
-            if (!ReferenceEquals(axisPosition, v.axisPosition))
+            if (!ReferenceEquals(axisPosition, other.axisPosition))
             {
                 // Goes through the property so the change is undoable and notified.
-                AxisPosition = v.axisPosition;
+                AxisPosition = other.axisPosition;
                 result = true;
             }
             return result | base.Equalise(inOther);
@@ -424,10 +424,10 @@ namespace GalriVo.Geometry.Surfaces
 
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
-            var v = inOther as RevoluteSurface;
-            if (v == null)
+            var other = inOther as RevoluteSurface;
+            if (other == null)
                 return false;
-            return base.Replace(v, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)

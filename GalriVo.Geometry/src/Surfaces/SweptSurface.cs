@@ -225,17 +225,17 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns>True if similar, false otherwise</returns>
         public override bool IsSimilar(object inOther)
         {
-            if (!(inOther is SweptSurface o))
+            if (!(inOther is SweptSurface other))
             {
                 return false;
             }
             // Curves are compared by similarity here, while Equals compares the references.
-            if (!Editable.AreSimilar(sweptCurve, o.sweptCurve))
+            if (!Editable.AreSimilar(sweptCurve, other.sweptCurve))
             {
                 return false;
             }
 
-            return base.IsSimilar(o);
+            return base.IsSimilar(other);
         }
         #endregion ISimilar Members
 
@@ -271,16 +271,16 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns><c>true</c> if the instance was modified by its equalisation to <see cref="other" />, <c>false</c> otherwise.</returns>
         public override bool Equalise(object inOther)
         {
-            if (!(inOther is SweptSurface o))
+            if (!(inOther is SweptSurface other))
             {
                 return false;
             }
             bool isDirty = false;
 
-            if (sweptCurve != o.sweptCurve)
+            if (sweptCurve != other.sweptCurve)
             {
                 // The public setter is used so that the change is recorded for undo.
-                SweptCurve = o.sweptCurve;
+                SweptCurve = other.sweptCurve;
                 isDirty = true;
             }
 
@@ -299,12 +299,12 @@ namespace GalriVo.Geometry.Surfaces
         /// <returns><c>True</c> if a replacement was done, <c>False</c> otherwise</returns>
         public override bool Replace(object inOther, ReplacingInfos inInfos)
         {
-            if (!(inOther is SweptSurface o))
+            if (!(inOther is SweptSurface other))
             {
                 return false;
             }
 
-            return base.Replace(o, inInfos);
+            return base.Replace(other, inInfos);
         }
 
         /// <summary>

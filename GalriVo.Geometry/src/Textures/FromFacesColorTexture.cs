@@ -135,14 +135,14 @@ namespace GalriVo.Geometry.Textures
 		/// <returns>True if this instance is similar to the specified other value; false otherwise.</returns>
 		public override bool IsSimilar(Object inOther)
 		{
-			var imgText = inOther as FromFacesColorTexture;
-			if(imgText == null) return false;
+			var other = inOther as FromFacesColorTexture;
+			if(other == null) return false;
 			
 			// The casts assume the shape implements ISimilar; two null shapes are passed as they
 			// are to AreSimilar.
-			if(!Editable.AreSimilar(shape, imgText.shape)) return false;
+			if(!Editable.AreSimilar(shape, other.shape)) return false;
 
-			return base.IsSimilar(imgText);
+			return base.IsSimilar(other);
 		}
 
 		/// <summary>
@@ -167,16 +167,16 @@ namespace GalriVo.Geometry.Textures
 		/// <returns>True if any modifications were done; false otherwise.</returns>
 		public override bool Equalise(Object inOther)
 		{
-			var imgText = inOther as FromFacesColorTexture;
-			if(imgText == null) return false;
+			var other = inOther as FromFacesColorTexture;
+			if(other == null) return false;
 			
 			var somethingDone = false;
 
-			if(shape != imgText.shape)
+			if(shape != other.shape)
 			{
 				// Goes through the public setter, so this change is recorded for undo and raises
 				// PropertyChanged.
-				Shape = imgText.shape;
+				Shape = other.shape;
 				somethingDone = true;
 			}
 
@@ -193,11 +193,11 @@ namespace GalriVo.Geometry.Textures
 		/// <returns>True if any modifications were done; false otherwise.</returns>
 		public override bool Replace(Object inOther, ReplacingInfos inInfos)
 		{
-			var imgText = inOther as FromFacesColorTexture;
-			if(imgText == null) return false;
+			var other = inOther as FromFacesColorTexture;
+			if(other == null) return false;
 			
 			// The shape is not replaced here; shape references change through ReplaceReference.
-			return base.Replace(imgText, inInfos);
+			return base.Replace(other, inInfos);
 		}
 
 		/// <summary>

@@ -121,14 +121,14 @@ namespace GalriVo.Geometry.Textures
 		/// <returns>True if this instance is similar to the specified other value; false otherwise.</returns>
 		public override bool IsSimilar(Object inOther)
 		{
-			var imgText = inOther as ImageTexture;
-			if(imgText == null) return false;
+			var other = inOther as ImageTexture;
+			if(other == null) return false;
 			
 			// Compares bytes one by one, so two distinct arrays with the same content count as
 			// similar.
-			if(!StructuralComparisons.StructuralEqualityComparer.Equals(image, imgText.image)) return false;
+			if(!StructuralComparisons.StructuralEqualityComparer.Equals(image, other.image)) return false;
 
-			return base.IsSimilar(imgText);
+			return base.IsSimilar(other);
 		}
 
 		/// <summary>
@@ -152,16 +152,16 @@ namespace GalriVo.Geometry.Textures
 		/// <returns>True if any modifications were done; false otherwise.</returns>
 		public override bool Equalise(Object inOther)
 		{
-			var imgText = inOther as ImageTexture;
-			if(imgText == null) return false;
+			var other = inOther as ImageTexture;
+			if(other == null) return false;
 			
 			var somethingDone = false;
 
-			if(!StructuralComparisons.StructuralEqualityComparer.Equals(image, imgText.image))
+			if(!StructuralComparisons.StructuralEqualityComparer.Equals(image, other.image))
 			{
 				// The setter is given the other texture's array itself, so the two textures share
 				// one array afterwards.
-				Image = imgText.image;
+				Image = other.image;
 				somethingDone = true;
 			}
 

@@ -644,18 +644,18 @@ namespace GalriVo.Geometry.Kinematics.Joints
       // Anything that is not a SphericalJointDefinition, including null, is never similar.
       // References are compared with Editable.AreSimilar. Angles match within 1e-09, so 0.1 and
       // 0.1 + 5e-10 count as equal.
-      SphericalJointDefinition o = inOther as SphericalJointDefinition;
-      if (o == null) return false;
-      if (!Editable.AreSimilar(this.centerRef, o.centerRef)) return false;
-      if (this.hasLimits != o.hasLimits) return false;
-      if (!Editable.AreSimilar(this.directionZRef, o.directionZRef)) return false;
-      if (!this.minimumAngleX.EqualsWithTol(o.minimumAngleX, 1e-09)) return false;
-      if (!this.maximumAngleX.EqualsWithTol(o.maximumAngleX, 1e-09)) return false;
-      if (!this.minimumAngleY.EqualsWithTol(o.minimumAngleY, 1e-09)) return false;
-      if (!this.maximumAngleY.EqualsWithTol(o.maximumAngleY, 1e-09)) return false;
-      if (!this.minimumAngleZ.EqualsWithTol(o.minimumAngleZ, 1e-09)) return false;
-      if (!this.maximumAngleZ.EqualsWithTol(o.maximumAngleZ, 1e-09)) return false;
-      return base.IsSimilar(o);
+      SphericalJointDefinition other = inOther as SphericalJointDefinition;
+      if (other == null) return false;
+      if (!Editable.AreSimilar(this.centerRef, other.centerRef)) return false;
+      if (this.hasLimits != other.hasLimits) return false;
+      if (!Editable.AreSimilar(this.directionZRef, other.directionZRef)) return false;
+      if (!this.minimumAngleX.EqualsWithTol(other.minimumAngleX, 1e-09)) return false;
+      if (!this.maximumAngleX.EqualsWithTol(other.maximumAngleX, 1e-09)) return false;
+      if (!this.minimumAngleY.EqualsWithTol(other.minimumAngleY, 1e-09)) return false;
+      if (!this.maximumAngleY.EqualsWithTol(other.maximumAngleY, 1e-09)) return false;
+      if (!this.minimumAngleZ.EqualsWithTol(other.minimumAngleZ, 1e-09)) return false;
+      if (!this.maximumAngleZ.EqualsWithTol(other.maximumAngleZ, 1e-09)) return false;
+      return base.IsSimilar(other);
     }
 
     #endregion Override methods
@@ -697,20 +697,20 @@ namespace GalriVo.Geometry.Kinematics.Joints
     public override Boolean Equalise(Object inOther)
     {
       // A non-matching type changes nothing and returns false.
-      SphericalJointDefinition o = inOther as SphericalJointDefinition;
-      if (o == null) return false;
+      SphericalJointDefinition other = inOther as SphericalJointDefinition;
+      if (other == null) return false;
       Boolean b = false;
       // References and angles are assigned through their public properties, so each change goes
       // through undo management and raises a change notification.
-      if (!Object.Equals(this.centerRef, o.centerRef)) { this.Center = o.centerRef; b = true; }
-      if (this.hasLimits != o.hasLimits) { this.HasLimits = o.hasLimits; b = true; }
-      if (!Object.Equals(this.directionZRef, o.directionZRef)) { this.DirectionZ = o.directionZRef; b = true; }
-      if (!this.minimumAngleX.EqualsWithTol(o.minimumAngleX, 1e-09)) { this.MinimumAngleX = o.minimumAngleX; b = true; }
-      if (!this.maximumAngleX.EqualsWithTol(o.maximumAngleX, 1e-09)) { this.MaximumAngleX = o.maximumAngleX; b = true; }
-      if (!this.minimumAngleY.EqualsWithTol(o.minimumAngleY, 1e-09)) { this.MinimumAngleY = o.minimumAngleY; b = true; }
-      if (!this.maximumAngleY.EqualsWithTol(o.maximumAngleY, 1e-09)) { this.MaximumAngleY = o.maximumAngleY; b = true; }
-      if (!this.minimumAngleZ.EqualsWithTol(o.minimumAngleZ, 1e-09)) { this.MinimumAngleZ = o.minimumAngleZ; b = true; }
-      if (!this.maximumAngleZ.EqualsWithTol(o.maximumAngleZ, 1e-09)) { this.MaximumAngleZ = o.maximumAngleZ; b = true; }
+      if (!Object.Equals(this.centerRef, other.centerRef)) { this.Center = other.centerRef; b = true; }
+      if (this.hasLimits != other.hasLimits) { this.HasLimits = other.hasLimits; b = true; }
+      if (!Object.Equals(this.directionZRef, other.directionZRef)) { this.DirectionZ = other.directionZRef; b = true; }
+      if (!this.minimumAngleX.EqualsWithTol(other.minimumAngleX, 1e-09)) { this.MinimumAngleX = other.minimumAngleX; b = true; }
+      if (!this.maximumAngleX.EqualsWithTol(other.maximumAngleX, 1e-09)) { this.MaximumAngleX = other.maximumAngleX; b = true; }
+      if (!this.minimumAngleY.EqualsWithTol(other.minimumAngleY, 1e-09)) { this.MinimumAngleY = other.minimumAngleY; b = true; }
+      if (!this.maximumAngleY.EqualsWithTol(other.maximumAngleY, 1e-09)) { this.MaximumAngleY = other.maximumAngleY; b = true; }
+      if (!this.minimumAngleZ.EqualsWithTol(other.minimumAngleZ, 1e-09)) { this.MinimumAngleZ = other.minimumAngleZ; b = true; }
+      if (!this.maximumAngleZ.EqualsWithTol(other.maximumAngleZ, 1e-09)) { this.MaximumAngleZ = other.maximumAngleZ; b = true; }
 
       // The single | makes sure base.Equalise always runs, even when this level already changed
       // something. The result is true if either level changed.
@@ -777,15 +777,15 @@ namespace GalriVo.Geometry.Kinematics.Joints
     /// <returns>True if an item changed.</returns>
     public override Boolean Replace(Object inOther, ReplacingInfos inInfos)
     {
-      SphericalJointDefinition o = inOther as SphericalJointDefinition;
-      if (o == null) return false;
+      SphericalJointDefinition other = inOther as SphericalJointDefinition;
+      if (other == null) return false;
       Boolean b = false;
       // A null reference on this side is skipped. The other side's reference is passed even when
       // it is null.
-      if (this.centerRef != null) b |= this.centerRef.Replace(o.centerRef, inInfos);
-      if (this.directionZRef != null) b |= this.directionZRef.Replace(o.directionZRef, inInfos);
+      if (this.centerRef != null) b |= this.centerRef.Replace(other.centerRef, inInfos);
+      if (this.directionZRef != null) b |= this.directionZRef.Replace(other.directionZRef, inInfos);
       // The single | makes sure the base replacement always runs as well.
-      return b | base.Replace(o, inInfos);
+      return b | base.Replace(other, inInfos);
     }
 
     #endregion IEntity Members
