@@ -474,21 +474,21 @@ namespace GalriVo.Geometry.Curves
 
     public override bool ReplaceReference(Base::Editables.IReferenceable inOld, Base::Editables.IReferenceable inNew, Base::Editables.ReplacingInfos inInfos)
     {
-      var b = false;
+      var replaced = false;
 
       // Each link is checked on its own, and the results are combined with |= so that both
       // replacements run rather than stopping after the first match.
-      b |= inInfos.Replace<Geometry::Surfaces.Surface>(this, this.basisSurface, inOld, inNew, delegate(Geometry::Surfaces.Surface v, bool pb)
+      replaced |= inInfos.Replace<Geometry::Surfaces.Surface>(this, this.basisSurface, inOld, inNew, delegate(Geometry::Surfaces.Surface v, bool pb)
       {
         SetBasisSurface(v, pb);
       });
 
-      b |= inInfos.Replace<Curve>(this, this.curve, inOld, inNew, delegate(Curve v, bool pb)
+      replaced |= inInfos.Replace<Curve>(this, this.curve, inOld, inNew, delegate(Curve v, bool pb)
       {
         SetCurve(v, pb);
       });
 
-      return b | base.ReplaceReference(inOld, inNew, inInfos);
+      return replaced | base.ReplaceReference(inOld, inNew, inInfos);
     }
 
     #endregion

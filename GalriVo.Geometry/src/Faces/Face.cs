@@ -434,8 +434,8 @@ namespace GalriVo.Geometry.Faces
             var mm = CreateMeshMaker(inParameters, null);
             // Tessellation runs without cancellation and without an owner. A failed run returns
             // null instead of empty meshes.
-            var b = mm.Tesselate(inWriter, CancellationToken.None, null);
-            return b ? inWriter.CreateMeshes() : null;
+            var tesselated = mm.Tesselate(inWriter, CancellationToken.None, null);
+            return tesselated ? inWriter.CreateMeshes() : null;
         }
 
         /// <summary>
@@ -486,21 +486,21 @@ namespace GalriVo.Geometry.Faces
             var other = inOther as Face;
             if(other == null)
                 return false;
-            var b = false;
+            var modified = false;
             if(!Equals(color, other.color)) {
                 Color = other.color;
-                b = true;
+                modified = true;
             }
             // Reference comparison of the lists is used here too, so a bound list that matches by
             // content but holds other instances is still reassigned. The assignment goes through
             // BoundList and so takes part in undo/redo.
             if(!boundList.ListReferenceEquals(other.boundList)) {
                 BoundList = other.boundList;
-                b = true;
+                modified = true;
             }
             // The non-short-circuit | makes sure the base class always gets its Equalise call,
             // even when this level already changed something.
-            return b | base.Equalise(inOther);
+            return modified | base.Equalise(inOther);
         }
 
         [Preserve]
@@ -603,10 +603,10 @@ namespace GalriVo.Geometry.Faces
         /// <returns></returns>
         public override bool ReplaceReference(IReferenceable inOld, IReferenceable inNew, ReplacingInfos inInfos)
         {
-            var b = inInfos.Replace(this, boundList, inOld, inNew, (v, m) => SetBoundList(v, m));
+            var replaced = inInfos.Replace(this, boundList, inOld, inNew, (v, m) => SetBoundList(v, m));
             // The | operator runs the base ReplaceReference even when a bound was already replaced
             // here, so references held at both levels are updated.
-            return b | base.ReplaceReference(inOld, inNew, inInfos);
+            return replaced | base.ReplaceReference(inOld, inNew, inInfos);
         }
 
         #endregion

@@ -244,32 +244,32 @@ namespace GalriVo.Geometry.Lights
 
 			// Tracks whether any local value was changed. Values that already match within
 			// tolerance are left untouched.
-			var b = false;
+			var modified = false;
 			if (!range.EqualsWithTol(other.range))
 			{
 				// Assigns through the property so the change goes through SetValue and raises its
 				// notification.
 				Range = other.range;
-				b = true;
+				modified = true;
 			}
 			if (!constantAttenuation.EqualsWithTol(other.constantAttenuation))
 			{
 				ConstantAttenuation = other.constantAttenuation;
-				b = true;
+				modified = true;
 			}
 			if (!linearAttenuation.EqualsWithTol(other.linearAttenuation))
 			{
 				LinearAttenuation = other.linearAttenuation;
-				b = true;
+				modified = true;
 			}
 			if (!quadraticAttenuation.EqualsWithTol(other.quadraticAttenuation))
 			{
 				QuadraticAttenuation = other.quadraticAttenuation;
-				b = true;
+				modified = true;
 			}
 			// The non-short-circuit | ensures the base equalise always runs, even after a local
 			// change. For example, true | false still calls the base and yields true.
-			return b | base.Equalise(inOther);
+			return modified | base.Equalise(inOther);
 		}
 
 		/// <summary>

@@ -196,19 +196,19 @@ namespace GalriVo.Geometry.Lights
 			if (other == null) return false;
 
 			// Tracks local changes. The base equalise then handles range and attenuations.
-			var b = false;
+			var modified = false;
 			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, 1.7453292519943296e-05))
 			{
 				OuterConeAngle = other.outerConeAngle;
-				b = true;
+				modified = true;
 			}
 			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, 1.7453292519943296e-05))
 			{
 				InnerConeAngle = other.innerConeAngle;
-				b = true;
+				modified = true;
 			}
 			// The non-short-circuit | always lets the PointLight equalise run too.
-			return b | base.Equalise(inOther);
+			return modified | base.Equalise(inOther);
 		}
 
 		/// <summary>

@@ -707,13 +707,13 @@ namespace GalriVo.Geometry.Mechanisms
 
             for (int i = 6; i < ioDX.Count; i += 6)
             {
-                double temp = dxTemp[i] * dxTemp[i] + dxTemp[i + 1] * dxTemp[i + 1] + dxTemp[i + 2] * dxTemp[i + 2];
-                if (temp > maxLinearMove2)
-                    maxLinearMove2 = temp;
+                double squaredMove = dxTemp[i] * dxTemp[i] + dxTemp[i + 1] * dxTemp[i + 1] + dxTemp[i + 2] * dxTemp[i + 2];
+                if (squaredMove > maxLinearMove2)
+                    maxLinearMove2 = squaredMove;
 
-                temp = dxTemp[i + 3] * dxTemp[i + 3] + dxTemp[i + 4] * dxTemp[i + 4] + dxTemp[i + 5] * dxTemp[i + 5];
-                if (temp > maxAngularMove2)
-                    maxAngularMove2 = temp;
+                squaredMove = dxTemp[i + 3] * dxTemp[i + 3] + dxTemp[i + 4] * dxTemp[i + 4] + dxTemp[i + 5] * dxTemp[i + 5];
+                if (squaredMove > maxAngularMove2)
+                    maxAngularMove2 = squaredMove;
             }
 
             double linearSquareRatio = 1;
@@ -1077,18 +1077,18 @@ namespace GalriVo.Geometry.Mechanisms
                     int ix1 = groups.IndexOf(group1);
                     int ix2 = groups.IndexOf(group2);
 
-                    bool b2;
+                    bool removeGroup2;
 
                     // Do not remove local ground group because it must have a greater index in the groups list
                     if (group1.GroundBody.Group == group2)
-                        b2 = false;
+                        removeGroup2 = false;
                     else if (group2.GroundBody.Group == group1)
-                        b2 = true;
+                        removeGroup2 = true;
                     else
-                        b2 = ix1 > ix2;
+                        removeGroup2 = ix1 > ix2;
 
 
-                    if (b2)
+                    if (removeGroup2)
                     {
                         gs.RemoveAt(1);
                         groups.RemoveAt(ix2);
@@ -1103,7 +1103,7 @@ namespace GalriVo.Geometry.Mechanisms
 
                     Group group3, group4;
 
-                    if (b2)
+                    if (removeGroup2)
                     {
                         group3 = group1;
                         group4 = group2;

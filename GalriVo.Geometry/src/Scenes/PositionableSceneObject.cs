@@ -1062,7 +1062,7 @@ namespace GalriVo.Geometry.Scenes
 			// OXYZ is used only when there is neither. Each positionable ancestor's frame is then
 			// applied in turn, nearest parent first, so the result maps local coordinates to
 			// absolute ones.
-			Frame tmp = displayFrame.HasValue ? displayFrame.Value : (frame != null ? frame.Fr : GalriVo.Base.Geometry.Frame.OXYZ);
+			Frame absoluteFrame = displayFrame.HasValue ? displayFrame.Value : (frame != null ? frame.Fr : GalriVo.Base.Geometry.Frame.OXYZ);
 			ISceneObject node = this;
 			IPositionableSceneObject pos;
 			while (node != null)
@@ -1073,9 +1073,9 @@ namespace GalriVo.Geometry.Scenes
 				// Only positionable ancestors contribute a transform; other parents in the chain
 				// are walked through without changing the result.
 				if (pos != null)
-					tmp = pos.Frame.ToAbsolute(tmp);
+					absoluteFrame = pos.Frame.ToAbsolute(absoluteFrame);
 			}
-			return tmp;
+			return absoluteFrame;
 		}
 
 		/// <summary>

@@ -242,18 +242,18 @@ namespace GalriVo.Geometry.Scenes
             {
                 foreach (var assembly in assemblyList)
                 {
-                    if (assembly is TAssembly temp)
+                    if (assembly is TAssembly typedAssembly)
                     {
-                        if (temp.Identifier == inIdentifier)
+                        if (typedAssembly.Identifier == inIdentifier)
                         {
-                            outAssembly = temp;
+                            outAssembly = typedAssembly;
                             return true;
                         }
 
                         // Only one level of ReferencedItems is inspected here.
                         if (inRecursive)
                         {
-                            foreach (var referenced in temp.ReferencedItems)
+                            foreach (var referenced in typedAssembly.ReferencedItems)
                             {
                                 if (referenced is TAssembly other)
                                 {
@@ -282,17 +282,17 @@ namespace GalriVo.Geometry.Scenes
             {
                 foreach (var shape in shapeList)
                 {
-                    if (shape is TShape temp)
+                    if (shape is TShape typedShape)
                     {
-                        if (temp.Identifier == inIdentifier)
+                        if (typedShape.Identifier == inIdentifier)
                         {
-                            outShape = temp;
+                            outShape = typedShape;
                             return true;
                         }
 
                         if (inRecursive)
                         {
-                            foreach (var referenced in temp.ReferencedItems)
+                            foreach (var referenced in typedShape.ReferencedItems)
                             {
                                 if (referenced is TShape other)
                                 {

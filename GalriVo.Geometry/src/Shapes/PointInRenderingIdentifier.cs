@@ -192,11 +192,11 @@ namespace GalriVo.Geometry.Shapes
         {
             outReference = null;
 
-            IReference tmp;
-            if (!this.TryCreateReference(inDocument, out tmp))
+            IReference reference;
+            if (!this.TryCreateReference(inDocument, out reference))
                 return false;
 
-            outReference = tmp as TReference;
+            outReference = reference as TReference;
             if (outReference == null)
                 return false;
 

@@ -1446,14 +1446,14 @@ namespace GalriVo.Geometry.Surfaces {
                 if (inOther is not ProjHelperPointRef other) {
                     return false;
                 }
-                bool b = false;
+                bool modified = false;
 
                 if (!this.point.Equals(other.point)) {
                     this.Point = other.point;
-                    b = true;
+                    modified = true;
                 }
 
-                return b | base.Equalise(inOther);
+                return modified | base.Equalise(inOther);
             }
 
             public override Guid GetTypeIdentifier() => TypeIdentifier;
@@ -2302,31 +2302,31 @@ namespace GalriVo.Geometry.Surfaces {
                 return false;
             }
 
-            bool b = false;
+            bool modified = false;
 
             if (!this.UBs.Equals(other.UBs)) {
                 this.UBs = new BSpline(other.UBs);
-                b = true;
+                modified = true;
             }
 
             if (!this.VBs.Equals(other.VBs)) {
                 this.VBs = new BSpline(other.VBs);
-                b = true;
+                modified = true;
             }
 
             // Adopts the other surface's list object itself through the undoable setter, so both
             // surfaces then share one control-point list.
             if (!this.ctrlPointList.ListListReferenceEquals(other.ctrlPointList)) {
                 this.CtrlPointList = other.ctrlPointList;
-                b = true;
+                modified = true;
             }
 
             if (!this.CtrlWeightList.ListListEqualsWithTol(other.CtrlWeightList)) {
                 this.CtrlWeightList = new List<List<double>>(other.CtrlWeightList);
-                b = true;
+                modified = true;
             }
 
-            return b | base.Equalise(inOther);
+            return modified | base.Equalise(inOther);
         }
 
         private static readonly Guid TypeIdentifier = new("27910E21-CB23-4F2D-8001-4B6F3B1C5357");

@@ -100,20 +100,20 @@ namespace GalriVo.Geometry.Algos.PlaneFinder
     {
       Matrix3x3F mt, diagonal;
       inMatrix.MakeTridiagonal(out mt, out diagonal);
-      Matrix3x3F tmp = mt;
+      Matrix3x3F eigenvectors = mt;
 
       // Fixed 32 QR iterations on the tridiagonal form, with no convergence test. Eigenvectors
-      // accumulate in tmp.
+      // accumulate in the eigenvectors matrix.
       const int num_iterations = 32;
       for (int i = 0; i < num_iterations; i++)
       {
         Matrix3x3F Q;
         diagonal.QRDecomposition(out mt, out Q);
         diagonal = Q * mt;
-        tmp *= mt;
+        eigenvectors *= mt;
       }
 
-      Matrix3x3F result = Matrix3x3F.Transpose(tmp);
+      Matrix3x3F result = Matrix3x3F.Transpose(eigenvectors);
 
       tangent = new VectorF(result.M11, result.M12, result.M13);
       cotangent = new VectorF(result.M21, result.M22, result.M23);

@@ -215,11 +215,11 @@ namespace GalriVo.Geometry.Animations.Clips
 				// does not rewrite every display frame.
 				if (newPosition.EqualsWithTol(currentPosition, 1e-9))
 					return;
-				Point temp;
+				Point origin;
 				// Only the change since the last played position is applied, because the objects
 				// already carry the earlier displacement; going from 2.5 to 4 moves them by 1.5
 				// along the direction.
-				var translation = directionRef.GetAbsoluteDirection(ProvidedDirectionType.Unknown, out temp)*(newPosition - currentPosition);
+				var translation = directionRef.GetAbsoluteDirection(ProvidedDirectionType.Unknown, out origin)*(newPosition - currentPosition);
 
 				for (int i=0;i<grp.PositionableSceneObjects.Count;i++)
 				{

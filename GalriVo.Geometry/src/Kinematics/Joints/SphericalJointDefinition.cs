@@ -699,22 +699,22 @@ namespace GalriVo.Geometry.Kinematics.Joints
       // A non-matching type changes nothing and returns false.
       SphericalJointDefinition other = inOther as SphericalJointDefinition;
       if (other == null) return false;
-      Boolean b = false;
+      Boolean modified = false;
       // References and angles are assigned through their public properties, so each change goes
       // through undo management and raises a change notification.
-      if (!Object.Equals(this.centerRef, other.centerRef)) { this.Center = other.centerRef; b = true; }
-      if (this.hasLimits != other.hasLimits) { this.HasLimits = other.hasLimits; b = true; }
-      if (!Object.Equals(this.directionZRef, other.directionZRef)) { this.DirectionZ = other.directionZRef; b = true; }
-      if (!this.minimumAngleX.EqualsWithTol(other.minimumAngleX, 1e-09)) { this.MinimumAngleX = other.minimumAngleX; b = true; }
-      if (!this.maximumAngleX.EqualsWithTol(other.maximumAngleX, 1e-09)) { this.MaximumAngleX = other.maximumAngleX; b = true; }
-      if (!this.minimumAngleY.EqualsWithTol(other.minimumAngleY, 1e-09)) { this.MinimumAngleY = other.minimumAngleY; b = true; }
-      if (!this.maximumAngleY.EqualsWithTol(other.maximumAngleY, 1e-09)) { this.MaximumAngleY = other.maximumAngleY; b = true; }
-      if (!this.minimumAngleZ.EqualsWithTol(other.minimumAngleZ, 1e-09)) { this.MinimumAngleZ = other.minimumAngleZ; b = true; }
-      if (!this.maximumAngleZ.EqualsWithTol(other.maximumAngleZ, 1e-09)) { this.MaximumAngleZ = other.maximumAngleZ; b = true; }
+      if (!Object.Equals(this.centerRef, other.centerRef)) { this.Center = other.centerRef; modified = true; }
+      if (this.hasLimits != other.hasLimits) { this.HasLimits = other.hasLimits; modified = true; }
+      if (!Object.Equals(this.directionZRef, other.directionZRef)) { this.DirectionZ = other.directionZRef; modified = true; }
+      if (!this.minimumAngleX.EqualsWithTol(other.minimumAngleX, 1e-09)) { this.MinimumAngleX = other.minimumAngleX; modified = true; }
+      if (!this.maximumAngleX.EqualsWithTol(other.maximumAngleX, 1e-09)) { this.MaximumAngleX = other.maximumAngleX; modified = true; }
+      if (!this.minimumAngleY.EqualsWithTol(other.minimumAngleY, 1e-09)) { this.MinimumAngleY = other.minimumAngleY; modified = true; }
+      if (!this.maximumAngleY.EqualsWithTol(other.maximumAngleY, 1e-09)) { this.MaximumAngleY = other.maximumAngleY; modified = true; }
+      if (!this.minimumAngleZ.EqualsWithTol(other.minimumAngleZ, 1e-09)) { this.MinimumAngleZ = other.minimumAngleZ; modified = true; }
+      if (!this.maximumAngleZ.EqualsWithTol(other.maximumAngleZ, 1e-09)) { this.MaximumAngleZ = other.maximumAngleZ; modified = true; }
 
       // The single | makes sure base.Equalise always runs, even when this level already changed
       // something. The result is true if either level changed.
-      return b | base.Equalise(inOther);
+      return modified | base.Equalise(inOther);
     }
 
     #endregion IEqualisable Members
@@ -779,13 +779,13 @@ namespace GalriVo.Geometry.Kinematics.Joints
     {
       SphericalJointDefinition other = inOther as SphericalJointDefinition;
       if (other == null) return false;
-      Boolean b = false;
+      Boolean replaced = false;
       // A null reference on this side is skipped. The other side's reference is passed even when
       // it is null.
-      if (this.centerRef != null) b |= this.centerRef.Replace(other.centerRef, inInfos);
-      if (this.directionZRef != null) b |= this.directionZRef.Replace(other.directionZRef, inInfos);
+      if (this.centerRef != null) replaced |= this.centerRef.Replace(other.centerRef, inInfos);
+      if (this.directionZRef != null) replaced |= this.directionZRef.Replace(other.directionZRef, inInfos);
       // The single | makes sure the base replacement always runs as well.
-      return b | base.Replace(other, inInfos);
+      return replaced | base.Replace(other, inInfos);
     }
 
     #endregion IEntity Members

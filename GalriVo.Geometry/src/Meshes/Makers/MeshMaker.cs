@@ -442,9 +442,9 @@ namespace GalriVo.Geometry.Meshes.Makers
                 // at the old first piece is redirected to the merged list.
                 if (startIndex != -1)
                 {
-                    MeshMakerPointList tmp = loops[localStartIndex];
+                    MeshMakerPointList firstPiece = loops[localStartIndex];
                     var sublist = new MeshMakerPointList(copyOfLoop, startIndex + 1, copyOfLoop.Count);
-                    sublist.AddRange(tmp);
+                    sublist.AddRange(firstPiece);
                     loops[localStartIndex] = sublist;
                     switch (previousSide)
                     {
@@ -464,22 +464,22 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                     for (int f = 0; f < cutLeft.Count; f++)
                     {
-                        if (tmp == cutLeft[f].Loop)
+                        if (firstPiece == cutLeft[f].Loop)
                             cutLeft[f].Loop = sublist;
                     }
                     for (int f = 0; f < cutRight.Count; f++)
                     {
-                        if (tmp == cutRight[f].Loop)
+                        if (firstPiece == cutRight[f].Loop)
                             cutRight[f].Loop = sublist;
                     }
                     for (int f = 0; f < cutBottom.Count; f++)
                     {
-                        if (tmp == cutBottom[f].Loop)
+                        if (firstPiece == cutBottom[f].Loop)
                             cutBottom[f].Loop = sublist;
                     }
                     for (int f = 0; f < cutTop.Count; f++)
                     {
-                        if (tmp == cutTop[f].Loop)
+                        if (firstPiece == cutTop[f].Loop)
                             cutTop[f].Loop = sublist;
                     }
                 }
@@ -927,7 +927,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                 if (startIndex != -1)
                 {
-                    MeshMakerPointList tmp = loops[localStartIndex];
+                    MeshMakerPointList firstPiece = loops[localStartIndex];
                     MeshMakerPointList sublist;
 
                     // When the last cut falls on the final edge, there is no tail to prepend, and
@@ -935,7 +935,7 @@ namespace GalriVo.Geometry.Meshes.Makers
                     if (startIndex + 1 != copyOfLoop.Count)
                     {
                         sublist = new MeshMakerPointList(copyOfLoop, startIndex + 1, copyOfLoop.Count);
-                        sublist.AddRange(tmp);
+                        sublist.AddRange(firstPiece);
                         loops[localStartIndex] = sublist;
                     }
                     else
@@ -961,22 +961,22 @@ namespace GalriVo.Geometry.Meshes.Makers
 
                     for (int f = 0; f < outlineCutLeft.Count; f++)
                     {
-                        if (tmp == outlineCutLeft[f].Loop)
+                        if (firstPiece == outlineCutLeft[f].Loop)
                             outlineCutLeft[f].Loop = sublist;
                     }
                     for (int f = 0; f < outlineCutRight.Count; f++)
                     {
-                        if (tmp == outlineCutRight[f].Loop)
+                        if (firstPiece == outlineCutRight[f].Loop)
                             outlineCutRight[f].Loop = sublist;
                     }
                     for (int f = 0; f < outlineCutBottom.Count; f++)
                     {
-                        if (tmp == outlineCutBottom[f].Loop)
+                        if (firstPiece == outlineCutBottom[f].Loop)
                             outlineCutBottom[f].Loop = sublist;
                     }
                     for (int f = 0; f < outlineCutTop.Count; f++)
                     {
-                        if (tmp == outlineCutTop[f].Loop)
+                        if (firstPiece == outlineCutTop[f].Loop)
                             outlineCutTop[f].Loop = sublist;
                     }
                 }

@@ -327,15 +327,15 @@ namespace GalriVo.Geometry.Meshes.Makers {
         public static FacetOrientation GetOrientation(Point2D inPoint1, Point2D inPoint2, Point2D inPoint3) { return GetOrientation(inPoint1.X, inPoint1.Y, inPoint2.X, inPoint2.Y, inPoint3.X, inPoint3.Y); }
 
         /// <summary>
-        /// num is twice the signed area of the triangle. For (0,0), (1,0), (0,1) it is 1, so the
+        /// twiceSignedArea is twice the triangle's signed area. For (0,0), (1,0), (0,1) it is 1, so the
         /// result is CCW. Areas below the absolute threshold 1E-18 count as degenerate whatever the
         /// scale of the coordinates.
         /// </summary>
         public static FacetOrientation GetOrientation(double inPoint1X, double inPoint1Y, double inPoint2X, double inPoint2Y, double inPoint3X, double inPoint3Y) {
-            var num = inPoint1X * inPoint2Y - inPoint1Y * inPoint2X + (inPoint2X * inPoint3Y - inPoint2Y * inPoint3X) + (inPoint3X * inPoint1Y - inPoint3Y * inPoint1X);
-            var isPositive = num > 0;
-            var num2 = isPositive ? num : -num;
-            if (num2 < 1E-18) { return FacetOrientation.Unknown; }
+            var twiceSignedArea = inPoint1X * inPoint2Y - inPoint1Y * inPoint2X + (inPoint2X * inPoint3Y - inPoint2Y * inPoint3X) + (inPoint3X * inPoint1Y - inPoint3Y * inPoint1X);
+            var isPositive = twiceSignedArea > 0;
+            var twiceArea = isPositive ? twiceSignedArea : -twiceSignedArea;
+            if (twiceArea < 1E-18) { return FacetOrientation.Unknown; }
             return !isPositive ? FacetOrientation.CW : FacetOrientation.CCW;
         }
 

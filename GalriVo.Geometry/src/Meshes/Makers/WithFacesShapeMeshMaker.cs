@@ -38,10 +38,10 @@ namespace GalriVo.Geometry.Meshes.Makers
 			if(!this.CanTesselate()) return false;
 
 			inWriter.BeforeWrite(this);
-			bool flag = this.TesselateShape(this.FacesContainer, inWriter, inCancellationToken, inProgress);
+			bool tesselated = this.TesselateShape(this.FacesContainer, inWriter, inCancellationToken, inProgress);
 			inWriter.AfterWrite(this);
 
-			return flag;
+			return tesselated;
 		}
 
 		public override MeshBrowser[] GetBrowsers()
