@@ -433,7 +433,7 @@ namespace GalriVo.Geometry.Constraints
 
             // Angles within 1.7453292519943296e-05 rad count as similar, which is 0.001 degree
             // (pi/180 * 0.001).
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
 
             return base.IsSimilar(other);
@@ -462,7 +462,7 @@ namespace GalriVo.Geometry.Constraints
                 return false;
 
             // Equality uses the same 0.001 degree tolerance as IsSimilar.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
 
             return base.Equals(other);
@@ -499,7 +499,7 @@ namespace GalriVo.Geometry.Constraints
                 changed = true;
             }
 
-            if (!angle.EqualsWithTol(cons.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(cons.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 Angle = cons.Angle;
                 changed = true;

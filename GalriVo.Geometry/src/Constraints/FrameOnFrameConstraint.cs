@@ -421,11 +421,11 @@ namespace GalriVo.Geometry.Constraints
                 return false;
             // Angles are compared with a tolerance of 1.7453292519943296e-05, which is one
             // thousandth of a degree expressed in radians (pi / 180 / 1000); lengths use 1e-09.
-            if (!xRotation.EqualsWithTol(other.xRotation, 1.7453292519943296e-05))
+            if (!xRotation.EqualsWithTol(other.xRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
-            if (!yRotation.EqualsWithTol(other.yRotation, 1.7453292519943296e-05))
+            if (!yRotation.EqualsWithTol(other.yRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
-            if (!zRotation.EqualsWithTol(other.zRotation, 1.7453292519943296e-05))
+            if (!zRotation.EqualsWithTol(other.zRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
 
             return base.IsSimilar(other);
@@ -445,11 +445,11 @@ namespace GalriVo.Geometry.Constraints
                 return false;
             if (!zOffset.EqualsWithTol(other.zOffset, 1e-09))
                 return false;
-            if (!xRotation.EqualsWithTol(other.xRotation, 1.7453292519943296e-05))
+            if (!xRotation.EqualsWithTol(other.xRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
-            if (!yRotation.EqualsWithTol(other.yRotation, 1.7453292519943296e-05))
+            if (!yRotation.EqualsWithTol(other.yRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
-            if (!zRotation.EqualsWithTol(other.zRotation, 1.7453292519943296e-05))
+            if (!zRotation.EqualsWithTol(other.zRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
                 return false;
 
             return base.Equals(other);
@@ -491,17 +491,17 @@ namespace GalriVo.Geometry.Constraints
                 ZOffset = other.zOffset;
                 hasChanged = true;
             }
-            if (!xRotation.EqualsWithTol(other.xRotation, 1.7453292519943296e-05))
+            if (!xRotation.EqualsWithTol(other.xRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 XRotation = other.xRotation;
                 hasChanged = true;
             }
-            if (!yRotation.EqualsWithTol(other.yRotation, 1.7453292519943296e-05))
+            if (!yRotation.EqualsWithTol(other.yRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 YRotation = other.yRotation;
                 hasChanged = true;
             }
-            if (!zRotation.EqualsWithTol(other.zRotation, 1.7453292519943296e-05))
+            if (!zRotation.EqualsWithTol(other.zRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 ZRotation = other.zRotation;
                 hasChanged = true;

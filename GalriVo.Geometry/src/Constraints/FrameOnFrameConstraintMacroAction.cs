@@ -280,11 +280,11 @@ namespace GalriVo.Geometry.Constraints
 				return false;
 			if (!zOffset.EqualsWithTol(other.zOffset, 1.7453292519943296e-05))
 				return false;
-			if (!xRotation.EqualsWithTol(other.xRotation, 1.7453292519943296e-05))
+			if (!xRotation.EqualsWithTol(other.xRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
 				return false;
-			if (!yRotation.EqualsWithTol(other.yRotation, 1.7453292519943296e-05))
+			if (!yRotation.EqualsWithTol(other.yRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
 				return false;
-			if (!zRotation.EqualsWithTol(other.zRotation, 1.7453292519943296e-05))
+			if (!zRotation.EqualsWithTol(other.zRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
 				return false;
 			return true;
 		}

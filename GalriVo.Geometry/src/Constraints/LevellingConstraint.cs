@@ -469,7 +469,7 @@ namespace GalriVo.Geometry.Constraints
 
             // Accepts angles from 0 up to π plus the comparison tolerance, so a value a hair above
             // π after float drift still passes. Negative values are refused.
-            if ((this.angle < 0.0) || (this.angle > Math.PI + 1.7453292519943296e-05)) return false;
+            if ((this.angle < 0.0) || (this.angle > Math.PI + GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
 
             UnitVector direction = this.Source.GetRelativeDirection(this.sourceDirectionType,
                                                                     out _);
@@ -522,7 +522,7 @@ namespace GalriVo.Geometry.Constraints
             if (this.sourceDirectionType != other.sourceDirectionType) return false;
             if (this.levellingType != other.levellingType) return false;
             if (this.isReversed != other.isReversed) return false;
-            if (!this.angle.EqualsWithTol(other.angle, 1.7453292519943296e-05)) return false;
+            if (!this.angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
 
             // Own fields are checked first, and the base is only consulted when they all match.
             return base.IsSimilar(other);
@@ -541,7 +541,7 @@ namespace GalriVo.Geometry.Constraints
             if (this.sourceDirectionType != other.sourceDirectionType) return false;
             if (this.isReversed != other.isReversed) return false;
             if (this.levellingType != other.levellingType) return false;
-            if (!this.angle.EqualsWithTol(other.angle, 1.7453292519943296e-05)) return false;
+            if (!this.angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
             if (!base.Equals(other)) return false;
 
             return true;
@@ -584,7 +584,7 @@ namespace GalriVo.Geometry.Constraints
             }
             // Angles within tolerance are left as they are, so no undo entry is made for float
             // noise.
-            if (!this.angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!this.angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 this.Angle = other.angle;
                 ret = true;

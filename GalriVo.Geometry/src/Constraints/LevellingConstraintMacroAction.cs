@@ -185,7 +185,7 @@ namespace GalriVo.Geometry.Constraints
             // Angles within 1.7453292519943296e-05 of each other count as equal, the same
             // tolerance the constraint itself uses, so tiny float drift after unit conversion does
             // not make two steps differ.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05)) return false;
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
             if (isReversed != other.isReversed) return false;
 
             return true;

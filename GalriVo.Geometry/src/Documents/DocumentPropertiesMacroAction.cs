@@ -272,7 +272,7 @@ namespace GalriVo.Geometry.Documents
             // Lengths match within 1e-9.
             if (!this.linearTolerance.EqualsWithTol(other.linearTolerance, 1e-09)) { return false; }
             // This tolerance is 0.001 degree in radians (0.001 × π / 180 ≈ 1.745e-5).
-            if (!this.angularTolerance.EqualsWithTol(other.angularTolerance, 1.7453292519943296e-05)) { return false; }
+            if (!this.angularTolerance.EqualsWithTol(other.angularTolerance, Tolerances.AngleRadian)) { return false; }
             if (this.lod != other.lod) { return false; }
             if (this.filterByLength != other.filterByLength) { return false; }
             if (!this.filterByLengthValue.EqualsWithTol(other.filterByLengthValue, 1e-09)) { return false; }

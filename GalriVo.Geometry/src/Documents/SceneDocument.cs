@@ -1227,7 +1227,7 @@ namespace GalriVo.Geometry.Documents
             if (rendering != other.rendering) return false;
             if (visibility != other.visibility) return false;
             if (!linearTolerance.EqualsWithTol(other.linearTolerance, 1e-09)) return false;
-            if (!angularTolerance.EqualsWithTol(other.angularTolerance, 1.7453292519943296e-05)) return false;
+            if (!angularTolerance.EqualsWithTol(other.angularTolerance, Tolerances.AngleRadian)) return false;
             if (lod != other.lod) return false;
             if (filterByLength != other.filterByLength) return false;
             if (!filterByLengthValue.EqualsWithTol(other.filterByLengthValue, 1e-09)) return false;
@@ -1252,7 +1252,7 @@ namespace GalriVo.Geometry.Documents
             if (rendering != other.rendering) return false;
             if (visibility != other.visibility) return false;
             if (!linearTolerance.EqualsWithTol(other.linearTolerance, 1e-09)) return false;
-            if (!angularTolerance.EqualsWithTol(other.angularTolerance, 1.7453292519943296e-05)) return false;
+            if (!angularTolerance.EqualsWithTol(other.angularTolerance, Tolerances.AngleRadian)) return false;
             if (lod != other.lod) return false;
             if (filterByLength != other.filterByLength) return false;
             if (!filterByLengthValue.EqualsWithTol(other.filterByLengthValue, 1e-09)) return false;
@@ -1291,7 +1291,7 @@ namespace GalriVo.Geometry.Documents
                 LinearTolerance = other.linearTolerance;
                 modified = true;
             }
-            if (!angularTolerance.EqualsWithTol(other.angularTolerance, 1.7453292519943296e-05))
+            if (!angularTolerance.EqualsWithTol(other.angularTolerance, Tolerances.AngleRadian))
             {
                 AngularTolerance = other.angularTolerance;
                 modified = true;

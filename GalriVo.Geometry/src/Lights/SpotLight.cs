@@ -165,8 +165,8 @@ namespace GalriVo.Geometry.Lights
 
 			// Angles are compared with an explicit fixed radian tolerance rather than the default
 			// one. Keep it identical in IsSimilar, Equals and Equalise.
-			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, 1.7453292519943296e-05)) return false;
-			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, 1.7453292519943296e-05)) return false;
+			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
+			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
 
 			return base.IsSimilar(other);
 		}
@@ -180,8 +180,8 @@ namespace GalriVo.Geometry.Lights
 			if (other == null) return false;
 
 			// Same tolerance as IsSimilar, so equality and similarity agree on the angles.
-			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, 1.7453292519943296e-05)) return false;
-			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, 1.7453292519943296e-05)) return false;
+			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
+			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
 
 			return base.Equals(other);
 		}
@@ -197,12 +197,12 @@ namespace GalriVo.Geometry.Lights
 
 			// Tracks local changes. The base equalise then handles range and attenuations.
 			var modified = false;
-			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, 1.7453292519943296e-05))
+			if (!outerConeAngle.EqualsWithTol(other.outerConeAngle, GalriVo.Base.Maths.Tolerances.AngleRadian))
 			{
 				OuterConeAngle = other.outerConeAngle;
 				modified = true;
 			}
-			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, 1.7453292519943296e-05))
+			if (!innerConeAngle.EqualsWithTol(other.innerConeAngle, GalriVo.Base.Maths.Tolerances.AngleRadian))
 			{
 				InnerConeAngle = other.innerConeAngle;
 				modified = true;

@@ -353,7 +353,7 @@ namespace GalriVo.Geometry.Options
 
             // The angle comparison uses its own tolerance: 1.7453292519943296e-05 rad is 0.001
             // degrees (π/180 × 0.001). The other doubles use the default tolerance.
-            if (!this.angularTolerance.EqualsWithTol(other.angularTolerance, 1.7453292519943296e-05))
+            if (!this.angularTolerance.EqualsWithTol(other.angularTolerance, Tolerances.AngleRadian))
             {
                 return false;
             }
@@ -408,7 +408,7 @@ namespace GalriVo.Geometry.Options
 
             // Uses the same 0.001-degree tolerance as Equals, so the two methods agree on what
             // counts as a difference.
-            if (!this.angularTolerance.EqualsWithTol(options.angularTolerance, 1.7453292519943296e-05))
+            if (!this.angularTolerance.EqualsWithTol(options.angularTolerance, Tolerances.AngleRadian))
             {
                 this.AngularTolerance = options.angularTolerance;
                 result = true;

@@ -43,7 +43,7 @@ namespace GalriVo.Geometry.Shapes
         /// This is one thousandth of a degree in radians (pi/180 * 0.001). It is used for every
         /// angle comparison.
         /// </summary>
-        private const double AngleTolerance = 1.7453292519943296e-05;
+        private const double AngleTolerance = GalriVo.Base.Maths.Tolerances.AngleRadian;
 
         private ToroidalSurface surface;
         /// <summary>

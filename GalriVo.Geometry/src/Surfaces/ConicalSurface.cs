@@ -669,7 +669,7 @@ namespace GalriVo.Geometry.Surfaces
             {
                 return false;
             }
-            if (!semiAngle.EqualsWithTol(other.semiAngle, 1.7453292519943296e-05))
+            if (!semiAngle.EqualsWithTol(other.semiAngle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 return false;
             }
@@ -696,7 +696,7 @@ namespace GalriVo.Geometry.Surfaces
             {
                 return false;
             }
-            if (!semiAngle.EqualsWithTol(inOther.semiAngle, 1.7453292519943296e-05))
+            if (!semiAngle.EqualsWithTol(inOther.semiAngle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 return false;
             }
@@ -728,7 +728,7 @@ namespace GalriVo.Geometry.Surfaces
                 Radius = other.radius;
                 isDirty = true;
             }
-            if (!semiAngle.EqualsWithTol(other.semiAngle, 1.7453292519943296e-05))
+            if (!semiAngle.EqualsWithTol(other.semiAngle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 SemiAngle = other.semiAngle;
                 isDirty = true;

@@ -196,7 +196,7 @@ namespace GalriVo.Geometry.Configurations.States
 
             // The tolerance equals 0.001 degree in radians (π / 180 × 0.001). Angles closer than
             // that count as the same.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, Tolerances.AngleRadian))
                 return false;
 
             return base.IsSimilar(other);
@@ -211,7 +211,7 @@ namespace GalriVo.Geometry.Configurations.States
                 return false;
 
             // Uses the same tolerance as IsSimilar, so Equals is tolerant too, not exact.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, Tolerances.AngleRadian))
                 return false;
 
             return base.Equals(other);
@@ -231,7 +231,7 @@ namespace GalriVo.Geometry.Configurations.States
             bool equalised = false;
             // Copies only when outside the tolerance, so near-equal angles report no change and
             // record no undo step.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, Tolerances.AngleRadian))
             {
                 // Goes through the property, so undo/redo is always recorded here.
                 Angle = other.angle;

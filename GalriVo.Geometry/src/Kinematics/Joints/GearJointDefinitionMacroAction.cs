@@ -93,11 +93,11 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
             // 1.7453292519943296e-05 is 0.001 * π / 180, so angles are compared in radians and
             // count as equal when they differ by at most one thousandth of a degree.
-            if (!EqualsExtension.EqualsWithTol(FirstAngle, other.FirstAngle, 1.7453292519943296e-05)) {
+            if (!EqualsExtension.EqualsWithTol(FirstAngle, other.FirstAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) {
                 return false;
             }
 
-            if (!EqualsExtension.EqualsWithTol(SecondAngle, other.SecondAngle, 1.7453292519943296e-05)) {
+            if (!EqualsExtension.EqualsWithTol(SecondAngle, other.SecondAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) {
                 return false;
             }
 

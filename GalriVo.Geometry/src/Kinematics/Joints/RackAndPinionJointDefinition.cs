@@ -353,7 +353,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
             // The angle tolerance is 0.001 degree expressed in radians (0.001 × π / 180 ≈
             // 1.745e-5). It only fits if the angle is stored in radians.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 return false;
             }
@@ -384,7 +384,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
             // Uses the same tolerances as IsSimilar. Keep the two methods in step so that equality
             // and similarity agree on the scalar values.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 return false;
             }
@@ -420,7 +420,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
             // A value is assigned only when it differs beyond the tolerance. This avoids recording
             // an undo step for a no-op.
             bool isChanged = false;
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 // Assigns through the public property, so each copied value gets its own undo step
                 // and notification.

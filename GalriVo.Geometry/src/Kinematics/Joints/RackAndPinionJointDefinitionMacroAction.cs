@@ -185,7 +185,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
 
             // Uses the same tolerances as RackAndPinionJointDefinition, so an action and the joint
             // built from it agree on equality.
-            if (!angle.EqualsWithTol(other.angle, 1.7453292519943296e-05))
+            if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian))
             {
                 return false;
             }

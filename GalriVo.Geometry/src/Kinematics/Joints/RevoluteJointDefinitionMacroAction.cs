@@ -162,8 +162,8 @@ namespace GalriVo.Geometry.Kinematics.Joints
             if (hasLimits != other.hasLimits) return false;
             // Tolerance 1.7453292519943296e-05 equals 0.001 degree in radians (pi/180 × 0.001), so
             // angles closer than that compare equal.
-            if (!minimumAngle.EqualsWithTol(other.minimumAngle, 1.7453292519943296e-05)) return false;
-            if (!maximumAngle.EqualsWithTol(other.maximumAngle, 1.7453292519943296e-05)) return false;
+            if (!minimumAngle.EqualsWithTol(other.minimumAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
+            if (!maximumAngle.EqualsWithTol(other.maximumAngle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
             if (useMotor != other.useMotor) return false;
 
             // The rigid group identifiers are compared by base.Equals.

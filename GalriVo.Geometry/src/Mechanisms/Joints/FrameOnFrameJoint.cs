@@ -154,13 +154,13 @@ namespace GalriVo.Geometry.Mechanisms.Joints
 
 				// Find greatest angle
 
-				if(System.Math.Abs(lEulerAngles.Y) > lAbs + 1.7453292519943296e-05)
+				if(System.Math.Abs(lEulerAngles.Y) > lAbs + GalriVo.Base.Maths.Tolerances.AngleRadian)
 				{
 					angleVector = UnitVector.VY;
 					lAbs = System.Math.Abs( lEulerAngles.Y );
 				}
 
-				if(System.Math.Abs(lEulerAngles.Z) > lAbs + 1.7453292519943296e-05)
+				if(System.Math.Abs(lEulerAngles.Z) > lAbs + GalriVo.Base.Maths.Tolerances.AngleRadian)
 				{
 					angleVector = UnitVector.VZ;
 					lAbs = System.Math.Abs( lEulerAngles.Z );
