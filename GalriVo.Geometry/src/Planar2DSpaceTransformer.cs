@@ -147,19 +147,19 @@ namespace GalriVo.Geometry {
         /// <param name="ioVertexIdShift">The vertex UID.</param>
         /// <returns>The 2D point list.</returns>
         public MeshMakerPointList To2DSpace(PolylineCurve inPolyline, ref int ioVertexIdShift) {
-            var outVertices = new MeshMakerPointList(inPolyline.Count);
+            var vertices = new MeshMakerPointList(inPolyline.Count);
 
             for (int i = 0; i < inPolyline.Count; i++) {
                 Point point = inPolyline[i];
                 // Vertex ids are consecutive starting from the shift, and the shift ends advanced
                 // by the polyline count.
-                outVertices.Add(new MeshMakerPoint(ioVertexIdShift, this.To2DSpace(point), point));
+                vertices.Add(new MeshMakerPoint(ioVertexIdShift, this.To2DSpace(point), point));
                 ioVertexIdShift++;
             }
 
             // Keeps the closed or open status of the polyline.
-            outVertices.IsPeriodic = inPolyline.IsPeriodic;
-            return outVertices;
+            vertices.IsPeriodic = inPolyline.IsPeriodic;
+            return vertices;
         }
 
         /// <summary>
@@ -169,11 +169,11 @@ namespace GalriVo.Geometry {
         /// <param name="ioUniqueId">The vertex UID.</param>
         /// <returns>The 2D point lists, one for each polyline.</returns>
         public List<MeshMakerPointList> To2DSpace(List<PolylineCurve> inPolylines, ref int ioUniqueId) {
-            var outLists = new List<MeshMakerPointList>(inPolylines.Count);
+            var lists = new List<MeshMakerPointList>(inPolylines.Count);
             for (int i = 0; i < inPolylines.Count; i++) {
-                outLists.Add(this.To2DSpace(inPolylines[i], ref ioUniqueId));
+                lists.Add(this.To2DSpace(inPolylines[i], ref ioUniqueId));
             }
-            return outLists;
+            return lists;
         }
 
         /// <summary>

@@ -220,76 +220,76 @@ namespace GalriVo.Geometry.Commands
         /// </summary>
         public List<IAssemblyReference> ResultToAssemblyReferenceList()
         {
-            List<IAssemblyReference> outReferenceList = null;
+            List<IAssemblyReference> referenceList = null;
 
             switch (customSelection)
             {
                 case CustomSelectionType.ByUserName:
                     {
-                        outReferenceList = this.ByNameResultToAssemblyReferenceList();
+                        referenceList = this.ByNameResultToAssemblyReferenceList();
                     }
                     break;
                 case CustomSelectionType.ByLayer:
                     {
-                        outReferenceList = this.ByLayerResultToAssemblyReferenceList();
+                        referenceList = this.ByLayerResultToAssemblyReferenceList();
                     }
                     break;
                 case CustomSelectionType.ByColor:
                     {
-                        outReferenceList = this.ByColorResultToAssemblyReferenceList();
+                        referenceList = this.ByColorResultToAssemblyReferenceList();
                     }
                     break;
                 case CustomSelectionType.ByMaterial:
                     {
-                        outReferenceList = this.ByMaterialResultToAssemblyReferenceList();
+                        referenceList = this.ByMaterialResultToAssemblyReferenceList();
                     }
                     break;
                 case CustomSelectionType.AllOccurrences:
                 case CustomSelectionType.OccurrencesSameOrientation:
                 case CustomSelectionType.OccurrencesSamePlane:
                     {
-                        outReferenceList = this.ByOccurrenceResultToAssemblyReferenceList();
+                        referenceList = this.ByOccurrenceResultToAssemblyReferenceList();
                     }
                     break;
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<ISceneObjectReference> ResultToScenObjectReferenceList()
         {
-            List<ISceneObjectReference> outReferenceList = null;
+            List<ISceneObjectReference> referenceList = null;
 
             switch (customSelection)
             {
                 case CustomSelectionType.ByUserName:
                     {
-                        outReferenceList = this.ByNameResultToSceneObjectReferenceList();
+                        referenceList = this.ByNameResultToSceneObjectReferenceList();
                     }
                     break;
                 case CustomSelectionType.ByLayer:
                     {
-                        outReferenceList = this.ByLayerResultToSceneObjectReferenceList();
+                        referenceList = this.ByLayerResultToSceneObjectReferenceList();
                     }
                     break;
                 case CustomSelectionType.ByColor:
                     {
-                        outReferenceList = this.ByColorResultToSceneObjectReferenceList();
+                        referenceList = this.ByColorResultToSceneObjectReferenceList();
                     }
                     break;
                 case CustomSelectionType.ByMaterial:
                     {
-                        outReferenceList = this.ByMaterialResultToSceneObjectReferenceList();
+                        referenceList = this.ByMaterialResultToSceneObjectReferenceList();
                     }
                     break;
                 case CustomSelectionType.AllOccurrences:
                 case CustomSelectionType.OccurrencesSameOrientation:
                 case CustomSelectionType.OccurrencesSamePlane:
                     {
-                        outReferenceList = this.ByOccurrenceResultToSceneObjectReferenceList();
+                        referenceList = this.ByOccurrenceResultToSceneObjectReferenceList();
                     }
                     break;
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         /// <summary>
@@ -300,120 +300,120 @@ namespace GalriVo.Geometry.Commands
         {
             if (this.byNameResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<IAssemblyReference> outReferenceList = new List<IAssemblyReference>(this.byNameResult.Count);
+            List<IAssemblyReference> referenceList = new List<IAssemblyReference>(this.byNameResult.Count);
             foreach (IAssembly assembly in this.byNameResult)
             {
-                outReferenceList.Add(new AssemblyReference(assembly));
+                referenceList.Add(new AssemblyReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<ISceneObjectReference> ByNameResultToSceneObjectReferenceList()
         {
             if (this.byNameResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<ISceneObjectReference> outReferenceList = new List<ISceneObjectReference>(this.byNameResult.Count);
+            List<ISceneObjectReference> referenceList = new List<ISceneObjectReference>(this.byNameResult.Count);
             foreach (IAssembly assembly in this.byNameResult)
             {
-                outReferenceList.Add(new SceneObjectReference(assembly));
+                referenceList.Add(new SceneObjectReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<IAssemblyReference> ByLayerResultToAssemblyReferenceList()
         {
             if (this.byLayerResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas pre-calculadas
-            List<IAssemblyReference> outReferenceList = new List<IAssemblyReference>(this.byLayerResult.Count);
+            List<IAssemblyReference> referenceList = new List<IAssemblyReference>(this.byLayerResult.Count);
             foreach (IAssembly assembly in this.byLayerResult)
             {
-                outReferenceList.Add(new AssemblyReference(assembly));
+                referenceList.Add(new AssemblyReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<ISceneObjectReference> ByLayerResultToSceneObjectReferenceList()
         {
             if (this.byLayerResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas pre-calculadas
-            List<ISceneObjectReference> outReferenceList = new List<ISceneObjectReference>(this.byLayerResult.Count);
+            List<ISceneObjectReference> referenceList = new List<ISceneObjectReference>(this.byLayerResult.Count);
             foreach (IAssembly assembly in this.byLayerResult)
             {
-                outReferenceList.Add(new SceneObjectReference(assembly));
+                referenceList.Add(new SceneObjectReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<IAssemblyReference> ByColorResultToAssemblyReferenceList()
         {
             if (this.byColorResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<IAssemblyReference> outReferenceList = new List<IAssemblyReference>(this.byColorResult.Count);
+            List<IAssemblyReference> referenceList = new List<IAssemblyReference>(this.byColorResult.Count);
             foreach (IAssembly assembly in this.byColorResult)
             {
-                outReferenceList.Add(new AssemblyReference(assembly));
+                referenceList.Add(new AssemblyReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<ISceneObjectReference> ByColorResultToSceneObjectReferenceList()
         {
             if (this.byColorResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<ISceneObjectReference> outReferenceList = new List<ISceneObjectReference>(this.byColorResult.Count);
+            List<ISceneObjectReference> referenceList = new List<ISceneObjectReference>(this.byColorResult.Count);
             foreach (IAssembly assembly in this.byColorResult)
             {
-                outReferenceList.Add(new SceneObjectReference(assembly));
+                referenceList.Add(new SceneObjectReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<IAssemblyReference> ByMaterialResultToAssemblyReferenceList()
         {
             if (this.byMaterialResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<IAssemblyReference> outReferenceList = new List<IAssemblyReference>(this.byMaterialResult.Count);
+            List<IAssemblyReference> referenceList = new List<IAssemblyReference>(this.byMaterialResult.Count);
             foreach (IAssembly assembly in this.byMaterialResult)
             {
-                outReferenceList.Add(new AssemblyReference(assembly));
+                referenceList.Add(new AssemblyReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<ISceneObjectReference> ByMaterialResultToSceneObjectReferenceList()
         {
             if (this.byMaterialResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<ISceneObjectReference> outReferenceList = new List<ISceneObjectReference>(this.byMaterialResult.Count);
+            List<ISceneObjectReference> referenceList = new List<ISceneObjectReference>(this.byMaterialResult.Count);
             foreach (IAssembly assembly in this.byMaterialResult)
             {
-                outReferenceList.Add(new SceneObjectReference(assembly));
+                referenceList.Add(new SceneObjectReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<IAssemblyReference> ByOccurrenceResultToAssemblyReferenceList()
         {
             if (this.byOccurrenceResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas
-            List<IAssemblyReference> outReferenceList = new List<IAssemblyReference>(this.byOccurrenceResult.Count);
+            List<IAssemblyReference> referenceList = new List<IAssemblyReference>(this.byOccurrenceResult.Count);
             foreach (IAssembly assembly in this.byOccurrenceResult)
             {
-                outReferenceList.Add(new AssemblyReference(assembly));
+                referenceList.Add(new AssemblyReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         public List<ISceneObjectReference> ByOccurrenceResultToSceneObjectReferenceList()
         {
             if (this.byOccurrenceResult == null) return null;
             // Cria a lista de referencias a montagem a partir de uma das listas internas pre-calculadas
-            List<ISceneObjectReference> outReferenceList = new List<ISceneObjectReference>(this.byOccurrenceResult.Count);
+            List<ISceneObjectReference> referenceList = new List<ISceneObjectReference>(this.byOccurrenceResult.Count);
             foreach (IAssembly assembly in this.byOccurrenceResult)
             {
-                outReferenceList.Add(new SceneObjectReference(assembly));
+                referenceList.Add(new SceneObjectReference(assembly));
             }
-            return outReferenceList;
+            return referenceList;
         }
 
         /// <summary>
@@ -423,8 +423,8 @@ namespace GalriVo.Geometry.Commands
         /// </summary>
         public void Find()
         {
-            HashSet<IAssembly> outAssemblySet;
-            this.TryFind(out outAssemblySet);
+            HashSet<IAssembly> assemblySet;
+            this.TryFind(out assemblySet);
         }
 
         /// <summary>

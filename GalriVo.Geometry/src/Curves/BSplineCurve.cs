@@ -1316,13 +1316,13 @@ namespace GalriVo.Geometry.Curves {
       double tStart = r.Min;
       double tEnd = r.Max;
       // A missing trimming point falls back to the corresponding end of the current range.
-      double inTStart = inTrimStart?.GetTrimmingParameter(this) ?? tStart;
-      double inTEnd = inTrimEnd?.GetTrimmingParameter(this) ?? tEnd;
+      double trimTStart = inTrimStart?.GetTrimmingParameter(this) ?? tStart;
+      double trimTEnd = inTrimEnd?.GetTrimmingParameter(this) ?? tEnd;
       if (null != inTrimStart) {
-        tStart = inTStart;
+        tStart = trimTStart;
       }
       if (null != inTrimEnd) {
-        tEnd = inTEnd;
+        tEnd = trimTEnd;
       }
       bool isPeriodic = IsFullRangePeriodic();
       if (isPeriodic) {

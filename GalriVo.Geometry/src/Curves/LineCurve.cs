@@ -334,16 +334,16 @@ namespace GalriVo.Geometry.Curves
             inStringBuilder.Append(Resources.LineCurve_Title);
             inStringBuilder.Append(Environment.NewLine);
 
-            Axis inAxis = GetAxis();
+            Axis axis = GetAxis();
 
             inStringBuilder.Append(Resources.LineCurve_Origin);
             inStringBuilder.Append(" = ");
-            inAxis.Po.ToString(inStringBuilder);
+            axis.Po.ToString(inStringBuilder);
             inStringBuilder.Append(Environment.NewLine);
 
             inStringBuilder.Append(Resources.LineCurve_Direction);
             inStringBuilder.Append(" = ");
-            inAxis.Vx.ToString(inStringBuilder);
+            axis.Vx.ToString(inStringBuilder);
             inStringBuilder.Append(Environment.NewLine);
 
             inStringBuilder.Append(Resources.LineCurve_Length);

@@ -149,16 +149,16 @@ namespace GalriVo.Geometry.Curves
         public override void ReverseOrientation(bool inManageUndoRedo)
         {
             // Rotation has only two members, so anything other than Trigo becomes Trigo.
-            var inAxisOrientation = orientation == Rotation.Trigo ? Rotation.AntiTrigo : Rotation.Trigo;
-            SetOrientation(inAxisOrientation, inManageUndoRedo);
+            var reversedOrientation = orientation == Rotation.Trigo ? Rotation.AntiTrigo : Rotation.Trigo;
+            SetOrientation(reversedOrientation, inManageUndoRedo);
         }
         /// <summary>
         /// Reverses the orientation.
         /// </summary>
         public override void ReverseOrientationRaw()
         {
-            var inAxisOrientation = orientation == Rotation.Trigo ? Rotation.AntiTrigo : Rotation.Trigo;
-            SetOrientationRaw(inAxisOrientation);
+            var reversedOrientation = orientation == Rotation.Trigo ? Rotation.AntiTrigo : Rotation.Trigo;
+            SetOrientationRaw(reversedOrientation);
         }
 
         /// <summary>
@@ -219,13 +219,13 @@ namespace GalriVo.Geometry.Curves
                 val2 = non2;
 
             //Compute the orientation
-            var inAxisOrientation = orientation;
+            var axisOrientation = orientation;
             if (!inSameOrientation)
             {
                 if (orientation == Rotation.Trigo)
-                    inAxisOrientation = Rotation.AntiTrigo;
+                    axisOrientation = Rotation.AntiTrigo;
                 else
-                    inAxisOrientation = Rotation.Trigo;
+                    axisOrientation = Rotation.Trigo;
             }
             bool isFullRange;
             // On a full-ranged curve, equal start and end mean one whole turn, not an empty arc,
@@ -233,7 +233,7 @@ namespace GalriVo.Geometry.Curves
             // val1 = π under Trigo, val2 becomes 3π.
             if (IsFullRanged(out isFullRange) && isFullRange && val1.EqualsWithTol(val2))
             {
-                if (inAxisOrientation == Rotation.Trigo)
+                if (axisOrientation == Rotation.Trigo)
                     val2 = val1 + range.Span;
                 else
                     val1 = val2 + range.Span;
@@ -241,7 +241,7 @@ namespace GalriVo.Geometry.Curves
             else
             {
                 //Complete the parameterization
-                if (inAxisOrientation == Rotation.Trigo)
+                if (axisOrientation == Rotation.Trigo)
                 {
                     // A Trigo arc wrapping past zero (start 3π/2, end 0) gets its end set to the
                     // trigonometric maximum, so that the range stays increasing.

@@ -277,16 +277,16 @@ namespace GalriVo.Geometry.Materials
 		/// <inheritdoc/>
 		public override bool IsSimilar(object inOther)
 		{
-			AssetMaterial inAssetMaterial = inOther as AssetMaterial;
-			if (inAssetMaterial == null) { return false; }
+			AssetMaterial other = inOther as AssetMaterial;
+			if (other == null) { return false; }
 
-			if (this.assetIdentifier != inAssetMaterial.assetIdentifier) { return false; }
+			if (this.assetIdentifier != other.assetIdentifier) { return false; }
 			// Culture-sensitive comparison; two nulls compare equal, a null and an empty string do
 			// not.
-			if (!string.Equals(this.assetName, inAssetMaterial.assetName, StringComparison.CurrentCulture)) { return false; }
-			if (!string.Equals(this.assetDescription, inAssetMaterial.assetDescription, StringComparison.CurrentCulture)) { return false; }
+			if (!string.Equals(this.assetName, other.assetName, StringComparison.CurrentCulture)) { return false; }
+			if (!string.Equals(this.assetDescription, other.assetDescription, StringComparison.CurrentCulture)) { return false; }
 
-			return base.IsSimilar(inAssetMaterial);
+			return base.IsSimilar(other);
 		}
 		#endregion
 
@@ -313,26 +313,26 @@ namespace GalriVo.Geometry.Materials
 		/// <inheritdoc/>
 		public override bool Equalise(object inOther)
 		{
-			AssetMaterial inAssetMaterial = inOther as AssetMaterial;
-			if (inAssetMaterial == null) { return false; }
+			AssetMaterial other = inOther as AssetMaterial;
+			if (other == null) { return false; }
 
 			// The identifier is never equalised, being write-once; only name and description are
 			// brought in line, each through the undo-aware setter.
-			bool inIsEqualised = false;
-			if (!string.Equals(this.assetName, inAssetMaterial.assetName, StringComparison.CurrentCulture))
+			bool modified = false;
+			if (!string.Equals(this.assetName, other.assetName, StringComparison.CurrentCulture))
 			{
-				this.AssetName = inAssetMaterial.assetName;
-				inIsEqualised = true;
+				this.AssetName = other.assetName;
+				modified = true;
 			}
-			if (!string.Equals(this.assetDescription, inAssetMaterial.assetDescription, StringComparison.CurrentCulture))
+			if (!string.Equals(this.assetDescription, other.assetDescription, StringComparison.CurrentCulture))
 			{
-				this.AssetDescription = inAssetMaterial.assetDescription;
-				inIsEqualised = true;
+				this.AssetDescription = other.assetDescription;
+				modified = true;
 			}
 
 			// Non-short-circuit OR so base.Equalise always runs even when this level already
 			// changed something.
-			return inIsEqualised | base.Equalise(inOther);
+			return modified | base.Equalise(inOther);
 		}
 
 		#endregion
@@ -399,12 +399,12 @@ namespace GalriVo.Geometry.Materials
 		/// <inheritdoc/>
 		public override bool Replace(object inOther, ReplacingInfos inInfos)
 		{
-			AssetMaterial inAssetMaterial = inOther as AssetMaterial;
-			if (inAssetMaterial == null) { return false; }
+			AssetMaterial other = inOther as AssetMaterial;
+			if (other == null) { return false; }
 			
 			// Asset fields are not replaced here; only the base material state is handled, and a
 			// non-AssetMaterial argument returns false without changes.
-			return base.Replace(inAssetMaterial, inInfos);
+			return base.Replace(other, inInfos);
 		}
 
 		#endregion
@@ -414,16 +414,16 @@ namespace GalriVo.Geometry.Materials
 		/// <inheritdoc/>
 		protected override long WriteRaw(IWriter inWriter)
 		{
-			long outSize = base.WriteRaw(inWriter);
+			long size = base.WriteRaw(inWriter);
 
 			// Asset
-			outSize += inWriter.WriteGuid("AssetIdentifier", ref this.assetIdentifier);
+			size += inWriter.WriteGuid("AssetIdentifier", ref this.assetIdentifier);
 			// Written by ref as the writer API requires; keep this order in step with ReadRaw and
 			// the reader constructor.
-			outSize += inWriter.WriteString("AssetName", ref this.assetName);
-			outSize += inWriter.WriteString("AssetDescription", ref this.assetDescription);
+			size += inWriter.WriteString("AssetName", ref this.assetName);
+			size += inWriter.WriteString("AssetDescription", ref this.assetDescription);
 
-			return outSize;
+			return size;
 		}
 
 		#endregion

@@ -246,15 +246,15 @@ namespace GalriVo.Geometry.Materials
 		/// <inheritdoc/>
 		protected override long WriteRaw(IWriter inWriter)
 		{
-			long outSize = base.WriteRaw(inWriter);
+			long size = base.WriteRaw(inWriter);
 
 			// Asset
-			outSize += inWriter.WriteGuid("AssetIdentifier", ref this.assetIdentifier);
+			size += inWriter.WriteGuid("AssetIdentifier", ref this.assetIdentifier);
 			// Keep this order in step with ReadRaw and the reader constructor.
-			outSize += inWriter.WriteString("AssetName", ref this.assetName);
-			outSize += inWriter.WriteString("AssetDescription", ref this.assetDescription);
+			size += inWriter.WriteString("AssetName", ref this.assetName);
+			size += inWriter.WriteString("AssetDescription", ref this.assetDescription);
 
-			return outSize;
+			return size;
 		}
 
 		#endregion

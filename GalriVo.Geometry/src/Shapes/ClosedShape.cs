@@ -165,13 +165,13 @@ namespace GalriVo.Geometry.Shapes
         {
             // Similarity requires the same concrete family; an ExactShape that is not a
             // ClosedShape is never similar.
-            ClosedShape inOtherClosedShape = inOther as ClosedShape;
-            if (inOtherClosedShape == null)
+            ClosedShape other = inOther as ClosedShape;
+            if (other == null)
             {
                 return false;
             }
 
-            return base.IsSimilar(inOtherClosedShape);
+            return base.IsSimilar(other);
         }
 
         #endregion Methods
@@ -207,8 +207,8 @@ namespace GalriVo.Geometry.Shapes
         {
             // Equalise only copies state between two ClosedShapes; any other type is left
             // untouched and false is returned.
-            ClosedShape inOtherClosedShape = inOther as ClosedShape;
-            if (inOtherClosedShape == null)
+            ClosedShape other = inOther as ClosedShape;
+            if (other == null)
             {
                 return false;
             }

@@ -3003,9 +3003,9 @@ namespace GalriVo.Geometry.Surfaces {
         public override Vector GetDerivative(Degree inUDegree, Degree inVDegree, double inU, double inV) {
             // The derivative table is sized for the larger of the two orders. GetDerivatives fills
             // every entry k, l ≤ degree, mixed orders included.
-            int inDegree = Math.Max((int)inUDegree, (int)inVDegree);
-            Vector[,] derivatives = new Vector[inDegree + 1, inDegree + 1];
-            this.GetDerivatives(inDegree, inU, inV, out _, derivatives);
+            int degree = Math.Max((int)inUDegree, (int)inVDegree);
+            Vector[,] derivatives = new Vector[degree + 1, degree + 1];
+            this.GetDerivatives(degree, inU, inV, out _, derivatives);
             return derivatives[(int)inUDegree, (int)inVDegree];
         }
     }

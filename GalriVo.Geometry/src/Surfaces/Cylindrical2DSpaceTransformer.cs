@@ -35,9 +35,9 @@ namespace GalriVo.Geometry.Surfaces
         public List<MeshMakerPointList> To2DSpace(List<PolylineCurve> inPolylines, ref int ioUniqueId)
         {
             var lPo = frame.Po;
-            var inVector = (Vector)frame.Vx;
-            var inVector2 = (Vector)frame.Vy;
-            var inVector3 = (Vector)frame.Vz;
+            var vx = (Vector)frame.Vx;
+            var vy = (Vector)frame.Vy;
+            var vz = (Vector)frame.Vz;
             shift = double.MinValue;
             // First pass finds how far below the apex (height -radius) any point goes, so every
             // scaled radius stays positive.
@@ -50,7 +50,7 @@ namespace GalriVo.Geometry.Surfaces
                     var dX = lPoint.X - lPo.X;
                     var dY = lPoint.Y - lPo.Y;
                     var dZ = lPoint.Z - lPo.Z;
-                    var lLengthVz = dX*inVector3.X + dY*inVector3.Y + dZ*inVector3.Z;
+                    var lLengthVz = dX*vz.X + dY*vz.Y + dZ*vz.Z;
                     var lZ = radius + lLengthVz;
                     if (lZ - 1E-9 < 0.0)
                         shift = Math.Max(shift, Math.Abs(lZ));
@@ -73,9 +73,9 @@ namespace GalriVo.Geometry.Surfaces
                     var dX = lPoint.X - lPo.X;
                     var dY = lPoint.Y - lPo.Y;
                     var dZ = lPoint.Z - lPo.Z;
-                    var lLengthVx = dX*inVector.X + dY*inVector.Y + dZ*inVector.Z;
-                    var lLengthVy = dX*inVector2.X + dY*inVector2.Y + dZ*inVector2.Z;
-                    var lLengthVz = dX*inVector3.X + dY*inVector3.Y + dZ*inVector3.Z;
+                    var lLengthVx = dX*vx.X + dY*vx.Y + dZ*vx.Z;
+                    var lLengthVy = dX*vy.X + dY*vy.Y + dZ*vy.Z;
+                    var lLengthVz = dX*vz.X + dY*vz.Y + dZ*vz.Z;
                     var lZ = radius + lLengthVz + shift;
                     lVertex.Po2D = new Point2D(lLengthVx*invradius*lZ, lLengthVy*invradius*lZ);
                     lVertex.U = CircleUtilities.GetParameter(lLengthVx, lLengthVy, radius);

@@ -176,16 +176,16 @@ namespace GalriVo.Geometry.Surfaces
 		public override Vector GetNormal(double inU, double inV)
 		{
 			double cosv = Math.Cos(inV);
-			Vector outNormal = Frame.GetVector(cosv * Math.Cos(inU),
+			Vector normal = Frame.GetVector(cosv * Math.Cos(inU),
 											   cosv * Math.Sin(inU),
 											   Math.Sin(inV));
 
 			// A reversed surface flips the outward unit normal to point inward.
 			if (IsReversed)
 			{
-				outNormal = -1 * outNormal;
+				normal = -1 * normal;
 			}
-			return outNormal;
+			return normal;
 		}
 
 		public override void GetSize(Range2D inUVRange, out double outWidth, out double outHeight)
@@ -202,19 +202,19 @@ namespace GalriVo.Geometry.Surfaces
 		/// </summary>
 		public override Range3D ComputeBox()
 		{
-			Range3D outRange = Range3D.Empty;
+			Range3D range = Range3D.Empty;
 
-			outRange.Extend(Frame.ToAbsolute(new Point(-radius, +radius, -radius)));
-			outRange.Extend(Frame.ToAbsolute(new Point(-radius, -radius, -radius)));
-			outRange.Extend(Frame.ToAbsolute(new Point(+radius, +radius, -radius)));
-			outRange.Extend(Frame.ToAbsolute(new Point(+radius, -radius, -radius)));
+			range.Extend(Frame.ToAbsolute(new Point(-radius, +radius, -radius)));
+			range.Extend(Frame.ToAbsolute(new Point(-radius, -radius, -radius)));
+			range.Extend(Frame.ToAbsolute(new Point(+radius, +radius, -radius)));
+			range.Extend(Frame.ToAbsolute(new Point(+radius, -radius, -radius)));
 
-			outRange.Extend(Frame.ToAbsolute(new Point(-radius, +radius, +radius)));
-			outRange.Extend(Frame.ToAbsolute(new Point(-radius, -radius, +radius)));
-			outRange.Extend(Frame.ToAbsolute(new Point(+radius, +radius, +radius)));
-			outRange.Extend(Frame.ToAbsolute(new Point(+radius, -radius, +radius)));
+			range.Extend(Frame.ToAbsolute(new Point(-radius, +radius, +radius)));
+			range.Extend(Frame.ToAbsolute(new Point(-radius, -radius, +radius)));
+			range.Extend(Frame.ToAbsolute(new Point(+radius, +radius, +radius)));
+			range.Extend(Frame.ToAbsolute(new Point(+radius, -radius, +radius)));
 
-			return outRange;
+			return range;
 		}
 
 		/// <summary>
@@ -222,19 +222,19 @@ namespace GalriVo.Geometry.Surfaces
 		/// </summary>
 		public override Range3D ComputeOrientedBox(Frame inFrame)
 		{
-			Range3D outRange = Range3D.Empty;
+			Range3D range = Range3D.Empty;
 
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, +radius, -radius))));
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, -radius, -radius))));
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, +radius, -radius))));
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, -radius, -radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, +radius, -radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, -radius, -radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, +radius, -radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, -radius, -radius))));
 
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, +radius, +radius))));
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, -radius, +radius))));
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, +radius, +radius))));
-			outRange.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, -radius, +radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, +radius, +radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(-radius, -radius, +radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, +radius, +radius))));
+			range.Extend(inFrame.ToRelative(Frame.ToAbsolute(new Point(+radius, -radius, +radius))));
 
-			return outRange;
+			return range;
 		}
 
 		public override bool GetParameters(Point inPoint, out double outU, out double outV)

@@ -514,94 +514,94 @@ namespace GalriVo.Geometry.Algos.Splitting
                         {
                             var toStart = false;
                             var point = point2;
-                            var inChangeSegment = segment1;
+                            var changeSegment = segment1;
 
                             // True when the point is closer to the right edge (Id+1)*Delta than to
                             // the left edge.
-                            var inLess = (Math.Abs(((Id + 1) * inSectorSplitting.Delta) - point.U)) < (Math.Abs((Id) * inSectorSplitting.Delta - point.U));
+                            var closerToRight = (Math.Abs(((Id + 1) * inSectorSplitting.Delta) - point.U)) < (Math.Abs((Id) * inSectorSplitting.Delta - point.U));
 
-                            var inOuterPointList = inChangeSegment.GetCurve(inSectorSplitting.OuterLoops, inSectorSplitting.InnerLoops);
-                            int idOuterPoint = (toStart) ? inChangeSegment.StartId : inChangeSegment.EndId;
-                            if (inLess)
+                            var outerPointList = changeSegment.GetCurve(inSectorSplitting.OuterLoops, inSectorSplitting.InnerLoops);
+                            int idOuterPoint = (toStart) ? changeSegment.StartId : changeSegment.EndId;
+                            if (closerToRight)
                             {
                                 // Moves to the loop neighbour whose U grows, wrapping the index
                                 // around. The fallback is the previous neighbour.
-                                int nexIdOuterPoint = ((idOuterPoint + 1) == inOuterPointList.Count) ? 0 : idOuterPoint + 1;
-                                if (inOuterPointList[nexIdOuterPoint].U > inOuterPointList[idOuterPoint].U)
+                                int nexIdOuterPoint = ((idOuterPoint + 1) == outerPointList.Count) ? 0 : idOuterPoint + 1;
+                                if (outerPointList[nexIdOuterPoint].U > outerPointList[idOuterPoint].U)
                                 {
                                     idOuterPoint = nexIdOuterPoint;
                                 }
                                 else
                                 {
-                                    int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? inOuterPointList.Count - 1 : idOuterPoint - 1;
+                                    int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? outerPointList.Count - 1 : idOuterPoint - 1;
                                     idOuterPoint = lastIdOuterPoint;
                                 }
                             }
                             else
                             {
-                                int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? inOuterPointList.Count - 1 : idOuterPoint - 1;
-                                if (inOuterPointList[lastIdOuterPoint].U < inOuterPointList[idOuterPoint].U)
+                                int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? outerPointList.Count - 1 : idOuterPoint - 1;
+                                if (outerPointList[lastIdOuterPoint].U < outerPointList[idOuterPoint].U)
                                 {
                                     idOuterPoint = lastIdOuterPoint;
                                 }
                                 else
                                 {
-                                    int nexIdOuterPoint = ((idOuterPoint + 1) == inOuterPointList.Count) ? 0 : idOuterPoint + 1;
+                                    int nexIdOuterPoint = ((idOuterPoint + 1) == outerPointList.Count) ? 0 : idOuterPoint + 1;
                                     idOuterPoint = nexIdOuterPoint;
                                 }
                             }
                             if (toStart)
                             {
-                                inChangeSegment.StartId = idOuterPoint;
+                                changeSegment.StartId = idOuterPoint;
                             }
                             else
                             {
-                                inChangeSegment.EndId = idOuterPoint;
+                                changeSegment.EndId = idOuterPoint;
                             }
                         }
                         else
                         {
                             var toStart = true;
                             var point = point1;
-                            var inChangeSegment = segment2;
+                            var changeSegment = segment2;
 
-                            var inLess = (Math.Abs(((Id + 1) * inSectorSplitting.Delta) - point.U)) < (Math.Abs((Id) * inSectorSplitting.Delta - point.U));
+                            var closerToRight = (Math.Abs(((Id + 1) * inSectorSplitting.Delta) - point.U)) < (Math.Abs((Id) * inSectorSplitting.Delta - point.U));
 
-                            var inOuterPointList = inChangeSegment.GetCurve(inSectorSplitting.OuterLoops, inSectorSplitting.InnerLoops);
-                            int idOuterPoint = (toStart) ? inChangeSegment.StartId : inChangeSegment.EndId;
-                            if (inLess)
+                            var outerPointList = changeSegment.GetCurve(inSectorSplitting.OuterLoops, inSectorSplitting.InnerLoops);
+                            int idOuterPoint = (toStart) ? changeSegment.StartId : changeSegment.EndId;
+                            if (closerToRight)
                             {
-                                int nexIdOuterPoint = ((idOuterPoint + 1) == inOuterPointList.Count) ? 0 : idOuterPoint + 1;
-                                if (inOuterPointList[nexIdOuterPoint].U > inOuterPointList[idOuterPoint].U)
+                                int nexIdOuterPoint = ((idOuterPoint + 1) == outerPointList.Count) ? 0 : idOuterPoint + 1;
+                                if (outerPointList[nexIdOuterPoint].U > outerPointList[idOuterPoint].U)
                                 {
                                     idOuterPoint = nexIdOuterPoint;
                                 }
                                 else
                                 {
-                                    int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? inOuterPointList.Count - 1 : idOuterPoint - 1;
+                                    int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? outerPointList.Count - 1 : idOuterPoint - 1;
                                     idOuterPoint = lastIdOuterPoint;
                                 }
                             }
                             else
                             {
-                                int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? inOuterPointList.Count - 1 : idOuterPoint - 1;
-                                if (inOuterPointList[lastIdOuterPoint].U < inOuterPointList[idOuterPoint].U)
+                                int lastIdOuterPoint = ((idOuterPoint - 1) == -1) ? outerPointList.Count - 1 : idOuterPoint - 1;
+                                if (outerPointList[lastIdOuterPoint].U < outerPointList[idOuterPoint].U)
                                 {
                                     idOuterPoint = lastIdOuterPoint;
                                 }
                                 else
                                 {
-                                    int nexIdOuterPoint = ((idOuterPoint + 1) == inOuterPointList.Count) ? 0 : idOuterPoint + 1;
+                                    int nexIdOuterPoint = ((idOuterPoint + 1) == outerPointList.Count) ? 0 : idOuterPoint + 1;
                                     idOuterPoint = nexIdOuterPoint;
                                 }
                             }
                             if (toStart)
                             {
-                                inChangeSegment.StartId = idOuterPoint;
+                                changeSegment.StartId = idOuterPoint;
                             }
                             else
                             {
-                                inChangeSegment.EndId = idOuterPoint;
+                                changeSegment.EndId = idOuterPoint;
                             }
                         }
                     }

@@ -71,10 +71,10 @@ namespace GalriVo.Geometry.Meshes.Makers
             double deltaPosV = 0.0;
             double deltaNegU = 0.0;
             double deltaNegV = 0.0;
-            double outMinU = double.MaxValue;
-            double outMaxU = double.MinValue;
-            double outMinV = double.MaxValue;
-            double outMaxV = double.MinValue;
+            double minU = double.MaxValue;
+            double maxU = double.MinValue;
+            double minV = double.MaxValue;
+            double maxV = double.MinValue;
 
             MeshMakerPoint iPoint = this[this.Count - 1];
             for (int i = 0; i < this.Count; i++)
@@ -107,21 +107,21 @@ namespace GalriVo.Geometry.Meshes.Makers
                     deltaPosV += deltaV;
                 }
 
-                if (outMinU > ju)
+                if (minU > ju)
                 {
-                    outMinU = ju;
+                    minU = ju;
                 }
-                if (outMaxU < ju)
+                if (maxU < ju)
                 {
-                    outMaxU = ju;
+                    maxU = ju;
                 }
-                if (outMinV > jv)
+                if (minV > jv)
                 {
-                    outMinV = jv;
+                    minV = jv;
                 }
-                if (outMaxV < jv)
+                if (maxV < jv)
                 {
-                    outMaxV = jv;
+                    maxV = jv;
                 }
                 iPoint = jPoint;
             }
@@ -131,8 +131,8 @@ namespace GalriVo.Geometry.Meshes.Makers
             deltaNegV = System.Math.Abs(deltaNegV);
             deltaPosV = System.Math.Abs(deltaPosV);
 
-            outFullRangeU = deltaPosU.EqualsWithTolFast(deltaNegU) && inRangeU.Span.EqualsWithTolFast((System.Math.Abs(outMaxU - outMinU)));
-            outFullRangeV = deltaPosV.EqualsWithTolFast(deltaNegV) && inRangeV.Span.EqualsWithTolFast((System.Math.Abs(outMaxV - outMinV)));
+            outFullRangeU = deltaPosU.EqualsWithTolFast(deltaNegU) && inRangeU.Span.EqualsWithTolFast((System.Math.Abs(maxU - minU)));
+            outFullRangeV = deltaPosV.EqualsWithTolFast(deltaNegV) && inRangeV.Span.EqualsWithTolFast((System.Math.Abs(maxV - minV)));
         }
 
         /// <summary>

@@ -113,10 +113,10 @@ namespace GalriVo.Geometry.Meshes.Readers
         {
             // An index outside [0, PositionsCount-1] surfaces as the indexing error of Positions;
             // nothing is checked here.
-            PointF inPosition2 = mesh.Positions[inId];
-            outX = inPosition2.X;
-            outY = inPosition2.Y;
-            outZ = inPosition2.Z;
+            PointF position = mesh.Positions[inId];
+            outX = position.X;
+            outY = position.Y;
+            outZ = position.Z;
         }
 
         /// <summary>
@@ -153,10 +153,10 @@ namespace GalriVo.Geometry.Meshes.Readers
         public void GetPQR(int inMeshId, int inId, out float outP, out float outQ, out float outR)
         {
             // P, Q and R are the X, Y and Z of the vertex normal.
-            VectorF inNormal4 = mesh.Normals[inId];
-            outP = inNormal4.X;
-            outQ = inNormal4.Y;
-            outR = inNormal4.Z;
+            VectorF normal = mesh.Normals[inId];
+            outP = normal.X;
+            outQ = normal.Y;
+            outR = normal.Z;
         }
 
         /// <summary>
@@ -169,10 +169,10 @@ namespace GalriVo.Geometry.Meshes.Readers
         {
             // Only the position is filled; any other fields of the 12-byte vertex keep whatever
             // the caller put there.
-            PointF inPosition6 = mesh.Positions[inId];
-            inVertex.X = inPosition6.X;
-            inVertex.Y = inPosition6.Y;
-            inVertex.Z = inPosition6.Z;
+            PointF position = mesh.Positions[inId];
+            inVertex.X = position.X;
+            inVertex.Y = position.Y;
+            inVertex.Z = position.Z;
         }
 
         /// <summary>
@@ -183,16 +183,16 @@ namespace GalriVo.Geometry.Meshes.Readers
         /// <param name="inVertex">The out vertex.</param>
         public void GetVertex(int inMeshId, int inId, ref RenderingVertex24 inVertex)
         {
-            PointF inPosition7 = mesh.Positions[inId];
-            inVertex.X = inPosition7.X;
-            inVertex.Y = inPosition7.Y;
-            inVertex.Z = inPosition7.Z;
+            PointF position = mesh.Positions[inId];
+            inVertex.X = position.X;
+            inVertex.Y = position.Y;
+            inVertex.Z = position.Z;
             // Normals are read with the same index as positions, so both lists must line up vertex
             // for vertex.
-            VectorF inNormal5 = mesh.Normals[inId];
-            inVertex.P = inNormal5.X;
-            inVertex.Q = inNormal5.Y;
-            inVertex.R = inNormal5.Z;
+            VectorF normal = mesh.Normals[inId];
+            inVertex.P = normal.X;
+            inVertex.Q = normal.Y;
+            inVertex.R = normal.Z;
         }
 
         /// <summary>
@@ -203,18 +203,18 @@ namespace GalriVo.Geometry.Meshes.Readers
         /// <param name="inVertex">The out vertex.</param>
         public void GetVertex(int inMeshId, int inId, ref RenderingVertex32 inVertex)
         {
-            PointF inPosition10 = mesh.Positions[inId];
-            inVertex.X = inPosition10.X;
-            inVertex.Y = inPosition10.Y;
-            inVertex.Z = inPosition10.Z;
-            VectorF inNormal8 = mesh.Normals[inId];
-            inVertex.P = inNormal8.X;
-            inVertex.Q = inNormal8.Y;
-            inVertex.R = inNormal8.Z;
+            PointF position = mesh.Positions[inId];
+            inVertex.X = position.X;
+            inVertex.Y = position.Y;
+            inVertex.Z = position.Z;
+            VectorF normal = mesh.Normals[inId];
+            inVertex.P = normal.X;
+            inVertex.Q = normal.Y;
+            inVertex.R = normal.Z;
             // Texture coordinates must also line up with positions, one pair per vertex.
-            PointF2D inCoordinate = mesh.TextureCoordinates[inId];
-            inVertex.U = inCoordinate.X;
-            inVertex.V = inCoordinate.Y;
+            PointF2D textureCoordinate = mesh.TextureCoordinates[inId];
+            inVertex.U = textureCoordinate.X;
+            inVertex.V = textureCoordinate.Y;
         }
 
         /// <summary>

@@ -81,10 +81,10 @@ namespace GalriVo.Geometry.Meshes.Streams {
             Span<byte> value = stackalloc byte[8];
             int read = 0;
             while (read < count && position < length) {
-                int inValue = (int)(position % 8);
-                GetValueBytes(position - inValue, value);
-                int n = Math.Min(8 - inValue, count - read);
-                value.Slice(inValue, n).CopyTo(buffer.AsSpan(offset + read, n));
+                int valueOffset = (int)(position % 8);
+                GetValueBytes(position - valueOffset, value);
+                int n = Math.Min(8 - valueOffset, count - read);
+                value.Slice(valueOffset, n).CopyTo(buffer.AsSpan(offset + read, n));
                 read += n;
                 position += n;
             }
