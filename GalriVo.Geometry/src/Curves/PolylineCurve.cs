@@ -1011,11 +1011,11 @@ namespace GalriVo.Geometry.Curves
 			PointList.AddRange(Check(PointList, isPeriodic, collection.ToArray()));
 		}
 
-		private static IEnumerable<Point> Check(IList<Point> inOriginalList, bool inIsPeriodic, IList<Point> array)
+		private static IEnumerable<Point> Check(IList<Point> inOriginalList, bool inIsPeriodic, IList<Point> inNewPoints)
 		{
-			for (int i = 0; i < array.Count; i++)
+			for (int i = 0; i < inNewPoints.Count; i++)
 			{
-				Point point = array[i];
+				Point point = inNewPoints[i];
 				// The first new point is dropped if it equals the current last point.
 				if (i == 0 && inOriginalList.Count > 0 && inOriginalList[inOriginalList.Count - 1].Equals(point))
 				{
@@ -1023,13 +1023,13 @@ namespace GalriVo.Geometry.Curves
 				}
 				// Compares with the previous input point even when that point was itself skipped,
 				// so any run of equal points adds at most one.
-				if (i > 0 && array[i - 1].Equals(point))
+				if (i > 0 && inNewPoints[i - 1].Equals(point))
 				{
 					continue;
 				}
 				// Only the last new point is checked against the first point of a closed curve.
 				// Check reads the original list lazily, while AddRange is adding to it.
-				if (inIsPeriodic && i == array.Count - 1 && inOriginalList.Count > 0 && inOriginalList[0].Equals(point))
+				if (inIsPeriodic && i == inNewPoints.Count - 1 && inOriginalList.Count > 0 && inOriginalList[0].Equals(point))
 				{
 					continue;
 				}

@@ -202,8 +202,8 @@ namespace GalriVo.Geometry.Points
         {
             // A missing identifier, or one that cannot be resolved in the document, leaves the
             // reference null, and MakeGeometry then yields no geometry instead of throwing.
-            if (inMacroAction.OriginalPointIdentifier != null && inMacroAction.OriginalPointIdentifier.TryCreateReference<IPointProviderReference>(inDocument, out var o))
-                originalPoint = o;
+            if (inMacroAction.OriginalPointIdentifier != null && inMacroAction.OriginalPointIdentifier.TryCreateReference<IPointProviderReference>(inDocument, out var reference))
+                originalPoint = reference;
             else
                 originalPoint = null;
 

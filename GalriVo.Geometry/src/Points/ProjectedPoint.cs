@@ -223,8 +223,8 @@ namespace GalriVo.Geometry.Points
 			// An identifier that is missing or cannot be resolved in the target document leaves
 			// the reference null. Replay then still succeeds, but MakeGeometry returns null until
 			// the reference is set.
-			if (inMacroAction.OriginalPointIdentifier != null && inMacroAction.OriginalPointIdentifier.TryCreateReference<IPointProviderReference>(inDocument, out var o))
-				this.originalPoint = o;
+			if (inMacroAction.OriginalPointIdentifier != null && inMacroAction.OriginalPointIdentifier.TryCreateReference<IPointProviderReference>(inDocument, out var reference))
+				this.originalPoint = reference;
 			else
 				this.originalPoint = null;
 

@@ -184,9 +184,9 @@ namespace GalriVo.Geometry.Algos.Triangulation {
 				// Winding is measured on the 2D points, and collinear (Aligned) triangles give no
 				// facet. A triangle whose winding differs from inOrientation is emitted as a, c,
 				// b, which reverses it, so every facet has the requested winding.
-				FacetOrientation o = MeshMakerTriangulation.GetOrientation(ptA.X, ptA.Y, ptB.X, ptB.Y, ptC.X, ptC.Y);
-				if (o != FacetOrientation.Aligned) {
-					if (o == inOrientation) {
+				FacetOrientation orientation = MeshMakerTriangulation.GetOrientation(ptA.X, ptA.Y, ptB.X, ptB.Y, ptC.X, ptC.Y);
+				if (orientation != FacetOrientation.Aligned) {
+					if (orientation == inOrientation) {
 						outTriangulation.FacetList.Add(new MeshMakerFacet(dicIndices[a], dicIndices[b], dicIndices[c]));
 					}
 					else {
@@ -231,9 +231,9 @@ namespace GalriVo.Geometry.Algos.Triangulation {
 				var ptB = inVertices[b];
 				var ptC = inVertices[c];
 
-				var o = MeshMakerTriangulation.GetOrientation(ptA.X, ptA.Y, ptB.X, ptB.Y, ptC.X, ptC.Y);
-				if (o != FacetOrientation.Aligned) {
-					if (o == inOrientation) {
+				var orientation = MeshMakerTriangulation.GetOrientation(ptA.X, ptA.Y, ptB.X, ptB.Y, ptC.X, ptC.Y);
+				if (orientation != FacetOrientation.Aligned) {
+					if (orientation == inOrientation) {
 						outTriangulation.FacetList.Add(new MeshMakerFacet(dicIndices[a], dicIndices[b], dicIndices[c]));
 					}
 					else {
