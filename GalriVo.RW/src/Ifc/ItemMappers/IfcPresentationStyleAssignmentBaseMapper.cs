@@ -72,13 +72,13 @@ namespace GalriVo.RW.Ifc.ItemMappers
         /// </summary>
         protected override IEnumerable<object> GetReferencedItems(TItem inItem)
         {
-            foreach (var inReferencedItem in base.GetReferencedItems(inItem))
+            foreach (var referencedItem in base.GetReferencedItems(inItem))
             {
-                yield return inReferencedItem;
+                yield return referencedItem;
             }
-            foreach (var inStyle in GetStyles(inItem))
+            foreach (var style in GetStyles(inItem))
             {
-                yield return inStyle;
+                yield return style;
             }
         }
         /// <summary>
@@ -86,9 +86,9 @@ namespace GalriVo.RW.Ifc.ItemMappers
         /// </summary>
         protected override IEnumerable<Syntax> Write(IExpressWriter writer, TItem inItem)
         {
-            foreach (var inSyntax in base.Write(writer, inItem))
+            foreach (var syntax in base.Write(writer, inItem))
             {
-                yield return inSyntax;
+                yield return syntax;
             }
             yield return writer.GetReferenceListSyntax(GetStyles(inItem));
         }
@@ -146,13 +146,13 @@ namespace GalriVo.RW.Ifc.ItemMappers
         /// </summary>
         protected override IEnumerable<object> GetReferencedItems(TItem inItem)
         {
-            foreach (var inReferencedItem in base.GetReferencedItems(inItem))
+            foreach (var referencedItem in base.GetReferencedItems(inItem))
             {
-                yield return inReferencedItem;
+                yield return referencedItem;
             }
-            foreach (var inStyle in GetStyles(inItem))
+            foreach (var style in GetStyles(inItem))
             {
-                yield return inStyle;
+                yield return style;
             }
         }
         /// <summary>
@@ -160,9 +160,9 @@ namespace GalriVo.RW.Ifc.ItemMappers
         /// </summary>
         protected override IEnumerable<Syntax> Write(IExpressWriter writer, TItem inItem)
         {
-            foreach (var inSyntax in base.Write(writer, inItem))
+            foreach (var syntax in base.Write(writer, inItem))
             {
-                yield return inSyntax;
+                yield return syntax;
             }
             yield return writer.GetEnumerationValueSyntax(GetSide(inItem));
             yield return writer.GetReferenceListSyntax(GetStyles(inItem));
@@ -189,9 +189,9 @@ namespace GalriVo.RW.Ifc.ItemMappers
         }
         protected override IEnumerable<Syntax> Write(IExpressWriter writer, TItem inItem)
         {
-            foreach (var inSyntax in base.Write(writer, inItem))
+            foreach (var syntax in base.Write(writer, inItem))
             {
-                yield return inSyntax;
+                yield return syntax;
             }
             // Written as an optional string to match the string read in Read.
             yield return writer.GetOptionalStringSyntax(GetName(inItem));

@@ -134,15 +134,15 @@ namespace GalriVo.RW.Ifc.ItemMappers
         /// </summary>
         protected override IEnumerable<object> GetReferencedItems(TItem inItem)
         {
-            foreach (var inReferencedItem in base.GetReferencedItems(inItem))
+            foreach (var referencedItem in base.GetReferencedItems(inItem))
             {
-                yield return inReferencedItem;
+                yield return referencedItem;
             }
             // Yields the context even when it is null; consumers of this sequence see that value.
             yield return GetContextOfItems(inItem);
-            foreach (var inGetItem in GetItems(inItem))
+            foreach (var item in GetItems(inItem))
             {
-                yield return inGetItem;
+                yield return item;
             }
         }
         /// <summary>
@@ -151,9 +151,9 @@ namespace GalriVo.RW.Ifc.ItemMappers
         /// </summary>
         protected override IEnumerable<Syntax> Write(IExpressWriter writer, TItem inItem)
         {
-            foreach (var inSyntax in base.Write(writer, inItem))
+            foreach (var syntax in base.Write(writer, inItem))
             {
-                yield return inSyntax;
+                yield return syntax;
             }
             yield return writer.GetReferenceSyntax<TIfcRepresentationContext>(GetContextOfItems(inItem));
             // Identifier and type are written as optional strings, matching their unconditional

@@ -113,8 +113,8 @@ namespace GalriVo.RW.Ifc.ItemMappers
             {
                 // Copies the loop variable so each callback keeps its own index instead of sharing
                 // the final value of i.
-                var inI = i;
-                inBinder.BindValue(valueList.Values[inI], (b, v, s) => SetStyle(inItem, inI, b.Cast<TStyle>(v, s)));
+                var index = i;
+                inBinder.BindValue(valueList.Values[index], (b, v, s) => SetStyle(inItem, index, b.Cast<TStyle>(v, s)));
             }
             SetName(inItem, inSyntaxList.Values[ioPos].GetStringValue());
             ioPos++;

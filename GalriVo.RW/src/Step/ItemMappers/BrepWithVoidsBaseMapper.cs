@@ -71,9 +71,9 @@ namespace GalriVo.RW.Step.ItemMappers
                 yield return referencedItem;
             }
 
-            foreach (var inVoid in GetVoids(inItem))
+            foreach (var voidShell in GetVoids(inItem))
             {
-                yield return inVoid;
+                yield return voidShell;
             }
         }
 
