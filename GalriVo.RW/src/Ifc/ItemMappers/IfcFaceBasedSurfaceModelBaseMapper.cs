@@ -48,16 +48,16 @@ namespace GalriVo.RW.Ifc.ItemMappers
 
             // The list is sized to the face count and attached first, so the binder callbacks can
             // write into their slots in any order.
-            var lsit = ListExtensions.NewList<TIfcConnectedFaceSet>(faceList.Values.Count);
-            SetFbsmFaces(inItem, lsit);
+            var faces = ListExtensions.NewList<TIfcConnectedFaceSet>(faceList.Values.Count);
+            SetFbsmFaces(inItem, faces);
 
             for (var i = 0; i < faceList.Values.Count; ++i)
             {
                 // Copies the loop index so each callback keeps its own slot; capturing i itself
                 // would leave every callback with the final count.
-                var tmpI = i;
-                inBinder.BindValue(faceList.Values[tmpI], (b, v, s)
-                    => SetFbsmFace(inItem, tmpI, b.Cast<TIfcConnectedFaceSet>(v, s)));
+                var index = i;
+                inBinder.BindValue(faceList.Values[index], (b, v, s)
+                    => SetFbsmFace(inItem, index, b.Cast<TIfcConnectedFaceSet>(v, s)));
             }
         }
 

@@ -69,8 +69,8 @@ namespace GalriVo.RW.Ifc.ItemMappers
             {
                 // Copies the loop index so that each deferred callback keeps its own slot and not
                 // the final loop value.
-                var indix = i;
-                inBinder.BindValue(representationsSyntaxList.Values[indix], (b, v, s) => SetRepresentation(inItem, indix, b.Cast<TIfcRepresentation>(v, s)));
+                var index = i;
+                inBinder.BindValue(representationsSyntaxList.Values[index], (b, v, s) => SetRepresentation(inItem, index, b.Cast<TIfcRepresentation>(v, s)));
             }
 
         }

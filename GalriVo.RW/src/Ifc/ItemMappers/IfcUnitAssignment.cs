@@ -67,21 +67,21 @@ namespace GalriVo.RW.Ifc.ItemMappers
         protected override void Read(string inSyntax, IBinder inBinder, SyntaxList inSyntaxList, TItem inItem, ref int ioPos, bool inOnlySyntaxData)
         {
             base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
-            var sl = inSyntaxList.Values[ioPos].GetValueList();
+            var unitSyntaxList = inSyntaxList.Values[ioPos].GetValueList();
             ioPos++;
 
             // The list is sized from the syntax count and attached to the item before any binding,
             // so deferred callbacks can write into it.
-            var units = sl.Values.Count.NewList<TIfcUnit>();
+            var units = unitSyntaxList.Values.Count.NewList<TIfcUnit>();
             SetUnits(inItem, units);
 
-            for (var i = 0; i < sl.Values.Count; i++)
+            for (var i = 0; i < unitSyntaxList.Values.Count; i++)
             {
                 // Захватываем переменную цикла по значению
                 var i0 = i;
                 // Cast converts the resolved value to TIfcUnit; each result lands at its own
                 // position, so the file order of the units is preserved.
-                inBinder.BindValue(sl.Values[i0], (b, v, s) => SetUnit(inItem, i0, b.Cast<TIfcUnit>(v, s)));
+                inBinder.BindValue(unitSyntaxList.Values[i0], (b, v, s) => SetUnit(inItem, i0, b.Cast<TIfcUnit>(v, s)));
             }
         }
 

@@ -40,17 +40,17 @@ namespace GalriVo.RW.Step.ItemMappers
             base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
             // The whole segment list is one attribute, so ioPos moves by one however many segments
             // it holds.
-            var l = inSyntaxList.Values[ioPos].GetValueList();
+            var segmentSyntaxList = inSyntaxList.Values[ioPos].GetValueList();
             ioPos++;
             // The list is set on the item before binding so each callback can write its slot by
             // index; for three segments, slots 0 to 2 exist before any is resolved.
-            var list = ListExtensions.NewList<TCompositeCurveSegment>(l.Values.Count);
+            var list = ListExtensions.NewList<TCompositeCurveSegment>(segmentSyntaxList.Values.Count);
             SetSegments(inItem, list);
-            for (int i = 0; i < l.Values.Count; i++)
+            for (int i = 0; i < segmentSyntaxList.Values.Count; i++)
             {
                 // Copies the loop counter so each callback keeps its own index.
                 var ifinal = i;
-                inBinder.BindValue(l.Values[ifinal],
+                inBinder.BindValue(segmentSyntaxList.Values[ifinal],
                                    (b, v, s) => SetSegment(inItem, ifinal, b.Cast<TCompositeCurveSegment>(v, s)));
             }
             // Read as a logical value, so an unknown flag becomes null rather than false.

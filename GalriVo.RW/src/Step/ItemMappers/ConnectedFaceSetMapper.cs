@@ -26,11 +26,11 @@ namespace GalriVo.RW.Step.ItemMappers
             // advances past it.
             var faceList = inSyntaxList.Values[ioPos].SyntaxType == SyntaxType.Auto ? null : inSyntaxList.Values[ioPos].GetValueList(); ioPos++;
             // Presized to the value count so that SetFace can assign by index as callbacks arrive.
-            var face = faceList == null ? null : GalriVo.Base.Extensions.ListExtensions.NewList<TFace>(faceList.Values.Count);
+            var faces = faceList == null ? null : GalriVo.Base.Extensions.ListExtensions.NewList<TFace>(faceList.Values.Count);
             // The list is installed before any binding so that callbacks resolved immediately find
             // it present.
-            SetFaceList(inItem, face);
-            if (face != null)
+            SetFaceList(inItem, faces);
+            if (faces != null)
             {
                 for (var i = 0; i < faceList.Values.Count; ++i)
                 {

@@ -36,16 +36,16 @@ namespace GalriVo.RW.Step.ItemMappers
         {
             base.Read(inSyntax, inBinder, inSyntaxList, inItem, ref ioPos, inOnlySyntaxData);
             // The element list counts as one attribute, so ioPos advances once.
-            var l = inSyntaxList.Values[ioPos].GetValueList();
+            var elementSyntaxList = inSyntaxList.Values[ioPos].GetValueList();
             ioPos++;
             // Filled to full length up front so binder callbacks can assign by index in any order.
-            var list = ListExtensions.NewList<TDerivedUnitElement>(l.Values.Count);
+            var list = ListExtensions.NewList<TDerivedUnitElement>(elementSyntaxList.Values.Count);
             SetElements(inItem, list);
-            for (int i = 0; i < l.Values.Count; i++)
+            for (int i = 0; i < elementSyntaxList.Values.Count; i++)
             {
                 // Per-iteration copy so each deferred callback uses its own index.
                 var ifinal = i;
-                inBinder.BindValue(l.Values[ifinal],
+                inBinder.BindValue(elementSyntaxList.Values[ifinal],
                                    (b, v, s) => SetElement(inItem, ifinal, b.Cast<TDerivedUnitElement>(v, s)));
             }
         }

@@ -37,8 +37,8 @@ namespace GalriVo.RW.Step.ItemMappers
 			ioPos++;
 			// The list is created at its final size and attached to the item before any binding,
 			// because each callback writes into it by index.
-			var array = ListExtensions.NewList<TOrientedEdge>(edgeSyntaxList.Values.Count);
-			SetEdges(inItem, array);
+			var edges = ListExtensions.NewList<TOrientedEdge>(edgeSyntaxList.Values.Count);
+			SetEdges(inItem, edges);
 			for (var i = 0; i < edgeSyntaxList.Values.Count; i++)
 			{
 				// Copies i so that each closure keeps its own index and does not share the loop

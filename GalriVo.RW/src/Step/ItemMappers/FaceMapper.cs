@@ -25,8 +25,8 @@ namespace GalriVo.RW.Step.ItemMappers
 			ioPos++;
 			// Sized to the count of bound references so SetBound can assign each slot by index as
 			// references resolve.
-			var array = ListExtensions.NewList<TFaceBound>(boundsSyntaxList.Values.Count);
-			SetBounds(inItem, array);
+			var bounds = ListExtensions.NewList<TFaceBound>(boundsSyntaxList.Values.Count);
+			SetBounds(inItem, bounds);
 			for (var i = 0; i < boundsSyntaxList.Values.Count; i++)
 			{
 				// Per-iteration copy so every callback writes into its own slot.

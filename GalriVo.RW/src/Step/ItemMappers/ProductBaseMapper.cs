@@ -59,8 +59,8 @@ namespace GalriVo.RW.Step.ItemMappers
             {
                 // Copies the loop index, so each callback keeps its own position instead of
                 // sharing the loop variable.
-                var temp = i;
-                inBinder.BindValue(frameOfReferenceEntities.Values[temp], (b, v, s) => { SetFrameOfReference(inItem, temp, b.Cast<TProductContext>(v, s)); });
+                var index = i;
+                inBinder.BindValue(frameOfReferenceEntities.Values[index], (b, v, s) => { SetFrameOfReference(inItem, index, b.Cast<TProductContext>(v, s)); });
             }
         }
 

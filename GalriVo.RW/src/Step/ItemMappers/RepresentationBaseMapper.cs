@@ -46,8 +46,8 @@ namespace GalriVo.RW.Step.ItemMappers
             for (var i = 0; i < itemsEntities.Values.Count; i++)
             {
                 // A per-iteration copy of the index, so each callback writes to its own slot.
-                var temp = i;
-                inBinder.BindValue(itemsEntities.Values[temp], (b, v, s) => { SetItem(inItem, temp, b.Cast<TRepresentationItem>(v, s)); });
+                var index = i;
+                inBinder.BindValue(itemsEntities.Values[index], (b, v, s) => { SetItem(inItem, index, b.Cast<TRepresentationItem>(v, s)); });
             }
 
             // The context reference is bound after all item references have been registered.
