@@ -348,11 +348,11 @@ namespace GalriVo.RW
         public static bool TryParseByte(string input, int begin, int end, out byte result)
         {
             result = 0;
-            if (TryParseInt(input, begin, end, out int temp))
+            if (TryParseInt(input, begin, end, out int intValue))
             {
                 // The cast wraps silently, so "300" gives 44. Range checks, if wanted, must happen
                 // before this point.
-                result = (byte)temp;
+                result = (byte)intValue;
                 return true;
             }
             return false;
@@ -360,9 +360,9 @@ namespace GalriVo.RW
         public static bool TryParseUshort(string input, int begin, int end, out ushort result)
         {
             result = 0;
-            if (TryParseInt(input, begin, end, out int temp))
+            if (TryParseInt(input, begin, end, out int intValue))
             {
-                result = (ushort)temp;
+                result = (ushort)intValue;
                 return true;
             }
             return false;
@@ -732,9 +732,9 @@ namespace GalriVo.RW
         private static bool TryParseByte(string input, out byte result)
         {
             result = 0;
-            if (TryParseInt(input, out int temp))
+            if (TryParseInt(input, out int intValue))
             {
-                result = (byte)temp;
+                result = (byte)intValue;
                 return true;
             }
             return false;

@@ -216,29 +216,29 @@ namespace GalriVo.RW.E57
             if (!(inOther is E57FileReaderOptions other))
                 return false;
 
-            bool re = false;
+            bool hasChanged = false;
 
             if (length != other.length)
             {
                 Length = other.length;
-                re = true;
+                hasChanged = true;
             }
 
             if (limitDensity != other.limitDensity)
             {
                 LimitDensity = other.limitDensity;
-                re = true;
+                hasChanged = true;
             }
 
             if (!maximumDensity.EqualsWithTol(other.maximumDensity, 1e-9))
             {
                 MaximumDensity = other.maximumDensity;
-                re = true;
+                hasChanged = true;
             }
 
-            re |= base.Equalise(other);
+            hasChanged |= base.Equalise(other);
 
-            return re;
+            return hasChanged;
         }
 
         [Preserve]
@@ -289,12 +289,12 @@ namespace GalriVo.RW.E57
         /// </summary>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long re = base.WriteRaw(inWriter);
+            long writtenCount = base.WriteRaw(inWriter);
 
-            re += inWriter.WriteEnumAsByte<Length>(nameof(Length), (byte)length);
-            re += inWriter.WriteBool(nameof(LimitDensity), limitDensity);
-            re += inWriter.WriteDouble(nameof(MaximumDensity), maximumDensity);
-            return re;
+            writtenCount += inWriter.WriteEnumAsByte<Length>(nameof(Length), (byte)length);
+            writtenCount += inWriter.WriteBool(nameof(LimitDensity), limitDensity);
+            writtenCount += inWriter.WriteDouble(nameof(MaximumDensity), maximumDensity);
+            return writtenCount;
         }
 
         protected override void ReadRaw(IReader inReader)

@@ -468,8 +468,8 @@ namespace GalriVo.RW.Express
             foreach (var item in Items)
             {
                 // "as" also matches derived types and interfaces.
-                var TO = item as TItem;
-                if (TO != null) yield return TO;
+                var typedItem = item as TItem;
+                if (typedItem != null) yield return typedItem;
             }
         }
 
@@ -486,9 +486,9 @@ namespace GalriVo.RW.Express
             outItems1 = new HashSet<TItem1>(new ReferenceEqualityComparer<TItem1>());
             foreach (var item in Items)
             {
-                var TO1 = item as TItem1;
-                if (TO1 != null)
-                    outItems1.Add(TO1);
+                var item1 = item as TItem1;
+                if (item1 != null)
+                    outItems1.Add(item1);
             }
         }
 
@@ -508,12 +508,12 @@ namespace GalriVo.RW.Express
             foreach (var item in Items)
             {
                 // The checks are independent, so one item can land in several of the output sets.
-                var TO1 = item as TItem1;
-                if (TO1 != null)
-                    outItems1.Add(TO1);
-                var TO2 = item as TItem2;
-                if (TO2 != null)
-                    outItems2.Add(TO2);
+                var item1 = item as TItem1;
+                if (item1 != null)
+                    outItems1.Add(item1);
+                var item2 = item as TItem2;
+                if (item2 != null)
+                    outItems2.Add(item2);
             }
         }
 
@@ -538,14 +538,14 @@ namespace GalriVo.RW.Express
             {
                 // As in the two-type overload, an item matching several type parameters is added
                 // to each set.
-                var TO1 = item as TItem1;
-                if (TO1 != null)
-                    outItems1.Add(TO1);
-                var TO2 = item as TItem2;
-                if (TO2 != null)
-                    outItems2.Add(TO2);
-                var TO3 = item as TItem3;
-                if (TO3 != null) outItems3.Add(TO3);
+                var item1 = item as TItem1;
+                if (item1 != null)
+                    outItems1.Add(item1);
+                var item2 = item as TItem2;
+                if (item2 != null)
+                    outItems2.Add(item2);
+                var item3 = item as TItem3;
+                if (item3 != null) outItems3.Add(item3);
             }
         }
 
@@ -574,18 +574,18 @@ namespace GalriVo.RW.Express
             {
                 // The same single pass over Items fills all four sets, with independent checks per
                 // type.
-                var TO1 = item as TItem1;
-                if (TO1 != null)
-                    outItems1.Add(TO1);
-                var TO2 = item as TItem2;
-                if (TO2 != null)
-                    outItems2.Add(TO2);
-                var TO3 = item as TItem3;
-                if (TO3 != null)
-                    outItems3.Add(TO3);
-                var TO4 = item as TItem4;
-                if (TO4 != null)
-                    outItems4.Add(TO4);
+                var item1 = item as TItem1;
+                if (item1 != null)
+                    outItems1.Add(item1);
+                var item2 = item as TItem2;
+                if (item2 != null)
+                    outItems2.Add(item2);
+                var item3 = item as TItem3;
+                if (item3 != null)
+                    outItems3.Add(item3);
+                var item4 = item as TItem4;
+                if (item4 != null)
+                    outItems4.Add(item4);
             }
         }
         #endregion

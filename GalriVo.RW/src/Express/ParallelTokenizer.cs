@@ -749,7 +749,7 @@ namespace GalriVo.RW.Express
             var maxTasks = Environment.ProcessorCount * 2;
             var maxChunks = maxTasks * 2;
             var runningTaskNumber = 0;
-            var dic = new ConcurrentDictionary<int, Tuple<RootToken, Token>>();
+            var tokensByStartLine = new ConcurrentDictionary<int, Tuple<RootToken, Token>>();
             var errors = 0;
 
             // Busy-waits until the input is exhausted, no task is running and the queue is empty,
@@ -788,7 +788,7 @@ namespace GalriVo.RW.Express
                                 {
                                     if (chunk.GetTokens(inCancellationToken))
                                     {
-                                        dic.TryAdd(chunk.StartLine, new Tuple<RootToken, Token>(chunk.RootToken, chunk.LastToken));
+                                        tokensByStartLine.TryAdd(chunk.StartLine, new Tuple<RootToken, Token>(chunk.RootToken, chunk.LastToken));
                                         chunk.Release();
                                     }
                                     else
@@ -806,10 +806,10 @@ namespace GalriVo.RW.Express
                 return null;
 
             // Sorting chunks' tokens. First, I put startLines in a list...
-            var sortedKeys = new List<int>(dic.Count);
+            var sortedKeys = new List<int>(tokensByStartLine.Count);
             // StartLine values are unique because each chunk starts after the lines of the one
             // before it, so the dictionary keys do not collide.
-            foreach (var key in dic.Keys) sortedKeys.Add(key);
+            foreach (var key in tokensByStartLine.Keys) sortedKeys.Add(key);
 
             // ...then I sort it...
             sortedKeys.Sort();
@@ -822,13 +822,13 @@ namespace GalriVo.RW.Express
             // token.
             for (int i = 0; i < sortedKeys.Count; i++)
             {
-                var val = dic[sortedKeys[i]];
-                var rootToken = val.Item1;
+                var chunkTokens = tokensByStartLine[sortedKeys[i]];
+                var rootToken = chunkTokens.Item1;
                 if (firstRootToken == null)
                     firstRootToken = rootToken;
                 else
                     lastToken.NextToken = rootToken.NextToken;
-                lastToken = val.Item2;
+                lastToken = chunkTokens.Item2;
             }
 
             return firstRootToken;

@@ -346,7 +346,7 @@ namespace GalriVo.RW.Ply
 			{               
 				reader.BaseStream.Position = 0;
 				BinaryReader br = new BinaryReader(reader.BaseStream);
-				bool l_ret = false;
+				bool lineEndFound = false;
 
 				while (true)
 				{
@@ -398,18 +398,18 @@ namespace GalriVo.RW.Ply
 				var bEndline = br.ReadByte();
 				if (bEndline == 10) //unix,mac
 				{ 
-					l_ret = true;
+					lineEndFound = true;
 				}
 				else if (bEndline == 13)
 				{
 					bEndline = br.ReadByte();
 					if (bEndline == 10) //windows
 					{
-						l_ret = true;
+						lineEndFound = true;
 					}
 				}
 
-				if (!l_ret)
+				if (!lineEndFound)
 				{ 
 					reader.BaseStream.Position = headerLenght;
 				}

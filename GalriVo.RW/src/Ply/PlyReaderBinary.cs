@@ -336,7 +336,7 @@ namespace GalriVo.RW.Ply
                     { 
                         byte r = 255, g = 255, b = 255, a = 255;
                         int[] p_tabLoop = null;
-                        byte num = 0;
+                        byte indexCount = 0;
                         for (var i = 0; i < face_number; i++)
                         {
                             if (inProgress != null)
@@ -406,8 +406,8 @@ namespace GalriVo.RW.Ply
 
                                     case DataProperty.List8:
                                         ++n;
-                                        num = reader.ReadByte();
-                                        p_tabLoop = new int[num];
+                                        indexCount = reader.ReadByte();
+                                        p_tabLoop = new int[indexCount];
                                         DataProperty type = header.faceProperties[n];
                                         for (int v = 0; v < p_tabLoop.Length; v++)
                                         {

@@ -396,10 +396,10 @@ namespace GalriVo.RW.Stl
       , System.Threading.CancellationToken inCancellationToken
       , IProgress<ProgressValue> inProgress)
     {
-      var result = IsText(inStream);
+      var isText = IsText(inStream);
 
       StlFile txtFile = null;
-      if (result)
+      if (isText)
       {
         // leaveOpen is true so the stream survives for the binary retry and stays owned by the
         // caller.
@@ -425,7 +425,7 @@ namespace GalriVo.RW.Stl
         StlFile stlFile = Read(reader, inCancellationToken, inProgress, inOptions);
         // Prefers the binary result when it produced a current solid, or when the data was never
         // text; otherwise the earlier text result, even if empty, is kept.
-        return stlFile.Solid != null || !result ? stlFile : txtFile;
+        return stlFile.Solid != null || !isText ? stlFile : txtFile;
       }
     }
 

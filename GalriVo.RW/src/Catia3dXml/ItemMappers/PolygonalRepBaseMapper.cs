@@ -91,8 +91,8 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 							{
 								if (string.Equals("Face", inReader.Name, StringComparison.Ordinal) == true)
 								{
-									List<int> tempsIds = new List<int>();
-									ReadFace(inReader, currentLodIndex, accuracy, tempsIds);
+									List<int> triangleIds = new List<int>();
+									ReadFace(inReader, currentLodIndex, accuracy, triangleIds);
 									bool isEmptyFace = inReader.IsEmptyElement;
 
 									faceId++;
@@ -138,7 +138,7 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 										}
 									}
 
-									int indicesSize = tempsIds.Count / 3;
+									int indicesSize = triangleIds.Count / 3;
 									int[] indices = new int[indicesSize];
 									int ppntSize = faceIds.Count / 3;
 									for (int i = 0; i < indices.Length; i++)
@@ -150,7 +150,7 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 									if (haveColor == true)
 										SetFaceColor(inItem, faceId, red, green, blue, alpha);
 
-									faceIds.AddRange(tempsIds);
+									faceIds.AddRange(triangleIds);
 								}
 							}
 						}
@@ -163,7 +163,7 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 					}
 					else if (string.Equals("Edges", inReader.Name, StringComparison.Ordinal) == true)
 					{
-						Dictionary<Point, int> tempSet = new Dictionary<Point, int>();
+						Dictionary<Point, int> edgeVertexIds = new Dictionary<Point, int>();
 						List<int> ids = new List<int>();
 						
 						while (inReader.Read())
@@ -178,13 +178,13 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 							{
 								if (string.Equals("Polyline", inReader.Name, StringComparison.Ordinal) == true)
 								{
-									ReadPolyline(inReader, tempSet, ids);
+									ReadPolyline(inReader, edgeVertexIds, ids);
 								}
 							}
 						}
 						
-						SetEdgeVertexesSize(inItem, tempSet.Count);
-						foreach (KeyValuePair<Point, int> item in tempSet)
+						SetEdgeVertexesSize(inItem, edgeVertexIds.Count);
+						foreach (KeyValuePair<Point, int> item in edgeVertexIds)
 						{
 							Point point = item.Key;
 							SetEdgeVertex(inItem, item.Value, (float)point.X, (float)point.Y, (float)point.Z);
@@ -332,10 +332,10 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 			{
 				fans = fans.Trim();
 				string[] fansArray = fans.Split(',');
-				foreach (string str in fansArray)
+				foreach (string fanText in fansArray)
 				{
-					string strip = str.Trim();
-					string[] identiferStrings = strip.Split(' ');
+					string fan = fanText.Trim();
+					string[] identiferStrings = fan.Split(' ');
 					
 					inIds.Capacity += ((identiferStrings.Length - 1) / 2) * 3;
 					
