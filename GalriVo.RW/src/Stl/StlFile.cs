@@ -453,9 +453,7 @@ namespace GalriVo.RW.Stl
       , IProgress<ProgressValue> inProgress)
     {
       var stlReader = new StlReader(inOptions);
-      var stlFile = stlReader.ReadText(inReader, inCancellationToken, inProgress);
-
-      return stlFile;
+      return stlReader.ReadText(inReader, inCancellationToken, inProgress);
     }
 
     public static StlFile Read(string inStl)

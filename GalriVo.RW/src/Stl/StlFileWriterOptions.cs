@@ -176,12 +176,10 @@ namespace GalriVo.RW.Stl
 
     public UnitsConfiguration GetUnitsConfiguration()
     {
-      var unitsConfiguration = new UnitsConfiguration
+      return new UnitsConfiguration
       {
         Length = this.length
       };
-
-      return unitsConfiguration;
     }
 
     #endregion //Public Methods

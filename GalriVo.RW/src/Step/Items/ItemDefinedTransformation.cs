@@ -12,8 +12,7 @@ namespace GalriVo.RW.Step.Items
         /// Always returns Frame.OXYZ and never reads TransformItem1 or TransformItem2.
         /// </summary>
         public GalriVo.Base.Geometry.Frame GetTransformFrame() {
-            GalriVo.Base.Geometry.Frame result = GalriVo.Base.Geometry.Frame.OXYZ;
-            return result;
+            return GalriVo.Base.Geometry.Frame.OXYZ;
         }
     }
 }

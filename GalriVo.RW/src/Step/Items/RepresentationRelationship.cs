@@ -90,15 +90,13 @@ namespace GalriVo.RW.Step.Items
         /// </summary>
         public T2? GetRepresentationRelationship<T2>() where T2 : class, IRepresentationRelationship
         {
-            T2? r = this switch
+            return this switch
             {
                 T2 x => x,
                 var x when x.Relationship1 is T2 y => y,
                 var x when x.Relationship2 is T2 z => z,
                 _ => null,
             };
-
-            return r;
         }
     }
 }

@@ -16,9 +16,7 @@ namespace GalriVo.RW.Step.Items
             outSiUnitName = null;
             outSiPrefix = null;
 
-            double value = ValueComponent.GetMeasureValue();
-
-            return value;
+            return ValueComponent.GetMeasureValue();
         }
     }
 }
