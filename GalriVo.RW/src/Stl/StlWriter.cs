@@ -140,30 +140,30 @@ namespace GalriVo.RW.Stl {
 
         #endregion
 
-        private void WriteFacetText(StreamWriter inWriter, StlFile inSltFile, int inFacetId)
+        private void WriteFacetText(StreamWriter inWriter, StlFile inStlFile, int inFacetId)
         {
-            this.stlMapper.GetFacetNormalCoordinates(inSltFile, inFacetId, out float nx, out float ny, out float nz);
+            this.stlMapper.GetFacetNormalCoordinates(inStlFile, inFacetId, out float nx, out float ny, out float nz);
             // These lines carry no indentation; StlReader's coordinate regex allows leading
             // whitespace either way.
             inWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, @"facet normal {0} {1} {2}", nx, ny, nz));
             inWriter.WriteLine(@"outer loop");
             for (var i = 0; i < 3; i++) {
-                this.stlMapper.GetVertexCoordinates(inSltFile, inFacetId, i, out float x, out float y, out float z);
+                this.stlMapper.GetVertexCoordinates(inStlFile, inFacetId, i, out float x, out float y, out float z);
                 inWriter.WriteLine(string.Format(CultureInfo.InvariantCulture, @"vertex {0} {1} {2}", x, y, z));
             }
             inWriter.WriteLine(@"endloop");
             inWriter.WriteLine(@"endfacet");
         }
 
-        private void WriteFacetBinary(BinaryWriter inWriter, StlFile inSltFile, int inFacetId)
+        private void WriteFacetBinary(BinaryWriter inWriter, StlFile inStlFile, int inFacetId)
         {
-            this.stlMapper.GetFacetNormalCoordinates(inSltFile, inFacetId, out float nx, out float ny, out float nz);
+            this.stlMapper.GetFacetNormalCoordinates(inStlFile, inFacetId, out float nx, out float ny, out float nz);
             inWriter.Write(nx);
             inWriter.Write(ny);
             inWriter.Write(nz);
 
             for (var i = 0; i < 3; i++) {
-                this.stlMapper.GetVertexCoordinates(inSltFile, inFacetId, i, out float x, out float y, out float z);
+                this.stlMapper.GetVertexCoordinates(inStlFile, inFacetId, i, out float x, out float y, out float z);
                 inWriter.Write(x);
                 inWriter.Write(y);
                 inWriter.Write(z);
@@ -171,7 +171,7 @@ namespace GalriVo.RW.Stl {
 
             // The 2-byte attribute ends each 50-byte record; the reader passes it back through
             // SetFacetAttributeValue.
-            this.stlMapper.GetFacetAttributeValue(inSltFile, inFacetId, out ushort value);
+            this.stlMapper.GetFacetAttributeValue(inStlFile, inFacetId, out ushort value);
             inWriter.Write(value);
         }
     }

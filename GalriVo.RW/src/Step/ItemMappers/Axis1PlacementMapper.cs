@@ -56,8 +56,8 @@ namespace GalriVo.RW.Step.ItemMappers
 
 		protected override IEnumerable<RW.Express.Syntaxes.Syntax> Write(RW.Express.IExpressWriter writer, TItem inItem)
 		{
-			foreach (RW.Express.Syntaxes.Syntax symtax in base.Write(writer, inItem))
-				yield return symtax;
+			foreach (RW.Express.Syntaxes.Syntax syntax in base.Write(writer, inItem))
+				yield return syntax;
 			// Written in the same order as Read consumes them, so reordering either side breaks
 			// round trips.
 			yield return writer.GetReferenceSyntax<TCartesianPoint>(GetLocation(inItem));

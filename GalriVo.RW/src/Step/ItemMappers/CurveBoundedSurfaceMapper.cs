@@ -86,8 +86,8 @@ namespace GalriVo.RW.Step.ItemMappers
 
 		protected override IEnumerable<RW.Express.Syntaxes.Syntax> Write(RW.Express.IExpressWriter writer, TItem inItem)
 		{
-			foreach (RW.Express.Syntaxes.Syntax symtax in base.Write(writer, inItem))
-				yield return symtax;
+			foreach (RW.Express.Syntaxes.Syntax syntax in base.Write(writer, inItem))
+				yield return syntax;
 
 			yield return writer.GetReferenceSyntax<TSurface>(GetBasisSurface(inItem));
 			yield return writer.GetReferenceListSyntax<TBoundaryCurve>(GetBoundaries(inItem));

@@ -96,8 +96,8 @@ namespace GalriVo.RW.Step.ItemMappers
 
 		protected override IEnumerable<RW.Express.Syntaxes.Syntax> Write(RW.Express.IExpressWriter writer, TItem inItem)
 		{
-			foreach (RW.Express.Syntaxes.Syntax symtax in base.Write(writer, inItem))
-				yield return symtax;
+			foreach (RW.Express.Syntaxes.Syntax syntax in base.Write(writer, inItem))
+				yield return syntax;
 
 			yield return writer.GetReferenceSyntax<TCurve>(GetCurve3d(inItem));
 			yield return writer.GetReferenceListSyntax<TPcurveOrSurface>(GetAssociatedGeometry(inItem));
