@@ -24,11 +24,11 @@ namespace GalriVo.RW.Express
         /// Gets the linear tolerance.
         /// </summary>
         /// <value>The linear tolerance.</value>
-        public double LinearTolerance { get { return 1e-09; } }
+        public double LinearTolerance { get { return GalriVo.Base.Maths.Tolerances.Length; } }
         /// <summary>
         /// Gets the angular tolerance.
         /// </summary>
         /// <value>The angular tolerance.</value>
-        public double AngularTolerance { get { return 1.7453292519943296e-05; } }
+        public double AngularTolerance { get { return GalriVo.Base.Maths.Tolerances.AngleRadian; } }
     }
 }

@@ -234,8 +234,8 @@ namespace GalriVo.RW.Step
             shapesAsSurfaces = false;
             simplifyCurves = false;
             simplifySurfaces = false;
-            linearTolerance = 1e-09;
-            angularTolerance = 1.7453292519943296e-05;
+            linearTolerance = GalriVo.Base.Maths.Tolerances.Length;
+            angularTolerance = GalriVo.Base.Maths.Tolerances.AngleRadian;
 
             coordinateSystemUpVector = CoordinateSystemUpVector.X;
             coordinateSystemFrontVector = CoordinateSystemFrontVector.ParityEven;

@@ -33,13 +33,13 @@ namespace GalriVo.RW.Step
         {
             // Same value the options constructor uses, so reading without options matches reading
             // with default options.
-            get { return options == null ? 1e-09 : options.LinearTolerance; }
+            get { return options == null ? GalriVo.Base.Maths.Tolerances.Length : options.LinearTolerance; }
         }
 
         public double AngularTolerance
         {
             // One thousandth of a degree in radians, matching the options default.
-            get { return options == null ? 1.7453292519943296e-05 : options.AngularTolerance; }
+            get { return options == null ? GalriVo.Base.Maths.Tolerances.AngleRadian : options.AngularTolerance; }
         }
     }
 }
