@@ -315,26 +315,26 @@ namespace GalriVo.RW
             // token at its nineteenth character.
             for (int j = index; j < begin + 0x13; j++)
             {
-                char ch2 = input[j];
-                if (ch2 == '.')
+                char ch = input[j];
+                if (ch == '.')
                 {
                     fractionStart = j + 1;
                     continue;
                 }
-                lResult = (lResult * 10L) + (ch2 - 48);
+                lResult = (lResult * 10L) + (ch - 48);
             }
             int tailValue = 0;
             bool dotInTail = false;
             for (int k = begin + 19; k < begin + len; k++)
             {
-                char ch3 = input[k];
-                if (ch3 == '.')
+                char ch = input[k];
+                if (ch == '.')
                 {
                     fractionStart = k + 1;
                     dotInTail = true;
                     continue;
                 }
-                tailValue = (tailValue * 10) + (ch3 - 48);
+                tailValue = (tailValue * 10) + (ch - 48);
             }
             byte scale = (byte)(begin + len - fractionStart);
             // Combines the leading nineteen digits, scaled up by the count of trailing digits,
@@ -702,26 +702,26 @@ namespace GalriVo.RW
             int fractionStart = len;
             for (int j = index; j < 0x13; j++)
             {
-                char ch2 = input[j];
-                if (ch2 == '.')
+                char ch = input[j];
+                if (ch == '.')
                 {
                     fractionStart = j + 1;
                     continue;
                 }
-                lResult = (lResult * 10L) + (ch2 - 48);
+                lResult = (lResult * 10L) + (ch - 48);
             }
             int tailValue = 0;
             bool dotInTail = false;
             for (int k = 19; k < len; k++)
             {
-                char ch3 = input[k];
-                if (ch3 == '.')
+                char ch = input[k];
+                if (ch == '.')
                 {
                     fractionStart = k + 1;
                     dotInTail = true;
                     continue;
                 }
-                tailValue = (tailValue * 10) + (ch3 - 48);
+                tailValue = (tailValue * 10) + (ch - 48);
             }
             byte scale = (byte)(len - fractionStart);
             return (float)((new decimal((int)lResult, (int)(lResult >> 32), 0, bIsNeg, scale) *

@@ -194,13 +194,13 @@ namespace GalriVo.RW.Ply
 
 		public override Boolean Equals(Object obj)
 		{
-			PlyFileReaderOptions o = obj as PlyFileReaderOptions;
-			if (o == null)
+			PlyFileReaderOptions other = obj as PlyFileReaderOptions;
+			if (other == null)
 			{
 				return false;
 			}
 
-			return this.Equals(o);
+			return this.Equals(other);
 		}
 
 		/// <summary>

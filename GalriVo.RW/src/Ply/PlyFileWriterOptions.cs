@@ -104,13 +104,13 @@ namespace GalriVo.RW.Ply
 
 		public override Boolean Equals(Object obj)
 		{
-			PlyFileWriterOptions o = obj as PlyFileWriterOptions;
-			if (o == null)
+			PlyFileWriterOptions other = obj as PlyFileWriterOptions;
+			if (other == null)
 			{
 				return false;
 			}
 
-			return this.Equals(o);
+			return this.Equals(other);
 		}
 
 		/// <summary>

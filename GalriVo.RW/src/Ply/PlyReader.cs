@@ -36,36 +36,36 @@ namespace GalriVo.RW.Ply
 			pointsCloudPlyMapper.SetReadOptions(options);
 			meshPlyMapper.SetReadOptions(options);
 
-			var DataHeader = this.ReadDataHeader(new StreamReader(inStream));            
+			var header = this.ReadDataHeader(new StreamReader(inStream));            
 
-			pointsCloudPlyMapper.SetLengthUnit(DataHeader.unit);
-			meshPlyMapper.SetLengthUnit(DataHeader.unit);
+			pointsCloudPlyMapper.SetLengthUnit(header.unit);
+			meshPlyMapper.SetLengthUnit(header.unit);
 
 
-			if (DataHeader.faceCount > 0)
+			if (header.faceCount > 0)
 			{
-				meshPlyMapper.SetSizes(plyFile, DataHeader.vertexCount, DataHeader.faceCount, DataHeader.edgeCount);
-				switch (DataHeader.dataFormat)
+				meshPlyMapper.SetSizes(plyFile, header.vertexCount, header.faceCount, header.edgeCount);
+				switch (header.dataFormat)
 				{
 					case DataFormat.Ascii:
-						ReadDataBodyFormatAscii(plyFile, meshPlyMapper, DataHeader, new StreamReader(inStream), inCancellationToken, inProgress);
+						ReadDataBodyFormatAscii(plyFile, meshPlyMapper, header, new StreamReader(inStream), inCancellationToken, inProgress);
 						break;
 					case DataFormat.BinaryLittleEndian:
-						ReadDataBodyFormatBinaryLittleEndian(plyFile, meshPlyMapper, DataHeader, new BinaryReader(inStream), inCancellationToken, inProgress);
+						ReadDataBodyFormatBinaryLittleEndian(plyFile, meshPlyMapper, header, new BinaryReader(inStream), inCancellationToken, inProgress);
 						break;
 				}
 				meshPlyMapper.EndRead(plyFile, inCancellationToken, inProgress);
 			}
 			else
 			{
-				pointsCloudPlyMapper.SetSize(plyFile, DataHeader.vertexCount);
-				switch (DataHeader.dataFormat)
+				pointsCloudPlyMapper.SetSize(plyFile, header.vertexCount);
+				switch (header.dataFormat)
 				{
 					case DataFormat.Ascii:
-						ReadDataBodyFormatAscii(plyFile, pointsCloudPlyMapper, DataHeader, new StreamReader(inStream), inCancellationToken, inProgress);
+						ReadDataBodyFormatAscii(plyFile, pointsCloudPlyMapper, header, new StreamReader(inStream), inCancellationToken, inProgress);
 						break;
 					case DataFormat.BinaryLittleEndian:
-						ReadDataBodyFormatBinaryLittleEndian(plyFile, pointsCloudPlyMapper, DataHeader, new BinaryReader(inStream), inCancellationToken, inProgress);
+						ReadDataBodyFormatBinaryLittleEndian(plyFile, pointsCloudPlyMapper, header, new BinaryReader(inStream), inCancellationToken, inProgress);
 						break;
 				}
 				pointsCloudPlyMapper.EndRead(plyFile, inCancellationToken, inProgress);
