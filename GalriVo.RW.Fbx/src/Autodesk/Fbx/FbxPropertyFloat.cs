@@ -64,43 +64,43 @@ namespace Autodesk.Fbx
         {
             // The value is read before the error check. It is discarded if a native error is
             // pending.
-            float num = NativeMethods.FbxPropertyFloat_Get(this.swigCPtr);
+            float value = NativeMethods.FbxPropertyFloat_Get(this.swigCPtr);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
 
         public float EvaluateValue(FbxTime pTime, bool pForceEval)
         {
             // pTime goes through getCPtr, so a null time reaches native code as a zero handle.
-            float num = NativeMethods.FbxPropertyFloat_EvaluateValue__SWIG_0(this.swigCPtr, FbxTime.getCPtr(pTime), pForceEval);
+            float value = NativeMethods.FbxPropertyFloat_EvaluateValue__SWIG_0(this.swigCPtr, FbxTime.getCPtr(pTime), pForceEval);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
 
         public float EvaluateValue(FbxTime pTime)
         {
-            float num = NativeMethods.FbxPropertyFloat_EvaluateValue__SWIG_1(this.swigCPtr, FbxTime.getCPtr(pTime));
+            float value = NativeMethods.FbxPropertyFloat_EvaluateValue__SWIG_1(this.swigCPtr, FbxTime.getCPtr(pTime));
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
 
         public float EvaluateValue()
         {
-            float num = NativeMethods.FbxPropertyFloat_EvaluateValue__SWIG_2(this.swigCPtr);
+            float value = NativeMethods.FbxPropertyFloat_EvaluateValue__SWIG_2(this.swigCPtr);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
     }
 }

@@ -62,44 +62,44 @@ namespace Autodesk.Fbx
 
         public int Get()
         {
-            int num = NativeMethods.FbxPropertyInt_Get(this.swigCPtr);
+            int value = NativeMethods.FbxPropertyInt_Get(this.swigCPtr);
             // A pending native error takes precedence over the returned number.
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
 
         public int EvaluateValue(FbxTime pTime, bool pForceEval)
         {
             // A null pTime is passed on as a zero handle through getCPtr.
-            int num = NativeMethods.FbxPropertyInt_EvaluateValue__SWIG_0(this.swigCPtr, FbxTime.getCPtr(pTime), pForceEval);
+            int value = NativeMethods.FbxPropertyInt_EvaluateValue__SWIG_0(this.swigCPtr, FbxTime.getCPtr(pTime), pForceEval);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
 
         public int EvaluateValue(FbxTime pTime)
         {
-            int num = NativeMethods.FbxPropertyInt_EvaluateValue__SWIG_1(this.swigCPtr, FbxTime.getCPtr(pTime));
+            int value = NativeMethods.FbxPropertyInt_EvaluateValue__SWIG_1(this.swigCPtr, FbxTime.getCPtr(pTime));
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
 
         public int EvaluateValue()
         {
-            int num = NativeMethods.FbxPropertyInt_EvaluateValue__SWIG_2(this.swigCPtr);
+            int value = NativeMethods.FbxPropertyInt_EvaluateValue__SWIG_2(this.swigCPtr);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return num;
+            return value;
         }
     }
 }

@@ -63,43 +63,43 @@ namespace Autodesk.Fbx
         public string Get()
         {
             // The marshalled string is dropped if a native error is pending.
-            string str = NativeMethods.FbxPropertyString_Get(this.swigCPtr);
+            string value = NativeMethods.FbxPropertyString_Get(this.swigCPtr);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return str;
+            return value;
         }
 
         public string EvaluateValue(FbxTime pTime, bool pForceEval)
         {
             // A null pTime reaches native code as a zero handle.
-            string str = NativeMethods.FbxPropertyString_EvaluateValue__SWIG_0(this.swigCPtr, FbxTime.getCPtr(pTime), pForceEval);
+            string value = NativeMethods.FbxPropertyString_EvaluateValue__SWIG_0(this.swigCPtr, FbxTime.getCPtr(pTime), pForceEval);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return str;
+            return value;
         }
 
         public string EvaluateValue(FbxTime pTime)
         {
-            string str = NativeMethods.FbxPropertyString_EvaluateValue__SWIG_1(this.swigCPtr, FbxTime.getCPtr(pTime));
+            string value = NativeMethods.FbxPropertyString_EvaluateValue__SWIG_1(this.swigCPtr, FbxTime.getCPtr(pTime));
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return str;
+            return value;
         }
 
         public string EvaluateValue()
         {
-            string str = NativeMethods.FbxPropertyString_EvaluateValue__SWIG_2(this.swigCPtr);
+            string value = NativeMethods.FbxPropertyString_EvaluateValue__SWIG_2(this.swigCPtr);
             if (NativeMethods.SWIGPendingException.Pending)
             {
                 throw NativeMethods.SWIGPendingException.Retrieve();
             }
-            return str;
+            return value;
         }
     }
 }

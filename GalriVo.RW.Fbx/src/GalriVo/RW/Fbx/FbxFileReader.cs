@@ -289,10 +289,10 @@ namespace GalriVo.RW.Fbx
                         pointF2DArray[index] = PointF2D.P0;
                         continue;
                     }
-                    FbxVector2 at = directArray.GetAt(polygonVertexIndices[uvIndex]);
-                    LogHelper.Assert(at.X >= -float.MaxValue && at.X <= float.MaxValue, nameof(FbxFileReader), "");
-                    LogHelper.Assert(at.Y >= -float.MaxValue && at.Y <= float.MaxValue, nameof(FbxFileReader), "");
-                    pointF2DArray[index] = new PointF2D((float)at.X, (float)at.Y);
+                    FbxVector2 uv = directArray.GetAt(polygonVertexIndices[uvIndex]);
+                    LogHelper.Assert(uv.X >= -float.MaxValue && uv.X <= float.MaxValue, nameof(FbxFileReader), "");
+                    LogHelper.Assert(uv.Y >= -float.MaxValue && uv.Y <= float.MaxValue, nameof(FbxFileReader), "");
+                    pointF2DArray[index] = new PointF2D((float)uv.X, (float)uv.Y);
                     // The float cast can turn out-of-range doubles into values that are not
                     // numbers. Any NaN component is reset to P0.
                     if (float.IsNaN(pointF2DArray[index][0]) || float.IsNaN(pointF2DArray[index][1]))
@@ -304,10 +304,10 @@ namespace GalriVo.RW.Fbx
             }
             else if (mappingMode == FbxLayerElement.EMappingMode.eAllSame && directArray.GetCount() > 0)
             {
-                FbxVector2 at = directArray.GetAt(0);
-                LogHelper.Assert(at.X >= -float.MaxValue && at.X <= float.MaxValue, nameof(FbxFileReader), "");
-                LogHelper.Assert(at.Y >= -float.MaxValue && at.Y <= float.MaxValue, nameof(FbxFileReader), "");
-                PointF2D pointF2D = new PointF2D((float)at.X, (float)at.Y);
+                FbxVector2 uv = directArray.GetAt(0);
+                LogHelper.Assert(uv.X >= -float.MaxValue && uv.X <= float.MaxValue, nameof(FbxFileReader), "");
+                LogHelper.Assert(uv.Y >= -float.MaxValue && uv.Y <= float.MaxValue, nameof(FbxFileReader), "");
+                PointF2D pointF2D = new PointF2D((float)uv.X, (float)uv.Y);
                 for (int index = 0; index < polygonVertexIndices.Length; ++index)
                     pointF2DArray[index] = pointF2D;
             }
@@ -565,7 +565,7 @@ namespace GalriVo.RW.Fbx
             FbxMesh mesh = inNode.GetMesh();
             if (mesh == null)
                 return;
-            Dictionary<int, Color> dictionary = new Dictionary<int, Color>();
+            Dictionary<int, Color> materialColors = new Dictionary<int, Color>();
             for (int index = 0; index < inNode.GetMaterialCount(); ++index)
             {
                 FbxSurfaceMaterial material = inNode.GetMaterial(index);
@@ -596,7 +596,7 @@ namespace GalriVo.RW.Fbx
                         {
                             materialColor.A = Color.DoubleToByte(1.0 - fbxSurfaceLambert.TransparencyFactor.Get());
                         }
-                        dictionary.Add(index, materialColor);
+                        materialColors.Add(index, materialColor);
                     }
                 }
             }
@@ -695,8 +695,8 @@ namespace GalriVo.RW.Fbx
                             normalIndex = FbxFileReader.IsInRange(normalIndex, indexArray.GetCount()) ? indexArray.GetAt(normalIndex) : -1;
                         if (FbxFileReader.IsInRange(normalIndex, directArray.GetCount()))
                         {
-                            FbxVector4 at = directArray.GetAt(normalIndex);
-                            normals[polygonVertex] = new VectorF((float)at.X, (float)at.Y, (float)at.Z);
+                            FbxVector4 normal = directArray.GetAt(normalIndex);
+                            normals[polygonVertex] = new VectorF((float)normal.X, (float)normal.Y, (float)normal.Z);
                         }
                     }
                 }
@@ -735,7 +735,7 @@ namespace GalriVo.RW.Fbx
                             key = materialIndexArray.GetAt(0);
                     }
                 }
-                if (key != -1 && dictionary.TryGetValue(key, out Color color))
+                if (key != -1 && materialColors.TryGetValue(key, out Color color))
                     hybridShape.SetColorRaw(color);
             }
             meshF.Positions = positions;
@@ -778,7 +778,7 @@ namespace GalriVo.RW.Fbx
                 // Maps each material slot index on the node to a colour. Slots whose material is
                 // null or cannot be upcast get no entry, so a polygon that refers to them leaves
                 // the shape colour unset.
-                Dictionary<int, Color> dictionary = new Dictionary<int, Color>();
+                Dictionary<int, Color> materialColors = new Dictionary<int, Color>();
                 for (int index = 0; index < inNode.GetMaterialCount(); ++index)
                 {
                     FbxSurfaceMaterial material = inNode.GetMaterial(index);
@@ -817,7 +817,7 @@ namespace GalriVo.RW.Fbx
                                 materialColor.A = Color.DoubleToByte(1.0 - fbxSurfaceLambert.TransparencyFactor.Get());
                             }
                             fbxSurfaceLambert.clearCPtr();
-                            dictionary.Add(index, materialColor);
+                            materialColors.Add(index, materialColor);
                         }
                     }
                 }
@@ -906,10 +906,10 @@ namespace GalriVo.RW.Fbx
                                 normalIndex = FbxFileReader.IsInRange(normalIndex, indexArray.GetCount()) ? indexArray.GetAt(normalIndex) : -1;
                             if (FbxFileReader.IsInRange(normalIndex, directArray.GetCount()))
                             {
-                                FbxVector4 at = directArray.GetAt(normalIndex);
-                                renderingVertex24.P = (float)at.X;
-                                renderingVertex24.Q = (float)at.Y;
-                                renderingVertex24.R = (float)at.Z;
+                                FbxVector4 normal = directArray.GetAt(normalIndex);
+                                renderingVertex24.P = (float)normal.X;
+                                renderingVertex24.Q = (float)normal.Y;
+                                renderingVertex24.R = (float)normal.Z;
                             }
                             else
                             {
@@ -1061,7 +1061,7 @@ namespace GalriVo.RW.Fbx
                                 key = materialIndexArray.GetAt(0);
                         }
                     }
-                    if (key != -1 && dictionary.TryGetValue(key, out Color color))
+                    if (key != -1 && materialColors.TryGetValue(key, out Color color))
                         hybridShape.SetColorRaw(color);
                 }
                 ShapesAssembly shapesAssembly = new ShapesAssembly();

@@ -111,12 +111,12 @@ namespace GalriVo.RW.Fbx
 
         public override bool Equals(object obj)
         {
-            FbxFileReaderOptions file = obj as FbxFileReaderOptions;
-            if (file == null)
+            FbxFileReaderOptions other = obj as FbxFileReaderOptions;
+            if (other == null)
             {
                 return false;
             }
-            return Equals(file);
+            return Equals(other);
         }
 
         public override int GetHashCode()
@@ -151,21 +151,21 @@ namespace GalriVo.RW.Fbx
         /// </summary>
         public override bool Equalise(object inOther)
         {
-            FbxFileReaderOptions file = inOther as FbxFileReaderOptions;
-            if (file == null)
+            FbxFileReaderOptions other = inOther as FbxFileReaderOptions;
+            if (other == null)
             {
                 return false;
             }
             bool equalised = false;
 
-            if (limitDensity != file.limitDensity)
+            if (limitDensity != other.limitDensity)
             {
-                LimitDensity = file.limitDensity;
+                LimitDensity = other.limitDensity;
                 equalised = true;
             }
 
             // The base always runs, even when the local value has already changed.
-            equalised |= base.Equalise(file);
+            equalised |= base.Equalise(other);
             return equalised;
         }
 
