@@ -64,13 +64,13 @@ namespace GalriVo.Core.Attributes
         /// <inheritdoc/>
         public override bool Equals(object obj)
         {
-            DescriptionAttribute _realObj = obj as DescriptionAttribute;
-            if (_realObj == null)
+            DescriptionAttribute other = obj as DescriptionAttribute;
+            if (other == null)
             {
                 return false;
             }
 
-            return Equals(_realObj);
+            return Equals(other);
         }
 
         /// <inheritdoc/>
