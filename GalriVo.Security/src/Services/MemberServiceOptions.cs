@@ -177,20 +177,20 @@ namespace GalriVo.Security.Services
 
         public override bool Equalise(object inOther)
         {
-            var o = inOther as MemberServiceOptions;
-            if (o == null) return false;
+            var other = inOther as MemberServiceOptions;
+            if (other == null) return false;
             var modified = false;
-            if (obtainLicenses != o.obtainLicenses)
+            if (obtainLicenses != other.obtainLicenses)
             {
-                ObtainLicenses = o.obtainLicenses;
+                ObtainLicenses = other.obtainLicenses;
                 modified = true;
             }
-            if (synchronizeSettings != o.synchronizeSettings)
+            if (synchronizeSettings != other.synchronizeSettings)
             {
-                SynchronizeSettings = o.synchronizeSettings;
+                SynchronizeSettings = other.synchronizeSettings;
                 modified = true;
             }
-            modified |= base.Equalise(o);
+            modified |= base.Equalise(other);
             return modified;
         }
         #endregion
