@@ -462,13 +462,13 @@ namespace GalriVo.RW.CoreTech
                 }
 
                 // get default parameter tesselation
-                double sag = 0, length = 0, angle = 0, tmp_sag = 0, tmp_length = 0, tmp_angle = 0;
+                double sag = 0, length = 0, angle = 0, curve_sag = 0, curve_length = 0, curve_angle = 0;
                 bool fine_tesselator = false;
                 CT_TESS_DATA_TYPE vertex_data_type = CT_TESS_DATA_TYPE.CT_TESS_USE_DEFAULT;
                 CT_TESS_DATA_TYPE normal_data_type = CT_TESS_DATA_TYPE.CT_TESS_USE_DEFAULT;
                 CT_TESS_DATA_TYPE param_data_type = CT_TESS_DATA_TYPE.CT_TESS_USE_DEFAULT;
 
-                CT_IO_ERROR code = NativeMethods.kio_ask_tesselation_parameters(ref sag, ref length, ref angle, ref tmp_sag, ref tmp_length, ref tmp_angle,
+                CT_IO_ERROR code = NativeMethods.kio_ask_tesselation_parameters(ref sag, ref length, ref angle, ref curve_sag, ref curve_length, ref curve_angle,
                                                 ref fine_tesselator, ref vertex_data_type, ref normal_data_type, ref param_data_type);
                 if (code != CT_IO_ERROR.IO_OK)
                 {
@@ -495,14 +495,14 @@ namespace GalriVo.RW.CoreTech
                 sag = linearTolerance;
                 length = 0;
                 angle = angularTolerance;
-                tmp_sag = linearTolerance;
-                tmp_length = 0;
-                tmp_angle = angularTolerance;
+                curve_sag = linearTolerance;
+                curve_length = 0;
+                curve_angle = angularTolerance;
                 fine_tesselator = false;
                 vertex_data_type = CT_TESS_DATA_TYPE.CT_TESS_FLOAT;
                 normal_data_type = CT_TESS_DATA_TYPE.CT_TESS_FLOAT;
                 param_data_type = CT_TESS_DATA_TYPE.CT_TESS_FLOAT;
-                code = NativeMethods.kio_change_tesselation_parameters(sag, length, angle, tmp_sag, tmp_length, tmp_angle,
+                code = NativeMethods.kio_change_tesselation_parameters(sag, length, angle, curve_sag, curve_length, curve_angle,
                                 fine_tesselator, vertex_data_type, normal_data_type, param_data_type);
                 if (code != CT_IO_ERROR.IO_OK)
                 {
@@ -1391,11 +1391,11 @@ namespace GalriVo.RW.CoreTech
                         }
                         pole_refs.Add(pole_refs2);
                     }
-                    List<List<double>> weights2 = surface_data_parameters.weights.ToJaggedList();
+                    List<List<double>> weights = surface_data_parameters.weights.ToJaggedList();
                     BSplineSurface bSplineSurface;
-                    if (weights2 != null)
+                    if (weights != null)
                     {
-                        bSplineSurface = new BSplineSurface(false, galriVoUBspline, galriVoVBspline, pole_refs, weights2);
+                        bSplineSurface = new BSplineSurface(false, galriVoUBspline, galriVoVBspline, pole_refs, weights);
                     }
                     else
                     {
