@@ -34,16 +34,16 @@ namespace GalriVo.RW.Geometry.Catia3dXml.Mappers
         /// </summary>
         protected override void SetVertexBufferSize(RenderingHybridShape inItem, int inSize, bool inHaveTexture)
         {
-            RenderingMesh tRendering = inItem.Renderings[0].Mesh;
+            RenderingMesh tMesh = inItem.Renderings[0].Mesh;
             if (inHaveTexture)
             {
-                tRendering.VertexSize = RenderingVertexSize.Vertex40;
-                tRendering.Vertexes40 = new RenderingVertex40[inSize];
+                tMesh.VertexSize = RenderingVertexSize.Vertex40;
+                tMesh.Vertexes40 = new RenderingVertex40[inSize];
             }
             else
             {
-                tRendering.VertexSize = RenderingVertexSize.Vertex24;
-                tRendering.Vertexes24 = new RenderingVertex24[inSize];
+                tMesh.VertexSize = RenderingVertexSize.Vertex24;
+                tMesh.Vertexes24 = new RenderingVertex24[inSize];
             }
         }
 

@@ -138,9 +138,9 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                     }
 
                     ShapeDefinitionRepresentation<PropertyDefinition, ShapeRepresentation> sdrParent =
-                        inBinder.GetFirstParentItemOrDefault<ShapeDefinitionRepresentation<PropertyDefinition, ShapeRepresentation>>(parentShapeId, out int shapeDefId2);
+                        inBinder.GetFirstParentItemOrDefault<ShapeDefinitionRepresentation<PropertyDefinition, ShapeRepresentation>>(parentShapeId, out int parentShapeDefId);
 
-                    int repParentId = inBinder.GetChildId(shapeDefId2, sdrParent.UsedRepresentation);
+                    int repParentId = inBinder.GetChildId(parentShapeDefId, sdrParent.UsedRepresentation);
 
                     if (parentAssembly == null)
                     {
@@ -167,12 +167,12 @@ namespace GalriVo.RW.Geometry.Step.Mappers
                     if (curAssembly == null)
                         return;
 
-                    ContextDependentShapeRepresentation<ShapeRepresentationRelationship<ShapeRepresentation>, ProductDefinitionShape> sdrr =
+                    ContextDependentShapeRepresentation<ShapeRepresentationRelationship<ShapeRepresentation>, ProductDefinitionShape> cdsr =
                         inBinder.GetFirstParentItemOrDefault<ContextDependentShapeRepresentation<ShapeRepresentationRelationship<ShapeRepresentation>, ProductDefinitionShape>>(inId, out int cdsrId);
 
-                    if (sdrr != null)
+                    if (cdsr != null)
                     {
-                        IRepresentationRelationship repRel = sdrr.RepresentationRelation;
+                        IRepresentationRelationship repRel = cdsr.RepresentationRelation;
 
                         if (repRel != null)
                         {
