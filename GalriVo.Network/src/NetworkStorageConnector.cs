@@ -132,10 +132,10 @@ namespace GalriVo.Network
         /// <returns>True cuando se establece la conexión corréctamente.</returns>
         public bool TryToConnect(CancellationToken inCancellationToken)
         {
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                ConnectedStorage.ConnectedStorageClient client = CreateClient(out outChannel);
+                ConnectedStorage.ConnectedStorageClient client = CreateClient(out channel);
                 var response = client.GetVersions(new GetVersionsRequest(), cancellationToken: inCancellationToken);
 
                 if (String.IsNullOrEmpty(response.TelmeTroId))
@@ -155,7 +155,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
             return true;
         }
@@ -191,10 +191,10 @@ namespace GalriVo.Network
         public bool TryFindStorageFile(string inPath, out IStorageFile outStorageFile)
         {
             outStorageFile = null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                ConnectedStorage.ConnectedStorageClient client = CreateClient(out outChannel);
+                ConnectedStorage.ConnectedStorageClient client = CreateClient(out channel);
 
                 var response = client.TryFindStorageFile(new TryFindStorageFileRequest() { Path = inPath });
 
@@ -221,7 +221,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -241,13 +241,13 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return null;
-            IStoragesService outStoragesService = ApplicationContext.Current.StoragesService;
-            if (outStoragesService == null)
+            IStoragesService storagesService = ApplicationContext.Current.StoragesService;
+            if (storagesService == null)
                 return null;
-            IStorageFile outStorageFile = outStoragesService.NewStorageFile(inNetworkFolder.ServerStorageItem, inFileName, inExt);
-            if (outStorageFile == null)
+            IStorageFile storageFile = storagesService.NewStorageFile(inNetworkFolder.ServerStorageItem, inFileName, inExt);
+            if (storageFile == null)
                 return null;
-            return new NetworkStorageFile(connectorIdentifier, outStorageFile);
+            return new NetworkStorageFile(connectorIdentifier, storageFile);
         }
 
         /// <summary>
@@ -259,13 +259,13 @@ namespace GalriVo.Network
         {
             if (!(inFile is NetworkStorageFile inNetworkFile))
                 return null;
-            IStoragesService outStoragesService = ApplicationContext.Current.StoragesService;
-            if (outStoragesService == null)
+            IStoragesService storagesService = ApplicationContext.Current.StoragesService;
+            if (storagesService == null)
                 return null;
-            IStorageFolder outStorageFolder = outStoragesService.GetFolder(inNetworkFile.ServerStorageItem);
-            if (outStorageFolder == null)
+            IStorageFolder storageFolder = storagesService.GetFolder(inNetworkFile.ServerStorageItem);
+            if (storageFolder == null)
                 return null;
-            return new NetworkStorageFolder(connectorIdentifier, outStorageFolder);
+            return new NetworkStorageFolder(connectorIdentifier, storageFolder);
         }
 
         /// <summary>
@@ -278,15 +278,15 @@ namespace GalriVo.Network
             if (!(inStorageFile is NetworkStorageFile inNetworkFile))
                 return null;
 
-            IStoragesService outStoragesService = ApplicationContext.Current.StoragesService;
-            if (outStoragesService == null)
+            IStoragesService storagesService = ApplicationContext.Current.StoragesService;
+            if (storagesService == null)
                 return null;
 
-            Uri outUri = outStoragesService.GetUri(inNetworkFile.ServerStorageItem);
+            Uri uri = storagesService.GetUri(inNetworkFile.ServerStorageItem);
 
-            UriBuilder outUriBuilder = new UriBuilder(Scheme, host, port, outUri.AbsoluteUri);
+            UriBuilder uriBuilder = new UriBuilder(Scheme, host, port, uri.AbsoluteUri);
 
-            return outUriBuilder.Uri;
+            return uriBuilder.Uri;
         }
 
         /// <summary>
@@ -297,10 +297,10 @@ namespace GalriVo.Network
         /// <returns>Vector de extensiones, dónde el índice del vector coincide con el valor de <see cref="FileExtType"/>.</returns>
         public string[] GetAvailableFileExts(FileExtType[] inFileExtTypesToSkip, FileExtType[] inFileExtTypesToKeep)
         {
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 var request = new GetAvailableFileExtsRequest();
                 ToRequest(inFileExtTypesToSkip, request.FileExtTypesToSkip);
                 ToRequest(inFileExtTypesToKeep, request.FileExtTypesToKeep);
@@ -324,7 +324,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -378,10 +378,10 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return 0;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null )
                 {
                     var response = client.GetStorages(new GetStoragesRequest());
@@ -415,7 +415,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -483,10 +483,10 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null)
                 {
                     var response = client.GetStorages(new GetStoragesRequest());
@@ -514,7 +514,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -580,10 +580,10 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
 
                 if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null)
                 {
@@ -620,7 +620,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -696,10 +696,10 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null)
                 {
                     var response = client.GetStorages(new GetStoragesRequest());
@@ -727,7 +727,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -787,10 +787,10 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return 0;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null)
                 {
                     var response = client.GetStorages(new GetStoragesRequest());
@@ -823,7 +823,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -891,10 +891,10 @@ namespace GalriVo.Network
         {
             if (!(inFolder is NetworkStorageFolder inNetworkFolder))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
 
                 if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null)
                 {
@@ -929,7 +929,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -1001,10 +1001,10 @@ namespace GalriVo.Network
                 return null;
             if ((inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 var response = client.GetFiles(new GetFilesRequest() { Folder = ToRequest(inNetworkFolder), Recursively = inRecursively });
                 return FromReply(response.Files);
             }
@@ -1024,7 +1024,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -1081,10 +1081,10 @@ namespace GalriVo.Network
                 return null;
             if (inNetworkFolder.IsRoot && inNetworkFolder.ServerStorageItem == null)
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 var request = new GetFilesRequest();
                 request.Folder = ToRequest(inNetworkFolder);
                 request.Recursively = inRecursively;
@@ -1108,7 +1108,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -1166,10 +1166,10 @@ namespace GalriVo.Network
         {
             if (!(inFile is NetworkStorageFile networkFile))
                 return false;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 var response = client.Exists(new ExistsRequest() { File = ToRequest(networkFile) });
                 return response.Ret;
             }
@@ -1189,7 +1189,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -1264,7 +1264,7 @@ namespace GalriVo.Network
         {
             if (!(inFile is NetworkStorageFile networkFile))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             IProgressHelper progressHelper = null;
             int inc = 0;
             if (inProgress != null)
@@ -1274,7 +1274,7 @@ namespace GalriVo.Network
 
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
 
                 double maximumTolerance = 0.01;
                 double minimumAngle = Angle.DegreesToRadians(10);
@@ -1351,7 +1351,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
                 if (progressHelper != null)
                 {
                     while (inc > 0)
@@ -1571,10 +1571,10 @@ namespace GalriVo.Network
         {
             if (!(inFile is NetworkStorageFile inNetworkFile))
                 return FileProperties.Empty;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 var request = new GetPropertiesRequest();
                 request.File = ToRequest(inNetworkFile);
                 var response = client.GetProperties(request);
@@ -1600,7 +1600,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
@@ -1656,10 +1656,10 @@ namespace GalriVo.Network
         {
             if (!(inFile is NetworkStorageFile inNetworkFile))
                 return null;
-            GrpcChannel outChannel = null;
+            GrpcChannel channel = null;
             try
             {
-                var client = CreateClient(out outChannel);
+                var client = CreateClient(out channel);
                 var request = new GetFileHeaderRequest();
                 request.File = ToRequest(inNetworkFile);
                 var response = client.GetFileHeader(request);
@@ -1690,7 +1690,7 @@ namespace GalriVo.Network
             }
             finally
             {
-                outChannel?.Dispose();
+                channel?.Dispose();
             }
         }
 
