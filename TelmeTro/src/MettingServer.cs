@@ -287,8 +287,8 @@ namespace TelmeTro
                             string username = inReader.GetString();
                             string id = inReader.GetString();
 
-                            var s = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
-                            if (s is null)
+                            var room = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
+                            if (room is null)
                             {
                                 var m = new Metting(identifer, identiferAnimator);
                                 m.AddUser(peer, username, id, RoomRoles.Owner | RoomRoles.Animator);
@@ -325,11 +325,11 @@ namespace TelmeTro
                             var username = inReader.GetString();
                             var id = inReader.GetString();
 
-                            var s = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
-                            if (s != null && metting != null)
+                            var room = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
+                            if (room != null && metting != null)
                             {
                                 if (me == null)
-                                    s.AddUser(peer, username, id, RoomRoles.User);
+                                    room.AddUser(peer, username, id, RoomRoles.User);
 
                                 writer.Reset();
                                 writer.Put((byte)MessageType.Launch);
@@ -388,27 +388,27 @@ namespace TelmeTro
                                 // Macro Object
                                 int macroID = inReader.GetInt();
 
-                                for (int i = 0; i < s.MacroMettingCount; i++)
+                                for (int i = 0; i < room.MacroMettingCount; i++)
                                 {
-                                    MacroMeetingBase infos = s.GetMacroMettingInfos(i);
+                                    MacroMeetingBase infos = room.GetMacroMettingInfos(i);
                                     
                                     if (infos.Id > macroID)
                                     {
                                         writer.Reset();
-                                        s.WriteMacroMetting(writer, i);
+                                        room.WriteMacroMetting(writer, i);
                                         Send(peer, writer);
                                     }
                                 }
                                 
                                 // Animator
                                 me = metting.GetUser(peer);
-                                if (s.Animator is null)
+                                if (room.Animator is null)
                                 {
-                                    if (s.IsInWhiteList(me.Identifier))
+                                    if (room.IsInWhiteList(me.Identifier))
                                     {
-                                        s.Animator = new WhiteList(peer, me.Identifier);
+                                        room.Animator = new WhiteList(peer, me.Identifier);
 
-                                        var user = s.GetUser(peer);
+                                        var user = room.GetUser(peer);
 
                                         user.Roles &= ~RoomRoles.User;
                                         user.Roles |= RoomRoles.Animator;
