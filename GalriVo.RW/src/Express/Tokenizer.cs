@@ -54,9 +54,9 @@ public class Tokenizer : ITokenizer, IDisposable
     public Tokenizer(Stream inStream)
     {
         this.reader = new(inStream);
-        // Progress is reported in whole percent, so the divisor is one hundredth of the stream
-        // length; a 3000 byte stream gives 30, and position 1500 reports 50. Non-seekable streams
-        // get 0 and never report.
+        // Progress is reported in whole percent, and tokenizing covers 0 to 30 of it, so the
+        // divisor is one thirtieth of the stream length; a 3000 byte stream gives 100, and
+        // position 1500 reports 15. Non-seekable streams get 0 and never report.
         this.length = this.reader.BaseStream.CanSeek ? this.reader.BaseStream.Length / 30D : 0D;
         // The first line is loaded here, so the peek methods can assume a current line or null at
         // end of stream.
