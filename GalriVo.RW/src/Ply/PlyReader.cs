@@ -81,7 +81,7 @@ namespace GalriVo.RW.Ply
 		private DataHeader ReadDataHeader(StreamReader reader)
 		{
 			var header = new DataHeader();
-			var headerLenght = 0;
+			var headerLength = 0;
 
 			string currentLine;
 
@@ -93,11 +93,11 @@ namespace GalriVo.RW.Ply
 			{
 				throw new ArgumentException("Magic number ('ply') mismatch.");
 			}
-			headerLenght += currentLine.Length + 1;
+			headerLength += currentLine.Length + 1;
 
 
 			currentLine = reader.ReadLine();
-			headerLenght += currentLine.Length + 1;
+			headerLength += currentLine.Length + 1;
 			// Read data format
 			switch (currentLine)
 			{
@@ -122,7 +122,7 @@ namespace GalriVo.RW.Ply
 				string keyword;
 
 				currentLine = reader.ReadLine();
-				headerLenght += currentLine.Length + 1;
+				headerLength += currentLine.Length + 1;
 
 				if (string.Equals(currentLine, "end_header", StringComparison.Ordinal)) { break; }
 
@@ -411,7 +411,7 @@ namespace GalriVo.RW.Ply
 
 				if (!lineEndFound)
 				{ 
-					reader.BaseStream.Position = headerLenght;
+					reader.BaseStream.Position = headerLength;
 				}
 
 			}

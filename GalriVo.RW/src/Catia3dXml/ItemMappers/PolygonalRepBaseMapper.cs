@@ -299,28 +299,28 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 					{
 						string strip = stripsArray[i];
 						strip = strip.Trim();
-						string[] identiferStrings = strip.Split(' ');
-						int[] identifers = new int[identiferStrings.Length];
-						for (int j = 0; j < identiferStrings.Length; j++)
+						string[] identifierStrings = strip.Split(' ');
+						int[] identifiers = new int[identifierStrings.Length];
+						for (int j = 0; j < identifierStrings.Length; j++)
 						{
-							identifers[j] = int.Parse(identiferStrings[j]);
+							identifiers[j] = int.Parse(identifierStrings[j]);
 						}
 
-						int lastInsertedIndex = identifers.Length - 2;
+						int lastInsertedIndex = identifiers.Length - 2;
 						for (int j = 0; j < lastInsertedIndex; j++)
 						{
 							// odd case, reverse direction
 							if ((j & 1) != 0)
 							{
-								inIds.Add(identifers[j]);
-								inIds.Add(identifers[j + 2]);
-								inIds.Add(identifers[j + 1]);
+								inIds.Add(identifiers[j]);
+								inIds.Add(identifiers[j + 2]);
+								inIds.Add(identifiers[j + 1]);
 							}
 							else
 							{
-								inIds.Add(identifers[j]);
-								inIds.Add(identifers[j + 1]);
-								inIds.Add(identifers[j + 2]);
+								inIds.Add(identifiers[j]);
+								inIds.Add(identifiers[j + 1]);
+								inIds.Add(identifiers[j + 2]);
 							}
 						}
 					}
@@ -335,16 +335,16 @@ namespace GalriVo.RW.Catia3dXml.ItemMappers
 				foreach (string fanText in fansArray)
 				{
 					string fan = fanText.Trim();
-					string[] identiferStrings = fan.Split(' ');
+					string[] identifierStrings = fan.Split(' ');
 					
-					inIds.Capacity += ((identiferStrings.Length - 1) / 2) * 3;
+					inIds.Capacity += ((identifierStrings.Length - 1) / 2) * 3;
 					
-					int rootNode = int.Parse(identiferStrings[0]);
-					for (int i = 1; i < identiferStrings.Length - 1; i++)
+					int rootNode = int.Parse(identifierStrings[0]);
+					for (int i = 1; i < identifierStrings.Length - 1; i++)
 					{
 						inIds.Add(rootNode);
-						inIds.Add(int.Parse(identiferStrings[i]));
-						inIds.Add(int.Parse(identiferStrings[i + 1]));
+						inIds.Add(int.Parse(identifierStrings[i]));
+						inIds.Add(int.Parse(identifierStrings[i + 1]));
 					}
 				}
 			}
