@@ -515,14 +515,14 @@ namespace GalriVo.Geometry.Constraints
         /// <param name="inWriter">The writer.</param>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long lLenght = base.WriteRaw(inWriter);
+            long lLength = base.WriteRaw(inWriter);
             // Enum values are written as a single byte, so every ProvidedPointType value must lie
             // in 0 to 255 or it is truncated.
-            lLenght += inWriter.WriteEnumAsByte<ProvidedPointType>("SourcePointType", (byte)sourcePointType);
+            lLength += inWriter.WriteEnumAsByte<ProvidedPointType>("SourcePointType", (byte)sourcePointType);
             // Written after SourcePointType. Readers of version 1.0.1 and later expect this order.
-            lLenght += inWriter.WriteEnumAsByte<ProvidedAxisType>("DestinationAxisType", (byte)destinationAxisType);
+            lLength += inWriter.WriteEnumAsByte<ProvidedAxisType>("DestinationAxisType", (byte)destinationAxisType);
 
-            return lLenght;
+            return lLength;
         }
 
         /// <summary>

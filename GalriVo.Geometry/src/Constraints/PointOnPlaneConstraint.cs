@@ -534,12 +534,12 @@ namespace GalriVo.Geometry.Constraints
         /// <param name="inWriter">The writer.</param>
         protected override long WriteRaw(IWriter inWriter)
         {
-            long lLenght = base.WriteRaw(inWriter);
+            long lLength = base.WriteRaw(inWriter);
             // Each enum is stored as one byte, so values above 255 would be truncated.
-            lLenght += inWriter.WriteEnumAsByte<ProvidedPointType>("SourcePointType", (byte)sourcePointType);
-            lLenght += inWriter.WriteEnumAsByte<ProvidedPlaneType>("DestinationPlaneType", (byte)destinationPlaneType);
+            lLength += inWriter.WriteEnumAsByte<ProvidedPointType>("SourcePointType", (byte)sourcePointType);
+            lLength += inWriter.WriteEnumAsByte<ProvidedPlaneType>("DestinationPlaneType", (byte)destinationPlaneType);
 
-            return lLenght;
+            return lLength;
         }
 
         /// <summary>

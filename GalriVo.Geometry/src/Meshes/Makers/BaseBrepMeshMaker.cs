@@ -46,7 +46,7 @@ namespace GalriVo.Geometry.Meshes.Makers
 
 		public const double Poly2TriDistance2 = 0.00001 * 0.00001;
 
-		private const double UnitarySpanRealLenght = 1;
+		private const double UnitarySpanRealLength = 1;
 
 		private List<List<MeshMakerPoint>> positionsByFace;
 
@@ -581,9 +581,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 							tVMin = tUVRange.Min.Y;
 							tUMax = tUVRange.Max.X;
 							tVMax = tUVRange.Max.Y;
-							tSurface.GetSize(tUVRange, out var tULenght, out var tVLenght);
-							tTextureUCoefficient = (float)(tULenght / UnitarySpanRealLenght);
-							tTextureVCoefficient = (float)(tVLenght / UnitarySpanRealLenght);
+							tSurface.GetSize(tUVRange, out var tULength, out var tVLength);
+							tTextureUCoefficient = (float)(tULength / UnitarySpanRealLength);
+							tTextureVCoefficient = (float)(tVLength / UnitarySpanRealLength);
 						}
 						// Without a surface, one flat normal is used for the whole face. It comes
 						// from the first non-degenerate triangle of positions 0, 1 and i, and
@@ -779,9 +779,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 							tVMin = tUVRange.Min.Y;
 							tUMax = tUVRange.Max.X;
 							tVMax = tUVRange.Max.Y;
-							tSurface.GetSize(tUVRange, out var tULenght, out var tVLenght);
-							tTextureUCoefficient = (float)(tULenght / UnitarySpanRealLenght);
-							tTextureVCoefficient = (float)(tVLenght / UnitarySpanRealLenght);
+							tSurface.GetSize(tUVRange, out var tULength, out var tVLength);
+							tTextureUCoefficient = (float)(tULength / UnitarySpanRealLength);
+							tTextureVCoefficient = (float)(tVLength / UnitarySpanRealLength);
 
 						}
 						if (tSurface == null)
@@ -1012,9 +1012,9 @@ namespace GalriVo.Geometry.Meshes.Makers
 						tVMin = tUVRange.Min.Y;
 						tUMax = tUVRange.Max.X;
 						tVMax = tUVRange.Max.Y;
-						tSurface.GetSize(tUVRange, out var tULenght, out var tVLenght);
-						tTextureUCoefficient = (float)(tULenght / UnitarySpanRealLenght);
-						tTextureVCoefficient = (float)(tVLenght / UnitarySpanRealLenght);
+						tSurface.GetSize(tUVRange, out var tULength, out var tVLength);
+						tTextureUCoefficient = (float)(tULength / UnitarySpanRealLength);
+						tTextureVCoefficient = (float)(tVLength / UnitarySpanRealLength);
 					}
 					if (tSurface == null)
 					{
