@@ -46,7 +46,7 @@ namespace GalriVo.RW.CoreTech
         private static Semaphore _pool = new Semaphore(1, 1);
         private const double s_unit = 1;
         private const double s_tolerance = 0.00001;
-        private const double UnitarySpanRealLenght = 1;
+        private const double UnitarySpanRealLength = 1;
         private static IProgress<ProgressValue> s_progressHandler = null;
         private readonly bool importVisualization;
 
@@ -2026,10 +2026,10 @@ namespace GalriVo.RW.CoreTech
 
                             faceSurface.GetSize(uvRange, out size_u, out size_v);
 
-                            // UnitarySpanRealLenght is 1, so these values are the surface sizes
+                            // UnitarySpanRealLength is 1, so these values are the surface sizes
                             // themselves converted to float.
-                            uvSizeU = (float)(size_u / UnitarySpanRealLenght);
-                            uvSizeV = (float)(size_v / UnitarySpanRealLenght);
+                            uvSizeU = (float)(size_u / UnitarySpanRealLength);
+                            uvSizeV = (float)(size_v / UnitarySpanRealLength);
                         }
 
                         var currentVertexCount = vertexCount;
