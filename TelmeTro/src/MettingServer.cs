@@ -203,10 +203,10 @@ namespace TelmeTro
             MessageType messageType = (MessageType)inReader.GetByte();
 
             // Identification of room and animator
-            string identifer = inReader.GetString();
-            string identiferAnimator = inReader.GetString();
+            string identifier = inReader.GetString();
+            string identifierAnimator = inReader.GetString();
 
-            Metting metting = FindMettingInList(identifer, identiferAnimator);
+            Metting metting = FindMettingInList(identifier, identifierAnimator);
             UserMetting me = (metting != null) ? metting.GetUser(peer) : null;
 
             NetDataWriter writer = new NetDataWriter();
@@ -287,10 +287,10 @@ namespace TelmeTro
                             string username = inReader.GetString();
                             string id = inReader.GetString();
 
-                            var room = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
+                            var room = mettingList.Find(m => String.Equals(m.Identifier, identifier, StringComparison.Ordinal));
                             if (room is null)
                             {
-                                var m = new Metting(identifer, identiferAnimator);
+                                var m = new Metting(identifier, identifierAnimator);
                                 m.AddUser(peer, username, id, RoomRoles.Owner | RoomRoles.Animator);
                                 mettingList.Add(m);
 
@@ -305,7 +305,7 @@ namespace TelmeTro
 
                                 Send(peer, writer);
 
-                                System.Console.WriteLine($"Room {identifer} created");
+                                System.Console.WriteLine($"Room {identifier} created");
                             }
                             else
                             {
@@ -314,7 +314,7 @@ namespace TelmeTro
                                 writer.Put((byte)1);    // Room Creation Failed
                                 Send(peer, writer);
 
-                                System.Console.WriteLine($"Room {identifer} creation failed");
+                                System.Console.WriteLine($"Room {identifier} creation failed");
                             }
                         }
                         break;
@@ -325,7 +325,7 @@ namespace TelmeTro
                             var username = inReader.GetString();
                             var id = inReader.GetString();
 
-                            var room = mettingList.Find(m => String.Equals(m.Identifier, identifer, StringComparison.Ordinal));
+                            var room = mettingList.Find(m => String.Equals(m.Identifier, identifier, StringComparison.Ordinal));
                             if (room != null && metting != null)
                             {
                                 if (me == null)
@@ -336,7 +336,7 @@ namespace TelmeTro
                                 writer.Put((byte)0);    // Good Launch
                                 Send(peer, writer);
 
-                                System.Console.WriteLine($"Room {identifer} joined");
+                                System.Console.WriteLine($"Room {identifier} joined");
 
                                 if (metting.RoomInfosBuffer != null)
                                 {
@@ -429,7 +429,7 @@ namespace TelmeTro
                                 writer.Put((byte)2);    // Room Join Failed
                                 Send(peer, writer);
 
-                                System.Console.WriteLine($"Room {identifer} join failed");
+                                System.Console.WriteLine($"Room {identifier} join failed");
                             }
                         }
                         break;
