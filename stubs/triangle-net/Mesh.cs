@@ -1,5 +1,5 @@
 // Stand-in for Triangle.NET's Mesh and Triangle (third-party, not served by NuGet): only the members
-// GalriVo.Geometry calls, plus what the IMesh interface (src/Algos/TriangleNet/Meshing/IMesh.2.cs) asks.
+// GalriVo.Geometry calls, plus what the IMesh interface (src/Algos/TriangleNet/Meshing/IMesh.cs) asks.
 // Refine honours QualityOptions.MaximumArea only (centroid insertion), not angles.
 using System;
 using System.Collections.Generic;

@@ -1,11 +1,9 @@
 namespace GalriVo.Geometry.Providers
 {
-    public interface IGeometryProvider
-    {
-        /// <summary>
-        /// Flag set naming every geometry kind this provider can supply; a provider may report
-        /// several at once.
-        /// </summary>
-        GeometryProviderTypes GeometryTypes { get; }
-    }
+  /// <summary>
+  /// Interface that may be provided by elements of the library that contain geometric features (shapes/points/frames/planes)
+  /// </summary>
+  public interface IGeometryProvider : IShapeProvider, IPointProvider, IPlaneProvider, IFrameProvider, IAxisProvider, IBoundProvider
+  {
+  }
 }

@@ -1,14 +1,18 @@
+using GalriVo.Geometry.Layers;
+
 namespace GalriVo.Geometry.Providers
 {
-    using GalriVo.Geometry.Layers;
-
-    public interface ILayerProvider : IGeometryProvider
-    {
-        /// <summary>
-        /// Call HasLayer before GetLayer to know whether a layer exists.
-        /// </summary>
-        bool HasLayer();
-
-        Layer GetLayer();
-    }
+  /// <summary>
+  /// Interface for providing a layer
+  /// </summary>
+  public interface ILayerProvider
+  {
+    #region Methods
+    /// <summary>
+    /// Returns a layer for a given layerReference
+    /// </summary>
+    /// <returns></returns>
+    Layer GetLayer(LayerReference layerReference);
+    #endregion
+  }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Triangle.NET's Edge, SubSegment and Rectangle (third-party, not served by NuGet): what the
-// IMesh interface (src/Algos/TriangleNet/Meshing/IMesh.2.cs) names; no GalriVo code reads them yet.
+// IMesh interface (src/Algos/TriangleNet/Meshing/IMesh.cs) names; no GalriVo code reads them yet.
 namespace GalriVo.Geometry.Algos.TriangleNet.Geometry
 {
     /// <summary>

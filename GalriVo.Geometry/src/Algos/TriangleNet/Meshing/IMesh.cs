@@ -1,36 +1,60 @@
-using GalriVo.Geometry.Algos.TriangleNet.Geometry;
-using GalriVo.Geometry.Algos.TriangleNet.IO;
 using System.Collections.Generic;
+using GalriVo.Geometry.Algos.TriangleNet.Geometry;
 
-namespace GalriVo.Geometry.Algos.TriangleNet.Meshing
-{
-  /// <summary>
-  /// Represents a triangle Mesh.
-  /// </summary>
-  internal interface IMesh : IEnumerable<ITriangle>
-  {
+namespace GalriVo.Geometry.Algos.TriangleNet.Meshing {
     /// <summary>
-    /// Gets the holes of the mesh.
+    /// Interface for meshes produced by triangulation.
     /// </summary>
-    List<Point> Holes { get; }
+    /// <remarks>
+    /// Users should never need to create or modify mesh instances directly.
+    /// </remarks>
+    internal interface IMesh {
 
-    /// <summary>
-    /// Gets the regional attributes of the mesh.
-    /// </summary>
-    List<RegionPointer> Regions { get; }
+        /// <summary>
+        /// Gets a collection of the mesh vertices.
+        /// </summary>
+        ICollection<Vertex> Vertices { get; }
 
-    /// <summary>
-    /// Update the Mesh with a new polygon.
-    /// </summary>
-    /// <param name="polygon">The polygon.</param>
-    /// <param name="config">The triangulation options.</param>
-    void Load(IPolygon polygon, Configuration config);
+        /// <summary>
+        /// Gets a collection of the mesh edges.
+        /// </summary>
+        IEnumerable<Edge> Edges { get; }
 
-    /// <summary>
-    /// Save the current mesh to file.
-    /// </summary>
-    /// <param name="filename">The filename.</param>
-    /// <param name="fmt">The file format.</param>
-    void Save( string filename, IMeshFormat fmt );
-  }
+        /// <summary>
+        /// Gets a collection of the mesh segments or subsegments.
+        /// </summary>
+        ICollection<SubSegment> Segments { get; }
+
+        /// <summary>
+        /// Gets a collection of the mesh triangles.
+        /// </summary>
+        ICollection<Triangle> Triangles { get; }
+
+        /// <summary>
+        /// Gets the holes of the mesh.
+        /// </summary>
+        IList<Point> Holes { get; }
+
+        /// <summary>
+        /// Gets the bounding box of the mesh.
+        /// </summary>
+        Rectangle Bounds { get; }
+
+        /// <summary>
+        /// Renumber mesh by sorting vertices according to their boundary marker.
+        /// </summary>
+        void Renumber();
+
+        /// <summary>
+        /// Refine the mesh using the given quality options.
+        /// </summary>
+        /// <remarks>
+        /// Existings triangles will be split to meet the new area constraints
+        /// defined in the options.
+        /// </remarks>
+        /// <param name="delaunay">
+        /// Keep the mesh Delaunay. Additional splitting may be required.
+        /// </param>
+        void Refine(QualityOptions quality, bool delaunay);
+    }
 }
