@@ -322,14 +322,9 @@ namespace GalriVo.Geometry.Meshes.Makers
                 meshBrowser.AddTriangles(5, new int[]{ 10, 11 });
                 
                 // Box
-                // Smallest and largest world offsets reached by the eight corners, axis by axis
-                double dxMin = Math.Min(0, xdir.X * length) + Math.Min(0, ydir.X * depth) + Math.Min(0, zdir.X * height);
-                double dyMin = Math.Min(0, xdir.Y * length) + Math.Min(0, ydir.Y * depth) + Math.Min(0, zdir.Y * height);
-                double dzMin = Math.Min(0, xdir.Z * length) + Math.Min(0, ydir.Z * depth) + Math.Min(0, zdir.Z * height);
-                double dxMax = Math.Max(0, xdir.X * length) + Math.Max(0, ydir.X * depth) + Math.Max(0, zdir.X * height);
-                double dyMax = Math.Max(0, xdir.Y * length) + Math.Max(0, ydir.Y * depth) + Math.Max(0, zdir.Y * height);
-                double dzMax = Math.Max(0, xdir.Z * length) + Math.Max(0, ydir.Z * depth) + Math.Max(0, zdir.Z * height);
-                inWriter.SetMeshBox(0, new RangeF3D(position + new Vector(dxMin, dyMin, dzMin), position + new Vector(dxMax, dyMax, dzMax)));
+                // The shape's own box bounds the eight corners whatever the frame's turn
+                Range3D box = inShape.ComputeBox();
+                inWriter.SetMeshBox(0, new RangeF3D(box.Min, box.Max));
                 return true;
             }
             catch (Exception e)
