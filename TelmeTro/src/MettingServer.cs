@@ -509,7 +509,7 @@ namespace TelmeTro
                                 }
                             }
 
-                            if (oldUser == null || newUser == null)
+                            if (oldUser == null || newUser == null || !oldUser.Roles.Contains(RoomRoles.Animator))
                                 break;
 
                             oldUser.Roles &= ~RoomRoles.Animator;
