@@ -544,7 +544,7 @@ namespace TelmeTro
                                 var m = mettingList[i];
 
                                 writer.Put(m.Identifier);
-                                writer.Put(m.Password);
+                                writer.Put(string.Empty);
                                 writer.Put(m.UserCount);
 
                                 foreach (var keyValue in m.Users)

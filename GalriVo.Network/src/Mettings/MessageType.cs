@@ -60,7 +60,7 @@ namespace GalriVo.Network.Mettings
 		ChangePixelRatio = 9,
 
 		/// <summary>
-		/// Diagnostic: server start time, then every meeting with its users and roles.
+		/// Diagnostic: server start time, then every meeting with its users and roles; the password field is sent empty.
 		/// </summary>
 		SeeMeeting = 10,
 
