@@ -608,7 +608,7 @@ namespace TelmeTro
                                 var desc = mettingList[i].CreateDescription();
 
                                 writer.Put(desc.Name);
-                                writer.Put(desc.Password);
+                                writer.Put(string.Empty);
                             }
 
                             Send(peer, writer);

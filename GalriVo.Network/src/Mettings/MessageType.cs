@@ -90,7 +90,7 @@ namespace GalriVo.Network.Mettings
 		GetRooms = 15,
 
 		/// <summary>
-		/// The list of meetings: count, then name and password of each.
+		/// The list of meetings: count, then name of each and an empty password field.
 		/// </summary>
 		SendRooms = 16,
 
