@@ -562,6 +562,8 @@ namespace TelmeTro
                             System.Console.WriteLine(String.Format("We got : {0}", messageType));
 
                             int length = inReader.GetInt();
+                            if (length < 0 || length > inReader.AvailableBytes)
+                                break;
 
                             metting.RoomInfosBuffer = new byte[length];
                             inReader.GetBytes(metting.RoomInfosBuffer, length);
@@ -581,6 +583,8 @@ namespace TelmeTro
                             System.Console.WriteLine(String.Format("We got : {0}", messageType));
 
                             int length = inReader.GetInt();
+                            if (length < 0 || length > inReader.AvailableBytes)
+                                break;
 
                             metting.UserRepositoryConnectionBuffer = new byte[length];
                             inReader.GetBytes(metting.UserRepositoryConnectionBuffer, length);
