@@ -316,7 +316,7 @@ namespace GalriVo.Tests
                 NetDataReader rooms = guest.Receive(MessageType.SendRooms);
                 Assert.Equal(1, rooms.GetInt());
                 Assert.Equal("123456789", rooms.GetString());
-                Assert.Equal("abcdef", rooms.GetString());
+                Assert.Equal(string.Empty, rooms.GetString());
 
                 // The diagnostic client reads the meetings, their users and roles.
                 var diag = new DiagMeetingClient("127.0.0.1", port);
@@ -333,7 +333,7 @@ namespace GalriVo.Tests
                 }
                 Metting meeting = Assert.Single(received.Task.Result);
                 Assert.Equal("123456789", meeting.Identifier);
-                Assert.Equal("abcdef", meeting.Password);
+                Assert.Equal(string.Empty, meeting.Password);
             }
             finally
             {
@@ -354,6 +354,10 @@ namespace GalriVo.Tests
                 JoinRoom(guest, "123456789", "abcdef");
                 guest.Receive(MessageType.Launch);
                 owner.Receive(MessageType.Join);
+
+                // A member who does not animate cannot take the animation.
+                guest.Send(MessageType.ChangeRoomRoles, "123456789", "abcdef", w => w.Put(guest.Identifier));
+                Assert.False(guest.Receives(MessageType.ChangeRoomRoles, 300));
 
                 // The owner hands the animation to the guest.
                 owner.Send(MessageType.ChangeRoomRoles, "123456789", "abcdef", w => w.Put(guest.Identifier));
