@@ -117,9 +117,7 @@ namespace GalriVo.Base.Actions
 		/// </summary>
 		public override void Release()
 		{
-			// This empties the shared set itself, not just this action's reference, so every
-			// holder of the set loses its content.
-			this.set.Clear();
+			// Only the reference is dropped; the shared set keeps its content.
 			this.set = null;
 			this.addedObject = default(T);
             this.afterModifySetDelegate = null;

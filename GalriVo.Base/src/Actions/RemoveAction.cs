@@ -115,7 +115,7 @@ namespace GalriVo.Base.Actions
 		/// </summary>
 		public override void Release()
 		{
-			// Only the reference is dropped; the shared set keeps its content, unlike
+			// Only the reference is dropped; the shared set keeps its content, as in
 			// AddAction.Release.
 			this.set = null;
 			this.removeObject = default(T);
