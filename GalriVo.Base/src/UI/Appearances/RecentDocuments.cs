@@ -42,6 +42,15 @@ namespace GalriVo.Base.UI.Appearances
 
         #endregion    
         
+        #region Readable Ctors
+
+        protected RecentDocuments(IReader inReader) : base(inReader)
+        {
+            Paths = inReader.ReadStrings("Paths");
+        }
+
+        #endregion
+
         #region Copy Ctors
 
         /// <summary>
@@ -178,10 +187,16 @@ namespace GalriVo.Base.UI.Appearances
             return TypeIdentifier;
         }
 
-        /// <summary>
-        /// No factory delegates are overridden, so the inherited ones build plain ItemAppearance
-        /// objects.
-        /// </summary>
+        public override InstanciateKnownObjectDelegate GetInstanciateKnownObjectDelegate()
+        {
+            return () => new RecentDocuments();
+        }
+
+        public override InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
+        {
+            return reader => new RecentDocuments(reader);
+        }
+
         public override Type[] GetKnownTypes()
         {
             return new Type[] { typeof(RecentDocuments) };
