@@ -171,12 +171,19 @@ namespace GalriVo.Base.UI.Appearances
             return TypeIdentifier;
         }
 
-        /// <summary>
-        /// No reader delegate is overridden, so the inherited one builds a plain ItemAppearance.
-        /// </summary>
         public override InstanciateKnownObjectDelegate GetInstanciateKnownObjectDelegate()
         {
             return () => new DashboardAppearance();
+        }
+
+        public override InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
+        {
+            return reader =>
+            {
+                var appearance = new DashboardAppearance();
+                appearance.Read(reader);
+                return appearance;
+            };
         }
 
         /// <summary>

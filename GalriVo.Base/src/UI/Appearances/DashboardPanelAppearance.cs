@@ -135,6 +135,22 @@ namespace GalriVo.Base.UI.Appearances
         }
 
         /// <summary>
+        /// Gets a delegate instanciating the type from a reader.
+        /// </summary>
+        /// <returns>
+        /// The delegate to instanciate implementation.
+        /// </returns>
+        public override InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
+        {
+            return reader =>
+            {
+                var appearance = new DashboardPanelAppearance();
+                appearance.Read(reader);
+                return appearance;
+            };
+        }
+
+        /// <summary>
         /// Gets the types handled.
         /// </summary>
         /// <returns>

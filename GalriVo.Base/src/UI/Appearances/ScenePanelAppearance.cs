@@ -131,6 +131,22 @@ namespace GalriVo.Base.UI.Appearances
         }
 
         /// <summary>
+        /// Gets a delegate instanciating the type from a reader.
+        /// </summary>
+        /// <returns>
+        /// The delegate to instanciate implementation.
+        /// </returns>
+        public override InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
+        {
+            return reader =>
+            {
+                var appearance = new ScenePanelAppearance();
+                appearance.Read(reader);
+                return appearance;
+            };
+        }
+
+        /// <summary>
         /// Gets the types handled.
         /// </summary>
         /// <returns>

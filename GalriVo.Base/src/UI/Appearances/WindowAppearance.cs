@@ -148,12 +148,9 @@ namespace GalriVo.Base.UI.Appearances
             return () => new WindowAppearance();
         }
 
-        /// <summary>
-        /// Always returns null, so the reader-based factory path yields no window.
-        /// </summary>
         public override InstanciateWithReaderKnownObjectDelegate GetInstanciateWithReaderKnownObjectDelegate()
         {
-            return reader => null;
+            return reader => new WindowAppearance(reader);
         }
 
         public override Type[] GetKnownTypes()
