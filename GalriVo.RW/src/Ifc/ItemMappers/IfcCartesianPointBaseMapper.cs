@@ -21,6 +21,21 @@ public abstract class IfcCartesianPointBaseMapper<TItem> : ItemMapper<TItem>
 
     protected abstract double GetZ(TItem inItem);
 
+    /// <summary>
+    /// Number of coordinates the item holds: 2 for a planar point, 3 for a spatial one.
+    /// </summary>
+    protected virtual int GetDim(TItem inItem)
+    {
+        return 3;
+    }
+
+    /// <summary>
+    /// Called after SetValues with the number of coordinates read.
+    /// </summary>
+    protected virtual void SetDim(TItem inItem, int inDim)
+    {
+    }
+
     private static readonly string[] syntaxes = new string[] { "IFCCARTESIANPOINT" };
 
     public override string[] GetSyntaxes()
@@ -47,6 +62,7 @@ public abstract class IfcCartesianPointBaseMapper<TItem> : ItemMapper<TItem>
 
         var z = coordinatesList.GetRealValueOrDefault(2);
         SetValues(inItem, x, y, z);
+        SetDim(inItem, coordinatesList.Values.Count);
     }
 
     protected override IEnumerable<Syntax> Write(IExpressWriter writer, TItem inItem)
@@ -56,8 +72,13 @@ public abstract class IfcCartesianPointBaseMapper<TItem> : ItemMapper<TItem>
             yield return result;
         }
 
-        // Always writes all three coordinates, so a point read from two values comes back with
-        // three.
-        yield return new SyntaxList(new Syntax[] { writer.GetRealSyntax(GetX(inItem)), writer.GetRealSyntax(GetY(inItem)), writer.GetRealSyntax(GetZ(inItem)) });
+        // Writes as many coordinates as the item holds, so a point read from two values comes
+        // back with two.
+        var coordinates = new List<Syntax> { writer.GetRealSyntax(GetX(inItem)), writer.GetRealSyntax(GetY(inItem)) };
+        if (GetDim(inItem) > 2)
+        {
+            coordinates.Add(writer.GetRealSyntax(GetZ(inItem)));
+        }
+        yield return new SyntaxList(coordinates);
     }
 }

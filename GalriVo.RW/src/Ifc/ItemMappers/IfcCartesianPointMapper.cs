@@ -3,7 +3,8 @@ using GalriVo.RW.Ifc.Items;
 namespace GalriVo.RW.Ifc.ItemMappers;
 
 /// <summary>
-/// Stores coordinates in the item's Coordinates array; indices 0 to 2 must exist there.
+/// Stores coordinates in the item's Coordinates array; indices 0 to 2 must exist there. A point
+/// read with two coordinates then keeps only the first two.
 /// </summary>
 internal class IfcCartesianPointMapper : IfcCartesianPointBaseMapper<IfcCartesianPoint>
 {
@@ -27,5 +28,18 @@ internal class IfcCartesianPointMapper : IfcCartesianPointBaseMapper<IfcCartesia
     protected override double GetZ(IfcCartesianPoint inItem)
     {
         return inItem.Coordinates[2];
+    }
+
+    protected override int GetDim(IfcCartesianPoint inItem)
+    {
+        return inItem.Coordinates.Length;
+    }
+
+    protected override void SetDim(IfcCartesianPoint inItem, int inDim)
+    {
+        if (inDim == 2)
+        {
+            inItem.Coordinates = new[] { inItem.Coordinates[0], inItem.Coordinates[1] };
+        }
     }
 }

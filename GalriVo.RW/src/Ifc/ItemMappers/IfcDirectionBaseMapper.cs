@@ -23,6 +23,18 @@ namespace GalriVo.RW.Ifc.ItemMappers
         protected abstract double GetY (TItem inItem);
         protected abstract double GetZ (TItem inItem);
 
+        /// <summary>
+        /// Number of ratios the item holds: 2 for a planar direction, 3 for a spatial one.
+        /// </summary>
+        protected virtual int GetDim (TItem inItem) => 3;
+
+        /// <summary>
+        /// Called after SetValues with the number of ratios read.
+        /// </summary>
+        protected virtual void SetDim (TItem inItem, int inDim)
+        {
+        }
+
         public override string[] GetSyntaxes() => syntaxes;
 
         protected override string GetSyntax (TItem inItem) => syntaxes[0];
@@ -43,6 +55,7 @@ namespace GalriVo.RW.Ifc.ItemMappers
             // The three values are set together after parsing, not through the binder, because
             // they are literals and not references.
             SetValues (inItem, x, y, z);
+            SetDim (inItem, listValues.Values.Count);
         }
 
         protected override IEnumerable <Syntax> Write (IExpressWriter writer, TItem inItem)
@@ -50,11 +63,13 @@ namespace GalriVo.RW.Ifc.ItemMappers
             foreach (Syntax syntax in base.Write (writer, inItem))
                 yield return syntax;
 
-            // Always writes three ratios, so a two-component direction that was read is written
-            // back with a third value.
-            yield return new SyntaxList(new Syntax[] { writer.GetRealSyntax (GetX (inItem)),
-                                                       writer.GetRealSyntax (GetY (inItem)),
-                                                       writer.GetRealSyntax (GetZ (inItem)) });
+            // Writes as many ratios as the item holds, so a two-component direction that was read
+            // is written back with two.
+            var ratios = new List<Syntax> { writer.GetRealSyntax (GetX (inItem)),
+                                            writer.GetRealSyntax (GetY (inItem)) };
+            if (GetDim (inItem) > 2)
+                ratios.Add (writer.GetRealSyntax (GetZ (inItem)));
+            yield return new SyntaxList(ratios);
         }
     }
 }
