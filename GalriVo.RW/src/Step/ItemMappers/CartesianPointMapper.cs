@@ -30,5 +30,11 @@ namespace GalriVo.RW.Step.ItemMappers
 
 		/// <inheritdoc />
 		protected override double GetZ(CartesianPoint inItem) => inItem.Z;
+
+		/// <inheritdoc />
+		protected override int GetValueCount(CartesianPoint inItem) => inItem.ValueCount;
+
+		/// <inheritdoc />
+		protected override void SetValueCount(CartesianPoint inItem, int inValueCount) => inItem.ValueCount = inValueCount;
 	}
 }

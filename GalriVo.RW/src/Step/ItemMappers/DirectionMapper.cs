@@ -3,8 +3,8 @@ using GalriVo.RW.Step.Items;
 namespace GalriVo.RW.Step.ItemMappers
 {
 	/// <summary>
-	/// Binds the triple mapper to Direction; all three components are set together, so a two-value
-	/// record still writes Z.
+	/// Binds the triple mapper to Direction; all three components are set together, and a two-value
+	/// record keeps its count, so it is written back without Z.
 	/// </summary>
 	internal class DirectionMapper : DirectionBaseMapper<Direction>
 	{
@@ -30,5 +30,11 @@ namespace GalriVo.RW.Step.ItemMappers
 
 		/// <inheritdoc />
 		protected override double GetZ(Direction inItem) => inItem.Z;
+
+		/// <inheritdoc />
+		protected override int GetValueCount(Direction inItem) => inItem.ValueCount;
+
+		/// <inheritdoc />
+		protected override void SetValueCount(Direction inItem, int inValueCount) => inItem.ValueCount = inValueCount;
 	}
 }

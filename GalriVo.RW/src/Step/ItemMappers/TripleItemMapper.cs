@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using GalriVo.RW.Express;
 using GalriVo.RW.Express.Syntaxes;
 
@@ -22,6 +23,18 @@ namespace GalriVo.RW.Step.ItemMappers
 
 		protected abstract double GetZ(TItem inItem);
 
+		/// <summary>
+		/// Number of values the item holds, from MinimumValueCount to 3.
+		/// </summary>
+		protected virtual int GetValueCount(TItem inItem) => 3;
+
+		/// <summary>
+		/// Called after SetValues with the number of values read.
+		/// </summary>
+		protected virtual void SetValueCount(TItem inItem, int inValueCount)
+		{
+		}
+
 		/// <inheritdoc />
 		protected override void Read(string inSyntax, IBinder inBinder, SyntaxList inSyntaxList, TItem inItem, ref int ioPos, bool inOnlySyntaxData)
 		{
@@ -38,6 +51,7 @@ namespace GalriVo.RW.Step.ItemMappers
 			var y = valueList.GetRealValueOrDefault(1);
 			var z = valueList.GetRealValueOrDefault(2);
 			SetValues(inItem, x, y, z);
+			SetValueCount(inItem, valueList.Values.Count);
 		}
 
 		/// <inheritdoc />
@@ -46,8 +60,8 @@ namespace GalriVo.RW.Step.ItemMappers
 			foreach (var syntax in base.Write(writer, inItem))
 				yield return syntax;
 
-			// Always writes all three values, even when fewer were read.
-			yield return new SyntaxList(new Syntax[] { writer.GetRealSyntax(GetX(inItem)), writer.GetRealSyntax(GetY(inItem)), writer.GetRealSyntax(GetZ(inItem)) });
+			// Writes as many values as the item holds, so a two-value item is written back with two.
+			yield return new SyntaxList(new Syntax[] { writer.GetRealSyntax(GetX(inItem)), writer.GetRealSyntax(GetY(inItem)), writer.GetRealSyntax(GetZ(inItem)) }.Take(GetValueCount(inItem)));
 		}
 	}
 }

@@ -25,6 +25,7 @@ namespace GalriVo.RW.Step.Items
             X = x;
             Y = y;
             Z = z;
+            ValueCount = 3;
         }
 
         #endregion Constructors
@@ -34,6 +35,12 @@ namespace GalriVo.RW.Step.Items
         public double X { get; set; }
         public double Y { get; set; }
         public double Z { get; set; }
+
+        /// <summary>
+        /// Number of values read: 2 for a planar item, 3 for a spatial one; the mapper writes back
+        /// only that many.
+        /// </summary>
+        public int ValueCount { get; set; }
 
         #endregion
 
