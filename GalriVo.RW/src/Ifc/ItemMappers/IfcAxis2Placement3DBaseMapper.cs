@@ -63,7 +63,7 @@ namespace GalriVo.RW.Ifc.ItemMappers
             yield return GetRefDirection(inItem);
         }
         /// <summary>
-        /// Both directions are written as references, in the same order Read consumes them.
+        /// Both directions are written as optional references, in the same order Read consumes them.
         /// </summary>
         protected override IEnumerable<Syntax> Write(IExpressWriter writer, TItem inItem)
         {
@@ -71,8 +71,8 @@ namespace GalriVo.RW.Ifc.ItemMappers
             {
                 yield return syntax;
             }
-            yield return writer.GetReferenceSyntax<TIfcDirection>(GetAxis(inItem));
-            yield return writer.GetReferenceSyntax<TIfcDirection>(GetRefDirection(inItem));
+            yield return writer.GetOptionalReferenceSyntax<TIfcDirection>(GetAxis(inItem));
+            yield return writer.GetOptionalReferenceSyntax<TIfcDirection>(GetRefDirection(inItem));
         }
     }
 }

@@ -66,8 +66,8 @@ namespace GalriVo.RW.Ifc.ItemMappers
                 yield return syntax;
 
             // The write order must match the read order above, PlacementRelTo first and then
-            // RelativePlacement.
-            yield return writer.GetReferenceSyntax<TIfcObjectPlacement> (GetPlacementRelTo (inItem));
+            // RelativePlacement. PlacementRelTo is optional: a top-level placement has none.
+            yield return writer.GetOptionalReferenceSyntax<TIfcObjectPlacement> (GetPlacementRelTo (inItem));
             yield return writer.GetReferenceSyntax<TIfcAxis2Placement>  (GetRelativePlacement (inItem));
         }
     }
