@@ -280,6 +280,66 @@ public class ExpressTests
     }
 
     [Fact]
+    public void WrittenStepTextKeepsTwoValuePointsAndDirections()
+    {
+        var file = StepFile.Parse(Header +
+            "DATA;\n#1=CARTESIAN_POINT('p',(1.,2.));\n#2=DIRECTION('d',(0.,1.));\n#3=DIRECTION('z',(0.,0.,1.));\n" +
+            "ENDSEC;\nEND-ISO-10303-21;\n");
+
+        var text = file.GetContentsAsString();
+
+        Assert.Contains("CARTESIAN_POINT('p',(1.0,2.0));", text);
+        Assert.Contains("DIRECTION('d',(0.0,1.0));", text);
+        Assert.Contains("DIRECTION('z',(0.0,0.0,1.0));", text);
+    }
+
+    private const string IfcHeader =
+        "ISO-10303-21;\nHEADER;\nFILE_DESCRIPTION((''),'2;1');\nFILE_NAME('','',(''),(''),'','','');\n" +
+        "FILE_SCHEMA(('IFC2X3'));\nENDSEC;\n";
+
+    [Fact]
+    public void WrittenIfcTextKeepsTwoValuePointsAndDirections()
+    {
+        var file = IfcFile.Parse(IfcHeader +
+            "DATA;\n#1=IFCCARTESIANPOINT((1.,2.));\n#2=IFCDIRECTION((0.,1.));\n#3=IFCDIRECTION((0.,0.,1.));\n" +
+            "ENDSEC;\nEND-ISO-10303-21;\n");
+
+        var text = file.GetContentsAsString();
+        Assert.Contains("IFCCARTESIANPOINT((1.0,2.0));", text);
+        Assert.Contains("IFCDIRECTION((0.0,1.0));", text);
+        Assert.Contains("IFCDIRECTION((0.0,0.0,1.0));", text);
+
+        var again = IfcFile.Parse(text);
+        Assert.Equal(new[] { 1.0, 2.0 }, Assert.Single(again.GetItems<IfcCartesianPoint>()).Coordinates);
+        Assert.Equal(new[] { 2, 3 }, again.GetItems<IfcDirection>().Select(d => d.DirectionRatios.Length).OrderBy(n => n));
+    }
+
+    [Fact]
+    public void WrittenIfcTextKeepsATopLevelLocalPlacement()
+    {
+        // No store registers the local placement mapper; it is added here as a program would.
+        ItemMapperStore.Current.AddMapper(ExpressFormat.Ifc, new GalriVo.RW.Ifc.ItemMappers.IfcLocalPlacementMapper<object, IfcAxis2Placement3D<IfcDirection, IfcCartesianPoint>>());
+        try
+        {
+            var file = IfcFile.Parse(IfcHeader +
+                "DATA;\n#1=IFCCARTESIANPOINT((0.,0.,0.));\n#2=IFCAXIS2PLACEMENT3D(#1,$,$);\n#3=IFCLOCALPLACEMENT($,#2);\n" +
+                "ENDSEC;\nEND-ISO-10303-21;\n");
+
+            var text = file.GetContentsAsString();
+            Assert.Contains("IFCAXIS2PLACEMENT3D(#1,$,$);", text);
+            Assert.Contains("IFCLOCALPLACEMENT($,#2);", text);
+
+            var placement = Assert.Single(IfcFile.Parse(text).GetItems<IfcLocalPlacement<object, IfcAxis2Placement3D<IfcDirection, IfcCartesianPoint>>>());
+            Assert.Null(placement.PlacementRelTo);
+            Assert.NotNull(placement.RelativePlacement);
+        }
+        finally
+        {
+            ItemMapperStore.Current.Clear();
+        }
+    }
+
+    [Fact]
     public void TokenizerGivesEntityIdsInOrderOfFirstUse()
     {
         RootToken root;
