@@ -94,14 +94,14 @@ namespace GalriVo.Geometry.Assemblies
 
         public override void Unreference(bool inManageUndoRedo)
         {
-            // Source and transformations are cleared before occurrenceList is reset, and both
-            // setters throw while occurrences exist, so this order throws whenever occurrences
-            // were built.
-            SetSource(null, inManageUndoRedo);
-            SetTransfoList(null, inManageUndoRedo);
+            // occurrenceList is reset before source and transformations are cleared, since both
+            // setters throw while occurrences exist.
             this.ModifyBackReferences(occurrenceList, null, "occurrenceList", occurrenceListPM, inManageUndoRedo);
 
             occurrenceList = null;
+
+            SetSource(null, inManageUndoRedo);
+            SetTransfoList(null, inManageUndoRedo);
 
             base.Unreference(inManageUndoRedo);
         }
