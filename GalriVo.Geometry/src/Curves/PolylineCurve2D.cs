@@ -436,9 +436,7 @@ namespace GalriVo.Geometry.Curves
         /// </summary>
         public override bool Equals(object obj)
         {
-            // The cast targets PolylineCurve, not PolylineCurve2D, so a PolylineCurve2D argument
-            // passes null to the base comparison.
-            return base.Equals(obj as PolylineCurve);
+            return Equals(obj as PolylineCurve2D);
         }
 
 
