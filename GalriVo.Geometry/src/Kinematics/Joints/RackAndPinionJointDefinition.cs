@@ -41,7 +41,7 @@ namespace GalriVo.Geometry.Kinematics.Joints
         /// <summary>
         /// Access to <see cref="angle"/>. This property is serialized.
         /// </summary>
-        [LengthParameterType(Name = "RackAndPinionJointDefinition_Angle", ResourceType = typeof(Resources))]
+        [AngleParameterType(Name = "RackAndPinionJointDefinition_Angle", ResourceType = typeof(Resources))]
         [DataMember]
         public double Angle
         {
