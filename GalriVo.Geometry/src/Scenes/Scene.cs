@@ -120,25 +120,26 @@ namespace GalriVo.Geometry.Scenes
 		/// </summary>
 		public void AfterRegistered<TCaller>(TCaller inCaller, ISceneObject inSceneObject, bool inChildren, Action<IScene, TCaller, ISceneObject> inAction)
 		{
-			if (inChildren == true)
+			// The queue is shared with OnRegistered, so both sides go through the same lock; the
+			// check is made under it too, so a registration cannot pass between check and queue.
+			lock (lockAfterRegisteredActions)
 			{
-				// A null inSceneObject counts as registered here, so with inChildren set the
-				// action runs immediately on null.
-				if (IsRegisteredRecursively(inSceneObject))
+				if (inChildren == true)
+				{
+					// A null inSceneObject counts as registered here, so with inChildren set the
+					// action runs immediately on null.
+					if (IsRegisteredRecursively(inSceneObject))
+					{
+						inAction(this, inCaller, inSceneObject);
+						return;
+					}
+				}
+				else if (inSceneObject.Handle != null && inSceneObject.Handle.IsRegistered)
 				{
 					inAction(this, inCaller, inSceneObject);
 					return;
 				}
-			}
-			else if (inSceneObject.Handle != null && inSceneObject.Handle.IsRegistered)
-			{
-				inAction(this, inCaller, inSceneObject);
-				return;
-			}
 
-			// The queue is shared with OnRegistered, so both sides go through the same lock.
-			lock (lockAfterRegisteredActions)
-			{
 				var aa = new AfterRegisteredAction<TCaller>(this, inCaller, inSceneObject, inChildren, inAction);
 				afterRegisteredActions.Add(aa);
 			}
