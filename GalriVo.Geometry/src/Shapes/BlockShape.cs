@@ -164,13 +164,14 @@ namespace GalriVo.Geometry.Shapes
 		}
 
 		/// <summary>
-		/// Only two faces are built: the base plane at the frame origin and a plane shifted by
-		/// LengthZ along Vz, with the opposite orientation flag. For LengthZ = 0.3 the second plane
-		/// lies 0.3 above the first along Vz.
+		/// Six faces are built, in the order of BlockMeshMaker's face ids: for each of Vz, Vy and Vx,
+		/// the plane through the frame origin facing back along it, then the plane shifted by the
+		/// length along it, facing along it. For LengthZ = 0.3 the second plane lies 0.3 above the
+		/// first along Vz.
 		/// </summary>
 		private static List<Face> CreateFaces( FrameRef inBlockFrame, double inLengthX, double inLengthY, double inLengthZ )
 		{
-			// The capacity of 8 is only a size hint; two faces are added.
+			// The capacity of 8 is only a size hint; six faces are added.
 			List<Face> vRes = new List<Face>( 8 );
 			// The faces are built from the frame given to the constructor, so later changes to
 			// LengthX, LengthY, LengthZ or BlockFrame do not rebuild this face list.
@@ -180,6 +181,15 @@ namespace GalriVo.Geometry.Shapes
 			// two steps decides which plane lies at the origin.
 			vFrame.Po += vFrame.Vz * inLengthZ;
 			vRes.Add( new SurfaceFace( new PlanarSurface( false, new BasicFrameRef( vFrame ) ) ) );
+			// The side planes take Vy, then Vx, as their normal, turning the axes of the frame.
+			Frame vSide = new Frame( inBlockFrame.Fr.Po, vFrame.Vz, vFrame.Vx, vFrame.Vy );
+			vRes.Add( new SurfaceFace( new PlanarSurface( true, new BasicFrameRef( vSide ) ) ) );
+			vSide.Po += vSide.Vz * inLengthY;
+			vRes.Add( new SurfaceFace( new PlanarSurface( false, new BasicFrameRef( vSide ) ) ) );
+			vSide = new Frame( inBlockFrame.Fr.Po, vFrame.Vy, vFrame.Vz, vFrame.Vx );
+			vRes.Add( new SurfaceFace( new PlanarSurface( true, new BasicFrameRef( vSide ) ) ) );
+			vSide.Po += vSide.Vz * inLengthX;
+			vRes.Add( new SurfaceFace( new PlanarSurface( false, new BasicFrameRef( vSide ) ) ) );
 			return vRes;
 		}
 
