@@ -33,8 +33,8 @@ namespace GalriVo.Geometry.Surfaces
 
         /// <summary>
         /// Set to false once the basis surface says it cannot offset, so the attempt is not
-        /// repeated. Neither this flag nor the cached surface is reset when BasisSurface or
-        /// Distance changes.
+        /// repeated. This flag and the cached surface are reset whenever BasisSurface or Distance
+        /// is set or read again.
         /// </summary>
         private bool basisSurfaceCanBeOffseted = true;
 
@@ -59,7 +59,7 @@ namespace GalriVo.Geometry.Surfaces
         {
             // Routed through SetAddress for undo/redo and a GeometryModification notice;
             // Unreference and ReplaceReference use this too.
-            this.SetAddress(basisSurface, inValue, v => { basisSurface = v;  OnPropertyChanged(nameof(BasisSurface), BasisSurfacePM); }, nameof(BasisSurface), inManageUndoRedo);
+            this.SetAddress(basisSurface, inValue, v => { basisSurface = v; offsetedSurface = null; basisSurfaceCanBeOffseted = true; OnPropertyChanged(nameof(BasisSurface), BasisSurfacePM); }, nameof(BasisSurface), inManageUndoRedo);
         }
         /// <summary>
         /// *** FOR INTERNAL USE ONLY ***
@@ -67,6 +67,8 @@ namespace GalriVo.Geometry.Surfaces
         public void SetBasisSurfaceRaw(Surface inValue)
         {
             basisSurface = inValue;
+            offsetedSurface = null;
+            basisSurfaceCanBeOffseted = true;
         }
 
         [DataMember]
@@ -87,7 +89,7 @@ namespace GalriVo.Geometry.Surfaces
         {
             // SetLength marks the value as a length, so it goes through unit handling; ApplyUnits
             // calls this without undo.
-            this.SetLength(distance, inValue, v => { distance = v;  OnPropertyChanged(nameof(Distance), DistancePM); }, nameof(Distance), inManageUndoRedo);
+            this.SetLength(distance, inValue, v => { distance = v; offsetedSurface = null; basisSurfaceCanBeOffseted = true; OnPropertyChanged(nameof(Distance), DistancePM); }, nameof(Distance), inManageUndoRedo);
         }
         /// <summary>
         /// *** FOR INTERNAL USE ONLY ***
@@ -95,6 +97,8 @@ namespace GalriVo.Geometry.Surfaces
         public void SetDistanceRaw(double inValue)
         {
             distance = inValue;
+            offsetedSurface = null;
+            basisSurfaceCanBeOffseted = true;
         }
 
         [DataMember]
@@ -419,6 +423,8 @@ namespace GalriVo.Geometry.Surfaces
             inReader.ReadAddress<Surface>("BasisSurface", this, r => { basisSurface = r; });
             distance = inReader.ReadDouble("Distance");
             selfIntersect = inReader.ReadBool("SelfIntersect");
+            offsetedSurface = null;
+            basisSurfaceCanBeOffseted = true;
         }
         #endregion
     }
