@@ -292,9 +292,16 @@ namespace GalriVo.Geometry.Curves
 
     public override Base::Geometry.Vector GetDerivative(Degree inDegree, double inParameter)
     {
-      // Only the surface derivative at the mapped (U, V) is returned, with the same degree passed
-      // for both directions. The base curve's own derivative is not folded in.
+      // The first derivative follows the chain rule: the surface's U and V derivatives at the
+      // mapped (U, V), weighted by the base curve's own derivative. Other degrees return only the
+      // surface derivative at the mapped (U, V), with the same degree passed for both directions.
       var p = curve.GetPoint(inParameter);
+      if (inDegree == Degree.First)
+      {
+        var d = curve.GetDerivative(inDegree, inParameter);
+        return basisSurface.GetDerivative(Surfaces.Surface.Degree.I, Surfaces.Surface.Degree.O, p.X, p.Y) * d.X
+          + basisSurface.GetDerivative(Surfaces.Surface.Degree.O, Surfaces.Surface.Degree.I, p.X, p.Y) * d.Y;
+      }
       return basisSurface.GetDerivative(
         (Surfaces.Surface.Degree)inDegree,
         (Surfaces.Surface.Degree)inDegree,
