@@ -426,16 +426,16 @@ namespace GalriVo.Geometry.Assemblies
         }
         public void SetSource(IAssembly inValue, bool inManageUndoRedo)
         {
-            // The value is stored and undo recorded first; the guard throws afterwards, so a
-            // rejected call has already changed the source.
-            SetByReference<IAssembly>(source, inValue, v => { source = v; OnPropertyChanged("Source", SourcePM); }, "Source", SourcePM, inManageUndoRedo);
+            // The guard throws before the value is stored and undo recorded, so a rejected call
+            // leaves the source as it was.
             if (occurrenceList != null) throw new InvalidOperationException("Source can not be set when occurences has been already created.");
+            SetByReference<IAssembly>(source, inValue, v => { source = v; OnPropertyChanged("Source", SourcePM); }, "Source", SourcePM, inManageUndoRedo);
         }
         public void SetSourceRaw(IAssembly inValue)
         {
+            if (occurrenceList != null) throw new InvalidOperationException("Source can not be set when occurences has been already created.");
             this.ModifyBackReferencesRaw(source, inValue, "Source", SourcePM);
             source = inValue;
-            if (occurrenceList != null) throw new InvalidOperationException("Source can not be set when occurences has been already created.");
         }
         /// <summary>
         /// Serialized as the reference id, -1 meaning no source; the setter resolves it back into
@@ -463,26 +463,26 @@ namespace GalriVo.Geometry.Assemblies
         }
         public void SetTransfoList(List<IRelationshipTransformation> inValue, bool inManageUndoRedo)
         {
-            SetByReferences<IRelationshipTransformation>(transfoList, inValue, v => { transfoList = v; OnPropertyChanged("TransfoList", TransfoListPM); }, "TransfoList", TransfoListPM, inManageUndoRedo);
             if (occurrenceList != null) throw new InvalidOperationException("TransfoList can not be set when occurences has been already created.");
+            SetByReferences<IRelationshipTransformation>(transfoList, inValue, v => { transfoList = v; OnPropertyChanged("TransfoList", TransfoListPM); }, "TransfoList", TransfoListPM, inManageUndoRedo);
         }
         public void SetTransfoListRaw(List<IRelationshipTransformation> inValue)
         {
+            if (occurrenceList != null) throw new InvalidOperationException("TransfoList can not be set when occurences has been already created.");
             this.ModifyBackReferencesRaw(transfoList, inValue, "TransfoList", TransfoListPM);
             transfoList = inValue;
-            if (occurrenceList != null) throw new InvalidOperationException("TransfoList can not be set when occurences has been already created.");
         }
         /// <summary>
         /// Starts a list of capacity 5 when none exists, then adds without undo; the guard throws
-        /// after the add.
+        /// before the add.
         /// </summary>
         public void AddTransfoRaw(IRelationshipTransformation inValue)
         {
+            if (occurrenceList != null) throw new InvalidOperationException("TransfoList can not be set when occurences has been already created.");
             if (transfoList == null)
                 transfoList = new List<IRelationshipTransformation>(5);
             this.SetBackReferencesRaw(inValue, "TransfoList", TransfoListPM);
             transfoList.Add(inValue);
-            if (occurrenceList != null) throw new InvalidOperationException("TransfoList can not be set when occurences has been already created.");
         }
         [DataMember]
         public int[] TransfoListIds
