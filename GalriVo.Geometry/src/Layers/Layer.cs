@@ -215,8 +215,8 @@ namespace GalriVo.Geometry.Layers
                 return false;
 
             // SetEquals uses this set's reference comparer, so the layers are equal only when they
-            // hold the same instances. This throws if this list is null.
-            if (!this.sceneObjectList.SetEquals(other.sceneObjectList))
+            // hold the same instances. A null list equals only another null list.
+            if (this.sceneObjectList != other.sceneObjectList && (this.sceneObjectList == null || other.sceneObjectList == null || !this.sceneObjectList.SetEquals(other.sceneObjectList)))
                 return false;
 
             if (this.isVisible != other.isVisible)
@@ -234,10 +234,10 @@ namespace GalriVo.Geometry.Layers
 
             bool res = false;
             // When the sets differ, a copy of the other layer's set is assigned, not the instance itself.
-            // Afterwards each layer keeps its own HashSet.
-            if (!this.sceneObjectList.SetEquals(other.sceneObjectList))
+            // Afterwards each layer keeps its own HashSet; a null list is taken as null.
+            if (this.sceneObjectList != other.sceneObjectList && (this.sceneObjectList == null || other.sceneObjectList == null || !this.sceneObjectList.SetEquals(other.sceneObjectList)))
             {
-                this.SceneObjectList = new HashSet<ISceneObject>(other.sceneObjectList, new SceneObjectReferenceEqualityComparer<ISceneObject>());
+                this.SceneObjectList = other.sceneObjectList == null ? null : new HashSet<ISceneObject>(other.sceneObjectList, new SceneObjectReferenceEqualityComparer<ISceneObject>());
                 res = true;
             }
 
