@@ -2,7 +2,6 @@ using GalriVo.Base.Attributes;
 using GalriVo.Base.Editables;
 using GalriVo.Base.RW.Serializers;
 using GalriVo.Base.Types;
-using GalriVo.Geometry.Shapes;
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
@@ -103,11 +102,11 @@ namespace GalriVo.Geometry.Clouds
 
         public bool TryGetByIdentifier(Base.Documents.IDocument inDocument, out IReferenceable outReferenceable)
         {
-            // The owner is looked up as a faced shape and the index is read as a face index,
-            // unlike TryCreateReference, which looks up a points-cloud shape.
-            if (inDocument.TryGetByIdentifier(OwnerIdentifier, out IWithFacesShape tWithFacesShape))
+            // The owner is looked up as a points-cloud shape, as TryCreateReference does; the
+            // whole shape is given, as it is the target of the point's reference.
+            if (inDocument.TryGetByIdentifier(OwnerIdentifier, out IPointsCloudShape tPointsCloudShape))
             {
-                outReferenceable = tWithFacesShape.GetFace(id);
+                outReferenceable = tPointsCloudShape;
                 return true;
             }
 
