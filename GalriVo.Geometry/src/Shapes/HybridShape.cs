@@ -39,7 +39,7 @@ namespace GalriVo.Geometry.Shapes
 
         // The PropertyModifications identifier of the mesh. 
 
-        const PropertyModifications MeshPM = PropertyModifications.UserDefined1;
+        const PropertyModifications MeshPM = PropertyModifications.Shape;
 
         // The mesh of the shape.
 
@@ -79,8 +79,8 @@ namespace GalriVo.Geometry.Shapes
             SetAddress<MeshF>(mesh, inValue, (v) =>
             {
                 mesh = v;
-                // MeshPM tags this change so that listeners can tell a mesh change from other
-                // property changes.
+                // MeshPM tags this change as a shape change, so that listeners of the shape's
+                // geometry see a new mesh.
                 OnPropertyChanged("Mesh", MeshPM);
             }, "Mesh", inManageUndoRedo);
         }

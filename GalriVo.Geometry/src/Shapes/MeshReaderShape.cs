@@ -77,7 +77,7 @@ namespace GalriVo.Geometry.Shapes
                 mesh = value;
                 // Assigning the property raises a change notification, while the constructors and
                 // ReadRaw set the field directly and raise none.
-                OnPropertyChanged("Mesh", PropertyModifications.Values);
+                OnPropertyChanged("Mesh", PropertyModifications.Shape);
             }
         }
 

@@ -38,7 +38,7 @@ namespace GalriVo.Geometry.Shapes
         /// <summary>
         /// Modification kind for mesh changes.
         /// </summary>
-        private const PropertyModifications MeshPM = PropertyModifications.Values;
+        private const PropertyModifications MeshPM = PropertyModifications.Shape;
         private Mesh mesh;
 
         #endregion Fields
@@ -93,7 +93,7 @@ namespace GalriVo.Geometry.Shapes
                 (v) =>
                 {
                     mesh = v;
-                    OnPropertyChanged("Mesh", PropertyModifications.Values);
+                    OnPropertyChanged("Mesh", MeshPM);
                 },
                 "Mesh",
                 inManageUndoRedo);
