@@ -176,8 +176,8 @@ namespace GalriVo.RW.Step.ItemMappers
         }
 
         /// <summary>
-        /// This order must mirror ReadSyntax. Each control point row is yielded as its own
-        /// reference list syntax.
+        /// This order must mirror ReadSyntax. The control point rows are yielded as one list of
+        /// reference lists, one per row.
         /// </summary>
         protected override IEnumerable<Syntax> WriteSyntax(IExpressWriter writer, TItem inItem)
         {
@@ -190,10 +190,7 @@ namespace GalriVo.RW.Step.ItemMappers
 
 			yield return writer.GetIntegerSyntax(GetVdegree(inItem));
             
-			foreach (List<TCartesianPoint> cpList in GetControlPointsList(inItem))
-            {
-				yield return writer.GetReferenceListSyntax(cpList);
-            }
+			yield return new SyntaxList(GetControlPointsList(inItem).Select(cpList => writer.GetReferenceListSyntax(cpList)));
 			yield return writer.GetEnumerationValueSyntax(GetSurfaceForm(inItem));
 
 			yield return writer.GeLogicalSyntax(GetUclosed(inItem));
