@@ -32,8 +32,8 @@ namespace GalriVo.RW.Ifc.ItemMappers
             {
                 yield return syntax;
             }
-            // Written as a plain string rather than an optional one.
-            yield return writer.GetStringSyntax(GetName(inItem));
+            // The name is optional: a null name is written as omitted ($).
+            yield return writer.GetOptionalStringSyntax(GetName(inItem));
         }
     }
 }
