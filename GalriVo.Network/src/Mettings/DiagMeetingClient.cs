@@ -174,8 +174,8 @@ namespace GalriVo.Network.Mettings
 								string userIdentifier = reader.GetString();
 								GalriVo.Base.Rooms.RoomRoles roles = (GalriVo.Base.Rooms.RoomRoles)reader.GetByte();
 
-								// Every user is stored under the same server peer; users are keyed
-								// by peer, so only the first AddUser for a meeting succeeds.
+								// Every user comes through the same server peer; the meeting lists
+								// them in order rather than by peer, so each one is kept.
 								metting.AddUser(peer, userIdentifier, roles);
 							}
 							meetings.Add(metting);

@@ -22,6 +22,9 @@ namespace GalriVo.Network.Mettings
 		private byte[] userRepositoryConnectionBuffer;
 
 		private readonly Dictionary<NetPeer, UserMetting> users;
+		// A meeting read from a listing (a diagnostic or admin answer) gets all its users through
+		// the one peer that sent it, so those users are kept in order rather than by peer.
+		private readonly List<KeyValuePair<NetPeer, UserMetting>> listedUsers;
 		private readonly List<MacroMeetingBase> macroMeetings;
 		private readonly List<WhiteList> whiteList;
 		#endregion //Attributes
@@ -80,6 +83,7 @@ namespace GalriVo.Network.Mettings
 			// The comparer matches peers by endpoint, so a reconnecting peer object from the same
 			// endpoint finds the same user.
 			users = new Dictionary<NetPeer, UserMetting>(new NetPeerEqualityComparer());
+			listedUsers = new List<KeyValuePair<NetPeer, UserMetting>>();
 			macroMeetings = new List<MacroMeetingBase>(10);
 			whiteList = new List<WhiteList>(10);
 		}
@@ -103,12 +107,12 @@ namespace GalriVo.Network.Mettings
 			return true;
 		}
 
+		/// <summary>
+		/// Adds a user read from a listing: every user is kept, whatever peer the listing came from.
+		/// </summary>
 		public bool AddUser(NetPeer inNetPeer, string inName, RoomRoles inRoles)
 		{
-			if (users.ContainsKey(inNetPeer))
-				return false;
-
-			users.Add(inNetPeer, new UserMetting(inNetPeer, inName, inRoles));
+			listedUsers.Add(new KeyValuePair<NetPeer, UserMetting>(inNetPeer, new UserMetting(inNetPeer, inName, inRoles)));
 			return true;
 		}
 
@@ -154,9 +158,9 @@ namespace GalriVo.Network.Mettings
 			return null;
 		}
 
-		public ICollection<KeyValuePair<NetPeer, UserMetting>> Users => users;
+		public ICollection<KeyValuePair<NetPeer, UserMetting>> Users => listedUsers.Count > 0 ? listedUsers : users;
 
-		public int UserCount => users.Count;
+		public int UserCount => users.Count + listedUsers.Count;
 		#endregion //Logic
 
 		#region Macro Action
