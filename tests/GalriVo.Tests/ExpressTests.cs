@@ -340,6 +340,33 @@ public class ExpressTests
     }
 
     [Fact]
+    public void WrittenStepTextKeepsTheControlNetOfABSplineSurfaceAsOneList()
+    {
+        var file = StepFile.Parse(Header +
+            "DATA;\n#1=CARTESIAN_POINT('',(0.,0.,0.));\n#2=CARTESIAN_POINT('',(0.,1.,0.));\n" +
+            "#3=CARTESIAN_POINT('',(1.,0.,0.));\n#4=CARTESIAN_POINT('',(1.,1.,0.));\n" +
+            "#5=B_SPLINE_SURFACE_WITH_KNOTS('s',1,1,((#1,#2),(#3,#4)),.PLANE_SURF.,.F.,.F.,.F.,(2,2),(2,2),(0.,1.),(0.,1.),.UNSPECIFIED.);\n" +
+            "#6=FACE_SURFACE('f',(),#5,.T.);\nENDSEC;\nEND-ISO-10303-21;\n");
+
+        // With inline references the face carries its surface in place; lines wrap between tokens.
+        var text = file.GetContentsAsString(true).Replace(Environment.NewLine, string.Empty);
+        Assert.Contains("B_SPLINE_SURFACE_WITH_KNOTS('s',1,1,((CARTESIAN_POINT('',(0.0,0.0,0.0)),CARTESIAN_POINT('',(0.0,1.0,0.0))),"
+            + "(CARTESIAN_POINT('',(1.0,0.0,0.0)),CARTESIAN_POINT('',(1.0,1.0,0.0)))),.PLANE_SURF.,.F.,.F.,.F.,", text);
+    }
+
+    [Fact]
+    public void WrittenIfcTextKeepsAColourWithoutName()
+    {
+        var file = IfcFile.Parse(IfcHeader +
+            "DATA;\n#1=IFCCOLOURRGB($,0.5,0.25,1.);\n" +
+            "ENDSEC;\nEND-ISO-10303-21;\n");
+
+        var text = file.GetContentsAsString();
+        Assert.Contains("IFCCOLOURRGB($,0.5,0.25,1.0);", text);
+        Assert.Null(Assert.Single(IfcFile.Parse(text).GetItems<IfcColourRgb>()).Name);
+    }
+
+    [Fact]
     public void TokenizerGivesEntityIdsInOrderOfFirstUse()
     {
         RootToken root;

@@ -334,6 +334,10 @@ namespace GalriVo.Tests
                 Metting meeting = Assert.Single(received.Task.Result);
                 Assert.Equal("123456789", meeting.Identifier);
                 Assert.Equal(string.Empty, meeting.Password);
+                // Both users are listed, each named by its identifier.
+                Assert.Equal(2, meeting.UserCount);
+                Assert.Equal(new[] { (owner.Identifier, RoomRoles.Owner | RoomRoles.Animator), (guest.Identifier, RoomRoles.User) },
+                    meeting.Users.Select(u => (u.Value.Username, u.Value.Roles)));
             }
             finally
             {
