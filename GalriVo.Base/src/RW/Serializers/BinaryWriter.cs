@@ -901,7 +901,7 @@ namespace GalriVo.Base.RW.Serializers {
                     return size;
                 } catch (Exception ex) {
                     ApplicationContext.Current.LogService.Log(LogArea, "BinaryWriter", "Exception : " + ex.Message + " - " + ex.StackTrace, LogType.Error);
-                    return 0;
+                    throw;
                 } finally {
                     if (this.progress != null) {
                         this.progress.Report(new ProgressValue(100));
@@ -1507,8 +1507,8 @@ namespace GalriVo.Base.RW.Serializers {
                 this.current.Start(this.writer.FileSize);
 
                 long size = this.current.Write(inWritable, inCancellationToken, inProgress);
-                // A mismatch is only logged and never thrown. Writer.Write also returns 0 after a
-                // caught exception, so a failed write shows up here as a size mismatch in the log.
+                // A mismatch is only logged and never thrown. Writer.Write logs an exception and
+                // throws it on, so a failed write or a cancellation reaches the caller.
                 Assert(size == this.writer.FileSize, "BinaryWriter.Write", string.Format("size={0} vs FileSize={1}", size, this.writer.FileSize));
                 // StreamPosition counts the bytes handed to the inner stream before compression.
                 // With compression on, it matches the logical size and not the bytes that reach
