@@ -773,6 +773,7 @@ namespace GalriVo.Base.RW.Serializers
 				}
 
 				written += Append(" ]");
+				property = true;
 			}
 
 			return written;
