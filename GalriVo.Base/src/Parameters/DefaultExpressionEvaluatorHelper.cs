@@ -11,15 +11,15 @@ namespace GalriVo.Base.Parameters
         {
             outResult = default(T);
 
-            // When parameters are given, they are pushed as a scope on the shared default context
-            // and this method never pops them.
-            if (inParameters != null)
-                Expressions.Context.Default.PushScope(inParameters);
-
             Expressions.Expression e = new Expressions.Expression(inExpression);
             // On a parse error, outResult stays default(T).
             if (e.Errors.Count > 0)
                 return false;
+
+            // When parameters are given, they are pushed as a scope on the shared default context
+            // for this evaluation only, and popped after it.
+            if (inParameters != null)
+                Expressions.Context.Default.PushScope(inParameters);
 
             // If Eval returns a value that is not a T, outResult stays default(T).
             try
@@ -29,6 +29,11 @@ namespace GalriVo.Base.Parameters
             catch (System.InvalidCastException)
             {
                 return false;
+            }
+            finally
+            {
+                if (inParameters != null)
+                    Expressions.Context.Default.PopScope();
             }
             return true;
         }
