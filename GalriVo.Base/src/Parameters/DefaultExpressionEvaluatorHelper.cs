@@ -21,10 +21,14 @@ namespace GalriVo.Base.Parameters
             if (inParameters != null)
                 Expressions.Context.Default.PushScope(inParameters);
 
-            // If Eval returns a value that is not a T, outResult stays default(T).
+            // If the evaluation fails (Eval then gives null and lists the error) or returns a
+            // value that is not a T, outResult stays default(T).
             try
             {
-                outResult = (T)e.Eval();
+                object value = e.Eval();
+                if (e.Errors.Count > 0)
+                    return false;
+                outResult = (T)value;
             }
             catch (System.InvalidCastException)
             {
