@@ -110,9 +110,16 @@ namespace GalriVo.Base.UI.Descriptors
 		/// <inheritdoc/>
 		public override Guid GetTypeIdentifier()
 		{
-			// Instance creation delegates are inherited from ItemDescriptor, so they produce a
-			// plain ItemDescriptor, not a SubMenuDescriptor.
 			return TypeIdentifier;
+		}
+
+		/// <inheritdoc/>
+		public override InstanciateKnownObjectDelegate GetInstanciateKnownObjectDelegate()
+		{
+			return delegate
+			{
+				return new SubMenuDescriptor();
+			};
 		}
 
 		/// <inheritdoc/>
