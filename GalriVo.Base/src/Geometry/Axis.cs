@@ -220,7 +220,7 @@ namespace GalriVo.Base.Geometry
 
         /// <summary>
         /// Expects six ';'-separated invariant numbers: the origin x, y, z, then the direction x,
-        /// y, z. If the count is wrong, every coordinate stays at -inf.
+        /// y, z. If the count is wrong, a format error is raised.
         /// </summary>
         public static Axis Parse(string inString)
         {
@@ -247,6 +247,8 @@ namespace GalriVo.Base.Geometry
                 Y2 = Double.Parse(values[4], CultureInfo.InvariantCulture);
                 Z2 = Double.Parse(values[5], CultureInfo.InvariantCulture);
             }
+            else
+                throw new FormatException();
             return new Axis(new Point(X1, Y1, Z1), new UnitVector(X2, Y2, Z2));
         }
 

@@ -420,8 +420,7 @@ namespace GalriVo.Base.Geometry
 		//! Create a unit vector from a string "(x; y; z)". Invariant culture is used (ie 1.0 not 1,0).
         public static UnitVectorF Parse(string inString)
 		{
-			// These starting values are used only when the text does not split into exactly three
-			// parts.
+			// If the text does not split into exactly three parts, a format error is raised.
 			float lX = float.NegativeInfinity;
 			float lY = float.NegativeInfinity;
 			float lZ = float.NegativeInfinity;
@@ -443,6 +442,8 @@ namespace GalriVo.Base.Geometry
 				lY = float.Parse(ls[1],CultureInfo.InvariantCulture);
 				lZ = float.Parse(ls[2],CultureInfo.InvariantCulture);
 			}
+			else
+				throw new System.FormatException();
 
             return new UnitVectorF(lX, lY, lZ);
 		}
