@@ -309,9 +309,10 @@ namespace GalriVo.Base.Extensions
                     Modification = true;
                     Expression operand = ((UnaryExpression)node).Operand;
                     ParameterExpression pe = operand as ParameterExpression;
-                    // A parameter operand is swapped for a fresh parameter of Type with the same
-                    // name. That new parameter is not the lambda's own parameter instance.
-                    if (pe != null && pe.Type != Type)
+                    // A parameter operand that can stand where a Type is expected is kept, so the
+                    // lambda's own parameter stays bound. Any other parameter is swapped for a fresh
+                    // parameter of Type with the same name, which is not the lambda's own.
+                    if (pe != null && !Type.GetTypeInfo().IsAssignableFrom(pe.Type.GetTypeInfo()))
                     {
                         return Expression.Parameter(this.Type, pe.Name);
                     }
