@@ -93,7 +93,8 @@ namespace GalriVo.Geometry.Constraints
         }
 
         /// <summary>
-        /// Compares only the fields of this level. Each subclass Equals checks only its own fields.
+        /// Compares the fields of this level, then the scene object fields through the base class.
+        /// Each subclass Equals checks its own fields and then those of its base class.
         /// </summary>
         public bool Equals(ConstraintMacroAction<TSceneObject> other)
         {
@@ -106,7 +107,7 @@ namespace GalriVo.Geometry.Constraints
             if (isInvalid != other.isInvalid)
                 return false;
 
-            return true;
+            return base.Equals(other);
         }
 
         /// <summary>

@@ -70,7 +70,8 @@ namespace GalriVo.Geometry.Constraints
 
         /// <summary>
         /// Distance is compared within the tolerance of EqualsWithTol, not exactly, so two values
-        /// that differ only by rounding count as equal.
+        /// that differ only by rounding count as equal. The pair fields are then compared by the
+        /// base class.
         /// </summary>
         public bool Equals(DistanceConstraintMacroAction<TSceneObject> other)
         {
@@ -80,7 +81,7 @@ namespace GalriVo.Geometry.Constraints
             if (!distance.EqualsWithTol(other.distance))
                 return false;
 
-            return true;
+            return base.Equals(other);
         }
 
         [PreserveAttribute]

@@ -138,7 +138,7 @@ namespace GalriVo.Geometry.Constraints
 
         /// <summary>
         /// Identifiers are compared with object.Equals, so two null identifiers count as equal.
-        /// Fields of the base classes are not compared here.
+        /// The fields of the base classes are then compared by the base class.
         /// </summary>
         public bool Equals(PairConstraintMacroAction<TSceneObject> other)
         {
@@ -157,7 +157,7 @@ namespace GalriVo.Geometry.Constraints
             if (this.destinationOwnerIdentifier != other.destinationOwnerIdentifier)
                 return false;
 
-            return true;
+            return base.Equals(other);
         }
 
         [PreserveAttribute]
