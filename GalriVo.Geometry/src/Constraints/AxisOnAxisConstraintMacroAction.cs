@@ -114,7 +114,7 @@ namespace GalriVo.Geometry.Constraints
 		}
 
 		/// <summary>
-		/// Equality covers only the two axis types.
+		/// Equality covers the two axis types, then the base fields.
 		/// </summary>
 		public bool Equals(AxisOnAxisConstraintMacroAction other)
 		{
@@ -133,7 +133,7 @@ namespace GalriVo.Geometry.Constraints
 				return false;
 			}
 
-			return true;
+			return base.Equals(other);
 		}
 
     [PreserveAttribute]

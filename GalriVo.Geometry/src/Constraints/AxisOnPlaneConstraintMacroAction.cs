@@ -115,8 +115,8 @@ namespace GalriVo.Geometry.Constraints
         }
 
         /// <summary>
-        /// Compares only the two element kinds. The overload taking object is the one that resolves
-        /// here, so distance and pair data in the base classes are not part of this comparison.
+        /// Compares the two element kinds, then the distance and pair data through the base
+        /// classes.
         /// </summary>
         public bool Equals(AxisOnPlaneConstraintMacroAction other)
         {
@@ -129,7 +129,7 @@ namespace GalriVo.Geometry.Constraints
             if (this.destinationPlaneType != other.destinationPlaneType)
                 return false;
 
-            return true;
+            return base.Equals(other);
         }
 
         [PreserveAttribute]

@@ -87,7 +87,7 @@ namespace GalriVo.Geometry.Constraints
 		}
 
 		/// <summary>
-		/// Equal when the rigid group identifiers match; base fields are ignored.
+		/// Equal when the rigid group identifiers and the base fields match.
 		/// </summary>
 		public bool Equals(FixedConstraintMacroAction other)
 		{
@@ -101,7 +101,7 @@ namespace GalriVo.Geometry.Constraints
 				return false;
 			}
 
-			return true;
+			return base.Equals(other);
 		}
 
     [PreserveAttribute]

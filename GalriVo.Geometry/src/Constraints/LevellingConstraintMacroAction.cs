@@ -188,7 +188,7 @@ namespace GalriVo.Geometry.Constraints
             if (!angle.EqualsWithTol(other.angle, GalriVo.Base.Maths.Tolerances.AngleRadian)) return false;
             if (isReversed != other.isReversed) return false;
 
-            return true;
+            return base.Equals(other);
         }
 
         #endregion

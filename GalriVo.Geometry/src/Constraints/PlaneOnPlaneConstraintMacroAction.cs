@@ -100,8 +100,8 @@ namespace GalriVo.Geometry.Constraints
         }
 
         /// <summary>
-        /// Compares only the two plane kinds. Distance, identifiers and the invalid flag are not
-        /// checked here.
+        /// Compares the two plane kinds, then the distance, identifiers and invalid flag through
+        /// the base classes.
         /// </summary>
         public bool Equals(PlaneOnPlaneConstraintMacroAction other)
         {
@@ -114,7 +114,7 @@ namespace GalriVo.Geometry.Constraints
             if (this.destinationPlaneType != other.destinationPlaneType)
                 return false;
 
-            return true;
+            return base.Equals(other);
         }
 
         [PreserveAttribute]

@@ -109,7 +109,7 @@ namespace GalriVo.Geometry.Constraints
 		}
 
 		/// <summary>
-		/// Compares only the two provided types; base fields are not part of equality.
+		/// Compares the two provided types, then the base fields.
 		/// </summary>
 		public bool Equals(PointOnPlaneConstraintMacroAction other)
 		{
@@ -128,7 +128,7 @@ namespace GalriVo.Geometry.Constraints
 				return false;
 			}
 
-			return true;
+			return base.Equals(other);
 		}
 
     [PreserveAttribute]

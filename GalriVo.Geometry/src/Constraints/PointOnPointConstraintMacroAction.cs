@@ -94,7 +94,7 @@ namespace GalriVo.Geometry.Constraints
 
 		public override int GetHashCode()
 		{
-			// Built from the same values that Equals compares, so equal steps share a hash.
+			// Built from values that Equals compares, so equal steps share a hash.
 			return ((int)sourcePointType * 397) ^ (int)destinationPointType;
 		}
 
@@ -104,7 +104,7 @@ namespace GalriVo.Geometry.Constraints
 		}
 
 		/// <summary>
-		/// Only source and destination point types take part; base state is ignored.
+		/// Source and destination point types take part, then the base state.
 		/// </summary>
 		public bool Equals(PointOnPointConstraintMacroAction other)
 		{
@@ -123,7 +123,7 @@ namespace GalriVo.Geometry.Constraints
 				return false;
 			}
 
-			return true;
+			return base.Equals(other);
 		}
 
     [PreserveAttribute]
