@@ -154,14 +154,14 @@ namespace GalriVo.Geometry.Constraints
 		#region IEquatable Implementation
 		
 		/// <summary>
-		/// Compares only the two kinds; the distance data in the base class is not compared.
+		/// Compares the two kinds, then the distance data in the base class.
 		/// </summary>
 		public bool Equals(AxisOnPointConstraintMacroAction other)
 		{
 			if (other == null) return false;
 			if (sourceAxisType != other.sourceAxisType) return false;
 			if (destinationPointType != other.destinationPointType) return false;
-			return true;
+			return base.Equals(other);
 		}
 
 		#endregion	

@@ -150,8 +150,8 @@ namespace GalriVo.Geometry.Constraints
     #region IEquatable<DirectionOnDirectionConstraintMacroAction> Members
 
     /// <summary>
-    /// Only the two direction types and the angle are compared here; the base fields take no part
-    /// in this result.
+    /// The two direction types and the angle are compared here, then the base fields through the
+    /// base classes.
     /// </summary>
     public bool Equals(DirectionOnDirectionConstraintMacroAction other)
     {
@@ -161,7 +161,7 @@ namespace GalriVo.Geometry.Constraints
       // The angle is compared within a tolerance, so values that differ only by rounding after a
       // write and read still match.
       if (!this.angle.EqualsWithTol(other.angle)) return false;
-      return true;
+      return base.Equals(other);
     }
 
     #endregion

@@ -263,7 +263,7 @@ namespace GalriVo.Geometry.Constraints
 		#region IEquatable Implementation
 		
 		/// <summary>
-		/// Compares only the fields declared here; state held by the base class does not take part.
+		/// Compares the fields declared here, then the state held by the base class.
 		/// </summary>
 		public bool Equals(FrameOnFrameConstraintMacroAction other)
 		{
@@ -286,7 +286,7 @@ namespace GalriVo.Geometry.Constraints
 				return false;
 			if (!zRotation.EqualsWithTol(other.zRotation, GalriVo.Base.Maths.Tolerances.AngleRadian))
 				return false;
-			return true;
+			return base.Equals(other);
 		}
 
 		#endregion

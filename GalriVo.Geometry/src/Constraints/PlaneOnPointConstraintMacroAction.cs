@@ -116,7 +116,7 @@ namespace GalriVo.Geometry.Constraints
 
     public override int GetHashCode()
     {
-      // Hash is built from the same fields that Equals compares.
+      // Hash is built from fields that Equals compares.
       return (this.sourcePlaneType.GetHashCode() * 397) ^ this.destinationPointType.GetHashCode();
     }
     #endregion
@@ -137,15 +137,15 @@ namespace GalriVo.Geometry.Constraints
     #region IEquatable<PlaneOnPointConstraintMacroAction> Members
 
     /// <summary>
-    /// Only the plane and point types are compared here; the distance and other base fields do not
-    /// affect the result.
+    /// The plane and point types are compared here, then the distance and other base fields
+    /// through the base classes.
     /// </summary>
     public bool Equals(PlaneOnPointConstraintMacroAction other)
     {
       if (other == null) return false;
       if (this.sourcePlaneType != other.sourcePlaneType) return false;
       if (this.destinationPointType != other.destinationPointType) return false;
-      return true;
+      return base.Equals(other);
     }
 
     #endregion

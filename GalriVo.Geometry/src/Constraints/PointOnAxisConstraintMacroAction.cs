@@ -129,7 +129,7 @@ namespace GalriVo.Geometry.Constraints
 
 		public override int GetHashCode()
 		{
-			// Derived from the same fields that Equals compares.
+			// Derived from fields that Equals compares.
 			unchecked
 			{
 				return ((int)sourcePointType * 397) ^ (int)destinationAxisType;
@@ -150,14 +150,14 @@ namespace GalriVo.Geometry.Constraints
 		#region IEquatable Implementation
 		
 		/// <summary>
-		/// Only the two kinds take part; base-class data does not.
+		/// The two kinds take part, then the base-class data.
 		/// </summary>
 		public bool Equals(PointOnAxisConstraintMacroAction other)
 		{
 			if (other == null) return false;
 			if (sourcePointType != other.sourcePointType) return false;
 			if (destinationAxisType != other.destinationAxisType) return false;
-			return true;
+			return base.Equals(other);
 		}
 		
 		#endregion
