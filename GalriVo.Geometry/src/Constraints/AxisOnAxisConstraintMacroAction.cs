@@ -27,6 +27,7 @@ namespace GalriVo.Geometry.Constraints
 		private ProvidedAxisType sourceAxisType;
 		private ProvidedAxisType destinationAxisType;
 
+		[DataMember]
 		public ProvidedAxisType SourceAxisType
 		{
 			get
@@ -39,6 +40,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public ProvidedAxisType DestinationAxisType
 		{
 			get

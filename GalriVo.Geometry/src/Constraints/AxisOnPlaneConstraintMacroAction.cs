@@ -30,6 +30,7 @@ namespace GalriVo.Geometry.Constraints
         private static readonly Guid TypeIdentifier = new Guid("C16A6A61-7781-42F0-B4FD-E8B1245E06CE");
 
         private ProvidedAxisType sourceAxisType;
+        [DataMember]
         public ProvidedAxisType SourceAxisType
         {
             get { return sourceAxisType; }
@@ -37,6 +38,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private ProvidedPlaneType destinationPlaneType;
+        [DataMember]
         public ProvidedPlaneType DestinationPlaneType
         {
             get { return destinationPlaneType; }

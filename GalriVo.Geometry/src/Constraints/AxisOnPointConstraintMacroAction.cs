@@ -35,6 +35,7 @@ namespace GalriVo.Geometry.Constraints
 	
 		#region Public Properties
 
+		[DataMember]
 		public ProvidedAxisType SourceAxisType
 		{
 			get
@@ -47,6 +48,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public ProvidedPointType DestinationPointType
 		{
 			get

@@ -28,6 +28,7 @@ namespace GalriVo.Geometry.Constraints
         where TSceneObject : class, IConstraint
     {
         private bool isInvalid;
+        [DataMember]
         public bool IsInvalid
         {
             get { return isInvalid; }
@@ -35,6 +36,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private Guid positionableSceneObjectIdentifier;
+        [DataMember]
         public Guid PositionableSceneObjectIdentifier
         {
             get { return positionableSceneObjectIdentifier; }

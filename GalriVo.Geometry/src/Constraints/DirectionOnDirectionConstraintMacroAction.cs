@@ -35,18 +35,21 @@ namespace GalriVo.Geometry.Constraints
     /// <summary>
     /// Gets and sets the source direction type
     /// </summary>
+    [DataMember]
     public ProvidedDirectionType SourceDirectionType { get { return this.sourceDirectionType; } set { this.sourceDirectionType = value; } }
 
     private ProvidedDirectionType destinationDirectionType;
     /// <summary>
     /// Gets and sets the destination direction type
     /// </summary>
+    [DataMember]
     public ProvidedDirectionType DestinationDirectionType { get { return this.destinationDirectionType; } set { this.destinationDirectionType = value; } }
 
     private double angle;
     /// <summary>
     /// Gets and sets the angle
     /// </summary>
+    [DataMember]
     public double Angle { get { return this.angle; } set { this.angle = value; } }
 
     #region Constructors

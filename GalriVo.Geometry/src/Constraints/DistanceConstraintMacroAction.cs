@@ -25,6 +25,7 @@ namespace GalriVo.Geometry.Constraints
         where TSceneObject : class, IDistanceConstraint
     {
         private double distance;
+        [DataMember]
         public double Distance
         {
             get { return distance; }

@@ -26,6 +26,7 @@ namespace GalriVo.Geometry.Constraints
 		private static readonly Guid TypeIdentifier = new Guid("48F0D047-AB7D-419E-9EF4-FB52E43E206D");
 		private Guid fixedRigidGroupIdentifier;
 
+		[DataMember]
 		public Guid FixedRigidGroupIdentifier
 		{
 			get

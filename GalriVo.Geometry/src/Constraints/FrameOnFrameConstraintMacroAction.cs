@@ -47,6 +47,7 @@ namespace GalriVo.Geometry.Constraints
 
 		#region Public Properties
 
+		[DataMember]
 		public ProvidedFrameType SourceFrameType
 		{
 			get
@@ -59,6 +60,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public ProvidedFrameType DestinationFrameType
 		{
 			get
@@ -71,6 +73,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public double XOffset 
 		{
 			get
@@ -83,6 +86,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public double YOffset
 		{
 			get
@@ -95,6 +99,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public double ZOffset
 		{
 			get
@@ -107,6 +112,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public double XRotation
 		{
 			get
@@ -119,6 +125,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public double YRotation
 		{
 			get
@@ -131,6 +138,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public double ZRotation
 		{
 			get

@@ -36,6 +36,7 @@ namespace GalriVo.Geometry.Constraints
         #region Properties
 
         private IReferenceableIdentifier sourceIdentifier;
+        [DataMember]
         public IReferenceableIdentifier SourceIdentifier
         {
             get => sourceIdentifier;
@@ -49,6 +50,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private ProvidedDirectionType sourceDirectionType;
+        [DataMember]
         public ProvidedDirectionType SourceDirectionType
         {
             get => sourceDirectionType;
@@ -56,6 +58,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private LevellingType levellingType;
+        [DataMember]
         public LevellingType LevellingType
         {
             get => levellingType;
@@ -63,6 +66,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private double angle;
+        [DataMember]
         public double Angle
         {
             get => angle;
@@ -70,6 +74,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private bool isReversed;
+        [DataMember]
         public bool IsReversed
         {
             get => isReversed;

@@ -21,6 +21,7 @@ namespace GalriVo.Geometry.Constraints
         where TSceneObject : class, IPairConstraint
     {
         private IReferenceableIdentifier sourceIdentifier;
+        [DataMember]
         public IReferenceableIdentifier SourceIdentifier
         {
             get { return sourceIdentifier; }
@@ -36,6 +37,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private IReferenceableIdentifier destinationIdentifier;
+        [DataMember]
         public IReferenceableIdentifier DestinationIdentifier
         {
             get { return destinationIdentifier; }
@@ -49,6 +51,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private bool isReversed;
+        [DataMember]
         public bool IsReversed
         {
             get { return isReversed; }
@@ -62,6 +65,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private Guid destinationOwnerIdentifier;
+        [DataMember]
         public Guid DestinationOwnerIdentifier
         {
             get { return destinationOwnerIdentifier; }

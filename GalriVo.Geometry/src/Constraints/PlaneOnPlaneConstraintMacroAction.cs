@@ -28,6 +28,7 @@ namespace GalriVo.Geometry.Constraints
         private static readonly Guid TypeIdentifier = new Guid("D91E9475-3A45-4FBD-9C34-B80EF8D83AC0");
 
         private ProvidedPlaneType sourcePlaneType;
+        [DataMember]
         public ProvidedPlaneType SourcePlaneType
         {
             get { return sourcePlaneType; }
@@ -35,6 +36,7 @@ namespace GalriVo.Geometry.Constraints
         }
 
         private ProvidedPlaneType destinationPlaneType;
+        [DataMember]
         public ProvidedPlaneType DestinationPlaneType
         {
             get { return destinationPlaneType; }

@@ -38,12 +38,14 @@ namespace GalriVo.Geometry.Constraints
     /// <summary>
     /// Gets and sets the source plane type
     /// </summary>
+    [DataMember]
     public ProvidedPlaneType SourcePlaneType { get { return this.sourcePlaneType; } set { this.sourcePlaneType = value; } }
 
     private ProvidedPointType destinationPointType;
     /// <summary>
     /// Gets and sets the destination point type
     /// </summary>
+    [DataMember]
     public ProvidedPointType DestinationPointType { get { return this.destinationPointType; } set { this.destinationPointType = value; } }
 
     #region Constructors

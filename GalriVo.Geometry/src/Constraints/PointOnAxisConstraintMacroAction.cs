@@ -35,6 +35,7 @@ namespace GalriVo.Geometry.Constraints
 	
 		#region Public Properties
 
+		[DataMember]
 		public ProvidedPointType SourcePointType
 		{
 			get
@@ -47,6 +48,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public ProvidedAxisType DestinationAxisType
 		{
 			get

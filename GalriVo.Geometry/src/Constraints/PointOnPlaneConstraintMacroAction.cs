@@ -29,6 +29,7 @@ namespace GalriVo.Geometry.Constraints
 		private ProvidedPointType sourcePointType;
 		private ProvidedPlaneType destinationPlaneType;
 
+		[DataMember]
 		public ProvidedPointType SourcePointType
 		{
 			get
@@ -41,6 +42,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public ProvidedPlaneType DestinationPlaneType
 		{
 			get

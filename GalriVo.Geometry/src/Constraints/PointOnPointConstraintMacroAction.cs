@@ -27,6 +27,7 @@ namespace GalriVo.Geometry.Constraints
 		private ProvidedPointType sourcePointType;
 		private ProvidedPointType destinationPointType;
 
+		[DataMember]
 		public ProvidedPointType SourcePointType
 		{
 			get
@@ -39,6 +40,7 @@ namespace GalriVo.Geometry.Constraints
 			}
 		}
 
+		[DataMember]
 		public ProvidedPointType DestinationPointType
 		{
 			get
