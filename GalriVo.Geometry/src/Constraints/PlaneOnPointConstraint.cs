@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using GalriVo.Base.Actions;
 using GalriVo.Base.Attributes;
@@ -180,8 +179,8 @@ namespace GalriVo.Geometry.Constraints
 
     public override int GetHashCode()
     {
-      // Hash is per instance, so value-equal constraints can still hash differently.
-      return RuntimeHelpers.GetHashCode(this);
+      // Hash is built from fields that Equals compares, so value-equal constraints hash alike.
+      return (this.sourcePlaneType.GetHashCode() * 397) ^ this.destinationPointType.GetHashCode();
     }
     #endregion
     #region IResourcesOwner Members
