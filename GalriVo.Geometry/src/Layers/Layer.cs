@@ -214,15 +214,20 @@ namespace GalriVo.Geometry.Layers
             if (other == null)
                 return false;
 
-            // SetEquals uses this set's reference comparer, so the layers are equal only when they
-            // hold the same instances. A null list equals only another null list.
-            if (this.sceneObjectList != other.sceneObjectList && (this.sceneObjectList == null || other.sceneObjectList == null || !this.sceneObjectList.SetEquals(other.sceneObjectList)))
+            if (!HasSameSceneObjects(other))
                 return false;
 
             if (this.isVisible != other.isVisible)
                 return false;
 
             return base.Equals(other);
+        }
+
+        // SetEquals uses this set's reference comparer, so the lists are the same only when they
+        // hold the same instances. A null list is the same only as another null list.
+        private bool HasSameSceneObjects(Layer other)
+        {
+            return this.sceneObjectList == other.sceneObjectList || (this.sceneObjectList != null && other.sceneObjectList != null && this.sceneObjectList.SetEquals(other.sceneObjectList));
         }
         #endregion
         #region Equalisation
@@ -235,7 +240,7 @@ namespace GalriVo.Geometry.Layers
             bool res = false;
             // When the sets differ, a copy of the other layer's set is assigned, not the instance itself.
             // Afterwards each layer keeps its own HashSet; a null list is taken as null.
-            if (this.sceneObjectList != other.sceneObjectList && (this.sceneObjectList == null || other.sceneObjectList == null || !this.sceneObjectList.SetEquals(other.sceneObjectList)))
+            if (!HasSameSceneObjects(other))
             {
                 this.SceneObjectList = other.sceneObjectList == null ? null : new HashSet<ISceneObject>(other.sceneObjectList, new SceneObjectReferenceEqualityComparer<ISceneObject>());
                 res = true;

@@ -59,7 +59,7 @@ namespace GalriVo.Geometry.Surfaces
         {
             // Routed through SetAddress for undo/redo and a GeometryModification notice;
             // Unreference and ReplaceReference use this too.
-            this.SetAddress(basisSurface, inValue, v => { basisSurface = v; offsetedSurface = null; basisSurfaceCanBeOffseted = true; OnPropertyChanged(nameof(BasisSurface), BasisSurfacePM); }, nameof(BasisSurface), inManageUndoRedo);
+            this.SetAddress(basisSurface, inValue, v => { basisSurface = v; ForgetOffset(); OnPropertyChanged(nameof(BasisSurface), BasisSurfacePM); }, nameof(BasisSurface), inManageUndoRedo);
         }
         /// <summary>
         /// *** FOR INTERNAL USE ONLY ***
@@ -67,8 +67,7 @@ namespace GalriVo.Geometry.Surfaces
         public void SetBasisSurfaceRaw(Surface inValue)
         {
             basisSurface = inValue;
-            offsetedSurface = null;
-            basisSurfaceCanBeOffseted = true;
+            ForgetOffset();
         }
 
         [DataMember]
@@ -89,7 +88,7 @@ namespace GalriVo.Geometry.Surfaces
         {
             // SetLength marks the value as a length, so it goes through unit handling; ApplyUnits
             // calls this without undo.
-            this.SetLength(distance, inValue, v => { distance = v; offsetedSurface = null; basisSurfaceCanBeOffseted = true; OnPropertyChanged(nameof(Distance), DistancePM); }, nameof(Distance), inManageUndoRedo);
+            this.SetLength(distance, inValue, v => { distance = v; ForgetOffset(); OnPropertyChanged(nameof(Distance), DistancePM); }, nameof(Distance), inManageUndoRedo);
         }
         /// <summary>
         /// *** FOR INTERNAL USE ONLY ***
@@ -97,8 +96,7 @@ namespace GalriVo.Geometry.Surfaces
         public void SetDistanceRaw(double inValue)
         {
             distance = inValue;
-            offsetedSurface = null;
-            basisSurfaceCanBeOffseted = true;
+            ForgetOffset();
         }
 
         [DataMember]
@@ -200,6 +198,13 @@ namespace GalriVo.Geometry.Surfaces
             // Reports the basis topology even though offset geometry is not the same shape in
             // general.
             return basisSurface.GetTopology();
+        }
+        // Drops the cached exact offset and the cannot-offset flag, so the next query tries again
+        // with the current basis surface and distance.
+        private void ForgetOffset()
+        {
+            offsetedSurface = null;
+            basisSurfaceCanBeOffseted = true;
         }
         public override bool TryGetOffsetSurface(double inDistance, out Surface outSurface)
         {
@@ -423,8 +428,7 @@ namespace GalriVo.Geometry.Surfaces
             inReader.ReadAddress<Surface>("BasisSurface", this, r => { basisSurface = r; });
             distance = inReader.ReadDouble("Distance");
             selfIntersect = inReader.ReadBool("SelfIntersect");
-            offsetedSurface = null;
-            basisSurfaceCanBeOffseted = true;
+            ForgetOffset();
         }
         #endregion
     }
