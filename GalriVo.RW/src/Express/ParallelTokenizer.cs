@@ -13,9 +13,9 @@ using GalriVo.RW.Express.Tokens;
 namespace GalriVo.RW.Express
 {
     /// <summary>
-    /// Splits the input into chunks of up to Chunk.Size lines read sequentially on one thread,
-    /// tokenizes the chunks in parallel, then links each chunk's token list to the next in line
-    /// order.
+    /// Splits the input into chunks of up to Chunk.Size lines, or more while a comment or a string
+    /// is still open, read sequentially on one thread, tokenizes the chunks in parallel, then links
+    /// each chunk's token list to the next in line order.
     /// </summary>
     public class ParallelTokenizer : ITokenizer, IDisposable
     {
@@ -54,11 +54,29 @@ namespace GalriVo.RW.Express
                 StartLine = inParallelTokenizer.currentLineNumber;
                 Lines = new string[Size];
                 LinesNumber = 0;
-                for (var i = 0; i < Lines.Length; i++)
+                // A chunk that would end inside a comment or a string takes further lines until it
+                // is closed, so that the next chunk starts outside them.
+                var inComment = false;
+                var inString = false;
+                for (var i = 0; i < Lines.Length || inComment || inString; i++)
                 {
+                    if (i == Lines.Length)
+                        Array.Resize(ref Lines, Lines.Length + Size);
                     if (!inParallelTokenizer.TryReadNextLine(out Lines[i]))
                         break;
                     LinesNumber++;
+                    // As TryPeekCharacter does, a comment opens even inside a string.
+                    var line = Lines[i];
+                    for (var c = 0; c < line.Length; c++)
+                    {
+                        if (c + 1 < line.Length && line[c] == (inComment ? '*' : '/') && line[c + 1] == (inComment ? '/' : '*'))
+                        {
+                            inComment = !inComment;
+                            c++;
+                        }
+                        else if (!inComment && line[c] == '\'')
+                            inString = !inString;
+                    }
                 }
 
                 RootToken = null;
