@@ -1223,6 +1223,7 @@ namespace GalriVo.RW.SketchUp
                   if (newCompositesubItem != null)
                   {
                      newCompositesubItem.SetUserNameRaw(groupName);
+                     newCompositesubItem.SetIsVisibleRaw(isHidden == false);
                      if (mustTransform == false)
                      {
                         newCompositesubItem.SetFrameRaw(new BasicFrameRef(frame));
@@ -1235,6 +1236,7 @@ namespace GalriVo.RW.SketchUp
                   var newSubItem = new AssembliesAssembly();
                   inFile.Items.Add(newSubItem);
                   newSubItem.SetUserNameRaw(groupName);
+                  newSubItem.SetIsVisibleRaw(isHidden == false);
                   if (mustTransform == false)
                   {
                      newSubItem.SetFrameRaw(new BasicFrameRef(frame));
