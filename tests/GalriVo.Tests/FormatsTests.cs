@@ -11,6 +11,7 @@ using GalriVo.Core.RW.Readers;
 using GalriVo.Core.Types;
 using GalriVo.RW.Catia3dXml;
 using GalriVo.RW.E57;
+using GalriVo.RW.Express;
 using GalriVo.RW.Las;
 using GalriVo.RW.Ply;
 using GalriVo.RW.Stl;
@@ -762,6 +763,25 @@ namespace GalriVo.Tests
             Assert.Contains("checksum", e.Message);
 
             Assert.Throws<InvalidDataException>(() => ReadE57(new byte[10], out _));
+        }
+
+        #endregion
+
+        #region Express chunks
+
+        [Theory]
+        [InlineData("/* a comment", "that ends here */")]
+        [InlineData("#1000=A('first", "second');")]
+        public void ParallelTokenizerReadsACommentOrStringAcrossItsChunksLastLine(string inLine1000, string inLine1001)
+        {
+            var text = string.Concat(Enumerable.Range(1, 999).Select(i => $"#{i}=A();\n")) + inLine1000 + "\n" + inLine1001 + "\n#1001=B();\n";
+            var bytes = System.Text.Encoding.ASCII.GetBytes(text);
+            using var tokenizer = new Tokenizer(new MemoryStream(bytes));
+            using var parallelTokenizer = new ParallelTokenizer(new MemoryStream(bytes));
+
+            // Read in chunks of 1000 lines, the text gives the tokens that one reading gives.
+            var tokens = tokenizer.GetTokens(CancellationToken.None, null, false, out _).Enumerate();
+            Assert.Equal(string.Concat(tokens), string.Concat(parallelTokenizer.GetTokens(CancellationToken.None, null, false, out _).Enumerate()));
         }
 
         #endregion
