@@ -109,13 +109,14 @@ namespace TelmeTro
             isRunning = true;
             startTime = DateTime.UtcNow;
 
+            netManager = new NetManager(this, null);
+            if (!netManager.Start(addressIPv4, addressIPv6, port))
+                throw new InvalidOperationException(String.Format("The meeting server cannot listen on port {0}.", port));
+
             task = Task.Run(() =>
             {
                 try
                 {
-                    netManager = new NetManager(this, null);
-                    netManager.Start(addressIPv4, addressIPv6, port);
-
                     while (isRunning)
                     {
                         netManager.PollEvents();
