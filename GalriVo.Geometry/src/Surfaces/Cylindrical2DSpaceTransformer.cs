@@ -88,18 +88,17 @@ namespace GalriVo.Geometry.Surfaces
         }
 
         /// <summary>
-        /// Updates the shared shift as a side effect; each call adds radius again once any shift
-        /// exists, so repeated calls change the mapping.
+        /// Updates the shared shift as a side effect: a point deeper than any seen before raises it
+        /// as the list mapping would; any other point leaves it as it is.
         /// </summary>
         public Point2D To2DSpace(Point inPoint)
         {
             var lPoint = frame.ToRelative(inPoint);
             var lZ = radius + lPoint.Z;
             if (lZ - 1E-9 < 0.0)
-                shift = Math.Max(shift, Math.Abs(lZ));
-            if (shift != double.MinValue)
-                shift += radius;
-            else shift = 0.0;
+                shift = Math.Max(shift, Math.Abs(lZ) + radius);
+            if (shift == double.MinValue)
+                shift = 0.0;
             lZ += shift;
             var x = lPoint.X*invradius*lZ;
             var y = lPoint.Y*invradius*lZ;
