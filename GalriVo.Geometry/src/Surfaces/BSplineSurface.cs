@@ -2534,6 +2534,9 @@ namespace GalriVo.Geometry.Surfaces {
             }
 
             outPlane = new BoundedPlane(plane, Range2D.Empty);
+            if (this.IsReversed) {
+                outPlane.Reverse();
+            }
             return true;
         }
 

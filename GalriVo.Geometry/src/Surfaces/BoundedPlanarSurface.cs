@@ -112,8 +112,9 @@ namespace GalriVo.Geometry.Surfaces
 
     public override bool TryGetBoundedPlane(out BoundedPlane outPlane)
     {
-      // Unlike TryGetPlane, reversal is not applied here, and the fallback ignores the range.
+      // As in TryGetPlane, reversal is applied; the fallback ignores the range.
       outPlane = (Frame != null) ? new BoundedPlane(Frame.Pxy, Range) : BoundedPlane.Oxy;
+      if (IsReversed) outPlane.Reverse();
 
       return (Frame != null);
     }

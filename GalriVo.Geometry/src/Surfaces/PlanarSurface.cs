@@ -52,8 +52,7 @@ namespace GalriVo.Geometry.Surfaces
             outPlane = this.Frame != null ? new GalriVo.Base.Geometry.Plane(this.Frame.Pxy) : GalriVo.Base.Geometry.Plane.Oxy;
             if (this.IsReversed)
             {
-                // Orientation flips the plane, but TryGetBoundedPlane below does not apply
-                // IsReversed.
+                // Orientation flips the plane, as in TryGetBoundedPlane below.
                 outPlane.Reverse();
             }
             return this.Frame != null;
@@ -64,6 +63,10 @@ namespace GalriVo.Geometry.Surfaces
         {
             // Bounds are left empty; only the plane is carried.
             outPlane = this.Frame != null ? new BoundedPlane(this.Frame.Pxy, Range2D.Empty) : BoundedPlane.Oxy;
+            if (this.IsReversed)
+            {
+                outPlane.Reverse();
+            }
             return this.Frame != null;
         }
 
