@@ -417,6 +417,16 @@ namespace GalriVo.Tests
         }
 
         [Fact]
+        public void Run_OnAPortInUse_Throws()
+        {
+            // Another program already listens on the meeting port.
+            using var other = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            int port = ((IPEndPoint)other.Client.LocalEndPoint).Port;
+            var server = new MettingServer(IPAddress.Loopback, IPAddress.IPv6Loopback, port, 10);
+            Assert.Throws<InvalidOperationException>(() => server.Run());
+        }
+
+        [Fact]
         public void DiscoveryClient_FindsTheDiscoveryService()
         {
             int discoveryPort = FreeUdpPort();
