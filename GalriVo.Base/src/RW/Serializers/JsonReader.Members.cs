@@ -237,7 +237,7 @@ namespace GalriVo.Base.RW.Serializers
 		}
 
 		/// <summary>
-		/// Reads nested arrays; the flat array the writer makes of the lists is read as one list.
+		/// Reads nested arrays; a flat array is read as one list.
 		/// </summary>
 		public List<List<double>> ReadDoublesList(string inPropertyName)
 		{

@@ -381,8 +381,6 @@ namespace GalriVo.Base.RW.Serializers
 		/// <returns>System.Int64.</returns>
 		public long WriteDoublesList(string inPropertyName, List<List<double>> inValue)
 		{
-			// The nested lists are flattened into one JSON array: [[1,2],[3]] is written as [ 1,
-			// 2, 3 ], so inner list boundaries are not kept.
 			long written = AppendProperty("\"" + inPropertyName + "\": ");
 
 			if (inValue == null)
@@ -400,17 +398,23 @@ namespace GalriVo.Base.RW.Serializers
 				for (int i = 0; i < inValue.Count; i++)
 				{
 					var l = inValue[i];
+					written += Append("[ ");
 
 					for (int ii = 0; ii < l.Count; ii++)
 					{
 						written += Append(l[ii].ToString("g", CultureInfo.InvariantCulture));
 
-						// A comma follows every element except the very last one of the last inner
-						// list.
-						if (i != inValue.Count - 1 || ii != l.Count - 1)
+						if (ii < l.Count - 1)
 						{
 							written += Append(", ");
 						}
+					}
+
+					written += Append(" ]");
+
+					if (i < inValue.Count - 1)
+					{
+						written += Append(", ");
 					}
 				}
 
