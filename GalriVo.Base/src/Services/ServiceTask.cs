@@ -164,6 +164,9 @@ namespace GalriVo.Base.Services
                     }
                     finally
                     {
+                        // Notify the task is terminated
+                        this.internalIsAsyncTaskInProgress = false;
+
                         // Notify end progress
                         internalAsyncTaskProgress.Report(100);
 
@@ -176,9 +179,6 @@ namespace GalriVo.Base.Services
 
                         // Dispose
                         localTokenSource.Dispose();
-
-                        // Notify the task is terminated
-                        this.internalIsAsyncTaskInProgress = false;
                     }
                 });
         }
@@ -228,9 +228,7 @@ namespace GalriVo.Base.Services
         {
             get
             {
-                // Progress must be above zero as well as the flag being set; before the first
-                // positive report the task is not in progress.
-                return this.internalIsAsyncTaskInProgress && this.progress > 0;
+                return this.internalIsAsyncTaskInProgress;
             }
         }
 
