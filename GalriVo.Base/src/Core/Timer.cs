@@ -23,8 +23,9 @@ namespace GalriVo.Base.Core
           {
             // When true, the next period starts after the callback returns, so calls never
             // overlap. Otherwise each call goes to the thread pool and the wait starts at once.
+            // In both, a callback that throws ends its own call only, not the loop.
             if (WaitForCallbackBeforeNextPeriod)
-              tuple.Item1(tuple.Item2);
+              try { tuple.Item1(tuple.Item2); } catch (Exception) { }
             else
               _ = Task.Run(() => tuple.Item1(tuple.Item2));
 
